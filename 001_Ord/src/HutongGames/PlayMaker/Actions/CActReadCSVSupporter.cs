@@ -1,0 +1,43 @@
+using UnityEngine;
+using System.Runtime.InteropServices;
+using Ord.Client.Menu;
+
+namespace HutongGames.PlayMaker.Actions
+{
+    /// <summary>
+    /// Loads a per-face-icon variant of the CSV and falls back to the base file.
+    /// </summary>
+    [ActionCategory("OrdWars")]
+    [Tooltip("CSVの読み込み")]
+    public class CActReadCSVSupporter : CActReadCSV
+    {
+        public override void OnEnter()
+        {
+            CLogMan.Log("CActReadCSVSupporter");
+            if (DeleteFlag == true)
+            {
+                CActReadCSV.DicText = null;
+                return;
+            }
+
+            Ord.Client.PlayerData.CProfileDetail PlayerData = new Ord.Client.PlayerData.CProfileDetail();
+            PlayerData.SetPacket(CCLConnect.Listener.PlayerData);
+
+            // For example, filePath "talk" and face icon 3 give "talk_3".
+            string data_name = this.filePath + "_" + PlayerData.FaceIcon.ToString();
+
+            CLogMan.Log(data_name);
+
+            InitDic();
+            TextAsset csv = ReadCSV(data_name);
+            // A null result only comes from the Resources path; the bundle path throws on a
+            // missing key.
+            if (csv == null)
+            {
+                CLogMan.Log("CSV null:" + data_name);
+                csv = ReadCSV(filePath);
+            }
+            CreateDic(csv);
+        }
+    }
+}

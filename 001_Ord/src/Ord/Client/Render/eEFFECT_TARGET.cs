@@ -1,0 +1,11 @@
+namespace Ord.Client.Render
+{
+	public enum eEFFECT_TARGET
+	{
+		TARGET,
+		SELF_UNIT,
+		SELF_PARTY,
+		SKILLRANGE_CENTER,
+		POINT
+	}
+}

@@ -1,0 +1,10 @@
+namespace Ord.Client.Render
+{
+	public enum eRENDERSETTING
+	{
+		NONE,
+		TITLE,
+		HOME,
+		MAP
+	}
+}

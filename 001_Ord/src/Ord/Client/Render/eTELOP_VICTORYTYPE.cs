@@ -1,0 +1,13 @@
+namespace Ord.Client.Render
+{
+	/// <summary>
+	/// MAX is the count and stays last.
+	/// </summary>
+	public enum eTELOP_VICTORYTYPE
+	{
+		VICTORY,
+		DEFEAT,
+		PERFECT,
+		MAX
+	}
+}

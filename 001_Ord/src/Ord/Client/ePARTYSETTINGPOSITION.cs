@@ -1,0 +1,9 @@
+namespace Ord.Client
+{
+	public enum ePARTYSETTINGPOSITION
+	{
+		BIRTHPOS,
+		CURRENTPOS,
+		ALLPOS
+	}
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace Ord.Common.Enum
+{
+	public enum eERROR_PROCESS_B
+	{
+		D = 1,
+		RESTART = 2,
+		STORE = 4,
+		DELETE_WINDOW = 8,
+		RETURN_HOME_TOWN = 0x10
+	}
+}

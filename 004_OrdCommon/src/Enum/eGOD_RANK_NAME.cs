@@ -1,0 +1,35 @@
+using System;
+
+namespace Ord.Common.Enum
+{
+	public enum eGOD_RANK_NAME
+	{
+		IRON_1 = 1,
+		BRONZE_5,
+		BRONZE_4,
+		BRONZE_3,
+		BRONZE_2,
+		BRONZE_1,
+		SILVER_5,
+		SILVER_4,
+		SILVER_3,
+		SILVER_2,
+		SILVER_1,
+		GOLD_5,
+		GOLD_4,
+		GOLD_3,
+		GOLD_2,
+		GOLD_1,
+		PLATINUM_5,
+		PLATINUM_4,
+		PLATINUM_3,
+		PLATINUM_2,
+		PLATINUM_1,
+		MITHRIL_5,
+		MITHRIL_4,
+		MITHRIL_3,
+		MITHRIL_2,
+		MITHRIL_1,
+		MAX
+	}
+}

@@ -1,0 +1,12 @@
+namespace Ord.Common.Enum
+{
+	public enum eREFER_COUNT_CATEGORY
+	{
+		D = 1,
+		COUNT_ONLY_WORLD_BATTLE,
+		COUNT_ONLY_QUEST,
+		COUNT_ONLY_EVENT_BATTLE,
+		COUNT_ONLY_SYSTEM,
+		MAX
+	}
+}

@@ -1,0 +1,18 @@
+namespace Ord.Common.Enum
+{
+	public enum eSHARE_TITLE
+	{
+		D = 1,
+		SHARE_TITLE,
+		SHARE_CRAFT_UNIT,
+		SHARE_EX,
+		SHARE_PO,
+		SHARE_ALL_CLEAR,
+		SHARE_UNLOCK,
+		SHARE_PRIZE,
+		SHARE_GLVL_UP,
+		SHARE_GROUP,
+		REQUEST_TITLE,
+		MAX
+	}
+}

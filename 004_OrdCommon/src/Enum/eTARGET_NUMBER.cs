@@ -1,0 +1,15 @@
+namespace Ord.Common.Enum
+{
+	public enum eTARGET_NUMBER
+	{
+		D = 1,
+		OWN_UNIT,
+		TARGET_UNIT,
+		TARGET_PARTY,
+		ALL_UNIT,
+		EXCEPT_OWN_UNIT,
+		TARGET_COUNTER_UNIT,
+		TARGET_COUNTER_PARTY,
+		MAX
+	}
+}

@@ -1,0 +1,13 @@
+namespace Ord.Common.Enum
+{
+	public enum eVOICE_CONDITION
+	{
+		D = 1,
+		CHA_VOICE_SUMMON,
+		CHA_VOICE_KILLED,
+		CHA_VOICE_SKILL,
+		CHA_VOICE_SELECTED,
+		CHA_VOICE_CREATED,
+		MAX
+	}
+}

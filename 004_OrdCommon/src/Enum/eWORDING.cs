@@ -1,0 +1,15 @@
+namespace Ord.Common.Enum
+{
+	public enum eWORDING
+	{
+		D = 1,
+		LOG_UNIT_SUMMON,
+		LOG_START_CAPUTRE_TOWER,
+		LOG_START_ATTACK,
+		LOG_AT_LOW_HP,
+		LOG_SKILL_ACTIVE,
+		LOG_ALLY_LAST_TOWER,
+		LOG_ENEMY_LAST_TOWER,
+		MAX
+	}
+}

@@ -1,0 +1,15 @@
+namespace Ord.Common
+{
+    /// <summary>
+    /// Fieldの状態
+    /// </summary>
+    public enum FieldState : byte
+    {
+        /// <summary>
+        /// Numbered from 0 in the listed order; reordering changes the stored values.
+        /// </summary>
+        Game,
+        Result,
+        Wait,
+    }
+}

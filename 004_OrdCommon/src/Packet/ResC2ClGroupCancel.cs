@@ -1,0 +1,69 @@
+using System;
+using System.Collections.Generic;
+using Garnorex.Photon.Packet;
+
+namespace Ord.Common.Packet
+{
+	/// <summary>
+	/// Group cancel response, code 17. It holds a single GROUP_NOTIFY under key 0.
+	/// </summary>
+	public class ResC2ClGroupCancel : PacketBase
+	{
+		[PacketParameter(Code=0,IsOptional=false)]
+		public GROUP_NOTIFY group_notify
+		{
+			get;
+			set;
+		}
+
+		public ResC2ClGroupCancel()
+			: base()
+		{
+			
+		}
+		
+		public ResC2ClGroupCancel(Dictionary<byte, object> parameters)
+			: base(parameters)
+		{
+			
+		}
+
+		public override Dictionary<byte, object> GetPacket()
+		{
+			Dictionary<byte, object> parameters = new Dictionary<byte, object>();
+			try
+			{
+				parameters.Add(0, this.group_notify);
+			}
+			catch (Exception e)
+			{
+				base.SetErrorMessage(false, e.ToString());
+			}
+			return parameters;
+		}
+
+		public override bool SetValue(Dictionary<byte, object> parameters)
+		{
+			try
+			{
+				if (parameters == null)
+				{
+					return false;
+				}
+				// A wrongly typed key 0 throws, is reported, and returns false.
+				this.group_notify = (GROUP_NOTIFY)parameters[0];
+			}
+			catch (Exception e)
+			{
+				base.SetErrorMessage(false, e.ToString());
+				return false;
+			}
+			return true;
+		}
+
+		public override byte Code
+		{
+			get { return (byte)17; }
+		}
+	}
+}

@@ -1,0 +1,68 @@
+using System;
+using System.Collections.Generic;
+using Garnorex.Photon.Packet;
+
+namespace Ord.Common.Packet
+{
+    /// <summary>
+    /// Response with only a short result code for a server status notice.
+    /// </summary>
+    public class ResC2GsNotifySvStatus : ResPacketBase
+    {
+        public override Dictionary<byte, object> GetPacket()
+        {
+            var parameters = new Dictionary<byte, object>();
+
+            try
+            {
+                parameters.Add((byte)0, result);
+            }
+            catch (Exception ex)
+            {
+                this.SetErrorMessage(false, ex.ToString());
+            }
+
+            return parameters;
+        }
+
+        public override bool SetValue(Dictionary<byte, object> parameters)
+        {
+            try
+            {
+                if (parameters == null) return false;
+
+                // The value must be a boxed short; a wider integer type throws
+                // InvalidCastException and yields false.
+                this.result = (short)parameters[(byte)0];
+            }
+            catch (Exception ex)
+            {
+                this.SetErrorMessage(false, ex.ToString());
+                return false;
+            }
+
+            return true;
+        }
+
+        #region Property
+
+        public override byte Code
+        {
+            get { return (byte)NetworkDefine.PacketCodeServer.C2Gs_NotifySvStatus; }
+        }
+
+        [PacketParameter(Code = (byte)0, IsOptional = false)]
+        public short result { get; set; }
+        #endregion
+
+        public ResC2GsNotifySvStatus()
+            : base()
+        {
+        }
+
+        public ResC2GsNotifySvStatus(Dictionary<byte, object> parameters)
+            : base(parameters)
+        {
+        }
+    }
+}

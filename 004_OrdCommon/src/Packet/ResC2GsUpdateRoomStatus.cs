@@ -1,0 +1,67 @@
+using System;
+using System.Collections.Generic;
+using Garnorex.Photon.Packet;
+
+namespace Ord.Common.Packet
+{
+    /// <summary>
+    /// Response with only a short result code for a room status update.
+    /// </summary>
+    public class ResC2GsUpdateRoomStatus : ResPacketBase
+    {
+        public override Dictionary<byte, object> GetPacket()
+        {
+            var parameters = new Dictionary<byte, object>();
+
+            try
+            {
+                parameters.Add((byte)0, result);
+            }
+            catch (Exception ex)
+            {
+                this.SetErrorMessage(false, ex.ToString());
+            }
+
+            return parameters;
+        }
+
+        public override bool SetValue(Dictionary<byte, object> parameters)
+        {
+            try
+            {
+                if (parameters == null) return false;
+
+                // Unboxing requires the exact short type; a mismatch is caught and SetValue
+                // returns false.
+                this.result = (short)parameters[(byte)0];
+            }
+            catch (Exception ex)
+            {
+                this.SetErrorMessage(false, ex.ToString());
+                return false;
+            }
+
+            return true;
+        }
+
+        #region Property
+
+        public override byte Code
+        {
+            get { return (byte)NetworkDefine.PacketCodeServer.C2Gs_UpdateRoomStatus; }
+        }
+
+        [PacketParameter(Code = (byte)0, IsOptional = false)]
+        public short result { get; set; }
+        #endregion
+        public ResC2GsUpdateRoomStatus()
+            : base()
+        {
+        }
+
+        public ResC2GsUpdateRoomStatus(Dictionary<byte, object> parameters)
+            : base(parameters)
+        {
+        }
+    }
+}

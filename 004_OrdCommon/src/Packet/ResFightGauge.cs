@@ -1,0 +1,71 @@
+using System;
+using Garnorex.Photon.Packet;
+
+namespace Ord.Common.Packet
+{
+    /// <summary>
+    /// パーティ状態報告用.
+    /// </summary>
+    public class ResFightGauge : ResPacketBase
+    {
+        /// <summary>
+        /// Parameterを取得.
+        /// </summary>
+        /// <returns>packet</returns>
+        public override System.Collections.Generic.Dictionary<byte, object> GetPacket()
+        {
+            // This message carries no parameters; the command code alone conveys the report.
+            System.Collections.Generic.Dictionary<byte, object> buf = new System.Collections.Generic.Dictionary<byte, object>();
+            return buf;
+        }
+
+        /// <summary>
+        /// Parameterを設定.
+        /// </summary>
+        /// <param name="parameters">packet</param>
+        /// <returns>true:正常、false:異常</returns>
+        public override bool SetValue(System.Collections.Generic.Dictionary<byte, object> parameters)
+        {
+            try
+            {
+                // Only null is rejected; an empty set is accepted.
+                if (parameters == null) return false;
+            }
+            catch (System.Exception e)
+            {
+                SetErrorMessage(false, e.ToString());
+                return false;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// コマンド.
+        /// </summary>
+        public override byte Code
+        {
+            get
+            {
+                // The command code must stay distinct, since it is the only content.
+                return 0x0A;
+            }
+        }
+
+        /// <summary>
+        /// コンストラクタ.
+        /// </summary>
+        public ResFightGauge()
+        {
+        }
+
+        /// <summary>
+        /// コンストラクタ.
+        /// </summary>
+        /// <param name="parameters">packet</param>
+        public ResFightGauge(System.Collections.Generic.Dictionary<byte, object> parameters)
+        : base(parameters)
+        {
+        }
+    }
+
+}

@@ -1,0 +1,11 @@
+namespace Ord.Common.Rule
+{
+	/// <summary>
+	/// Has no members.
+	/// </summary>
+	public class RuleBase
+	{
+		
+		
+	}
+}

@@ -1,0 +1,23 @@
+namespace Ord.Common
+{
+    /// <summary>
+    /// マナ増加条件
+    /// </summary>
+    public enum eMANA_UP_ACTION : byte
+    {
+        /// <summary>
+        /// ギミックによるマナ増加
+        /// </summary>
+        Gimmick,
+        
+        /// <summary>
+        /// スキルによるマナ増加
+        /// </summary>
+        Skill,
+
+        /// <summary>
+        /// 自爆による増加
+        /// </summary>
+        SelfDefeat,
+    }
+}

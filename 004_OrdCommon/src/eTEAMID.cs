@@ -1,0 +1,38 @@
+namespace Ord.Common
+{
+    /// <summary>
+    /// 陣営情報である通称TEAMは陣営を分けるために、またキャラクターが持つ情報も示しています。  
+    /// </summary>
+    public enum eTEAMID : byte
+    {
+        /// <summary>
+        /// なし
+        /// </summary>
+        D = 1,
+
+        /// <summary>
+        /// 東軍
+        /// </summary>
+        EAST,
+
+        /// <summary>
+        /// 西軍
+        /// </summary>
+        WEST,
+
+        /// <summary>
+        /// 観戦
+        /// </summary>
+        SPECTATOR,
+
+        /// <summary>
+        /// 中立
+        /// </summary>
+        NEUTRAL,
+
+        /// <summary>
+        /// One past the last real team; with D = 1 the last real value, NEUTRAL, is 5.
+        /// </summary>
+        MAX,
+    }
+}

@@ -1,0 +1,10 @@
+namespace Ord.Component.GameSystem
+{
+    /// <summary>
+    /// Gives the ID of the map to use next.
+    /// </summary>
+    public interface IMapChanger
+    {
+        int GetNextMapId();
+    }
+}
