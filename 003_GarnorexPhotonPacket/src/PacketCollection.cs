@@ -39,6 +39,40 @@ namespace Garnorex.Photon.Packet
 			: base(parameters)
 		{ }
 
+		public override Dictionary<byte, object> GetPacket()
+		{
+			Dictionary<byte, object> parameters = new Dictionary<byte, object>();
+			try
+			{
+				parameters.Add(ParameterCode_Codes, this.Codes);
+				parameters.Add(ParameterCode_Collection, this.Parameters);
+			}
+			catch (Exception e)
+			{
+				base.SetErrorMessage(false, e.ToString());
+			}
+			return parameters;
+		}
+
+		public override bool SetValue(Dictionary<byte, object> parameters)
+		{
+			try
+			{
+				if (parameters == null)
+				{
+					return false;
+				}
+				this.Codes = (byte[])parameters[ParameterCode_Codes];
+				this.Parameters = (Dictionary<byte, object>[])parameters[ParameterCode_Collection];
+			}
+			catch (Exception e)
+			{
+				base.SetErrorMessage(false, e.ToString());
+				return false;
+			}
+			return true;
+		}
+
 		/// <summary>
 		/// パケットの集合をCollectionに格納する
 		/// </summary>

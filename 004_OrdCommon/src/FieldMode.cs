@@ -18,5 +18,6 @@ namespace Ord.Common
         RaceSingle,         //!< 個人戦
         RaceGroup,          //!< チーム戦
         Quest,              //!< イベントクエスト
+        FieldMode_1P,       //!< オフライン（1P）
     }
 }

@@ -8,8 +8,8 @@ namespace Ord.Common
         /// <summary>
         /// Numbered from 0 in the listed order; reordering changes the stored values.
         /// </summary>
-        Game,
-        Result,
-        Wait,
+        GAME,
+        RESULT,
+        WAIT,
     }
 }

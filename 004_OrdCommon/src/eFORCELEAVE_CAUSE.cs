@@ -8,16 +8,16 @@ namespace Ord.Common
         /// <summary>
         /// Sent as a byte; the numbers run 0 to 5 in the listed order.
         /// </summary>
-        DISCONNECTION,
+        CONNECT_FAILED,
 
-        WAIT_TIME_OVER,
+        CLOSE,
 
-        EARLY_RESULT,
+        OVER_RESULT,
 
-        DIFF_FIGHT_GAUGE,
+        INVALID_GAUGE,
 
-        FIELD_ERROR,
+        INTERNAL_ERROR,
 
-        DOUBLE_LOGIN,
+        OTHER,
     }
 }

@@ -6,14 +6,15 @@ namespace Ord.Common
     public enum ePLAYERTYPE : byte
     {
         /// <summary>
-        /// Starts at 1, so PC = 2 and MAX = 7. A value of 0 is not a member.
+        /// Starts at 1, so HUMAN_PLAYER = 2 and MAX = 8. A value of 0 is not a member.
         /// </summary>
-        D = 1,
-        PC,
+        NULL_PLAYER = 1,
+        HUMAN_PLAYER,
         NPC,
-        GHOST,
-        DUMMY_GHOST,
-        LEAVER_GHOST,
+        MEMBER_GHOST_NOACHIEVEMENT,
+        MEMBER_GHOST_DUMMY,
+        READY_TO_GO_GHOST,
+        MYGHOST,
         MAX
     }
 }

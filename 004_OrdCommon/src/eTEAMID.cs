@@ -8,17 +8,17 @@ namespace Ord.Common
         /// <summary>
         /// なし
         /// </summary>
-        D = 1,
+        NULL_TEAM = 1,
 
         /// <summary>
         /// 東軍
         /// </summary>
-        EAST,
+        EAST_TEAM,
 
         /// <summary>
         /// 西軍
         /// </summary>
-        WEST,
+        WEST_TEAM,
 
         /// <summary>
         /// 観戦
@@ -31,7 +31,7 @@ namespace Ord.Common
         NEUTRAL,
 
         /// <summary>
-        /// One past the last real team; with D = 1 the last real value, NEUTRAL, is 5.
+        /// One past the last real team; with NULL_TEAM = 1 the last real value, NEUTRAL, is 5.
         /// </summary>
         MAX,
     }

@@ -8,16 +8,16 @@ namespace Ord.Common
         /// <summary>
         /// 指定無し
         /// </summary>
-        NONE,
+        Normal,
 
         /// <summary>
         /// 東軍固定
         /// </summary>
-        EAST,
+        NoMix,
 
         /// <summary>
         /// 西軍固定
         /// </summary>
-        WEST,
+        MixNum,
     }
 }

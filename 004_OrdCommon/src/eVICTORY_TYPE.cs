@@ -8,11 +8,11 @@ namespace Ord.Common
         /// <summary>
         /// 勝利条件
         /// </summary>
-        NORMAL,
+        VICTORY,
 
         /// <summary>
-        /// 圧倒的勝利条件(未使用)
+        /// 圧倒的勝利条件
         /// </summary>
-        OVERWHELM
+        PERFECT
     }
 }

@@ -17,7 +17,7 @@ namespace Ord.Common.Packet
 			get { return 72; }
 		}
 
-		[PacketParameter( Code = 2, IsOptional = false )] public int event_id { get; set; }
+		[PacketParameter( Code = 3, IsOptional = false )] public int event_id { get; set; }
 
 		/// <summary>
 		/// The base class method is not called; every key is added here.
@@ -27,7 +27,7 @@ namespace Ord.Common.Packet
 			Dictionary<byte, object> rParam = new Dictionary<byte, object>();
 
 			try {
-				rParam.Add( 2, this.event_id );
+				rParam.Add( 3, this.event_id );
 
 				rParam.Add( 0, this.user_id );
 				rParam.Add( 1, this.session_key );
@@ -58,7 +58,7 @@ namespace Ord.Common.Packet
 					return false;
 				}
 
-				this.event_id = (int)parameters[2];
+				this.event_id = (int)parameters[3];
 
 				this.user_id = (int)parameters[0];
 				this.session_key = (string)(parameters[1]);

@@ -50,7 +50,7 @@ namespace Ord.Common.Packet
 
         public override byte Code
         {
-            get { return (byte)NetworkDefine.PacketCodeServer.C2Cl_UserID; }
+            get { return (byte)PacketCode.PC_C2_CL_USERID; }
         }
 
         [PacketParameter(Code = (byte)0, IsOptional = false)]

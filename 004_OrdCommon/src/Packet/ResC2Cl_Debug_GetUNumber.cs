@@ -52,7 +52,7 @@ namespace Ord.Common.Packet
 
         public override byte Code
         {
-            get { return (byte)NetworkDefine.PacketCodeServer.C2Cl_Debug_GetUNumber; }
+            get { return (byte)PacketCode.PC_C2_CL_DEBUG_GET_UNUMBER; }
         }
 
         [PacketParameter(Code = (byte) 0, IsOptional = false)]

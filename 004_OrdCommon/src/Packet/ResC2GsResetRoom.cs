@@ -47,7 +47,7 @@ namespace Ord.Common.Packet
         public override byte Code
         {
             // The class name says ResetRoom but the code used is C2Gs_RoomReset.
-            get { return (byte)NetworkDefine.PacketCodeServer.C2Gs_RoomReset; }
+            get { return (byte)PacketCode.PC_C2_GS_RESET_ROOM; }
         }
 
         [PacketParameter(Code = (byte) 0, IsOptional = false)]

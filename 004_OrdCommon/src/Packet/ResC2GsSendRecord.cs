@@ -37,7 +37,7 @@ namespace Ord.Common.Packet
 
         public override byte Code
         {
-            get { return (byte)NetworkDefine.PacketCodeServer.C2Gs_SendRecord; }
+            get { return (byte)PacketCode.PC_C2_GS_SEND_RECORD; }
         }
 
         #endregion

@@ -47,7 +47,7 @@ namespace Ord.Common.Packet
 
         public override byte Code
         {
-            get { return (byte)NetworkDefine.PacketCodeServer.C2Gs_UpdateGameCounter; }
+            get { return (byte)PacketCode.PC_C2_GS_UPDATE_GAMECOUNTER; }
         }
 
         [PacketParameter(Code = (byte) 0, IsOptional = false)]

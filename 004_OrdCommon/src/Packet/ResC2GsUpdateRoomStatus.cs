@@ -48,7 +48,7 @@ namespace Ord.Common.Packet
 
         public override byte Code
         {
-            get { return (byte)NetworkDefine.PacketCodeServer.C2Gs_UpdateRoomStatus; }
+            get { return (byte)PacketCode.PC_C2_GS_UPDATE_ROOMSTATUS; }
         }
 
         [PacketParameter(Code = (byte)0, IsOptional = false)]

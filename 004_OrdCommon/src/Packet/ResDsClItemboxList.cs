@@ -76,7 +76,7 @@ namespace Ord.Common.Packet
 
         public override byte Code
         {
-            get { return (byte)NetworkDefine.PacketCodeServer.DsCl_ItemboxList; }
+            get { return (byte)PacketCode.PC_DS_CL_ITEMBOX_LIST; }
         }
 
         [PacketParameter(Code = (byte)0, IsOptional = false)]

@@ -69,7 +69,7 @@ namespace Ord.Common.Packet
 
         public override byte Code
         {
-            get { return (byte)NetworkDefine.PacketCodeServer.DsCl_UpdateStorebox; }
+            get { return (byte)PacketCode.PC_DS_CL_UPDATE_STOREBOX; }
         }
 
         [PacketParameter(Code = (byte)0, IsOptional = false)]

@@ -56,7 +56,7 @@ namespace Ord.Common.Packet
 
         public override byte Code
         {
-            get { return (byte)NetworkDefine.PacketCodeServer.DsCl_CraftUnit; }
+            get { return (byte)PacketCode.PC_DS_CRAFT_UNIT; }
         }
 
         [PacketParameter(Code = (byte) 0, IsOptional = false)]

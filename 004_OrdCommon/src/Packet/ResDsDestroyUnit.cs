@@ -52,7 +52,7 @@ namespace Ord.Common.Packet
 
         public override byte Code
         {
-            get { return (byte)NetworkDefine.PacketCodeServer.DsCl_DestroyUnit; }
+            get { return (byte)PacketCode.PC_DS_DESTROY_UNIT; }
         }
 
         [PacketParameter(Code = (byte) 0, IsOptional = false)]

@@ -48,7 +48,7 @@ namespace Ord.Common.Packet
 
         public override byte Code
         {
-            get { return (byte)NetworkDefine.PacketCodeServer.DsCl_GrowUnit; }
+            get { return (byte)PacketCode.PC_DS_GROW_UNIT; }
         }
 
         [PacketParameter(Code = (byte)0, IsOptional = false)]

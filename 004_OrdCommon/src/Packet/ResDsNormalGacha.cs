@@ -50,7 +50,7 @@ namespace Ord.Common.Packet
 
         public override byte Code
         {
-            get { return (byte)NetworkDefine.PacketCodeServer.DsCl_NormalGacha; }
+            get { return (byte)PacketCode.PC_DS_CL_NORMAL_GACHA; }
         }
 
         [PacketParameter(Code = (byte) 0, IsOptional = false)]

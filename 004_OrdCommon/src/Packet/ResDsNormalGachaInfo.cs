@@ -59,7 +59,7 @@ namespace Ord.Common.Packet
 
         public override byte Code
         {
-            get { return (byte)NetworkDefine.PacketCodeServer.DsCl_NormalGachaInfo; }
+            get { return (byte)PacketCode.PC_DS_CL_NORMAL_GACHA_INFO; }
         }
 
         [PacketParameter(Code = (byte)0, IsOptional = false)]

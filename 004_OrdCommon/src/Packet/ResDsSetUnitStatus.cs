@@ -37,7 +37,7 @@ namespace Ord.Common.Packet
 
         public override byte Code
         {
-            get { return (byte)NetworkDefine.PacketCodeServer.DsCl_SetUnitStatus; }
+            get { return (byte)PacketCode.PC_DS_SET_UNIT_STATUS; }
         }
 
         #endregion

@@ -53,7 +53,7 @@ namespace Ord.Common.Packet
 
         public override byte Code
         {
-            get { return (byte)NetworkDefine.PacketCodeServer.DsCl_TakeMaterial; }
+            get { return (byte)PacketCode.PC_DS_TAKE_MATERIAL; }
         }
 
         [PacketParameter(Code = (byte) 0, IsOptional = false)]

@@ -53,7 +53,7 @@ namespace Ord.Common.PlayerData
                     else
                     {
                         m_dictPlayerData[userID] = pds;
-                        m_dictLoadingStatus[userID] = ePLAYER_DATA_STATUS.COMPLETE;
+                        m_dictLoadingStatus[userID] = ePLAYER_DATA_STATUS.LOAD_COMPLETE;
                     }
                 }
             }
@@ -167,7 +167,7 @@ namespace Ord.Common.PlayerData
             {
                 lock (m_sync)
                 {
-                    m_dictLoadingStatus[userID] = ePLAYER_DATA_STATUS.LOADING;
+                    m_dictLoadingStatus[userID] = ePLAYER_DATA_STATUS.NOW_LOADING;
                 }
             }
             catch (Exception e)

@@ -1234,13 +1234,13 @@ namespace Ord.Common.PlayerData
 			Utility.CalcMatNum(out mat_1k, out mat_2k, out mat_3k, mat_total,
 				mat1_rate_bot, mat1_rate_top, mat2_rate_bot, mat2_rate_top);
 
-			res.ary_type[0] = (int)eITEM.MATERIAL_100;
-			res.ary_type[1] = (int)eITEM.MATERIAL_10;
-			res.ary_type[2] = (int)eITEM.MATERIAL_1;
+			res.ary_type[0] = (int)eITEM.CRAFT_MATERIAL_FIRE;
+			res.ary_type[1] = (int)eITEM.CRAFT_MATERIAL_WATER;
+			res.ary_type[2] = (int)eITEM.CRAFT_MATERIAL_WIND;
 
-			res.ary_number[0] = this.AddItem((int)eITEM.MATERIAL_100, mat_3k);
-			res.ary_number[1] = this.AddItem((int)eITEM.MATERIAL_10, mat_2k);
-			res.ary_number[2] = this.AddItem((int)eITEM.MATERIAL_1, mat_1k);
+			res.ary_number[0] = this.AddItem((int)eITEM.CRAFT_MATERIAL_FIRE, mat_3k);
+			res.ary_number[1] = this.AddItem((int)eITEM.CRAFT_MATERIAL_WATER, mat_2k);
+			res.ary_number[2] = this.AddItem((int)eITEM.CRAFT_MATERIAL_WIND, mat_1k);
 
 			Log.Info(string.Format("total={0}, matC={1}, matB={2}, matA={3}", mat_total, mat_1k, mat_2k, mat_3k));
 
@@ -1494,9 +1494,9 @@ namespace Ord.Common.PlayerData
 				return res;
 			}
 
-			int chip_normal = m_item.GetValue((int)eITEM.KEY_NORMAL);
-			int chip_hard = m_item.GetValue((int)eITEM.KEY_HARD);
-			int chip_god = m_item.GetValue((int)eITEM.KEY_GOD);
+			int chip_normal = m_item.GetValue((int)eITEM.NORMAL_ENERGY_BOTTLE);
+			int chip_hard = m_item.GetValue((int)eITEM.HIGH_ENERGY_BOTTLE);
+			int chip_god = m_item.GetValue((int)eITEM.GOD_ENERGY_BOTTLE);
 
 			int item_n = quest.Energy_price_n;
 			int item_h = quest.Energy_price_h;

@@ -419,7 +419,7 @@ namespace Ord.Component.GameSystem
         }
 
         public Field(int fieldNo, ref Dictionary<int, clsEmMapCycle> dic_map, bool offline = false, FieldSetting setting = null,
-            Ord.Common.FieldMode mode = FieldMode.NORMAL, int event_id = 0, clsEmEvent emEvent = null, clsEmMatchRange matchRange = null, int max_user = 0,
+            Ord.Common.FieldMode mode = FieldMode.GodLevel, int event_id = 0, clsEmEvent emEvent = null, clsEmMatchRange matchRange = null, int max_user = 0,
             int enterable_time = 540 /*60秒短縮*/, int min_user = 1)
         {
             this.m_fieldNo = fieldNo;
@@ -729,19 +729,19 @@ namespace Ord.Component.GameSystem
                     switch (m_fieldMode)
                     {
                         // マラソンと神バトルはシステム的に同じ
-                        case FieldMode.NORMAL:
-                        case FieldMode.MOL:
+                        case FieldMode.GodLevel:
+                        case FieldMode.Marathon:
                             this.CalcGodLevel();
                             break;
 
-                        case FieldMode.GOD:
+                        case FieldMode.GodRank:
                             this.CalcGodRankPoint();
                             break;
 
-                        case FieldMode.CHALLENGE:
+                        case FieldMode.BestPoint3:
                             this.CalcBestPoint();
                             break;
-                        case FieldMode.CHALLENGE5:
+                        case FieldMode.BestPoint5:
                             this.CalcBestPoint(true);
                             break;
                     }
@@ -955,7 +955,7 @@ namespace Ord.Component.GameSystem
                     case eVICTORY_TYPE.VICTORY:
                         normal++;
                         break;
-                    case eVICTORY_TYPE.FAIL_FOUL:
+                    case eVICTORY_TYPE.PERFECT:
                         abnormal++;
                         break;
                 }
@@ -991,7 +991,7 @@ namespace Ord.Component.GameSystem
 
             if (abnormal > normal)
             {
-                rst.VictoryType = eVICTORY_TYPE.FAIL_FOUL;
+                rst.VictoryType = eVICTORY_TYPE.PERFECT;
             }
             else
             {
@@ -1238,7 +1238,7 @@ namespace Ord.Component.GameSystem
 
                     if (pds.m_event_gs != null)
                     {
-                        if (this.m_fieldMode == FieldMode.MOL)
+                        if (this.m_fieldMode == FieldMode.Marathon)
                         {
                             result.LastMarathonPoint = pds.m_event_gs.pt_0;
                             int boost = 1;
@@ -1286,7 +1286,7 @@ namespace Ord.Component.GameSystem
                     {
                         CheckChallenge(uid, result, pds, dat);
 
-                        if (this.m_fieldMode == FieldMode.MOL)
+                        if (this.m_fieldMode == FieldMode.Marathon)
                         {
                             result.event_is_open = true;//　これはイベント中の参加者にだけesマラソン画面開放
                             result.event_in_time = true;
@@ -1333,19 +1333,19 @@ namespace Ord.Component.GameSystem
                     packet.list_pt[index] = new int[5];
                     switch (this.FieldMode)
                     {
-                        case FieldMode.NORMAL://これはバトル終了後のスコア。
+                        case FieldMode.GodLevel://これはバトル終了後のスコア。
                             packet.list_score[index] = pds.m_event_gs.pt_0;
                             break;
-                        case FieldMode.GOD:
+                        case FieldMode.GodRank:
                             packet.list_score[index] = pds.m_event_gs.pt_0;
                             break;
-                        case FieldMode.CHALLENGE:
+                        case FieldMode.BestPoint3:
                             packet.list_score[index] = pds.m_event_gs.pt_0 + pds.m_event_gs.pt_1 + pds.m_event_gs.pt_2;
                             packet.list_pt[index][0] = pds.m_event_gs.pt_0;
                             packet.list_pt[index][1] = pds.m_event_gs.pt_1;
                             packet.list_pt[index][2] = pds.m_event_gs.pt_2;
                             break;
-                        case FieldMode.CHALLENGE5:
+                        case FieldMode.BestPoint5:
                             packet.list_score[index] = pds.m_event_gs.pt_0 + pds.m_event_gs.pt_1 + pds.m_event_gs.pt_2 + pds.m_event_gs.pt_3 + pds.m_event_gs.pt_4;
                             packet.list_pt[index][0] = pds.m_event_gs.pt_0;
                             packet.list_pt[index][1] = pds.m_event_gs.pt_1;
@@ -2384,6 +2384,19 @@ namespace Ord.Component.GameSystem
             }
 
             return res;
+        }
+
+        /// <summary>
+        /// The numbers of users in the field and in its anteroom, and the field's state (debug tool field list).
+        /// </summary>
+        public void GetFieldData(out byte fieldUser, out byte anteroomUser, out FieldState state)
+        {
+            lock (this.m_sync)
+            {
+                fieldUser = (byte)this.m_lstUser.Count;
+                anteroomUser = (byte)this.m_anteroom.m_lstUser.Count;
+                state = this.m_fieldState;
+            }
         }
 
         public ResDToolFieldDetail GetFieldDetail(ReqDToolFieldDetail req)

@@ -46,6 +46,7 @@ namespace Ord.Component.GameSystem
 
 		public void OfflineInitialize()
 		{
+			new Lobby();
 		}
 
 		/// <summary>

@@ -65,7 +65,7 @@ namespace Ord.Component.GameSystem
 
             if (victoryTeam == ownTeam)
             {
-                if (victoryType == eVICTORY_TYPE.eVICTORY_TYPE_BIG)
+                if (victoryType == eVICTORY_TYPE.PERFECT)
                 {
                     winPoint = godData.Big_victory_point;
                 }
@@ -76,7 +76,7 @@ namespace Ord.Component.GameSystem
             }
             else
             {
-                if (victoryType == eVICTORY_TYPE.eVICTORY_TYPE_BIG)
+                if (victoryType == eVICTORY_TYPE.PERFECT)
                 {
                     winPoint = godData.Big_defeat_point;
                 }
@@ -228,7 +228,7 @@ namespace Ord.Component.GameSystem
 
             if (victoryTeam == ownTeam)
             {
-                if (victoryType == eVICTORY_TYPE.eVICTORY_TYPE_BIG)
+                if (victoryType == eVICTORY_TYPE.PERFECT)
                 {
                     winPoint = eventRankData.Big_victory_point;
                 }
@@ -239,7 +239,7 @@ namespace Ord.Component.GameSystem
             }
             else
             {
-                if (victoryType == eVICTORY_TYPE.eVICTORY_TYPE_BIG)
+                if (victoryType == eVICTORY_TYPE.PERFECT)
                 {
                     winPoint = eventRankData.Big_defeat_point;
                 }
@@ -348,7 +348,7 @@ namespace Ord.Component.GameSystem
 
             if (victoryTeam == ownTeam)
             {
-                if( victoryType == eVICTORY_TYPE.eVICTORY_TYPE_BIG)
+                if( victoryType == eVICTORY_TYPE.PERFECT)
                 {
                     winPoint = godLevelData.Big_victory_level_point;
                 }
@@ -359,7 +359,7 @@ namespace Ord.Component.GameSystem
             }
             else
             {
-                if (victoryType == eVICTORY_TYPE.eVICTORY_TYPE_BIG)
+                if (victoryType == eVICTORY_TYPE.PERFECT)
                 {
                     winPoint = godLevelData.Big_defeat_level_point;
                 }

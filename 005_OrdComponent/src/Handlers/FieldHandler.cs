@@ -21,7 +21,7 @@ namespace Ord.Component.Handlers
             ResNewestUpdate res = new ResNewestUpdate();
             if (!req.IsValid)
             {
-                res.Result = (short)ResponseTypes.ERROR;
+                res.Result = (short)eRETURN_CODE.ERROR;
                 return res;
             }
 
@@ -30,7 +30,7 @@ namespace Ord.Component.Handlers
             // no field lookup happens for unknown users.
             if (!ServerData.Instance.m_GameParamMgr.TryGetFieldNo(userID, out fieldNo))
             {
-                res.Result = (short)ResponseTypes.ERROR;
+                res.Result = (short)eRETURN_CODE.ERROR;
                 return res;
             }
             
@@ -42,7 +42,7 @@ namespace Ord.Component.Handlers
             // reported as ERROR rather than passed on.
             if (res_2 == null)
             {
-                res.Result = (short)ResponseTypes.ERROR;
+                res.Result = (short)eRETURN_CODE.ERROR;
                 return res;
             }
             // On success the field's own response object replaces the default one, so its Result
@@ -57,14 +57,14 @@ namespace Ord.Component.Handlers
             ResUnitUpdate res = new ResUnitUpdate();
             if (!req.IsValid)
             {
-                res.Result = (short)ResponseTypes.ERROR;
+                res.Result = (short)eRETURN_CODE.ERROR;
                 return res;
             }
 
             int fieldNo = -1;
             if (!ServerData.Instance.m_GameParamMgr.TryGetFieldNo(userID, out fieldNo))
             {
-                res.Result = (short)ResponseTypes.ERROR;
+                res.Result = (short)eRETURN_CODE.ERROR;
                 return res;
             }
 
@@ -73,7 +73,7 @@ namespace Ord.Component.Handlers
             // response is sent back.
             if (!field.UnitUpdate(userID, req))
             {
-                res.Result = (short)ResponseTypes.ERROR;
+                res.Result = (short)eRETURN_CODE.ERROR;
                 return res;
             }
             return res;
@@ -85,14 +85,14 @@ namespace Ord.Component.Handlers
             ResAnteroomJoin res = new ResAnteroomJoin();
             if (!req.IsValid)
             {
-                res.Result = (short)ResponseTypes.ERROR;
+                res.Result = (short)eRETURN_CODE.ERROR;
                 return res;
             }
 
             int fieldNo = -1;
             if (!ServerData.Instance.m_GameParamMgr.TryGetFieldNo(userID, out fieldNo))
             {
-                res.Result = (short)ResponseTypes.ERROR;
+                res.Result = (short)eRETURN_CODE.ERROR;
                 return res;
             }
             
@@ -101,7 +101,7 @@ namespace Ord.Component.Handlers
             ResAnteroomJoin res_2 = field.AnteroomJoinUser(userID);
             if (res_2 == null)
             {
-                res.Result = (short)ResponseTypes.ERROR;
+                res.Result = (short)eRETURN_CODE.ERROR;
                 return res;
             }
             res = res_2;
@@ -114,14 +114,14 @@ namespace Ord.Component.Handlers
             ResFieldJoin res = new ResFieldJoin();
             if (!req.IsValid)
             {
-                res.Result = (short)ResponseTypes.ERROR;
+                res.Result = (short)eRETURN_CODE.ERROR;
                 return res;
             }
 
             int fieldNo = -1;
             if (!ServerData.Instance.m_GameParamMgr.TryGetFieldNo(userID, out fieldNo))
             {
-                res.Result = (short)ResponseTypes.ERROR;
+                res.Result = (short)eRETURN_CODE.ERROR;
                 return res;
             }
             
@@ -131,7 +131,7 @@ namespace Ord.Component.Handlers
             ResFieldJoin res_2 = field.FieldJoinUser(userID, req);
             if (res_2 == null)
             {
-                res.Result = (short)ResponseTypes.ERROR;
+                res.Result = (short)eRETURN_CODE.ERROR;
                 return res;
             }
             res = res_2;
@@ -144,14 +144,14 @@ namespace Ord.Component.Handlers
             ResFieldLeave res = new ResFieldLeave();
             if (!req.IsValid)
             {
-                res.Result = (short)ResponseTypes.ERROR;
+                res.Result = (short)eRETURN_CODE.ERROR;
                 return res;
             }
 
             int fieldNo = -1;
             if (!ServerData.Instance.m_GameParamMgr.TryGetFieldNo(userID, out fieldNo))
             {
-                res.Result = (short)ResponseTypes.ERROR;
+                res.Result = (short)eRETURN_CODE.ERROR;
                 return res;
             }
 
@@ -171,14 +171,14 @@ namespace Ord.Component.Handlers
             ResFieldState res = new ResFieldState();
             if (!req.IsValid)
             {
-                res.Result = (short)ResponseTypes.ERROR;
+                res.Result = (short)eRETURN_CODE.ERROR;
                 return res;
             }
 
             int fieldNo = -1;
             if (!ServerData.Instance.m_GameParamMgr.TryGetFieldNo(userID, out fieldNo))
             {
-                res.Result = (short)ResponseTypes.ERROR;
+                res.Result = (short)eRETURN_CODE.ERROR;
                 return res;
             }
             
@@ -186,7 +186,7 @@ namespace Ord.Component.Handlers
             ResFieldState res_2 = field.GetResFieldState();
             if (res_2 == null)
             {
-                res.Result = (short)ResponseTypes.ERROR;
+                res.Result = (short)eRETURN_CODE.ERROR;
                 return res;
             }
             res = res_2;
@@ -199,14 +199,14 @@ namespace Ord.Component.Handlers
             ResResultSubmit res = new ResResultSubmit();
             if (!req.IsValid)
             {
-                res.Result = (short)ResponseTypes.ERROR;
+                res.Result = (short)eRETURN_CODE.ERROR;
                 return res;
             }
 
             int fieldNo = -1;
             if (!ServerData.Instance.m_GameParamMgr.TryGetFieldNo(userID, out fieldNo))
             {
-                res.Result = (short)ResponseTypes.ERROR;
+                res.Result = (short)eRETURN_CODE.ERROR;
                 return res;
             }
 
@@ -223,14 +223,14 @@ namespace Ord.Component.Handlers
             ResBattleMember res = new ResBattleMember();
             if (!req.IsValid)
             {
-                res.Result = (short)ResponseTypes.ERROR;
+                res.Result = (short)eRETURN_CODE.ERROR;
                 return res;
             }
 
             int fieldNo = -1;
             if (!ServerData.Instance.m_GameParamMgr.TryGetFieldNo(userID, out fieldNo))
             {
-                res.Result = (short)ResponseTypes.ERROR;
+                res.Result = (short)eRETURN_CODE.ERROR;
                 return res;
             }
 
@@ -238,7 +238,7 @@ namespace Ord.Component.Handlers
             ResBattleMember res_2 = field.GetBattleMember();
             if (res_2 == null)
             {
-                res.Result = (short)ResponseTypes.ERROR;
+                res.Result = (short)eRETURN_CODE.ERROR;
                 return res;
             }
             res = res_2;
@@ -251,14 +251,14 @@ namespace Ord.Component.Handlers
             ResFightGauge res = new ResFightGauge();
             if (!req.IsValid)
             {
-                res.Result = (short)ResponseTypes.ERROR;
+                res.Result = (short)eRETURN_CODE.ERROR;
                 return res;
             }
 
             int fieldNo = -1;
             if (!ServerData.Instance.m_GameParamMgr.TryGetFieldNo(userID, out fieldNo))
             {
-                res.Result = (short)ResponseTypes.ERROR;
+                res.Result = (short)eRETURN_CODE.ERROR;
                 return res;
             }
 
@@ -275,14 +275,14 @@ namespace Ord.Component.Handlers
             ResStamp res = new ResStamp();
             if (!req.IsValid)
             {
-                res.Result = (short)ResponseTypes.ERROR;
+                res.Result = (short)eRETURN_CODE.ERROR;
                 return res;
             }
 
             int fieldNo = -1;
             if (!ServerData.Instance.m_GameParamMgr.TryGetFieldNo(userID, out fieldNo))
             {
-                res.Result = (short)ResponseTypes.ERROR;
+                res.Result = (short)eRETURN_CODE.ERROR;
                 return res;
             }
 
@@ -297,14 +297,14 @@ namespace Ord.Component.Handlers
             ResEmotion res = new ResEmotion();
             if (!req.IsValid)
             {
-                res.Result = (short)ResponseTypes.ERROR;
+                res.Result = (short)eRETURN_CODE.ERROR;
                 return res;
             }
 
             int fieldNo = -1;
             if (!ServerData.Instance.m_GameParamMgr.TryGetFieldNo(userID, out fieldNo))
             {
-                res.Result = (short)ResponseTypes.ERROR;
+                res.Result = (short)eRETURN_CODE.ERROR;
                 return res;
             }
 
@@ -319,14 +319,14 @@ namespace Ord.Component.Handlers
             ResSelectTroop res = new ResSelectTroop();
             if (!req.IsValid)
             {
-                res.Result = (short)ResponseTypes.ERROR;
+                res.Result = (short)eRETURN_CODE.ERROR;
                 return res;
             }
 
             int fieldNo = -1;
             if (!ServerData.Instance.m_GameParamMgr.TryGetFieldNo(userID, out fieldNo))
             {
-                res.Result = (short)ResponseTypes.ERROR;
+                res.Result = (short)eRETURN_CODE.ERROR;
                 return res;
             }
 
@@ -341,14 +341,14 @@ namespace Ord.Component.Handlers
             ResWeapon res = new ResWeapon();
             if (!req.IsValid)
             {
-                res.Result = (short)ResponseTypes.ERROR;
+                res.Result = (short)eRETURN_CODE.ERROR;
                 return res;
             }
 
             int fieldNo = -1;
             if (!ServerData.Instance.m_GameParamMgr.TryGetFieldNo(userID, out fieldNo))
             {
-                res.Result = (short)ResponseTypes.ERROR;
+                res.Result = (short)eRETURN_CODE.ERROR;
                 return res;
             }
 

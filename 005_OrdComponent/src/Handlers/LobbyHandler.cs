@@ -18,7 +18,7 @@ namespace Ord.Component.Handlers
             ResPingPong res = new ResPingPong();
             if (!req.IsValid)
             {
-                res.Result = (short)ResponseTypes.ERROR;
+                res.Result = (short)eRETURN_CODE.ERROR;
             }
             // The ping handler runs even for an invalid packet; only the reply's Result marks the
             // error.
@@ -31,7 +31,7 @@ namespace Ord.Component.Handlers
             ResLogin res = new ResLogin();
             if (!req.IsValid)
             {
-                res.Result = (short)ResponseTypes.ERROR;
+                res.Result = (short)eRETURN_CODE.ERROR;
                 Log.Error("LobbyHandler::ActLogin - Invalid Packet");
                 return res;
             }
@@ -43,7 +43,7 @@ namespace Ord.Component.Handlers
             if (ServerData.Instance.m_GameParamMgr.CheckEntryPass(userID, entryPass) != true)
             {
                 Log.Error(string.Format("LobbyHandler::ActLogin - EntryPass Error - uid={0}", userID));
-                res.Result = (short)ResponseTypes.ERROR;
+                res.Result = (short)eRETURN_CODE.ERROR;
                 return res;
             }
             // The peer is only tagged with the user ID after the parameters accept it, so a failed
@@ -56,7 +56,7 @@ namespace Ord.Component.Handlers
             else
             {
                 Log.Error("LobbyHandler::ActLogin - SetPeer Error - uid=" + userID);
-                res.Result = (short)ResponseTypes.ERROR;
+                res.Result = (short)eRETURN_CODE.ERROR;
             }
             return res;
         }

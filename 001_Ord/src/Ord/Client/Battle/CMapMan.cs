@@ -549,16 +549,16 @@ namespace Ord.Client.Battle
         UnityEngine.Object.Destroy(GameObject.Find("VectorCam"));
         this.GamePreparationMapLoadAfter();
       }
-      CRenderManager.InitPortalData(CObjPortal.GetPortal(eTEAMID.TEAM_WEST).GetDisplayModel(), CObjPortal.GetPortal(eTEAMID.TEAM_EAST).GetDisplayModel());
+      CRenderManager.InitPortalData(CObjPortal.GetPortal(eTEAMID.WEST_TEAM).GetDisplayModel(), CObjPortal.GetPortal(eTEAMID.EAST_TEAM).GetDisplayModel());
       if (!CMenuMan.Instance.IsQuest())
       {
-        CObjPortal.GetPortal(eTEAMID.TEAM_EAST).SetDisplay(true);
-        CObjPortal.GetPortal(eTEAMID.TEAM_WEST).SetDisplay(true);
+        CObjPortal.GetPortal(eTEAMID.EAST_TEAM).SetDisplay(true);
+        CObjPortal.GetPortal(eTEAMID.WEST_TEAM).SetDisplay(true);
       }
       else
       {
-        CObjPortal.GetPortal(eTEAMID.TEAM_EAST).SetDisplay(CMenuMan.Instance.QuestSetting.m_pePortals[2].m_bDisplay);
-        CObjPortal.GetPortal(eTEAMID.TEAM_WEST).SetDisplay(CMenuMan.Instance.QuestSetting.m_pePortals[3].m_bDisplay);
+        CObjPortal.GetPortal(eTEAMID.EAST_TEAM).SetDisplay(CMenuMan.Instance.QuestSetting.m_pePortals[2].m_bDisplay);
+        CObjPortal.GetPortal(eTEAMID.WEST_TEAM).SetDisplay(CMenuMan.Instance.QuestSetting.m_pePortals[3].m_bDisplay);
         if (CMenuMan.Instance.QuestSetting.m_bBPGaugeInitialSet)
           this.m_pfFightGauge[2] = this.m_pfLastFightGauge[2] = CMenuMan.Instance.QuestSetting.m_iBPGaugeInitialValue;
         if (CMenuMan.Instance.QuestSetting.m_bAllyBPGaugeInitialSet)
@@ -689,9 +689,9 @@ namespace Ord.Client.Battle
               // when slot 2 last scored strictly earlier than slot 3; equal ticks give it to
               // TEAM_WEST.
               if (this.m_piLastAddFightGaugeAT[2] < this.m_piLastAddFightGaugeAT[3])
-                this.FightGaugeDamage(eTEAMID.TEAM_EAST, 1.0, true);
+                this.FightGaugeDamage(eTEAMID.EAST_TEAM, 1.0, true);
               else
-                this.FightGaugeDamage(eTEAMID.TEAM_WEST, 1.0, true);
+                this.FightGaugeDamage(eTEAMID.WEST_TEAM, 1.0, true);
             }
             // Called after any tie-break point has been added.
             CCLConnect.Instance.EndGameField();
@@ -758,19 +758,19 @@ namespace Ord.Client.Battle
         // The server figure covers both teams, so 20 gives 10 per team.
         if (CGameParam.Instance.Party.PartyMaxReferServer)
           return CCLConnect.Listener.PartyMax / 2;
-        if (eTeam == eTEAMID.TEAM_EAST)
+        if (eTeam == eTEAMID.EAST_TEAM)
           return CGameParam.Instance.Party.MaxEast;
         return CGameParam.Instance.Party.MaxWest;
       }
-      if (eTeam == eTEAMID.TEAM_EAST)
+      if (eTeam == eTEAMID.EAST_TEAM)
         return CMenuMan.Instance.QuestSetting.m_iMaxPartyEast;
       return CMenuMan.Instance.QuestSetting.m_iMaxPartyWest;
     }
 
     public void AllPartiesSpawn()
     {
-      int partyNumMax1 = this.GetPartyNumMax(eTEAMID.TEAM_EAST);
-      int partyNumMax2 = this.GetPartyNumMax(eTEAMID.TEAM_WEST);
+      int partyNumMax1 = this.GetPartyNumMax(eTEAMID.EAST_TEAM);
+      int partyNumMax2 = this.GetPartyNumMax(eTEAMID.WEST_TEAM);
       if (CMenuMan.Instance.IsQuest())
       {
         this.m_fOverScorePoint = (double) CGameParam.Instance.Gauge.OverScorePoint[0];
@@ -817,10 +817,10 @@ namespace Ord.Client.Battle
         string key = CDef.PartyID_ItoS(index);
         // IDs 0 to 14 are TEAM_WEST and 15 to 29 TEAM_EAST. Each team is filled in ID order until
         // its GetPartyNumMax cap is reached.
-        eTEAMID eTeam = index >= 15 ? eTEAMID.TEAM_EAST : eTEAMID.TEAM_WEST;
-        if (eTeam != eTEAMID.TEAM_EAST || CPartyAgent.GetPartyNumber(eTEAMID.TEAM_EAST) < partyNumMax1)
+        eTEAMID eTeam = index >= 15 ? eTEAMID.EAST_TEAM : eTEAMID.WEST_TEAM;
+        if (eTeam != eTEAMID.EAST_TEAM || CPartyAgent.GetPartyNumber(eTEAMID.EAST_TEAM) < partyNumMax1)
         {
-          if (eTeam != eTEAMID.TEAM_WEST || CPartyAgent.GetPartyNumber(eTEAMID.TEAM_WEST) < partyNumMax2)
+          if (eTeam != eTEAMID.WEST_TEAM || CPartyAgent.GetPartyNumber(eTEAMID.WEST_TEAM) < partyNumMax2)
           {
             // The ray starts one unit above the highest collision point and goes straight down, so
             // the party lands on the first surface under its received X and Z. A miss raises an
@@ -847,9 +847,9 @@ namespace Ord.Client.Battle
       this.m_lsSendNotify.Clear();
       for (int index1 = 0; index1 < 30; ++index1)
       {
-        eTEAMID team = eTEAMID.TEAM_WEST;
+        eTEAMID team = eTEAMID.WEST_TEAM;
         if (index1 >= 15)
-          team = eTEAMID.TEAM_EAST;
+          team = eTEAMID.EAST_TEAM;
         Vector3d pos;
         double angle;
         CMapMan.GetInitialPartyPos(index1, team, out pos, out angle);
@@ -1004,7 +1004,7 @@ namespace Ord.Client.Battle
     public bool EnableAddBP(eTEAMID eTeam)
     {
       // In quests, m_bBPGaugeNoAdd freezes TEAM_EAST and m_bAllyBPGaugeNoAdd freezes TEAM_WEST.
-      if (CMenuMan.Instance.IsQuest() && (CMenuMan.Instance.QuestSetting.m_bBPGaugeNoAdd && eTeam == eTEAMID.TEAM_EAST || CMenuMan.Instance.QuestSetting.m_bAllyBPGaugeNoAdd && eTeam == eTEAMID.TEAM_WEST))
+      if (CMenuMan.Instance.IsQuest() && (CMenuMan.Instance.QuestSetting.m_bBPGaugeNoAdd && eTeam == eTEAMID.EAST_TEAM || CMenuMan.Instance.QuestSetting.m_bAllyBPGaugeNoAdd && eTeam == eTEAMID.WEST_TEAM))
         return false;
       return true;
     }
@@ -1114,13 +1114,13 @@ namespace Ord.Client.Battle
     public void SetVictoryTeam()
     {
       if (this.m_pfFightGauge[2] >= (double) CMenuMan.Instance.MapSetting.GetFightGaugeHP())
-        this.m_eVictoryTeam = eTEAMID.TEAM_EAST;
+        this.m_eVictoryTeam = eTEAMID.EAST_TEAM;
       else if (this.m_pfFightGauge[3] >= (double) CMenuMan.Instance.MapSetting.GetFightGaugeHP())
-        this.m_eVictoryTeam = eTEAMID.TEAM_WEST;
+        this.m_eVictoryTeam = eTEAMID.WEST_TEAM;
       else if (this.m_pfFightGauge[2] >= this.m_pfFightGauge[3])
-        this.m_eVictoryTeam = eTEAMID.TEAM_EAST;
+        this.m_eVictoryTeam = eTEAMID.EAST_TEAM;
       else if (this.m_pfFightGauge[3] >= this.m_pfFightGauge[2])
-        this.m_eVictoryTeam = eTEAMID.TEAM_WEST;
+        this.m_eVictoryTeam = eTEAMID.WEST_TEAM;
     }
 
     public eTEAMID GetVictoryTeam()
@@ -1136,7 +1136,7 @@ namespace Ord.Client.Battle
     {
       if (Mathd.Abs(this.m_pfFightGauge[2] - this.m_pfFightGauge[3]) >= this.m_fOverScoreDiff)
         return eVICTORY_TYPE.PERFECT;
-      return eVICTORY_TYPE.CLEAR;
+      return eVICTORY_TYPE.VICTORY;
     }
 
     /// <summary>

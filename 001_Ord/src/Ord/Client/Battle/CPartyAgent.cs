@@ -329,9 +329,9 @@ namespace Ord.Client.Battle
 			// Party IDs 0 to 14 belong to blue and 15 and above to red. NPCSummon_Think_Init uses
 			// the same split of 15.
 			if (iPartyID >= 15) {
-				return eTEAMID.TEAM_RED;
+				return eTEAMID.EAST_TEAM;
 			} else {
-				return eTEAMID.TEAM_BLUE;
+				return eTEAMID.WEST_TEAM;
 			}
 		}
 
@@ -356,7 +356,7 @@ namespace Ord.Client.Battle
 		{
 			// Counts for NONE or any other team value fall back to the total number of registered
 			// parties.
-			if (eTeam == eTEAMID.TEAM_BLUE || eTeam == eTEAMID.TEAM_RED) {
+			if (eTeam == eTEAMID.WEST_TEAM || eTeam == eTEAMID.EAST_TEAM) {
 				return (CPartyAgent.s_piPartyNum[(int)eTeam]);
 			} else {
 				return (CPartyAgent.s_dtAgentsAll.Count);
@@ -546,8 +546,8 @@ namespace Ord.Client.Battle
 		static public void DecideAceParty ()
 		{
 			// -1 means "no ace", which also covers the cases where this method returns early.
-			s_piPartyAce[(int)eTEAMID.TEAM_RED] = -1;
-			s_piPartyAce[(int)eTEAMID.TEAM_BLUE] = -1;
+			s_piPartyAce[(int)eTEAMID.EAST_TEAM] = -1;
+			s_piPartyAce[(int)eTEAMID.WEST_TEAM] = -1;
 
 			// Before AceTime seconds of match time have passed, or in a quest that hides the
 			// crown, no ace is chosen. AbsTime counts fixed steps and SPAN is the seconds per
@@ -570,7 +570,7 @@ namespace Ord.Client.Battle
 				if (iBp <= 0) {
 					continue;
 				}
-				if (cParty.m_eTeam == eTEAMID.TEAM_RED) {
+				if (cParty.m_eTeam == eTEAMID.EAST_TEAM) {
 					if (iRedAceBP > iBp) {
 						continue;
 					}
@@ -581,7 +581,7 @@ namespace Ord.Client.Battle
 						continue;
 					}
 					cRedAce = cParty;
-					s_piPartyAce[(int)eTEAMID.TEAM_RED] = cParty.m_iPartyID;
+					s_piPartyAce[(int)eTEAMID.EAST_TEAM] = cParty.m_iPartyID;
 					iRedAceBP = iBp;
 				} else {
 					if (iBlueAceBP > iBp) {
@@ -591,7 +591,7 @@ namespace Ord.Client.Battle
 						continue;
 					}
 					cBlueAce = cParty;
-					s_piPartyAce[(int)eTEAMID.TEAM_BLUE] = cParty.m_iPartyID;
+					s_piPartyAce[(int)eTEAMID.WEST_TEAM] = cParty.m_iPartyID;
 					iBlueAceBP = iBp;
 				}
 			}
@@ -603,12 +603,12 @@ namespace Ord.Client.Battle
 				// decisions in which the party was ace.
 				cRedAce.AddAceCount();
 				bIsRedAce = true;
-				iRedPartyIconNo = s_piPartyAce[(int)eTEAMID.TEAM_RED];
+				iRedPartyIconNo = s_piPartyAce[(int)eTEAMID.EAST_TEAM];
 			}
 			if (cBlueAce != null) {
 				cBlueAce.AddAceCount();
 				bIsBlueAce = true;
-				iBluePartyIconNo = s_piPartyAce[(int)eTEAMID.TEAM_BLUE];
+				iBluePartyIconNo = s_piPartyAce[(int)eTEAMID.WEST_TEAM];
 			}
 			// The crown is drawn only when there is a local player, since its color depends on the
 			// local team.
@@ -4231,7 +4231,7 @@ namespace Ord.Client.Battle
 			}
 
 			if (GetFightingUnits() > 0) {
-				CRenderManager.Telop.SetRespawnTelop(false, string.Empty, eTEAMID.TEAM_RED, string.Empty, string.Empty, string.Empty, string.Empty);
+				CRenderManager.Telop.SetRespawnTelop(false, string.Empty, eTEAMID.EAST_TEAM, string.Empty, string.Empty, string.Empty, string.Empty);
 			}
 			bool		bShowMove = false;
 			bool		bTouchMove = false;
@@ -4294,7 +4294,7 @@ namespace Ord.Client.Battle
 			s_bIsBackToPortal = false;
 
 			// テロップOFF
-			CRenderManager.Telop.SetRespawnTelop(false, string.Empty, eTEAMID.TEAM_RED, string.Empty, string.Empty, string.Empty, string.Empty);
+			CRenderManager.Telop.SetRespawnTelop(false, string.Empty, eTEAMID.EAST_TEAM, string.Empty, string.Empty, string.Empty, string.Empty);
 		}
 
 		//**************************************************

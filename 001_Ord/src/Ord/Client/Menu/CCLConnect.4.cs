@@ -477,7 +477,7 @@ namespace Ord.Client.Menu
             {
                 result = new GAME_RESULT()
                 {
-                    VictoryTeam = eTEAMID.NON_TEAM
+                    VictoryTeam = eTEAMID.NULL_TEAM
                 };
             }
             else

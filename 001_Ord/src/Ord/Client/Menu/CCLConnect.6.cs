@@ -483,7 +483,7 @@ namespace Ord.Client.Menu
                         issue = eERROR_ISSUE_B.ISSUE_EV_FORCED_LEAVE_REQEST_TIMEOUT;
                         break;
 
-                    case eFORCELEAVE_CAUSE.FORCE_CLOSE:
+                    case eFORCELEAVE_CAUSE.CLOSE:
                         issue = eERROR_ISSUE_B.ISSUE_EV_FORCED_LEAVE_FORCE_CLOSE;
                         break;
                 }

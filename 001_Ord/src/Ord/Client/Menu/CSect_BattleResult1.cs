@@ -135,7 +135,7 @@ namespace Ord.Client.Menu {
 		private void SetScoreData() {
 			if( CMenuMan.Instance.BattleMode != eBATTLEMODE.TRAINING ) {
 				switch( CCLConnect.Listener.FieldMode ) {
-				case FieldMode.GROUP:
+				case FieldMode.GodRank:
 					int RankP = CCLConnect.Listener.GameResult.RankPoint;
 					// Negative rank points are clamped to 0, so a loss never lowers the stored
 					// total; for example -5 adds 0 and 12 adds 12.
@@ -146,7 +146,7 @@ namespace Ord.Client.Menu {
 				case FieldMode.EVENT:
 				case FieldMode.GROUP_EVENT:
 					break;
-				case FieldMode.COMMON:
+				case FieldMode.GodLevel:
 				default:
 
 					int GodLevel = CCLConnect.Instance.ScoreData.GetScore( eREFER_CATEGORY.RANKING, 41 );
@@ -199,7 +199,7 @@ namespace Ord.Client.Menu {
 		private void SetSNSData() {
 			if( CMenuMan.Instance.BattleMode != eBATTLEMODE.TRAINING ) {
 				switch( CCLConnect.Listener.FieldMode ) {
-				case FieldMode.GROUP:
+				case FieldMode.GodRank:
 				case FieldMode.GROUP_EVENT:
 					break;
 				case FieldMode.EVENT:
@@ -216,7 +216,7 @@ namespace Ord.Client.Menu {
 						CLobiRecController.Instance.Meta.SetBattleResult( eBattleResult.DEFEAT );
 					}
 					break;
-				case FieldMode.COMMON:
+				case FieldMode.GodLevel:
 				default:
 					CLobiRecController.Instance.Meta.SetBattlePoint( CCLConnect.Listener.GameResult.BattlePoint );
 					CLobiRecController.Instance.Meta.SetResultRank( CBattleResultManager.Instance.m_PlayerRank );

@@ -78,7 +78,7 @@ namespace Ord.Client.Menu
 
 				CBattleResultManager.Instance.SetEventPersonalResultData(
 					CCLConnect.Listener.JoinTeamID == CCLConnect.Listener.GameResult.VictoryTeam,
-					CCLConnect.Listener.GameResult.VictoryType == eVICTORY_TYPE.CONCEDE,
+					CCLConnect.Listener.GameResult.VictoryType == eVICTORY_TYPE.PERFECT,
 					CCLConnect.Listener.GameResult.BattlePoint,
 					CCLConnect.Listener.GameResult.EventPoint,
 					CCLConnect.Listener.GameResult.LastBestPoint1,

@@ -100,10 +100,10 @@ namespace Ord.Client.Menu {
 				case FieldMode.GROUP_EVENT:
 					CMenuMan.Instance.ChangeSect( "CSect_BattleResult_EventPersonal" );
 					break;
-				case FieldMode.GROUP:
+				case FieldMode.GodRank:
 					CMenuMan.Instance.ChangeSect( "CSect_BattleResult_WorldPersonal_GodRank" );
 					break;
-				case FieldMode.COMMON:
+				case FieldMode.GodLevel:
 				default:
 					CMenuMan.Instance.ChangeSect( "CSect_BattleResult_WorldPersonal_GodLevel" );
 					break;

@@ -113,7 +113,7 @@ namespace Ord.Client.Menu {
 					}
 
 					if( CMenuMan.Instance.IsQuest() == false && CMenuMan.Instance.BattleMode != eBATTLEMODE.TRAINING ) {
-						if( CCLConnect.Listener.FieldMode == FieldMode.COMMON ) {
+						if( CCLConnect.Listener.FieldMode == FieldMode.GodLevel ) {
 							OpenPurchaseInformationBanner();
 						}
 					}

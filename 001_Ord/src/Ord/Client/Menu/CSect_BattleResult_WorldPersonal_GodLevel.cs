@@ -67,7 +67,7 @@ namespace Ord.Client.Menu
 				// the result's victory team, and a concede is passed separately.
 				CBattleResultManager.Instance.SetPersonalGodLevelResultData(
 					CCLConnect.Listener.JoinTeamID == CCLConnect.Listener.GameResult.VictoryTeam,
-					CCLConnect.Listener.GameResult.VictoryType == eVICTORY_TYPE.CONCEDE,
+					CCLConnect.Listener.GameResult.VictoryType == eVICTORY_TYPE.PERFECT,
 					CCLConnect.Listener.GameResult.BattlePoint,
 					CCLConnect.Listener.GameResult.LastLevel,
 					CCLConnect.Listener.GameResult.Level,

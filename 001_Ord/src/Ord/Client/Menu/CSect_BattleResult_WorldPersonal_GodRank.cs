@@ -62,7 +62,7 @@ namespace Ord.Client.Menu
 					// gives 20; the rank-up threshold comes from the previous rank's master row.
 					CBattleResultManager.Instance.SetPersonalGodRankResultData(
 						CCLConnect.Listener.JoinTeamID == CCLConnect.Listener.GameResult.VictoryTeam,
-						CCLConnect.Listener.GameResult.VictoryType == eVICTORY_TYPE.CONCEDE,
+						CCLConnect.Listener.GameResult.VictoryType == eVICTORY_TYPE.PERFECT,
 						CCLConnect.Listener.GameResult.BattlePoint,
 						CCLConnect.Listener.GameResult.RankPoint - CCLConnect.Listener.GameResult.LastRankPoint,
 						( eGOD_RANK_NAME )CCLConnect.Listener.GameResult.LastGodRank,

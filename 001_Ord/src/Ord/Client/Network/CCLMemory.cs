@@ -232,7 +232,7 @@ namespace Ord.Client.Network
             m_joinPartyID = -1;   /*!< join_power.n_no */
             m_fieldRandomSeed = 0;      /*!< DroolsTestMatch_PowerMap.random_seed */
             m_isInJoinPlayer = false;      /*!< a_listInJoinPlayer内にあるか */
-            m_FieldMode = FieldMode.None;           /*!< フィールドモード */
+            m_FieldMode = FieldMode.Unknown;           /*!< フィールドモード */
 
             m_currentUser.Clear();
             // Count is 0 after Clear, so this always fills slots 0 to 29 with empty strings and

@@ -202,12 +202,12 @@ namespace Ord.Client.Network
                         }
                         ServerData.Instance.m_PlayerDataMgr.AddPlayerData(res.user_id, playerData);
 
-                        eTeamAllocType eAloc = eTeamAllocType.NONE;
+                        eTeamAllocType eAloc = eTeamAllocType.Normal;
                         // The RedTeam debug switch forces the red allocation. Otherwise no
                         // allocation type is given.
                         if (CDebugParam.Instance.RedTeam)
                         {
-                            eAloc = eTeamAllocType.RED;
+                            eAloc = eTeamAllocType.NoMix;
                         }
                         FieldCtrl.Instance.AddOfflineField(res.room_no, eAloc);
                         // Awake rejects a second instance, so entering again without leaving logs

@@ -108,11 +108,11 @@ namespace Ord.Client.Render
                     {
                         switch (team)
                         {
-                            case eTEAMID.Team_West:
+                            case eTEAMID.WEST_TEAM:
                                 materials[j] = setting.MatSetAry[j].m_WestColorMaterial;
                                 break;
 
-                            case eTEAMID.Team_East:
+                            case eTEAMID.EAST_TEAM:
                                 materials[j] = setting.MatSetAry[j].m_EastColorMaterial;
                                 break;
 
@@ -215,7 +215,7 @@ namespace Ord.Client.Render
                         this.SetGimmickObjectMaterial(this.m_eBelongTeam);
                         this.SetGimmickGettingEffectColor(this.m_eBelongTeam);
                         this.m_LastHoldingTeam = this.m_eBelongTeam;
-                        if ((this.m_eBelongTeam == eTEAMID.Team_East) || (this.m_eBelongTeam == eTEAMID.Team_West))
+                        if ((this.m_eBelongTeam == eTEAMID.EAST_TEAM) || (this.m_eBelongTeam == eTEAMID.WEST_TEAM))
                         {
                             this.ResetAnimatorParam();
                             this.PlayIdle();

@@ -179,7 +179,7 @@ namespace Ord.Client.Render
                     padestalMate = this.m_NeutralColorMaterial;
                     break;
 
-                case eTEAMID.Team_East:
+                case eTEAMID.EAST_TEAM:
                     material[0] = this.m_EastColorMaterial;
                     material[1] = this.m_EastShineColorMaterial;
                     materialArray2[0] = this.m_EastColor2Material;
@@ -189,7 +189,7 @@ namespace Ord.Client.Render
                     padestalMate = this.m_EastColorMaterial;
                     break;
 
-                case eTEAMID.Team_West:
+                case eTEAMID.WEST_TEAM:
                     material[0] = this.m_WestColorMaterial;
                     material[1] = this.m_WestShineColorMaterial;
                     materialArray2[0] = this.m_WestColor2Material;

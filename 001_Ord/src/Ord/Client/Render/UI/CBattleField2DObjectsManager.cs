@@ -562,7 +562,7 @@ namespace Ord.Client.Render.UI {
                 // The crown objects are chosen by the player's team, not by map side. When the
                 // player is not on TEAM_WEST the two are swapped, so the "west" arguments always
                 // drive the player's own crown and the "east" arguments the opponent's.
-                if ( CRenderData.PlayerScoreData.m_eTeam == eTEAMID.TEAM_WEST ) {
+                if ( CRenderData.PlayerScoreData.m_eTeam == eTEAMID.WEST_TEAM ) {
                     westTransform = m_WestAceCrownTrans;
                     eastTransform = m_EastAceCrownTrans;
                 }

@@ -226,14 +226,14 @@ namespace Ord.Client.Render.UI
 				int eastCount = 0;
 				for( int i = 0; i < m_cRankingData.Length; i++ )
 				{
-					if( m_cRankingData[i].m_eTeam == eTEAMID.WEST )
+					if( m_cRankingData[i].m_eTeam == eTEAMID.WEST_TEAM )
 					{
 						// Stale slots past westCount keep last frame's references. The loop below
 						// hides them only through the GetPartyNumMax limit.
 						m_cWestRankingData[westCount] =	m_cRankingData[i];
 						westCount++;
 					}
-					else if(m_cRankingData[i].m_eTeam == eTEAMID.EAST )
+					else if(m_cRankingData[i].m_eTeam == eTEAMID.EAST_TEAM )
 					{
 						m_cEastRankingData[eastCount] = m_cRankingData[i];
 						eastCount++;
@@ -245,7 +245,7 @@ namespace Ord.Client.Render.UI
 				//--------------------------
 				for( int i = 0; i < m_cWestRankingData.Length; i++ )
 				{
-					if( i < CMapMan.Instance.GetPartyNumMax( eTEAMID.WEST ) )
+					if( i < CMapMan.Instance.GetPartyNumMax( eTEAMID.WEST_TEAM ) )
 					{
 						// The points are passed battle-then-capture into parameters named
 						// capPt-then-battlePt. Only their sum is used, so the order does not
@@ -268,7 +268,7 @@ namespace Ord.Client.Render.UI
 				//--------------------------
 				for( int i = 0; i < m_cEastRankingData.Length; i++ )
 				{
-					if( i < CMapMan.Instance.GetPartyNumMax( eTEAMID.EAST ) )
+					if( i < CMapMan.Instance.GetPartyNumMax( eTEAMID.EAST_TEAM ) )
 					{
 						m_dicEastBoardItems[i].SetBoardData( m_cEastRankingData[i].m_UserName,
 																	m_cEastRankingData[i].m_BattlePt,
@@ -320,7 +320,7 @@ namespace Ord.Client.Render.UI
 				m_BoardMainObject.SetActive( true );
 				
 				// 使用する背景を変更する
-				int maxNum = Mathf.Max(CMapMan.Instance.GetPartyNumMax(eTEAMID.WEST), CMapMan.Instance.GetPartyNumMax(eTEAMID.EAST));
+				int maxNum = Mathf.Max(CMapMan.Instance.GetPartyNumMax(eTEAMID.WEST_TEAM), CMapMan.Instance.GetPartyNumMax(eTEAMID.EAST_TEAM));
 				
 				// The frame currently shown is hidden first, so only one background is ever
 				// active.

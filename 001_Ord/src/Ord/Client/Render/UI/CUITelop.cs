@@ -689,7 +689,7 @@ namespace Ord.Client.Render.UI
 		}
 
 		// 撃滅リスポーンテロップ
-		public void SetRespawnTelop( bool isRender, string message = "", eTEAMID team = eTEAMID.EAST, string icon = "", string killMessage = "", string killedIcon = "", string killEnemyUnitName = "" )
+		public void SetRespawnTelop( bool isRender, string message = "", eTEAMID team = eTEAMID.EAST_TEAM, string icon = "", string killMessage = "", string killedIcon = "", string killEnemyUnitName = "" )
 		{
 			// フィルム演出＆メッセージONのタイミング情報
 			this.RespawnTelop = isRender;
@@ -709,10 +709,10 @@ namespace Ord.Client.Render.UI
 			Color color;
 			switch( team )
 			{
-			    case( eTEAMID.WEST ):
+			    case( eTEAMID.WEST_TEAM ):
 				    color = m_WestNarrationColor;
 				    break;
-			    case( eTEAMID.EAST ):
+			    case( eTEAMID.EAST_TEAM ):
 				    color = m_EastNarrationColor;
 				    break;
 			    default:
@@ -934,11 +934,11 @@ namespace Ord.Client.Render.UI
 			m_NarrationOrderList.Enqueue( telopObj );
 
 			// ポップリストへ追加
-			if( team == eTEAMID.WEST )
+			if( team == eTEAMID.WEST_TEAM )
 			{
 				m_NarrationPopOrderListWest.Enqueue( telopObj );
 			}
-			else if( team == eTEAMID.EAST )
+			else if( team == eTEAMID.EAST_TEAM )
 			{
 				m_NarrationPopOrderListEast.Enqueue( telopObj );
 			}
@@ -955,10 +955,10 @@ namespace Ord.Client.Render.UI
 			Color color;
 			switch( team )
 			{
-			    case( eTEAMID.WEST ):
+			    case( eTEAMID.WEST_TEAM ):
 				    color = m_WestNarrationColor;
 				    break;
-			    case( eTEAMID.EAST ):
+			    case( eTEAMID.EAST_TEAM ):
 				    color = m_EastNarrationColor;
 				    break;
 			    default:
@@ -1316,11 +1316,11 @@ namespace Ord.Client.Render.UI
 			obj.GetComponent<TweenPosition>().from = anchorFromPos;
 
 			// 行き先
-			if( CRenderData.PlayerScoreData.m_eTeam == eTEAMID.WEST )
+			if( CRenderData.PlayerScoreData.m_eTeam == eTEAMID.WEST_TEAM )
 			{
 				obj.GetComponent<TweenPosition>().to = m_GetBPBluePointTo;
 			}
-			else if( CRenderData.PlayerScoreData.m_eTeam == eTEAMID.EAST )
+			else if( CRenderData.PlayerScoreData.m_eTeam == eTEAMID.EAST_TEAM )
 			{
 				obj.GetComponent<TweenPosition>().to = m_GetBPRedPointTo;
 			}
@@ -1351,7 +1351,7 @@ namespace Ord.Client.Render.UI
 
 			GameObject obj;
 			// Any team other than WEST, including NEUTRAL, uses the Red banner.
-			if( team == eTEAMID.WEST )
+			if( team == eTEAMID.WEST_TEAM )
 			{
 				obj = m_AnchorCenter.FindChild( "PointExceed/Blue" ).gameObject;
 			}
