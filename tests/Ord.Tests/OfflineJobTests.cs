@@ -1,0 +1,109 @@
+using System.Collections.Generic;
+using System.Linq;
+using Garnorex.Photon.Packet;
+using Ord.Common;
+using Ord.Common.Packet;
+using Ord.Common.PlayerData;
+using Ord.Component.GameSystem;
+using Xunit;
+
+namespace Ord.Tests
+{
+	/// <summary>
+	/// The jobs of the offline server, through the handlers as the client's offline mode calls them.
+	/// </summary>
+	public class OfflineJobTests
+	{
+		[Fact]
+		public void PingIsAnswered()
+		{
+			var server = new OfflineServer();
+			ResPingPong res = OfflineServer.Call(new ReqPingPong(), server.Lobby.ActPingPong);
+			Assert.Equal(0, res.Result);
+		}
+
+		[Fact]
+		public void LoginTakesOnlyTheEntryPass()
+		{
+			var server = new OfflineServer();
+			Assert.Equal((short)eRETURN_CODE.ERROR, server.Login("wrong").Result);
+			Assert.Equal(0, server.ClientPeer.UserID);
+
+			Assert.Equal(0, server.Login().Result);
+			Assert.Equal(server.UserID, server.ClientPeer.UserID);
+		}
+
+		[Fact]
+		public void AnteroomFieldUnitStateAndLeave()
+		{
+			var server = new OfflineServer();
+			ResFieldJoin join = server.Join();
+			Assert.Equal(0, join.Result);
+			Assert.Equal(eTEAMID.WEST_TEAM, join.team_id);
+			Assert.Equal(FieldMode.FieldMode_1P, join.field_mode);
+			// The first user in the field is asked for the initial positions.
+			Assert.Contains(server.ClientPeer.Events, e => e is EvInitPos);
+
+			Assert.Equal(0, server.UnitUpdate((byte)join.party_no, 120).Result);
+			ResFieldState state = server.FieldState();
+			Assert.Equal(FieldState.WAIT, state.state);
+			Assert.Equal(server.UserID, state.list_user[join.party_no]);
+			Assert.Equal((byte)ePLAYERTYPE.HUMAN_PLAYER, state.list_player_type[join.party_no]);
+
+			Assert.Equal(0, server.Leave().Result);
+			Assert.Equal(0, server.ClientPeer.UserID);
+			Assert.Null(FieldCtrl.Instance.GetField(OfflineServer.FieldNo));
+			Assert.Equal((short)eRETURN_CODE.ERROR, server.FieldState().Result);
+		}
+
+		[Fact]
+		public void BattleRunsToItsResult()
+		{
+			var server = new OfflineServer();
+			ResFieldJoin join = server.Join();
+			server.UnitUpdate((byte)join.party_no, 120);
+
+			FieldCtrl.Instance.OfflineUpdate();
+			Assert.Equal(FieldState.GAME, server.FieldState().state);
+			Assert.Contains(server.ClientPeer.Events, e => e is EvReadyGame);
+			FieldCtrl.Instance.OfflineUpdate();
+			Assert.Equal(0, server.UnitUpdate((byte)join.party_no, 130).Result);
+
+			var submit = new ReqResultSubmit { victory_team = join.team_id, victory_type = eVICTORY_TYPE.PERFECT, battle_point = 500, rank = 1 };
+			Assert.Equal(0, OfflineServer.Call(submit, r => server.Field.ActResultSubmit(server.UserID, r)).Result);
+			for (int i = 0; i < 5 && !server.ClientPeer.Events.Any(e => e is EvResult); i++)
+			{
+				FieldCtrl.Instance.OfflineUpdate();
+			}
+
+			// The client reads the result event back from its packet.
+			var result = new EvResult();
+			Assert.True(result.SetValue(server.ClientPeer.Events.OfType<EvResult>().Last().GetPacket()));
+			var game = new GAME_RESULT();
+			result.GetPoint(ref game);
+			Assert.Equal(join.team_id, result.victory_team);
+			Assert.Equal(eVICTORY_TYPE.PERFECT, result.victory_type);
+			Assert.Equal(500, game.BattlePoint);
+			Assert.Equal(server.UserID, game.SubmitUser);
+			Assert.Equal(FieldState.WAIT, server.FieldState().state);
+		}
+
+		[Fact]
+		public void PacketCollectionIsStoredAndReadBack()
+		{
+			var collection = new PacketCollection();
+			collection.StorePackets(new PacketBase[] { new EvForcedLeave { cause = eFORCELEAVE_CAUSE.CLOSE }, new ReqFieldJoin { check_id = 3 } });
+
+			var received = new PacketCollection();
+			Assert.True(received.SetValue(collection.GetPacket()));
+			PacketCollection.EventData[] events = received.GetEventDataArray();
+			Assert.True(received.IsValid);
+
+			var leave = new EvForcedLeave();
+			Assert.True(leave.SetValue(events[0].Parameters));
+			Assert.Equal(eFORCELEAVE_CAUSE.CLOSE, leave.cause);
+			Assert.Equal(new ReqFieldJoin().Code, events[1].Code);
+			Assert.Equal(3, new ReqFieldJoin(events[1].Parameters).check_id);
+		}
+	}
+}
