@@ -17,75 +17,85 @@ namespace Ord.Tests
 		[Fact]
 		public void PingIsAnswered()
 		{
-			var server = new OfflineServer();
-			ResPingPong res = OfflineServer.Call(new ReqPingPong(), server.Lobby.ActPingPong);
+			var user = new OfflineServer().Enter();
+			ResPingPong res = OfflineServer.Call(new ReqPingPong(), user.Server.Lobby.ActPingPong);
 			Assert.Equal(0, res.Result);
 		}
 
 		[Fact]
 		public void LoginTakesOnlyTheEntryPass()
 		{
-			var server = new OfflineServer();
-			Assert.Equal((short)eRETURN_CODE.ERROR, server.Login("wrong").Result);
-			Assert.Equal(0, server.ClientPeer.UserID);
+			var user = new OfflineServer().Enter();
+			Assert.Equal((short)eRETURN_CODE.ERROR, user.Login("wrong").Result);
+			Assert.Equal(0, user.ClientPeer.UserID);
 
-			Assert.Equal(0, server.Login().Result);
-			Assert.Equal(server.UserID, server.ClientPeer.UserID);
+			Assert.Equal(0, user.Login().Result);
+			Assert.Equal(user.UserID, user.ClientPeer.UserID);
 		}
 
 		[Fact]
 		public void AnteroomFieldUnitStateAndLeave()
 		{
-			var server = new OfflineServer();
-			ResFieldJoin join = server.Join();
+			var user = new OfflineServer().Enter();
+			ResFieldJoin join = user.Join();
 			Assert.Equal(0, join.Result);
 			Assert.Equal(eTEAMID.WEST_TEAM, join.team_id);
 			Assert.Equal(FieldMode.FieldMode_1P, join.field_mode);
 			// The first user in the field is asked for the initial positions.
-			Assert.Contains(server.ClientPeer.Events, e => e is EvInitPos);
+			Assert.Contains(user.ClientPeer.Events, e => e is EvInitPos);
 
-			Assert.Equal(0, server.UnitUpdate((byte)join.party_no, 120).Result);
-			ResFieldState state = server.FieldState();
+			Assert.Equal(0, user.UnitUpdate((byte)join.party_no, 120).Result);
+			ResFieldState state = user.FieldState();
 			Assert.Equal(FieldState.WAIT, state.state);
-			Assert.Equal(server.UserID, state.list_user[join.party_no]);
+			Assert.Equal(user.UserID, state.list_user[join.party_no]);
 			Assert.Equal((byte)ePLAYERTYPE.HUMAN_PLAYER, state.list_player_type[join.party_no]);
 
-			Assert.Equal(0, server.Leave().Result);
-			Assert.Equal(0, server.ClientPeer.UserID);
+			Assert.Equal(0, user.Leave().Result);
+			Assert.Equal(0, user.ClientPeer.UserID);
 			Assert.Null(FieldCtrl.Instance.GetField(OfflineServer.FieldNo));
-			Assert.Equal((short)eRETURN_CODE.ERROR, server.FieldState().Result);
+			Assert.Equal((short)eRETURN_CODE.ERROR, user.FieldState().Result);
 		}
 
 		[Fact]
 		public void BattleRunsToItsResult()
 		{
-			var server = new OfflineServer();
-			ResFieldJoin join = server.Join();
-			server.UnitUpdate((byte)join.party_no, 120);
+			var user = new OfflineServer().Enter();
+			ResFieldJoin join = user.Join();
+			user.UnitUpdate((byte)join.party_no, 120);
 
 			FieldCtrl.Instance.OfflineUpdate();
-			Assert.Equal(FieldState.GAME, server.FieldState().state);
-			Assert.Contains(server.ClientPeer.Events, e => e is EvReadyGame);
+			Assert.Equal(FieldState.GAME, user.FieldState().state);
+			Assert.Contains(user.ClientPeer.Events, e => e is EvReadyGame);
 			FieldCtrl.Instance.OfflineUpdate();
-			Assert.Equal(0, server.UnitUpdate((byte)join.party_no, 130).Result);
+			Assert.Equal(0, user.UnitUpdate((byte)join.party_no, 130).Result);
 
 			var submit = new ReqResultSubmit { victory_team = join.team_id, victory_type = eVICTORY_TYPE.PERFECT, battle_point = 500, rank = 1 };
-			Assert.Equal(0, OfflineServer.Call(submit, r => server.Field.ActResultSubmit(server.UserID, r)).Result);
-			for (int i = 0; i < 5 && !server.ClientPeer.Events.Any(e => e is EvResult); i++)
+			Assert.Equal(0, OfflineServer.Call(submit, r => user.Server.Field.ActResultSubmit(user.UserID, r)).Result);
+			for (int i = 0; i < 5 && !user.ClientPeer.Events.Any(e => e is EvResult); i++)
 			{
 				FieldCtrl.Instance.OfflineUpdate();
 			}
 
 			// The client reads the result event back from its packet.
 			var result = new EvResult();
-			Assert.True(result.SetValue(server.ClientPeer.Events.OfType<EvResult>().Last().GetPacket()));
+			Assert.True(result.SetValue(user.ClientPeer.Events.OfType<EvResult>().Last().GetPacket()));
 			var game = new GAME_RESULT();
 			result.GetPoint(ref game);
 			Assert.Equal(join.team_id, result.victory_team);
 			Assert.Equal(eVICTORY_TYPE.PERFECT, result.victory_type);
 			Assert.Equal(500, game.BattlePoint);
-			Assert.Equal(server.UserID, game.SubmitUser);
-			Assert.Equal(FieldState.WAIT, server.FieldState().state);
+			Assert.Equal(user.UserID, game.SubmitUser);
+			Assert.Equal(FieldState.WAIT, user.FieldState().state);
+		}
+
+		[Fact]
+		public void MatchingPointRequestKeepsEventAndPlayerData()
+		{
+			var sent = new ReqPlayerDataMatchingPoint { user_id = 5, session_key = "key", event_id = 3, player_data = new Dictionary<byte, object> { { 0, 1 } } };
+			var received = new ReqPlayerDataMatchingPoint();
+			Assert.True(received.SetValue(sent.GetPacket()));
+			Assert.Equal(3, received.event_id);
+			Assert.Equal(1, received.player_data[0]);
 		}
 
 		[Fact]

@@ -14,8 +14,9 @@ using Xunit;
 namespace Ord.Tests
 {
 	/// <summary>
-	/// The client's offline server as CHandlerManager and COfflineSV drive it: requests are rebuilt from
-	/// their parameters with SetValue, the handler is called, and the reply is read back from its packet.
+	/// The client's offline server as COfflineSV starts it and CHandlerManager drives it: requests are
+	/// rebuilt from their parameters with SetValue, the handler is called, and the reply is read back
+	/// from its packet.
 	/// </summary>
 	public class OfflineServer
 	{
@@ -36,19 +37,22 @@ namespace Ord.Tests
 
 		public readonly LobbyHandler Lobby = new LobbyHandler();
 		public readonly FieldHandler Field = new FieldHandler();
-		public readonly Peer ClientPeer = new Peer();
-		public readonly int UserID;
+		public readonly DebugToolHandler DebugTool = new DebugToolHandler();
 
-		/// <summary>
-		/// Starts the server as COfflineSV does and enters the user as the client's match entry does.
-		/// </summary>
 		public OfflineServer()
 		{
-			// The server's data outlives one test, so every test enters its own user.
-			int userID = UserID = ++s_iLastUserID;
 			var fieldCtrl = new FieldCtrl();
 			fieldCtrl.OfflineInitialize();
+			FieldCtrl.Instance.AddOfflineField(FieldNo, eTeamAllocType.Normal);
+		}
 
+		/// <summary>
+		/// Enters a new user as the client's match entry does (the server's data outlives one test,
+		/// so every user is new).
+		/// </summary>
+		public User Enter()
+		{
+			int userID = ++s_iLastUserID;
 			ServerData.Instance.m_SessionMgr.InsertSession(userID, DateTime.Now, 0, string.Empty, (ePLATFORM)0);
 			ServerData.Instance.m_GameParamMgr.Add(userID, new GameParam { m_fieldNo = FieldNo, m_entryPass = "offline" });
 			var playerData = new PlayerDataSet();
@@ -56,8 +60,8 @@ namespace Ord.Tests
 			playerData.m_battlemember = new PlayerDataBattleMember { user_id = userID, playerName = "tester" };
 			playerData.m_battlemember_troops = new Dictionary<byte, object>[0];
 			ServerData.Instance.m_PlayerDataMgr.AddPlayerData(userID, playerData);
-			FieldCtrl.Instance.AddOfflineField(FieldNo, eTeamAllocType.Normal);
 			FieldCtrl.Instance.GetField(FieldNo).ReserveJoin(userID);
+			return new User(this, userID);
 		}
 
 		/// <summary>
@@ -75,43 +79,60 @@ namespace Ord.Tests
 			return back;
 		}
 
-		public ResLogin Login(string entryPass = "offline")
+		public class User
 		{
-			return Call(new ReqLogin { user_id = UserID, entry_pass = entryPass }, r => Lobby.ActLogin(r, ClientPeer));
-		}
+			public readonly OfflineServer Server;
+			public readonly int UserID;
+			public readonly Peer ClientPeer = new Peer();
 
-		/// <summary>
-		/// Logs in and joins the anteroom and the field, as the client does before a battle.
-		/// </summary>
-		public ResFieldJoin Join()
-		{
-			Assert.Equal(0, Login().Result);
-			ResAnteroomJoin ante = Call(new ReqAnteroomJoin { is_tutorial_compleate = true }, r => Field.ActAnteroomJoin(UserID, r));
-			Assert.Equal(0, ante.Result);
-			return Call(new ReqFieldJoin { check_id = ante.check_id }, r => Field.ActFieldJoin(UserID, r));
-		}
-
-		public ResUnitUpdate UnitUpdate(byte partyNo, short x)
-		{
-			var req = new ReqUnitUpdate
+			public User(OfflineServer server, int userID)
 			{
-				list_PartyID = new byte[] { partyNo }, list_PosX = new short[] { x }, list_PosY = new short[] { 7 },
-				list_Angle = new short[] { 90 }, list_Tap = new int[] { 0 }, list_lag_compensation = new int[] { 0 },
-			};
-			return Call(req, r => Field.ActUnitUpdate(UserID, r));
-		}
+				Server = server;
+				UserID = userID;
+			}
 
-		public ResFieldState FieldState()
-		{
-			return Call(new ReqFieldState(), r => Field.GetFieldState(UserID, r));
-		}
+			public ResLogin Login(string entryPass = "offline")
+			{
+				return Call(new ReqLogin { user_id = UserID, entry_pass = entryPass }, r => Server.Lobby.ActLogin(r, ClientPeer));
+			}
 
-		public ResFieldLeave Leave()
-		{
-			var res = Call(new ReqFieldLeave(), r => Field.ActFieldLeave(ClientPeer, UserID, r));
-			ServerData.Instance.RemoveUserData(UserID);
-			FieldCtrl.Instance.RemoveOfflienField(FieldNo);
-			return res;
+			/// <summary>
+			/// Logs in and joins the anteroom and the field, as the client does before a battle.
+			/// </summary>
+			public ResFieldJoin Join()
+			{
+				Assert.Equal(0, Login().Result);
+				ResAnteroomJoin ante = Call(new ReqAnteroomJoin { is_tutorial_compleate = true }, r => Server.Field.ActAnteroomJoin(UserID, r));
+				Assert.Equal(0, ante.Result);
+				return Call(new ReqFieldJoin { check_id = ante.check_id }, r => Server.Field.ActFieldJoin(UserID, r));
+			}
+
+			public ResUnitUpdate UnitUpdate(byte partyNo, short x)
+			{
+				var req = new ReqUnitUpdate
+				{
+					list_PartyID = new byte[] { partyNo }, list_PosX = new short[] { x }, list_PosY = new short[] { 7 },
+					list_Angle = new short[] { 90 }, list_Tap = new int[] { 0 }, list_lag_compensation = new int[] { 0 },
+				};
+				return Call(req, r => Server.Field.ActUnitUpdate(UserID, r));
+			}
+
+			public ResFieldState FieldState()
+			{
+				return Call(new ReqFieldState(), r => Server.Field.GetFieldState(UserID, r));
+			}
+
+			/// <summary>
+			/// Leaves the field; the last user also closes the offline field, as the client's leave does.
+			/// </summary>
+			public ResFieldLeave Leave(bool closeField = true)
+			{
+				var res = Call(new ReqFieldLeave(), r => Server.Field.ActFieldLeave(ClientPeer, UserID, r));
+				ServerData.Instance.RemoveUserData(UserID);
+				if (closeField)
+					FieldCtrl.Instance.RemoveOfflienField(FieldNo);
+				return res;
+			}
 		}
 	}
 }
