@@ -1,0 +1,20 @@
+// Stands in for Unity's UnityEngine.SceneManagement: no scene files exist, a load completes next frame and adds no objects.
+namespace UnityEngine.SceneManagement
+{
+	/// <summary>A loaded scene (its name only).</summary>
+	public struct Scene
+	{
+		internal string m_sName;
+
+		public string name { get { return m_sName; } }
+	}
+
+	/// <summary>Loads scenes through FrameLoop.</summary>
+	public static class SceneManager
+	{
+		public static Scene GetActiveScene() { return new Scene { m_sName = FrameLoop.s_sScene }; }
+
+		/// <summary>Completes at the next frame: the objects not kept by DontDestroyOnLoad are destroyed, FrameLoop.SceneLoaded is raised.</summary>
+		public static AsyncOperation LoadSceneAsync(string sceneName) { return FrameLoop.LoadScene(sceneName, false); }
+	}
+}
