@@ -1,5 +1,5 @@
 using UnityEngine;
-using PluginController;
+using static PluginController;
 
 public class WebViewBehaviour : MonoBehaviour {
 

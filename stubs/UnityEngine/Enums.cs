@@ -41,8 +41,6 @@ namespace UnityEngine
 
 	public enum FontStyle { }
 
-	public enum DeviceType { Desktop }
-
 	/// <summary>Screen.sleepTimeout values.</summary>
 	public static class SleepTimeout
 	{
