@@ -25,6 +25,8 @@ namespace UnityEngine
 		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 		public static bool isPlaying { get { return true; } }
 		public static int targetFrameRate { get; set; } = -1;
+		/// <summary>The app's version; the start sets it.</summary>
+		public static string version { get; set; } = "1.0";
 
 		/// <summary>Opens nothing here; the URL is logged.</summary>
 		public static void OpenURL(string url) { Console.WriteLine("OpenURL: " + url); }

@@ -19,6 +19,7 @@ namespace UnityEngine
 	public class AssetBundle : Object
 	{
 		public Object[] LoadAllAssets() { return new Object[0]; }
+		public Object LoadAsset(string name) { return null; }
 		public void Unload(bool unloadAllLoadedObjects) { }
 	}
 
@@ -29,6 +30,7 @@ namespace UnityEngine
 		public static long maximumAvailableDiskSpace { get; set; }
 		public static bool IsVersionCached(string url, int version) { return false; }
 		public static bool CleanCache() { return true; }
+		public static bool MarkAsUsed(string url, int version) { return false; }
 	}
 
 	public class TextAsset : Object

@@ -25,7 +25,12 @@ namespace UnityEngine
 			}
 		}
 
-		public float aspect { get { return (float)Screen.width / Screen.height; } }
+		/// <summary>None is rendering, so null.</summary>
+		public static Camera current { get { return null; } }
+
+		/// <summary>Width over height: the screen's unless set.</summary>
+		public float aspect { get { return m_fAspect > 0f ? m_fAspect : (float)Screen.width / Screen.height; } set { m_fAspect = value; } }
+		float m_fAspect;
 		public int pixelHeight { get { return Screen.height; } }
 
 		float HalfHeight(float z) { return orthographic ? orthographicSize : z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad); }

@@ -30,7 +30,8 @@ namespace UnityEngine
 		public Component GetComponent(string type) { return m_oGameObject.GetComponent(type); }
 		public T[] GetComponents<T>() { return m_oGameObject.GetComponents<T>(); }
 		public void GetComponents<T>(List<T> results) { m_oGameObject.GetComponents(results); }
-		public T GetComponentInChildren<T>() { return m_oGameObject.GetComponentInChildren<T>(); }
+		public T GetComponentInChildren<T>() { return m_oGameObject.GetComponentInChildren<T>(false); }
+		public T GetComponentInChildren<T>(bool includeInactive) { return m_oGameObject.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return m_oGameObject.GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_oGameObject.GetComponentsInChildren<T>(includeInactive); }
 

@@ -43,12 +43,14 @@ namespace UnityEngine
 	/// <summary>Memory figures from the .NET heap.</summary>
 	public static class Profiler
 	{
-		public static uint usedHeapSize { get { return (uint)Math.Min(GC.GetTotalMemory(false), uint.MaxValue); } }
-		public static long GetMonoUsedSize() { return GC.GetTotalMemory(false); }
-		public static long GetMonoHeapSize() { return GC.GetGCMemoryInfo().HeapSizeBytes; }
-		public static long GetTotalAllocatedMemory() { return GC.GetTotalMemory(false); }
-		public static long GetTotalReservedMemory() { return GC.GetGCMemoryInfo().HeapSizeBytes; }
-		public static long GetTotalUnusedReservedMemory() { return Math.Max(0, GC.GetGCMemoryInfo().HeapSizeBytes - GC.GetTotalMemory(false)); }
+		public static uint usedHeapSize { get { return Clip(GC.GetTotalMemory(false)); } }
+		public static uint GetMonoUsedSize() { return Clip(GC.GetTotalMemory(false)); }
+		public static uint GetMonoHeapSize() { return Clip(GC.GetGCMemoryInfo().HeapSizeBytes); }
+		public static uint GetTotalAllocatedMemory() { return Clip(GC.GetTotalMemory(false)); }
+		public static uint GetTotalReservedMemory() { return Clip(GC.GetGCMemoryInfo().HeapSizeBytes); }
+		public static uint GetTotalUnusedReservedMemory() { return Clip(GC.GetGCMemoryInfo().HeapSizeBytes - GC.GetTotalMemory(false)); }
+
+		static uint Clip(long l) { return (uint)Math.Clamp(l, 0, uint.MaxValue); }
 	}
 
 	/// <summary>Socket policy (web player only): nothing to fetch.</summary>

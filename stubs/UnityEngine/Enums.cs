@@ -9,7 +9,7 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		A, B, C, M, N, O, S, V, X, Z, Alpha1, Space, Escape, UpArrow, DownArrow, LeftArrow, RightArrow, LeftControl, RightControl, RightShift,
+		A, B, C, M, N, O, S, V, X, Z, Alpha1, Space, Escape, Return, UpArrow, DownArrow, LeftArrow, RightArrow, LeftControl, RightControl, RightShift,
 	}
 
 	public enum RuntimePlatform
@@ -39,7 +39,9 @@ namespace UnityEngine
 
 	public enum FogMode { }
 
-	public enum FontStyle { }
+	public enum FontStyle { Normal }
+
+	public enum HideFlags { None, HideAndDontSave }
 
 	/// <summary>Screen.sleepTimeout values.</summary>
 	public static class SleepTimeout

@@ -18,7 +18,7 @@ namespace UnityEngine
 		internal static readonly List<MonoBehaviour> s_lBehaviours = new List<MonoBehaviour>();
 		static readonly List<Coroutine> s_lCoroutines = new List<Coroutine>();
 		static readonly List<KeyValuePair<Object, float>> s_lDestroy = new List<KeyValuePair<Object, float>>();
-		static readonly List<KeyValuePair<string, AsyncOperation>> s_lLoads = new List<KeyValuePair<string, AsyncOperation>>();
+		static readonly List<(string, bool, AsyncOperation)> s_lLoads = new List<(string, bool, AsyncOperation)>();
 
 		internal static float s_fTime;
 		internal static int s_iFrame;
@@ -32,7 +32,7 @@ namespace UnityEngine
 		/// <summary>Game seconds per frame (default 1/60).</summary>
 		public static float DeltaTime { get; set; } = 1f / 60f;
 
-		/// <summary>Raised when a scene load completes (the old scene's objects are gone); the start may create the scene's objects here.</summary>
+		/// <summary>Raised when a scene load completes (after a single load the old scene's objects are gone); the start may create the scene's objects here.</summary>
 		public static event Action<string> SceneLoaded;
 
 		/// <summary>True once the game asked to quit (Application.Quit); OnApplicationQuit has then been sent.</summary>
@@ -48,8 +48,11 @@ namespace UnityEngine
 		{
 			s_iFrame++;
 			s_fTime += DeltaTime;
-			for (int i = 0; i < s_lLoads.Count; i++) CompleteLoad(s_lLoads[i].Key, s_lLoads[i].Value);
-			s_lLoads.Clear();
+			foreach (var (sName, bAdditive, op) in s_lLoads.ToArray())
+			{
+				s_lLoads.RemoveAt(0);
+				CompleteLoad(sName, bAdditive, op);
+			}
 
 			int n = s_lBehaviours.Count;
 			for (int i = 0; i < n; i++)
@@ -128,22 +131,22 @@ namespace UnityEngine
 		internal static AsyncOperation LoadScene(string sName, bool bAdditive)
 		{
 			var op = new AsyncOperation();
-			s_lLoads.Add(new KeyValuePair<string, AsyncOperation>(bAdditive ? null : sName, op));
+			s_lLoads.Add((sName, bAdditive, op));
 			return op;
 		}
 
-		/// <summary>No scene files exist: a (non-additive) load destroys what is not kept and adds nothing.</summary>
-		static void CompleteLoad(string sName, AsyncOperation op)
+		/// <summary>No scene files exist: a single load destroys what is not kept and becomes the active scene; nothing is added.</summary>
+		static void CompleteLoad(string sName, bool bAdditive, AsyncOperation op)
 		{
-			if (sName != null)
+			if (!bAdditive)
 			{
 				foreach (GameObject o in s_lGameObjects.ToArray())
 				{
 					if (o.m_cTransform.m_cParent == null && !o.m_bDontDestroy) DestroyNow(o);
 				}
 				s_sScene = sName;
-				SceneLoaded?.Invoke(sName);
 			}
+			SceneLoaded?.Invoke(sName);
 			op.m_bDone = true;
 		}
 

@@ -106,9 +106,11 @@ namespace UnityEngine
 			foreach (Component c in m_lComponents) if (!c.m_bDestroyed && c is T t) results.Add(t);
 		}
 
-		public T GetComponentInChildren<T>()
+		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
+
+		public T GetComponentInChildren<T>(bool includeInactive)
 		{
-			T[] a = GetComponentsInChildren<T>(false);
+			T[] a = GetComponentsInChildren<T>(includeInactive);
 			return a.Length > 0 ? a[0] : default(T);
 		}
 
@@ -131,6 +133,7 @@ namespace UnityEngine
 		}
 
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
+		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 
 		/// <summary>Calls the named method on every MonoBehaviour of this object.</summary>
 		public void SendMessage(string methodName, object value, SendMessageOptions options)

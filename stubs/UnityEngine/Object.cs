@@ -16,6 +16,8 @@ namespace UnityEngine
 		internal bool m_bDestroyed;
 		string m_sName = "";
 
+		public HideFlags hideFlags;
+
 		public string name
 		{
 			get { return GetName(); }

@@ -15,6 +15,7 @@ namespace UnityEngine
 		public EmissionModule emission { get { return new EmissionModule { m_cSystem = this }; } }
 
 		public void Play() { m_bPlaying = true; }
+		public void Play(bool withChildren) { m_bPlaying = true; }
 		public void Stop() { m_bPlaying = false; }
 		public void Clear() { }
 

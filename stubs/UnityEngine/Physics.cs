@@ -28,10 +28,23 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		public bool isTrigger;
+
+		/// <summary>World box: a box collider's centre and size placed by its transform (rotation left out); else a point.</summary>
+		public Bounds bounds
+		{
+			get
+			{
+				var b = this as BoxCollider;
+				Vector3 vScale = transform.TransformPoint(Vector3.one) - transform.TransformPoint(Vector3.zero);
+				return b == null ? new Bounds(transform.position, Vector3.zero)
+					: new Bounds(transform.TransformPoint(b.center), Vector3.Scale(b.size, new Vector3(Mathf.Abs(vScale.x), Mathf.Abs(vScale.y), Mathf.Abs(vScale.z))));
+			}
+		}
 	}
 
 	public class BoxCollider : Collider
 	{
+		public Vector3 center;
 		public Vector3 size = Vector3.one;
 	}
 

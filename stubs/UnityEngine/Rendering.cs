@@ -63,6 +63,7 @@ namespace UnityEngine
 
 		public void SetTexture(string name, Texture value) { }
 		public void SetMatrix(string name, Matrix4x4 value) { }
+		public void SetInt(string name, int value) { }
 		public bool SetPass(int pass) { return true; }
 	}
 

@@ -101,6 +101,23 @@ namespace UnityEngine
 			return new Vector3(Div(v.x, m_vLocalScale.x), Div(v.y, m_vLocalScale.y), Div(v.z, m_vLocalScale.z));
 		}
 
+		/// <summary>True for the transform itself and anything below it.</summary>
+		public bool IsChildOf(Transform parent)
+		{
+			for (Transform t = this; t != null; t = t.m_cParent) if (t == parent) return true;
+			return false;
+		}
+
+		/// <summary>The matrix of TransformPoint.</summary>
+		public Matrix4x4 localToWorldMatrix
+		{
+			get
+			{
+				Vector3 o = TransformPoint(Vector3.zero), x = TransformPoint(Vector3.right) - o, y = TransformPoint(Vector3.up) - o, z = TransformPoint(Vector3.forward) - o;
+				return new Matrix4x4 { m00 = x.x, m10 = x.y, m20 = x.z, m01 = y.x, m11 = y.y, m21 = y.z, m02 = z.x, m12 = z.y, m22 = z.z, m03 = o.x, m13 = o.y, m23 = o.z, m33 = 1f };
+			}
+		}
+
 		public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
 
 		/// <summary>Moves along the object's own axes.</summary>

@@ -1,6 +1,7 @@
 // Stands in for Unity's UnityEngine.WWW and WWWForm: real HTTP through System.Net.Http (file:// reads the file).
 // A coroutine yielding a WWW waits until it is done. Asset bundles hold nothing.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Text;
@@ -14,11 +15,12 @@ namespace UnityEngine
 		static readonly HttpClient s_oClient = new HttpClient();
 
 		byte[] m_aBytes = new byte[0];
+		readonly Dictionary<string, string> m_dHeaders = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 		string m_sError;
 		volatile bool m_bDone;
 
 		public WWW(string url) { Begin(url, null); }
-		public WWW(string url, WWWForm form) { Begin(url, form.m_oContent); }
+		public WWW(string url, WWWForm form) { Begin(url, form.Content()); }
 
 		/// <summary>Downloads as new WWW(url) does; there is no cache.</summary>
 		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
@@ -36,6 +38,9 @@ namespace UnityEngine
 						using (HttpResponseMessage oRes = oPost == null ? await s_oClient.GetAsync(oUri) : await s_oClient.PostAsync(oUri, oPost))
 						{
 							m_aBytes = await oRes.Content.ReadAsByteArrayAsync();
+							m_dHeaders["STATUS"] = "HTTP/" + oRes.Version + " " + (int)oRes.StatusCode + " " + oRes.ReasonPhrase;
+							foreach (var kv in oRes.Headers) m_dHeaders[kv.Key] = string.Join(", ", kv.Value);
+							foreach (var kv in oRes.Content.Headers) m_dHeaders[kv.Key] = string.Join(", ", kv.Value);
 							if (!oRes.IsSuccessStatusCode) m_sError = (int)oRes.StatusCode + " " + oRes.ReasonPhrase;
 						}
 					}
@@ -50,6 +55,8 @@ namespace UnityEngine
 		/// <summary>Null until done, and when the download worked.</summary>
 		public string error { get { return m_bDone ? m_sError : null; } }
 		public byte[] bytes { get { return m_bDone ? m_aBytes : new byte[0]; } }
+		/// <summary>The response's headers, and its status line under "STATUS" (empty until done).</summary>
+		public Dictionary<string, string> responseHeaders { get { return m_bDone ? m_dHeaders : new Dictionary<string, string>(); } }
 		public string text { get { return m_bDone ? Encoding.UTF8.GetString(m_aBytes).TrimStart('\uFEFF') : ""; } }
 		/// <summary>An empty bundle once the download worked.</summary>
 		public AssetBundle assetBundle { get { return m_bDone && m_sError == null ? new AssetBundle() : null; } }
@@ -62,16 +69,27 @@ namespace UnityEngine
 		public void Dispose() { }
 	}
 
-	/// <summary>A multipart form to POST with WWW.</summary>
+	/// <summary>A form to POST with WWW: URL-encoded, or multipart once it holds binary data.</summary>
 	public class WWWForm
 	{
-		internal readonly MultipartFormDataContent m_oContent = new MultipartFormDataContent();
+		readonly List<KeyValuePair<string, string>> m_lFields = new List<KeyValuePair<string, string>>();
+		readonly List<(string, byte[], string)> m_lFiles = new List<(string, byte[], string)>();
 
-		public void AddBinaryData(string fieldName, byte[] contents, string fileName)
+		public void AddField(string fieldName, string value) { m_lFields.Add(new KeyValuePair<string, string>(fieldName, value)); }
+		public void AddBinaryData(string fieldName, byte[] contents, string fileName) { m_lFiles.Add((fieldName, contents, fileName)); }
+
+		internal HttpContent Content()
 		{
-			var oPart = new ByteArrayContent(contents);
-			oPart.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/octet-stream");
-			m_oContent.Add(oPart, fieldName, fileName);
+			if (m_lFiles.Count == 0) return new FormUrlEncodedContent(m_lFields);
+			var oContent = new MultipartFormDataContent();
+			foreach (var kv in m_lFields) oContent.Add(new StringContent(kv.Value), kv.Key);
+			foreach (var (sField, aData, sFile) in m_lFiles)
+			{
+				var oPart = new ByteArrayContent(aData);
+				oPart.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/octet-stream");
+				oContent.Add(oPart, sField, sFile);
+			}
+			return oContent;
 		}
 	}
 }

@@ -1,6 +1,8 @@
 // Stands in for Unity's UnityEngine.SceneManagement: no scene files exist, a load completes next frame and adds no objects.
 namespace UnityEngine.SceneManagement
 {
+	public enum LoadSceneMode { Single, Additive }
+
 	/// <summary>A loaded scene (its name only).</summary>
 	public struct Scene
 	{
@@ -14,7 +16,8 @@ namespace UnityEngine.SceneManagement
 	{
 		public static Scene GetActiveScene() { return new Scene { m_sName = FrameLoop.s_sScene }; }
 
-		/// <summary>Completes at the next frame: the objects not kept by DontDestroyOnLoad are destroyed, FrameLoop.SceneLoaded is raised.</summary>
+		/// <summary>Completes at the next frame: a single load destroys the objects not kept by DontDestroyOnLoad; FrameLoop.SceneLoaded is raised.</summary>
 		public static AsyncOperation LoadSceneAsync(string sceneName) { return FrameLoop.LoadScene(sceneName, false); }
+		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return FrameLoop.LoadScene(sceneName, mode == LoadSceneMode.Additive); }
 	}
 }
