@@ -66,10 +66,7 @@ namespace UnityEngine
 		{
 			foreach (RequireComponent r in componentType.GetCustomAttributes(typeof(RequireComponent), true))
 			{
-				foreach (Type t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-				{
-					if (t != null && GetComponent(t) == null) AddComponent(t);
-				}
+				if (GetComponent(r.m_oType) == null) AddComponent(r.m_oType);
 			}
 			Component c = CreateComponent(componentType);
 			if (c is MonoBehaviour mb && m_bActive) FrameLoop.Activate(mb);

@@ -115,7 +115,7 @@ namespace UnityEngine
 				bool bEngine = t.Assembly == typeof(Object).Assembly;
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsInitOnly || f.IsNotSerialized) continue;
+					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
 					if (!bEngine && !f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) continue;
 					if (TryCloneValue(f.GetValue(oSource), dMap, iDepth, bEngine, out object oValue)) f.SetValue(oDest, oValue);
 				}
@@ -154,7 +154,7 @@ namespace UnityEngine
 				return true;
 			}
 			if (bAny) return true;
-			if (!t.IsSerializable || typeof(Delegate).IsAssignableFrom(t) || iDepth > 7) return false;
+			if (!t.IsDefined(typeof(SerializableAttribute), false) || typeof(Delegate).IsAssignableFrom(t) || iDepth > 7) return false;
 			object oCopy = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null
 				? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t);
 			CopyFields(oValue, oCopy, dMap, iDepth + 1);
