@@ -11,17 +11,31 @@ namespace Ord.Common
 	{
 		private static readonly Random s_random = new Random();
 
+		// Look-ups built from the masters on first use; Reset drops them after the masters are (re)loaded.
+		private static Dictionary<int, int> s_dicUnitList;
+		private static Dictionary<int, int> s_dicReferStatus;
+		private static Dictionary<int, List<int>> s_dicAchievement;
+
+		/// <summary>
+		/// Drops the look-ups built from the masters, so that they are built again from the loaded ones.
+		/// </summary>
+		public static void Reset()
+		{
+			lock (s_random)
+			{
+				s_dicUnitList = null;
+				s_dicReferStatus = null;
+				s_dicAchievement = null;
+			}
+		}
+
 		/// <summary>
 		/// The ID of the unit list row of the unit in the skin, or 0 when the master has none.
 		/// </summary>
 		public static int GetIDFromUnitAndSkin(MUnitListMaster master, short unit_id, byte skin)
 		{
-			foreach (int id in master.GetIDs())
-			{
-				MUnitListMasterData data;
-				if (master.TryGetMasterData(id, out data) && data.Id_from_unit_status == unit_id && data.Id_skin == skin)
-					return id;
-			}
+			foreach (MUnitListMasterData data in master.FindData(x => x.Id_from_unit_status == unit_id && x.Id_skin == skin))
+				return data.ID;
 			return 0;
 		}
 
@@ -30,7 +44,124 @@ namespace Ord.Common
 		/// </summary>
 		public static int GetUnitListIDFromUnitAndSkin(int unit_id, int skin)
 		{
-			return GetIDFromUnitAndSkin(MUnitListMaster.Instance, (short)unit_id, (byte)skin);
+			lock (s_random)
+			{
+				if (s_dicUnitList == null)
+				{
+					s_dicUnitList = new Dictionary<int, int>();
+					foreach (MUnitListMasterData data in MUnitListMaster.Instance)
+						s_dicUnitList[data.Id_from_unit_status * 256 + data.Id_skin] = data.ID;
+				}
+				int id;
+				return s_dicUnitList.TryGetValue(unit_id * 256 + skin, out id) ? id : 0;
+			}
+		}
+
+		/// <summary>
+		/// The refer status (score) ID of the category's id, or 0 when there is none.
+		/// </summary>
+		public static int GetReferStatusID(eREFER_CATEGORY category, int id)
+		{
+			lock (s_random)
+			{
+				if (s_dicReferStatus == null)
+				{
+					s_dicReferStatus = new Dictionary<int, int>();
+					foreach (MReferStatusMasterData data in MReferStatusMaster.Instance)
+						s_dicReferStatus[data.Refer_category * 256 + data.Refer_category_id] = data.ID;
+				}
+				int refer;
+				return s_dicReferStatus.TryGetValue((int)category * 256 + id, out refer) ? refer : 0;
+			}
+		}
+
+		/// <summary>
+		/// The achievements (missions) counted on the refer status.
+		/// </summary>
+		public static IEnumerable<int> GetRelativeAchievements(int refer_status_id)
+		{
+			lock (s_random)
+			{
+				if (s_dicAchievement == null)
+				{
+					s_dicAchievement = new Dictionary<int, List<int>>();
+					foreach (MMissionMasterData data in MMissionMaster.Instance)
+					{
+						if (!s_dicAchievement.ContainsKey(data.Ref_status))
+							s_dicAchievement[data.Ref_status] = new List<int>();
+						s_dicAchievement[data.Ref_status].Add(data.ID);
+					}
+				}
+				List<int> list;
+				return s_dicAchievement.TryGetValue(refer_status_id, out list) ? list.ToArray() : new int[0];
+			}
+		}
+
+		/// <summary>
+		/// Row row (0 main, 1 and 2 sub) of a daily challenge: the count to reach, the refer status it counts
+		/// (targetID) and that status's category and id in the category (reference).
+		/// </summary>
+		public static void GetDailyChallenge(MDailyChallengeMasterData data, int row, out int threshold, out int category, out int targetID, out int reference)
+		{
+			switch (row)
+			{
+				case 0: threshold = data.Count_number_daily_m; targetID = data.Ref_status_m; break;
+				case 1: threshold = data.Count_number_daily_s1; targetID = data.Ref_status_s1; break;
+				default: threshold = data.Count_number_daily_s2; targetID = data.Ref_status_s2; break;
+			}
+			MReferStatusMasterData refer;
+			if (MReferStatusMaster.Instance.TryGetMasterData(targetID, out refer))
+			{
+				category = refer.Refer_category;
+				reference = refer.Refer_category_id;
+			}
+			else
+			{
+				category = 0;
+				reference = 0;
+			}
+		}
+
+		/// <summary>
+		/// The quests open to a player holding the quests mids (null for none): those open from the start
+		/// (no unlock condition) and the held ones.
+		/// </summary>
+		public static IEnumerable<int> CreateOpenQuestList(int[] mids)
+		{
+			var open = new List<int>();
+			foreach (MQuestMasterData quest in MQuestMaster.Instance)
+			{
+				if (quest.Unlock_condition == 0)
+					open.Add(quest.ID);
+			}
+			if (mids != null)
+			{
+				foreach (int mid in mids)
+				{
+					if (!open.Contains(mid))
+						open.Add(mid);
+				}
+			}
+			return open;
+		}
+
+		/// <summary>
+		/// The quests that clearing quest_id opens: those whose condition quests (Condition_a, and
+		/// Condition_b when set) are now all cleared and one of them is quest_id.
+		/// </summary>
+		public static IEnumerable<int> GetNewOpenQuest(int quest_id, List<int> cleared)
+		{
+			var open = new List<int>();
+			foreach (MQuestMasterData quest in MQuestMaster.Instance)
+			{
+				if (quest.Unlock_condition == 0 || (quest.Condition_a != quest_id && quest.Condition_b != quest_id))
+					continue;
+				bool a = quest.Condition_a == 0 || quest.Condition_a == quest_id || cleared.Contains(quest.Condition_a);
+				bool b = quest.Condition_b == 0 || quest.Condition_b == quest_id || cleared.Contains(quest.Condition_b);
+				if (a && b)
+					open.Add(quest.ID);
+			}
+			return open;
 		}
 
 		/// <summary>
@@ -211,6 +342,15 @@ namespace Ord.Common
 		{
 			return new int[] { cpu.Card1, cpu.Card2, cpu.Card3, cpu.Card4, cpu.Card5, cpu.Card6, cpu.Card7, cpu.Card8,
 				cpu.Card9, cpu.Card10, cpu.Card11, cpu.Card12, cpu.Card13, cpu.Card14, cpu.Card15 };
+		}
+
+		/// <summary>
+		/// The skills of the fifteen cards of a CPU deck.
+		/// </summary>
+		public static int[] GetSkillArray(MCpuMasterData cpu)
+		{
+			return new int[] { cpu.Card1skill, cpu.Card2skill, cpu.Card3skill, cpu.Card4skill, cpu.Card5skill, cpu.Card6skill, cpu.Card7skill, cpu.Card8skill,
+				cpu.Card9skill, cpu.Card10skill, cpu.Card11skill, cpu.Card12skill, cpu.Card13skill, cpu.Card14skill, cpu.Card15skill };
 		}
 	}
 }

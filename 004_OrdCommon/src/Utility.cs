@@ -147,6 +147,21 @@ namespace Ord.Common
 		}
 
 		/// <summary>
+		/// The player ID shown for a user: the prefix, the user ID and check_digits digits of the sum of its digits.
+		/// </summary>
+		public static string UserId2PlayerId(int user_id, string prefix, int check_digits)
+		{
+			string id = user_id.ToString(CultureInfo.InvariantCulture);
+			int sum = 0;
+			foreach (char c in id)
+				sum += c - '0';
+			int modulo = 1;
+			for (int i = 0; i < check_digits; i++)
+				modulo *= 10;
+			return prefix + id + (sum % modulo).ToString("D" + check_digits, CultureInfo.InvariantCulture);
+		}
+
+		/// <summary>
 		/// The six points as "godgame,arena,event,black,godrank,emPoint".
 		/// </summary>
 		public static string EncodePointString(int godgame, int arena, int eventPoint, int black, int godrank, int emPoint)

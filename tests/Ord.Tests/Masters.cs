@@ -13,6 +13,8 @@ namespace Ord.Tests
 			// The header line is skipped, as in the master files.
 			Assert.True(master.ReadMasterDataFromText("id,columns...\n" + string.Join("\n", rows)));
 			Assert.Equal(rows.Length, master.Count);
+			// As the client does once its masters are read.
+			MasterDataUtility.Reset();
 		}
 
 		/// <summary>

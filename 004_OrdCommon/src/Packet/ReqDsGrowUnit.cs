@@ -1,0 +1,73 @@
+using System;
+using System.Collections.Generic;
+using Garnorex.Photon.Packet;
+
+namespace Ord.Common.Packet {
+	/// <summary>
+	/// ユニット育成要求（キー3以降）
+	/// </summary>
+	public class ReqDsGrowUnit : ReqPlayerData {
+		//Order
+		//Code, serial, potential, level, user_id, session_key, player_data
+		public override Byte Code { get { return 88; } }
+		
+		[PacketParameter(Code=3,IsOptional=false)]
+		public int serial{get;set;}
+		
+		[PacketParameter(Code=4,IsOptional=false)]
+		public int potential{get;set;}
+		
+		[PacketParameter(Code=5,IsOptional=false)]
+		public int level{get;set;}
+		
+
+		public override Dictionary<byte,object> GetPacket() {
+			Dictionary<byte,object> p = new Dictionary<byte,object>();
+			
+			try {
+				//set Code
+				p.Add(3, this.serial);
+				p.Add(4, this.potential);
+				p.Add(5, this.level);
+				//Parent
+				p.Add(0, this.user_id);
+				p.Add(1, this.session_key);
+				if (this.player_data != null)
+					p.Add(2, this.player_data);
+			}
+			catch(Exception e) {
+				this.SetErrorMessage(false, e.ToString());
+			}
+			return p;
+		}
+		
+		public override bool SetValue(Dictionary<byte, object> parameters) {
+			try {
+				if(parameters == null)
+					return false;
+				
+				this.serial = (int)parameters[3];
+				this.potential = (int)parameters[4];
+				this.level = (int)parameters[5];
+				//Parent
+				this.user_id = (int)parameters[0];
+				this.session_key = (String)parameters[1];
+				if (parameters.ContainsKey(2))
+					this.player_data = (Dictionary<byte, object>)parameters[2];
+			}
+			catch(Exception e) {
+				this.SetErrorMessage(false, e.ToString());
+				return false;
+			}
+			return true;
+		}
+
+		
+		public ReqDsGrowUnit() : base() {
+		}
+		
+		public ReqDsGrowUnit(Dictionary<byte, object> parameters)
+			: base(parameters) {
+		}
+	}
+}

@@ -1,0 +1,58 @@
+using System;
+using System.Collections.Generic;
+using Garnorex.Photon.Packet;
+
+namespace Ord.Common.Packet {
+	/// <summary>
+	/// 素材タンク強化要求
+	/// </summary>
+	public class ReqDsUpgradeMaterialTank : ReqPlayerData {
+		//Order
+		//Code, user_id, session_key, player_data
+		public override Byte Code { get { return 91; } }
+		
+
+		public override Dictionary<byte,object> GetPacket() {
+			Dictionary<byte,object> p = new Dictionary<byte,object>();
+			
+			try {
+				//set Code
+				//Parent
+				p.Add(0, this.user_id);
+				p.Add(1, this.session_key);
+				if (this.player_data != null)
+					p.Add(2, this.player_data);
+			}
+			catch(Exception e) {
+				this.SetErrorMessage(false, e.ToString());
+			}
+			return p;
+		}
+		
+		public override bool SetValue(Dictionary<byte, object> parameters) {
+			try {
+				if(parameters == null)
+					return false;
+				
+				//Parent
+				this.user_id = (int)parameters[0];
+				this.session_key = (String)parameters[1];
+				if (parameters.ContainsKey(2))
+					this.player_data = (Dictionary<byte, object>)parameters[2];
+			}
+			catch(Exception e) {
+				this.SetErrorMessage(false, e.ToString());
+				return false;
+			}
+			return true;
+		}
+
+		
+		public ReqDsUpgradeMaterialTank() : base() {
+		}
+		
+		public ReqDsUpgradeMaterialTank(Dictionary<byte, object> parameters)
+			: base(parameters) {
+		}
+	}
+}
