@@ -1,0 +1,18 @@
+// Stand-in for NGUI's TweenPosition: tweens its object's local position.
+using UnityEngine;
+
+public class TweenPosition : UITweener
+{
+	public Vector3 from;
+	public Vector3 to;
+
+	protected override void OnUpdate(float factor, bool isFinished)
+	{
+		transform.localPosition = from * (1f - factor) + to * factor;
+	}
+
+	public override void SetEndToCurrentValue()
+	{
+		to = transform.localPosition;
+	}
+}
