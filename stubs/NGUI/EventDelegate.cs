@@ -89,6 +89,10 @@ public class EventDelegate
 			m_cCallback();
 			return true;
 		}
+		if (m_oTarget == null)
+		{
+			return false;
+		}
 		MethodInfo method = FindMethod();
 		if (method == null)
 		{
