@@ -1,0 +1,14 @@
+// Stand-in for Unity IAP (UnityEngine.Purchasing): the callbacks of the store.
+namespace UnityEngine.Purchasing
+{
+	public interface IStoreListener
+	{
+		void OnInitialized(IStoreController controller, IExtensionProvider extensions);
+
+		void OnInitializeFailed(InitializationFailureReason error);
+
+		PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e);
+
+		void OnPurchaseFailed(Product i, PurchaseFailureReason p);
+	}
+}
