@@ -1,0 +1,101 @@
+using System;
+using UnityEngine;
+
+namespace Ord.Client
+{
+	/// <summary>
+	/// The in-game web view (SharePartsPanel/WebView/WebViewController). It holds the page that is
+	/// open and calls the close callback when it is closed; it draws nothing.
+	/// </summary>
+	public class CWebViewController : MonoBehaviour
+	{
+		public static CWebViewController Instance { get; private set; }
+
+		/// <summary>Terms of use page; set by the start.</summary>
+		public static string s_sPolicyURL = string.Empty;
+
+		/// <summary>The game's Lobi community page (the page CUISNS opens in a browser otherwise).</summary>
+		public static string s_sLobiURL = "https://web.lobi.co/game/examplegame";
+
+		/// <summary>The page open, null while closed.</summary>
+		public string m_sURL;
+
+		private Action m_cOnClose;
+
+		private void Awake()
+		{
+			Instance = this;
+		}
+
+		public void InitWebView()
+		{
+			m_sURL = null;
+		}
+
+		/// <summary>
+		/// Margins of the view for the event page layout; nothing is drawn.
+		/// </summary>
+		public void SetInsets_09()
+		{
+		}
+
+		public void SetOnCloseFunc(Action cOnClose)
+		{
+			m_cOnClose = cOnClose;
+		}
+
+		public void Open(string sURL)
+		{
+			m_sURL = sURL;
+			Debug.Log("WebView: " + sURL);
+		}
+
+		public void OpenWebView(string sURL)
+		{
+			Open(sURL);
+		}
+
+		/// <summary>
+		/// Opens sURL; cOnClose runs when the view is closed.
+		/// </summary>
+		public void OpenURL(string sURL, Action cOnClose)
+		{
+			SetOnCloseFunc(cOnClose);
+			Open(sURL);
+		}
+
+		/// <summary>
+		/// Opens the notices page of the version information (Site "JA").
+		/// </summary>
+		public void OpenInformation()
+		{
+			string sURL;
+			CStartUp_AssetBundle.s_cVerAdreInfo.Site.TryGetValue("JA", out sURL);
+			Open(sURL);
+		}
+
+		public void OpenPolicy()
+		{
+			Open(s_sPolicyURL);
+		}
+
+		public void OpenLobi()
+		{
+			Open(s_sLobiURL);
+		}
+
+		/// <summary>
+		/// Closes the page and runs the close callback once.
+		/// </summary>
+		public void OnClickCloseButton()
+		{
+			m_sURL = null;
+			Action cOnClose = m_cOnClose;
+			m_cOnClose = null;
+			if (cOnClose != null)
+			{
+				cOnClose();
+			}
+		}
+	}
+}
