@@ -52,8 +52,8 @@ namespace Ord.Client
 			{
 				aeTeam[i] = (eTEAMID)i;
 			}
-			aeTeam[(int)eTEAMID.EAST] = eTEAMID.WEST;
-			aeTeam[(int)eTEAMID.WEST] = eTEAMID.EAST;
+			aeTeam[(int)eTEAMID.EAST_TEAM] = eTEAMID.WEST_TEAM;
+			aeTeam[(int)eTEAMID.WEST_TEAM] = eTEAMID.EAST_TEAM;
 			return aeTeam;
 		}
 
@@ -118,14 +118,14 @@ namespace Ord.Client
 		public static bool IsGhost( string sUserID )
 		{
 			ePLAYERTYPE eType = GetPlayerType( sUserID );
-			return eType == ePLAYERTYPE.GHOST || eType == ePLAYERTYPE.DUMMY_GHOST || eType == ePLAYERTYPE.LEAVER_GHOST;
+			return eType == ePLAYERTYPE.MEMBER_GHOST_NOACHIEVEMENT || eType == ePLAYERTYPE.MEMBER_GHOST_DUMMY
+				|| eType == ePLAYERTYPE.READY_TO_GO_GHOST || eType == ePLAYERTYPE.MYGHOST;
 		}
 
-		/// <summary>プレイヤー(NPC・ゴースト以外のユーザ)か</summary>
+		/// <summary>プレイヤー(人)か</summary>
 		public static bool IsPlayer( string sUserID )
 		{
-			ePLAYERTYPE eType = GetPlayerType( sUserID );
-			return eType != (ePLAYERTYPE)0 && eType != ePLAYERTYPE.NPC && !IsGhost( sUserID );
+			return GetPlayerType( sUserID ) == ePLAYERTYPE.HUMAN_PLAYER;
 		}
 
 		/// <summary>メートル → ggm</summary>

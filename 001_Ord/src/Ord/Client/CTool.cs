@@ -49,7 +49,6 @@ namespace Ord.Client
 			if( s_matSimpleColorNoZ == null )
 			{
 				s_matSimpleColorNoZ = new Material( Shader.Find( "Hidden/Internal-Colored" ) );
-				s_matSimpleColorNoZ.hideFlags = HideFlags.HideAndDontSave;
 				s_matSimpleColorNoZ.SetInt( "_ZWrite", 0 );
 				s_matSimpleColorNoZ.SetInt( "_ZTest", 8 );	// Always
 			}

@@ -346,7 +346,7 @@ namespace Ord.Client.Menu
 		public GameObject RootGUI { get { return FindRoot( ref m_oRootGUI, NAME_ROOTGUI ); } }
 		public Transform TRootGUI { get { return ( RootGUI != null ) ? RootGUI.transform : null; } }
 		/// <summary>GUIのカメラ</summary>
-		public Camera NGUICamera { get { return ( RootGUI != null ) ? RootGUI.GetComponentInChildren<Camera>( true ) : null; } }
+		public Camera NGUICamera { get { return FindInChildren<Camera>( RootGUI ); } }
 		public GameObject RootGUI3DText { get { return FindRoot( ref m_oRootGUI3DText, NAME_ROOTGUI3DTEXT ); } }
 		public Transform TRootGUI3DText { get { return ( RootGUI3DText != null ) ? RootGUI3DText.transform : null; } }
 		public GameObject TitleRoot { get { return FindRoot( ref m_oTitleRoot, NAME_TITLEROOT ); } }
@@ -432,7 +432,7 @@ namespace Ord.Client.Menu
 		/// <summary>ブリーフィング画面を出す・消す</summary>
 		public void SetBriefingRoom( bool bActive )
 		{
-			CBriefingRoom cRoom = ( RootGUI != null ) ? RootGUI.GetComponentInChildren<CBriefingRoom>( true ) : null;
+			CBriefingRoom cRoom = FindInChildren<CBriefingRoom>( RootGUI );
 			if( cRoom != null )
 			{
 				cRoom.gameObject.SetActive( bActive );
@@ -493,7 +493,7 @@ namespace Ord.Client.Menu
 			}
 			foreach( Renderer cRenderer in MapRoot.GetComponentsInChildren<Renderer>( true ) )
 			{
-				if( Collision == null || !cRenderer.transform.IsChildOf( Collision.transform ) )
+				if( !IsUnder( cRenderer.transform, Collision ) )
 				{
 					cRenderer.enabled = bRender;
 				}
@@ -704,14 +704,30 @@ namespace Ord.Client.Menu
 			}
 		}
 
-		private T FindInRoots<T>() where T : Component
+		private T FindInRoots<T>() where T : UnityEngine.Component
 		{
-			T cComp = ( FacilityRoot != null ) ? FacilityRoot.GetComponentInChildren<T>( true ) : null;
-			if( cComp == null && MapRoot != null )
+			T cComp = FindInChildren<T>( FacilityRoot );
+			return ( cComp != null ) ? cComp : FindInChildren<T>( MapRoot );
+		}
+
+		/// <summary>子孫(非アクティブも含む)の最初のコンポーネント</summary>
+		private static T FindInChildren<T>( GameObject oRoot ) where T : UnityEngine.Component
+		{
+			T[] acComp = ( oRoot != null ) ? oRoot.GetComponentsInChildren<T>( true ) : null;
+			return ( acComp != null && acComp.Length > 0 ) ? acComp[0] : null;
+		}
+
+		/// <summary>tChild が oParent(含む)の下にあるか</summary>
+		private static bool IsUnder( Transform tChild, GameObject oParent )
+		{
+			for( Transform t = tChild; oParent != null && t != null; t = t.parent )
 			{
-				cComp = MapRoot.GetComponentInChildren<T>( true );
+				if( t == oParent.transform )
+				{
+					return true;
+				}
 			}
-			return cComp;
+			return false;
 		}
 
 		/// <summary>

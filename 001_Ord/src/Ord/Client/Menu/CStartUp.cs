@@ -96,7 +96,8 @@ namespace Ord.Client.Menu
 			GameObject oStartUI = GameObject.Find( "UI Root_Start" );
 			if( oStartUI != null )
 			{
-				s_WebViewController = oStartUI.GetComponentInChildren<CWebViewController>( true );
+				CWebViewController[] acWebView = oStartUI.GetComponentsInChildren<CWebViewController>( true );
+				s_WebViewController = ( acWebView.Length > 0 ) ? acWebView[0] : null;
 			}
 
 			s_bUpdate = true;

@@ -40,7 +40,8 @@ namespace Ord.Client.Render.Header
 				HomeFingerTapObj = ( tFinger != null ) ? tFinger.gameObject : null;
 			}
 			GameObject oCaption = FindChild( "Caption" );
-			m_lCaption = ( oCaption != null ) ? oCaption.GetComponentInChildren<UILabel>( true ) : null;
+			UILabel[] alCaption = ( oCaption != null ) ? oCaption.GetComponentsInChildren<UILabel>( true ) : new UILabel[0];
+			m_lCaption = ( alCaption.Length > 0 ) ? alCaption[0] : null;
 		}
 
 		private GameObject FindChild( string sName )
