@@ -131,6 +131,9 @@ namespace Ord.Client.Menu
 			FindSceneRoots();
 			GameObject oHeader = GetGUIParts( PATH_HEADER );
 			m_cHeader = ( oHeader != null ) ? new CMenuHeader( oHeader ) : null;
+			// カメラを切り替えるまではホームタウンのカメラ
+			GameObject oTownCamera = GetCameraObject( eCAMERATYPE.HOMETOWN );
+			ViewController = ( oTownCamera != null ) ? oTownCamera.GetComponent<CViewerCameraCore>() : null;
 
 			RegistSections();
 		}
