@@ -1,0 +1,10 @@
+namespace Ord.Common.Enum
+{
+	/// <summary>
+	/// Refer IDs of the mana-up log (eREFER_CATEGORY.LOGDATA).
+	/// </summary>
+	public enum eMANAUP_LOGDATA
+	{
+		MANAUP_WO = 1,
+	}
+}

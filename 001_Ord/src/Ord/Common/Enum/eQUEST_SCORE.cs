@@ -1,0 +1,10 @@
+namespace Ord.Common.Enum
+{
+	/// <summary>
+	/// Refer IDs of the quest totals (eREFER_CATEGORY.QUEST).
+	/// </summary>
+	public enum eQUEST_SCORE
+	{
+		ALL = 1,
+	}
+}

@@ -1,0 +1,10 @@
+namespace Ord.Common.Enum
+{
+	/// <summary>
+	/// Refer IDs of the chronicle results (eREFER_CATEGORY.CHRONICLE).
+	/// </summary>
+	public enum eREFERCONST_CHRONICLE
+	{
+		TOWER_CLEAR = 1,
+	}
+}

@@ -1,0 +1,11 @@
+namespace Ord.Common.Enum
+{
+	/// <summary>
+	/// Refer IDs of the follow counts (eREFER_CATEGORY.FOLLOW).
+	/// </summary>
+	public enum eREFER_FOLLOW
+	{
+		FOLLOW_COUNT = 1,
+		FOLLOWER_COUNT,
+	}
+}

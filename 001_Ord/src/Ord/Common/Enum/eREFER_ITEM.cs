@@ -1,0 +1,12 @@
+namespace Ord.Common.Enum
+{
+	/// <summary>
+	/// Refer IDs of the craft materials used (eREFER_CATEGORY.eCATE_ITEM).
+	/// </summary>
+	public enum eREFER_ITEM
+	{
+		CRFT_1 = 1,
+		CRFT_2,
+		CRFT_3,
+	}
+}

@@ -1,0 +1,10 @@
+namespace Ord.Common.Enum
+{
+	/// <summary>
+	/// Refer IDs of the skill statistics (eREFER_CATEGORY.SKILL).
+	/// </summary>
+	public enum eSKILL_KEY
+	{
+		MANA_HEAL = 1,
+	}
+}

@@ -1,0 +1,10 @@
+namespace Ord.Common
+{
+	/// <summary>
+	/// Category of a refer status in the master data (MReferStatusMaster Refer_category).
+	/// </summary>
+	public enum eMREFER_CATEGORY
+	{
+		EMRC_UNIT = 1,
+	}
+}
