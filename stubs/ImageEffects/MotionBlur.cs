@@ -1,12 +1,9 @@
-// Stand-in for Unity Standard Assets (UnityStandardAssets.ImageEffects): the MotionBlur camera effect.
+// Stand-in for Unity's Image Effects standard assets: the MotionBlur camera effect (named by the client without a namespace).
 using UnityEngine;
 
-namespace UnityStandardAssets.ImageEffects
+/// <summary>
+/// Draws nothing.
+/// </summary>
+public class MotionBlur : MonoBehaviour
 {
-	/// <summary>
-	/// Draws nothing.
-	/// </summary>
-	public class MotionBlur : MonoBehaviour
-	{
-	}
 }
