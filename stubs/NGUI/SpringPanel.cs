@@ -23,7 +23,7 @@ public class SpringPanel : MonoBehaviour
 	void Update()
 	{
 		Vector3 before = transform.localPosition;
-		Vector3 after = Vector3.Lerp(before, m_vTarget, 1f - Mathf.Exp(-m_fStrength * Time.deltaTime));
+		Vector3 after = Vector3.Lerp(before, m_vTarget, 1f - (float)System.Math.Exp(-m_fStrength * Time.deltaTime));
 		if ((after - m_vTarget).sqrMagnitude < 0.0001f)
 		{
 			after = m_vTarget;

@@ -23,7 +23,7 @@ public class SpringPosition : MonoBehaviour
 
 	void Update()
 	{
-		Vector3 pos = Vector3.Lerp(transform.localPosition, target, 1f - Mathf.Exp(-m_fStrength * Time.deltaTime));
+		Vector3 pos = Vector3.Lerp(transform.localPosition, target, 1f - (float)System.Math.Exp(-m_fStrength * Time.deltaTime));
 		if ((pos - target).sqrMagnitude < 0.0001f)
 		{
 			pos = target;

@@ -29,7 +29,7 @@ public class TweenTransform : UITweener
 		Quaternion rot = from != null ? from.rotation : m_qStartRot;
 		Vector3 scale = from != null ? from.localScale : m_vStartScale;
 		transform.position = pos * (1f - factor) + to.position * factor;
-		transform.rotation = Quaternion.Slerp(rot, to.rotation, factor);
+		transform.rotation = Quaternion.Lerp(rot, to.rotation, factor);
 		transform.localScale = scale * (1f - factor) + to.localScale * factor;
 	}
 

@@ -42,7 +42,7 @@ public class UICenterOnChild : MonoBehaviour
 	{
 		Transform view = m_cScrollView.transform;
 		UIPanel panel = m_cScrollView.GetComponent<UIPanel>();
-		Vector4 cr = panel != null ? panel.finalClipRegion : Vector4.zero;
+		Vector4 cr = panel != null ? panel.finalClipRegion : new Vector4(0f, 0f, 0f, 0f);
 		Vector3 offset = view.InverseTransformPoint(child.position) - new Vector3(cr.x, cr.y, 0f);
 		offset.z = 0f;
 		if (m_cScrollView.movement == UIScrollView.Movement.Horizontal)

@@ -30,11 +30,11 @@ public class UILabel : UIWidget
 	}
 
 	public Font trueTypeFont;
-	public FontStyle fontStyle = FontStyle.Normal;
+	public FontStyle fontStyle;
 	public NGUIText.Alignment alignment = NGUIText.Alignment.Automatic;
 	public Effect effectStyle = Effect.None;
 	public Color effectColor = Color.black;
-	public Vector2 effectDistance = Vector2.one;
+	public Vector2 effectDistance = new Vector2(1f, 1f);
 	public Crispness keepCrispWhenShrunk = Crispness.OnDesktop;
 	public int spacingX;
 	public int spacingY;

@@ -46,8 +46,8 @@ public abstract class UIRect : MonoBehaviour
 			return;
 		}
 		Rect r = parentRect;
-		float top = topAnchor.target != null ? AnchorY(topAnchor) : r.yMax;
-		float bottom = bottomAnchor.target != null ? AnchorY(bottomAnchor) : r.yMin;
+		float top = topAnchor.target != null ? AnchorY(topAnchor) : r.y + r.height;
+		float bottom = bottomAnchor.target != null ? AnchorY(bottomAnchor) : r.y;
 		if (topAnchor.target == null)
 		{
 			top = bottom + r.height;
@@ -56,7 +56,7 @@ public abstract class UIRect : MonoBehaviour
 		{
 			bottom = top - r.height;
 		}
-		SetRect(r.xMin, bottom, r.width, top - bottom);
+		SetRect(r.x, bottom, r.width, top - bottom);
 	}
 
 	/// <summary>
@@ -70,8 +70,8 @@ public abstract class UIRect : MonoBehaviour
 		if (rect != null)
 		{
 			Rect r = rect.parentRect;
-			bottom.y = r.yMin;
-			top.y = r.yMax;
+			bottom.y = r.y;
+			top.y = r.y + r.height;
 		}
 		if (ap.target.parent != null)
 		{

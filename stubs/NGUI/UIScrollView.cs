@@ -99,11 +99,11 @@ public class UIScrollView : MonoBehaviour
 			}
 			Rect r = w.parentRect;
 			Transform parent = w.transform.parent;
-			foreach (Vector3 corner in new[] { new Vector3(r.xMin, r.yMin, 0f), new Vector3(r.xMax, r.yMax, 0f) })
+			foreach (Vector3 corner in new[] { new Vector3(r.x, r.y, 0f), new Vector3(r.x + r.width, r.y + r.height, 0f) })
 			{
-				Vector2 p = transform.InverseTransformPoint(parent.TransformPoint(corner));
-				min = any ? Vector2.Min(min, p) : p;
-				max = any ? Vector2.Max(max, p) : p;
+				Vector3 p = transform.InverseTransformPoint(parent.TransformPoint(corner));
+				min = any ? new Vector2(System.Math.Min(min.x, p.x), System.Math.Min(min.y, p.y)) : p;
+				max = any ? new Vector2(System.Math.Max(max.x, p.x), System.Math.Max(max.y, p.y)) : p;
 				any = true;
 			}
 		}
@@ -244,7 +244,7 @@ public class UIScrollView : MonoBehaviour
 		if (movement != Movement.Horizontal)
 		{
 			float top = cr.y + cr.w * 0.5f;
-			shift.y = Mathf.Clamp(top, Mathf.Min(max.y, min.y + cr.w), max.y) - top;
+			shift.y = Mathf.Clamp(top, System.Math.Min(max.y, min.y + cr.w), max.y) - top;
 		}
 		if (instant)
 		{

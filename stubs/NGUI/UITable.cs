@@ -52,10 +52,10 @@ public class UITable : MonoBehaviour
 			foreach (UIWidget w in t.GetComponentsInChildren<UIWidget>())
 			{
 				Rect r = w.parentRect;
-				Vector3 lo = t.InverseTransformPoint(w.transform.parent.TransformPoint(new Vector3(0f, r.yMin, 0f)));
-				Vector3 hi = t.InverseTransformPoint(w.transform.parent.TransformPoint(new Vector3(0f, r.yMax, 0f)));
+				Vector3 lo = t.InverseTransformPoint(w.transform.parent.TransformPoint(new Vector3(0f, r.y, 0f)));
+				Vector3 hi = t.InverseTransformPoint(w.transform.parent.TransformPoint(new Vector3(0f, r.y + r.height, 0f)));
 				top = any ? Mathf.Max(top, hi.y) : hi.y;
-				bottom = any ? Mathf.Min(bottom, lo.y) : lo.y;
+				bottom = any ? System.Math.Min(bottom, lo.y) : lo.y;
 				any = true;
 			}
 			t.localPosition = new Vector3(t.localPosition.x, y - top, t.localPosition.z);
