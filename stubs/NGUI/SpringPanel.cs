@@ -4,8 +4,8 @@ using UnityEngine;
 
 public class SpringPanel : MonoBehaviour
 {
-	Vector3 m_vTarget;
-	float m_fStrength = 10f;
+	[SerializeField] Vector3 m_vTarget;
+	[SerializeField] float m_fStrength = 10f;
 
 	public static SpringPanel Begin(GameObject go, Vector3 pos, float strength)
 	{

@@ -6,7 +6,7 @@ public class SpringPosition : MonoBehaviour
 {
 	public Vector3 target = Vector3.zero;
 
-	float m_fStrength = 10f;
+	[SerializeField] float m_fStrength = 10f;
 
 	public static SpringPosition Begin(GameObject go, Vector3 pos, float strength)
 	{

@@ -13,7 +13,7 @@ public abstract class UIBasicSprite : UIWidget
 
 	public Flip flip = Flip.Nothing;
 
-	float m_fFillAmount = 1f;
+	[SerializeField] float m_fFillAmount = 1f;
 
 	public float fillAmount
 	{

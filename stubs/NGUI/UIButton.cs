@@ -12,7 +12,7 @@ public class UIButton : UIButtonColor
 
 	public List<EventDelegate> onClick = new List<EventDelegate>();
 
-	string m_sNormalSprite;
+	[SerializeField] string m_sNormalSprite;
 
 	public bool isEnabled
 	{

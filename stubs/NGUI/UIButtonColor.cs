@@ -16,8 +16,8 @@ public class UIButtonColor : MonoBehaviour
 	public Color pressed = new Color(183f / 255f, 163f / 255f, 123f / 255f, 1f);
 	public Color disabledColor = Color.gray;
 
-	bool m_bDefaultSet;
-	Color m_cDefaultColor = Color.white;
+	[SerializeField] bool m_bDefaultSet;
+	[SerializeField] Color m_cDefaultColor = Color.white;
 	protected State m_eState = State.Normal;
 
 	/// <summary>

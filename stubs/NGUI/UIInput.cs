@@ -18,7 +18,7 @@ public class UIInput : MonoBehaviour
 	public List<EventDelegate> onSubmit = new List<EventDelegate>();
 
 	UILabel m_cLabel;
-	string m_sValue = "";
+	[SerializeField] string m_sValue = "";
 
 	/// <summary>
 	/// The label showing the text: on this object or below it.

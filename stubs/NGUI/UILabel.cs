@@ -40,9 +40,9 @@ public class UILabel : UIWidget
 	public int spacingY;
 	public int maxLineCount;
 
-	string m_sText = "";
-	int m_iFontSize = 16;
-	Overflow m_eOverflow = Overflow.ShrinkContent;
+	[SerializeField] string m_sText = "";
+	[SerializeField] int m_iFontSize = 16;
+	[SerializeField] Overflow m_eOverflow = Overflow.ShrinkContent;
 
 	public string text
 	{

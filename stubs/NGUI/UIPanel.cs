@@ -16,7 +16,7 @@ public class UIPanel : UIRect
 	/// </summary>
 	public Vector4 baseClipRegion = new Vector4(0f, 0f, 300f, 200f);
 
-	float m_fAlpha = 1f;
+	[SerializeField] float m_fAlpha = 1f;
 
 	public override float alpha
 	{

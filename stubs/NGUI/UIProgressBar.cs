@@ -16,8 +16,8 @@ public class UIProgressBar : MonoBehaviour
 	public FillDirection fillDirection = FillDirection.LeftToRight;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
-	float m_fValue = 1f;
-	float m_fAlpha = 1f;
+	[SerializeField] float m_fValue = 1f;
+	[SerializeField] float m_fAlpha = 1f;
 
 	public float value
 	{

@@ -7,6 +7,7 @@ public abstract class UIRect : MonoBehaviour
 	/// <summary>
 	/// Ties one edge to a point of the target: relative 0 is its bottom, 1 its top; plus absolute.
 	/// </summary>
+	[System.Serializable]
 	public class AnchorPoint
 	{
 		public Transform target;

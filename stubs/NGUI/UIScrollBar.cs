@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class UIScrollBar : UISlider
 {
-	float m_fBarSize = 1f;
+	[SerializeField] float m_fBarSize = 1f;
 
 	public float barSize
 	{

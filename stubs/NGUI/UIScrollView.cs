@@ -32,8 +32,8 @@ public class UIScrollView : MonoBehaviour
 	/// </summary>
 	internal System.Action onDragFinished;
 
-	UIProgressBar m_cHorizontal;
-	UIProgressBar m_cVertical;
+	[SerializeField] UIProgressBar m_cHorizontal;
+	[SerializeField] UIProgressBar m_cVertical;
 	bool m_bPressed;
 	bool m_bDragging;
 	bool m_bSettingBars;

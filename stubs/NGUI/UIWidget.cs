@@ -23,9 +23,9 @@ public class UIWidget : UIRect
 	public Pivot pivot = Pivot.Center;
 	public bool autoResizeBoxCollider;
 
-	int m_iWidth = 100;
-	int m_iHeight = 100;
-	Texture m_cMainTexture;
+	[SerializeField] int m_iWidth = 100;
+	[SerializeField] int m_iHeight = 100;
+	[SerializeField] Texture m_cMainTexture;
 
 	public override float alpha
 	{
