@@ -30,19 +30,19 @@ public class UILabel : UIWidget
 	}
 
 	public Font trueTypeFont;
-	public FontStyle fontStyle = FontStyle.Normal;
+	public FontStyle fontStyle;
 	public NGUIText.Alignment alignment = NGUIText.Alignment.Automatic;
 	public Effect effectStyle = Effect.None;
 	public Color effectColor = Color.black;
-	public Vector2 effectDistance = Vector2.one;
+	public Vector2 effectDistance = new Vector2(1f, 1f);
 	public Crispness keepCrispWhenShrunk = Crispness.OnDesktop;
 	public int spacingX;
 	public int spacingY;
 	public int maxLineCount;
 
-	string m_sText = "";
-	int m_iFontSize = 16;
-	Overflow m_eOverflow = Overflow.ShrinkContent;
+	[SerializeField] string m_sText = "";
+	[SerializeField] int m_iFontSize = 16;
+	[SerializeField] Overflow m_eOverflow = Overflow.ShrinkContent;
 
 	public string text
 	{

@@ -66,10 +66,7 @@ namespace UnityEngine
 		{
 			foreach (RequireComponent r in componentType.GetCustomAttributes(typeof(RequireComponent), true))
 			{
-				foreach (Type t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-				{
-					if (t != null && GetComponent(t) == null) AddComponent(t);
-				}
+				if (GetComponent(r.m_oType) == null) AddComponent(r.m_oType);
 			}
 			Component c = CreateComponent(componentType);
 			if (c is MonoBehaviour mb && m_bActive) FrameLoop.Activate(mb);
@@ -106,9 +103,11 @@ namespace UnityEngine
 			foreach (Component c in m_lComponents) if (!c.m_bDestroyed && c is T t) results.Add(t);
 		}
 
-		public T GetComponentInChildren<T>()
+		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
+
+		public T GetComponentInChildren<T>(bool includeInactive)
 		{
-			T[] a = GetComponentsInChildren<T>(false);
+			T[] a = GetComponentsInChildren<T>(includeInactive);
 			return a.Length > 0 ? a[0] : default(T);
 		}
 
@@ -131,6 +130,7 @@ namespace UnityEngine
 		}
 
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
+		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 
 		/// <summary>Calls the named method on every MonoBehaviour of this object.</summary>
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
