@@ -300,7 +300,7 @@ namespace Ord.Client.Menu
             {
                 // This goes through CoSendRequest directly instead of CoConnectAndRequest, and
                 // passes null for both trailing arguments.
-                CoSendRequest(() => Listener.RequestGroupEntryTeam(teamID), null, null);
+                base.StartCoroutine(this.CoSendRequest(() => Listener.RequestGroupEntryTeam(teamID), (Action) null, null));
             }
         }
     }

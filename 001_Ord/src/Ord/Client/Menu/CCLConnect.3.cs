@@ -138,7 +138,7 @@ namespace Ord.Client.Menu
 		private IEnumerator CoGroupEntryProcess(int event_id, string group_pass, int group_status)
 		{
 			uint uiCoHandler = this.WaitCoroutinePush();
-			base.IsOnline = true;
+			this.IsOnline = true;
 			CCLConnect.Listener.SetOnline(true);
 			bool bError = false;
 			// Any non-OK result marks the whole process failed, starts a disconnect without
@@ -149,7 +149,7 @@ namespace Ord.Client.Menu
 					bError = true;
 					CLogMan.Log("network error in " + string.Format("{0}:{1}", base.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name));
 					base.StartCoroutine(this.CoDisconnectServer(null));
-					base.ErrorDisplay(eERROR_CATEGORY.eEC_NEEDRETRY, ei, eERROR_PROCESS_B.eEP_NTO_RESTART);
+					this.ErrorDisplay(eERROR_CATEGORY.eEC_NEEDRETRY, ei, eERROR_PROCESS_B.eEP_NTO_RESTART);
 				}
 			};
 			// These flags may still be set from an earlier group session; clearing them keeps an
@@ -167,8 +167,8 @@ namespace Ord.Client.Menu
 			CCLConnect.Listener.SetEventAction(EventCode.EVENT_EVSTAMP, new Action(this.Act_Recv_EventEvStamp));
 			CCLConnect.Listener.SetEventAction(EventCode.EVENT_EVEMOTION, new Action(this.Act_Recv_EventEvEmotion));
 			CLogMan.Log("Connecting to Ord.ControlCenter...");
-			uint uiCoWait = base.StartFixedCoroutine(this.CoConnectServer(this.ControlCenter_IPAddr_PortNo, this.m_sControlCenter_ServiceName, null));
-			while (base.IsWaitCoroutine(uiCoWait)) {
+			uint uiCoWait = this.StartFixedCoroutine(this.CoConnectServer(this.ControlCenter_IPAddr_PortNo, this.m_sControlCenter_ServiceName, null));
+			while (this.IsWaitCoroutine(uiCoWait)) {
 				yield return new WaitForFixedUpdate();
 			}
 			// bError can only be set by errorAction, and no request has run at this point, so this
@@ -178,8 +178,8 @@ namespace Ord.Client.Menu
 					CLogMan.Log("Connect Failed!");
 					ErrorDisplay(eERROR_CATEGORY.eEC_NEEDRETRY, eERROR_ISSUE_B.eEI_NW_CONNECT_FAILED, eERROR_PROCESS_B.eEP_NTO_RESTART);
 				} else {
-					uiCoWait = base.StartFixedCoroutine(this.CoSendRequest(() => CCLConnect.Listener.RequestGroupEntry(event_id, group_pass, group_status), errorAction, null));
-					while (base.IsWaitCoroutine(uiCoWait)) {
+					uiCoWait = this.StartFixedCoroutine(this.CoSendRequest(() => CCLConnect.Listener.RequestGroupEntry(event_id, group_pass, group_status), errorAction, null));
+					while (this.IsWaitCoroutine(uiCoWait)) {
 						yield return new WaitForFixedUpdate();
 					}
 					if (!bError) {
@@ -210,8 +210,8 @@ namespace Ord.Client.Menu
 						case GROUP_NOTIFY.FAILURE_UNAVAILABLE_EVENT:
 							// Failed entries disconnect first and wait for it, then show the error
 							// window with the entry result.
-							uiCoWait = base.StartFixedCoroutine(this.CoDisconnectServer(null));
-							while (base.IsWaitCoroutine(uiCoWait)) {
+							uiCoWait = this.StartFixedCoroutine(this.CoDisconnectServer(null));
+							while (this.IsWaitCoroutine(uiCoWait)) {
 								yield return new WaitForFixedUpdate();
 							}
 							CLogMan.Log("入室失敗", eLOGCOLOR.b);
@@ -227,7 +227,7 @@ namespace Ord.Client.Menu
 							while (!CCLConnect.Listener.IsReceivedEvent(EventCode.EVENT_READYTOENTRY)) {
 								if (!CCLConnect.Listener.Connected) {
 									CLogMan.Log("Connect Failed!");
-									base.ErrorDisplay(eERROR_CATEGORY.eEC_NEEDRETRY, eERROR_ISSUE_B.eEI_NW_CONNECT_FAILED, eERROR_PROCESS_B.eEP_NTO_RESTART);
+									this.ErrorDisplay(eERROR_CATEGORY.eEC_NEEDRETRY, eERROR_ISSUE_B.eEI_NW_CONNECT_FAILED, eERROR_PROCESS_B.eEP_NTO_RESTART);
 									bFinished = true;
 									break;
 								}
@@ -237,8 +237,8 @@ namespace Ord.Client.Menu
 								if (m_bDoGroupMatching && !bDoneMatchingEntry) {
 									CLogMan.Log("出撃!", eLOGCOLOR.b);
 									m_bDoGroupMatching = false;
-									uiCoWait = base.StartFixedCoroutine(this.CoSendRequest(() => CCLConnect.Listener.RequestMatching(event_id), errorAction, null));
-									while (base.IsWaitCoroutine(uiCoWait)) {
+									uiCoWait = this.StartFixedCoroutine(this.CoSendRequest(() => CCLConnect.Listener.RequestMatching(event_id), errorAction, null));
+									while (this.IsWaitCoroutine(uiCoWait)) {
 										yield return new WaitForFixedUpdate();
 									}
 									if (bError) {
@@ -252,12 +252,12 @@ namespace Ord.Client.Menu
 								// follow anyway.
 								if (m_bLeaveGroup) {
 									CLogMan.Log("退室!", eLOGCOLOR.b);
-									uiCoWait = base.StartFixedCoroutine(this.CoSendRequest(() => CCLConnect.Listener.RequestGroupCancel(), errorAction, null));
-									while (base.IsWaitCoroutine(uiCoWait)) {
+									uiCoWait = this.StartFixedCoroutine(this.CoSendRequest(() => CCLConnect.Listener.RequestGroupCancel(), errorAction, null));
+									while (this.IsWaitCoroutine(uiCoWait)) {
 										yield return new WaitForFixedUpdate();
 									}
-									uiCoWait = base.StartFixedCoroutine(this.CoDisconnectServer(null));
-									while (base.IsWaitCoroutine(uiCoWait)) {
+									uiCoWait = this.StartFixedCoroutine(this.CoDisconnectServer(null));
+									while (this.IsWaitCoroutine(uiCoWait)) {
 										yield return new WaitForFixedUpdate();
 									}
 									CMenuMan.Instance.CurrentSect.CallMethod("ReturnGroupMenu");
@@ -266,8 +266,8 @@ namespace Ord.Client.Menu
 								}
 								if (CCLConnect.Listener.GroupState == GROUP_NOTIFY.MATCHING_DISSOLUTION) {
 									CLogMan.Log("解散", eLOGCOLOR.b);
-									uiCoWait = base.StartFixedCoroutine(this.CoDisconnectServer(null));
-									while (base.IsWaitCoroutine(uiCoWait)) {
+									uiCoWait = this.StartFixedCoroutine(this.CoDisconnectServer(null));
+									while (this.IsWaitCoroutine(uiCoWait)) {
 										yield return new WaitForFixedUpdate();
 									}
 									CMenuMan.Instance.CurrentSect.CallMethod("OpenErrorWindow", CCLConnect.Listener.GroupState);
@@ -289,23 +289,23 @@ namespace Ord.Client.Menu
 								} else {
 									CLogMan.Log("Matching Complete!");
 									CLogMan.Log("Disconnecting from Ord.ControlCenter...");
-									uiCoWait = base.StartFixedCoroutine(this.CoDisconnectServer(null));
-									while (base.IsWaitCoroutine(uiCoWait)) {
+									uiCoWait = this.StartFixedCoroutine(this.CoDisconnectServer(null));
+									while (this.IsWaitCoroutine(uiCoWait)) {
 										yield return new WaitForFixedUpdate();
 									}
 									CLogMan.Log("Connecting to Ord.Server...");
 									CLogMan.Log("UserID = " + CCLConnect.Listener.LoginUserID);
-									uiCoWait = base.StartFixedCoroutine(this.CoConnectServer(CCLConnect.Listener.GameServerAddress, CCLConnect.Listener.GameServerName, null));
-									while (base.IsWaitCoroutine(uiCoWait)) {
+									uiCoWait = this.StartFixedCoroutine(this.CoConnectServer(CCLConnect.Listener.GameServerAddress, CCLConnect.Listener.GameServerName, null));
+									while (this.IsWaitCoroutine(uiCoWait)) {
 										yield return new WaitForFixedUpdate();
 									}
 									if (!CCLConnect.Listener.Connected) {
 										CLogMan.Log("Connect Failed!");
-										base.ErrorDisplay(eERROR_CATEGORY.eEC_NEEDRETRY, eERROR_ISSUE_B.eEI_NW_CONNECT_FAILED, eERROR_PROCESS_B.eEP_NTO_RESTART);
+										this.ErrorDisplay(eERROR_CATEGORY.eEC_NEEDRETRY, eERROR_ISSUE_B.eEI_NW_CONNECT_FAILED, eERROR_PROCESS_B.eEP_NTO_RESTART);
 									} else {
 										CLogMan.Log("Login...");
-										uiCoWait = base.StartFixedCoroutine(this.CoSendRequest(() => CCLConnect.Listener.RequestLogin(), errorAction, null));
-										while (base.IsWaitCoroutine(uiCoWait)) {
+										uiCoWait = this.StartFixedCoroutine(this.CoSendRequest(() => CCLConnect.Listener.RequestLogin(), errorAction, null));
+										while (this.IsWaitCoroutine(uiCoWait)) {
 											yield return new WaitForFixedUpdate();
 										}
 										if (!bError) {
@@ -325,8 +325,8 @@ namespace Ord.Client.Menu
 			this.WaitCoroutinePop(uiCoHandler);
 			// IsOnline is cleared only on failure; a group entry that reaches login and starts the
 			// field process leaves it set for the battle.
-			if (bError || !CCLConnect.Listener.Connected || base.IsNetworkError()) {
-				base.IsOnline = false;
+			if (bError || !CCLConnect.Listener.Connected || this.IsNetworkError()) {
+				this.IsOnline = false;
 			}
 			yield break;
 		}
@@ -354,7 +354,7 @@ namespace Ord.Client.Menu
 		private IEnumerator CoEntryProcess()
 		{
 			uint uiCoHandler = this.WaitCoroutinePush();
-			base.IsOnline = true;
+			this.IsOnline = true;
 			if (!CMenuMan.Instance.IsQuest() && !CDebugParam.Instance.OfflineGamerServer && CMenuMan.Instance.BattleMode != eBATTLEMODE.TRAINING) {
 				CCLConnect.Listener.SetOnline(true);
 			} else {
@@ -368,7 +368,7 @@ namespace Ord.Client.Menu
 				if (ei != eERROR_ISSUE_B.eEI_OK) {
 					bError = true;
 					ConsoleInput.AddText("network error in " + string.Format("{0}:{1}", base.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name));
-					base.ErrorReport(eERROR_CATEGORY.eEC_NEEDRETRY, ei, eERROR_PROCESS_B.eEP_NTO_RESTART);
+					this.ErrorReport(eERROR_CATEGORY.eEC_NEEDRETRY, ei, eERROR_PROCESS_B.eEP_NTO_RESTART);
 					CCLConnect.s_bRecvNetworkError = true;
 				}
 			};
@@ -381,8 +381,8 @@ namespace Ord.Client.Menu
 			CCLConnect.Listener.SetEventAction(EventCode.EVENT_EVSTAMP, new Action(this.Act_Recv_EventEvStamp));
 			CCLConnect.Listener.SetEventAction(EventCode.EVENT_EVEMOTION, new Action(this.Act_Recv_EventEvEmotion));
 			ConsoleInput.AddText("Connecting to Ord.PlayerDataServer...");
-			uint uiCoWait = base.StartFixedCoroutine(this.CoConnectServer(CCLConnect.Listener.PlayerDataServerAddress, this.m_sPlayerDataServer_ServiceName, null));
-			while (base.IsWaitCoroutine(uiCoWait)) {
+			uint uiCoWait = this.StartFixedCoroutine(this.CoConnectServer(CCLConnect.Listener.PlayerDataServerAddress, this.m_sPlayerDataServer_ServiceName, null));
+			while (this.IsWaitCoroutine(uiCoWait)) {
 				yield return new WaitForFixedUpdate();
 			}
 			if (!CCLConnect.Listener.Connected) {
@@ -392,8 +392,8 @@ namespace Ord.Client.Menu
 				// The tutorial progress update is sent only for PVE entries that are not from
 				// CSect_QuickBattle2, and only when the offline debug setting is off.
 				if (CMenuMan.Instance.NowSect != "CSect_QuickBattle2" && CMenuMan.Instance.BattleMode == eBATTLEMODE.PVE && !CDebugParam.Instance.OfflineGamerServer) {
-					uiCoWait = base.StartFixedCoroutine(this.CoTutorialProgressUpdate(44, null));
-					while (base.IsWaitCoroutine(uiCoWait)) {
+					uiCoWait = this.StartFixedCoroutine(this.CoTutorialProgressUpdate(44, null));
+					while (this.IsWaitCoroutine(uiCoWait)) {
 						yield return new WaitForFixedUpdate();
 					}
 				}
@@ -402,29 +402,29 @@ namespace Ord.Client.Menu
 					// Quick battle always uses event id 1 and ignores the selected event.
 					event_id = 1;
 				}
-				uiCoWait = base.StartFixedCoroutine(this.CoSendRequest(() => CCLConnect.Listener.RequestMatchingPoint(event_id), errorAction, null));
-				while (base.IsWaitCoroutine(uiCoWait)) {
+				uiCoWait = this.StartFixedCoroutine(this.CoSendRequest(() => CCLConnect.Listener.RequestMatchingPoint(event_id), errorAction, null));
+				while (this.IsWaitCoroutine(uiCoWait)) {
 					yield return new WaitForFixedUpdate();
 				}
 				bool bFinished = bError;
 				// The open list is fetched only when the listener is online, so offline modes skip
 				// this request.
 				if (!bFinished && CCLConnect.Listener.IsOnLine) {
-					uiCoWait = base.StartFixedCoroutine(this.CoSendRequest(() => CCLConnect.Listener.RequestEventBattleOpenList(), errorAction, null));
-					while (base.IsWaitCoroutine(uiCoWait)) {
+					uiCoWait = this.StartFixedCoroutine(this.CoSendRequest(() => CCLConnect.Listener.RequestEventBattleOpenList(), errorAction, null));
+					while (this.IsWaitCoroutine(uiCoWait)) {
 						yield return new WaitForFixedUpdate();
 					}
 					bFinished = bError;
 				}
 				if (!bFinished) {
 					ConsoleInput.AddText("Disconnecting from Ord.PlayerDataServer...");
-					uiCoWait = base.StartFixedCoroutine(this.CoDisconnectServer(null));
-					while (base.IsWaitCoroutine(uiCoWait)) {
+					uiCoWait = this.StartFixedCoroutine(this.CoDisconnectServer(null));
+					while (this.IsWaitCoroutine(uiCoWait)) {
 						yield return new WaitForFixedUpdate();
 					}
 					ConsoleInput.AddText("Connecting to Ord.ControlCenter...");
-					uiCoWait = base.StartFixedCoroutine(this.CoConnectServer(this.ControlCenter_IPAddr_PortNo, this.m_sControlCenter_ServiceName, null));
-					while (base.IsWaitCoroutine(uiCoWait)) {
+					uiCoWait = this.StartFixedCoroutine(this.CoConnectServer(this.ControlCenter_IPAddr_PortNo, this.m_sControlCenter_ServiceName, null));
+					while (this.IsWaitCoroutine(uiCoWait)) {
 						yield return new WaitForFixedUpdate();
 					}
 					if (!bError) {
@@ -434,10 +434,10 @@ namespace Ord.Client.Menu
 						} else {
 							// While a replay runs, matching is skipped and the game server
 							// connection follows straight away; login is skipped as well.
-							if (!base.IsReplaying()) {
+							if (!this.IsReplaying()) {
 								ConsoleInput.AddText("Matching...");
-								uiCoWait = base.StartFixedCoroutine(this.CoSendRequest(() => CCLConnect.Listener.RequestMatching(event_id), errorAction, null));
-								while (base.IsWaitCoroutine(uiCoWait)) {
+								uiCoWait = this.StartFixedCoroutine(this.CoSendRequest(() => CCLConnect.Listener.RequestMatching(event_id), errorAction, null));
+								while (this.IsWaitCoroutine(uiCoWait)) {
 									yield return new WaitForFixedUpdate();
 								}
 								bFinished = bError;
@@ -468,14 +468,14 @@ namespace Ord.Client.Menu
 							}
 							if (!bFinished) {
 								ConsoleInput.AddText("Disconnecting from Ord.ControlCenter...");
-								uiCoWait = base.StartFixedCoroutine(this.CoDisconnectServer(null));
-								while (base.IsWaitCoroutine(uiCoWait)) {
+								uiCoWait = this.StartFixedCoroutine(this.CoDisconnectServer(null));
+								while (this.IsWaitCoroutine(uiCoWait)) {
 									yield return new WaitForFixedUpdate();
 								}
 								ConsoleInput.AddText("Connecting to Ord.Server...");
 								ConsoleInput.AddText("UserID = " + CCLConnect.Listener.LoginUserID);
-								uiCoWait = base.StartFixedCoroutine(this.CoConnectServer(CCLConnect.Listener.GameServerAddress, CCLConnect.Listener.GameServerName, null));
-								while (base.IsWaitCoroutine(uiCoWait)) {
+								uiCoWait = this.StartFixedCoroutine(this.CoConnectServer(CCLConnect.Listener.GameServerAddress, CCLConnect.Listener.GameServerName, null));
+								while (this.IsWaitCoroutine(uiCoWait)) {
 									yield return new WaitForFixedUpdate();
 								}
 								if (!CCLConnect.Listener.Connected) {
@@ -483,9 +483,9 @@ namespace Ord.Client.Menu
 									ErrorDisplay(eERROR_CATEGORY.eEC_NEEDRETRY, eERROR_ISSUE_B.eEI_NW_CONNECT_FAILED, eERROR_PROCESS_B.eEP_NTO_RESTART);
 								} else {
 									ConsoleInput.AddText("Login...");
-									if (!base.IsReplaying()) {
-										uiCoWait = base.StartFixedCoroutine(this.CoSendRequest(() => CCLConnect.Listener.RequestLogin(), errorAction, null));
-										while (base.IsWaitCoroutine(uiCoWait)) {
+									if (!this.IsReplaying()) {
+										uiCoWait = this.StartFixedCoroutine(this.CoSendRequest(() => CCLConnect.Listener.RequestLogin(), errorAction, null));
+										while (this.IsWaitCoroutine(uiCoWait)) {
 											yield return new WaitForFixedUpdate();
 										}
 										bFinished = bError;
@@ -502,8 +502,8 @@ namespace Ord.Client.Menu
 			this.WaitCoroutinePop(uiCoHandler);
 			// IsOnline is cleared on any error, lost connection or reported network error; a
 			// successful entry keeps it set.
-			if (bError || !CCLConnect.Listener.Connected || base.IsNetworkError()) {
-				base.IsOnline = false;
+			if (bError || !CCLConnect.Listener.Connected || this.IsNetworkError()) {
+				this.IsOnline = false;
 			}
 			yield break;
 		}

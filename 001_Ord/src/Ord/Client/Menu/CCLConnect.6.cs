@@ -134,7 +134,7 @@ namespace Ord.Client.Menu
             {
                 issue = ei;
             };
-            uint uiCoWait = base.StartFixedCoroutine(this.CoConnectServer(serverAddress, serverName, listener));
+            uint uiCoWait = this.StartFixedCoroutine(this.CoConnectServer(serverAddress, serverName, listener));
             while (this.IsWaitCoroutine(uiCoWait))
             {
                 yield return new WaitForFixedUpdate();
@@ -165,7 +165,7 @@ namespace Ord.Client.Menu
                     {
                         // The server is disconnected before delSuccess runs, so success handlers
                         // read results the listener has already stored rather than live replies.
-                        uiCoWait = base.StartFixedCoroutine(this.CoDisconnectServer(listener));
+                        uiCoWait = this.StartFixedCoroutine(this.CoDisconnectServer(listener));
                         while (this.IsWaitCoroutine(uiCoWait))
                         {
                             yield return new WaitForFixedUpdate();
@@ -181,7 +181,7 @@ namespace Ord.Client.Menu
                     // runs as is. A null entry, or one with neither, is skipped.
                     if ((request != null) && (request.func != null))
                     {
-                        uiCoWait = base.StartFixedCoroutine(this.CoSendRequest(request.func, errorAction, listener));
+                        uiCoWait = this.StartFixedCoroutine(this.CoSendRequest(request.func, errorAction, listener));
                         while (this.IsWaitCoroutine(uiCoWait))
                         {
                             yield return new WaitForFixedUpdate();
@@ -192,7 +192,7 @@ namespace Ord.Client.Menu
                         if (issue != 0)
                         {
                             this.m_bConnectError = true;
-                            uiCoWait = base.StartFixedCoroutine(this.CoDisconnectServer(listener));
+                            uiCoWait = this.StartFixedCoroutine(this.CoDisconnectServer(listener));
                             while (this.IsWaitCoroutine(uiCoWait))
                             {
                                 yield return new WaitForFixedUpdate();
@@ -217,7 +217,7 @@ namespace Ord.Client.Menu
                         // A nested coroutine may set m_bConnectError itself; only entries flagged
                         // bErrorBreak stop the sequence on it. This exit skips the disconnect
                         // step.
-                        uiCoWait = base.StartFixedCoroutine(request.coroutine);
+                        uiCoWait = this.StartFixedCoroutine(request.coroutine);
                         while (this.IsWaitCoroutine(uiCoWait))
                         {
                             yield return new WaitForFixedUpdate();
@@ -250,7 +250,7 @@ namespace Ord.Client.Menu
             this.m_bConnectError = false;
             foreach (IEnumerator coroutine in connectAndRequest)
             {
-                uint uiCoWait = base.StartFixedCoroutine(coroutine);
+                uint uiCoWait = this.StartFixedCoroutine(coroutine);
                 while (this.IsWaitCoroutine(uiCoWait))
                 {
                     yield return new WaitForFixedUpdate();

@@ -511,7 +511,7 @@ namespace Ord.Client.Menu
 	{
 		#region CONNECT LOGIN
 
-		public IEnumerator CoPreLogin (string garnorex_id, int region, string fb_id, string invite_id, string invite_fbid)
+		public IEnumerator CoConnectStartProcess (string garnorex_id, int region, string fb_id, string invite_id, string invite_fbid)
 		{
 			uint uiCoHandler = WaitCoroutinePush ();
 			IsOnline = true;
@@ -656,7 +656,7 @@ namespace Ord.Client.Menu
 						m_cAchievementData.SetPacket (CCLConnect.Listener.AchievementData);
 						//------------
 						if ((CStartUp.Instance != null && (CStartUp.Instance.m_bFaceBookLogin || CGarnorexIDAuthentication.Instance.m_cAuth.authFrom != CGarnorexIDAuthentication.AUTH_FROM.EAF_OTHER))) {
-							uint uiCo14 = StartFixedCoroutine (CoSendRequest (CCLConnect.Listener.RequestUpdateStorebox, Callback_FromServer));
+							uint uiCo14 = StartFixedCoroutine (CoSendRequest (() => CCLConnect.Listener.RequestUpdateStorebox (), Callback_FromServer));
 							while (IsWaitCoroutine (uiCo14)) {
 								yield return new WaitForFixedUpdate ();
 							}

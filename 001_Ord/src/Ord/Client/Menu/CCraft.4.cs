@@ -521,7 +521,7 @@ namespace Ord.Client.Menu
 
 			// The performance setup is stepped by hand, one frame per step, so m_bConnect stays
 			// true until it has finished.
-			IEnumerator coInitMakeUnitPerf = coInitMakeUnitPerformance(CCLConnect.Listener.ResultOfCraftUnit.unit_list_id);
+			IEnumerator coInitMakeUnitPerf = coMakePerformance(CCLConnect.Listener.ResultOfCraftUnit.unit_list_id, null, null);
 			while(coInitMakeUnitPerf.MoveNext())
 			{
 				yield return null;

@@ -831,7 +831,7 @@ namespace Ord.Client.Menu
         Transform m_tTreeParent;
         public UIScrollView m_TreeScrollView = null;
         UIScrollBar m_TreeScrollBar = null;
-        eDECKSORT m_eSortType = eDECKSORT.REGIST;
+        eDECKSORT m_eSortType = eDECKSORT.ACQUISITION;
         int m_iUnitNum = 0;
 
         /// <summary>デスクを縮小しているフラグ</summary>
