@@ -1,5 +1,4 @@
 using UnityEngine;
-using Ord.Common.Networks;
 using Ord.Client.Menu;
 
 /// <summary>

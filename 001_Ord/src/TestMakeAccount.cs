@@ -1,6 +1,5 @@
 using UnityEngine;
 using Ord.Common;
-using Ord.Common.CommonMessagePacket;
 
 /// <summary>
 /// Bulk test account creator, driven by ticking Send in the Inspector.

@@ -1,6 +1,4 @@
 using System;
-using Garnorex.Network;
-using Cryptography;
 using Ord.Client.Menu;
 using UnityEngine;
 using Object = UnityEngine.Object;

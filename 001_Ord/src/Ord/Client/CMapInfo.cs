@@ -4,8 +4,6 @@ using Ord.Client.Zukan;
 using Ord.Client.Battle;
 using Ord.Client.Network;
 using Ord.Common;
-using Ord.Common.ex;
-using Ord.Common.Data;
 using Ord.Client.UIParts;
 
 namespace Ord.Client

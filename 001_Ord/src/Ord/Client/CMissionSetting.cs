@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using Ord.Common;
 using Ord.Common.Enum;
-using Ord.Common.DB;
 using Ord.Client.Battle;
 using Ord.Client.Menu;
 

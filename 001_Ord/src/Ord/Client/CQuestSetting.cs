@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using Ord.Common.Enum;
-using Ord.Common.Util;
 using Ord.Common;
 using Ord.Client;
 using Ord.Client.Menu;

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using Ord;
 using Ord.Common;
-using Ord.Common.Json;
 using Ord.Common.Enum;
 using Ord.Client.Asset;
 using Ord.Client.Battle;

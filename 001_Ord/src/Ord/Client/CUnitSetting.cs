@@ -2,7 +2,6 @@ using System;
 using Ord;
 using Ord.Common;
 using Ord.Common.Enum;
-using Ord.Common.Json;
 using Ord.Client.Battle;
 using Ord.Client.Menu;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using System;
-using Garnorex.Network;
 using Ord.Common;
 using Ord.Common.Enum;
 using UnityEngine;

@@ -2,14 +2,11 @@ using System;
 using System.Collections.Generic;
 using Ord.Common;
 using Ord.Common.Enum;
-using Ord.Common.Mst;
 using Ord.Component;
 using Ord.Client.Graphic;
 using Ord.Client.Utility;
 using Ord.Client.Menu;
 using UI.ChatUtil;
-using Garnorex.Globalization;
-using Garnorex.Common;
 
 namespace Ord.Client.Battle
 {

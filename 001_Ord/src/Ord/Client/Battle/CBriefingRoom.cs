@@ -1,11 +1,9 @@
-using CreativeSpore.RpgMapEditor;
 using Ord.Client;
 using Ord.Client.Menu;
 using Ord.Client.Render;
 using Ord.Client.Render.UI;
 using Ord.Client.Render.UI.SharePanel;
 using Ord.Common;
-using Photon.PhotonChatExtensions;
 using Ord.Common.PlayerData;
 using Ord.Client.PlayerData;
 using PlayerDataList;

@@ -1,5 +1,4 @@
 using Ord.Common;
-using Ord.Common.Data;
 using Ord.Common.Enum;
 
 using Ord.Client.Menu;
@@ -11,7 +10,6 @@ using UnityEngine;
 using UnityStandardAssets.ImageEffects;
 
 using Ord.Client.Render.Message;
-using Garnorex.Message;
 
 namespace Ord.Client.Battle
 {

@@ -3,7 +3,6 @@ using UnityEngine;
 using Ord;
 using Ord.Common;
 using Ord.Common.Enum;
-using Ord.Common.Json;
 using Ord.Client;
 using Ord.Client.Battle;
 using Ord.Client.Network;

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using Ord.Common;
-using Ord.Common.Util;
 
 namespace Ord.Client.Battle
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Garnorex.Network;
 using Ord.Client;
 using Ord.Client.Common;
 using Ord.Client.Network;

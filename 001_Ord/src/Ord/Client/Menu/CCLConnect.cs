@@ -18,16 +18,13 @@ using Ord.Common;
 using Ord.Common.Packet;
 using Ord.Common.Enum;
 using Ord.Common.PlayerData;
-using Ord.Common.SoloBattle;
 using PlayerData = Ord.Common.PlayerData;
 using Ord.Client.MathLib;
 using Ord.Client.Network;
-using Photon;
 using Garnorex.Photon.Packet;
 using Ord.Common.Define;
 using Ord.Common.Define.DB;
 using Ord.Common.Define.DsPacket;
-using Ord.Common.DsPacket;
 using Ord.Client.Sound;
 using Ord.Client.PlayerData.Sub;
 

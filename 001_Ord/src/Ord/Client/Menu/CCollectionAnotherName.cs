@@ -1,7 +1,6 @@
 namespace Ord.Client.Menu
 {
 using UnityEngine;
-using Garnorex.Framework.Menu;
 
 using Ord;
 using Ord.Common;
@@ -11,10 +10,7 @@ using Ord.Client.Render;
 using Ord.Client.Render.UI;
 using Ord.Client.Render.UI.SharePanel;
 using Ord.Client.Render.UI.MenuParts;
-using Ord.Common.Http.RequestResult;
 using Ord.Component;
-using Ord.Component.Download;
-using Ord.Common.MTDatabase;
 /// <summary>
 /// Title collection panel. A title change is sent as a request, then applied to the home town once
 /// the connection is no longer online.

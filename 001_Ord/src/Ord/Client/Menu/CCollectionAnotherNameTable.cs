@@ -3,7 +3,6 @@ namespace Ord.Client.Menu
 using UnityEngine;
 using System.Collections.Generic;
 
-using Garnorex.Framework.Menu;
 
 using Ord;
 using Ord.Common;
@@ -14,10 +13,7 @@ using Ord.Client.Render.UI;
 using Ord.Client.Render.UI.SharePanel;
 using Ord.Client.Render.UI.MenuParts;
 using Ord.Client.PlayerData;
-using Ord.Common.Http.RequestResult;
 using Ord.Component;
-using Ord.Component.Download;
-using Ord.Common.MTDatabase;
 using Ord.Client.Render.UI.SystemPanel;
 
 /// <summary>

@@ -3,7 +3,6 @@ using UnityEngine;
 using Ord.Client.Render;
 using Ord.Common;
 using Ord.Common.Enum;
-using Ord.Common.MsgPack;
 using Ord.Client.Render.UI.MenuParts;
 using Ord.Client.Render.UI;
 using Ord.Client.Sound;

@@ -5,7 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-using Garnorex.Resources.Asset;
 using Ord.Common;
 using Ord.Common.CraftTree;
 using Ord.Common.Enum;

@@ -3,11 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using Ord.Common;
 using Ord.Common.Enum;
-using Ord.Common.OrdLocalize;
 using Ord.Client.Sound;
 using Ord.Client.PlayerData;
-using Ord.Common.FileIO;
-using Ord.Common.Amf3;
 using Ord.Common.CraftTree;
 using Enum = System.Enum;
 

@@ -11,7 +11,6 @@ namespace Ord.Client.Menu {
 
 	using Ord.Common;
 	using Ord.Common.Enum;
-	using Ord.Component.Extensions;
 
 	public partial class CCraft : MonoBehaviour {
 

@@ -4,7 +4,6 @@
 
 using System.Collections;
 using UnityEngine;
-using Ord.Component.Extensions;
 
 
 namespace Ord.Client.Menu

@@ -3,7 +3,6 @@
 // ----------------------------------------------
 
 using UnityEngine;
-using Ord.Component.Extensions;
 
 
 namespace Ord.Client.Menu

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using Ord.Common;
 using Ord.Common.Utility;
 using Ord.Common.Enum;
-using Ord.Common.Enum.Extension;
-using Ord.Common.MessagePacket;
 using Ord.Client.PlayerData;
 using Ord.Client.Sound;
 

@@ -6,7 +6,6 @@ namespace Ord.Client.Menu
     using Ord.Client.Sound;
     using Ord.Common;
     using Ord.Common.Enum;
-    using Ord.Common.NetWork;
 
     /// <summary>
     /// Picks a header and a comment text from the issue flags, decides the recovery step and shows

@@ -1,7 +1,5 @@
-using CreativeSpore.RpgMapEditor;
 using Ord.Client.Render.UI.SharePanel;
 using Ord.Common;
-using Photon.PhotonChatExtensions;
 using PlayerDataList;
 using System;
 using UnityEngine;

@@ -1,6 +1,4 @@
 using Ord.Common;
-using Ord.Common.Definition;
-using Ord.Common.Definition.Master;
 using Ord.Client.Scenario;
 using Ord.Component;
 using System.Collections.Generic;

@@ -2,9 +2,7 @@ using UnityEngine;
 using Ord.Client;
 using Ord.Client.Network;
 using Ord.Common;
-using Ord.Common.ex;
 using Ord.Client.Menu.Gui;
-using Ord.Common.Data;
 using Ord.Client.Sound;
 
 

@@ -6,7 +6,6 @@ namespace Ord.Client.Menu
     using Ord.Client.Sound;
     using Ord.Common;
     using Ord.Common.Enum;
-    using Ord.Common.NetWork;
     using PlayMaker;
 
     [OrdMenuResist("CSect_ErrorDisplay")]

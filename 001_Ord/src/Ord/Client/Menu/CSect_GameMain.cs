@@ -1,5 +1,4 @@
 namespace Ord.Client.Menu {
-using System.Security.Cryptography;
 
 using UnityEngine;
 
@@ -11,16 +10,11 @@ using Ord.Client.Render;
 using Ord.Client.PlayerData;
 using Ord.Client.Network;
 using Ord.Client.Render.UI;
-using Ord.Common.Http.RequestResult;
 using Ord.Component;
-using Ord.Component.Download;
 using Ord.Client.Render.UI.MenuParts;
 using Ord.Client.Render.UI.SystemPanel;
 
 
-using Garnorex.Logic;
-using Garnorex.Framework.Menu;
-using Garnorex.Network;
 
 
 	/// <summary>

@@ -1,6 +1,5 @@
 namespace Ord.Client.Menu {
 	using System.Collections.Generic;
-	using System.Security.Cryptography;
 
 	using UnityEngine;
 
@@ -15,12 +14,8 @@ namespace Ord.Client.Menu {
 	using Ord.Client.Render.UI.SharePanel;
 	using Ord.Client.Render.UI.MenuParts;
 	using Ord.Client.Render.UI.SystemPanel;
-	using Ord.Common.Http.RequestResult;
 	using Ord.Component;
-	using Ord.Component.Download;
 	
-	using Garnorex.Framework.Menu;
-	using Ord.Common.MTDatabase;
 
 	/// <summary>
 	/// Storage menu. It frames the home-town camera on the storage building's zoom point and locks

@@ -1,5 +1,4 @@
 namespace Ord.Client.Menu {
-using System.Security.Cryptography;
 
 using Ord;
 using Ord.Common;
@@ -12,12 +11,8 @@ using Ord.Client.Render.UI;
 using Ord.Client.Render.UI.SharePanel;
 using Ord.Client.Render.UI.MenuParts;
 using Ord.Client.Render.UI.SystemPanel;
-using Ord.Common.Http.RequestResult;
 using Ord.Component;
-using Ord.Component.Download;
 
-using Ord.Common.MTDatabase;
-using Garnorex.Framework.Menu;
 
 /// <summary>
 /// Unit-training section. It reflects the server data, then opens the training panel from its

@@ -4,7 +4,6 @@ using HutongGames.PlayMaker;
 using HutongGames.PlayMaker.Actions;
 using Ord.Common;
 using Ord.Common.Enum;
-using Ord.Common.Unity;
 using Ord.Client.Render;
 using Ord.Client.Net;
 

@@ -1,7 +1,5 @@
 using UnityEngine;
 using Ord.Client.PlayerData;
-using Ord.Component.Kvs.Element;
-using Ord.Component.Extension;
 using Ord.Client.Menu;
 using Ord.Common.Enum;
 

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using Ord.Common;
-using Ord.Common.CommonMessagePacket;
 using Ord.Client.Common;
 using Ord.Client.Network;
 using Ord.Client.Render;

@@ -1,20 +1,16 @@
 namespace Ord.Client.Network
 {
     using System;
-    using Photon;
 
     using Ord.Client.Network.Handling;
     using Ord.Common.Packet;
     using Ord.Common.PlayerData;
     using Ord.Common.Define;
     using Ord.Common;
-    using Ord.Common.Db;
     using Ord.Component.GameSystem;
     using ExitGames.Client.Photon;
     using Ord.Client.Network.Db;
     using Ord.Component.Handlers;
-    using Ord.Component.Collision;
-    using Ord.Component.Data;
     using Ord.Component;
 
     /// <summary>

@@ -3,11 +3,9 @@ namespace Ord.Client.Network
     using UnityEngine;
 
     using ExitGames.Client.Photon;
-    using ExitGames.Client.Photon.LoadBalancing;
 
     using Ord.Common.Define;
     using Ord.Component;
-    using Ord.Component.Data;
     using Ord.Component.GameSystem;
     
     public class COfflineSV

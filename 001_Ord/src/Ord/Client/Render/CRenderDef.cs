@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using Ord.Common;
-using Garnorex.Common;
 using Ord.EffectOld;
 using Ord.Common.Enum;
 using Assets.Scripts.Ord.PlayMaker;

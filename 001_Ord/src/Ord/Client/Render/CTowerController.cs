@@ -2,7 +2,6 @@ using UnityEngine;
 using Ord.Common;
 using Ord.Client.Sound;
 using Ord.Client.Tool;
-using Garnorex.Client.Effect;
 using Ord.Client.Render.Data.RenderClass;
 using Ord.Client.Render.Data;
 

@@ -4,7 +4,6 @@ using Ord.Common;
 using System.Collections;
 using UnityEngine;
 using Ord.Client.Sound;
-using Ord.Common.WorkRecord;
 using System.Collections.Generic;
 using Ord.Client.Tool;
 

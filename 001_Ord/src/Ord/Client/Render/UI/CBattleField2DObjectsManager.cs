@@ -6,8 +6,6 @@ using System.Collections.Generic;
 using Ord.Common;
 using Ord.Common.Packet;
 using Ord.Common.Enum;
-using Garnorex.Client;
-using Garnorex.Common;
 using Ord.Client.Render.UI;
 using Ord.Client.Render.Data;
 using Ord.Client.Render.Data.RenderClass;
@@ -17,7 +15,6 @@ using Ord.Client.Render.PrefabLoader;
 using Ord.Client.Render.Effect;
 using Ord.Client.Common;
 using System;
-using PhotonServer.Common;
 
 namespace Ord.Client.Render.UI {
     public class CBattleField2DObjectsManager : MonoBehaviour {

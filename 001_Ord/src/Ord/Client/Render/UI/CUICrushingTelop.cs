@@ -5,9 +5,6 @@ using Ord.Common.Enum;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Ord.Common.DropTable;
-using Ord.Common.CharacterParameter;
-using Ord.Common.MasterEffect;
 using Ord.Client.Common;
 
 namespace Ord.Client.Render.UI

@@ -1,4 +1,3 @@
-using Garnorex.Easy.Minitour.Guide.Data;
 using Ord.Client.Common;
 using Ord.Client.Menu;
 using Ord.Client.Render.Data;

@@ -3,7 +3,6 @@ using Ord.Client.Common.CResourceSystem;
 using Ord.Client.Render.UI.SharePanel;
 using Ord.Common;
 using Ord.Common.Enum;
-using Ord.Common.MasterData;
 using UnityEngine;
 
 namespace Ord.Client.Render.UI.MenuParts

@@ -2,7 +2,6 @@ using Ord.Client.Menu;
 using Ord.Client.Render.UI;
 using Ord.Client.Sound;
 using Ord.Common;
-using Ord.Common.Networks;
 using System.Collections;
 using UnityEngine;
 

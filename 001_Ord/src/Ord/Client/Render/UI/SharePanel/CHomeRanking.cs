@@ -7,7 +7,6 @@ using Ord.Common.Packet;
 using Ord.Common;
 using Ord.Client.Sound;
 using Ord.Client.Menu;
-using Ord.Common.Record;
 using Ord.Component;
 
 namespace Ord.Client.Render.UI.SharePanel
