@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Ord.Common;
-using Ord.Common.Utility;
 using Ord.Client.Network;
 using Ord.Client.Menu;
 using Ord.Client.Render;

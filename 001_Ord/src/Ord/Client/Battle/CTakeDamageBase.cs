@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using Ord.Common;
 using Ord.Common.Enum;
-using Ord.Common.Log;
 using Ord.Client.Render.Effect;
 using Ord.Client.Basic;
 using Ord.Client.Menu;

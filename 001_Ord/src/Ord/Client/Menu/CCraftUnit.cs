@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Ord.Common;
-using Ord.Common.Utility;
 using Ord.Common.Enum;
 using Ord.Client.PlayerData;
 using Ord.Client.Sound;

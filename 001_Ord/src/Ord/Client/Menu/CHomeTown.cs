@@ -22,6 +22,7 @@ using Object = UnityEngine.Object;
 
 namespace Ord.Client.Menu
 {
+    using Component = UnityEngine.Component;
     public class CHomeTown : MonoBehaviour
     {
         [HideInInspector]

@@ -3,7 +3,6 @@ using System;
 using Ord.Common;
 using Ord.Common.Enum;
 using Ord.Common.Packet;
-using Ord.Common.Utility;
 using Ord.Client;
 using Ord.Client.Common;
 using Ord.Client.Sound;

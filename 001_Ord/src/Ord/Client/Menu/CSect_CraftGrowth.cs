@@ -1,6 +1,5 @@
 using UnityEngine;
 using Ord.Common;
-using Ord.Common.Utility;
 
 namespace Ord.Client.Menu
 {

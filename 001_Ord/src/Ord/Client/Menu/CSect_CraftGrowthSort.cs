@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using Ord.Common;
-using Ord.Common.Utility;
 
 namespace Ord.Client.Menu
 {

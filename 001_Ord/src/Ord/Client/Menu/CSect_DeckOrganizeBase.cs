@@ -1,6 +1,5 @@
 using UnityEngine;
 using Ord.Common;
-using Ord.Common.Utility;
 using Ord.Common.Enum;
 
 namespace Ord.Client.Menu

@@ -3,6 +3,7 @@ using UnityEngine;
 
 namespace Ord.Client.Menu
 {
+	using Component = UnityEngine.Component;
 	[OrdMenuResist("CSect_Support")]
 	public class CSect_Support : CSect_Base
 	{

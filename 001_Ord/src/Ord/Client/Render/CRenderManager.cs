@@ -592,7 +592,7 @@ public class CRenderManager
 		bool			isSkillLockOn = false
 	)
 	{
-		CPartyData pd = CRenderData.PartyData[partyNo];
+		Ord.Client.Render.Data.RenderClass.CPartyData pd = CRenderData.PartyData[partyNo];
 
 		pd.m_WorldPosition = pos;
 		pd.m_DegAngle      = degAngle;
