@@ -236,27 +236,27 @@ namespace Ord.Client
 
 			// ユニットスキル使用可能
 			this.m_bUnitSkillReady			= false;
-			this.m_eUnitSkillReady			= eUNITSELECT.HERO;
+			this.m_eUnitSkillReady			= eUNITSELECT.NONE;
 			this.m_bUnitSkillReadyAll		= false;
 
 			// ユニットスキル
 			this.m_bUnitSkillUsed			= false;
-			this.m_eUnitSkillUsed			= eUNITSELECT.HERO;
+			this.m_eUnitSkillUsed			= eUNITSELECT.NONE;
 			this.m_bUnitSkillUsedAll		= false;
 
 			// ユニット出撃可能数
 			this.m_bUnitSortieReady			= false;
-			this.m_eUnitSortieReady			= eUNITSELECT.HERO;
+			this.m_eUnitSortieReady			= eUNITSELECT.NONE;
 			this.m_bUnitSortieReadyAll		= false;
 
 			// ユニット全滅
 			this.m_bUnitSelfDefeat			= false;
-			this.m_eUnitSelfDefeat			= eUNITSELECT.HERO;
+			this.m_eUnitSelfDefeat			= eUNITSELECT.NONE;
 			this.m_bUnitSelfDefeatAll		= false;
 
 			// 該当ユニット数条件
 			this.m_bUnitFighting			= false;
-			this.m_eUnitFighting			= eUNITSELECT.HERO;
+			this.m_eUnitFighting			= eUNITSELECT.NONE;
 			this.m_bUnitFightingAll			= false;
 
 			// 領域を占拠

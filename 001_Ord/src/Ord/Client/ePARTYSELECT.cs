@@ -6,6 +6,7 @@ namespace Ord.Client
 	/// </summary>
 	public enum ePARTYSELECT
 	{
+		NONE = 0,
 		PARTY0 = 1,
 		PARTY1 = 2,
 		PARTY2 = 4,
@@ -35,6 +36,7 @@ namespace Ord.Client
 		PARTY26 = 0x4000000,
 		PARTY27 = 0x8000000,
 		PARTY28 = 0x10000000,
-		PARTY29 = 0x20000000
+		PARTY29 = 0x20000000,
+		ALL = 0x3FFFFFFF
 	}
 }

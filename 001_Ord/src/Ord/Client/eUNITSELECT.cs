@@ -5,6 +5,7 @@ namespace Ord.Client
 	/// </summary>
 	public enum eUNITSELECT
 	{
+		NONE = 0,
 		UNIT0 = 1,
 		UNIT1 = 2,
 		UNIT2 = 4,

@@ -621,7 +621,7 @@ namespace Ord.Client.Battle
                     m_pfHP[(int)eTEAMID.ENEMY] -= s_pfTmpDamage[(int)eTEAMID.FRIEND];
 
                     // HPが0を下回ったらDEAD
-                    CRenderManager.FieldObject.CreateDamageValueLabel(m_tTransform.position, (int)(s_pfTmpDamage[(int)eTEAMID.FRIEND] + s_pfTmpDamage[(int)eTEAMID.ENEMY]), (bIsSkill) ? eATTACK_CATEGORY.SKILL : eATTACK_CATEGORY.NORMAL, bIsSkill);  // ダメージ表示
+                    CRenderManager.FieldObject.CreateDamageValueLabel(m_tTransform.position, (int)(s_pfTmpDamage[(int)eTEAMID.FRIEND] + s_pfTmpDamage[(int)eTEAMID.ENEMY]), (bIsSkill) ? eATTACK_CATEGORY.SKILLDAMAGE : eATTACK_CATEGORY.DAMAGE, bIsSkill);  // ダメージ表示
                     if ((m_pfHP[(int)eTEAMID.FRIEND] <= 0.0) || (m_pfHP[(int)eTEAMID.ENEMY] <= 0.0))
                     {
                         Swoon();

@@ -2800,11 +2800,11 @@ namespace Ord.Client.Battle
 				}
 
 				// このフレームでパーティがやったこと
-				if (IsPlayer() == true && (cOneAT.m_dtParties[m_sPartyID].m_iTapStateRecv & (int)eTAPSTATE.FORCE_ROT) != 0) {
+				if (IsPlayer() == true && (cOneAT.m_dtParties[m_sPartyID].m_iTapStateRecv & (int)eTAPSTATEBIT.TAP_NPC) != 0) {
 				} else {
 					// A player step with FORCE_ROT set runs none of the tap, summon, skill or
 					// self-defeat actions below.
-					if (IsLocalPlayer() == true && (cOneAT.m_dtParties[m_sPartyID].m_iTapStateRecv & (int)eTAPSTATE.TAP_MARCH) != 0) {
+					if (IsLocalPlayer() == true && (cOneAT.m_dtParties[m_sPartyID].m_iTapStateRecv & (int)eTAPSTATEBIT.TAP_FLAG) != 0) {
 						m_fFlagRecvTime = Time.realtimeSinceStartup;
 					}
 					for (int iI=0; iI<m_pUnits.Length; iI++) {
@@ -3316,7 +3316,7 @@ namespace Ord.Client.Battle
 				// NPCs turn toward their target at 25 degrees per step, or at the circle speed
 				// when a forced goal is set. FORCE_ROT is always sent.
 				m_fLastSendDeg = CMath.AngleNormalize(CMath.ApproachAngle(dTargetDeg, m_fLastSendDeg, m_bForceTarget ? CGameParam.Instance.Party.CircularSpeedPerFC : 25));
-				iTapState |= (int)eTAPSTATE.FORCE_ROT;			// NPCは常に FORCE_ROT を送る
+				iTapState |= (int)eTAPSTATEBIT.TAP_NPC;			// NPCは常に FORCE_ROT を送る
 			} else if (CGameParam.Instance.Party.LerpAngleType == 0) {
 				m_fLastSendDeg = CMath.AngleNormalize(CMath.ApproachAngle(dTargetDeg, m_fLastSendDeg, CGameParam.Instance.Party.CircularSpeedPerFC));
 			} else {
@@ -3348,7 +3348,7 @@ namespace Ord.Client.Battle
 			// The warp is applied on the next ForwardPath2 through the WARP bit. The ray here only
 			// sets the target height.
 			m_vWarpTargetRot = m_fLastSendDeg = fRot;
-			m_iTapStateInput |= (int)eTAPSTATE.WARP;			// ワープ要求
+			m_iTapStateInput |= (int)eTAPSTATEBIT.TAP_INPUTWARP;			// ワープ要求
 			m_vVelocity = Vector3d.zero;
 			m_vLastStep = Vector3d.zero;
 			if (CalcYPos(m_vWarpTargetPos.x, m_vWarpTargetPos.z)) {
@@ -3432,7 +3432,7 @@ namespace Ord.Client.Battle
 			}
 			m_iForwardPath++;
 
-			if ((m_iTapStateInput & (int)eTAPSTATE.WARP) == 0) {
+			if ((m_iTapStateInput & (int)eTAPSTATEBIT.TAP_INPUTWARP) == 0) {
 				// ゲートキーパーが移動量を調整
 				m_vNowNaviPos = m_cPathMove.ForwardFCUpdate(NormalMoveSpeed());
 				if ( ! CMath.IsInfiniteZero(CMath.sqLengthXZ(m_cPathMove.LastMoveStep()))) {
@@ -3500,7 +3500,7 @@ namespace Ord.Client.Battle
 		{
 			bool bIsForward = false;
 
-			if ((m_iTapStateInput & (int)eTAPSTATE.WARP) == 0) {
+			if ((m_iTapStateInput & (int)eTAPSTATEBIT.TAP_INPUTWARP) == 0) {
 				Vector3d vAddVec = m_vVelocity + m_vNowColliderVector;
 				double dAddSq = CMath.sqLengthXZ(vAddVec);
 				if (CMath.IsInfiniteZero(dAddSq) == false) {
@@ -3520,8 +3520,8 @@ namespace Ord.Client.Battle
 				m_cPathMove.Warp(m_vWarpTargetPos, m_vWarpTargetRot);
 				bIsForward = true;
 				// WARP becomes WARP_NOW so the next send reports a warp that has just finished.
-				m_iTapStateInput &= ~(int)eTAPSTATE.WARP;			// ワープ命令を消す
-				m_iTapStateInput |= (int)eTAPSTATE.WARP_NOW;			// ワープ中命令を作る
+				m_iTapStateInput &= ~(int)eTAPSTATEBIT.TAP_INPUTWARP;			// ワープ命令を消す
+				m_iTapStateInput |= (int)eTAPSTATEBIT.TAP_WARP;			// ワープ中命令を作る
 			}
 
 			// 自分が描く（FrameWorkは全ての移動が終わってから書く）
@@ -4145,7 +4145,7 @@ namespace Ord.Client.Battle
 			} else {
 				m_vFlagPos = m_vTargetPos = vNaviPos;
 				m_bChangeFlag = true;
-				Tap((int)eTAPSTATE.TAP_MARCH);
+				Tap((int)eTAPSTATEBIT.TAP_FLAG);
 				m_fFlagSendTime = Time.realtimeSinceStartup;
 
 				if (!CDebugParam.Instance.NoDispPing)

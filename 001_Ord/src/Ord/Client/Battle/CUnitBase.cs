@@ -561,7 +561,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
         public override bool IsSkillAvailable() {
             if(m_cParentParty.IsNPC()) {
                 // フィールドと討伐ダンジョンと修練ダンジョンはNPC禁止がかかる
-                if(CMenuMan.Instance.BattleMode == eBATTLEMODE.WORLDBOSS || CMenuMan.Instance.BattleMode == eBATTLEMODE.EVENT || CMenuMan.Instance.BattleMode == eBATTLEMODE.TRAINING) {
+                if(CMenuMan.Instance.BattleMode == eBATTLEMODE.WORLD || CMenuMan.Instance.BattleMode == eBATTLEMODE.EVENT || CMenuMan.Instance.BattleMode == eBATTLEMODE.TRAINING) {
                     // In these modes a computer HP-damage skill is only allowed when the handicap
                     // permits skills.
                     if(CurSkillFactor(0).m_eCategory == eSKILLCATEGORY.HPDAMAGE || CurSkillFactor(1).m_eCategory == eSKILLCATEGORY.HPDAMAGE) {
@@ -1745,7 +1745,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
                 m_iRenderUnitNo,
                 m_cParentParty.m_iPartyID, m_iUnitSeat, 1.0f,
                 m_tTransform.position, m_tTransform.rotation.eulerAngles.y,
-                m_cParentParty.IsAttackingAnim ? eUNITANIMATION.ATTACKSTART : eUNITANIMATION.RUN,
+                m_cParentParty.IsAttackingAnim ? eUNITANIMATION.ATTACK : eUNITANIMATION.MOVE,
                 1.0f, IsSummoned(), IsSelectedStone(),
                 m_cUnitMasterData, m_cUnitSkinData, string.Empty);
             m_bUpdateSprite = true;

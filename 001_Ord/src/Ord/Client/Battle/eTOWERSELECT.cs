@@ -15,6 +15,7 @@ namespace Ord.Client.Battle
 		TOWER6 = 0x40,
 		TOWER7 = 0x80,
 		TOWER8 = 0x100,
-		TOWER9 = 0x200
+		TOWER9 = 0x200,
+		ALL = 0x3FF
 	}
 }

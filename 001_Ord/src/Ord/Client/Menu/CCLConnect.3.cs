@@ -391,7 +391,7 @@ namespace Ord.Client.Menu
 			} else {
 				// The tutorial progress update is sent only for PVE entries that are not from
 				// CSect_QuickBattle2, and only when the offline debug setting is off.
-				if (CMenuMan.Instance.NowSect != "CSect_QuickBattle2" && CMenuMan.Instance.BattleMode == eBATTLEMODE.PVE && !CDebugParam.Instance.OfflineGamerServer) {
+				if (CMenuMan.Instance.NowSect != "CSect_QuickBattle2" && CMenuMan.Instance.BattleMode == eBATTLEMODE.WORLD && !CDebugParam.Instance.OfflineGamerServer) {
 					uiCoWait = this.StartFixedCoroutine(this.CoTutorialProgressUpdate(44, null));
 					while (this.IsWaitCoroutine(uiCoWait)) {
 						yield return new WaitForFixedUpdate();

@@ -551,7 +551,7 @@ namespace Ord.Client.Menu
 
             {
                 //チュートリアル進行状態更新
-                if (!skip && CMenuMan.Instance.BattleMode == eBATTLEMODE.TUTORIAL && !CDebugParam.Instance.OfflineGamerServer)
+                if (!skip && CMenuMan.Instance.BattleMode == eBATTLEMODE.WORLD && !CDebugParam.Instance.OfflineGamerServer)
                 {
                     // Tutorial state 74 or above with the challenge goal reached takes priority
                     // over the rank check. Only one progress update is sent per result.

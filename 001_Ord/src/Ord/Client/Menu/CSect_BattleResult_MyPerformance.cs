@@ -90,8 +90,8 @@ namespace Ord.Client.Menu {
 				// Training goes to its own screen whatever the field mode.
 				CMenuMan.Instance.ChangeSect( "CSect_BattleResult_TrainingPersonal" );
 				break;
-			case eBATTLEMODE.BATTLE:
-			case eBATTLEMODE.QUEST:
+			case eBATTLEMODE.WORLD:
+			case eBATTLEMODE.SINGLE:
 			default:
 				// Field mode picks the personal result screen; unknown modes fall back to the
 				// common one.

@@ -89,7 +89,7 @@ namespace Ord.Client.Menu
         /// </summary>
         public void OnClickSortieButton()
         {
-            CLogMan.Log("OnClickSortieButton:CSect_GroupPlay", eLOGCOLOR.RED);
+            CLogMan.Log("OnClickSortieButton:CSect_GroupPlay", eLOGCOLOR.r);
             // Refresh is stopped before matching; it only turns back on in the next OnBind.
             this.m_isUpdateOK = false;
             CSoundMan.Play("SE_c_0002");

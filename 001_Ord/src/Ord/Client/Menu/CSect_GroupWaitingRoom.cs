@@ -88,7 +88,7 @@ namespace Ord.Client.Menu
         /// </summary>
         public void OnClickSortieButton()
         {
-            CLogMan.Log("OnClickSortieButton:CSect_GroupPlay", eLOGCOLOR.RED);
+            CLogMan.Log("OnClickSortieButton:CSect_GroupPlay", eLOGCOLOR.r);
             // Stops refreshing the member list before matching starts, so the room display is not
             // redrawn during matching.
             this.m_isUpdateOK = false;

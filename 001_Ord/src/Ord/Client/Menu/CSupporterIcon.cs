@@ -76,13 +76,13 @@ namespace Ord.Client.Menu
 							continue;
 						}
 
-						// Only values strictly between ZERO and NUM are kept. Each kept value is
-						// later used as an index into m_pbCheckedCond, which has NUM entries.
-						if( act.m_eCondition <= eSUPPORTCONDITION.ZERO )
+						// Only values strictly between FIRSTLAUNCH and MAX are kept. Each kept value is
+						// later used as an index into m_pbCheckedCond, which has MAX entries.
+						if( act.m_eCondition <= eSUPPORTCONDITION.FIRSTLAUNCH )
 						{
 							continue;
 						}
-						if( act.m_eCondition >= eSUPPORTCONDITION.NUM )
+						if( act.m_eCondition >= eSUPPORTCONDITION.MAX )
 						{
 							continue;
 						}
@@ -278,7 +278,7 @@ namespace Ord.Client.Menu
 		//==========================================================
 		// member field
 		//==========================================================
-		public bool[] m_pbCheckedCond = new bool[ (int)eSUPPORTCONDITION.NUM ];
+		public bool[] m_pbCheckedCond = new bool[ (int)eSUPPORTCONDITION.MAX ];
 
 		private List<eSUPPORTCONDITION> m_lsConditions;
 	}

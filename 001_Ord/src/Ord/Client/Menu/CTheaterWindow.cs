@@ -761,7 +761,7 @@ namespace Ord.Client.Menu
         {
             // An expression that is not listed keeps the previous base name, which is empty before
             // the first operator line.
-            if (eFace == TalkFaceExpression.NOMAL) {
+            if (eFace == TalkFaceExpression.NEUTRAL) {
                 m_sBaseFaceString = "npc_N";
             }
             if (eFace == TalkFaceExpression.SMILE) {

@@ -55,7 +55,7 @@ namespace Ord.Client.Render.UI
 
 
             // 文字言語が日本語のままだったら処理を行わない.
-            if(CLocalSaveData.m_SaveData.Other.UseLanguage == eLANGUAGE.NONE
+            if(CLocalSaveData.m_SaveData.Other.UseLanguage == eLANGUAGE.SETTING
                 || CLocalSaveData.m_SaveData.Other.UseLanguage == eLANGUAGE.JAPANESE)
             {
                 return;

@@ -344,7 +344,7 @@ namespace Ord.Client.Render.UI
 			m_cMinimap.m_PlayerData = null;
 			foreach(CPartyData pData in CRenderData.PartyData)
 			{
-				if(pData.m_eBelongParty == eBELONGPARTY.MYSELF)
+				if(pData.m_eBelongParty == eBELONGPARTY.PLAYER)
 				{
 					m_cMinimap.m_PlayerData = pData;
 					break;

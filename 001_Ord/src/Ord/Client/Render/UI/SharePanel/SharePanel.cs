@@ -528,7 +528,7 @@ namespace Ord.Client.Render.UI.SharePanel
 
 		public void SetWindowPos( HutongGames.PlayMaker.Actions.TalkWindowPos pos )
 		{
-			if( pos == HutongGames.PlayMaker.Actions.TalkWindowPos.Top ){
+			if( pos == HutongGames.PlayMaker.Actions.TalkWindowPos.UP ){
 				SetWindowPos( OpekoTalkWindowPosTop );
 			}else{
 				SetWindowPos( OpekoTalkWindowPosDown );
