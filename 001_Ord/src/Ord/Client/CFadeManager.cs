@@ -9,7 +9,7 @@ namespace Ord.Client
     /// </summary>
     public class CFadeManager
     {
-        public static void FadeIn(float time, GameObject toMessageObj = null, string name = null)
+        public static void FadeIn(float time = 0.2f, GameObject toMessageObj = null, string name = null)
         {
             CUIFadeManager.Instance.FadeIn(time, toMessageObj, name,null);
         }
@@ -20,7 +20,7 @@ namespace Ord.Client
         }
 
 
-        public static void FadeOut(float time, GameObject toMessageObj = null, string name = null)
+        public static void FadeOut(float time = 0.2f, GameObject toMessageObj = null, string name = null)
         {
             CUIFadeManager.Instance.FadeOut(time, toMessageObj, name, null);
         }

@@ -745,7 +745,7 @@ namespace Ord.Client.Menu
 			if (obj == null)
 			{
 				this.m_bInitFalse = true;
-				CLogMan.Log("取得失敗", null, 0);
+				CLogMan.Log("取得失敗");
 			}
 			Ord.Client.Menu.CCraft.s_texCardBase = (UnityEngine.Texture2D)obj;
 		}
@@ -755,7 +755,7 @@ namespace Ord.Client.Menu
 			if (obj == null)
 			{
 				this.m_bInitFalse = true;
-				CLogMan.Log("取得失敗", null, 0);
+				CLogMan.Log("取得失敗");
 				return;
 			}
 			// The material slot is chosen by a substring of the asset name. A name matching none
@@ -779,7 +779,7 @@ namespace Ord.Client.Menu
 			if (obj == null)
 			{
 				this.m_bInitFalse = true;
-				CLogMan.Log("取得失敗", null, 0);
+				CLogMan.Log("取得失敗");
 				return;
 			}
 			// Duplicate names are skipped, so the count reaches the expected total only once every
@@ -806,7 +806,7 @@ namespace Ord.Client.Menu
 				// leaving the section unstarted.
 				if (UnityEngine.Time.time - NowTime >= 10f)
 				{
-					CLogMan.Log("時間切れ", null, 0);
+					CLogMan.Log("時間切れ");
 					this.m_bInitFalse = true;
 					yield break;
 				}

@@ -771,11 +771,11 @@ namespace Ord.Client.Menu
                 switch (result)
                 {
                     case eRESULT_DESTROY_UNIT.ERROR_UNIT_TROOPS:
-                        CUIYesNoOkWindow.Instance.OpenOk("部隊編成にいますDDD", null);
+                        CUIYesNoOkWindow.Instance.OpenOk("部隊編成にいますDDD");
                         CSoundMan.Play("SE_b_0082");
                         break;
                     case eRESULT_DESTROY_UNIT.ERROR_UNIT_MAINTROOP:
-                        CUIYesNoOkWindow.Instance.OpenOk("特別なユニットですDDD", null);
+                        CUIYesNoOkWindow.Instance.OpenOk("特別なユニットですDDD");
                         CSoundMan.Play("SE_b_0082");
                         break;
                 }

@@ -291,7 +291,7 @@ namespace Ord.Client.Menu
 						if (CCLConnect.Listener2.RivalResult == eRESULT_RIVAL.HOKAN_MAX_NEW)
 						{
 							string msg = TextManager.Instance.GetText(eTEXT.UI_16270, 27);
-							CUIYesNoOkWindow.Instance.OpenOk(msg, null);
+							CUIYesNoOkWindow.Instance.OpenOk(msg);
 						}
 
 						// Redraws from bFollow and bFollowed. This frame does not change them, so
@@ -688,7 +688,7 @@ namespace Ord.Client.Menu
 			if (isWordOK == true)
 			{
 				string msg = TextManager.Instance.GetText(eTEXT.UI_16270, 11);
-				CUIYesNoOkWindow.Instance.OpenOk(msg, null);
+				CUIYesNoOkWindow.Instance.OpenOk(msg);
 				return;
 			}
 
@@ -936,7 +936,7 @@ namespace Ord.Client.Menu
 
 						//メッセージを表示する
 						string msg = TextManager.Instance.GetText(eTEXT.UI_16270, 25);
-						CUIYesNoOkWindow.Instance.OpenOk(msg, null);
+						CUIYesNoOkWindow.Instance.OpenOk(msg);
 						return;
 					}
 
@@ -1171,7 +1171,7 @@ namespace Ord.Client.Menu
 				if (followNum >= maxHokan)
 				{
 					string msg = TextManager.Instance.GetText(eTEXT.UI_16270, 27);
-					CUIYesNoOkWindow.Instance.OpenOk(msg, null);
+					CUIYesNoOkWindow.Instance.OpenOk(msg);
 				}
 				else
 				{

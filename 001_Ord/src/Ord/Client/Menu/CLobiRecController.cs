@@ -84,13 +84,13 @@ namespace Ord.Client.Menu
 
         private void DismissingPostVideoViewCallback(string message)
         {
-            CLogMan.Log(message, null, null, 0, null);
+            CLogMan.Log(message);
             // Lazy match against the raw callback text. It finds "try_post" only if a comma
             // follows its value. If the key is absent, the group value is empty and no reward is
             // requested.
             string pattern = "\"try_post\":\"(?<target>.*?)\",";
             Match match = new Regex(pattern).Match(message);
-            CLogMan.Log("TryPost:" + match.Groups["target"].Value, null, null, 0, null);
+            CLogMan.Log("TryPost:" + match.Groups["target"].Value);
             // A reward is requested only when the post view reports a try_post value of exactly
             // "1".
             if (match.Groups["target"].Value == "1")
@@ -136,7 +136,7 @@ namespace Ord.Client.Menu
         private void InitializeMetaData()
         {
             this.m_cMetaData = new MetaData();
-            CLogMan.Log("InitializeMetaData", null, null, 0, null);
+            CLogMan.Log("InitializeMetaData");
         }
 
         private void InitRecButton()
@@ -193,7 +193,7 @@ namespace Ord.Client.Menu
             }
             else
             {
-                CLogMan.Log("バックグランドから復帰したよ", null, null, 0, null);
+                CLogMan.Log("バックグランドから復帰したよ");
                 if (this.bWaitForeground)
                 {
                     // Only the all-play path sets bWaitForeground, so this posts only recordings
@@ -263,7 +263,7 @@ namespace Ord.Client.Menu
             // panel opens only if something else sets it.
             if (this.bEnableOpenMenuButton)
             {
-                CLogMan.Log("Push OffButton", null, null, 0, null);
+                CLogMan.Log("Push OffButton");
                 // Compares the type name text of the current section, so renaming or moving
                 // CSect_HomeTown would silently stop the panel from opening.
                 if (CMenuMan.Instance.CurrentSect.ToString() == "Ord.Client.Menu.CSect_HomeTown")
@@ -275,8 +275,8 @@ namespace Ord.Client.Menu
 
         private void OnPushOnButton()
         {
-            CLogMan.Log("Push OnButton", null, null, 0, null);
-            CLogMan.Log("bRecNow:" + this.bRecNow, null, null, 0, null);
+            CLogMan.Log("Push OnButton");
+            CLogMan.Log("bRecNow:" + this.bRecNow);
             // The On button ends only all-play captures. A battle capture is ended by OnBattleEnd.
             if (this.bRecNow && this.bRecAll)
             {
@@ -290,7 +290,7 @@ namespace Ord.Client.Menu
             this.bRecAll = this.bRecAll_Temp;
             this.bRecBattle = this.bRecBattle_Temp;
             this.bRecVoice = this.bRecVoice_Temp;
-            CLogMan.Log("OptionYes", null, null, 0, null);
+            CLogMan.Log("OptionYes");
             // Only all-play starts capturing right away. Battle mode waits for OnBattleStart.
             if (this.bRecAll)
             {
@@ -336,13 +336,13 @@ namespace Ord.Client.Menu
 
         private void OpenMovieList()
         {
-            CLogMan.Log("OpenMovieList", null, null, 0, null);
+            CLogMan.Log("OpenMovieList");
             LobiRecBridge.PresentLobiPlay();
         }
 
         public void OpenMovieList_MetaSearch(string metaText)
         {
-            CLogMan.Log("Search:" + metaText, null, null, 0, null);
+            CLogMan.Log("Search:" + metaText);
             LobiRecBridge.PresentLobiPlay(string.Empty, string.Empty, false, metaText);
         }
 
@@ -387,13 +387,13 @@ namespace Ord.Client.Menu
                 metaString = this.m_cMetaData.BuildMetaString();
                 titleString = this.m_cMetaData.BuildTitleString();
             }
-            CLogMan.Log(metaString, null, null, 0, null);
+            CLogMan.Log(metaString);
             LobiRecBridge.PresentLobiPost(titleString, string.Empty, 0L, string.Empty, metaString);
         }
 
         private void RequestLobiReward()
         {
-            CLogMan.Log("RequestLobiReward", null, null, 0, null);
+            CLogMan.Log("RequestLobiReward");
             // A request is sent only when IsOnline2 is false.
             if (!CCLConnect.Instance.IsOnline2)
             {
@@ -444,7 +444,7 @@ namespace Ord.Client.Menu
             this.InitializeMetaData();
             if (!this.IsSupported())
             {
-                CLogMan.Log("録画に対応してない環境です", null, null, 0, null);
+                CLogMan.Log("録画に対応してない環境です");
             }
             else
             {

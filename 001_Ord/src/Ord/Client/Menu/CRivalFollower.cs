@@ -134,7 +134,7 @@ namespace Ord.Client.Menu
                         if (CCLConnect.Listener.RivalResult == eRESULT_RIVAL.FOLLOW_UPPER_LIMIT)
                         {
                             string str = TextManager.Instance.GetText(eTEXT.MENU_EVENT, 27);
-                            CUIYesNoOkWindow.Instance.OpenOk(str, null);
+                            CUIYesNoOkWindow.Instance.OpenOk(str);
                         }
                         // bFollow becomes true even when the server reports that the follow limit
                         // was reached.
@@ -316,7 +316,7 @@ namespace Ord.Client.Menu
                 if (Num >= Limit)
                 {
                     string str = TextManager.Instance.GetText(eTEXT.MENU_EVENT, 27);
-                    CUIYesNoOkWindow.Instance.OpenOk(str, null);
+                    CUIYesNoOkWindow.Instance.OpenOk(str);
                     return;
                 }
                 //リクエスト
