@@ -7,6 +7,7 @@ using Ord.Common;
 
 namespace Ord.Client.Menu
 {
+	using Enum = Ord.Common.Enum;
 	/// <summary>
 	/// Paged reward box. Each page shows up to 8 pooled buttons and claims one item, or every
 	/// visible item, from the server.

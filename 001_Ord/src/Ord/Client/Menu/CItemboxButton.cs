@@ -1,6 +1,7 @@
 using UnityEngine;
 using Ord.Common;
 namespace Ord.Client.Menu {
+	using Enum = Ord.Common.Enum;
 	/// <summary>
 	/// One button in the item box; clicks go to the shared CItembox.
 	/// </summary>

@@ -5,6 +5,7 @@ using Ord.Common;
 
 namespace Ord.Client.Menu
 {
+	using Enum = Ord.Common.Enum;
 	/// <summary>
 	/// クエスト時間軸マップ
 	/// </summary>

@@ -6,6 +6,7 @@ using UnityEngine;
 
 namespace Ord.Client.Menu
 {
+    using Common = Ord.Common;
     /// <summary>
     /// Result screen shown after a quest. OnEnable computes the score and grade at once,
     /// coScoreDispAct reveals them over time, and Update moves SCORE -&gt; REWARD -&gt; END on

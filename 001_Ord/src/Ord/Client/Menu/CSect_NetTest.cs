@@ -5,6 +5,7 @@ using Ord.Client.Battle;
 using Ord.Client.Render.Unit;
 namespace Ord.Client.Menu
 {
+    using Common = Ord.Common;
     [OrdStartUpResist("CSect_NetTest", 6000)]
     [OrdMenuResist("CSect_NetTest")]
     public class CSect_NetTest : CSect_Base

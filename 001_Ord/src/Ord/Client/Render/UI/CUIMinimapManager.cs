@@ -721,7 +721,7 @@ namespace Ord.Client.Render.UI
 		/// </summary>
 		/// <param name="SettingPos">Setting position.</param>
 		/// <param name="stampName">Stamp name.</param>
-		public void StampInform( Vector3 SettingPos, Common.Enum.eSTAMP_NAME stampName )
+		public void StampInform( Vector3 SettingPos, Ord.Common.Enum.eSTAMP_NAME stampName )
 		{
             // The enum value is taken through GetHashCode, minus one, and zero-padded to four
             // digits. Example: value 3 gives "stamp_0002".

@@ -1,5 +1,6 @@
 namespace Ord.Client.Render.UI.Test
 {
+    using Common = Ord.Common;
     using UnityEngine;
 
     /// <summary>
