@@ -520,7 +520,7 @@ namespace Ord.Client.Battle
             }
             m_iSKNum = 0;
             InRangeSkillBB(iFact);
-            InRangeSkillBodys(iFact);       // キャラであればHP=0でもかける
+            InRangeSkillBodys(iFact, false);       // キャラであればHP=0でもかける
             return m_iSKNum;
         }
         private void ApplySearch()

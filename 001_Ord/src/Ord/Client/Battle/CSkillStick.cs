@@ -755,7 +755,7 @@ public class CSkillStick {
         // ダメージ値にダメージ追加値を加算して得る
         m_fFactorValue += CGameParam.Instance.Battle.SkillDamageAddition;
 
-        m_cTarget.Vehicle().m_cDamageInfo.ReserveHPDamage(m_cAttacker, m_cTarget, m_fFactorValue, true);
+        m_cTarget.Vehicle().m_cDamageInfo.ReserveHPDamage(m_cAttacker, m_cTarget, m_fFactorValue, true, false);
       }
       if ((m_bfChangeStatus & s_bfIsHPRecover) == s_bfIsHPRecover)
       {

@@ -347,7 +347,7 @@ namespace Ord.Client.Bradelin
 				var sendParty	= new List<COneNotify>();
 				sendParty.Add( m_myParty );
 
-				Listener.RequestMoveParty( sendParty );
+				Listener.RequestMoveParty( sendParty, null );
 
 				 // 高速アップデート
 				if( Listener.IsNoRequestedResponse( global::Ord.Common.Packet.PacketCode.Request_NewestUpdate ) )

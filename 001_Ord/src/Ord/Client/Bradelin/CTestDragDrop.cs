@@ -34,7 +34,7 @@ namespace Ord.Client.Bradelin
 		{
 			// 更新
 
-			float fZ = CInputMan.Instance.MoveZ();
+			float fZ = CInputMan.Instance.MoveZ(0);
 
 			// The dead zone ignores input below 0.001.
 			if( Mathf.Abs( fZ ) > 0.001f )

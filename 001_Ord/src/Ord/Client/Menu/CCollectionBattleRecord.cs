@@ -97,7 +97,7 @@ namespace Ord.Client.Menu
         private void ParseMasterData()
         {
             masterDataList = new Dictionary<int, Dictionary<int, List<MAwarrecordMasterData>>>();
-            List<int> ids = MAwarrecordMaster.Instance.GetIDs();
+            List<int> ids = new List<int>(MAwarrecordMaster.Instance.GetIDs());
             foreach (int id in ids)
             {
                 MAwarrecordMasterData data;

@@ -168,7 +168,7 @@ namespace Ord.Client.Menu
         {
             // 保持しているマスターデータを取得
             m_LiEmotionIDs = new List<int>();
-            List<int> ids = MEmotionMaster.Instance.GetIDs();
+            List<int> ids = new List<int>(MEmotionMaster.Instance.GetIDs());
             foreach (var id in ids)
             {
                 if (id != 1)

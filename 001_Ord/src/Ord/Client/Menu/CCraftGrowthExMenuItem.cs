@@ -37,7 +37,7 @@ namespace Ord.Client.Menu
 			// in place.
 			if (MPotentialMaster.Instance.TryGetMasterData(poteID, out mPotentialMasterData) && mPotentialMasterData.Potential_icon != "none")
 			{
-				CRenderDef.SetUITexture(attach.IconTex, mPotentialMasterData.Potential_icon, mPotentialMasterData.Potential_icon);
+				Render.CRenderDef.SetUITexture(attach.IconTex, mPotentialMasterData.Potential_icon, mPotentialMasterData.Potential_icon);
 			}
 
   		 	// ポテンシャル関わらず一応入れておいて

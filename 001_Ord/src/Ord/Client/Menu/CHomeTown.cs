@@ -2064,7 +2064,7 @@ namespace Ord.Client.Menu
             {
                 return;
             }
-            string leftTimeStringTimely = CRenderDef.GetLeftTimeStringTimely();
+            string leftTimeStringTimely = CRenderDef.GetLeftTimeStringTimely(CLeftTimeMan.Instance.LeftTimes[CLeftTimeMan.TIME_CATEGORY.BONUS_TIME].isEnded);
             ((Component)m_oUI_HomeTown.transform.FindChild("UI_NamePlate_Gate/BonusTime").FindChild("Bonus_Clock")).GetComponent<UILabel>().text = leftTimeStringTimely;
             if (CLeftTimeMan.Instance.LeftTimes[CLeftTimeMan.TIME_CATEGORY.BONUS_TIME].isEnded)
             {

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 using Ord.Common;
+using Ord.Common.Enum;
 
 namespace Ord.Client.Menu
 {

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Ord.Common;
 using Ord.Common.Enum;
 using Ord.Client.Battle;
+using Ord.Client.Menu;
 using Ord.Client.Render.Data;
 using Ord.Client.Render.Data.Att;
 using Ord.Client.Render.Data.RenderClass;

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Ord.Client.Sound;
+using Ord.Client.Render.Data;
 using Ord.Common.Enum;
 
 namespace Ord.Client.Render.UI
@@ -288,7 +289,7 @@ namespace Ord.Client.Render.UI
         }
 
         //UICardController.RenderDataを参照して描画する
-        public void SetStoneData(CUIStoneData data)
+        public void SetStoneData(Ord.Client.Render.Data.RenderClass.CUIStoneData data)
         {
             // A stone that is not rendered keeps its previous state, so the change checks compare
             // against stale values when it shows again.

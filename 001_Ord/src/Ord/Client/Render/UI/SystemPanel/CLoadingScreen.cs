@@ -4,7 +4,7 @@ namespace Ord.Client.Render.UI.SystemPanel
     using System;
     using System.Collections;
     using System.Collections.Generic;
-    using Common;
+    using Ord.Common;
     using Sound;
     using Asset;
 
