@@ -1,22 +1,11 @@
 using UnityEngine;
-using Pelmelia;
-using Pelmelia.Client.Network;
-using Pelmelia.Client.Render;
-using Pelmelia.Client.Menu.UI.Chatting;
-using Pelmelia.Client.Battle;
-using Pelmelia.Stores;
-using Pelmelia.Common;
-using Pelmelia.Component;
-using Pelmelia.Client.Network.ClientStatus;
-using Pelmelia.Client.Battle.Explosion;
-using Pelmelia.Client.Network.LandFormStatus;
-using Pelmelia.Client.Menu;
+using Ord.Client.Network;
+using Ord.Client.Render;
+using Ord.Client.Menu;
 using System.Collections.Generic;
-using Pelmelia.Client.Util;
 using System;
-using Pelmelia.Client.Battle.QST;
 
-namespace Pelmelia.Client.Battle
+namespace Ord.Client.Battle
 { 
 	public class CPathMove
 	{
