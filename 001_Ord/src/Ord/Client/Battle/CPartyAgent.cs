@@ -2740,7 +2740,7 @@ namespace Ord.Client.Battle
 				// AT移動
 				COneAT cOneAT = CCLConnect.Listener.GetRecv(CFixTime.AbsTime);
 				m_vLastStep = new Vector3d(m_tTransform.position.x - cOneAT.m_dtParties[m_sPartyID].m_fAbsX, 0, m_tTransform.position.z - cOneAT.m_dtParties[m_sPartyID].m_fAbsZ);
-				m_tTransform.position = new Vector3(cOneAT.m_dtParties[m_sPartyID].m_fAbsX, 0, cOneAT.m_dtParties[m_sPartyID].m_fAbsZ);
+				m_tTransform.position = new Vector3((float)cOneAT.m_dtParties[m_sPartyID].m_fAbsX, 0, (float)cOneAT.m_dtParties[m_sPartyID].m_fAbsZ);
 
 				// 角度補正
 				double	dAngle = 0;

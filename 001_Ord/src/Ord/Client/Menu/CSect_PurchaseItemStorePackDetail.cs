@@ -184,7 +184,7 @@ namespace Ord.Client.Menu
             }
             else
             {
-                string msg = CPurchaseItemStorePackUtil.GetErrorText(gachaResult.result);
+                string msg = CPurchaseItemStorePackUtil.GetErrorText(CWebAPIAccess.ePURCHASERESULT.APIERROR);
                 Action<bool> act = _failAct;
                 string title = TextManager.Instance.GetText(eTEXT.eUI_STORE, 0x19e);
                 CUIYesNoOkWindow.Instance.OpenOk(title, msg, act, string.Empty);

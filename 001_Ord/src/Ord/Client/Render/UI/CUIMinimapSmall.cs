@@ -198,7 +198,7 @@ namespace Ord.Client.Render.UI
 		
 		public void SetStampUI(Vector3 SettingPosition, string stampName)
 		{
-			MarkerConfig(m_StampArray, SettingPosition, stampName, CGameParam.Instance.Stamp.DisplayTime);
+			MarkerConfig(m_StampArray, SettingPosition, stampName, (float)CGameParam.Instance.Stamp.DisplayTime);
 		}
 		
 		private void MarkerConfig(CUIMinimapBase.CMarkerUI[] MarkerArray, Vector3 pos, string stampName, float UILimit )
