@@ -20,6 +20,11 @@ namespace Ord.Client
 		private static int s_iCLFC;
 		private static double s_fFixedDeltaTime = 0.03333299979567528;
 
+		/// <summary>
+		/// Seconds per fixed step.
+		/// </summary>
+		public const double SPAN = 0.03333299979567528;
+
 		public static int AbsTime
 		{
 			get { return s_iAbsTime; }

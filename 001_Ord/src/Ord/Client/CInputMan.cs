@@ -5,6 +5,11 @@ namespace Ord.Client
 
 	public class CInputMan : MonoBehaviour
 	{
+		/// <summary>
+		/// Button numbers of the input actions; Stamp is the press that falls through the UI (OnPressFallThrough).
+		/// </summary>
+		public enum EAct { Stamp = 3 }
+
 		static CInputMan s_instance = null;
 
 		bool			m_bUseMouse;

@@ -1418,7 +1418,7 @@ namespace Ord.Client.Battle
         return;
       // Holding the stamp input longer than AppearTime opens the selector at the cursor. During
       // the cooldown the caution message is shown on every frame the input is held.
-      if (!this.m_bDispStamp && (CInputMan.Instance.IsPushing(CInputMan.EAct.Stamp) && CInputMan.Instance.PushContinueTime() > (double) CGameParam.Instance.Stamp.AppearTime))
+      if (!this.m_bDispStamp && (CInputMan.Instance.IsPushing((int)CInputMan.EAct.Stamp) && CInputMan.Instance.PushContinueTime() > (double) CGameParam.Instance.Stamp.AppearTime))
       {
         if (this.m_fStampTime < (double) CGameParam.Instance.Stamp.IntervalTime)
         {
@@ -1432,7 +1432,7 @@ namespace Ord.Client.Battle
           this.m_bDispStamp = true;
         }
       }
-      if (!this.m_bDispStamp || !CInputMan.Instance.IsJustUnPush(CInputMan.EAct.Stamp))
+      if (!this.m_bDispStamp || !CInputMan.Instance.IsJustUnPush((int)CInputMan.EAct.Stamp))
         return;
       this.m_bDispStamp = false;
       this.SetCameraMoveFlagStamp(true);

@@ -23,7 +23,8 @@ namespace Ord.Client.Battle {
         public MUnitVoiceMasterData m_cVoiceMasterData;
         public string[] m_pcVoiceData;
         public CUnitPotencial m_cPotencial;
-        public eRACE[] m_peRace = new eRACE[2];
+        public const int NUM_RACE = 2;
+        public eRACE[] m_peRace = new eRACE[NUM_RACE];
         private bool m_bIsLive;
         private bool m_bIsSummoned;
         private bool m_bSummonRequestedNow;

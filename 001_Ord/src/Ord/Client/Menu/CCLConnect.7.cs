@@ -655,7 +655,7 @@ namespace Ord.Client.Menu
 					} else {
 						m_cAchievementData.SetPacket (CCLConnect.Listener.AchievementData);
 						//------------
-						if ((CStartUp.Instance != null && (CStartUp.Instance.m_bFaceBookLogin || CGarnorexIDAuthentication.Instance.m_cAuth.authFrom != CGarnorexIDAuthentication.AUTH_FROM.EAF_OTHER))) {
+						if ((CStartUp.Instance != null && (CStartUp.Instance.m_bFaceBookLogin || CGarnorexIDAuthentication.Instance.m_cAuth.authFrom != com.garnorex.auth.AuthenticationFrom.Mobile))) {
 							uint uiCo14 = StartFixedCoroutine (CoSendRequest (() => CCLConnect.Listener.RequestUpdateStorebox (), Callback_FromServer));
 							while (IsWaitCoroutine (uiCo14)) {
 								yield return new WaitForFixedUpdate ();

@@ -2182,7 +2182,7 @@ namespace Ord.Client.Menu
 			}
 			
 			// お気に入り状況をセット
-			if(System.Convert.ToBoolean(m_cUnitData.Status & (byte)COneUnitData.STATUS.FAVORITE))
+			if(System.Convert.ToBoolean(m_cUnitData.Status & (byte)eUNIT_EDIT_STATUS.FAVORITE))
 			{
 				m_bFavoriteFirst = true;
 				UnitFavorite(true);

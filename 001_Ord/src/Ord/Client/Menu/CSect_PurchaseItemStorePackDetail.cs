@@ -85,7 +85,7 @@ namespace Ord.Client.Menu
             }
             switch (_buttonType)
             {
-                case CUIPurchaseGachaButton.ButtonType.GodPower:
+                case CUIPurchaseGachaButton.ButtonType.Normal:
                     {
                         int myMoney = CPurchaseItemStorePackUtil.GetMyMoney();
                         // A campaign price of zero means no campaign, so the normal price applies.
@@ -103,7 +103,7 @@ namespace Ord.Client.Menu
                             this.ChangeCollider(false);
                             string title = _packData.name;
                             string msg = string.Empty;
-                            if (_buttonType == CUIPurchaseGachaButton.ButtonType.GodPower)
+                            if (_buttonType == CUIPurchaseGachaButton.ButtonType.Normal)
                             {
                                 msg = TextManager.Instance.GetText(eTEXT.eUI_STORE, 0x1a3);
                             }
