@@ -1,10 +1,8 @@
 using UnityEngine;
 using Ord.Client.Sound;
-using Ord.Client.Zukan;
 using Ord.Client.Battle;
 using Ord.Client.Network;
 using Ord.Common;
-using Ord.Client.UIParts;
 
 namespace Ord.Client
 {

@@ -4,7 +4,6 @@ using Ord.Common;
 using Ord.Client.Network;
 using Ord.Client.Menu;
 using Ord.Client.Render;
-using Ord.Client.UserData;
 using Ord.Common.Enum;
 
 namespace Ord.Client

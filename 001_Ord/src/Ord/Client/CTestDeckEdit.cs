@@ -1,5 +1,4 @@
 using UnityEngine;
-using Ord.Client.Model.MyParty;
 
 namespace Ord.Client{
 	/// <summary>

@@ -3,10 +3,8 @@ using UnityEngine;
 using Ord;
 using Ord.Common;
 using Ord.Common.Enum;
-using Ord.Client.Asset;
 using Ord.Client.Battle;
 using Ord.Client.Network;
-using Ord.Client.Complex;
 using Ord.Client.Menu;
 
 namespace Ord.Client

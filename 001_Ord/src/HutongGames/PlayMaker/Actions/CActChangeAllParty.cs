@@ -2,7 +2,6 @@ using UnityEngine;
 using HutongGames.PlayMaker;
 
 using Ord.Client.Battle;
-using Ord.Client.Battle.Unit;
 using Ord.Client.Render.UI.SharePanel;
 
 namespace HutongGames.PlayMaker.Actions

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Ord.Client.Battle;
-using Ord.Client.Player;
 using Ord.Client.Render;
 using Ord.Client.Sound;
 using Ord.Common.Enum;

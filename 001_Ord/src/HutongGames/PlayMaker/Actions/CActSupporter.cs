@@ -5,7 +5,6 @@ using Ord.Common.Enum;
 using Ord.Client;
 using Ord.Client.Battle;
 using Ord.Client.Common;
-using Ord.Client.Player;
 using Ord.Client.Menu;
 
 namespace HutongGames.PlayMaker.Actions

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Ord.Common;
 using Ord.Common.Enum;
 using Ord.Client.Render.Effect;
-using Ord.Client.Basic;
 using Ord.Client.Menu;
 
 namespace Ord.Client.Battle {

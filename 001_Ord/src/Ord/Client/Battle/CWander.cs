@@ -1,8 +1,5 @@
 using Ord.Component;
-using Ord.Client.Utility;
-using Ord.Client.Graphic;
 using Ord.Client.Menu;
-using Ord.Client.Work;
 using Ord.Common.Enum;
 using Ord.Common;
 using UnityEngine;

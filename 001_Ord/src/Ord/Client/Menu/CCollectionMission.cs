@@ -1,10 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Ord.Client.Render.UI.Panel;
-using Ord.Client.Render.UI.HelpCommon;
 using Ord.Client.Render.UI.SharePanel;
 using Ord.Common;
-using Ord.Common.Define;
 using Ord.Common.Enum;
 using Ord.Client.Sound;
 

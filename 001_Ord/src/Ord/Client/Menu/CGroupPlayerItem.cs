@@ -3,7 +3,6 @@ using System;
 using UnityEngine;
 using Ord.Common;
 using Ord.Common.Packet;
-using Ord.Art;
 
 
 namespace Ord.Client.Menu

@@ -1,6 +1,5 @@
 using Ord.Client.Render.UI.SharePanel;
 using Ord.Common;
-using PlayerDataList;
 using System;
 using UnityEngine;
 

@@ -1,10 +1,7 @@
 using Ord.Common;
-using Ord.Client.Scenario;
 using Ord.Component;
 using System;
 using UnityEngine;
-using Ord.Client.Unit;
-using Ord.Client.Scenario.Battle;
 using Ord.Client.Render;
 
 namespace Ord.Client.Menu

@@ -2,7 +2,6 @@ using UnityEngine;
 using Ord.Common;
 using Ord.Client.Menu;
 using Ord.Client.Battle;
-using Ord.Client.Render.Unit;
 namespace Ord.Client.Menu
 {
     [OrdStartUpResist("CSect_DeckEditTest", 6000)]

@@ -1,7 +1,6 @@
 namespace Ord.Client.Menu
 {
     using Ord.Client;
-    using PlayMaker;
     using System;
 
     /// <summary>

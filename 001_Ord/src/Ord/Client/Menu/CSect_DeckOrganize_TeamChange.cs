@@ -1,7 +1,6 @@
 namespace Ord.Client.Menu
 {
     using Ord.Client;
-    using PlayMaker;
 
     /// <summary>
     /// Team selection screen; every button routes to ChangeTeam, which decides the chosen team.

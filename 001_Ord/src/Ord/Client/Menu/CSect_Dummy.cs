@@ -1,6 +1,5 @@
 namespace Ord.Client.Menu
 {
-    using PlayMaker;
 
     /// <summary>
     /// Placeholder screen whose only button returns to the previous screen.

@@ -6,7 +6,6 @@ namespace Ord.Client.Menu
     using Ord.Client.Sound;
     using Ord.Common;
     using Ord.Common.Enum;
-    using PlayMaker;
 
     [OrdMenuResist("CSect_ErrorDisplay")]
     public class CSect_ErrorDisplay : CSect_Base

@@ -6,8 +6,6 @@ using Ord.Common;
 using Ord.Client.Common;
 using Ord.Client.Network;
 using Ord.Client.Render;
-using Ord.Client.Data;
-using Ord.Client.Voice;
 
 namespace Ord.Client.Menu
 {

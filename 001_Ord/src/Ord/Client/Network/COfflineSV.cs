@@ -4,7 +4,6 @@ namespace Ord.Client.Network
 
     using ExitGames.Client.Photon;
 
-    using Ord.Common.Define;
     using Ord.Component;
     using Ord.Component.GameSystem;
     

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Ord.Client.Battle.Audience;
 
 namespace Ord.Client.Render
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Ord.Client.Battle.SkillAI;
 
 namespace Ord.Client.Render
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Ord.Common.Enum;
-using Ord.Debugger;
 
 namespace Ord.Client.Render
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Ord.Common;
-using Ord.Client.Render.Data.SystemData;
 using Ord.Client.Render.Data;
 
 namespace Ord.Client.Render

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Ord.Client.Define;
 
 namespace Ord.Client.Tool {
     public class COnBecameVisibleChecker : MonoBehaviour {

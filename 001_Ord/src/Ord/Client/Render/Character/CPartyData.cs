@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using Ord.Common;
-using Ord.Debugger;
 using Ord.Client.Render.Data.RenderClass;
 
 namespace Ord.Client.Render.Character

@@ -10,8 +10,6 @@ using Ord.Client.Render.UI;
 using Ord.Client.Render.Data;
 using Ord.Client.Render.Data.RenderClass;
 using PathologicalGames;
-using Ord.Client.Render.FogManager;
-using Ord.Client.Render.PrefabLoader;
 using Ord.Client.Render.Effect;
 using Ord.Client.Common;
 using System;

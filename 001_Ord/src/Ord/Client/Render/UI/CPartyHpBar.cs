@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Ord.Common;
-using Ord.Debugger;
 
 namespace Ord.Client.Render.UI
 {

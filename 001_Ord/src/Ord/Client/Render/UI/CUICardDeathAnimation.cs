@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Ord.Client.Script;
 
 
 namespace Ord.Client.Render.UI {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Ord.Client.Script;
 
 
 namespace Ord.Client.Render.UI {

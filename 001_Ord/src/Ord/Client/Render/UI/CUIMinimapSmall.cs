@@ -5,7 +5,6 @@ using Ord.Client.Render.Data;
 using Ord.Client.Battle;
 using Ord.Client.Network;
 using Ord.Client.Menu;
-using Ord.Client.Render.UI.Generic;
 
 namespace Ord.Client.Render.UI
 {

@@ -1,20 +1,12 @@
 using UnityEngine;
-using UnityEngine.Events;
 using System.Collections.Generic;
 using Ord.Common;
 using Ord.Common.Enum;
 using Ord.Client.Battle;
 using Ord.Client.Menu;
 using Ord.Client.Render.Data;
-using Ord.Client.Render.Data.Att;
 using Ord.Client.Render.Data.RenderClass;
-using Ord.Client.Render.Data.Command;
-using Ord.Client.Render.Data.Param;
 using Ord.Client.Render.Effect;
-using Ord.Client.Render.Effect.NMC;
-using Ord.Client.Render.Scene;
-using Ord.Client.Menu.ClientLogic;
-using Ord.Client.Menu.UI;
 
 namespace Ord.Client.Render.UI
 {

@@ -3,8 +3,6 @@ using Ord.Common.Enum;
 using Ord.Common;
 using Ord.Client.Battle;
 using Ord.Client.Render.Effect;
-using Ord.Client.Render.Scene;
-using Ord.Client.Render.Data.Att;
 using Ord.Client.Render.Data.RenderClass;
 
 namespace Ord.Client.Render.UI

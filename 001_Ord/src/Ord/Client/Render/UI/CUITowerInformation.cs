@@ -1,7 +1,6 @@
 using UnityEngine;
 using Ord.Client.Render.Data;
 using Ord.Client.Render.Data.RenderClass;
-using Ord.Client.Render.Sequence;
 
 namespace Ord.Client.Render.UI
 {
