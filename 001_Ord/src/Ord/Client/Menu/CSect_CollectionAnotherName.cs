@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace Ord.Client.Menu
 {
-    [OrdMenuResistAttribute("CSect_CollectionAnotherName")]
+    [OrdMenuResist("CSect_CollectionAnotherName")]
     public class CSect_CollectionAnotherName : CSect_Base
     {
         CCollectionAnotherName cCollectionAnotherName;

@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace Ord.Client.Menu
 {
-    [OrdMenuResistAttribute("CSect_CollectionBattleRecord")]
+    [OrdMenuResist("CSect_CollectionBattleRecord")]
     public class CSect_CollectionBattleRecord : CSect_Base
     {
         /// <summary>

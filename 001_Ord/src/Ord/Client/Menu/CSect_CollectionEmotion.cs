@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace Ord.Client.Menu
 {
-    [OrdMenuResistAttribute("CSect_CollectionEmotion")]
+    [OrdMenuResist("CSect_CollectionEmotion")]
     public class CSect_CollectionEmotion : CSect_Base {
         CCollectionEmotion cCollectionEmotion;
 		string m_sJumpSectName;

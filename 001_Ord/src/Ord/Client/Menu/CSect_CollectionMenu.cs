@@ -6,7 +6,7 @@ using UnityEngine;
 
 namespace Ord.Client.Menu
 {
-    [OrdMenuResistAttribute("CSect_CollectionMenu")]
+    [OrdMenuResist("CSect_CollectionMenu")]
     public class CSect_CollectionMenu : CSect_Base
     {
         CCollectionMenu cCollectionMenu;

@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace Ord.Client.Menu
 {
-    [OrdMenuResistAttribute("CSect_CollectionMission")]
+    [OrdMenuResist("CSect_CollectionMission")]
     public class CSect_CollectionMission : CSect_Base
     {
         CCollectionMission m_cCollectionMission;

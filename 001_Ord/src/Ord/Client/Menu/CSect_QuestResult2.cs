@@ -4,7 +4,7 @@ using Ord.Client.Menu;
 using Ord.Client.Battle;
 
 namespace Ord.Client.Menu {
-	[OrdMenuResistAttribute("CSect_QuestResult2")]    
+	[OrdMenuResist("CSect_QuestResult2")]    
 	public class CSect_QuestResult2 : CSect_BattleBase {
 		CQuestResult m_cQuestResult;
 
@@ -173,7 +173,7 @@ namespace Ord.Client.Menu {
 
 	// ネットワークエラーへの切断用シーン
 	// 切断用シーンを経由しないとエラー画面で次に進まなくなるだけ
-	[OrdMenuResistAttribute("CSect_NetworkError")]
+	[OrdMenuResist("CSect_NetworkError")]
 	public class CSect_NetworkError : CSect_BattleBase
 	{
 		// UIテーブルを指定
