@@ -958,8 +958,8 @@ public class CGUIMan : CFixBehaviour
 		// 仮
 		if (CDebugParam.Instance.CameraMode_LoL) {
 			while (true) {
-				if (!CDebugParam.Instance.LoLCamera_Fix && CInputMan.Instance.IsPushing((int)EPUSH.HOLD)) {
-					while (CInputMan.Instance.IsPushing((int)EPUSH.HOLD)) { // 始点押し間
+				if (!CDebugParam.Instance.LoLCamera_Fix && CInputMan.Instance.IsPushing(0)) {
+					while (CInputMan.Instance.IsPushing(0)) { // 始点押し間
 						yield return 0;
 					}
 					CMenuMan.Instance.ViewController.MoveCameraCv(Instance.m_pLocalPlayer.m_tTransform.position, CDebugParam.Instance.CameraPanTime);

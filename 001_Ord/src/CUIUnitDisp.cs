@@ -69,14 +69,14 @@ public class CUIUnitDisp : MonoBehaviour
         }
 
         // With no aryExPoteID, the four extra values are zero. Skills are always an empty array of
-        // UNIT_SKILL_MAX entries.
+        // eight entries, as elsewhere.
         if(aryExPoteID == null)
         {
-            cUnitdata = new COneUnitData( (int)masterData_status.ID, (int)masterData_list.ID, 0, 0, 0, 0, new short[SharePanelDef.UNIT_SKILL_MAX], 0, false, 0 );
+            cUnitdata = new COneUnitData( (int)masterData_status.ID, (int)masterData_list.ID, 0, 0, 0, 0, new short[8], 0, false, 0 );
         }
         else
         {
-            cUnitdata = new COneUnitData((int)masterData_status.ID, (int)masterData_list.ID, aryExPoteID[0], aryExPoteID[1], aryExPoteID[2], aryExPoteID[3], new short[SharePanelDef.UNIT_SKILL_MAX], 0, false, 0);
+            cUnitdata = new COneUnitData((int)masterData_status.ID, (int)masterData_list.ID, aryExPoteID[0], aryExPoteID[1], aryExPoteID[2], aryExPoteID[3], new short[8], 0, false, 0);
         }
 
 		//資源非表示

@@ -327,7 +327,7 @@ namespace Ord.Client.Menu
 
 			if (m_eState == eCollectionUnitState.WORLDMAP )//世界地図のステージのみ表示
 			{
-				if (CInputMan.Instance != null && CInputMan.Instance.IsTap((int)eInputManIndex.TOUCH_GENERAL))
+				if (CInputMan.Instance != null && CInputMan.Instance.IsTap(0))
 				{
 					// The ray is cast 10 pixels below the cursor, which shifts the hit point on
 					// the map.

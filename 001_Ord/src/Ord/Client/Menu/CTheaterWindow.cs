@@ -807,7 +807,7 @@ namespace Ord.Client.Menu
             if (m_bNowTyping)
             {
                 // ユーザーの入力でテキストを一括に表示させる.
-                if (CInputMan.Instance.IsJustPush(eINPUT_BUTTON.LB))
+                if (CInputMan.Instance.IsJustPush(0))
                 {
                     // {i}を削除.
                     m_sFullText = m_sFullText.Replace("{i}", "　");

@@ -53,7 +53,7 @@ namespace Ord.Client.Menu
 
             // Any pointer press ends the effects; this is separate from the skip button, which
             // also closes the screen.
-            if (CInputMan.Instance.IsJustPush(CInputDefine.ePOINTER.ALL))
+            if (CInputMan.Instance.IsJustPush(0))
                 this.OnPerformanceSkip();
         }
 
