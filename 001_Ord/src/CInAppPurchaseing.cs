@@ -4,7 +4,6 @@ using Ord.Common;
 using Ord.Component;
 using UnityEngine;
 using UnityEngine.Purchasing;
-using UnityEngine.Purchasing.Extension;
 using Random = System.Random;
 using Ord.Client;
 

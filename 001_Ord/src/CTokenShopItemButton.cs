@@ -4,7 +4,6 @@ using Ord.Client.Battle;
 using Ord.Client.Menu;
 using Ord.Common;
 using Ord.Client.Render.UI.SharePanel;
-using PlayerDataList;
 using System;
 using UnityEngine;
 

@@ -1,12 +1,9 @@
 using UnityEngine;
 using System;
 using System.Collections;
-using HaikuEnergy;
-using Stores;
 using System.Collections.Generic;
 using Ord.Client;
 using Ord.Client.Menu;
-using Ord.Client.Menu.BugProof;
 using Ord.Client.Render.UI.SharePanel;
 using Ord.Common.PlayerData;
 using Ord.Client.PlayerData;

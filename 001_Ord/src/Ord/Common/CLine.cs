@@ -1,7 +1,5 @@
 using UnityEngine;
-using Ord.Client.Render.UI.Main;
 using Ord.Client.Render.Effect;
-using Ord.Client.ResourceManagement;
 
 namespace Ord.Common
 {

@@ -2,7 +2,6 @@ using Ord.Client.Menu;
 using Ord.Client.Render;
 using Ord.Client.Render.UI;
 using Ord.Client.Render.UI.SharePanel;
-using Stores;
 using System;
 using UnityEngine;
 

@@ -6,7 +6,6 @@ using Ord.Client.Render.UI.SharePanel;
 using Ord.Common;
 using Ord.Common.PlayerData;
 using Ord.Client.PlayerData;
-using PlayerDataList;
 using System;
 using System.Collections.Generic;
 using System.Linq;

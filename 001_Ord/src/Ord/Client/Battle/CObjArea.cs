@@ -1,6 +1,5 @@
 using Ord.Common;
 using Ord.Common.Enum;
-using Ord.Client.Field;
 using Ord.Client.Menu;
 using Ord.Client.Render;
 

@@ -4,8 +4,6 @@ using UnityEngine;
 using Ord.Common;
 using Ord.Common.Enum;
 using Ord.Client.Render;
-using Ord.Client.Effect;
-using Ord.Client.Field;
 using Ord.Client.Menu;
 
 

@@ -9,7 +9,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityStandardAssets.ImageEffects;
 
-using Ord.Client.Render.Message;
 
 namespace Ord.Client.Battle
 {

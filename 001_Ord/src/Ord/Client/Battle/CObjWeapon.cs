@@ -6,12 +6,8 @@ using Ord.Common.Enum;
 using Ord.Client;
 using Ord.Client.Battle;
 using Ord.Client.Network;
-using Ord.Client.Asset;
-using Ord.Client.Complex;
 using Ord.Client.Menu;
 using Ord.Client.Render;
-using Ord.Client.UserData;
-using Stores;
 
 namespace Ord.Client.Battle
 {

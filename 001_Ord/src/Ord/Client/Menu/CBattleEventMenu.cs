@@ -6,14 +6,8 @@ using Ord.Common;
 using Ord.Common.Enum;
 using Ord.Client;
 using Ord.Client.Sound;
-using Ord.Client.Scene;
-using Ord.Client.Scene.Battle;
-using Ord.Client.Scene.Menu;
 using Ord.Client.Menu;
-using Ord.Client.Menu.Home;
-using Ord.Client.Net.Connect;
 using Ord.Client.PlayerData;
-using Ord.Client.Controller;
 using Ord.Client.Render.UI.SharePanel;
 using Ord.Client.Render.UI.SystemPanel;
 

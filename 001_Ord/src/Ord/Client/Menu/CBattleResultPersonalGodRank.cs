@@ -6,7 +6,6 @@ using Ord.Common.Define;
 using Ord.Client;
 using Ord.Client.Render;
 using Ord.Client.Render.UI;
-using Ord.Client.Server;
 using Ord.Client.Sound;
 
 namespace Ord.Client.Menu

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Ord.Common;
 using Ord.Common.Enum;
-using Ord.Client.Data;
 using Ord.Client.Render;
 using Ord.Client.Render.Data;
 using Ord.Client.Render.Data.RenderClass;

@@ -2,18 +2,13 @@ using System;
 using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
-using SmartMath;
 using UnityEngine;
 
 using Ord.Common.Enum;
-using Ord.Debug;
 using Ord.Common.Packet;
 using Ord.Client.Network;
 using Ord.Client.PlayerData;
-using Ord.Client.Sequence.Event;
 using Ord.Common;
-using Ord.Client.Menu.Category.GroupEntry;
-using Ord.Client.Menu.BattleMode.Event;
 
 namespace Ord.Client.Menu
 {

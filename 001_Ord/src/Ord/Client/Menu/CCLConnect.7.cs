@@ -4,7 +4,6 @@ using System.IO;
 using System.Collections;
 using System.Collections.Generic;
 using Ord;
-using Ord.Assets;
 using Ord.Common;
 using Ord.Common.Enum;
 using Ord.Common.Packet;
@@ -13,15 +12,9 @@ using Ord.Client;
 using Ord.Client.Battle;
 using Ord.Client.Network;
 using Ord.Client.PlayerData;
-using Ord.Client.Grphx;
-using Ord.Client.SoundPlay;
 using Ord.Client.Render;
 using Ord.Client.Render.UI.SystemPanel;
-using Ord.Client.Render.UI.BattlePanel;
-using Ord.Client.Render.UI.GamePanel;
-using Ord.Client.Render.UI.MenuPanel;
 using System.Linq;
-using Ord.Client.Render.UI.Common;
 
 namespace Ord.Client.Menu
 {

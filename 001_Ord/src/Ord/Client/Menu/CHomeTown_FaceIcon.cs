@@ -1,10 +1,7 @@
 using Ord.Common;
-using Ord.Client.Scenario;
 using Ord.Component;
 using System.Collections.Generic;
 using UnityEngine;
-using Ord.Client.Unit;
-using Ord.Client.Scenario.Battle;
 
 namespace Ord.Client.Menu
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using Ord.Client;
 using Ord.Client.Network;
 using Ord.Common;
-using Ord.Client.Menu.Gui;
 using Ord.Client.Sound;
 
 

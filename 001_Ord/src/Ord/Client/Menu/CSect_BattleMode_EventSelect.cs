@@ -1,6 +1,5 @@
 namespace Ord.Client.Menu
 {
-  using Ord.Client.Menu.GUI;
   using Ord.Client.Sound;
   using Ord.Common;
   using UnityEngine;

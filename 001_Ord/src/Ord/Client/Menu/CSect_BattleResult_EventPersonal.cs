@@ -12,7 +12,6 @@ namespace Ord.Client.Menu
 	using Ord.Client.Render;
 	using Ord.Client.Render.Header;
 	using Ord.Client.Render.UI.ShareParts;
-	using Ord.Client.Scene.Connect;
 	using Ord.Client.Sound;
 	using Ord.Common;
 	using Ord.Common.Enum;

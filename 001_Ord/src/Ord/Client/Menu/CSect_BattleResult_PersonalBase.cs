@@ -1,16 +1,10 @@
 using UnityEngine;
 using Ord.Common.Enum;
 using Ord.Client.Render.Data;
-using Ord.Client.Render.Animation;
 using Ord.Client.Render.UI.MenuParts;
-using Ord.Client.Render.UI.VoteRanking;
 using Ord.Client.Render.UI.SharePanel;
-using Ord.Client.Render.Gimmick._3DMenu;
 using Ord.Client.PlayerData;
-using Ord.Client.Render.POD;
 using Ord.Client.Common;
-using Ord.Client.Common.Code;
-using Ord.Client.Render.UI.PlayerLvUpPage;
 using CSNS = Ord.Common.CSNS;
 using FieldMode = Ord.Common.FieldMode;
 

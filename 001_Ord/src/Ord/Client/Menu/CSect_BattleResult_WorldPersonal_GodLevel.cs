@@ -6,19 +6,15 @@ namespace Ord.Client.Menu
 	using UnityEngine.Purchasing;
 
 	using Ord.Client.Battle;
-	using Ord.Client.Battle.Camera;
 	using Ord.Client.Common;
 	using Ord.Client.Render;
 	using Ord.Client.Render.Header;
-	using Ord.Client.Render.Header.Notice;
 	using Ord.Client.Render.UI.ShareParts;
 	using Ord.Client.Render.UI.SharePanel;
-	using Ord.Client.Scene.Connect;
 	using Ord.Client.Sound;
 
 	using Ord.Common;
 	using Ord.Common.Enum;
-	using Ord.Json;
 
 	using System;
 

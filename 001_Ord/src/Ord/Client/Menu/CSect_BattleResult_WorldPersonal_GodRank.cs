@@ -2,7 +2,6 @@ namespace Ord.Client.Menu
 {
 	using HutongGames.PlayMaker;
 
-	using MyLobiLib;
 
 	using System;
 	using System.Collections;
@@ -14,8 +13,6 @@ namespace Ord.Client.Menu
 	using Ord.Client.Render;
 	using Ord.Client.Render.Header;
 	using Ord.Client.Render.UI.ShareParts;
-	using Ord.Client.Scene;
-	using Ord.Client.Scene.Connect;
 	using Ord.Client.Sound;
 	using Ord.Common;
 	using Ord.Common.Enum;

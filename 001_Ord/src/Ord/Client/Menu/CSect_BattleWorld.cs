@@ -14,11 +14,9 @@ namespace Ord.Client.Menu
 	using Ord.Client.Render.Header;
 	using Ord.Client.Render.UI.ShareParts;
 	using Ord.Client.Render.UI.SystemPanel;
-	using Ord.Client.Scene.Connect;
 	using Ord.Client.Sound;
 	using Ord.Common;
 	using Ord.Common.Enum;
-	using Ord.Json;
 
 	using HashTable = System.Collections.Hashtable;
 

@@ -3,7 +3,6 @@ namespace Ord.Client.Menu
     using Ord.Client;
     using Ord.Client.Render;
     using Ord.Client.Render.UI.SystemPanel;
-    using PlayMaker;
     using UnityEngine;
 
     /// <summary>

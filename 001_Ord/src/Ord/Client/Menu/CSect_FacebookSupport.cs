@@ -2,7 +2,6 @@ using UnityEngine;
 using Ord.Common;
 using Ord.Common.Enum;
 using Ord.Client.Sound;
-using Ord.Client.Menu.Section;
 
 namespace Ord.Client.Menu
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using Ord;
 using Ord.Client;
 using Ord.Client.Menu;
-using Ord.Client.Menu.Section;
 using Ord.Client.Render.UI;
 using Ord.Client.Sound;
 using Ord.Common;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Ord.Client.Menu.Section;
 using Ord.Common;
 
 namespace Ord.Client.Menu

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Ord.Client.Menu.Section;
 using Ord.Client.Sound;
 using Ord.Common;
 

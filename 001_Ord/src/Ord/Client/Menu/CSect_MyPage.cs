@@ -1,7 +1,6 @@
 using UnityEngine;
 using Ord.Common;
 using Ord.Client.Sound;
-using Ord.Storage;
 using Ord.Client.PlayerData;
 using Ord.Client.Render.UI.SharePanel;
 

@@ -1,7 +1,5 @@
 using Ord.Common;
 using Ord.Component;
-using Ord.WebApi;
-using Ord.WebApi.Param;
 using UnityEngine;
 
 namespace Ord.Client.Menu

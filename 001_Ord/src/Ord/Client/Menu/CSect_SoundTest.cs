@@ -5,7 +5,6 @@ using System.Linq;
 using UnityEngine;
 using Ord.Common;
 using Ord.Component;
-using Ord.Client.Card;
 using Ord.Client.Sound;
 
 namespace Ord.Client.Menu

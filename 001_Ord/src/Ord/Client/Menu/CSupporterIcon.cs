@@ -5,7 +5,6 @@ using HutongGames.PlayMaker.Actions;
 using Ord.Common;
 using Ord.Common.Enum;
 using Ord.Client.Render;
-using Ord.Client.Net;
 
 
 namespace Ord.Client.Menu

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Ord.Client.Net;
 using Ord.Common;
 using Ord.Common.Enum;
 

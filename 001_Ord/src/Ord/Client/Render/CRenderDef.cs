@@ -2,10 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using Ord.Common;
-using Ord.EffectOld;
 using Ord.Common.Enum;
-using Assets.Scripts.Ord.PlayMaker;
-using Ord.Client.SaveData;
 
 namespace Ord.Client.Render
 {

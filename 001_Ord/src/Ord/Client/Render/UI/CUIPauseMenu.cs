@@ -3,7 +3,6 @@ using Ord.Common;
 using Ord.Client.Render.UI.ShareParts;
 using Ord.Client.Network;
 using Ord.Client.Render.UI;
-using Ord.Client.Render.UI.Generic;
 using Ord.Client.Menu;
 using Ord.Client.Battle;
 

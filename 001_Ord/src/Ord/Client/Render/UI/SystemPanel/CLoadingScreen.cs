@@ -6,7 +6,6 @@ namespace Ord.Client.Render.UI.SystemPanel
     using System.Collections.Generic;
     using Ord.Common;
     using Sound;
-    using Asset;
 
     /// <summary> 新規ロード画面 </summary>
     public class CLoadingScreen : MonoBehaviour
