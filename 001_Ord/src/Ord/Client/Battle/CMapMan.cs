@@ -840,6 +840,26 @@ namespace Ord.Client.Battle
       CBaseActor.FirstStepAll();
     }
 
+    /// <summary>
+    /// Spawn point of a party: the gate of its team's portal for this party ID, facing the portal's direction.
+    /// </summary>
+    public static void GetInitialPartyPos(int iPartyID, eTEAMID eTeam, out Vector3d vPos, out double dAngle)
+    {
+      CObjPortal cPortal = CObjPortal.GetPortal(eTeam);
+      cPortal.GetVacantGate(iPartyID, out vPos);
+      dAngle = cPortal.Direction();
+    }
+
+    /// <summary>
+    /// Where a party spawns now: the birth position its quest setting gives, else its portal gate.
+    /// </summary>
+    public void GetNowPartyPos(CPartyAgent cParty, out Vector3d vPos, out double dAngle)
+    {
+      CMapMan.GetInitialPartyPos(cParty.m_iPartyID, cParty.m_eTeam, out vPos, out dAngle);
+      if (cParty.m_cQuestSet != null && !cParty.m_cQuestSet.m_bBirthPortal)
+        vPos = new Vector3d(cParty.m_cQuestSet.m_vBirthPos);
+    }
+
     public List<COneNotify> GetInitialPartiesNotify()
     {
       // The returned list is the shared m_lsSendNotify, which the next call to either notify
