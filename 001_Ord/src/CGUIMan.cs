@@ -6,7 +6,6 @@ using Ord.Common;
 using Ord.Common.Enum;
 using Ord.Component;
 using Ord.Client;
-using Ord.Client.Command;
 using Ord.Client.Menu;
 using Ord.Client.Battle;
 using Ord.Client.Render;

@@ -3,10 +3,7 @@ using System.Collections.Generic;
 using Ord.Common;
 using Ord.Common.Enum;
 using Ord.Component;
-using Ord.Client.Graphic;
-using Ord.Client.Utility;
 using Ord.Client.Menu;
-using UI.ChatUtil;
 
 namespace Ord.Client.Battle
 {

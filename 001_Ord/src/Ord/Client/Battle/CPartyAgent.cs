@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using UnityEngine;
-using PacketLibrary;
 using Ord.Common;
 using Ord.Common.Enum;
 using Ord.Client;

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Ord.Client.Battle;
-using Ord.Client.Menu.Talk;
 using Ord.Client.Network;
 using Ord.Client.PlayerData;
 using Ord.Client.Sound;

@@ -3,30 +3,17 @@ using System.Collections;
 using System.Collections.Generic;
 
 using Ord.Client;
-using Ord.Client.StoreBox;
-using Ord.Client.Define;
-using Ord.Client.Define.DB;
 using Ord.Client.Menu;
-using Ord.Client.Menu.Battle;
-using Ord.Client.TS.ActiveSkill;
-using Ord.Client.Data;
 using Ord.Client.PlayerData;
-using Ord.Client.AddKoma;
-using Ord.Client.ActiveSkill;
-using Ord.Client.Effect;
 using Ord.Common;
 using Ord.Common.Packet;
 using Ord.Common.Enum;
 using Ord.Common.PlayerData;
 using PlayerData = Ord.Common.PlayerData;
-using Ord.Client.MathLib;
 using Ord.Client.Network;
 using Garnorex.Photon.Packet;
 using Ord.Common.Define;
-using Ord.Common.Define.DB;
-using Ord.Common.Define.DsPacket;
 using Ord.Client.Sound;
-using Ord.Client.PlayerData.Sub;
 
 namespace Ord.Client.Menu
 {

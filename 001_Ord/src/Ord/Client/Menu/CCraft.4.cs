@@ -12,11 +12,9 @@ using Ord.Client.Common;
 using Ord.Client.PlayerData;
 using Ord.Client.Render;
 using Ord.Client.Render.UI.MenuParts;
-using Ord.Client.Render.UI.Sound;
 using Ord.Client.Sound;
 using Ord.Client.Render.UI.ShareParts;
 
-using NetProtocol;
 
 namespace Ord.Client.Menu
 {

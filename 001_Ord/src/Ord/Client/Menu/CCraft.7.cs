@@ -5,7 +5,6 @@ namespace Ord.Client.Menu {
 
 	using UnityEngine;
 
-	using PlayMakerPatch;
 	using HutongGames.PlayMaker;
 	using HutongGames.PlayMaker.Actions;
 

@@ -1,8 +1,5 @@
 using Ord.Client.Common;
-using Ord.Client.Features.Craft;
 using Ord.Client.Render;
-using Ord.Client.Render.CraftMenu;
-using Ord.Client.Render.UI.Effect;
 using Ord.Client.Render.UI.MenuParts;
 using Ord.Client.Sound;
 using Ord.Common;

@@ -11,7 +11,6 @@ using Ord.Client.Render.UI.SharePanel;
 using Ord.Client.Render.UI.ShareParts;
 using Ord.Client.Render.UI.SystemPanel;
 using Ord.Client.Sound;
-using Ord.Client.ConnectToServer;
 using Ord.Client.PlayerData;
 
 namespace Ord.Client.Menu

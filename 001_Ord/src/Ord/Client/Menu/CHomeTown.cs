@@ -2,15 +2,12 @@ using Ord;
 using Ord.Client;
 using Ord.Client.Common;
 using Ord.Client.Menu;
-using Ord.Client.Menu.CmdInput;
 using Ord.Client.PlayerData;
 using Ord.Client.Render;
 using Ord.Client.Render.UI;
 using Ord.Client.Render.UI.MenuParts;
 using Ord.Client.Render.UI.SharePanel;
-using Ord.Client.Render.UI.SupportIcon;
 using Ord.Client.Render.UI.SystemPanel;
-using Ord.Client.Scene;
 using Ord.Client.Sound;
 using Ord.Common;
 using Ord.Common.Enum;
@@ -18,6 +15,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityStandardAssets.ImageEffects;
 using Object = UnityEngine.Object;
 
 namespace Ord.Client.Menu

@@ -6,17 +6,12 @@ using Ord.Common.Packet;
 using Ord.Client;
 using Ord.Client.Common;
 using Ord.Client.Sound;
-using Ord.Client.Marking;
 using Ord.Client.PlayerData;
 using Ord.Client.Render.Effect;
-using Ord.Client.Render.Model;
-using Ord.Client.Render.Movie;
 using Ord.Client.Render.UI;
 using Ord.Client.Render.UI.MenuParts;
 using Ord.Client.Render.UI.SharePanel;
 using Ord.Client.Render.UI.ShareParts;
-using Ord.Assist.Utility.DiContainer;
-using AnalyticsAssistant;
 
 
 namespace Ord.Client.Menu

@@ -8,7 +8,6 @@ using Ord.Client.Render.UI.SharePanel;
 using Ord.Client.PlayerData;
 using Ord.Common.Packet;
 using Ord.Common.Enum;
-using Ord.PacketBase;
 
 namespace Ord.Client.Menu
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using Ord.Client.Common;
-using Ord.Client.Common.Photon;
 using Ord.Client.Render;
 using Ord.Common.Enum;
 using Ord.Common;

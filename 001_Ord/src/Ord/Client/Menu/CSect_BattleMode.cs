@@ -1,6 +1,5 @@
 namespace Ord.Client.Menu
 {
-  using Ord.Client.Menu.GUI;
   using Ord.Client.Network;
   using Ord.Client.Render;
   using Ord.Client.Render.UI.ShareParts;
@@ -9,6 +8,7 @@ namespace Ord.Client.Menu
     using Ord.Common;
 
   using UnityEngine;
+  using UnityStandardAssets.ImageEffects;
 
   /** Sect_BattleMode */
     [OrdMenuResist("CSect_BattleMode")]

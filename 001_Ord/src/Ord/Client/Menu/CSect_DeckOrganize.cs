@@ -5,7 +5,6 @@ namespace Ord.Client.Menu
     using Ord.Client.Render.UI.SystemPanel;
     using Ord.Common;
     using Ord.Common.Enum;
-    using PlayMaker;
     using UnityEngine;
 
     /// <summary>

@@ -4,19 +4,16 @@ using UnityStandardAssets.ImageEffects;
 using Ord.Client.Sound;
 using Ord.Component;
 using Ord.Client.Battle;
-using Ord.Client.Menu.Asybit;
 using com.garnorex.auth;
 using Ord.Common;
 using Ord.Common.Enum;
 using Ord.Common.PlayerData;
 using Ord.Client.Common;
-using Ord.Client.Menu.Quest;
 using Ord.Client.PlayerData;
 using Ord.Client.Render;
 using Ord.Client.Render.UI;
 using Ord.Client.Render.UI.SharePanel;
 using Ord.Client.Render.UI.SystemPanel;
-using Ord.Client.Scene;
 using Facebook.Unity;
 
 

@@ -10,7 +10,6 @@ using Ord.Common;
 using ExitGames.Client.Photon;
 using Ord.Common.Enum;
 using UnityEngine;
-using CommonLogic;
 using Ord.Component;
 using Ord.Client.Network.Db;
 

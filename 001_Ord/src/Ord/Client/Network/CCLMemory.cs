@@ -3,7 +3,6 @@ namespace Ord.Client.Network
     using UnityEngine;
     using System;
     using System.Collections.Generic;
-    using UnityEngine.SocialPlatforms;
 
     using Ord.Component;
     using Ord.Common;

@@ -2,7 +2,6 @@ namespace Ord.Client.Network
 {
     using System;
 
-    using Ord.Client.Network.Handling;
     using Ord.Common.Packet;
     using Ord.Common.PlayerData;
     using Ord.Common.Define;

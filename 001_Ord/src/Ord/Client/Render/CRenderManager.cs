@@ -1,5 +1,4 @@
 using UnityEngine;
-using Ord.Menu;
 using Ord.Common;
 using Ord.Common.Enum;
 using Ord.Client.Menu;

@@ -1,4 +1,3 @@
-using Ord.Client.Common.CActionSystem;
 using Ord.Client.Render.UI.SharePanel;
 using Ord.Common;
 using Ord.Common.Enum;

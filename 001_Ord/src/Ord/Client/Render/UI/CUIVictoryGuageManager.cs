@@ -1,5 +1,4 @@
 using UnityEngine;
-using Ord.ClientData;
 using Ord.Common.Enum;
 
 namespace Ord.Client.Render.UI

@@ -1,5 +1,4 @@
 using System;
-using Ord.Client.Common.CResourceSystem;
 using Ord.Client.Render.UI.SharePanel;
 using Ord.Common;
 using Ord.Common.Enum;

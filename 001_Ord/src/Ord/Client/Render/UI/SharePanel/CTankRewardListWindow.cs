@@ -1,8 +1,5 @@
 using UnityEngine;
-using Ord.Client.Net;
-using Ord.Client.UI;
 using Ord.Client.Menu;
-using Ord.Client.Item;
 
 namespace Ord.Client.Render.UI.SharePanel
 {

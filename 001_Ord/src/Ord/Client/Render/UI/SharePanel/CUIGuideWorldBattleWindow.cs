@@ -2,7 +2,6 @@ namespace Ord.Client.Render.UI.SharePanel
 {
 	using Ord.Client;
 	using Ord.Client.Common;
-	using Ord.Client.Effect;
 	using Ord.Client.Menu;
 	using Ord.Client.PlayerData;
 	using Ord.Client.Render.UI;
