@@ -151,7 +151,7 @@ namespace Ord.Client
         /// </summary>
         public CNPCHandicap GetNPCHandicap(eGOD_RANK_NAME eRank)
         {
-            if (CMenuMan.Instance.BattleMode == eBATTLE_MODE_TYPE.WORLD_WAR)
+            if (CMenuMan.Instance.BattleMode == eBATTLEMODE.WORLD)
             {
                 return this.NPCHandicapTable_World[(int)eRank];
             }
