@@ -236,7 +236,7 @@ namespace Ord.Client.Menu
 					Debug.Log("No = " + (iCraftTreeNo + 2));
 				}
 
-				if((CDebugParam.Instance.Tutorial.TutorialOn == false && CDebugParam.Instance.AccessPoint != CDebugParam.eAccessPoint.NONE)
+				if((CDebugParam.Instance.Tutorial.TutorialOn == false && CDebugParam.Instance.AccessPoint != eACCESSPOINT.LOCAL)
 					|| NodeInfo.Unlock_victory_count_num <= CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.LT_MATCH, IAN_NO))
 				{
 					bUnLock = true;
