@@ -3,7 +3,7 @@ using UnityEngine;
 public class FPSLabel : MonoBehaviour
 {	
 	public UILabel fps;
-	public Ord.Client.CFPSCounterB fpsc;
+	public Ord.Client.CFPSCounter fpsc;
 	
 
 	
@@ -17,6 +17,6 @@ public class FPSLabel : MonoBehaviour
 	void Update ()
 	{
         // Copies the shared static string every frame; the fpsc field is not read here.
-        fps.text = Ord.Client.CFPSCounterB.s_sFPS;
+        fps.text = Ord.Client.CFPSCounter.s_sFPS;
 	}
 }

@@ -467,7 +467,7 @@ namespace Ord.Client
 					// 判定
 					if( (this.m_bDefeated		&& iUnitNum == 0 && cParty.m_iDefeatedCount > 0) ||
 						(this.m_bUnitNumOver	&& iUnitNum >= this.m_iUnitNumOver) ||
-						(this.m_bGoalPosition	&& Ord.Common.CMath.DistanceXZ(cParty.m_vPositiond, new Vector3d(this.m_vGoalPosition)) < this.m_fGoalRadius) ||
+						(this.m_bGoalPosition	&& CMath.DistanceXZ(cParty.m_vPositiond, new Vector3d(this.m_vGoalPosition)) < this.m_fGoalRadius) ||
 						(this.m_bOutPortal		&& cParty.IsOutMyTerritory()) ||
 						(this.m_bUnitSkillReady	&& cParty.IsSkillAvailable(this.m_eUnitSkillReady, this.m_bUnitSkillReadyAll)) ||
 						(this.m_bUnitSkillUsed	&& cParty.IsSkillUsed(this.m_eUnitSkillUsed, this.m_bUnitSkillUsedAll)) ||
@@ -669,7 +669,7 @@ namespace Ord.Client
 				Vector3 v;
 				CMenuMan.Instance.ViewController.GetCameraCv(out v);
 
-				if ( Ord.Common.CMath.DistanceXZ(new Vector3d(v), new Vector3d(this.m_vCameraPosition)) < this.m_fCameraRadius )
+				if ( CMath.DistanceXZ(new Vector3d(v), new Vector3d(this.m_vCameraPosition)) < this.m_fCameraRadius )
 				{
 					bIsClear = true;
 				}

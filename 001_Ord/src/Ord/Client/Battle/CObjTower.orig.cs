@@ -987,7 +987,7 @@ public class CObjTower : CBaseCaster, System.IComparable
 		//clock record
 		CMapMan.AddLog(string.Format("TOWER{0} OCC {1}",
 			m_iIndex,
-			Ord.Common.CDef.TEAMSTRINGS[(int)m_eTeam]
+			Ord.Client.CDef.TEAMSTRINGS[(int)m_eTeam]
 			)
 		);
 

@@ -614,7 +614,7 @@ namespace Ord.Client.Menu
 
 		private void StartPlaymakerFSM(string path)
 		{
-			Ord.Client.Menu.CTutorial.Instance.StartPlaymakerFSM(path, null, true, true);
+			CTutorial.Instance.StartPlaymakerFSM(path, null, true, true);
 			// Marks help as open. Colliders disabled above are not re-enabled here.
 			this.m_bHelpMode = true;
 		}
@@ -877,7 +877,7 @@ namespace Ord.Client.Menu
 			// The cache is full and the name is new, so the least recently viewed entry in slot 9
 			// has its asset bundle unloaded before everything shifts down one slot. The hard-coded
 			// 9 means this step assumes the array holds exactly ten names.
-			Ord.Client.Menu.CAssetBundleManager.Instance.Unload(Ord.Client.Menu.CCraft.s_arysDetailsTex[9], true);
+			CAssetBundleManager.Instance.Unload(Ord.Client.Menu.CCraft.s_arysDetailsTex[9], true);
 			for (int k = 9; k > 0; k--)
 			{
 				Ord.Client.Menu.CCraft.s_arysDetailsTex[k] = Ord.Client.Menu.CCraft.s_arysDetailsTex[k - 1];

@@ -227,7 +227,7 @@ namespace Ord.Client.Menu
                         // Update performs the jump once both finish.
                         CFadeManager.FadeOut(0.3f, this.m_cCollectionUnit.gameObject, "CBBackHomeFadeOutComp");
                         CMenuMan.Instance.SetHomeTown(false);
-                        Ord.Client.Render.CStartUpLoad.Instance.SetHomeTownPrefabs();
+                        Ord.Client.CStartUpLoad.Instance.SetHomeTownPrefabs();
                         m_bWaitHomeTownSet = true;
                         // Overwrites the section name set above, so with the loader present back
                         // always goes to the collection menu.

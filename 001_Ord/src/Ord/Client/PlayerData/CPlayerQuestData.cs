@@ -351,7 +351,7 @@ namespace Ord.Client.PlayerData
 			Aura						= data.Aura;
 		}
 
-		public COneTroopData< Ord.Common.PlayerData.COneUnitData > Troop{ get; private set; }
+		public COneTroopData< Ord.Client.PlayerData.COneUnitData > Troop{ get; private set; }
 		public int		FollowCount		{ get; private set; }
 		public int		FollowerCount	{ get; private set; }
 		Dictionary<int, int> m_dictScore = new Dictionary<int, int>();
@@ -380,7 +380,7 @@ namespace Ord.Client.PlayerData
 			ElapsedTime					= packet.elapsed_time;
 			Aura						= (packet.face_aura == 1);
 			
-			COneTroopData< Ord.Common.PlayerData.COneUnitData > t = new COneTroopData< Ord.Common.PlayerData.COneUnitData >();
+			COneTroopData< Ord.Client.PlayerData.COneUnitData > t = new COneTroopData< Ord.Client.PlayerData.COneUnitData >();
 			// The troop's fixed slot count drives the loop, so every packet unit array must have
 			// at least UnitNumber entries.
 			for (int i=0; i<t.UnitNumber; ++i)
