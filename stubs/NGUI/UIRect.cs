@@ -7,6 +7,7 @@ public abstract class UIRect : MonoBehaviour
 	/// <summary>
 	/// Ties one edge to a point of the target: relative 0 is its bottom, 1 its top; plus absolute.
 	/// </summary>
+	[System.Serializable]
 	public class AnchorPoint
 	{
 		public Transform target;
@@ -46,8 +47,8 @@ public abstract class UIRect : MonoBehaviour
 			return;
 		}
 		Rect r = parentRect;
-		float top = topAnchor.target != null ? AnchorY(topAnchor) : r.yMax;
-		float bottom = bottomAnchor.target != null ? AnchorY(bottomAnchor) : r.yMin;
+		float top = topAnchor.target != null ? AnchorY(topAnchor) : r.y + r.height;
+		float bottom = bottomAnchor.target != null ? AnchorY(bottomAnchor) : r.y;
 		if (topAnchor.target == null)
 		{
 			top = bottom + r.height;
@@ -56,7 +57,7 @@ public abstract class UIRect : MonoBehaviour
 		{
 			bottom = top - r.height;
 		}
-		SetRect(r.xMin, bottom, r.width, top - bottom);
+		SetRect(r.x, bottom, r.width, top - bottom);
 	}
 
 	/// <summary>
@@ -70,8 +71,8 @@ public abstract class UIRect : MonoBehaviour
 		if (rect != null)
 		{
 			Rect r = rect.parentRect;
-			bottom.y = r.yMin;
-			top.y = r.yMax;
+			bottom.y = r.y;
+			top.y = r.y + r.height;
 		}
 		if (ap.target.parent != null)
 		{
