@@ -1,6 +1,7 @@
 namespace Ord.Client.Menu {
 
 using UnityEngine;
+using UnityStandardAssets.ImageEffects;
 
 using Ord;
 using Ord.Common;
