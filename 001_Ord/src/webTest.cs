@@ -5,7 +5,7 @@ using Ord.Client;
 
 public class webTest : MonoBehaviour {
 
-    public CWebViewController wvc;
+    public Ord.Client.CWebViewController wvc;
 	// Use this for initialization
 	void Start () {
 	
