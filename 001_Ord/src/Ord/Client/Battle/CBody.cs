@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using UnityEngine;
 using Ord.Common;
 using Ord.Common.Enum;
 using Ord.Component;

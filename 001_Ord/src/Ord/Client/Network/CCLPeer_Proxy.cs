@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using UnityEngine;
 using Ord.Common;
 using Ord.Common.Packet;
 using Garnorex.Photon.Packet;
