@@ -92,7 +92,7 @@ namespace HutongGames.PlayMaker.Actions
             // sound plays and nothing is recorded.
             try
             {
-                ID = Ord.Client.Render.CRenderManager.FieldEffect.CreateEffect(true,
+                ID = Ord.Client.Render.CRenderManager.FieldEffect.CreateEffect(
                    Ord.Client.Render.CRenderManager.GetSkillEffectSet(EffectName).SkillEffectData[Index].m_Effect, position, angle, scale);
             }
             catch

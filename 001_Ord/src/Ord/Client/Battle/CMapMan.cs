@@ -829,7 +829,7 @@ namespace Ord.Client.Battle
             Ray ray = new Ray(Vector3d.ToF(position), Vector3.down);
             RaycastHit hitInfo = new RaycastHit();
             if (Physics.Raycast(ray, out  hitInfo))
-              CPartyAgent.Birth(key, string.Empty, CMenuMan.Instance.RootTrs, eTeam, new Vector3d(hitInfo.point), CMath.DegtoQuat((double) cOneAt.m_dtParties[key].m_fAbsAngle));
+              CPartyAgent.Birth(key, string.Empty, CMenuMan.Instance.RootTrs, eTeam, new Vector3d(hitInfo.point), CMath.DegtoQuat((double) cOneAt.m_dtParties[key].m_fAbsAngle), false);
             else
               CTool.Assert(false, string.Format("birth pos illegal PID{0} X:{1:0.00} Y:{2:0.00} Z:{3:0.00}", (object) key, (object) position.x, (object) position.y, (object) position.z));
           }
