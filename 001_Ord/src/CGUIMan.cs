@@ -6,7 +6,6 @@ using Ord.Common;
 using Ord.Common.Enum;
 using Ord.Component;
 using Ord.Client;
-using Ord.Client.Command;
 using Ord.Client.Menu;
 using Ord.Client.Battle;
 using Ord.Client.Render;
@@ -958,8 +957,8 @@ public class CGUIMan : CFixBehaviour
 		// 仮
 		if (CDebugParam.Instance.CameraMode_LoL) {
 			while (true) {
-				if (!CDebugParam.Instance.LoLCamera_Fix && CInputMan.Instance.IsPushing((int)EPUSH.HOLD)) {
-					while (CInputMan.Instance.IsPushing((int)EPUSH.HOLD)) { // 始点押し間
+				if (!CDebugParam.Instance.LoLCamera_Fix && CInputMan.Instance.IsPushing(0)) {
+					while (CInputMan.Instance.IsPushing(0)) { // 始点押し間
 						yield return 0;
 					}
 					CMenuMan.Instance.ViewController.MoveCameraCv(Instance.m_pLocalPlayer.m_tTransform.position, CDebugParam.Instance.CameraPanTime);

@@ -1,11 +1,9 @@
 using System;
 using UnityEngine;
 using Ord.Common;
-using Ord.Common.Utility;
 using Ord.Client.Network;
 using Ord.Client.Menu;
 using Ord.Client.Render;
-using Ord.Client.UserData;
 using Ord.Common.Enum;
 
 namespace Ord.Client

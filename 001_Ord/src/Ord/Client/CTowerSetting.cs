@@ -2,12 +2,9 @@ using System;
 using UnityEngine;
 using Ord;
 using Ord.Common;
-using Ord.Common.Json;
 using Ord.Common.Enum;
-using Ord.Client.Asset;
 using Ord.Client.Battle;
 using Ord.Client.Network;
-using Ord.Client.Complex;
 using Ord.Client.Menu;
 
 namespace Ord.Client

@@ -829,7 +829,7 @@ namespace Ord.Client.Battle
             Ray ray = new Ray(Vector3d.ToF(position), Vector3.down);
             RaycastHit hitInfo = new RaycastHit();
             if (Physics.Raycast(ray, out  hitInfo))
-              CPartyAgent.Birth(key, string.Empty, CMenuMan.Instance.RootTrs, eTeam, new Vector3d(hitInfo.point), CMath.DegtoQuat((double) cOneAt.m_dtParties[key].m_fAbsAngle));
+              CPartyAgent.Birth(key, string.Empty, CMenuMan.Instance.RootTrs, eTeam, new Vector3d(hitInfo.point), CMath.DegtoQuat((double) cOneAt.m_dtParties[key].m_fAbsAngle), false);
             else
               CTool.Assert(false, string.Format("birth pos illegal PID{0} X:{1:0.00} Y:{2:0.00} Z:{3:0.00}", (object) key, (object) position.x, (object) position.y, (object) position.z));
           }
@@ -838,6 +838,26 @@ namespace Ord.Client.Battle
       // Units are created and first steps run only after every party exists.
       CPartyAgent.AllUnitsCreate();
       CBaseActor.FirstStepAll();
+    }
+
+    /// <summary>
+    /// Spawn point of a party: the gate of its team's portal for this party ID, facing the portal's direction.
+    /// </summary>
+    public static void GetInitialPartyPos(int iPartyID, eTEAMID eTeam, out Vector3d vPos, out double dAngle)
+    {
+      CObjPortal cPortal = CObjPortal.GetPortal(eTeam);
+      cPortal.GetVacantGate(iPartyID, out vPos);
+      dAngle = cPortal.Direction();
+    }
+
+    /// <summary>
+    /// Where a party spawns now: the birth position its quest setting gives, else its portal gate.
+    /// </summary>
+    public void GetNowPartyPos(CPartyAgent cParty, out Vector3d vPos, out double dAngle)
+    {
+      CMapMan.GetInitialPartyPos(cParty.m_iPartyID, cParty.m_eTeam, out vPos, out dAngle);
+      if (cParty.m_cQuestSet != null && !cParty.m_cQuestSet.m_bBirthPortal)
+        vPos = new Vector3d(cParty.m_cQuestSet.m_vBirthPos);
     }
 
     public List<COneNotify> GetInitialPartiesNotify()
@@ -1418,7 +1438,7 @@ namespace Ord.Client.Battle
         return;
       // Holding the stamp input longer than AppearTime opens the selector at the cursor. During
       // the cooldown the caution message is shown on every frame the input is held.
-      if (!this.m_bDispStamp && (CInputMan.Instance.IsPushing(CInputMan.EAct.Stamp) && CInputMan.Instance.PushContinueTime() > (double) CGameParam.Instance.Stamp.AppearTime))
+      if (!this.m_bDispStamp && (CInputMan.Instance.IsPushing((int)CInputMan.EAct.Stamp) && CInputMan.Instance.PushContinueTime() > (double) CGameParam.Instance.Stamp.AppearTime))
       {
         if (this.m_fStampTime < (double) CGameParam.Instance.Stamp.IntervalTime)
         {
@@ -1432,7 +1452,7 @@ namespace Ord.Client.Battle
           this.m_bDispStamp = true;
         }
       }
-      if (!this.m_bDispStamp || !CInputMan.Instance.IsJustUnPush(CInputMan.EAct.Stamp))
+      if (!this.m_bDispStamp || !CInputMan.Instance.IsJustUnPush((int)CInputMan.EAct.Stamp))
         return;
       this.m_bDispStamp = false;
       this.SetCameraMoveFlagStamp(true);

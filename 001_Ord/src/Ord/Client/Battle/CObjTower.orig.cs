@@ -1,5 +1,4 @@
 using Ord.Common;
-using Ord.Common.Data;
 using Ord.Common.Enum;
 
 using Ord.Client.Menu;
@@ -10,8 +9,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityStandardAssets.ImageEffects;
 
-using Ord.Client.Render.Message;
-using Garnorex.Message;
 
 namespace Ord.Client.Battle
 {
@@ -990,7 +987,7 @@ public class CObjTower : CBaseCaster, System.IComparable
 		//clock record
 		CMapMan.AddLog(string.Format("TOWER{0} OCC {1}",
 			m_iIndex,
-			Ord.Common.CDef.TEAMSTRINGS[(int)m_eTeam]
+			Ord.Client.CDef.TEAMSTRINGS[(int)m_eTeam]
 			)
 		);
 

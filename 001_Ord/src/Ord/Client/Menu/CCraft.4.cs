@@ -5,7 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-using Garnorex.Resources.Asset;
 using Ord.Common;
 using Ord.Common.CraftTree;
 using Ord.Common.Enum;
@@ -13,11 +12,9 @@ using Ord.Client.Common;
 using Ord.Client.PlayerData;
 using Ord.Client.Render;
 using Ord.Client.Render.UI.MenuParts;
-using Ord.Client.Render.UI.Sound;
 using Ord.Client.Sound;
 using Ord.Client.Render.UI.ShareParts;
 
-using NetProtocol;
 
 namespace Ord.Client.Menu
 {
@@ -521,7 +518,7 @@ namespace Ord.Client.Menu
 
 			// The performance setup is stepped by hand, one frame per step, so m_bConnect stays
 			// true until it has finished.
-			IEnumerator coInitMakeUnitPerf = coInitMakeUnitPerformance(CCLConnect.Listener.ResultOfCraftUnit.unit_list_id);
+			IEnumerator coInitMakeUnitPerf = coMakePerformance(CCLConnect.Listener.ResultOfCraftUnit.unit_list_id, null, null);
 			while(coInitMakeUnitPerf.MoveNext())
 			{
 				yield return null;

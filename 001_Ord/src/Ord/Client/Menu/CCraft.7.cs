@@ -5,13 +5,11 @@ namespace Ord.Client.Menu {
 
 	using UnityEngine;
 
-	using PlayMakerPatch;
 	using HutongGames.PlayMaker;
 	using HutongGames.PlayMaker.Actions;
 
 	using Ord.Common;
 	using Ord.Common.Enum;
-	using Ord.Component.Extensions;
 
 	public partial class CCraft : MonoBehaviour {
 

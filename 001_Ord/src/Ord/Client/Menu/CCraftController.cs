@@ -1,8 +1,5 @@
 using Ord.Client.Common;
-using Ord.Client.Features.Craft;
 using Ord.Client.Render;
-using Ord.Client.Render.CraftMenu;
-using Ord.Client.Render.UI.Effect;
 using Ord.Client.Render.UI.MenuParts;
 using Ord.Client.Sound;
 using Ord.Common;
@@ -771,11 +768,11 @@ namespace Ord.Client.Menu
                 switch (result)
                 {
                     case eRESULT_DESTROY_UNIT.ERROR_UNIT_TROOPS:
-                        CUIYesNoOkWindow.Instance.OpenOk("部隊編成にいますDDD", null);
+                        CUIYesNoOkWindow.Instance.OpenOk("部隊編成にいますDDD");
                         CSoundMan.Play("SE_b_0082");
                         break;
                     case eRESULT_DESTROY_UNIT.ERROR_UNIT_MAINTROOP:
-                        CUIYesNoOkWindow.Instance.OpenOk("特別なユニットですDDD", null);
+                        CUIYesNoOkWindow.Instance.OpenOk("特別なユニットですDDD");
                         CSoundMan.Play("SE_b_0082");
                         break;
                 }

@@ -2,10 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Ord.Common;
-using Ord.Common.Utility;
 using Ord.Common.Enum;
-using Ord.Common.Enum.Extension;
-using Ord.Common.MessagePacket;
 using Ord.Client.PlayerData;
 using Ord.Client.Sound;
 
@@ -2185,7 +2182,7 @@ namespace Ord.Client.Menu
 			}
 			
 			// お気に入り状況をセット
-			if(System.Convert.ToBoolean(m_cUnitData.Status & (byte)COneUnitData.STATUS.FAVORITE))
+			if(System.Convert.ToBoolean(m_cUnitData.Status & (byte)eUNIT_EDIT_STATUS.FAVORITE))
 			{
 				m_bFavoriteFirst = true;
 				UnitFavorite(true);

@@ -761,7 +761,7 @@ namespace Ord.Client.Menu
         {
             // An expression that is not listed keeps the previous base name, which is empty before
             // the first operator line.
-            if (eFace == TalkFaceExpression.NOMAL) {
+            if (eFace == TalkFaceExpression.NEUTRAL) {
                 m_sBaseFaceString = "npc_N";
             }
             if (eFace == TalkFaceExpression.SMILE) {
@@ -807,7 +807,7 @@ namespace Ord.Client.Menu
             if (m_bNowTyping)
             {
                 // ユーザーの入力でテキストを一括に表示させる.
-                if (CInputMan.Instance.IsJustPush(eINPUT_BUTTON.LB))
+                if (CInputMan.Instance.IsJustPush(0))
                 {
                     // {i}を削除.
                     m_sFullText = m_sFullText.Replace("{i}", "　");

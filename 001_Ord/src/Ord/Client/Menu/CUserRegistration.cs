@@ -3,12 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using Ord.Common;
-using Ord.Common.CommonMessagePacket;
 using Ord.Client.Common;
 using Ord.Client.Network;
 using Ord.Client.Render;
-using Ord.Client.Data;
-using Ord.Client.Voice;
 
 namespace Ord.Client.Menu
 {

@@ -1,13 +1,9 @@
-using Ord.Client.Common.CActionSystem;
 using Ord.Client.Render.UI.SharePanel;
 using Ord.Common;
 using Ord.Common.Enum;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Ord.Common.DropTable;
-using Ord.Common.CharacterParameter;
-using Ord.Common.MasterEffect;
 using Ord.Client.Common;
 
 namespace Ord.Client.Render.UI
