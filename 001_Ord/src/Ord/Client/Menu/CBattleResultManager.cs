@@ -118,7 +118,7 @@ namespace Ord.Client.Menu
 			}
 		}
 
-		private T Panel<T>() where T : Component
+		private T Panel<T>() where T : UnityEngine.Component
 		{
 			return ResultRootObj.GetComponentInChildren<T>(true);
 		}
