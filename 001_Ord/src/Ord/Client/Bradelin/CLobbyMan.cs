@@ -60,16 +60,16 @@ namespace Ord.Client.Bradelin
 			if (!Listener.Connected)
 				yield break;
 
-			yield return StartCoroutine(CoRequest(PacketCode.Matching, () => { Listener.RequestMatching(1); }, errorAction));
+			yield return StartCoroutine(CoRequest(PacketCode.PC_C2_CL_MATCHING_ENTRY, () => { Listener.RequestMatching(1); }, errorAction));
 			if (!error)
 			{
-				while (!Listener.IsReceivedEvent(EventCode.MatchingComplete))
+				while (!Listener.IsReceivedEvent(EventCode.EV_C2_CL_READY_TOENTRY))
 				{
 					Debug.Log("Wait Matching Completion...", null);
 					yield return new WaitForFixedUpdate();
 				}
 				// Clears the event flag so a later wait does not see the old completion.
-				Listener.SetEventState(EventCode.MatchingComplete, EventState.NoInput);
+				Listener.SetEventState(EventCode.EV_C2_CL_READY_TOENTRY, EventState.NoInput);
 
 				if (Listener.MatchingComplete)
 				{
@@ -80,13 +80,13 @@ namespace Ord.Client.Bradelin
 					if (!Listener.Connected)
 						yield break;
 
-					yield return StartCoroutine(CoRequest(PacketCode.Login, () => { Listener.RequestLogin(); }, errorAction));
+					yield return StartCoroutine(CoRequest(PacketCode.PC_LOGIN, () => { Listener.RequestLogin(); }, errorAction));
 					if (!error)
-						yield return StartCoroutine(CoRequest(PacketCode.AnteJoin, () => { Listener.RequestAnteJoin(); }, errorAction));
+						yield return StartCoroutine(CoRequest(PacketCode.PC_ANTEROOM_JOIN, () => { Listener.RequestAnteJoin(); }, errorAction));
 					if (!error)
-						yield return StartCoroutine(CoRequest(PacketCode.FieldJoin, () => { Listener.RequestFieldJoin(); }, errorAction));
+						yield return StartCoroutine(CoRequest(PacketCode.PC_FIELD_JOIN, () => { Listener.RequestFieldJoin(); }, errorAction));
 					if (!error)
-						yield return StartCoroutine(CoRequest(PacketCode.FieldLeave, () => { Listener.RequestFieldLeave(); }, errorAction));
+						yield return StartCoroutine(CoRequest(PacketCode.PC_FIELD_LEAVE, () => { Listener.RequestFieldLeave(); }, errorAction));
 
 					if (!error)
 					{

@@ -186,18 +186,18 @@ namespace Ord.Client.Bradelin
 
 			m_sFlowState = "Matching...";
 			yield return StartCoroutine( CoRequest( 
-				global::Ord.Common.Packet.PacketCode.Request_Matching,
+				global::Ord.Common.Packet.PacketCode.PC_C2_CL_MATCHING_ENTRY,
 				() => { Listener.RequestMatching( 1 ); },
 				errorAction ) );
 
 			// Matching completes as an event, not a request response. The event is reset to
 			// NoInput so a later wait is not satisfied by this one.
-			while ( !Listener.IsReceivedEvent( global::Ord.Common.Packet.EventCode.Matching ) )
+			while ( !Listener.IsReceivedEvent( global::Ord.Common.Packet.EventCode.EV_C2_CL_READY_TOENTRY ) )
 			{
 				Debug.Log( "Wait Matching Completion..." );
 				yield return new WaitForFixedUpdate();
 			}
-			Listener.SetEventState( global::Ord.Common.Packet.EventCode.Matching, EventState.NoInput );
+			Listener.SetEventState( global::Ord.Common.Packet.EventCode.EV_C2_CL_READY_TOENTRY, EventState.NoInput );
 
 			// errorAction does not leave the coroutine; the steps below still start.
 			if ( !Listener.MatchingComplete )
@@ -220,7 +220,7 @@ namespace Ord.Client.Bradelin
 
 			m_sFlowState = "Login...";
 			yield return StartCoroutine( CoRequest(
-				global::Ord.Common.Packet.PacketCode.Request_Login,
+				global::Ord.Common.Packet.PacketCode.PC_LOGIN,
 				() => { Listener.RequestLogin(); },
 				errorAction ) );
 
@@ -240,14 +240,14 @@ namespace Ord.Client.Bradelin
 			// 待合室へ入場
 			m_sFlowState = "Join Anteroom...";
 			yield return StartCoroutine( CoRequest(
-				global::Ord.Common.Packet.PacketCode.Request_AnteJoin,
+				global::Ord.Common.Packet.PacketCode.PC_ANTEROOM_JOIN,
 				() => { Listener.RequestAnteJoin(); },
 				errorAction ) );
 
 			// 戦場状態確認（高速消化 or 待機 or 参加）
 
 			yield return StartCoroutine( CoRequest(
-				global::Ord.Common.Packet.PacketCode.Request_FieldState,
+				global::Ord.Common.Packet.PacketCode.PC_FIELD_STATE,
 				() => { Listener.RequestFieldState(); },
 				errorAction ) );
 
@@ -277,7 +277,7 @@ namespace Ord.Client.Bradelin
 					while ( Listener.FieldState == global::Ord.Common.FieldState.ResultPhase )
 					{
 						yield return StartCoroutine( CoRequest(
-							global::Ord.Common.Packet.PacketCode.Request_FieldState,
+							global::Ord.Common.Packet.PacketCode.PC_FIELD_STATE,
 							() => { Listener.RequestFieldState(); },
 							errorAction ) );
 					}
@@ -290,7 +290,7 @@ namespace Ord.Client.Bradelin
 			// 戦場へ参加
 			m_sFlowState = "Join Field...";
 			yield return StartCoroutine( CoRequest(
-				global::Ord.Common.Packet.PacketCode.Request_FieldJoin,
+				global::Ord.Common.Packet.PacketCode.PC_FIELD_JOIN,
 				() => { Listener.RequestFieldJoin(); },
 				errorAction ) );
 
@@ -313,7 +313,7 @@ namespace Ord.Client.Bradelin
 			do
 			{
 				yield return StartCoroutine( CoRequest( 
-				global::Ord.Common.Packet.PacketCode.Request_NewestUpdate,
+				global::Ord.Common.Packet.PacketCode.PC_NEWEST_UPDATE,
 				() => { Listener.RequestNewestUpdate(); },
 				null ) );
 			} while ( Listener.HaveFC < Listener.NewestFC );
@@ -329,7 +329,7 @@ namespace Ord.Client.Bradelin
 			{
 				yield return new WaitForSeconds( 1 );
 				yield return StartCoroutine( CoRequest(
-					global::Ord.Common.Packet.PacketCode.Request_FieldState,
+					global::Ord.Common.Packet.PacketCode.PC_FIELD_STATE,
 					() => { Listener.RequestFieldState(); },
 					null ) );
 			}
@@ -350,10 +350,10 @@ namespace Ord.Client.Bradelin
 				Listener.RequestMoveParty( sendParty );
 
 				 // 高速アップデート
-				if( Listener.IsNoRequestedResponse( global::Ord.Common.Packet.PacketCode.Request_NewestUpdate ) )
+				if( Listener.IsNoRequestedResponse( global::Ord.Common.Packet.PacketCode.PC_NEWEST_UPDATE ) )
 				{
 					StartCoroutine( CoRequest( 
-						global::Ord.Common.Packet.PacketCode.Request_NewestUpdate,
+						global::Ord.Common.Packet.PacketCode.PC_NEWEST_UPDATE,
 						() => { Listener.RequestNewestUpdate(); },
 						null ) );
 				}
@@ -383,18 +383,18 @@ namespace Ord.Client.Bradelin
 			result.VictoryTeam = eTEAMID.ENEMY;
 
 			yield return StartCoroutine( CoRequest(
-				global::Ord.Common.Packet.PacketCode.Request_ResultSubmit,
+				global::Ord.Common.Packet.PacketCode.PC_RESULT_SUBMIT,
 				() => { Listener.RequestResultSubmit( result ); },
 				errorAction ) );
 
 			// ランキング決定まで待つ
 
-			while ( !Listener.IsReceivedEvent( global::Ord.Common.Packet.EventCode.EnterResult ) )
+			while ( !Listener.IsReceivedEvent( global::Ord.Common.Packet.EventCode.EV_RESULT ) )
 			{
 				Debug.Log( "Wait Result..." );
 				yield return new WaitForFixedUpdate();
 			}
-			Listener.SetEventState( global::Ord.Common.Packet.EventCode.EnterResult, EventState.NoInput );
+			Listener.SetEventState( global::Ord.Common.Packet.EventCode.EV_RESULT, EventState.NoInput );
 			
 			Debug.Log( "Victory Team - " + Listener.GameResult.VictoryTeam );
 			m_sFlowState = "Result... Victory Team - " + Listener.GameResult.VictoryTeam;
@@ -412,7 +412,7 @@ namespace Ord.Client.Bradelin
 			Action errorAction = () => { ErrorExit( "CNetSampleBradelin01:CoLeave" ); };
 
 			yield return StartCoroutine( CoRequest(
-				global::Ord.Common.Packet.PacketCode.Request_FieldLeave,
+				global::Ord.Common.Packet.PacketCode.PC_FIELD_LEAVE,
 				() => { Listener.RequestFieldLeave(); },
 				errorAction ) );
 

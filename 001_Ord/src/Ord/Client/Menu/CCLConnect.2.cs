@@ -296,7 +296,7 @@ namespace Ord.Client.Menu
             // The team request is sent only when the listener reports no outstanding request for
             // this packet code. This keeps repeated calls from stacking duplicate team-info
             // requests.
-            if (Listener.IsNoRequestedResponse(Ord.Common.Packet.PacketCode.DS_CL_GroupEntry_Team_Info))
+            if (Listener.IsNoRequestedResponse(Ord.Common.Packet.PacketCode.PC_C2_CL_GROUP_TEAM_ENRTRY))
             {
                 // This goes through CoSendRequest directly instead of CoConnectAndRequest, and
                 // passes null for both trailing arguments.

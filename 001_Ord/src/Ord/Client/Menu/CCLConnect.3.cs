@@ -159,13 +159,13 @@ namespace Ord.Client.Menu
 			m_bWaitRestart = false;
 			// Event handlers are registered before connecting so events that arrive during
 			// matching are not missed.
-			CCLConnect.Listener.SetEventAction(EventCode.EVENT_EVENTRESULT, new Action(this.Act_Recv_EventResult));
-			CCLConnect.Listener.SetEventAction(EventCode.EVENT_READYTOENTRY, new Action(this.Act_Recv_EventReadyToEntry));
-			CCLConnect.Listener.SetEventAction(EventCode.EVENT_NPC_ASSIGN, new Action(this.Act_Recv_EventNPCAssign));
-			CCLConnect.Listener.SetEventAction(EventCode.EVENT_INIT_POSITION, new Action(this.Act_Recv_EventSetInitialPosition));
-			CCLConnect.Listener.SetEventAction(EventCode.EVENT_FORCED_LEAVE, new Action(this.Act_Recv_EventForcedLeave));
-			CCLConnect.Listener.SetEventAction(EventCode.EVENT_EVSTAMP, new Action(this.Act_Recv_EventEvStamp));
-			CCLConnect.Listener.SetEventAction(EventCode.EVENT_EVEMOTION, new Action(this.Act_Recv_EventEvEmotion));
+			CCLConnect.Listener.SetEventAction(EventCode.EV_RESULT, new Action(this.Act_Recv_EventResult));
+			CCLConnect.Listener.SetEventAction(EventCode.EV_C2_CL_READY_TOENTRY, new Action(this.Act_Recv_EventReadyToEntry));
+			CCLConnect.Listener.SetEventAction(EventCode.EV_NPC_ASSIGN, new Action(this.Act_Recv_EventNPCAssign));
+			CCLConnect.Listener.SetEventAction(EventCode.EV_INIT_POS, new Action(this.Act_Recv_EventSetInitialPosition));
+			CCLConnect.Listener.SetEventAction(EventCode.EV_FORCED_LEAVE, new Action(this.Act_Recv_EventForcedLeave));
+			CCLConnect.Listener.SetEventAction(EventCode.EV_STAMP, new Action(this.Act_Recv_EventEvStamp));
+			CCLConnect.Listener.SetEventAction(EventCode.EV_EMOTION, new Action(this.Act_Recv_EventEvEmotion));
 			CLogMan.Log("Connecting to Ord.ControlCenter...");
 			uint uiCoWait = base.StartFixedCoroutine(this.CoConnectServer(this.ControlCenter_IPAddr_PortNo, this.m_sControlCenter_ServiceName, null));
 			while (base.IsWaitCoroutine(uiCoWait)) {
@@ -224,7 +224,7 @@ namespace Ord.Client.Menu
 							bool bDoneMatchingEntry = false;
 							// Each pass handles one UI request at most, then yields; the loop ends
 							// when the server's ready-to-entry event arrives.
-							while (!CCLConnect.Listener.IsReceivedEvent(EventCode.EVENT_READYTOENTRY)) {
+							while (!CCLConnect.Listener.IsReceivedEvent(EventCode.EV_C2_CL_READY_TOENTRY)) {
 								if (!CCLConnect.Listener.Connected) {
 									CLogMan.Log("Connect Failed!");
 									base.ErrorDisplay(eERROR_CATEGORY.eEC_NEEDRETRY, eERROR_ISSUE_B.eEI_NW_CONNECT_FAILED, eERROR_PROCESS_B.eEP_NTO_RESTART);
@@ -281,7 +281,7 @@ namespace Ord.Client.Menu
 								CLogMan.Log("Matching Check");
 								// The event state is reset so a later session does not treat this
 								// ready-to-entry event as already received.
-								CCLConnect.Listener.SetEventState(EventCode.EVENT_READYTOENTRY, EventState.NoInput);
+								CCLConnect.Listener.SetEventState(EventCode.EV_C2_CL_READY_TOENTRY, EventState.NoInput);
 								// FakeMatchingFail forces the failure path for debugging, even
 								// when matching completed.
 								if (!CCLConnect.Listener.MatchingComplete || CDebugParam.Instance.FakeMatchingFail) {
@@ -373,13 +373,13 @@ namespace Ord.Client.Menu
 				}
 			};
 			m_bWaitRestart = false;
-			CCLConnect.Listener.SetEventAction(EventCode.EVENT_EVENTRESULT, new Action(this.Act_Recv_EventResult));
-			CCLConnect.Listener.SetEventAction(EventCode.EVENT_READYTOENTRY, new Action(this.Act_Recv_EventReadyToEntry));
-			CCLConnect.Listener.SetEventAction(EventCode.EVENT_NPC_ASSIGN, new Action(this.Act_Recv_EventNPCAssign));
-			CCLConnect.Listener.SetEventAction(EventCode.EVENT_INIT_POSITION, new Action(this.Act_Recv_EventSetInitialPosition));
-			CCLConnect.Listener.SetEventAction(EventCode.EVENT_FORCED_LEAVE, new Action(this.Act_Recv_EventForcedLeave));
-			CCLConnect.Listener.SetEventAction(EventCode.EVENT_EVSTAMP, new Action(this.Act_Recv_EventEvStamp));
-			CCLConnect.Listener.SetEventAction(EventCode.EVENT_EVEMOTION, new Action(this.Act_Recv_EventEvEmotion));
+			CCLConnect.Listener.SetEventAction(EventCode.EV_RESULT, new Action(this.Act_Recv_EventResult));
+			CCLConnect.Listener.SetEventAction(EventCode.EV_C2_CL_READY_TOENTRY, new Action(this.Act_Recv_EventReadyToEntry));
+			CCLConnect.Listener.SetEventAction(EventCode.EV_NPC_ASSIGN, new Action(this.Act_Recv_EventNPCAssign));
+			CCLConnect.Listener.SetEventAction(EventCode.EV_INIT_POS, new Action(this.Act_Recv_EventSetInitialPosition));
+			CCLConnect.Listener.SetEventAction(EventCode.EV_FORCED_LEAVE, new Action(this.Act_Recv_EventForcedLeave));
+			CCLConnect.Listener.SetEventAction(EventCode.EV_STAMP, new Action(this.Act_Recv_EventEvStamp));
+			CCLConnect.Listener.SetEventAction(EventCode.EV_EMOTION, new Action(this.Act_Recv_EventEvEmotion));
 			ConsoleInput.AddText("Connecting to Ord.PlayerDataServer...");
 			uint uiCoWait = base.StartFixedCoroutine(this.CoConnectServer(CCLConnect.Listener.PlayerDataServerAddress, this.m_sPlayerDataServer_ServiceName, null));
 			while (base.IsWaitCoroutine(uiCoWait)) {
@@ -443,7 +443,7 @@ namespace Ord.Client.Menu
 								bFinished = bError;
 								if (!bFinished) {
 									ConsoleInput.AddText("Wait Matching Completion...");
-									while (!CCLConnect.Listener.IsReceivedEvent(EventCode.EVENT_READYTOENTRY)) {
+									while (!CCLConnect.Listener.IsReceivedEvent(EventCode.EV_C2_CL_READY_TOENTRY)) {
 										if (!CCLConnect.Listener.Connected) {
 											ConsoleInput.AddText("Connect Failed!");
 											ErrorDisplay(eERROR_CATEGORY.eEC_NEEDRETRY, eERROR_ISSUE_B.eEI_NW_CONNECT_FAILED, eERROR_PROCESS_B.eEP_NTO_RESTART);
@@ -454,7 +454,7 @@ namespace Ord.Client.Menu
 									}
 								}
 								if (!bFinished) {
-									CCLConnect.Listener.SetEventState(EventCode.EVENT_READYTOENTRY, EventState.NoInput);
+									CCLConnect.Listener.SetEventState(EventCode.EV_C2_CL_READY_TOENTRY, EventState.NoInput);
 									if (!CCLConnect.Listener.MatchingComplete || CDebugParam.Instance.FakeMatchingFail) {
 										// A matching failure here goes to
 										// OnMatchingCompleteFailed, not to errorAction, so bError

@@ -506,7 +506,7 @@ namespace Ord.Client.Menu
 
             // The server's Result event is awaited with no timeout. Only a lost connection breaks
             // the wait.
-            while (!Listener.IsReceivedEvent(EventCode.Result))
+            while (!Listener.IsReceivedEvent(EventCode.EV_RESULT))
             {
                 if (!Listener.Connected)
                 {
@@ -521,7 +521,7 @@ namespace Ord.Client.Menu
             }
             // The event is reset at once, so the next round waits for a fresh Result event instead
             // of seeing this one.
-            Listener.SetEventState(EventCode.Result, EventState.NoInput);
+            Listener.SetEventState(EventCode.EV_RESULT, EventState.NoInput);
 
             ConsoleInput.AddText("Join Team      - " + Listener.JoinTeamID);
             ConsoleInput.AddText("Victory Team   - " + Listener.GameResult.VictoryTeam);

@@ -612,7 +612,7 @@ namespace Ord.Client.Menu
             {
                 // Only one newest-update request is in flight at a time; further ticks are skipped
                 // until the pending reply has been read.
-                if (Listener.IsNoRequestedResponse(PacketCode.EV_C2_NEWEST_UPDATE_INFO))
+                if (Listener.IsNoRequestedResponse(PacketCode.PC_NEWEST_UPDATE))
                 {
                     base.StartCoroutine(this.CoSendRequest(new Func<PacketCode>(Listener.RequestNewestUpdate), (Action) null, null));
                 }

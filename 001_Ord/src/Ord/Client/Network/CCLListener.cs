@@ -98,7 +98,7 @@ namespace Ord.Client.Network
 			switch (eventData.Code)
 			{
 				// 終了結果
-				case (byte)EventCode.RESULT:
+				case (byte)EventCode.EV_RESULT:
 					{
 						EvResult res = new EvResult();
 						res.SetValue(recieved);
@@ -107,7 +107,7 @@ namespace Ord.Client.Network
 					break;
 
 				// 突入用パスワード送信
-				case (byte)EventCode.READY_TO_ENTRY:
+				case (byte)EventCode.EV_C2_CL_READY_TOENTRY:
 					{
 						var res = new EvC2ClReadyToEntry();
 						res.SetValue(recieved);
@@ -116,7 +116,7 @@ namespace Ord.Client.Network
 					break;
 
 				// NPC通知
-				case (byte)EventCode.NPC_ASSIGN:
+				case (byte)EventCode.EV_NPC_ASSIGN:
 					{
 						EvNPCAssign res = new EvNPCAssign();
 						res.SetValue(recieved);
@@ -125,7 +125,7 @@ namespace Ord.Client.Network
 					break;
 
 				// 初期座標通知
-				case (byte)EventCode.INIT_POS:
+				case (byte)EventCode.EV_INIT_POS:
 					{
 						var res = new EvInitPos();
 						res.SetValue(recieved);
@@ -134,7 +134,7 @@ namespace Ord.Client.Network
 					break;
 
 				// 参加情報通知
-				case (byte)EventCode.MEMBER_INFO:
+				case (byte)EventCode.EV_BATTLEMEMBER:
 					{
 						PlayerDataBattleMember res = new PlayerDataBattleMember();
                         res.SetValue(recieved);
@@ -146,7 +146,7 @@ namespace Ord.Client.Network
 					break;
 
 				// 強制退場
-				case (byte)EventCode.FORCED_LEAVE:
+				case (byte)EventCode.EV_FORCED_LEAVE:
 					{
 						EvForcedLeave res = new EvForcedLeave();
 						res.SetValue(recieved);
@@ -155,7 +155,7 @@ namespace Ord.Client.Network
 					break;
 
 				// スタンプ使用通知
-				case (byte)EventCode.STAMP:
+				case (byte)EventCode.EV_STAMP:
 					{
 						EvStamp res = new EvStamp();
 						res.SetValue(recieved);
@@ -164,7 +164,7 @@ namespace Ord.Client.Network
 					break;
 
 				// 感情知能使用通知
-				case (byte)EventCode.EMOTION:
+				case (byte)EventCode.EV_EMOTION:
 					{
 						EvEmotion res = new EvEmotion();
 						res.SetValue(recieved);
@@ -173,7 +173,7 @@ namespace Ord.Client.Network
 					break;
 
 				// グループ状態変化通知
-				case (byte)EventCode.GROUP_NOTIFY:
+				case (byte)EventCode.EV_C2_CL_GROUP_NOTIFY:
                     {
 						var res = new EvC2ClGroupNotify();
 						res.SetValue(recieved);
@@ -182,7 +182,7 @@ namespace Ord.Client.Network
                     break;
 
 				// ゲームサーバー試合開始要求
-				case (byte)EventCode.READY_GAME_START:
+				case (byte)EventCode.EV_READY_GAME:
                     {
 						EvReadyGame res = new EvReadyGame();
                         res.SetValue(recieved);
@@ -209,7 +209,7 @@ namespace Ord.Client.Network
             switch ((PacketCode)operationResponse.OperationCode)
             {
                 //PING
-                case 	PacketCode.PING_PONG:
+                case 	PacketCode.PC_PINGPONG:
 					{
 						ResPingPong response = new ResPingPong();
 						response.SetValue(recieved, returnCode);
@@ -218,7 +218,7 @@ namespace Ord.Client.Network
 					break;
 
 				// ログインリクエスト
-				case (PacketCode.REQ_LOGIN):
+				case (PacketCode.PC_LOGIN):
 					{
 						ResLogin response = new ResLogin();
 						response.SetValue(recieved, returnCode);
@@ -227,7 +227,7 @@ namespace Ord.Client.Network
 					break;
 
 				// 待機ルーム参加
-				case PacketCode.ANTEROOM_JOIN:
+				case PacketCode.PC_ANTEROOM_JOIN:
 					{
 						ResAnteroomJoin response = new ResAnteroomJoin();
 						response.SetValue(recieved, returnCode);
@@ -236,7 +236,7 @@ namespace Ord.Client.Network
 					break;
 
                 // フィールド参加
-                case (PacketCode.FIELD_JOIN):
+                case (PacketCode.PC_FIELD_JOIN):
                     {
                         ResFieldJoin response = new ResFieldJoin();
 						response.SetValue(recieved, returnCode);
@@ -245,7 +245,7 @@ namespace Ord.Client.Network
                     break;
 
 				// フィールド退出
-				case (PacketCode.FIELD_LEAVE):
+				case (PacketCode.PC_FIELD_LEAVE):
 					{
 						ResFieldLeave response = new ResFieldLeave();
 						response.SetValue(recieved, returnCode);
@@ -254,7 +254,7 @@ namespace Ord.Client.Network
 					break;
 
                 //ユニット状態変更
-                case 	PacketCode.UNIT_UPDATE:
+                case 	PacketCode.PC_UNIT_UPDATE:
 					{
 						ResUnitUpdate response = new ResUnitUpdate();
 						response.SetValue(recieved, returnCode);
@@ -263,7 +263,7 @@ namespace Ord.Client.Network
 					break;
                 
                 //ユニット差分情報
-                case 	PacketCode.NEWEST_UPDATE:
+                case 	PacketCode.PC_NEWEST_UPDATE:
 					{
 						ResNewestUpdate response = new ResNewestUpdate();
 						response.SetValue(recieved, returnCode);
@@ -272,7 +272,7 @@ namespace Ord.Client.Network
 					break;
 
 				// フィールド状態取得
-				case (PacketCode.GET_FIELD_STATE):
+				case (PacketCode.PC_FIELD_STATE):
 					{
 						ResFieldState response = new ResFieldState();
 						response.SetValue(recieved, returnCode);
@@ -281,7 +281,7 @@ namespace Ord.Client.Network
 					break;
 
 				//ゲーム試合終了報告
-				case 	PacketCode.SUBMIT_RESULT:
+				case 	PacketCode.PC_RESULT_SUBMIT:
 					{
 						ResResultSubmit response = new ResResultSubmit();
 						response.SetValue(recieved, returnCode);
@@ -290,7 +290,7 @@ namespace Ord.Client.Network
 					break;
 
 				// 参加情報取得
-				case (PacketCode.GET_MEMBER_INFO):
+				case (PacketCode.PC_BATTLEMEMBER):
 					{
 						ResBattleMember response = new ResBattleMember();
 						response.SetValue(recieved, returnCode);
@@ -299,7 +299,7 @@ namespace Ord.Client.Network
 					break;
 
 				// 必殺ゲージ通知
-				case (PacketCode.FIGHT_GAUGE):
+				case (PacketCode.PC_FIGHT_GAUGE):
 					{
 						ResFightGauge response = new ResFightGauge();
 						response.SetValue(recieved, returnCode);
@@ -308,7 +308,7 @@ namespace Ord.Client.Network
 					break;
 
 				// スタンプ使用
-				case 	PacketCode.STAMP:
+				case 	PacketCode.PC_STAMP:
 					{
 						ResStamp response = new ResStamp();
 						response.SetValue(recieved, returnCode);
@@ -317,7 +317,7 @@ namespace Ord.Client.Network
 					break;
 
 				// 感情知能使用
-				case 	PacketCode.EMOTION:
+				case 	PacketCode.PC_EMOTION:
 					{
 						ResEmotion response = new ResEmotion();
 						response.SetValue(recieved, returnCode);
@@ -326,7 +326,7 @@ namespace Ord.Client.Network
 					break;
 
 				// LibUserDataServerからのデータの取得
-				case (PacketCode.GET_PLAYER_DATA):
+				case (PacketCode.PC_SELECT_TROOP):
 					{
 						ResSelectTroop response = new ResSelectTroop();
 						response.SetValue(recieved, returnCode);
@@ -336,7 +336,7 @@ namespace Ord.Client.Network
 
 
 				// マッチングリクエスト操作
-				case (PacketCode.B2CL_MATCHING_ENTRY):
+				case (PacketCode.PC_C2_CL_MATCHING_ENTRY):
 					{
 						ResC2ClMatchingEntry response = new ResC2ClMatchingEntry();
 						response.SetValue(recieved, returnCode);
@@ -345,7 +345,7 @@ namespace Ord.Client.Network
 					break;
 
 				// セッション状態確認
-				case (PacketCode.SESSION_CHECK):
+				case (PacketCode.PC_TO_C2_SESSION_CHECK):
 					{
 						ResToC2SessionCheck response = new ResToC2SessionCheck();
 						response.SetValue(recieved, returnCode);
@@ -354,7 +354,7 @@ namespace Ord.Client.Network
 					break;
 
 				//C2ログイン
-				case PacketCode.CL_LOGIN:
+				case PacketCode.PC_C2_CL_LOGIN:
 					{
 						ResC2ClLogin response = new ResC2ClLogin();
 						response.SetValue(recieved, returnCode);
@@ -363,7 +363,7 @@ namespace Ord.Client.Network
 					break;
 
                 //Debug用 Channel List
-                case PacketCode.DEBUG_FIELD_LIST:
+                case PacketCode.PC_DTOOL_FIELD_LIST:
 					{
 						ResDToolFieldList response = new ResDToolFieldList();
 						response.SetValue(recieved, returnCode);
@@ -371,7 +371,7 @@ namespace Ord.Client.Network
 					}
 					break;
 
-                case PacketCode.DEBUG_GET_FIELD_DETAIL:
+                case PacketCode.PC_DTOOL_FIELD_DETAIL:
                     {
                         ResDToolFieldDetail response = new ResDToolFieldDetail();
                         response.SetValue(recieved, returnCode);
@@ -380,7 +380,7 @@ namespace Ord.Client.Network
                     break;
 
 				// マッチングポイント取得
-				case (PacketCode.GET_MATCHINGPOINT):
+				case (PacketCode.PC_PDATA_MATCHING_POINT):
 					{
 						// This response is decoded without the return code, so the code is passed
 						// to Operation separately. A RETRY answer triggers RetryGetPlayerData.
@@ -394,7 +394,7 @@ namespace Ord.Client.Network
 					break;
 
 				// 自軍情報取得
-				case (PacketCode.GET_MYTROOP):
+				case (PacketCode.PC_PDATA_TROOPS):
                     {
 						var response = new PlayerDataTroops();
 						response.SetValue(recieved);
@@ -403,7 +403,7 @@ namespace Ord.Client.Network
                     break;
 
 				// 自軍編成取得
-                case (PacketCode.GET_MYTROOP_ORGANIZED):
+                case (PacketCode.PC_PDATA_TROOPSORGANIZED):
                     {
                         var response = new PlayerDataTroopsOrganized();
                         response.SetValue(recieved);
@@ -421,7 +421,7 @@ namespace Ord.Client.Network
 					break;
 
 				// ゲームサーバーアドレス取得
-				case (PacketCode.B2C_GET_GSVADDR):
+				case (PacketCode.PC_C2_CL_GAMESERVER_ADDRESS):
 					{
 						ResC2ClGameServerAddress response = new ResC2ClGameServerAddress();
 						response.SetValue(recieved, returnCode);
@@ -430,7 +430,7 @@ namespace Ord.Client.Network
 					break;
 
 				// ユーザID通知
-				case (PacketCode.B2C_SEND_USER_ID):
+				case (PacketCode.PC_C2_CL_USERID):
 					{
 						ResC2ClUserID response = new ResC2ClUserID();
 						response.SetValue(recieved, returnCode);
@@ -439,7 +439,7 @@ namespace Ord.Client.Network
 					break;
 
 				// ユニークID取得
-				case (PacketCode.B2C_SEND_UNIQUE_ID):
+				case (PacketCode.PC_C2_CL_DEBUG_GET_UNUMBER):
 					{
 						ResC2Cl_Debug_GetUNumber response = new ResC2Cl_Debug_GetUNumber();
 						response.SetValue(recieved, returnCode);
@@ -448,7 +448,7 @@ namespace Ord.Client.Network
 					break;
 
 				// プレイヤー情報取得
-				case (PacketCode.GET_PLAYER):
+				case (PacketCode.PC_PDATA_PLAYER):
                     {
 						var response = new PlayerDataPlayer();
 						response.SetValue(recieved);
@@ -460,14 +460,14 @@ namespace Ord.Client.Network
 					break;
 
                 // プレイヤー情報更新
-                case (PacketCode.UPDATE_PLAYER):
+                case (PacketCode.PC_PDATA_PLAYER_NAME_UPDATE):
 					{
 						Operation((short)operationCode, returnCode);
 					}
 					break;
 
                 // 部隊ステータス情報取得
-                case (PacketCode.GET_TROOP):
+                case (PacketCode.PC_PDATA_BATTLEMEMBER):
                     {
 						var response = new PlayerDataBattleMember();
 						response.SetValue(recieved);
@@ -477,7 +477,7 @@ namespace Ord.Client.Network
 					break;
 
 				//ゲーム一覧取得
-				case (PacketCode.GET_ACHIEVEMENT):
+				case (PacketCode.PC_PDATA_ACHIEVEMENT):
                     {
 						var response = new PlayerDataAchievement();
 						response.SetValue(recieved);
@@ -489,14 +489,14 @@ namespace Ord.Client.Network
                     break;
 
                 //ゲーム一覧更新
-                case (PacketCode.UPDATE_ACHIEVEMENT):
+                case (PacketCode.PC_PDATA_ACHIEVEMENT_UPDATE):
 					{
 						Operation((short)operationCode, returnCode);
 					}
 					break;
 
                 //パーソナルデータテーブル取得
-                case (PacketCode.GET_SCORE):
+                case (PacketCode.PC_PDATA_SCORE):
                     {
 						var response = new PlayerDataScore();
 						response.SetValue(recieved);
@@ -508,14 +508,14 @@ namespace Ord.Client.Network
 					break;
 
                 //パーソナルデータテーブル更新
-                case (PacketCode.UPDATE_SCORE):
+                case (PacketCode.PC_PDATA_SCORE_UPDATE):
 					{
 						Operation((short)operationCode, returnCode);
 					}
 					break;
 
                 // クエスト情報取得
-                case (PacketCode.GET_QUEST):
+                case (PacketCode.PC_PDATA_QUEST):
                     {
 						var response = new PlayerDataQuest();
 						response.SetValue(recieved);
@@ -527,7 +527,7 @@ namespace Ord.Client.Network
                     break;
 
 				// クエスト報酬受け取りフラグ更新
-				case (PacketCode.UPDATE_QUEST_REWARD):
+				case (PacketCode.PC_PDATA_QUEST_UPDATE):
 					{
 						var response = new ResReward(operationCode);
 						response.SetValue(recieved, returnCode);
@@ -557,7 +557,7 @@ namespace Ord.Client.Network
 					break;
 
                 // 図鑑情報取得
-                case (PacketCode.GET_COLLECTION):
+                case (PacketCode.PC_PDATA_COLLECTION):
                     {
 						var response = new PlayerDataCollection();
 						response.SetValue(recieved);
@@ -576,7 +576,7 @@ namespace Ord.Client.Network
 					break;
 
                 // プレイヤーネーム取得
-                case (PacketCode.GET_NICKNAME):
+                case (PacketCode.PC_PDATA_NICKNAME):
                     {
 						var response = new PlayerDataNickName();
 						response.SetValue(recieved);
@@ -588,14 +588,14 @@ namespace Ord.Client.Network
                     break;
 
                 //プレイヤーネーム変更
-                case (PacketCode.UPDATE_NICKNAME):
+                case (PacketCode.PC_PDATA_NICKNAME_UPDATE):
 					{
 						Operation((short)operationCode, returnCode);
 					}
 					break;
 
                 //感情知能取得
-                case (PacketCode.B2CL_PLAYERDATA_EMOTION):
+                case (PacketCode.PC_PDATA_EMOTION):
                     {
 						var response = new PlayerDataEmotion();
 						response.SetValue(recieved);
@@ -607,7 +607,7 @@ namespace Ord.Client.Network
                     break;
 
                 //感情知能更新
-                case (PacketCode.B2CL_PLAYERDATA_UPDATE_EMOTION):
+                case (PacketCode.PC_PDATA_EMOTION_UPDATE):
 					{
 						Operation((short)operationCode, returnCode);
 					}
@@ -621,7 +621,7 @@ namespace Ord.Client.Network
 					break;
 
 				// アイテム所持状況取得
-				case (PacketCode.GET_ITEM_OWN):
+				case (PacketCode.PC_PDATA_ITEM):
 					{
 						var response = new PlayerDataItem();
 						response.SetValue(recieved);
@@ -633,7 +633,7 @@ namespace Ord.Client.Network
 					break;
 
 				// 機体製造
-				case (PacketCode.CRAFT_UNIT):
+				case (PacketCode.PC_DS_CRAFT_UNIT):
 					{
 						var response = new ResDsCraftUnit();
 						response.SetValue(recieved);
@@ -645,7 +645,7 @@ namespace Ord.Client.Network
 					break;
 
 				// 機体破棄
-				case (PacketCode.DESTROY_UNIT):
+				case (PacketCode.PC_DS_DESTROY_UNIT):
 					{
 						var response = new ResDsDestroyUnit();
 						response.SetValue(recieved);
@@ -657,7 +657,7 @@ namespace Ord.Client.Network
 					break;
 
 				// 機体育成
-				case (PacketCode.GROW_UNIT):
+				case (PacketCode.PC_DS_GROW_UNIT):
 					{
 						var response = new ResDsGrowUnit();
 						response.SetValue(recieved);
@@ -669,7 +669,7 @@ namespace Ord.Client.Network
 					break;
 
 				// 機体拡張ポテンシャル付与
-				case (PacketCode.ADD_EXTRA_POTENTIAL):
+				case (PacketCode.PC_DS_ADD_EXTRA_POTENTIAL):
 					{
 						var response = new ResDsAddExtraPotential();
 						response.SetValue(recieved);
@@ -681,7 +681,7 @@ namespace Ord.Client.Network
 					break;
 
 				// グループ加入
-				case (PacketCode.GROUP_ENTRY):
+				case (PacketCode.PC_C2_CL_GROUP_ENTRY):
                     {
 						var response = new ResC2ClGroupEntry();
 						response.SetValue(recieved);
@@ -690,7 +690,7 @@ namespace Ord.Client.Network
                     break;
 
 				// グループ状態キャンセル
-				case (PacketCode.GROUP_CANCEL):
+				case (PacketCode.PC_C2_CL_GROUP_CANCEL):
                     {
 						var response = new ResC2ClGroupCancel();
 						response.SetValue(recieved);
@@ -699,12 +699,12 @@ namespace Ord.Client.Network
                     break;
 
                 // 機体の素材状態取得
-                case (PacketCode.GET_TANK_MATERIAL):
+                case (PacketCode.PC_PDATA_MATERIALTANK):
 					Operation((short)operationCode, returnCode);
 					break;
 
 				// FS: ライバル一覧取得
-				case (PacketCode.FS_GET_RIVAL_LIST):
+				case (PacketCode.PC_FS_CL_RIVAL_LIST):
 					{
 						var response = new ResFsClRivalList();
 						response.SetValue(recieved);
@@ -713,7 +713,7 @@ namespace Ord.Client.Network
 					break;
 
 				// FS: ライバル詳細情報取得
-				case (PacketCode.FS_GET_RIVAL_DETAIL):
+				case (PacketCode.PC_FS_CL_RIVAL_DETAIL):
 					{
 						var response = new ResFsClRivalDetail();
 						response.SetValue(recieved);
@@ -722,7 +722,7 @@ namespace Ord.Client.Network
 					break;
 
 				// FS: ライバル登録更新
-				case (PacketCode.FS_UPDATE_RIVAL):
+				case (PacketCode.PC_FS_CL_RIVAL_UPDATE):
 					{
 						var response = new ResFsClRivalUpdate();
 						response.SetValue(recieved);
@@ -731,7 +731,7 @@ namespace Ord.Client.Network
 					break;
 
 				// FS: 各ライバル地件数取得
-				case (PacketCode.FS_COUNT_RIVAL):
+				case (PacketCode.PC_FS_CL_RIVAL_COUNT):
 					{
 						var response = new ResFsClRivalCount();
 						response.SetValue(recieved);
@@ -745,7 +745,7 @@ namespace Ord.Client.Network
 					break;
 
 				// FS: ライバル検索
-				case (PacketCode.FS_SEARCH_RIVAL):
+				case (PacketCode.PC_FS_CL_RIVAL_SEARCH):
 					{
 						var response = new ResFsClRivalSearch();
 						response.SetValue(recieved);
@@ -759,7 +759,7 @@ namespace Ord.Client.Network
 					break;
 
 				// 素材回収
-                case (PacketCode.TAKE_MATERIAL):
+                case (PacketCode.PC_DS_TAKE_MATERIAL):
 					{
 						var response = new ResDsTakeMaterial();
 						response.SetValue(recieved);
@@ -770,7 +770,7 @@ namespace Ord.Client.Network
 					break;
 
 				// 素材格納強化
-                case (PacketCode.UPGRADE_MATERIAL_TANK):
+                case (PacketCode.PC_DS_UPGRADE_MATERIAL_TANK):
 					{
 						var response = new ResDsUpgradeMaterialTank();
 						response.SetValue(recieved);
@@ -782,7 +782,7 @@ namespace Ord.Client.Network
 					break;
 
 				// イベントカレンダー情報取得
-				case (PacketCode.GET_EVENT_LIST):
+				case (PacketCode.PC_C2_CL_OEPN_EVENTLIST):
 					{
 						var response = new ResC2ClOpenEventList();
 						response.SetValue(recieved);
@@ -794,7 +794,7 @@ namespace Ord.Client.Network
 					break;
 
 				// デイリーランキング
-				case (PacketCode.DAYLY_RANKING):
+				case (PacketCode.PC_RS_DAILY_RANK):
 					{
 						var response = new ResRsDailyRank();
 						response.SetValue(recieved);
@@ -806,7 +806,7 @@ namespace Ord.Client.Network
 					break;
 
 				// イベントランキング
-				case (PacketCode.EVENT_RANKING):
+				case (PacketCode.PC_RS_EVENT_RANK):
 					{
 						var response = new ResRsEventRank();
 						response.SetValue(recieved);
@@ -818,7 +818,7 @@ namespace Ord.Client.Network
 					break;
 
 				// イベントランキング範囲取得
-				case (PacketCode.EVENT_RANKING_RANGE):
+				case (PacketCode.PC_RS_EVENT_RANKING_RANGE):
 					{
 						var response = new ResRsEventRankingRange();
 						response.SetValue(recieved);
@@ -831,7 +831,7 @@ namespace Ord.Client.Network
 				//--- HttpDataClient対応 ---
 
 				// 機体強化プロモーション更新操作
-				case (PacketCode.DS_CL_UPDATE_STOREBOX):
+				case (PacketCode.PC_DS_CL_UPDATE_STOREBOX):
 					{
 						var response = new ResDsClUpdateStorebox();
 						response.SetValue(recieved);
@@ -847,7 +847,7 @@ namespace Ord.Client.Network
 						});
 					}
 					break;
-				case (PacketCode.DS_CL_ITEMBOX_LIST):
+				case (PacketCode.PC_DS_CL_ITEMBOX_LIST):
 					{
 						var response = new ResDsClItemboxList();
 						response.SetValue(recieved);
@@ -858,7 +858,7 @@ namespace Ord.Client.Network
 						});
 					}
 					break;
-				case (PacketCode.DS_CL_ITEMBOX_GET):
+				case (PacketCode.PC_DS_CL_ITEMBOX_GET):
 					{
 						var response = new ResDsClItemboxGet();
 						response.SetValue(recieved);
@@ -869,7 +869,7 @@ namespace Ord.Client.Network
 						});
 					}
 					break;
-				case (PacketCode.DS_CL_NORMAL_GACHA):
+				case (PacketCode.PC_DS_CL_NORMAL_GACHA):
 					{
 						var response = new ResDsNormalGacha();
 						response.SetValue(recieved);
@@ -880,7 +880,7 @@ namespace Ord.Client.Network
 						});
 					}
 					break;
-				case (PacketCode.DS_CL_NORMAL_GACHA_INFO):
+				case (PacketCode.PC_DS_CL_NORMAL_GACHA_INFO):
 					{
 						var response = new ResDsNormalGachaInfo();
 						response.SetValue(recieved);
@@ -891,7 +891,7 @@ namespace Ord.Client.Network
 						});
 					}
 					break;
-				case (PacketCode.DS_CL_FB_SUPPORT_RECV):
+				case (PacketCode.PC_DS_CL_FB_SUPPORT_RECV):
 					{
 						var response = new ResDsClFbSupportRecv();
 						response.SetValue(recieved);
@@ -902,7 +902,7 @@ namespace Ord.Client.Network
 						});
 					}
 					break;
-				case (PacketCode.FS_CL_FB_SUPPORT_SEND):
+				case (PacketCode.PC_FS_CL_FB_SUPPORT_SEND):
 					{
 						var response = new ResFsClFbSupportSend();
 						response.SetValue(recieved);
@@ -910,7 +910,7 @@ namespace Ord.Client.Network
 						Operation(operationCode, returnCode);
 					}
 					break;
-				case (PacketCode.FS_CL_FB_SUPPORT_LIST):
+				case (PacketCode.PC_FS_CL_FB_SUPPORT_LIST):
 					{
 						var response = new ResFsClFbSupportList();
 						response.SetValue(recieved);
@@ -921,7 +921,7 @@ namespace Ord.Client.Network
 						});
 					}
 					break;
-				case (PacketCode.FS_CL_FB_SUPPORT_DELETE):
+				case (PacketCode.PC_FS_CL_FB_SUPPORT_DELETE):
 					{
 						var response = new ResFsClFbSupportDelete();
 						response.SetValue(recieved);
@@ -929,7 +929,7 @@ namespace Ord.Client.Network
 						Operation(operationCode, returnCode);
 					}
 					break;
-				case (PacketCode.DS_CL_CHALLENGE_INFO):
+				case (PacketCode.PC_DS_CL_CHALLENGE_INFO):
 					{
 						var response = new ResDsClChallengeInfo();
 						response.SetValue(recieved);
@@ -943,7 +943,7 @@ namespace Ord.Client.Network
 					}
 					break;
 
-				case (PacketCode.DS_CL_SEASON_INFO):
+				case (PacketCode.PC_DS_CL_SEASON_INFO):
 					{
 						var response = new ResDsClSeasonInfo();
 						response.SetValue(recieved);
@@ -955,7 +955,7 @@ namespace Ord.Client.Network
 					}
 					break;
 
-				case (PacketCode.DS_CL_SHOP_INFO):
+				case (PacketCode.PC_DS_CL_SHOP_INFO):
 					{
 						var response = new ResDsClShopInfo();
 						response.SetValue(recieved);
@@ -967,7 +967,7 @@ namespace Ord.Client.Network
 					}
 					break;
 
-				case (PacketCode.DS_CL_TOKEN_SHOP):
+				case (PacketCode.PC_DS_CL_TOKEN_SHOP):
 					{
 						var response = new ResDsClTokenShop();
 						response.SetValue(recieved);
@@ -979,7 +979,7 @@ namespace Ord.Client.Network
 					break;
 
 				// チケット交換ガチャ結果取得
-				case (PacketCode.DS_CL_EXCHANGE_GACHA_TICKET):
+				case (PacketCode.PC_DS_CL_EXCHANGE_GACHA_TICKET):
 					{
 						var response = new ResDsClExchangeGachaTicket();
 						response.SetValue(recieved);
@@ -1003,7 +1003,7 @@ namespace Ord.Client.Network
 						Operation((short)operationCode, returnCode);
 					}
 					break;
-				case (PacketCode.DS_CL_UNIT_AURA):
+				case (PacketCode.PC_PDATA_UNITAURA):
 					{
 						var response = new PlayerDataUnitAura();
 						response.SetValue(recieved);

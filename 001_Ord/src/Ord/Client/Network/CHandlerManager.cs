@@ -55,7 +55,7 @@ namespace Ord.Client.Network
 
             switch (operationRequest.OperationCode)
             {
-                case (byte)PacketCode.COMN_99_PING_PONG:
+                case (byte)PacketCode.PC_PINGPONG:
                     {
                         ReqPingPong reqRecv = new ReqPingPong();
                         reqRecv.SetValue(operationRequest.Parameters);
@@ -65,7 +65,7 @@ namespace Ord.Client.Network
                         return COperationResponseFactory.CreateOperationResponse(res);
                     }
 
-                case (byte)PacketCode.S2C_08_LOGIN:
+                case (byte)PacketCode.PC_LOGIN:
                     {
                         ReqLogin reqRecv = new ReqLogin();
                         reqRecv.SetValue(operationRequest.Parameters);
@@ -77,7 +77,7 @@ namespace Ord.Client.Network
                         return COperationResponseFactory.CreateOperationResponse(res);
                     }
 
-                case (byte)PacketCode.F2S_01_UNIT_UPDATE:
+                case (byte)PacketCode.PC_UNIT_UPDATE:
                     {
                         ReqUnitUpdate reqRecv = new ReqUnitUpdate();
                         reqRecv.SetValue(operationRequest.Parameters);
@@ -87,7 +87,7 @@ namespace Ord.Client.Network
                         return COperationResponseFactory.CreateOperationResponse(res);
                     }
 
-                case (byte)PacketCode.F2S_02_NEWEST_UPDATE:
+                case (byte)PacketCode.PC_NEWEST_UPDATE:
                     {
                         ReqNewestUpdate reqRecv = new ReqNewestUpdate();
                         reqRecv.SetValue(operationRequest.Parameters);
@@ -97,7 +97,7 @@ namespace Ord.Client.Network
                         return COperationResponseFactory.CreateOperationResponse(res);
                     }
                     
-                case (byte)PacketCode.F2S_04_ANTEROOM_JOIN:
+                case (byte)PacketCode.PC_ANTEROOM_JOIN:
                     {
                         ReqAnteroomJoin reqRecv = new ReqAnteroomJoin();
                         reqRecv.SetValue(operationRequest.Parameters);
@@ -110,7 +110,7 @@ namespace Ord.Client.Network
                         return COperationResponseFactory.CreateOperationResponse(res);
                     }
 
-                case (byte)PacketCode.F2S_05_FIELD_JOIN:
+                case (byte)PacketCode.PC_FIELD_JOIN:
                     {
                         ReqFieldJoin reqRecv = new ReqFieldJoin();
                         reqRecv.SetValue(operationRequest.Parameters);
@@ -120,7 +120,7 @@ namespace Ord.Client.Network
                         return COperationResponseFactory.CreateOperationResponse(res);
                     }
 
-                case (byte)PacketCode.F2S_06_FIELD_LEAVE:
+                case (byte)PacketCode.PC_FIELD_LEAVE:
                     {
                         // オフライン専用
                         ReqFieldLeave reqRecv = new ReqFieldLeave();
@@ -138,7 +138,7 @@ namespace Ord.Client.Network
                         return COperationResponseFactory.CreateOperationResponse(res);
                     }
 
-                case (byte)PacketCode.F2S_07_FIELD_STATE:
+                case (byte)PacketCode.PC_FIELD_STATE:
                     {
                         ReqFieldState reqRecv = new ReqFieldState();
                         reqRecv.SetValue(operationRequest.Parameters);
@@ -148,7 +148,7 @@ namespace Ord.Client.Network
                         return COperationResponseFactory.CreateOperationResponse(res);
                     }
 
-                case (byte)PacketCode.F2S_03_RESULT_SUBMIT:
+                case (byte)PacketCode.PC_RESULT_SUBMIT:
                     {
                         ReqResultSubmit reqRecv = new ReqResultSubmit();
                         reqRecv.SetValue(operationRequest.Parameters);
@@ -158,7 +158,7 @@ namespace Ord.Client.Network
                         return COperationResponseFactory.CreateOperationResponse(res);
                     }
 
-                case (byte)PacketCode.F2C_09_BATTLE_MEMBER:
+                case (byte)PacketCode.PC_BATTLEMEMBER:
                     {
                         ReqBattleMember reqRecv = new ReqBattleMember();
                         reqRecv.SetValue(operationRequest.Parameters);
@@ -170,7 +170,7 @@ namespace Ord.Client.Network
                 // Stands in for matchmaking. It registers the session, game param and player data
                 // for this user, creates field 0 and its driver, and reserves the join. The ready
                 // event is sent before the response is returned.
-                case (byte)PacketCode.C2C_14_MATCH_ENTRY_REQ: // 本当は送られる事がないベースへの疎通状態確認用パケット
+                case (byte)PacketCode.PC_C2_CL_MATCHING_ENTRY: // 本当は送られる事がないベースへの疎通状態確認用パケット
                     {
                         ResC2ClMatchingEntry res = new ResC2ClMatchingEntry();
                         res.user_id = this.m_userID;
@@ -222,7 +222,7 @@ namespace Ord.Client.Network
 
                         return COperationResponseFactory.CreateOperationResponse(res);
                     }
-                case (byte)PacketCode.PS_42_DTOOL_FIELD_LIST_REQUEST:
+                case (byte)PacketCode.PC_DTOOL_FIELD_LIST:
                     {
                         ReqDToolFieldList reqSource = new ReqDToolFieldList();
                         reqSource.SetValue(operationRequest.Parameters);
@@ -230,7 +230,7 @@ namespace Ord.Client.Network
 
                         return COperationResponseFactory.CreateOperationResponse(res);
                     }
-                case (byte)PacketCode.PS_43_DTOOL_FIELD_DETAIL_REQUEST:
+                case (byte)PacketCode.PC_DTOOL_FIELD_DETAIL:
                     {
                         ReqDToolFieldDetail reqSource = new ReqDToolFieldDetail();
                         reqSource.SetValue(operationRequest.Parameters);
@@ -238,7 +238,7 @@ namespace Ord.Client.Network
 
                         return COperationResponseFactory.CreateOperationResponse(res);
                     }
-                case (byte)PacketCode.F2S_129_WEAPON_ORDER:
+                case (byte)PacketCode.PC_WEAPON:
                     {
                         ReqWeapon reqSource = new ReqWeapon();
                         reqSource.SetValue(operationRequest.Parameters);
@@ -248,7 +248,7 @@ namespace Ord.Client.Network
                     }
 
                 // マッチングポイント取得リクエスト
-                case (byte)PacketCode.C2S_72_MCPOINT:
+                case (byte)PacketCode.PC_PDATA_MATCHING_POINT:
                     {
                         // Answered with a freshly built default object, without any database read.
                         PlayerDataMatchingPoint matchingPointData = new PlayerDataMatchingPoint();
@@ -256,10 +256,10 @@ namespace Ord.Client.Network
                     }
 
                 // 現状何も使われてない
-                case (byte)PacketCode.C2S_10_MATCH_ENTRY_REQ:
-                case (byte)PacketCode.C2S_11_GROUP_ENTRY_REQ:
-                case (byte)PacketCode.S2C_12_MATCH_ENTRY_ASK:
-                case (byte)PacketCode.S2C_13_MATCH_ENTRY_ASK:
+                case (byte)PacketCode.PC_FIGHT_GAUGE:
+                case (byte)PacketCode.PC_STAMP:
+                case (byte)PacketCode.PC_EMOTION:
+                case (byte)PacketCode.PC_SELECT_TROOP:
                     {
                         // These codes get an empty success response with no payload.
                         return COperationResponseFactory.CreateOperationResponse((byte)operationRequest.OperationCode, null);

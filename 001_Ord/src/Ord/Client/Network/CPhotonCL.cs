@@ -803,7 +803,7 @@ namespace Ord.Client.Network
 		/// <returns></returns>
 		public PacketCode RequestTroops()
 		{
-			ReqPlayerData packet = CreateReqPlayerData(PacketCode.ReqGetTroops);
+			ReqPlayerData packet = CreateReqPlayerData(PacketCode.PC_PDATA_TROOPS);
 
 			return SendRequestPacket(packet);
 
@@ -818,7 +818,7 @@ namespace Ord.Client.Network
 			// リザルト画面から同じデータを使用されてしまうので、先に削除する
 			m_cMemory.m_troopsOrganized = null;
 			
-			ReqPlayerData packet = CreateReqPlayerData(PacketCode.ReqGetTroopsOrganized);
+			ReqPlayerData packet = CreateReqPlayerData(PacketCode.PC_PDATA_TROOPSORGANIZED);
 
 			return SendRequestPacket(packet);
 		}
@@ -829,7 +829,7 @@ namespace Ord.Client.Network
 		/// <returns></returns>
 		public PacketCode RequestTroopsUpdate( PlayerDataTroops troops )
 		{
-			ReqPlayerData packet = CreateReqPlayerData(PacketCode.ReqUpdateTroops, troops.GetPacket());
+			ReqPlayerData packet = CreateReqPlayerData(PacketCode.PC_PDATA_TROOPS_UPDATE, troops.GetPacket());
 
 			return SendRequestPacket(packet);
 		}
@@ -846,7 +846,7 @@ namespace Ord.Client.Network
 		/// <returns></returns>
 		public PacketCode RequestPlayerData()
 		{
-			ReqPlayerData packet = CreateReqPlayerData(PacketCode.ReqGetPlayer);
+			ReqPlayerData packet = CreateReqPlayerData(PacketCode.PC_PDATA_PLAYER);
 
 			return SendRequestPacket(packet);
 		}
@@ -860,7 +860,7 @@ namespace Ord.Client.Network
 			PlayerDataPlayer player = new PlayerDataPlayer();
 			player.name = name;
 			
-			ReqPlayerData packet = CreateReqPlayerData(PacketCode.ReqUpdatePlayerName, player.GetPacket());
+			ReqPlayerData packet = CreateReqPlayerData(PacketCode.PC_PDATA_PLAYER_NAME_UPDATE, player.GetPacket());
 
 			return SendRequestPacket(packet);
 		}
@@ -873,7 +873,7 @@ namespace Ord.Client.Network
 			PlayerDataPlayer player = new PlayerDataPlayer();
 			player.st_tutorial_complete = progress;
 			
-			ReqPlayerData packet = CreateReqPlayerData(PacketCode.ReqUpdateTutorialProgress, player.GetPacket());
+			ReqPlayerData packet = CreateReqPlayerData(PacketCode.PC_PDATA_TUTORIAL_PROGRESS_UPDATE, player.GetPacket());
 
 			return SendRequestPacket(packet);
 		}
@@ -886,7 +886,7 @@ namespace Ord.Client.Network
 			PlayerDataPlayer player = new PlayerDataPlayer();
 			player.uid_face = id;
 			
-			ReqPlayerData packet = CreateReqPlayerData(PacketCode.ReqUpdateFaceIcon, player.GetPacket());
+			ReqPlayerData packet = CreateReqPlayerData(PacketCode.PC_PDATA_FACE_ICON_UPDATE, player.GetPacket());
 
 			return SendRequestPacket(packet);
 		}
@@ -900,7 +900,7 @@ namespace Ord.Client.Network
 			PlayerDataPlayer player = new PlayerDataPlayer();
 			player.message = message;
 			
-			ReqPlayerData packet = CreateReqPlayerData(PacketCode.ReqUpdatePlayerMessage, player.GetPacket());
+			ReqPlayerData packet = CreateReqPlayerData(PacketCode.PC_PDATA_MESSAGE_UPDATE, player.GetPacket());
 
 			return SendRequestPacket(packet);
 		}
@@ -911,7 +911,7 @@ namespace Ord.Client.Network
 		/// <returns></returns>
 		public PacketCode RequestOwnBattleData()
 		{
-			ReqPlayerData packet = CreateReqPlayerData(PacketCode.ReqGetOwnBattleData);
+			ReqPlayerData packet = CreateReqPlayerData(PacketCode.PC_PDATA_BATTLEMEMBER);
 
 			return SendRequestPacket(packet);
 		}
@@ -922,7 +922,7 @@ namespace Ord.Client.Network
 		/// <returns></returns>
 		public PacketCode RequestQuest()
 		{
-			ReqPlayerData packet = CreateReqPlayerData(PacketCode.ReqGetQuest);
+			ReqPlayerData packet = CreateReqPlayerData(PacketCode.PC_PDATA_QUEST);
 
 			return SendRequestPacket(packet);
 		}
@@ -942,7 +942,7 @@ namespace Ord.Client.Network
 			packet.ary_mid[0] = questID;
 			packet.ary_value[0] = score;
 
-			ReqPlayerData req = CreateReqPlayerData(PacketCode.ReqUpdateQuest, packet.GetPacket());
+			ReqPlayerData req = CreateReqPlayerData(PacketCode.PC_PDATA_QUEST_UPDATE, packet.GetPacket());
 
 			return SendRequestPacket(req);
 		}
@@ -957,7 +957,7 @@ namespace Ord.Client.Network
 			packet.ary_mid = new int[1];
 			packet.ary_mid[0] = questID;
 			
-			ReqPlayerData req = CreateReqPlayerData(PacketCode.ReqQuestStart, packet.GetPacket());
+			ReqPlayerData req = CreateReqPlayerData(PacketCode.PC_PDATA_QUEST_START, packet.GetPacket());
 
 			return SendRequestPacket(req);			
 		}
@@ -981,7 +981,7 @@ namespace Ord.Client.Network
 		/// <returns></returns>
 		public PacketCode RequestAchievement()
 		{
-			ReqPlayerData packet = CreateReqPlayerData(PacketCode.ReqGetAchievement);
+			ReqPlayerData packet = CreateReqPlayerData(PacketCode.PC_PDATA_ACHIEVEMENT);
 
 			return SendRequestPacket(packet);
 		}
@@ -992,7 +992,7 @@ namespace Ord.Client.Network
 		/// <returns></returns>
 		public PacketCode RequestAchievementUpdate( PlayerDataAchievement achievemet )
 		{
-			ReqPlayerData packet = CreateReqPlayerData(PacketCode.ReqUpdateAchievement, achievemet.GetPacket());
+			ReqPlayerData packet = CreateReqPlayerData(PacketCode.PC_PDATA_ACHIEVEMENT_UPDATE, achievemet.GetPacket());
 
 			return SendRequestPacket(packet);
 		}
@@ -1006,7 +1006,7 @@ namespace Ord.Client.Network
 			PlayerDataAchievement achievemet = new PlayerDataAchievement();
 			achievemet.ary_mid = new int[] { id };
 
-			ReqPlayerData packet = CreateReqPlayerData(PacketCode.ReqUpdateAchievement, achievemet.GetPacket());
+			ReqPlayerData packet = CreateReqPlayerData(PacketCode.PC_PDATA_ACHIEVEMENT_UPDATE, achievemet.GetPacket());
 
 			return SendRequestPacket(packet);
 		}
@@ -1017,7 +1017,7 @@ namespace Ord.Client.Network
 		/// <returns></returns>
 		public PacketCode RequestScore()
 		{
-			ReqPlayerData packet = CreateReqPlayerData(PacketCode.ReqGetPlayerScore);
+			ReqPlayerData packet = CreateReqPlayerData(PacketCode.PC_PDATA_SCORE);
 
 			return SendRequestPacket(packet);
 		}
@@ -1028,7 +1028,7 @@ namespace Ord.Client.Network
 		/// <returns></returns>
 		public PacketCode RequestScoreUpdate( PlayerDataScore score )
 		{
-			ReqPlayerData packet = CreateReqPlayerData(PacketCode.ReqUpdatePlayerScore, score.GetPacket());
+			ReqPlayerData packet = CreateReqPlayerData(PacketCode.PC_PDATA_SCORE_UPDATE, score.GetPacket());
 
 			return SendRequestPacket(packet);
 		}
@@ -1039,7 +1039,7 @@ namespace Ord.Client.Network
 		/// <returns></returns>
 		public PacketCode RequestCollection()
 		{
-			ReqPlayerData packet = CreateReqPlayerData(PacketCode.ReqGetCollection);
+			ReqPlayerData packet = CreateReqPlayerData(PacketCode.PC_PDATA_COLLECTION);
 
 			return SendRequestPacket(packet);
 		}
@@ -1050,7 +1050,7 @@ namespace Ord.Client.Network
 		/// <returns></returns>
 		public PacketCode RequestNickName()
 		{
-			ReqPlayerData packet = CreateReqPlayerData(PacketCode.ReqGetPlayerNickName);
+			ReqPlayerData packet = CreateReqPlayerData(PacketCode.PC_PDATA_NICKNAME);
 
 			return SendRequestPacket(packet);
 		}
@@ -1064,7 +1064,7 @@ namespace Ord.Client.Network
 			PlayerDataPlayer player = new PlayerDataPlayer();
 			player.nickname = nickname;
 			
-			ReqPlayerData packet = CreateReqPlayerData(PacketCode.ReqUpdatePlayerNickName, player.GetPacket());
+			ReqPlayerData packet = CreateReqPlayerData(PacketCode.PC_PDATA_NICKNAME_UPDATE, player.GetPacket());
 
 			return SendRequestPacket(packet);
 		}
@@ -1075,7 +1075,7 @@ namespace Ord.Client.Network
 		/// <returns></returns>
 		public PacketCode RequestEmotionData()
 		{
-			ReqPlayerData packet = CreateReqPlayerData(PacketCode.ReqEmotion);
+			ReqPlayerData packet = CreateReqPlayerData(PacketCode.PC_PDATA_EMOTION);
 
 			return SendRequestPacket(packet);
 		}
@@ -1091,7 +1091,7 @@ namespace Ord.Client.Network
 			player.stamp2 = emotion2;
 			player.stamp3 = emotion3;
 			
-			ReqPlayerData packet = CreateReqPlayerData(PacketCode.ReqUpdateEmotion, player.GetPacket());
+			ReqPlayerData packet = CreateReqPlayerData(PacketCode.PC_PDATA_EMOTION_UPDATE, player.GetPacket());
 
 			return SendRequestPacket(packet);
 		}
@@ -1102,7 +1102,7 @@ namespace Ord.Client.Network
 		/// <returns></returns>
 		public PacketCode RequestItem()
 		{
-			ReqPlayerData packet = CreateReqPlayerData(PacketCode.ReqGetItem);
+			ReqPlayerData packet = CreateReqPlayerData(PacketCode.PC_PDATA_ITEM);
 
 			return SendRequestPacket(packet);
 		}
@@ -1364,7 +1364,7 @@ namespace Ord.Client.Network
 		/// </summary>
 		public PacketCode RequestEventBattleOpenList()
 		{
-			ReqPlayerData packet = CreateReqPlayerData(PacketCode.ReqC2ClOpenEventList);
+			ReqPlayerData packet = CreateReqPlayerData(PacketCode.PC_C2_CL_OEPN_EVENTLIST);
 
 			return SendRequestPacket(packet);
 		}
@@ -1569,7 +1569,7 @@ namespace Ord.Client.Network
         /// </summary>
 		public PacketCode RequestShopInfo()
 		{
-			ReqPlayerData packet = CreateReqPlayerData(PacketCode.ReqGetShopInfo);
+			ReqPlayerData packet = CreateReqPlayerData(PacketCode.PC_DS_CL_SHOP_INFO);
 
 			return SendRequestPacket(packet);
 		}
@@ -1580,7 +1580,7 @@ namespace Ord.Client.Network
 		/// <returns></returns>
 		public PacketCode RequestLobiReward( )
 		{
-			ReqPlayerData packet = CreateReqPlayerData(PacketCode.ReqGetLobiReward);
+			ReqPlayerData packet = CreateReqPlayerData(PacketCode.PC_DS_CL_SNS_POST_LOBI);
 
 			return SendRequestPacket(packet);
 		}
@@ -1593,7 +1593,7 @@ namespace Ord.Client.Network
 			// Cleared before the request so ViewTwitterReward is false until a response sets it.
 			m_cMemory.m_bViewTwitterReward = false;
 			
-			ReqPlayerData packet = CreateReqPlayerData(PacketCode.SetTweetRecv);
+			ReqPlayerData packet = CreateReqPlayerData(PacketCode.PC_DS_CL_SNS_POST_TWITTER);
 
 			return SendRequestPacket(packet);
 		}
@@ -1631,7 +1631,7 @@ namespace Ord.Client.Network
 		/// </summary>
 		public PacketCode RequestUnitAura()
 		{
-			ReqPlayerData packet = CreateReqPlayerData(PacketCode.GetUnitAura);
+			ReqPlayerData packet = CreateReqPlayerData(PacketCode.PC_PDATA_UNITAURA);
 
 			return SendRequestPacket(packet);
 		}
