@@ -94,7 +94,7 @@ public class CRenderTestTelopProcess : MonoBehaviour
 	public string partyName = "TestParty";
 	public string unitIllust = "crd1_000001";
 	public eUNIT_TYPE eUnitType = eUNIT_TYPE.MAGIC;
-	public eRARITY rarity = eRARITY.SR;
+	public eRARITY rarity = eRARITY.SUPER_RARE;
 	public eELEMENT deathPatern = eELEMENT.WIND;
 
 	bool isStart = false;

@@ -19,5 +19,6 @@ namespace Ord.Common
         RaceGroup,          //!< チーム戦
         Quest,              //!< イベントクエスト
         FieldMode_1P,       //!< オフライン（1P）
+        LOCAL,              //!< ローカルのランキング表示（クライアント）
     }
 }

@@ -11,5 +11,9 @@ namespace Ord.Common
         GAME,
         RESULT,
         WAIT,
+        /// <summary>
+        /// フィールドに入っていない（クライアント）
+        /// </summary>
+        NO_ENTRY,
     }
 }

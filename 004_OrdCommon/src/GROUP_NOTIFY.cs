@@ -93,6 +93,32 @@ namespace Ord.Common
 		/// <summary>
 		/// 未知
 		/// </summary>
-		GN_UNKNOWN
+		GN_UNKNOWN,
+		/// <summary>
+		/// The client reads these notices too (group battle start and the reasons a group or its matching fails).
+		/// </summary>
+		BEGIN,
+		NO_MAP,
+		NO_NPC_LV,
+		NO_MAX_USER,
+		OVERLAP_MAP,
+		OVERLAP_NPC_LV,
+		OVERLAP_MAX_USER,
+		FULL_MACHINERY,
+		BAD_PLAYER,
+		NOT_JOIN,
+		TO_STARTED,
+		EXPIRED,
+		FROZEN,
+		NOT_READY,
+		TO_MATOUT,
+		BATTLE_FORCED_DISSOLUTION,
+		BATE_RETRY,
+		FAILURE_GROUPID_NG,
+		FAILURE_PASSWORD_NG,
+		FAILURE_ALREADY_MATCHING,
+		FAILURE_ALREADY_STARTED,
+		FAILURE_UNAVAILABLE_EVENT,
+		MATCHING_DISSOLUTION
 	}
 }

@@ -6,7 +6,7 @@ namespace Ord.Common
     public enum eFORCELEAVE_CAUSE : byte
     {
         /// <summary>
-        /// Sent as a byte; the numbers run 0 to 5 in the listed order.
+        /// Sent as a byte; the numbers run from 0 in the listed order.
         /// </summary>
         CONNECT_FAILED,
 
@@ -19,5 +19,18 @@ namespace Ord.Common
         INTERNAL_ERROR,
 
         OTHER,
+
+        /// <summary>
+        /// Causes the client also reads.
+        /// </summary>
+        SESSION_CLOSE,
+
+        JOIN_INCOMPLETE,
+
+        MANUAL_DISCONNECT,
+
+        PREPARE_TIMEOUT,
+
+        REQUEST_TIMEOUT,
     }
 }

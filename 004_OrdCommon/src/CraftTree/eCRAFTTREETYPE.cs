@@ -24,6 +24,13 @@ namespace Ord.Common.CraftTree
 		/// <summary>
 		/// ワープ終端
 		/// </summary>
-		WARPSOURCE = 4
+		WARPSOURCE = 4,
+		/// <summary>
+		/// Markers the client's tree reads: an enabling marker (never warps), a warp, a link to other pages, a page lock.
+		/// </summary>
+		ENABLE = 5,
+		WARP = 6,
+		CT_LINK_OBJ = 7,
+		CT_LOCK_OBJ = 8
 	}
 }

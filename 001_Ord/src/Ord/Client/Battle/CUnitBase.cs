@@ -181,7 +181,7 @@ namespace Ord.Client.Battle {
             PreCalc();
             int iRaceIdx = 0;
             for(int iClear = 0; iClear < 2; iClear++) {
-                m_peRace[iClear] = eRACE.NOTHING;
+                m_peRace[iClear] = eRACE.NONE;
             }
             // Tribe bit (i-1) maps to race i. At most two bits may be set, because the race array
             // holds two and the assert checks that.
@@ -1200,7 +1200,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
             if(cTarget != null && cTarget.IsUnit()) {
                 CUnitBase cTargetUnit = cTarget as CUnitBase;
                 for(int iClear = 0; iClear < 2; iClear++) {
-                    if(m_peRace[iClear] == eRACE.NOTHING) { continue; }
+                    if(m_peRace[iClear] == eRACE.NONE) { continue; }
                     // Each of this unit's non-empty race slots looks up the target's race at the
                     // same slot.
                     dVal += m_cPotencial.GetRaceKillerAttack(cTargetUnit.m_peRace[iClear]);
@@ -1412,7 +1412,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
                 CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.DEPLOY_PL, 7, (int)1);
             }
             for(int iIdx = 0; iIdx < 2; iIdx++) {
-                if(m_peRace[iIdx] != eRACE.NOTHING) {
+                if(m_peRace[iIdx] != eRACE.NONE) {
                     CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.UNITTRIBE, (int)m_peRace[iIdx], 1);
                 }
             }
@@ -1450,7 +1450,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
             }
             CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.KILLEDUNITTYPE, cTargetUnit.m_cUnitMasterData.Type, (int)1);
             for(int iIdx = 0; iIdx < 2; iIdx++) {
-                if(cTargetUnit.m_peRace[iIdx] != eRACE.NOTHING) {
+                if(cTargetUnit.m_peRace[iIdx] != eRACE.NONE) {
                     CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.KILLINGUNITTRIBE, (int)cTargetUnit.m_peRace[iIdx], (int)1);
                 }
             }

@@ -572,7 +572,7 @@ namespace Ord.Client.Battle
 				CMapMan.AddLog(string.Format("{0} {1}", ((eUNIT_STATUS)_i), _value.ToString("+0.0;-0.0")));
 			}
 
-			for (int _i = (int)eRACE.FIRST_ONE; _i < (int)eRACE.NUM; _i++)
+			for (int _i = (int)eRACE.FLYER; _i < (int)eRACE.NUM; _i++)
 			{
 				double _sameatk			= GetSameRaceAttack((eRACE)_i);
 				if (CMath.IsInfiniteZero(_sameatk))
@@ -582,7 +582,7 @@ namespace Ord.Client.Battle
 				CMapMan.AddLog(string.Format("{0} +{1:0.0}", (eRACE)_i, _sameatk));
 			}
 
-			for (int _i = (int)eRACE.FIRST_ONE; _i < (int)eRACE.NUM; _i++)
+			for (int _i = (int)eRACE.FLYER; _i < (int)eRACE.NUM; _i++)
 			{
 				double _raceatk			= GetRaceKillerAttack((eRACE)_i);
 				if (CMath.IsInfiniteZero(_raceatk))

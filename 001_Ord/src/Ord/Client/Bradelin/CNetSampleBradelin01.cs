@@ -255,12 +255,12 @@ namespace Ord.Client.Bradelin
 			// until the phase changes. Any other state falls through to the join.
 			switch ( Listener.FieldState )
 			{
-				case global::Ord.Common.FieldState.Ready :
+				case global::Ord.Common.FieldState.WAIT :
 				{
 					// 戦場参加
 					break;
 				}
-				case global::Ord.Common.FieldState.Ended :
+				case global::Ord.Common.FieldState.GAME :
 				{
 					// 高速更新（途中で抜けた場合）
 						
@@ -269,12 +269,12 @@ namespace Ord.Client.Bradelin
 
 					break;
 				}
-				case global::Ord.Common.FieldState.ResultPhase :
+				case global::Ord.Common.FieldState.RESULT :
 				{
 					// ランキング確定待ち
 
 					m_sFlowState = "Wait Result Phase...";
-					while ( Listener.FieldState == global::Ord.Common.FieldState.ResultPhase )
+					while ( Listener.FieldState == global::Ord.Common.FieldState.RESULT )
 					{
 						yield return StartCoroutine( CoRequest(
 							global::Ord.Common.Packet.PacketCode.PC_FIELD_STATE,
@@ -325,7 +325,7 @@ namespace Ord.Client.Bradelin
 			// 待機状態確認
 			m_sFlowState = "Wait for game start...";
 			// Field state is polled once per second.
-			while ( Listener.FieldState == global::Ord.Common.FieldState.Ready )
+			while ( Listener.FieldState == global::Ord.Common.FieldState.WAIT )
 			{
 				yield return new WaitForSeconds( 1 );
 				yield return StartCoroutine( CoRequest(

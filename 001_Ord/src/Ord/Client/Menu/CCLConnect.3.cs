@@ -188,11 +188,11 @@ namespace Ord.Client.Menu
 						// For results that are not listed in this switch, bFinished stays false
 						// and the code goes on to the matching wait.
 						switch (groupNotify) {
-						case GROUP_NOTIFY.GROUP_CRERATE:
+						case GROUP_NOTIFY.GN_CREATE_SUCCESS:
 							CLogMan.Log("Group Create Complete!", eLOGCOLOR.b);
 							CMenuMan.Instance.CurrentSect.CallMethod("JoinGroupRoom", CCLConnect.Listener.GroupPassword);
 							break;
-						case GROUP_NOTIFY.GROUP_JOIN:
+						case GROUP_NOTIFY.GN_ENTRY_SUCCESS:
 							CLogMan.Log("Group Join Complete!", eLOGCOLOR.b);
 							CMenuMan.Instance.CurrentSect.CallMethod("JoinGroupRoom", CCLConnect.Listener.GroupPassword);
 							break;
@@ -206,7 +206,7 @@ namespace Ord.Client.Menu
 						case GROUP_NOTIFY.FAILURE_PASSWORD_NG:
 						case GROUP_NOTIFY.FAILURE_ALREADY_MATCHING:
 						case GROUP_NOTIFY.FAILURE_ALREADY_STARTED:
-						case GROUP_NOTIFY.FAILURE_ALREADY_MEMBER_MAX:
+						case GROUP_NOTIFY.GN_ERROR_OVER:
 						case GROUP_NOTIFY.FAILURE_UNAVAILABLE_EVENT:
 							// Failed entries disconnect first and wait for it, then show the error
 							// window with the entry result.

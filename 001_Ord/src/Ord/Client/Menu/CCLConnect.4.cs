@@ -254,7 +254,7 @@ namespace Ord.Client.Menu
                 // catch-up.
                 switch (Listener.FieldState)
                 {
-                    case FieldState.FREE:
+                    case FieldState.WAIT:
                         ConsoleInput.AddText("Field is Free!");
 
                         if (!Instance.IsReplaying())
@@ -266,7 +266,7 @@ namespace Ord.Client.Menu
                         s_bInputSafety = true;
                         break;
 
-                    case FieldState.FORWARD:
+                    case FieldState.GAME:
                         ConsoleInput.AddText("Fast-forwarding...");
 
                         if (!Instance.IsReplaying())
@@ -357,7 +357,7 @@ namespace Ord.Client.Menu
                 ConsoleInput.AddText("Wait for game start...");
                 // The field state is polled about every 30 fixed frames until the match leaves
                 // FREE. The poll stops without a result screen if m_bInGame goes false.
-                while (Listener.FieldState == FieldState.FREE)
+                while (Listener.FieldState == FieldState.WAIT)
                 {
                     for (int i = 0; i < 30; i++) yield return new WaitForFixedUpdate();
                     if (!m_bInGame)
@@ -572,7 +572,7 @@ namespace Ord.Client.Menu
 
             // The state is polled about every 10 fixed frames until the server leaves FORWARD and
             // RESULT. A disconnect ends the process without the leave or restart step.
-            while (Listener.FieldState == FieldState.FORWARD || Listener.FieldState == FieldState.RESULT)
+            while (Listener.FieldState == FieldState.GAME || Listener.FieldState == FieldState.RESULT)
             {
                 uiCoWait = StartFixedCoroutine(CoSendRequest(Listener.RequestFieldState));
                 while (IsWaitCoroutine(uiCoWait)) yield return new WaitForFixedUpdate();

@@ -523,7 +523,7 @@ namespace Ord.Client.Menu
             ConsoleInput.AddText("Start GameLoop & AbsTime...");
             CMapMan.AddLog(string.Format("Start AT Loop", new object[0]));
             // Clock advance does not begin until the field leaves START or the battle ends.
-            while ((Listener.FieldState == FieldState.START) && this.m_bInGame)
+            while ((Listener.FieldState == FieldState.WAIT) && this.m_bInGame)
             {
                 yield return new WaitForFixedUpdate();
             }
@@ -540,7 +540,7 @@ namespace Ord.Client.Menu
                     // Normal step of about 1/30 s. Joining the field is allowed only at normal
                     // speed, so a client that is catching up cannot join early.
                     CFixTime.FixedDeltaTime = 0.033332999795675278;
-                    if (((Listener.FieldState == FieldState.FINAL) || ((Listener.FieldState == FieldState.PREPARE) && (Listener.HaveFC >= 0))) && ((CDebugParam.Instance.FakeJoinAT <= 0) || (CDebugParam.Instance.FakeJoinAT <= CFixTime.AbsTime)))
+                    if (((Listener.FieldState == FieldState.GAME) || ((Listener.FieldState == FieldState.WAIT) && (Listener.HaveFC >= 0))) && ((CDebugParam.Instance.FakeJoinAT <= 0) || (CDebugParam.Instance.FakeJoinAT <= CFixTime.AbsTime)))
                     {
                         s_bCanJoinField = true;
                     }

@@ -204,7 +204,7 @@ namespace Ord.Client.Menu {
                                     info.SetConnectNo(-1, adjacentUnitID);
                                     break;
 
-                                case eCRAFTTREETYPE.LINK:
+                                case eCRAFTTREETYPE.CT_LINK_OBJ:
                                     info.SetConnectNo(-2, adjacentUnitID);
                                     break;
                             }

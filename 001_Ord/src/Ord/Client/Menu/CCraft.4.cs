@@ -747,16 +747,16 @@ namespace Ord.Client.Menu
 			string rar = string.Empty;
 			switch (rarity)
 			{
-				case eRARITY.C:
+				case eRARITY.COMMON:
 					rar = "C";
 					break;
-				case eRARITY.UC:
+				case eRARITY.UNCOMMON:
 					rar = "UC";
 					break;
-				case eRARITY.R:
+				case eRARITY.RARE:
 					rar = "R";
 					break;
-				case eRARITY.SR:
+				case eRARITY.SUPER_RARE:
 					rar = "SR";
 					break;
 				// Any rarity not listed above is shown with the SR frames.
@@ -769,7 +769,7 @@ namespace Ord.Client.Menu
 		//ポップアップでレア説明していいかをチェック
 		bool IsNewRareUnit(eRARITY rarity, bool bNewUnit)
 		{
-			return (bNewUnit && rarity == eRARITY.SR);
+			return (bNewUnit && rarity == eRARITY.SUPER_RARE);
 		}
 		//フレーム変える
 		void ChangeFrameMakeUnit(Transform tDetail,Transform tFlush,eUNIT_TYPE type,string strRarity,UITexture uiTex)

@@ -190,14 +190,14 @@ namespace Ord.Client.Menu
 
 				// タイトル決定
 				switch( m_cEventData.FieldMode ){
-				case FieldMode.Single:		// 獲得ポイント
+				case FieldMode.RaceSingle:		// 獲得ポイント
 					m_oPoint.transform.FindChild( "TitleLabel" ).GetComponent<UILabel>().text = TextManager.Instance.GetText( eTEXT.ID_16470, 227 );
 					break;
-				case FieldMode.Team:		// ベストポイント
+				case FieldMode.RaceGroup:		// ベストポイント
 					m_oPoint.transform.FindChild( "TitleLabel" ).GetComponent<UILabel>().text = TextManager.Instance.GetText( eTEXT.ID_16470, 228 );
 					break;
-				case FieldMode.Team3_Best_Point:
-				case FieldMode.Best_Point:		// ポイント
+				case FieldMode.BestPoint3:
+				case FieldMode.BestPoint5:		// ポイント
 					m_oPoint.transform.FindChild( "TitleLabel" ).GetComponent<UILabel>().text = TextManager.Instance.GetText( eTEXT.ID_16470, 229 );
 					break;
 				}
@@ -305,7 +305,7 @@ namespace Ord.Client.Menu
 			// フィールドモードごとに呼び出すメソッドを変える
 			switch( m_cEventData.FieldMode ){
 			// Only three-game best point events open a score breakdown; other modes do nothing.
-			case FieldMode.Team3_Best_Point:
+			case FieldMode.BestPoint3:
 				s_cBattleMode.ScoreBestPoint3( m_cEventData );
 				break;
 			default:

@@ -143,8 +143,8 @@ namespace Ord.Client.Menu {
 					int RankPoint = CCLConnect.Instance.ScoreData.GetScore( eREFER_CATEGORY.RANKING, 36 );
 					CCLConnect.Instance.ScoreData.SetScore( eREFER_CATEGORY.RANKING, 36, RankP + RankPoint );
 					break;
-				case FieldMode.EVENT:
-				case FieldMode.GROUP_EVENT:
+				case FieldMode.BestPoint3:
+				case FieldMode.BestPoint5:
 					break;
 				case FieldMode.GodLevel:
 				default:
@@ -200,9 +200,9 @@ namespace Ord.Client.Menu {
 			if( CMenuMan.Instance.BattleMode != eBATTLEMODE.TRAINING ) {
 				switch( CCLConnect.Listener.FieldMode ) {
 				case FieldMode.GodRank:
-				case FieldMode.GROUP_EVENT:
+				case FieldMode.BestPoint5:
 					break;
-				case FieldMode.EVENT:
+				case FieldMode.BestPoint3:
 					// Event battles report points and result but no rank and make no social post.
 					CLobiRecController.Instance.Meta.SetBattlePoint( CCLConnect.Listener.GameResult.BattlePoint );
 

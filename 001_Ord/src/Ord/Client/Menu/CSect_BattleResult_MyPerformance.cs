@@ -96,8 +96,8 @@ namespace Ord.Client.Menu {
 				// Field mode picks the personal result screen; unknown modes fall back to the
 				// common one.
 				switch( CCLConnect.Listener.FieldMode ) {
-				case FieldMode.EVENT:
-				case FieldMode.GROUP_EVENT:
+				case FieldMode.BestPoint3:
+				case FieldMode.BestPoint5:
 					CMenuMan.Instance.ChangeSect( "CSect_BattleResult_EventPersonal" );
 					break;
 				case FieldMode.GodRank:

@@ -83,7 +83,7 @@ namespace Ord.Client.Menu
                     CDebugText.AddText("result.");
                     break;
 
-                case Common.FieldState.JOIN:
+                case Common.FieldState.WAIT:
                 default:
                     // Rematch and leave are offered only after a game has actually run
                     // (m_bStartedGame) and the server is waiting for a restart. The first JOIN
@@ -179,7 +179,7 @@ namespace Ord.Client.Menu
         //-------------------------------------------
         public void OnClickRestartGame()
         {
-            if (m_bStartedGame && CCLConnect.Listener.FieldState == Common.FieldState.JOIN)
+            if (m_bStartedGame && CCLConnect.Listener.FieldState == Common.FieldState.WAIT)
             {
                 m_fEndTime = m_fSetTime;
                 m_bStartedGame = false;
@@ -192,7 +192,7 @@ namespace Ord.Client.Menu
         public void OnClickLeaveGame()
         {
 
-            if (m_bStartedGame && CCLConnect.Listener.FieldState == Common.FieldState.JOIN)
+            if (m_bStartedGame && CCLConnect.Listener.FieldState == Common.FieldState.WAIT)
             {
                 CCLConnect.Instance.ExitGameRoom();
                 m_bStartedGame = false;
@@ -221,7 +221,7 @@ namespace Ord.Client.Menu
             }
 
             if (m_iTestCount < CDebugParam.Instance.NetTestCount && m_fAutoRestartTime < Time.time && m_bStartedGame &&
-                CCLConnect.Listener.FieldState == Common.FieldState.JOIN && m_fEndTime == float.PositiveInfinity)
+                CCLConnect.Listener.FieldState == Common.FieldState.WAIT && m_fEndTime == float.PositiveInfinity)
             {
                 OnClickRestartGame();
                 m_iTestCount++;

@@ -328,10 +328,10 @@ public class CUnitStatusData : MonoBehaviour
 
         switch (( eRARITY )m_UnitData.masterdata.Rarity)
         {
-            case eRARITY.C:     Frame += "C";     break;
-            case eRARITY.UC:    Frame += "UC";    break;
-            case eRARITY.R:     Frame += "R";     break;
-            case eRARITY.SR:    Frame += "SR";    break;
+            case eRARITY.COMMON:     Frame += "C";     break;
+            case eRARITY.UNCOMMON:    Frame += "UC";    break;
+            case eRARITY.RARE:     Frame += "R";     break;
+            case eRARITY.SUPER_RARE:    Frame += "SR";    break;
             // Unlike the troop panel, an unknown rarity here leaves the frame name without a
             // rarity suffix.
             default:            Debug.Log("AnotherRare");  break;

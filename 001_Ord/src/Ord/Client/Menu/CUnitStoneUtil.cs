@@ -216,22 +216,22 @@ namespace Ord.Client.Menu{
 			
 			switch(eRarity)
 			{
-			case eRARITY.N:
+			case eRARITY.COMMON:
 				{
 					frameName += "C";
 				}
 				break;
-			case eRARITY.R:
+			case eRARITY.UNCOMMON:
 				{
 					frameName += "UC";
 				}
 				break;
-			case eRARITY.SR:
+			case eRARITY.RARE:
 				{
 					frameName += "R";
 				}
 				break;
-			case eRARITY.SSR:
+			case eRARITY.SUPER_RARE:
 				{
 					frameName += "SR";
 				}
@@ -240,7 +240,7 @@ namespace Ord.Client.Menu{
 			default:
 				{
 					Debug.Log("AnotherRare");
-					goto case eRARITY.SSR;
+					goto case eRARITY.SUPER_RARE;
 				}
 			}
 			

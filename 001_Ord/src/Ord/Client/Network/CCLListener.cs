@@ -1439,7 +1439,7 @@ namespace Ord.Client.Network
 					}
 
 					// CPU の場合
-					if (battleMember.player_type == ePLAYERTYPE.CPU)
+					if (battleMember.player_type == ePLAYERTYPE.NULL_PLAYER)
 					{
 						userName = CDef.UserID_ItoS(battleMember.user_id, ePLAYERTYPE.NPC);
 						if (!m_cMemory.m_dictBattleMember.ContainsKey(userName))
@@ -1615,14 +1615,14 @@ namespace Ord.Client.Network
 			// and leaves m_resultOfGroupEntry untouched.
 			switch (packet.group_notify)
 			{
-				case GROUP_NOTIFY.JOINED:
+				case GROUP_NOTIFY.GN_ENTRY_SUCCESS:
 					//通信成功かつ加入成功
 					// keyを持っている前提
 					m_cMemory.m_resultOfGroupEntry = packet.group_notify;
 					m_cMemory.m_groupPass = packet.group_pass;
 					break;
 
-				case GROUP_NOTIFY.FAILED:
+				case GROUP_NOTIFY.GN_ERROR:
 				case GROUP_NOTIFY.NO_MAP:
 				case GROUP_NOTIFY.NO_NPC_LV:
 				case GROUP_NOTIFY.NO_MAX_USER:
@@ -1778,7 +1778,7 @@ namespace Ord.Client.Network
 			}
 
 			// CPU の場合
-			if (packet.player_type == ePLAYERTYPE.CPU)
+			if (packet.player_type == ePLAYERTYPE.NULL_PLAYER)
 			{
 				userName = CDef.UserID_ItoS(packet.user_id, ePLAYERTYPE.NPC);
                 if (!m_cMemory.m_dictBattleMember.ContainsKey(userName))
@@ -1822,7 +1822,7 @@ namespace Ord.Client.Network
 		{
 			switch (packet.group_notify)
 			{
-				case GROUP_NOTIFY.MEMBERS_UPDATED:
+				case GROUP_NOTIFY.GN_UPDATE_MENBER:
 					{
 						//メンバー情報を更新
 						if (m_cMemory.m_groupMemberList == null)
@@ -1912,7 +1912,7 @@ namespace Ord.Client.Network
 					m_cMemory.m_dictBattleMember[userName] = data;
 
 					// CPU の場合
-					if (data.player_type == ePLAYERTYPE.CPU)
+					if (data.player_type == ePLAYERTYPE.NULL_PLAYER)
 					{
 						userName = CDef.UserID_ItoS(data.user_id, ePLAYERTYPE.NPC);
 						m_cMemory.m_dictBattleMember[userName] = data;

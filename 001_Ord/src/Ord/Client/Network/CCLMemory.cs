@@ -95,8 +95,8 @@ namespace Ord.Client.Network
         public int m_groupNpcLv;
 
         public List<GroupMember> m_groupMemberList = null;
-        public GROUP_NOTIFY m_resultOfGroupEntry = GROUP_NOTIFY.None;
-        public GROUP_NOTIFY m_groupState = GROUP_NOTIFY.None;
+        public GROUP_NOTIFY m_resultOfGroupEntry = GROUP_NOTIFY.GN_UNKNOWN;
+        public GROUP_NOTIFY m_groupState = GROUP_NOTIFY.GN_UNKNOWN;
         public List<int> m_groupLstBlue = new List<int>();
         public List<int> m_groupLstRed = new List<int>();
         public PlayerDataBattleMemberTroop[] m_aryBattleTroops = null;
@@ -259,8 +259,8 @@ namespace Ord.Client.Network
 
             #region S→Cバラ受信パラメータ保存用
             m_groupMemberList = null;
-            m_resultOfGroupEntry = GROUP_NOTIFY.None;
-            m_groupState = GROUP_NOTIFY.None;
+            m_resultOfGroupEntry = GROUP_NOTIFY.GN_UNKNOWN;
+            m_groupState = GROUP_NOTIFY.GN_UNKNOWN;
             m_groupLstBlue.Clear();
             m_groupLstRed.Clear();
             m_aryBattleTroops = null;
@@ -415,8 +415,8 @@ namespace Ord.Client.Network
                 m_aryUser = new string[nUserCnt];
                 for (int i = 0; i < nHalfUserCnt; ++i)
 		        {
-                    if (list_player_type[i] != (int)ePLAYERTYPE.CPU
-                            && list_player_type[nHalfUserCnt + i] == (int)ePLAYERTYPE.CPU)
+                    if (list_player_type[i] != (int)ePLAYERTYPE.NULL_PLAYER
+                            && list_player_type[nHalfUserCnt + i] == (int)ePLAYERTYPE.NULL_PLAYER)
                     {
                         m_aryUser[i * 2] 
                             = CDef.UserID_ItoS( list_user[i]

@@ -1744,7 +1744,7 @@ namespace Ord.Client.Network
 		public string LoginUserID
 		{
 			// The stored numeric login ID is converted to the player-type string form here.
-			get { return CDef.UserID_ItoS(m_cMemory.m_loginUserID, ePLAYERTYPE.TYPE_PLAYER); }
+			get { return CDef.UserID_ItoS(m_cMemory.m_loginUserID, ePLAYERTYPE.HUMAN_PLAYER); }
 		}
 
 		/// <summary>
@@ -2666,7 +2666,7 @@ namespace Ord.Client.Network
 				m_cMemory.m_fieldRandomSeed = replay.m_fieldRandomSeed;
 				
 				// フィールドが進行しているものとする
-				m_cMemory.m_fieldState = FieldState.STATE_OPEN;
+				m_cMemory.m_fieldState = FieldState.GAME;
 				
 				
 				// Newest and held FC are the last replayed index. The AT limit is 10 per FC. For

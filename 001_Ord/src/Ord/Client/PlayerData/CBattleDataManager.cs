@@ -120,7 +120,7 @@ namespace Ord.Client.PlayerData
 				                             p.aryUnitAura[i],
 				                             CDebugParam.Instance.NPCNoSkill ? 0 : 1 );
 			}
-			var profile = new CProfileData( sName, iNickname, iFaceicon, iGodrank, 0, ePLAYERTYPE.USER );
+			var profile = new CProfileData( sName, iNickname, iFaceicon, iGodrank, 0, ePLAYERTYPE.HUMAN_PLAYER );
 			m_dictData[partyID] = new COneBattleData( profile, units );
 		}
 
@@ -162,14 +162,14 @@ namespace Ord.Client.PlayerData
 			// Join order only counts for real players; NPCs and users missing from joinOrder sort
 			// as if they joined after everyone listed.
 			int myJoin = joinOrder.IndexOf(data.Profile.UserID);
-			if( myJoin < 0 || data.Profile.PlayerType != ePLAYERTYPE.PLAYER ) myJoin = joinOrder.Count;
+			if( myJoin < 0 || data.Profile.PlayerType != ePLAYERTYPE.HUMAN_PLAYER ) myJoin = joinOrder.Count;
 			foreach( KeyValuePair< string, COneBattleData > pair in m_dictData ) {
 
 				COneBattleData data2 = pair.Value;
 				int totalPt2 = data2.BattlePoint.GetTotalPoint();
 				int ghostID2 = CDef.PartyID_StoI( pair.Key );
 				int theirJoin = joinOrder.IndexOf(data2.Profile.UserID);
-				if( theirJoin < 0 || data2.Profile.PlayerType != ePLAYERTYPE.PLAYER ) theirJoin = joinOrder.Count;
+				if( theirJoin < 0 || data2.Profile.PlayerType != ePLAYERTYPE.HUMAN_PLAYER ) theirJoin = joinOrder.Count;
 				// Rank is one plus the number of sides ahead. A side is ahead when it has more
 				// points, or equal points and an earlier join, or equal points, equal join and a
 				// smaller ghost ID. For example, points 50, 80 and 50, with the first 50 joining

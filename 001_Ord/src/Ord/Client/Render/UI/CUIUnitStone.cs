@@ -61,7 +61,7 @@ namespace Ord.Client.Render.UI
         [SerializeField]
         private UISprite m_Frame = null;
         private Ord.Common.Enum.eUNIT_TYPE m_NowFrameType = Ord.Common.Enum.eUNIT_TYPE.None;
-        private Ord.Common.Enum.eRARITY m_NowRarityType = Ord.Common.Enum.eRARITY.None;
+        private Ord.Common.Enum.eRARITY m_NowRarityType = Ord.Common.Enum.eRARITY.NONE;
 
         /**  スキル発動クールタイム表示ラベル  */
         [SerializeField]
@@ -417,16 +417,16 @@ namespace Ord.Client.Render.UI
 
                 switch (rarity)
                 {
-                    case Ord.Common.Enum.eRARITY.C:
+                    case Ord.Common.Enum.eRARITY.COMMON:
                         tempSpriteStr += "_C";
                         break;
-                    case Ord.Common.Enum.eRARITY.UC:
+                    case Ord.Common.Enum.eRARITY.UNCOMMON:
                         tempSpriteStr += "_UC";
                         break;
-                    case Ord.Common.Enum.eRARITY.R:
+                    case Ord.Common.Enum.eRARITY.RARE:
                         tempSpriteStr += "_R";
                         break;
-                    case Ord.Common.Enum.eRARITY.SR:
+                    case Ord.Common.Enum.eRARITY.SUPER_RARE:
                         tempSpriteStr += "_SR";
                         break;
                     // Rarities not listed use the C frame.

@@ -173,7 +173,7 @@ namespace Ord.Client.Render.UI
                     case eRARITY.RARE:
                         spriteName += "_R";
                         break;
-                    case eRARITY.SUPERIOR:
+                    case eRARITY.SUPER_RARE:
                         spriteName += "_SR";
                         break;
                     default:

@@ -140,7 +140,7 @@ namespace Ord.Client.Render.Data.RenderClass
             m_HPNow = 1.0f;
             m_SPNow = 0f;
             m_IllustName = string.Empty;
-            m_eRarity = eRARITY.C;
+            m_eRarity = eRARITY.COMMON;
             m_PlayCost = 0;
             m_isSkillReady = false;
             m_isSelect = false;

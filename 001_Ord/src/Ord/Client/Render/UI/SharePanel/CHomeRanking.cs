@@ -190,14 +190,14 @@ namespace Ord.Client.Render.UI.SharePanel
 			// Field modes not listed keep whatever score title was set before.
 			switch (eFieldMode)
 			{
-				case FieldMode.ANQ:
-				case FieldMode.PhotonAnq:
+				case FieldMode.BestPoint3:
+				case FieldMode.BestPoint5:
 					m_lScoreTitle.text = TextManager.Instance.GetText(eTEXT.FG_RANKING, 229);
 					break;
-				case FieldMode.AAA:
+				case FieldMode.RaceSingle:
 					m_lScoreTitle.text = TextManager.Instance.GetText(eTEXT.FG_RANKING, 227);
 					break;
-				case FieldMode.AS:
+				case FieldMode.RaceGroup:
 					m_lScoreTitle.text = TextManager.Instance.GetText(eTEXT.FG_RANKING, 228);
 					break;
 			}

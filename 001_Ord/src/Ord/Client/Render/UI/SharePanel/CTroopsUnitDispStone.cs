@@ -118,10 +118,10 @@ public class CTroopsUnitDispStone : MonoBehaviour
 
         switch (( eRARITY )m_status.masterdata.Rarity)
         {
-            case eRARITY.C:      Frame += "C";     break;
-            case eRARITY.UC:     Frame += "UC";    break;
-            case eRARITY.R:      Frame += "R";     break;
-            case eRARITY.SR:     Frame += "SR";    break;
+            case eRARITY.COMMON:      Frame += "C";     break;
+            case eRARITY.UNCOMMON:     Frame += "UC";    break;
+            case eRARITY.RARE:      Frame += "R";     break;
+            case eRARITY.SUPER_RARE:     Frame += "SR";    break;
             // Unknown rarities fall back to the SR frame so the sprite name is never left without
             // a rarity suffix.
             default:            Debug.Log("AnotherRare"); Frame += "SR"; break;
