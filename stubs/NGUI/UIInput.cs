@@ -1,6 +1,6 @@
 // Stand-in for NGUI's UIInput: a text field. Setting value shows it in its label and runs
-// onChange; it is selected through UICamera.selectedObject. No keyboard is read, so onSubmit
-// and onReturnKey are only held.
+// onChange; it is selected through UICamera.selectedObject; while selected, the Return key runs
+// onSubmit when onReturnKey is Submit.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -67,6 +67,14 @@ public class UIInput : MonoBehaviour
 			{
 				UICamera.selectedObject = null;
 			}
+		}
+	}
+
+	void Update()
+	{
+		if (isSelected && onReturnKey == OnReturnKey.Submit && Input.GetKeyDown(KeyCode.Return))
+		{
+			EventDelegate.Execute(onSubmit);
 		}
 	}
 }

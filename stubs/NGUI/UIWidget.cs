@@ -99,13 +99,15 @@ public class UIWidget : UIRect
 	}
 
 	/// <summary>
-	/// Fits the object's box collider to the widget's size.
+	/// Fits the object's box collider to the widget's rectangle.
 	/// </summary>
 	public void ResizeCollider()
 	{
 		BoxCollider box = GetComponent<BoxCollider>();
 		if (box != null)
 		{
+			Vector2 po = pivotOffset;
+			box.center = new Vector3((0.5f - po.x) * m_iWidth, (0.5f - po.y) * m_iHeight, box.center.z);
 			box.size = new Vector3(m_iWidth, m_iHeight, box.size.z);
 		}
 	}
