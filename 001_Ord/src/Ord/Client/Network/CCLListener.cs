@@ -97,7 +97,7 @@ namespace Ord.Client.Network
 			switch (eventData.Code)
 			{
 				// 終了結果
-				case (byte)EventCode.RESULT:
+				case (byte)EventCode.EV_RESULT:
 					{
 						EvResult res = new EvResult();
 						res.SetValue(recieved);
@@ -106,7 +106,7 @@ namespace Ord.Client.Network
 					break;
 
 				// 突入用パスワード送信
-				case (byte)EventCode.READY_TO_ENTRY:
+				case (byte)EventCode.EV_C2_CL_READY_TOENTRY:
 					{
 						var res = new EvC2ClReadyToEntry();
 						res.SetValue(recieved);
@@ -115,7 +115,7 @@ namespace Ord.Client.Network
 					break;
 
 				// NPC通知
-				case (byte)EventCode.NPC_ASSIGN:
+				case (byte)EventCode.EV_NPC_ASSIGN:
 					{
 						EvNPCAssign res = new EvNPCAssign();
 						res.SetValue(recieved);
@@ -124,7 +124,7 @@ namespace Ord.Client.Network
 					break;
 
 				// 初期座標通知
-				case (byte)EventCode.INIT_POS:
+				case (byte)EventCode.EV_INIT_POS:
 					{
 						var res = new EvInitPos();
 						res.SetValue(recieved);
@@ -133,7 +133,7 @@ namespace Ord.Client.Network
 					break;
 
 				// 参加情報通知
-				case (byte)EventCode.MEMBER_INFO:
+				case (byte)EventCode.EV_BATTLEMEMBER:
 					{
 						PlayerDataBattleMember res = new PlayerDataBattleMember();
                         res.SetValue(recieved);
@@ -145,7 +145,7 @@ namespace Ord.Client.Network
 					break;
 
 				// 強制退場
-				case (byte)EventCode.FORCED_LEAVE:
+				case (byte)EventCode.EV_FORCED_LEAVE:
 					{
 						EvForcedLeave res = new EvForcedLeave();
 						res.SetValue(recieved);
@@ -154,7 +154,7 @@ namespace Ord.Client.Network
 					break;
 
 				// スタンプ使用通知
-				case (byte)EventCode.STAMP:
+				case (byte)EventCode.EV_STAMP:
 					{
 						EvStamp res = new EvStamp();
 						res.SetValue(recieved);
@@ -163,7 +163,7 @@ namespace Ord.Client.Network
 					break;
 
 				// 感情知能使用通知
-				case (byte)EventCode.EMOTION:
+				case (byte)EventCode.EV_EMOTION:
 					{
 						EvEmotion res = new EvEmotion();
 						res.SetValue(recieved);
@@ -172,7 +172,7 @@ namespace Ord.Client.Network
 					break;
 
 				// グループ状態変化通知
-				case (byte)EventCode.GROUP_NOTIFY:
+				case (byte)EventCode.EV_C2_CL_GROUP_NOTIFY:
                     {
 						var res = new EvC2ClGroupNotify();
 						res.SetValue(recieved);
@@ -181,7 +181,7 @@ namespace Ord.Client.Network
                     break;
 
 				// ゲームサーバー試合開始要求
-				case (byte)EventCode.READY_GAME_START:
+				case (byte)EventCode.EV_READY_GAME:
                     {
 						EvReadyGame res = new EvReadyGame();
                         res.SetValue(recieved);
@@ -208,7 +208,7 @@ namespace Ord.Client.Network
             switch ((PacketCode)operationResponse.OperationCode)
             {
                 //PING
-                case 	PacketCode.PING_PONG:
+                case 	PacketCode.PC_PINGPONG:
 					{
 						ResPingPong response = new ResPingPong();
 						response.SetValue(recieved, returnCode);
@@ -217,7 +217,7 @@ namespace Ord.Client.Network
 					break;
 
 				// ログインリクエスト
-				case (PacketCode.REQ_LOGIN):
+				case (PacketCode.PC_LOGIN):
 					{
 						ResLogin response = new ResLogin();
 						response.SetValue(recieved, returnCode);
@@ -226,7 +226,7 @@ namespace Ord.Client.Network
 					break;
 
 				// 待機ルーム参加
-				case PacketCode.ANTEROOM_JOIN:
+				case PacketCode.PC_ANTEROOM_JOIN:
 					{
 						ResAnteroomJoin response = new ResAnteroomJoin();
 						response.SetValue(recieved, returnCode);
@@ -235,7 +235,7 @@ namespace Ord.Client.Network
 					break;
 
                 // フィールド参加
-                case (PacketCode.FIELD_JOIN):
+                case (PacketCode.PC_FIELD_JOIN):
                     {
                         ResFieldJoin response = new ResFieldJoin();
 						response.SetValue(recieved, returnCode);
@@ -244,7 +244,7 @@ namespace Ord.Client.Network
                     break;
 
 				// フィールド退出
-				case (PacketCode.FIELD_LEAVE):
+				case (PacketCode.PC_FIELD_LEAVE):
 					{
 						ResFieldLeave response = new ResFieldLeave();
 						response.SetValue(recieved, returnCode);
@@ -253,7 +253,7 @@ namespace Ord.Client.Network
 					break;
 
                 //ユニット状態変更
-                case 	PacketCode.UNIT_UPDATE:
+                case 	PacketCode.PC_UNIT_UPDATE:
 					{
 						ResUnitUpdate response = new ResUnitUpdate();
 						response.SetValue(recieved, returnCode);
@@ -262,7 +262,7 @@ namespace Ord.Client.Network
 					break;
                 
                 //ユニット差分情報
-                case 	PacketCode.NEWEST_UPDATE:
+                case 	PacketCode.PC_NEWEST_UPDATE:
 					{
 						ResNewestUpdate response = new ResNewestUpdate();
 						response.SetValue(recieved, returnCode);
@@ -271,7 +271,7 @@ namespace Ord.Client.Network
 					break;
 
 				// フィールド状態取得
-				case (PacketCode.GET_FIELD_STATE):
+				case (PacketCode.PC_FIELD_STATE):
 					{
 						ResFieldState response = new ResFieldState();
 						response.SetValue(recieved, returnCode);
@@ -280,7 +280,7 @@ namespace Ord.Client.Network
 					break;
 
 				//ゲーム試合終了報告
-				case 	PacketCode.SUBMIT_RESULT:
+				case 	PacketCode.PC_RESULT_SUBMIT:
 					{
 						ResResultSubmit response = new ResResultSubmit();
 						response.SetValue(recieved, returnCode);
@@ -289,7 +289,7 @@ namespace Ord.Client.Network
 					break;
 
 				// 参加情報取得
-				case (PacketCode.GET_MEMBER_INFO):
+				case (PacketCode.PC_BATTLEMEMBER):
 					{
 						ResBattleMember response = new ResBattleMember();
 						response.SetValue(recieved, returnCode);
@@ -298,7 +298,7 @@ namespace Ord.Client.Network
 					break;
 
 				// 必殺ゲージ通知
-				case (PacketCode.FIGHT_GAUGE):
+				case (PacketCode.PC_FIGHT_GAUGE):
 					{
 						ResFightGauge response = new ResFightGauge();
 						response.SetValue(recieved, returnCode);
@@ -307,7 +307,7 @@ namespace Ord.Client.Network
 					break;
 
 				// スタンプ使用
-				case 	PacketCode.STAMP:
+				case 	PacketCode.PC_STAMP:
 					{
 						ResStamp response = new ResStamp();
 						response.SetValue(recieved, returnCode);
@@ -316,7 +316,7 @@ namespace Ord.Client.Network
 					break;
 
 				// 感情知能使用
-				case 	PacketCode.EMOTION:
+				case 	PacketCode.PC_EMOTION:
 					{
 						ResEmotion response = new ResEmotion();
 						response.SetValue(recieved, returnCode);
@@ -325,7 +325,7 @@ namespace Ord.Client.Network
 					break;
 
 				// LibUserDataServerからのデータの取得
-				case (PacketCode.GET_PLAYER_DATA):
+				case (PacketCode.PC_SELECT_TROOP):
 					{
 						ResSelectTroop response = new ResSelectTroop();
 						response.SetValue(recieved, returnCode);
@@ -335,7 +335,7 @@ namespace Ord.Client.Network
 
 
 				// マッチングリクエスト操作
-				case (PacketCode.B2CL_MATCHING_ENTRY):
+				case (PacketCode.PC_C2_CL_MATCHING_ENTRY):
 					{
 						ResC2ClMatchingEntry response = new ResC2ClMatchingEntry();
 						response.SetValue(recieved, returnCode);
@@ -344,7 +344,7 @@ namespace Ord.Client.Network
 					break;
 
 				// セッション状態確認
-				case (PacketCode.SESSION_CHECK):
+				case (PacketCode.PC_TO_C2_SESSION_CHECK):
 					{
 						ResToC2SessionCheck response = new ResToC2SessionCheck();
 						response.SetValue(recieved, returnCode);
@@ -353,7 +353,7 @@ namespace Ord.Client.Network
 					break;
 
 				//C2ログイン
-				case PacketCode.CL_LOGIN:
+				case PacketCode.PC_C2_CL_LOGIN:
 					{
 						ResC2ClLogin response = new ResC2ClLogin();
 						response.SetValue(recieved, returnCode);
@@ -362,7 +362,7 @@ namespace Ord.Client.Network
 					break;
 
                 //Debug用 Channel List
-                case PacketCode.DEBUG_FIELD_LIST:
+                case PacketCode.PC_DTOOL_FIELD_LIST:
 					{
 						ResDToolFieldList response = new ResDToolFieldList();
 						response.SetValue(recieved, returnCode);
@@ -370,7 +370,7 @@ namespace Ord.Client.Network
 					}
 					break;
 
-                case PacketCode.DEBUG_GET_FIELD_DETAIL:
+                case PacketCode.PC_DTOOL_FIELD_DETAIL:
                     {
                         ResDToolFieldDetail response = new ResDToolFieldDetail();
                         response.SetValue(recieved, returnCode);
@@ -379,7 +379,7 @@ namespace Ord.Client.Network
                     break;
 
 				// マッチングポイント取得
-				case (PacketCode.GET_MATCHINGPOINT):
+				case (PacketCode.PC_PDATA_MATCHING_POINT):
 					{
 						// This response is decoded without the return code, so the code is passed
 						// to Operation separately. A RETRY answer triggers RetryGetPlayerData.
@@ -393,7 +393,7 @@ namespace Ord.Client.Network
 					break;
 
 				// 自軍情報取得
-				case (PacketCode.GET_MYTROOP):
+				case (PacketCode.PC_PDATA_TROOPS):
                     {
 						var response = new PlayerDataTroops();
 						response.SetValue(recieved);
@@ -402,7 +402,7 @@ namespace Ord.Client.Network
                     break;
 
 				// 自軍編成取得
-                case (PacketCode.GET_MYTROOP_ORGANIZED):
+                case (PacketCode.PC_PDATA_TROOPSORGANIZED):
                     {
                         var response = new PlayerDataTroopsOrganized();
                         response.SetValue(recieved);
@@ -420,7 +420,7 @@ namespace Ord.Client.Network
 					break;
 
 				// ゲームサーバーアドレス取得
-				case (PacketCode.B2C_GET_GSVADDR):
+				case (PacketCode.PC_C2_CL_GAMESERVER_ADDRESS):
 					{
 						ResC2ClGameServerAddress response = new ResC2ClGameServerAddress();
 						response.SetValue(recieved, returnCode);
@@ -429,7 +429,7 @@ namespace Ord.Client.Network
 					break;
 
 				// ユーザID通知
-				case (PacketCode.B2C_SEND_USER_ID):
+				case (PacketCode.PC_C2_CL_USERID):
 					{
 						ResC2ClUserID response = new ResC2ClUserID();
 						response.SetValue(recieved, returnCode);
@@ -438,7 +438,7 @@ namespace Ord.Client.Network
 					break;
 
 				// ユニークID取得
-				case (PacketCode.B2C_SEND_UNIQUE_ID):
+				case (PacketCode.PC_C2_CL_DEBUG_GET_UNUMBER):
 					{
 						ResC2Cl_Debug_GetUNumber response = new ResC2Cl_Debug_GetUNumber();
 						response.SetValue(recieved, returnCode);
@@ -447,7 +447,7 @@ namespace Ord.Client.Network
 					break;
 
 				// プレイヤー情報取得
-				case (PacketCode.GET_PLAYER):
+				case (PacketCode.PC_PDATA_PLAYER):
                     {
 						var response = new PlayerDataPlayer();
 						response.SetValue(recieved);
@@ -459,14 +459,14 @@ namespace Ord.Client.Network
 					break;
 
                 // プレイヤー情報更新
-                case (PacketCode.UPDATE_PLAYER):
+                case (PacketCode.PC_PDATA_PLAYER_NAME_UPDATE):
 					{
 						Operation((short)operationCode, returnCode);
 					}
 					break;
 
                 // 部隊ステータス情報取得
-                case (PacketCode.GET_TROOP):
+                case (PacketCode.PC_PDATA_BATTLEMEMBER):
                     {
 						var response = new PlayerDataBattleMember();
 						response.SetValue(recieved);
@@ -476,7 +476,7 @@ namespace Ord.Client.Network
 					break;
 
 				//ゲーム一覧取得
-				case (PacketCode.GET_ACHIEVEMENT):
+				case (PacketCode.PC_PDATA_ACHIEVEMENT):
                     {
 						var response = new PlayerDataAchievement();
 						response.SetValue(recieved);
@@ -488,14 +488,14 @@ namespace Ord.Client.Network
                     break;
 
                 //ゲーム一覧更新
-                case (PacketCode.UPDATE_ACHIEVEMENT):
+                case (PacketCode.PC_PDATA_ACHIEVEMENT_UPDATE):
 					{
 						Operation((short)operationCode, returnCode);
 					}
 					break;
 
                 //パーソナルデータテーブル取得
-                case (PacketCode.GET_SCORE):
+                case (PacketCode.PC_PDATA_SCORE):
                     {
 						var response = new PlayerDataScore();
 						response.SetValue(recieved);
@@ -507,14 +507,14 @@ namespace Ord.Client.Network
 					break;
 
                 //パーソナルデータテーブル更新
-                case (PacketCode.UPDATE_SCORE):
+                case (PacketCode.PC_PDATA_SCORE_UPDATE):
 					{
 						Operation((short)operationCode, returnCode);
 					}
 					break;
 
                 // クエスト情報取得
-                case (PacketCode.GET_QUEST):
+                case (PacketCode.PC_PDATA_QUEST):
                     {
 						var response = new PlayerDataQuest();
 						response.SetValue(recieved);
@@ -526,7 +526,7 @@ namespace Ord.Client.Network
                     break;
 
 				// クエスト報酬受け取りフラグ更新
-				case (PacketCode.UPDATE_QUEST_REWARD):
+				case (PacketCode.PC_PDATA_QUEST_UPDATE):
 					{
 						var response = new ResReward(operationCode);
 						response.SetValue(recieved, returnCode);
@@ -556,7 +556,7 @@ namespace Ord.Client.Network
 					break;
 
                 // 図鑑情報取得
-                case (PacketCode.GET_COLLECTION):
+                case (PacketCode.PC_PDATA_COLLECTION):
                     {
 						var response = new PlayerDataCollection();
 						response.SetValue(recieved);
@@ -575,7 +575,7 @@ namespace Ord.Client.Network
 					break;
 
                 // プレイヤーネーム取得
-                case (PacketCode.GET_NICKNAME):
+                case (PacketCode.PC_PDATA_NICKNAME):
                     {
 						var response = new PlayerDataNickName();
 						response.SetValue(recieved);
@@ -587,14 +587,14 @@ namespace Ord.Client.Network
                     break;
 
                 //プレイヤーネーム変更
-                case (PacketCode.UPDATE_NICKNAME):
+                case (PacketCode.PC_PDATA_NICKNAME_UPDATE):
 					{
 						Operation((short)operationCode, returnCode);
 					}
 					break;
 
                 //感情知能取得
-                case (PacketCode.B2CL_PLAYERDATA_EMOTION):
+                case (PacketCode.PC_PDATA_EMOTION):
                     {
 						var response = new PlayerDataEmotion();
 						response.SetValue(recieved);
@@ -606,7 +606,7 @@ namespace Ord.Client.Network
                     break;
 
                 //感情知能更新
-                case (PacketCode.B2CL_PLAYERDATA_UPDATE_EMOTION):
+                case (PacketCode.PC_PDATA_EMOTION_UPDATE):
 					{
 						Operation((short)operationCode, returnCode);
 					}
@@ -620,7 +620,7 @@ namespace Ord.Client.Network
 					break;
 
 				// アイテム所持状況取得
-				case (PacketCode.GET_ITEM_OWN):
+				case (PacketCode.PC_PDATA_ITEM):
 					{
 						var response = new PlayerDataItem();
 						response.SetValue(recieved);
@@ -632,7 +632,7 @@ namespace Ord.Client.Network
 					break;
 
 				// 機体製造
-				case (PacketCode.CRAFT_UNIT):
+				case (PacketCode.PC_DS_CRAFT_UNIT):
 					{
 						var response = new ResDsCraftUnit();
 						response.SetValue(recieved);
@@ -644,7 +644,7 @@ namespace Ord.Client.Network
 					break;
 
 				// 機体破棄
-				case (PacketCode.DESTROY_UNIT):
+				case (PacketCode.PC_DS_DESTROY_UNIT):
 					{
 						var response = new ResDsDestroyUnit();
 						response.SetValue(recieved);
@@ -656,7 +656,7 @@ namespace Ord.Client.Network
 					break;
 
 				// 機体育成
-				case (PacketCode.GROW_UNIT):
+				case (PacketCode.PC_DS_GROW_UNIT):
 					{
 						var response = new ResDsGrowUnit();
 						response.SetValue(recieved);
@@ -668,7 +668,7 @@ namespace Ord.Client.Network
 					break;
 
 				// 機体拡張ポテンシャル付与
-				case (PacketCode.ADD_EXTRA_POTENTIAL):
+				case (PacketCode.PC_DS_ADD_EXTRA_POTENTIAL):
 					{
 						var response = new ResDsAddExtraPotential();
 						response.SetValue(recieved);
@@ -680,7 +680,7 @@ namespace Ord.Client.Network
 					break;
 
 				// グループ加入
-				case (PacketCode.GROUP_ENTRY):
+				case (PacketCode.PC_C2_CL_GROUP_ENTRY):
                     {
 						var response = new ResC2ClGroupEntry();
 						response.SetValue(recieved);
@@ -689,7 +689,7 @@ namespace Ord.Client.Network
                     break;
 
 				// グループ状態キャンセル
-				case (PacketCode.GROUP_CANCEL):
+				case (PacketCode.PC_C2_CL_GROUP_CANCEL):
                     {
 						var response = new ResC2ClGroupCancel();
 						response.SetValue(recieved);
@@ -698,12 +698,12 @@ namespace Ord.Client.Network
                     break;
 
                 // 機体の素材状態取得
-                case (PacketCode.GET_TANK_MATERIAL):
+                case (PacketCode.PC_PDATA_MATERIALTANK):
 					Operation((short)operationCode, returnCode);
 					break;
 
 				// FS: ライバル一覧取得
-				case (PacketCode.FS_GET_RIVAL_LIST):
+				case (PacketCode.PC_FS_CL_RIVAL_LIST):
 					{
 						var response = new ResFsClRivalList();
 						response.SetValue(recieved);
@@ -712,7 +712,7 @@ namespace Ord.Client.Network
 					break;
 
 				// FS: ライバル詳細情報取得
-				case (PacketCode.FS_GET_RIVAL_DETAIL):
+				case (PacketCode.PC_FS_CL_RIVAL_DETAIL):
 					{
 						var response = new ResFsClRivalDetail();
 						response.SetValue(recieved);
@@ -721,7 +721,7 @@ namespace Ord.Client.Network
 					break;
 
 				// FS: ライバル登録更新
-				case (PacketCode.FS_UPDATE_RIVAL):
+				case (PacketCode.PC_FS_CL_RIVAL_UPDATE):
 					{
 						var response = new ResFsClRivalUpdate();
 						response.SetValue(recieved);
@@ -730,7 +730,7 @@ namespace Ord.Client.Network
 					break;
 
 				// FS: 各ライバル地件数取得
-				case (PacketCode.FS_COUNT_RIVAL):
+				case (PacketCode.PC_FS_CL_RIVAL_COUNT):
 					{
 						var response = new ResFsClRivalCount();
 						response.SetValue(recieved);
@@ -744,7 +744,7 @@ namespace Ord.Client.Network
 					break;
 
 				// FS: ライバル検索
-				case (PacketCode.FS_SEARCH_RIVAL):
+				case (PacketCode.PC_FS_CL_RIVAL_SEARCH):
 					{
 						var response = new ResFsClRivalSearch();
 						response.SetValue(recieved);
@@ -758,7 +758,7 @@ namespace Ord.Client.Network
 					break;
 
 				// 素材回収
-                case (PacketCode.TAKE_MATERIAL):
+                case (PacketCode.PC_DS_TAKE_MATERIAL):
 					{
 						var response = new ResDsTakeMaterial();
 						response.SetValue(recieved);
@@ -769,7 +769,7 @@ namespace Ord.Client.Network
 					break;
 
 				// 素材格納強化
-                case (PacketCode.UPGRADE_MATERIAL_TANK):
+                case (PacketCode.PC_DS_UPGRADE_MATERIAL_TANK):
 					{
 						var response = new ResDsUpgradeMaterialTank();
 						response.SetValue(recieved);
@@ -781,7 +781,7 @@ namespace Ord.Client.Network
 					break;
 
 				// イベントカレンダー情報取得
-				case (PacketCode.GET_EVENT_LIST):
+				case (PacketCode.PC_C2_CL_OEPN_EVENTLIST):
 					{
 						var response = new ResC2ClOpenEventList();
 						response.SetValue(recieved);
@@ -793,7 +793,7 @@ namespace Ord.Client.Network
 					break;
 
 				// デイリーランキング
-				case (PacketCode.DAYLY_RANKING):
+				case (PacketCode.PC_RS_DAILY_RANK):
 					{
 						var response = new ResRsDailyRank();
 						response.SetValue(recieved);
@@ -805,7 +805,7 @@ namespace Ord.Client.Network
 					break;
 
 				// イベントランキング
-				case (PacketCode.EVENT_RANKING):
+				case (PacketCode.PC_RS_EVENT_RANK):
 					{
 						var response = new ResRsEventRank();
 						response.SetValue(recieved);
@@ -817,7 +817,7 @@ namespace Ord.Client.Network
 					break;
 
 				// イベントランキング範囲取得
-				case (PacketCode.EVENT_RANKING_RANGE):
+				case (PacketCode.PC_RS_EVENT_RANKING_RANGE):
 					{
 						var response = new ResRsEventRankingRange();
 						response.SetValue(recieved);
@@ -830,7 +830,7 @@ namespace Ord.Client.Network
 				//--- HttpDataClient対応 ---
 
 				// 機体強化プロモーション更新操作
-				case (PacketCode.DS_CL_UPDATE_STOREBOX):
+				case (PacketCode.PC_DS_CL_UPDATE_STOREBOX):
 					{
 						var response = new ResDsClUpdateStorebox();
 						response.SetValue(recieved);
@@ -846,7 +846,7 @@ namespace Ord.Client.Network
 						});
 					}
 					break;
-				case (PacketCode.DS_CL_ITEMBOX_LIST):
+				case (PacketCode.PC_DS_CL_ITEMBOX_LIST):
 					{
 						var response = new ResDsClItemboxList();
 						response.SetValue(recieved);
@@ -857,7 +857,7 @@ namespace Ord.Client.Network
 						});
 					}
 					break;
-				case (PacketCode.DS_CL_ITEMBOX_GET):
+				case (PacketCode.PC_DS_CL_ITEMBOX_GET):
 					{
 						var response = new ResDsClItemboxGet();
 						response.SetValue(recieved);
@@ -868,7 +868,7 @@ namespace Ord.Client.Network
 						});
 					}
 					break;
-				case (PacketCode.DS_CL_NORMAL_GACHA):
+				case (PacketCode.PC_DS_CL_NORMAL_GACHA):
 					{
 						var response = new ResDsNormalGacha();
 						response.SetValue(recieved);
@@ -879,7 +879,7 @@ namespace Ord.Client.Network
 						});
 					}
 					break;
-				case (PacketCode.DS_CL_NORMAL_GACHA_INFO):
+				case (PacketCode.PC_DS_CL_NORMAL_GACHA_INFO):
 					{
 						var response = new ResDsNormalGachaInfo();
 						response.SetValue(recieved);
@@ -890,7 +890,7 @@ namespace Ord.Client.Network
 						});
 					}
 					break;
-				case (PacketCode.DS_CL_FB_SUPPORT_RECV):
+				case (PacketCode.PC_DS_CL_FB_SUPPORT_RECV):
 					{
 						var response = new ResDsClFbSupportRecv();
 						response.SetValue(recieved);
@@ -901,7 +901,7 @@ namespace Ord.Client.Network
 						});
 					}
 					break;
-				case (PacketCode.FS_CL_FB_SUPPORT_SEND):
+				case (PacketCode.PC_FS_CL_FB_SUPPORT_SEND):
 					{
 						var response = new ResFsClFbSupportSend();
 						response.SetValue(recieved);
@@ -909,7 +909,7 @@ namespace Ord.Client.Network
 						Operation(operationCode, returnCode);
 					}
 					break;
-				case (PacketCode.FS_CL_FB_SUPPORT_LIST):
+				case (PacketCode.PC_FS_CL_FB_SUPPORT_LIST):
 					{
 						var response = new ResFsClFbSupportList();
 						response.SetValue(recieved);
@@ -920,7 +920,7 @@ namespace Ord.Client.Network
 						});
 					}
 					break;
-				case (PacketCode.FS_CL_FB_SUPPORT_DELETE):
+				case (PacketCode.PC_FS_CL_FB_SUPPORT_DELETE):
 					{
 						var response = new ResFsClFbSupportDelete();
 						response.SetValue(recieved);
@@ -928,7 +928,7 @@ namespace Ord.Client.Network
 						Operation(operationCode, returnCode);
 					}
 					break;
-				case (PacketCode.DS_CL_CHALLENGE_INFO):
+				case (PacketCode.PC_DS_CL_CHALLENGE_INFO):
 					{
 						var response = new ResDsClChallengeInfo();
 						response.SetValue(recieved);
@@ -942,7 +942,7 @@ namespace Ord.Client.Network
 					}
 					break;
 
-				case (PacketCode.DS_CL_SEASON_INFO):
+				case (PacketCode.PC_DS_CL_SEASON_INFO):
 					{
 						var response = new ResDsClSeasonInfo();
 						response.SetValue(recieved);
@@ -954,7 +954,7 @@ namespace Ord.Client.Network
 					}
 					break;
 
-				case (PacketCode.DS_CL_SHOP_INFO):
+				case (PacketCode.PC_DS_CL_SHOP_INFO):
 					{
 						var response = new ResDsClShopInfo();
 						response.SetValue(recieved);
@@ -966,7 +966,7 @@ namespace Ord.Client.Network
 					}
 					break;
 
-				case (PacketCode.DS_CL_TOKEN_SHOP):
+				case (PacketCode.PC_DS_CL_TOKEN_SHOP):
 					{
 						var response = new ResDsClTokenShop();
 						response.SetValue(recieved);
@@ -978,7 +978,7 @@ namespace Ord.Client.Network
 					break;
 
 				// チケット交換ガチャ結果取得
-				case (PacketCode.DS_CL_EXCHANGE_GACHA_TICKET):
+				case (PacketCode.PC_DS_CL_EXCHANGE_GACHA_TICKET):
 					{
 						var response = new ResDsClExchangeGachaTicket();
 						response.SetValue(recieved);
@@ -1002,7 +1002,7 @@ namespace Ord.Client.Network
 						Operation((short)operationCode, returnCode);
 					}
 					break;
-				case (PacketCode.DS_CL_UNIT_AURA):
+				case (PacketCode.PC_PDATA_UNITAURA):
 					{
 						var response = new PlayerDataUnitAura();
 						response.SetValue(recieved);
@@ -1438,7 +1438,7 @@ namespace Ord.Client.Network
 					}
 
 					// CPU の場合
-					if (battleMember.player_type == ePLAYERTYPE.CPU)
+					if (battleMember.player_type == ePLAYERTYPE.NULL_PLAYER)
 					{
 						userName = CDef.UserID_ItoS(battleMember.user_id, ePLAYERTYPE.NPC);
 						if (!m_cMemory.m_dictBattleMember.ContainsKey(userName))
@@ -1614,14 +1614,14 @@ namespace Ord.Client.Network
 			// and leaves m_resultOfGroupEntry untouched.
 			switch (packet.group_notify)
 			{
-				case GROUP_NOTIFY.JOINED:
+				case GROUP_NOTIFY.GN_ENTRY_SUCCESS:
 					//通信成功かつ加入成功
 					// keyを持っている前提
 					m_cMemory.m_resultOfGroupEntry = packet.group_notify;
 					m_cMemory.m_groupPass = packet.group_pass;
 					break;
 
-				case GROUP_NOTIFY.FAILED:
+				case GROUP_NOTIFY.GN_ERROR:
 				case GROUP_NOTIFY.NO_MAP:
 				case GROUP_NOTIFY.NO_NPC_LV:
 				case GROUP_NOTIFY.NO_MAX_USER:
@@ -1777,7 +1777,7 @@ namespace Ord.Client.Network
 			}
 
 			// CPU の場合
-			if (packet.player_type == ePLAYERTYPE.CPU)
+			if (packet.player_type == ePLAYERTYPE.NULL_PLAYER)
 			{
 				userName = CDef.UserID_ItoS(packet.user_id, ePLAYERTYPE.NPC);
                 if (!m_cMemory.m_dictBattleMember.ContainsKey(userName))
@@ -1821,7 +1821,7 @@ namespace Ord.Client.Network
 		{
 			switch (packet.group_notify)
 			{
-				case GROUP_NOTIFY.MEMBERS_UPDATED:
+				case GROUP_NOTIFY.GN_UPDATE_MENBER:
 					{
 						//メンバー情報を更新
 						if (m_cMemory.m_groupMemberList == null)
@@ -1911,7 +1911,7 @@ namespace Ord.Client.Network
 					m_cMemory.m_dictBattleMember[userName] = data;
 
 					// CPU の場合
-					if (data.player_type == ePLAYERTYPE.CPU)
+					if (data.player_type == ePLAYERTYPE.NULL_PLAYER)
 					{
 						userName = CDef.UserID_ItoS(data.user_id, ePLAYERTYPE.NPC);
 						m_cMemory.m_dictBattleMember[userName] = data;
