@@ -155,11 +155,6 @@ namespace Ord.Client
 			return new Vector3d(a.x * d, a.y * d, a.z * d);
 		}
 
-		public static Vector3d operator *(double d, Vector3d a)
-		{
-			return new Vector3d(a.x * d, a.y * d, a.z * d);
-		}
-
 		public static Vector3d operator /(Vector3d a, double d)
 		{
 			return new Vector3d(a.x / d, a.y / d, a.z / d);
@@ -188,11 +183,6 @@ namespace Ord.Client
 		public override int GetHashCode()
 		{
 			return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2);
-		}
-
-		public override string ToString()
-		{
-			return string.Format("({0}, {1}, {2})", x, y, z);
 		}
 	}
 }
