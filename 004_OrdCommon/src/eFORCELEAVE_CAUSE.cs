@@ -6,18 +6,31 @@ namespace Ord.Common
     public enum eFORCELEAVE_CAUSE : byte
     {
         /// <summary>
-        /// Sent as a byte; the numbers run 0 to 5 in the listed order.
+        /// Sent as a byte; the numbers run from 0 in the listed order.
         /// </summary>
-        DISCONNECTION,
+        CONNECT_FAILED,
 
-        WAIT_TIME_OVER,
+        CLOSE,
 
-        EARLY_RESULT,
+        OVER_RESULT,
 
-        DIFF_FIGHT_GAUGE,
+        INVALID_GAUGE,
 
-        FIELD_ERROR,
+        INTERNAL_ERROR,
 
-        DOUBLE_LOGIN,
+        OTHER,
+
+        /// <summary>
+        /// Causes the client also reads.
+        /// </summary>
+        SESSION_CLOSE,
+
+        JOIN_INCOMPLETE,
+
+        MANUAL_DISCONNECT,
+
+        PREPARE_TIMEOUT,
+
+        REQUEST_TIMEOUT,
     }
 }

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using Ord.Common;
 using Ord.Common.Enum;
-using Ord.Common.DB;
 using Ord.Client.Battle;
 using Ord.Client.Menu;
 
@@ -237,27 +236,27 @@ namespace Ord.Client
 
 			// ユニットスキル使用可能
 			this.m_bUnitSkillReady			= false;
-			this.m_eUnitSkillReady			= eUNITSELECT.HERO;
+			this.m_eUnitSkillReady			= eUNITSELECT.NONE;
 			this.m_bUnitSkillReadyAll		= false;
 
 			// ユニットスキル
 			this.m_bUnitSkillUsed			= false;
-			this.m_eUnitSkillUsed			= eUNITSELECT.HERO;
+			this.m_eUnitSkillUsed			= eUNITSELECT.NONE;
 			this.m_bUnitSkillUsedAll		= false;
 
 			// ユニット出撃可能数
 			this.m_bUnitSortieReady			= false;
-			this.m_eUnitSortieReady			= eUNITSELECT.HERO;
+			this.m_eUnitSortieReady			= eUNITSELECT.NONE;
 			this.m_bUnitSortieReadyAll		= false;
 
 			// ユニット全滅
 			this.m_bUnitSelfDefeat			= false;
-			this.m_eUnitSelfDefeat			= eUNITSELECT.HERO;
+			this.m_eUnitSelfDefeat			= eUNITSELECT.NONE;
 			this.m_bUnitSelfDefeatAll		= false;
 
 			// 該当ユニット数条件
 			this.m_bUnitFighting			= false;
-			this.m_eUnitFighting			= eUNITSELECT.HERO;
+			this.m_eUnitFighting			= eUNITSELECT.NONE;
 			this.m_bUnitFightingAll			= false;
 
 			// 領域を占拠
@@ -468,7 +467,7 @@ namespace Ord.Client
 					// 判定
 					if( (this.m_bDefeated		&& iUnitNum == 0 && cParty.m_iDefeatedCount > 0) ||
 						(this.m_bUnitNumOver	&& iUnitNum >= this.m_iUnitNumOver) ||
-						(this.m_bGoalPosition	&& Ord.Common.CMath.DistanceXZ(cParty.m_vPositiond, new Vector3d(this.m_vGoalPosition)) < this.m_fGoalRadius) ||
+						(this.m_bGoalPosition	&& CMath.DistanceXZ(cParty.m_vPositiond, new Vector3d(this.m_vGoalPosition)) < this.m_fGoalRadius) ||
 						(this.m_bOutPortal		&& cParty.IsOutMyTerritory()) ||
 						(this.m_bUnitSkillReady	&& cParty.IsSkillAvailable(this.m_eUnitSkillReady, this.m_bUnitSkillReadyAll)) ||
 						(this.m_bUnitSkillUsed	&& cParty.IsSkillUsed(this.m_eUnitSkillUsed, this.m_bUnitSkillUsedAll)) ||
@@ -670,7 +669,7 @@ namespace Ord.Client
 				Vector3 v;
 				CMenuMan.Instance.ViewController.GetCameraCv(out v);
 
-				if ( Ord.Common.CMath.DistanceXZ(new Vector3d(v), new Vector3d(this.m_vCameraPosition)) < this.m_fCameraRadius )
+				if ( CMath.DistanceXZ(new Vector3d(v), new Vector3d(this.m_vCameraPosition)) < this.m_fCameraRadius )
 				{
 					bIsClear = true;
 				}

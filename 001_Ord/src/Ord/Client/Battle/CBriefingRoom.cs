@@ -1,14 +1,11 @@
-using CreativeSpore.RpgMapEditor;
 using Ord.Client;
 using Ord.Client.Menu;
 using Ord.Client.Render;
 using Ord.Client.Render.UI;
 using Ord.Client.Render.UI.SharePanel;
 using Ord.Common;
-using Photon.PhotonChatExtensions;
 using Ord.Common.PlayerData;
 using Ord.Client.PlayerData;
-using PlayerDataList;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using UnityEngine;
-using PacketLibrary;
 using Ord.Common;
 using Ord.Common.Enum;
 using Ord.Client;
@@ -329,9 +328,9 @@ namespace Ord.Client.Battle
 			// Party IDs 0 to 14 belong to blue and 15 and above to red. NPCSummon_Think_Init uses
 			// the same split of 15.
 			if (iPartyID >= 15) {
-				return eTEAMID.TEAM_RED;
+				return eTEAMID.EAST_TEAM;
 			} else {
-				return eTEAMID.TEAM_BLUE;
+				return eTEAMID.WEST_TEAM;
 			}
 		}
 
@@ -356,7 +355,7 @@ namespace Ord.Client.Battle
 		{
 			// Counts for NONE or any other team value fall back to the total number of registered
 			// parties.
-			if (eTeam == eTEAMID.TEAM_BLUE || eTeam == eTEAMID.TEAM_RED) {
+			if (eTeam == eTEAMID.WEST_TEAM || eTeam == eTEAMID.EAST_TEAM) {
 				return (CPartyAgent.s_piPartyNum[(int)eTeam]);
 			} else {
 				return (CPartyAgent.s_dtAgentsAll.Count);
@@ -546,8 +545,8 @@ namespace Ord.Client.Battle
 		static public void DecideAceParty ()
 		{
 			// -1 means "no ace", which also covers the cases where this method returns early.
-			s_piPartyAce[(int)eTEAMID.TEAM_RED] = -1;
-			s_piPartyAce[(int)eTEAMID.TEAM_BLUE] = -1;
+			s_piPartyAce[(int)eTEAMID.EAST_TEAM] = -1;
+			s_piPartyAce[(int)eTEAMID.WEST_TEAM] = -1;
 
 			// Before AceTime seconds of match time have passed, or in a quest that hides the
 			// crown, no ace is chosen. AbsTime counts fixed steps and SPAN is the seconds per
@@ -570,7 +569,7 @@ namespace Ord.Client.Battle
 				if (iBp <= 0) {
 					continue;
 				}
-				if (cParty.m_eTeam == eTEAMID.TEAM_RED) {
+				if (cParty.m_eTeam == eTEAMID.EAST_TEAM) {
 					if (iRedAceBP > iBp) {
 						continue;
 					}
@@ -581,7 +580,7 @@ namespace Ord.Client.Battle
 						continue;
 					}
 					cRedAce = cParty;
-					s_piPartyAce[(int)eTEAMID.TEAM_RED] = cParty.m_iPartyID;
+					s_piPartyAce[(int)eTEAMID.EAST_TEAM] = cParty.m_iPartyID;
 					iRedAceBP = iBp;
 				} else {
 					if (iBlueAceBP > iBp) {
@@ -591,7 +590,7 @@ namespace Ord.Client.Battle
 						continue;
 					}
 					cBlueAce = cParty;
-					s_piPartyAce[(int)eTEAMID.TEAM_BLUE] = cParty.m_iPartyID;
+					s_piPartyAce[(int)eTEAMID.WEST_TEAM] = cParty.m_iPartyID;
 					iBlueAceBP = iBp;
 				}
 			}
@@ -603,12 +602,12 @@ namespace Ord.Client.Battle
 				// decisions in which the party was ace.
 				cRedAce.AddAceCount();
 				bIsRedAce = true;
-				iRedPartyIconNo = s_piPartyAce[(int)eTEAMID.TEAM_RED];
+				iRedPartyIconNo = s_piPartyAce[(int)eTEAMID.EAST_TEAM];
 			}
 			if (cBlueAce != null) {
 				cBlueAce.AddAceCount();
 				bIsBlueAce = true;
-				iBluePartyIconNo = s_piPartyAce[(int)eTEAMID.TEAM_BLUE];
+				iBluePartyIconNo = s_piPartyAce[(int)eTEAMID.WEST_TEAM];
 			}
 			// The crown is drawn only when there is a local player, since its color depends on the
 			// local team.
@@ -2740,7 +2739,7 @@ namespace Ord.Client.Battle
 				// AT移動
 				COneAT cOneAT = CCLConnect.Listener.GetRecv(CFixTime.AbsTime);
 				m_vLastStep = new Vector3d(m_tTransform.position.x - cOneAT.m_dtParties[m_sPartyID].m_fAbsX, 0, m_tTransform.position.z - cOneAT.m_dtParties[m_sPartyID].m_fAbsZ);
-				m_tTransform.position = new Vector3(cOneAT.m_dtParties[m_sPartyID].m_fAbsX, 0, cOneAT.m_dtParties[m_sPartyID].m_fAbsZ);
+				m_tTransform.position = new Vector3((float)cOneAT.m_dtParties[m_sPartyID].m_fAbsX, 0, (float)cOneAT.m_dtParties[m_sPartyID].m_fAbsZ);
 
 				// 角度補正
 				double	dAngle = 0;
@@ -2800,11 +2799,11 @@ namespace Ord.Client.Battle
 				}
 
 				// このフレームでパーティがやったこと
-				if (IsPlayer() == true && (cOneAT.m_dtParties[m_sPartyID].m_iTapStateRecv & (int)eTAPSTATE.FORCE_ROT) != 0) {
+				if (IsPlayer() == true && (cOneAT.m_dtParties[m_sPartyID].m_iTapStateRecv & (int)eTAPSTATEBIT.TAP_NPC) != 0) {
 				} else {
 					// A player step with FORCE_ROT set runs none of the tap, summon, skill or
 					// self-defeat actions below.
-					if (IsLocalPlayer() == true && (cOneAT.m_dtParties[m_sPartyID].m_iTapStateRecv & (int)eTAPSTATE.TAP_MARCH) != 0) {
+					if (IsLocalPlayer() == true && (cOneAT.m_dtParties[m_sPartyID].m_iTapStateRecv & (int)eTAPSTATEBIT.TAP_FLAG) != 0) {
 						m_fFlagRecvTime = Time.realtimeSinceStartup;
 					}
 					for (int iI=0; iI<m_pUnits.Length; iI++) {
@@ -3316,7 +3315,7 @@ namespace Ord.Client.Battle
 				// NPCs turn toward their target at 25 degrees per step, or at the circle speed
 				// when a forced goal is set. FORCE_ROT is always sent.
 				m_fLastSendDeg = CMath.AngleNormalize(CMath.ApproachAngle(dTargetDeg, m_fLastSendDeg, m_bForceTarget ? CGameParam.Instance.Party.CircularSpeedPerFC : 25));
-				iTapState |= (int)eTAPSTATE.FORCE_ROT;			// NPCは常に FORCE_ROT を送る
+				iTapState |= (int)eTAPSTATEBIT.TAP_NPC;			// NPCは常に FORCE_ROT を送る
 			} else if (CGameParam.Instance.Party.LerpAngleType == 0) {
 				m_fLastSendDeg = CMath.AngleNormalize(CMath.ApproachAngle(dTargetDeg, m_fLastSendDeg, CGameParam.Instance.Party.CircularSpeedPerFC));
 			} else {
@@ -3348,7 +3347,7 @@ namespace Ord.Client.Battle
 			// The warp is applied on the next ForwardPath2 through the WARP bit. The ray here only
 			// sets the target height.
 			m_vWarpTargetRot = m_fLastSendDeg = fRot;
-			m_iTapStateInput |= (int)eTAPSTATE.WARP;			// ワープ要求
+			m_iTapStateInput |= (int)eTAPSTATEBIT.TAP_INPUTWARP;			// ワープ要求
 			m_vVelocity = Vector3d.zero;
 			m_vLastStep = Vector3d.zero;
 			if (CalcYPos(m_vWarpTargetPos.x, m_vWarpTargetPos.z)) {
@@ -3432,7 +3431,7 @@ namespace Ord.Client.Battle
 			}
 			m_iForwardPath++;
 
-			if ((m_iTapStateInput & (int)eTAPSTATE.WARP) == 0) {
+			if ((m_iTapStateInput & (int)eTAPSTATEBIT.TAP_INPUTWARP) == 0) {
 				// ゲートキーパーが移動量を調整
 				m_vNowNaviPos = m_cPathMove.ForwardFCUpdate(NormalMoveSpeed());
 				if ( ! CMath.IsInfiniteZero(CMath.sqLengthXZ(m_cPathMove.LastMoveStep()))) {
@@ -3500,7 +3499,7 @@ namespace Ord.Client.Battle
 		{
 			bool bIsForward = false;
 
-			if ((m_iTapStateInput & (int)eTAPSTATE.WARP) == 0) {
+			if ((m_iTapStateInput & (int)eTAPSTATEBIT.TAP_INPUTWARP) == 0) {
 				Vector3d vAddVec = m_vVelocity + m_vNowColliderVector;
 				double dAddSq = CMath.sqLengthXZ(vAddVec);
 				if (CMath.IsInfiniteZero(dAddSq) == false) {
@@ -3520,8 +3519,8 @@ namespace Ord.Client.Battle
 				m_cPathMove.Warp(m_vWarpTargetPos, m_vWarpTargetRot);
 				bIsForward = true;
 				// WARP becomes WARP_NOW so the next send reports a warp that has just finished.
-				m_iTapStateInput &= ~(int)eTAPSTATE.WARP;			// ワープ命令を消す
-				m_iTapStateInput |= (int)eTAPSTATE.WARP_NOW;			// ワープ中命令を作る
+				m_iTapStateInput &= ~(int)eTAPSTATEBIT.TAP_INPUTWARP;			// ワープ命令を消す
+				m_iTapStateInput |= (int)eTAPSTATEBIT.TAP_WARP;			// ワープ中命令を作る
 			}
 
 			// 自分が描く（FrameWorkは全ての移動が終わってから書く）
@@ -4145,7 +4144,7 @@ namespace Ord.Client.Battle
 			} else {
 				m_vFlagPos = m_vTargetPos = vNaviPos;
 				m_bChangeFlag = true;
-				Tap((int)eTAPSTATE.TAP_MARCH);
+				Tap((int)eTAPSTATEBIT.TAP_FLAG);
 				m_fFlagSendTime = Time.realtimeSinceStartup;
 
 				if (!CDebugParam.Instance.NoDispPing)
@@ -4231,7 +4230,7 @@ namespace Ord.Client.Battle
 			}
 
 			if (GetFightingUnits() > 0) {
-				CRenderManager.Telop.SetRespawnTelop(false, string.Empty, eTEAMID.TEAM_RED, string.Empty, string.Empty, string.Empty, string.Empty);
+				CRenderManager.Telop.SetRespawnTelop(false, string.Empty, eTEAMID.EAST_TEAM, string.Empty, string.Empty, string.Empty, string.Empty);
 			}
 			bool		bShowMove = false;
 			bool		bTouchMove = false;
@@ -4294,7 +4293,7 @@ namespace Ord.Client.Battle
 			s_bIsBackToPortal = false;
 
 			// テロップOFF
-			CRenderManager.Telop.SetRespawnTelop(false, string.Empty, eTEAMID.TEAM_RED, string.Empty, string.Empty, string.Empty, string.Empty);
+			CRenderManager.Telop.SetRespawnTelop(false, string.Empty, eTEAMID.EAST_TEAM, string.Empty, string.Empty, string.Empty, string.Empty);
 		}
 
 		//**************************************************

@@ -2,9 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using Ord.Common;
 using Ord.Common.Enum;
-using Ord.Common.Log;
 using Ord.Client.Render.Effect;
-using Ord.Client.Basic;
 using Ord.Client.Menu;
 
 namespace Ord.Client.Battle {

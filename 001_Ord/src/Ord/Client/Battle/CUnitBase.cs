@@ -23,7 +23,8 @@ namespace Ord.Client.Battle {
         public MUnitVoiceMasterData m_cVoiceMasterData;
         public string[] m_pcVoiceData;
         public CUnitPotencial m_cPotencial;
-        public eRACE[] m_peRace = new eRACE[2];
+        public const int NUM_RACE = 2;
+        public eRACE[] m_peRace = new eRACE[NUM_RACE];
         private bool m_bIsLive;
         private bool m_bIsSummoned;
         private bool m_bSummonRequestedNow;
@@ -181,7 +182,7 @@ namespace Ord.Client.Battle {
             PreCalc();
             int iRaceIdx = 0;
             for(int iClear = 0; iClear < 2; iClear++) {
-                m_peRace[iClear] = eRACE.NOTHING;
+                m_peRace[iClear] = eRACE.NONE;
             }
             // Tribe bit (i-1) maps to race i. At most two bits may be set, because the race array
             // holds two and the assert checks that.
@@ -561,7 +562,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
         public override bool IsSkillAvailable() {
             if(m_cParentParty.IsNPC()) {
                 // フィールドと討伐ダンジョンと修練ダンジョンはNPC禁止がかかる
-                if(CMenuMan.Instance.BattleMode == eBATTLEMODE.WORLDBOSS || CMenuMan.Instance.BattleMode == eBATTLEMODE.EVENT || CMenuMan.Instance.BattleMode == eBATTLEMODE.TRAINING) {
+                if(CMenuMan.Instance.BattleMode == eBATTLEMODE.WORLD || CMenuMan.Instance.BattleMode == eBATTLEMODE.EVENT || CMenuMan.Instance.BattleMode == eBATTLEMODE.TRAINING) {
                     // In these modes a computer HP-damage skill is only allowed when the handicap
                     // permits skills.
                     if(CurSkillFactor(0).m_eCategory == eSKILLCATEGORY.HPDAMAGE || CurSkillFactor(1).m_eCategory == eSKILLCATEGORY.HPDAMAGE) {
@@ -1200,7 +1201,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
             if(cTarget != null && cTarget.IsUnit()) {
                 CUnitBase cTargetUnit = cTarget as CUnitBase;
                 for(int iClear = 0; iClear < 2; iClear++) {
-                    if(m_peRace[iClear] == eRACE.NOTHING) { continue; }
+                    if(m_peRace[iClear] == eRACE.NONE) { continue; }
                     // Each of this unit's non-empty race slots looks up the target's race at the
                     // same slot.
                     dVal += m_cPotencial.GetRaceKillerAttack(cTargetUnit.m_peRace[iClear]);
@@ -1412,7 +1413,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
                 CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.DEPLOY_PL, 7, (int)1);
             }
             for(int iIdx = 0; iIdx < 2; iIdx++) {
-                if(m_peRace[iIdx] != eRACE.NOTHING) {
+                if(m_peRace[iIdx] != eRACE.NONE) {
                     CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.UNITTRIBE, (int)m_peRace[iIdx], 1);
                 }
             }
@@ -1450,7 +1451,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
             }
             CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.KILLEDUNITTYPE, cTargetUnit.m_cUnitMasterData.Type, (int)1);
             for(int iIdx = 0; iIdx < 2; iIdx++) {
-                if(cTargetUnit.m_peRace[iIdx] != eRACE.NOTHING) {
+                if(cTargetUnit.m_peRace[iIdx] != eRACE.NONE) {
                     CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.KILLINGUNITTRIBE, (int)cTargetUnit.m_peRace[iIdx], (int)1);
                 }
             }
@@ -1745,7 +1746,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
                 m_iRenderUnitNo,
                 m_cParentParty.m_iPartyID, m_iUnitSeat, 1.0f,
                 m_tTransform.position, m_tTransform.rotation.eulerAngles.y,
-                m_cParentParty.IsAttackingAnim ? eUNITANIMATION.ATTACKSTART : eUNITANIMATION.RUN,
+                m_cParentParty.IsAttackingAnim ? eUNITANIMATION.ATTACK : eUNITANIMATION.MOVE,
                 1.0f, IsSummoned(), IsSelectedStone(),
                 m_cUnitMasterData, m_cUnitSkinData, string.Empty);
             m_bUpdateSprite = true;

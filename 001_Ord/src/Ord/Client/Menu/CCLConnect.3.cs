@@ -2,18 +2,13 @@ using System;
 using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
-using SmartMath;
 using UnityEngine;
 
 using Ord.Common.Enum;
-using Ord.Debug;
 using Ord.Common.Packet;
 using Ord.Client.Network;
 using Ord.Client.PlayerData;
-using Ord.Client.Sequence.Event;
 using Ord.Common;
-using Ord.Client.Menu.Category.GroupEntry;
-using Ord.Client.Menu.BattleMode.Event;
 
 namespace Ord.Client.Menu
 {
@@ -138,7 +133,7 @@ namespace Ord.Client.Menu
 		private IEnumerator CoGroupEntryProcess(int event_id, string group_pass, int group_status)
 		{
 			uint uiCoHandler = this.WaitCoroutinePush();
-			base.IsOnline = true;
+			this.IsOnline = true;
 			CCLConnect.Listener.SetOnline(true);
 			bool bError = false;
 			// Any non-OK result marks the whole process failed, starts a disconnect without
@@ -149,7 +144,7 @@ namespace Ord.Client.Menu
 					bError = true;
 					CLogMan.Log("network error in " + string.Format("{0}:{1}", base.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name));
 					base.StartCoroutine(this.CoDisconnectServer(null));
-					base.ErrorDisplay(eERROR_CATEGORY.eEC_NEEDRETRY, ei, eERROR_PROCESS_B.eEP_NTO_RESTART);
+					this.ErrorDisplay(eERROR_CATEGORY.eEC_NEEDRETRY, ei, eERROR_PROCESS_B.eEP_NTO_RESTART);
 				}
 			};
 			// These flags may still be set from an earlier group session; clearing them keeps an
@@ -159,16 +154,16 @@ namespace Ord.Client.Menu
 			m_bWaitRestart = false;
 			// Event handlers are registered before connecting so events that arrive during
 			// matching are not missed.
-			CCLConnect.Listener.SetEventAction(EventCode.EVENT_EVENTRESULT, new Action(this.Act_Recv_EventResult));
-			CCLConnect.Listener.SetEventAction(EventCode.EVENT_READYTOENTRY, new Action(this.Act_Recv_EventReadyToEntry));
-			CCLConnect.Listener.SetEventAction(EventCode.EVENT_NPC_ASSIGN, new Action(this.Act_Recv_EventNPCAssign));
-			CCLConnect.Listener.SetEventAction(EventCode.EVENT_INIT_POSITION, new Action(this.Act_Recv_EventSetInitialPosition));
-			CCLConnect.Listener.SetEventAction(EventCode.EVENT_FORCED_LEAVE, new Action(this.Act_Recv_EventForcedLeave));
-			CCLConnect.Listener.SetEventAction(EventCode.EVENT_EVSTAMP, new Action(this.Act_Recv_EventEvStamp));
-			CCLConnect.Listener.SetEventAction(EventCode.EVENT_EVEMOTION, new Action(this.Act_Recv_EventEvEmotion));
+			CCLConnect.Listener.SetEventAction(EventCode.EV_RESULT, new Action(this.Act_Recv_EventResult));
+			CCLConnect.Listener.SetEventAction(EventCode.EV_C2_CL_READY_TOENTRY, new Action(this.Act_Recv_EventReadyToEntry));
+			CCLConnect.Listener.SetEventAction(EventCode.EV_NPC_ASSIGN, new Action(this.Act_Recv_EventNPCAssign));
+			CCLConnect.Listener.SetEventAction(EventCode.EV_INIT_POS, new Action(this.Act_Recv_EventSetInitialPosition));
+			CCLConnect.Listener.SetEventAction(EventCode.EV_FORCED_LEAVE, new Action(this.Act_Recv_EventForcedLeave));
+			CCLConnect.Listener.SetEventAction(EventCode.EV_STAMP, new Action(this.Act_Recv_EventEvStamp));
+			CCLConnect.Listener.SetEventAction(EventCode.EV_EMOTION, new Action(this.Act_Recv_EventEvEmotion));
 			CLogMan.Log("Connecting to Ord.ControlCenter...");
-			uint uiCoWait = base.StartFixedCoroutine(this.CoConnectServer(this.ControlCenter_IPAddr_PortNo, this.m_sControlCenter_ServiceName, null));
-			while (base.IsWaitCoroutine(uiCoWait)) {
+			uint uiCoWait = this.StartFixedCoroutine(this.CoConnectServer(this.ControlCenter_IPAddr_PortNo, this.m_sControlCenter_ServiceName, null));
+			while (this.IsWaitCoroutine(uiCoWait)) {
 				yield return new WaitForFixedUpdate();
 			}
 			// bError can only be set by errorAction, and no request has run at this point, so this
@@ -178,8 +173,8 @@ namespace Ord.Client.Menu
 					CLogMan.Log("Connect Failed!");
 					ErrorDisplay(eERROR_CATEGORY.eEC_NEEDRETRY, eERROR_ISSUE_B.eEI_NW_CONNECT_FAILED, eERROR_PROCESS_B.eEP_NTO_RESTART);
 				} else {
-					uiCoWait = base.StartFixedCoroutine(this.CoSendRequest(() => CCLConnect.Listener.RequestGroupEntry(event_id, group_pass, group_status), errorAction, null));
-					while (base.IsWaitCoroutine(uiCoWait)) {
+					uiCoWait = this.StartFixedCoroutine(this.CoSendRequest(() => CCLConnect.Listener.RequestGroupEntry(event_id, group_pass, group_status), errorAction, null));
+					while (this.IsWaitCoroutine(uiCoWait)) {
 						yield return new WaitForFixedUpdate();
 					}
 					if (!bError) {
@@ -188,11 +183,11 @@ namespace Ord.Client.Menu
 						// For results that are not listed in this switch, bFinished stays false
 						// and the code goes on to the matching wait.
 						switch (groupNotify) {
-						case GROUP_NOTIFY.GROUP_CRERATE:
+						case GROUP_NOTIFY.GN_CREATE_SUCCESS:
 							CLogMan.Log("Group Create Complete!", eLOGCOLOR.b);
 							CMenuMan.Instance.CurrentSect.CallMethod("JoinGroupRoom", CCLConnect.Listener.GroupPassword);
 							break;
-						case GROUP_NOTIFY.GROUP_JOIN:
+						case GROUP_NOTIFY.GN_ENTRY_SUCCESS:
 							CLogMan.Log("Group Join Complete!", eLOGCOLOR.b);
 							CMenuMan.Instance.CurrentSect.CallMethod("JoinGroupRoom", CCLConnect.Listener.GroupPassword);
 							break;
@@ -206,12 +201,12 @@ namespace Ord.Client.Menu
 						case GROUP_NOTIFY.FAILURE_PASSWORD_NG:
 						case GROUP_NOTIFY.FAILURE_ALREADY_MATCHING:
 						case GROUP_NOTIFY.FAILURE_ALREADY_STARTED:
-						case GROUP_NOTIFY.FAILURE_ALREADY_MEMBER_MAX:
+						case GROUP_NOTIFY.GN_ERROR_OVER:
 						case GROUP_NOTIFY.FAILURE_UNAVAILABLE_EVENT:
 							// Failed entries disconnect first and wait for it, then show the error
 							// window with the entry result.
-							uiCoWait = base.StartFixedCoroutine(this.CoDisconnectServer(null));
-							while (base.IsWaitCoroutine(uiCoWait)) {
+							uiCoWait = this.StartFixedCoroutine(this.CoDisconnectServer(null));
+							while (this.IsWaitCoroutine(uiCoWait)) {
 								yield return new WaitForFixedUpdate();
 							}
 							CLogMan.Log("入室失敗", eLOGCOLOR.b);
@@ -224,10 +219,10 @@ namespace Ord.Client.Menu
 							bool bDoneMatchingEntry = false;
 							// Each pass handles one UI request at most, then yields; the loop ends
 							// when the server's ready-to-entry event arrives.
-							while (!CCLConnect.Listener.IsReceivedEvent(EventCode.EVENT_READYTOENTRY)) {
+							while (!CCLConnect.Listener.IsReceivedEvent(EventCode.EV_C2_CL_READY_TOENTRY)) {
 								if (!CCLConnect.Listener.Connected) {
 									CLogMan.Log("Connect Failed!");
-									base.ErrorDisplay(eERROR_CATEGORY.eEC_NEEDRETRY, eERROR_ISSUE_B.eEI_NW_CONNECT_FAILED, eERROR_PROCESS_B.eEP_NTO_RESTART);
+									this.ErrorDisplay(eERROR_CATEGORY.eEC_NEEDRETRY, eERROR_ISSUE_B.eEI_NW_CONNECT_FAILED, eERROR_PROCESS_B.eEP_NTO_RESTART);
 									bFinished = true;
 									break;
 								}
@@ -237,8 +232,8 @@ namespace Ord.Client.Menu
 								if (m_bDoGroupMatching && !bDoneMatchingEntry) {
 									CLogMan.Log("出撃!", eLOGCOLOR.b);
 									m_bDoGroupMatching = false;
-									uiCoWait = base.StartFixedCoroutine(this.CoSendRequest(() => CCLConnect.Listener.RequestMatching(event_id), errorAction, null));
-									while (base.IsWaitCoroutine(uiCoWait)) {
+									uiCoWait = this.StartFixedCoroutine(this.CoSendRequest(() => CCLConnect.Listener.RequestMatching(event_id), errorAction, null));
+									while (this.IsWaitCoroutine(uiCoWait)) {
 										yield return new WaitForFixedUpdate();
 									}
 									if (bError) {
@@ -252,12 +247,12 @@ namespace Ord.Client.Menu
 								// follow anyway.
 								if (m_bLeaveGroup) {
 									CLogMan.Log("退室!", eLOGCOLOR.b);
-									uiCoWait = base.StartFixedCoroutine(this.CoSendRequest(() => CCLConnect.Listener.RequestGroupCancel(), errorAction, null));
-									while (base.IsWaitCoroutine(uiCoWait)) {
+									uiCoWait = this.StartFixedCoroutine(this.CoSendRequest(() => CCLConnect.Listener.RequestGroupCancel(), errorAction, null));
+									while (this.IsWaitCoroutine(uiCoWait)) {
 										yield return new WaitForFixedUpdate();
 									}
-									uiCoWait = base.StartFixedCoroutine(this.CoDisconnectServer(null));
-									while (base.IsWaitCoroutine(uiCoWait)) {
+									uiCoWait = this.StartFixedCoroutine(this.CoDisconnectServer(null));
+									while (this.IsWaitCoroutine(uiCoWait)) {
 										yield return new WaitForFixedUpdate();
 									}
 									CMenuMan.Instance.CurrentSect.CallMethod("ReturnGroupMenu");
@@ -266,8 +261,8 @@ namespace Ord.Client.Menu
 								}
 								if (CCLConnect.Listener.GroupState == GROUP_NOTIFY.MATCHING_DISSOLUTION) {
 									CLogMan.Log("解散", eLOGCOLOR.b);
-									uiCoWait = base.StartFixedCoroutine(this.CoDisconnectServer(null));
-									while (base.IsWaitCoroutine(uiCoWait)) {
+									uiCoWait = this.StartFixedCoroutine(this.CoDisconnectServer(null));
+									while (this.IsWaitCoroutine(uiCoWait)) {
 										yield return new WaitForFixedUpdate();
 									}
 									CMenuMan.Instance.CurrentSect.CallMethod("OpenErrorWindow", CCLConnect.Listener.GroupState);
@@ -281,7 +276,7 @@ namespace Ord.Client.Menu
 								CLogMan.Log("Matching Check");
 								// The event state is reset so a later session does not treat this
 								// ready-to-entry event as already received.
-								CCLConnect.Listener.SetEventState(EventCode.EVENT_READYTOENTRY, EventState.NoInput);
+								CCLConnect.Listener.SetEventState(EventCode.EV_C2_CL_READY_TOENTRY, EventState.NoInput);
 								// FakeMatchingFail forces the failure path for debugging, even
 								// when matching completed.
 								if (!CCLConnect.Listener.MatchingComplete || CDebugParam.Instance.FakeMatchingFail) {
@@ -289,23 +284,23 @@ namespace Ord.Client.Menu
 								} else {
 									CLogMan.Log("Matching Complete!");
 									CLogMan.Log("Disconnecting from Ord.ControlCenter...");
-									uiCoWait = base.StartFixedCoroutine(this.CoDisconnectServer(null));
-									while (base.IsWaitCoroutine(uiCoWait)) {
+									uiCoWait = this.StartFixedCoroutine(this.CoDisconnectServer(null));
+									while (this.IsWaitCoroutine(uiCoWait)) {
 										yield return new WaitForFixedUpdate();
 									}
 									CLogMan.Log("Connecting to Ord.Server...");
 									CLogMan.Log("UserID = " + CCLConnect.Listener.LoginUserID);
-									uiCoWait = base.StartFixedCoroutine(this.CoConnectServer(CCLConnect.Listener.GameServerAddress, CCLConnect.Listener.GameServerName, null));
-									while (base.IsWaitCoroutine(uiCoWait)) {
+									uiCoWait = this.StartFixedCoroutine(this.CoConnectServer(CCLConnect.Listener.GameServerAddress, CCLConnect.Listener.GameServerName, null));
+									while (this.IsWaitCoroutine(uiCoWait)) {
 										yield return new WaitForFixedUpdate();
 									}
 									if (!CCLConnect.Listener.Connected) {
 										CLogMan.Log("Connect Failed!");
-										base.ErrorDisplay(eERROR_CATEGORY.eEC_NEEDRETRY, eERROR_ISSUE_B.eEI_NW_CONNECT_FAILED, eERROR_PROCESS_B.eEP_NTO_RESTART);
+										this.ErrorDisplay(eERROR_CATEGORY.eEC_NEEDRETRY, eERROR_ISSUE_B.eEI_NW_CONNECT_FAILED, eERROR_PROCESS_B.eEP_NTO_RESTART);
 									} else {
 										CLogMan.Log("Login...");
-										uiCoWait = base.StartFixedCoroutine(this.CoSendRequest(() => CCLConnect.Listener.RequestLogin(), errorAction, null));
-										while (base.IsWaitCoroutine(uiCoWait)) {
+										uiCoWait = this.StartFixedCoroutine(this.CoSendRequest(() => CCLConnect.Listener.RequestLogin(), errorAction, null));
+										while (this.IsWaitCoroutine(uiCoWait)) {
 											yield return new WaitForFixedUpdate();
 										}
 										if (!bError) {
@@ -325,8 +320,8 @@ namespace Ord.Client.Menu
 			this.WaitCoroutinePop(uiCoHandler);
 			// IsOnline is cleared only on failure; a group entry that reaches login and starts the
 			// field process leaves it set for the battle.
-			if (bError || !CCLConnect.Listener.Connected || base.IsNetworkError()) {
-				base.IsOnline = false;
+			if (bError || !CCLConnect.Listener.Connected || this.IsNetworkError()) {
+				this.IsOnline = false;
 			}
 			yield break;
 		}
@@ -354,7 +349,7 @@ namespace Ord.Client.Menu
 		private IEnumerator CoEntryProcess()
 		{
 			uint uiCoHandler = this.WaitCoroutinePush();
-			base.IsOnline = true;
+			this.IsOnline = true;
 			if (!CMenuMan.Instance.IsQuest() && !CDebugParam.Instance.OfflineGamerServer && CMenuMan.Instance.BattleMode != eBATTLEMODE.TRAINING) {
 				CCLConnect.Listener.SetOnline(true);
 			} else {
@@ -368,21 +363,21 @@ namespace Ord.Client.Menu
 				if (ei != eERROR_ISSUE_B.eEI_OK) {
 					bError = true;
 					ConsoleInput.AddText("network error in " + string.Format("{0}:{1}", base.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name));
-					base.ErrorReport(eERROR_CATEGORY.eEC_NEEDRETRY, ei, eERROR_PROCESS_B.eEP_NTO_RESTART);
+					this.ErrorReport(eERROR_CATEGORY.eEC_NEEDRETRY, ei, eERROR_PROCESS_B.eEP_NTO_RESTART);
 					CCLConnect.s_bRecvNetworkError = true;
 				}
 			};
 			m_bWaitRestart = false;
-			CCLConnect.Listener.SetEventAction(EventCode.EVENT_EVENTRESULT, new Action(this.Act_Recv_EventResult));
-			CCLConnect.Listener.SetEventAction(EventCode.EVENT_READYTOENTRY, new Action(this.Act_Recv_EventReadyToEntry));
-			CCLConnect.Listener.SetEventAction(EventCode.EVENT_NPC_ASSIGN, new Action(this.Act_Recv_EventNPCAssign));
-			CCLConnect.Listener.SetEventAction(EventCode.EVENT_INIT_POSITION, new Action(this.Act_Recv_EventSetInitialPosition));
-			CCLConnect.Listener.SetEventAction(EventCode.EVENT_FORCED_LEAVE, new Action(this.Act_Recv_EventForcedLeave));
-			CCLConnect.Listener.SetEventAction(EventCode.EVENT_EVSTAMP, new Action(this.Act_Recv_EventEvStamp));
-			CCLConnect.Listener.SetEventAction(EventCode.EVENT_EVEMOTION, new Action(this.Act_Recv_EventEvEmotion));
+			CCLConnect.Listener.SetEventAction(EventCode.EV_RESULT, new Action(this.Act_Recv_EventResult));
+			CCLConnect.Listener.SetEventAction(EventCode.EV_C2_CL_READY_TOENTRY, new Action(this.Act_Recv_EventReadyToEntry));
+			CCLConnect.Listener.SetEventAction(EventCode.EV_NPC_ASSIGN, new Action(this.Act_Recv_EventNPCAssign));
+			CCLConnect.Listener.SetEventAction(EventCode.EV_INIT_POS, new Action(this.Act_Recv_EventSetInitialPosition));
+			CCLConnect.Listener.SetEventAction(EventCode.EV_FORCED_LEAVE, new Action(this.Act_Recv_EventForcedLeave));
+			CCLConnect.Listener.SetEventAction(EventCode.EV_STAMP, new Action(this.Act_Recv_EventEvStamp));
+			CCLConnect.Listener.SetEventAction(EventCode.EV_EMOTION, new Action(this.Act_Recv_EventEvEmotion));
 			ConsoleInput.AddText("Connecting to Ord.PlayerDataServer...");
-			uint uiCoWait = base.StartFixedCoroutine(this.CoConnectServer(CCLConnect.Listener.PlayerDataServerAddress, this.m_sPlayerDataServer_ServiceName, null));
-			while (base.IsWaitCoroutine(uiCoWait)) {
+			uint uiCoWait = this.StartFixedCoroutine(this.CoConnectServer(CCLConnect.Listener.PlayerDataServerAddress, this.m_sPlayerDataServer_ServiceName, null));
+			while (this.IsWaitCoroutine(uiCoWait)) {
 				yield return new WaitForFixedUpdate();
 			}
 			if (!CCLConnect.Listener.Connected) {
@@ -391,9 +386,9 @@ namespace Ord.Client.Menu
 			} else {
 				// The tutorial progress update is sent only for PVE entries that are not from
 				// CSect_QuickBattle2, and only when the offline debug setting is off.
-				if (CMenuMan.Instance.NowSect != "CSect_QuickBattle2" && CMenuMan.Instance.BattleMode == eBATTLEMODE.PVE && !CDebugParam.Instance.OfflineGamerServer) {
-					uiCoWait = base.StartFixedCoroutine(this.CoTutorialProgressUpdate(44, null));
-					while (base.IsWaitCoroutine(uiCoWait)) {
+				if (CMenuMan.Instance.NowSect != "CSect_QuickBattle2" && CMenuMan.Instance.BattleMode == eBATTLEMODE.WORLD && !CDebugParam.Instance.OfflineGamerServer) {
+					uiCoWait = this.StartFixedCoroutine(this.CoTutorialProgressUpdate(44, null));
+					while (this.IsWaitCoroutine(uiCoWait)) {
 						yield return new WaitForFixedUpdate();
 					}
 				}
@@ -402,29 +397,29 @@ namespace Ord.Client.Menu
 					// Quick battle always uses event id 1 and ignores the selected event.
 					event_id = 1;
 				}
-				uiCoWait = base.StartFixedCoroutine(this.CoSendRequest(() => CCLConnect.Listener.RequestMatchingPoint(event_id), errorAction, null));
-				while (base.IsWaitCoroutine(uiCoWait)) {
+				uiCoWait = this.StartFixedCoroutine(this.CoSendRequest(() => CCLConnect.Listener.RequestMatchingPoint(event_id), errorAction, null));
+				while (this.IsWaitCoroutine(uiCoWait)) {
 					yield return new WaitForFixedUpdate();
 				}
 				bool bFinished = bError;
 				// The open list is fetched only when the listener is online, so offline modes skip
 				// this request.
 				if (!bFinished && CCLConnect.Listener.IsOnLine) {
-					uiCoWait = base.StartFixedCoroutine(this.CoSendRequest(() => CCLConnect.Listener.RequestEventBattleOpenList(), errorAction, null));
-					while (base.IsWaitCoroutine(uiCoWait)) {
+					uiCoWait = this.StartFixedCoroutine(this.CoSendRequest(() => CCLConnect.Listener.RequestEventBattleOpenList(), errorAction, null));
+					while (this.IsWaitCoroutine(uiCoWait)) {
 						yield return new WaitForFixedUpdate();
 					}
 					bFinished = bError;
 				}
 				if (!bFinished) {
 					ConsoleInput.AddText("Disconnecting from Ord.PlayerDataServer...");
-					uiCoWait = base.StartFixedCoroutine(this.CoDisconnectServer(null));
-					while (base.IsWaitCoroutine(uiCoWait)) {
+					uiCoWait = this.StartFixedCoroutine(this.CoDisconnectServer(null));
+					while (this.IsWaitCoroutine(uiCoWait)) {
 						yield return new WaitForFixedUpdate();
 					}
 					ConsoleInput.AddText("Connecting to Ord.ControlCenter...");
-					uiCoWait = base.StartFixedCoroutine(this.CoConnectServer(this.ControlCenter_IPAddr_PortNo, this.m_sControlCenter_ServiceName, null));
-					while (base.IsWaitCoroutine(uiCoWait)) {
+					uiCoWait = this.StartFixedCoroutine(this.CoConnectServer(this.ControlCenter_IPAddr_PortNo, this.m_sControlCenter_ServiceName, null));
+					while (this.IsWaitCoroutine(uiCoWait)) {
 						yield return new WaitForFixedUpdate();
 					}
 					if (!bError) {
@@ -434,16 +429,16 @@ namespace Ord.Client.Menu
 						} else {
 							// While a replay runs, matching is skipped and the game server
 							// connection follows straight away; login is skipped as well.
-							if (!base.IsReplaying()) {
+							if (!this.IsReplaying()) {
 								ConsoleInput.AddText("Matching...");
-								uiCoWait = base.StartFixedCoroutine(this.CoSendRequest(() => CCLConnect.Listener.RequestMatching(event_id), errorAction, null));
-								while (base.IsWaitCoroutine(uiCoWait)) {
+								uiCoWait = this.StartFixedCoroutine(this.CoSendRequest(() => CCLConnect.Listener.RequestMatching(event_id), errorAction, null));
+								while (this.IsWaitCoroutine(uiCoWait)) {
 									yield return new WaitForFixedUpdate();
 								}
 								bFinished = bError;
 								if (!bFinished) {
 									ConsoleInput.AddText("Wait Matching Completion...");
-									while (!CCLConnect.Listener.IsReceivedEvent(EventCode.EVENT_READYTOENTRY)) {
+									while (!CCLConnect.Listener.IsReceivedEvent(EventCode.EV_C2_CL_READY_TOENTRY)) {
 										if (!CCLConnect.Listener.Connected) {
 											ConsoleInput.AddText("Connect Failed!");
 											ErrorDisplay(eERROR_CATEGORY.eEC_NEEDRETRY, eERROR_ISSUE_B.eEI_NW_CONNECT_FAILED, eERROR_PROCESS_B.eEP_NTO_RESTART);
@@ -454,7 +449,7 @@ namespace Ord.Client.Menu
 									}
 								}
 								if (!bFinished) {
-									CCLConnect.Listener.SetEventState(EventCode.EVENT_READYTOENTRY, EventState.NoInput);
+									CCLConnect.Listener.SetEventState(EventCode.EV_C2_CL_READY_TOENTRY, EventState.NoInput);
 									if (!CCLConnect.Listener.MatchingComplete || CDebugParam.Instance.FakeMatchingFail) {
 										// A matching failure here goes to
 										// OnMatchingCompleteFailed, not to errorAction, so bError
@@ -468,14 +463,14 @@ namespace Ord.Client.Menu
 							}
 							if (!bFinished) {
 								ConsoleInput.AddText("Disconnecting from Ord.ControlCenter...");
-								uiCoWait = base.StartFixedCoroutine(this.CoDisconnectServer(null));
-								while (base.IsWaitCoroutine(uiCoWait)) {
+								uiCoWait = this.StartFixedCoroutine(this.CoDisconnectServer(null));
+								while (this.IsWaitCoroutine(uiCoWait)) {
 									yield return new WaitForFixedUpdate();
 								}
 								ConsoleInput.AddText("Connecting to Ord.Server...");
 								ConsoleInput.AddText("UserID = " + CCLConnect.Listener.LoginUserID);
-								uiCoWait = base.StartFixedCoroutine(this.CoConnectServer(CCLConnect.Listener.GameServerAddress, CCLConnect.Listener.GameServerName, null));
-								while (base.IsWaitCoroutine(uiCoWait)) {
+								uiCoWait = this.StartFixedCoroutine(this.CoConnectServer(CCLConnect.Listener.GameServerAddress, CCLConnect.Listener.GameServerName, null));
+								while (this.IsWaitCoroutine(uiCoWait)) {
 									yield return new WaitForFixedUpdate();
 								}
 								if (!CCLConnect.Listener.Connected) {
@@ -483,9 +478,9 @@ namespace Ord.Client.Menu
 									ErrorDisplay(eERROR_CATEGORY.eEC_NEEDRETRY, eERROR_ISSUE_B.eEI_NW_CONNECT_FAILED, eERROR_PROCESS_B.eEP_NTO_RESTART);
 								} else {
 									ConsoleInput.AddText("Login...");
-									if (!base.IsReplaying()) {
-										uiCoWait = base.StartFixedCoroutine(this.CoSendRequest(() => CCLConnect.Listener.RequestLogin(), errorAction, null));
-										while (base.IsWaitCoroutine(uiCoWait)) {
+									if (!this.IsReplaying()) {
+										uiCoWait = this.StartFixedCoroutine(this.CoSendRequest(() => CCLConnect.Listener.RequestLogin(), errorAction, null));
+										while (this.IsWaitCoroutine(uiCoWait)) {
 											yield return new WaitForFixedUpdate();
 										}
 										bFinished = bError;
@@ -502,8 +497,8 @@ namespace Ord.Client.Menu
 			this.WaitCoroutinePop(uiCoHandler);
 			// IsOnline is cleared on any error, lost connection or reported network error; a
 			// successful entry keeps it set.
-			if (bError || !CCLConnect.Listener.Connected || base.IsNetworkError()) {
-				base.IsOnline = false;
+			if (bError || !CCLConnect.Listener.Connected || this.IsNetworkError()) {
+				this.IsOnline = false;
 			}
 			yield break;
 		}

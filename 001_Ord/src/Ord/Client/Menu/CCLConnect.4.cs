@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Ord.Client.Battle;
-using Ord.Client.Menu.Talk;
 using Ord.Client.Network;
 using Ord.Client.PlayerData;
 using Ord.Client.Sound;
@@ -254,7 +253,7 @@ namespace Ord.Client.Menu
                 // catch-up.
                 switch (Listener.FieldState)
                 {
-                    case FieldState.FREE:
+                    case FieldState.WAIT:
                         ConsoleInput.AddText("Field is Free!");
 
                         if (!Instance.IsReplaying())
@@ -266,7 +265,7 @@ namespace Ord.Client.Menu
                         s_bInputSafety = true;
                         break;
 
-                    case FieldState.FORWARD:
+                    case FieldState.GAME:
                         ConsoleInput.AddText("Fast-forwarding...");
 
                         if (!Instance.IsReplaying())
@@ -357,7 +356,7 @@ namespace Ord.Client.Menu
                 ConsoleInput.AddText("Wait for game start...");
                 // The field state is polled about every 30 fixed frames until the match leaves
                 // FREE. The poll stops without a result screen if m_bInGame goes false.
-                while (Listener.FieldState == FieldState.FREE)
+                while (Listener.FieldState == FieldState.WAIT)
                 {
                     for (int i = 0; i < 30; i++) yield return new WaitForFixedUpdate();
                     if (!m_bInGame)
@@ -477,7 +476,7 @@ namespace Ord.Client.Menu
             {
                 result = new GAME_RESULT()
                 {
-                    VictoryTeam = eTEAMID.NON_TEAM
+                    VictoryTeam = eTEAMID.NULL_TEAM
                 };
             }
             else
@@ -506,7 +505,7 @@ namespace Ord.Client.Menu
 
             // The server's Result event is awaited with no timeout. Only a lost connection breaks
             // the wait.
-            while (!Listener.IsReceivedEvent(EventCode.Result))
+            while (!Listener.IsReceivedEvent(EventCode.EV_RESULT))
             {
                 if (!Listener.Connected)
                 {
@@ -521,7 +520,7 @@ namespace Ord.Client.Menu
             }
             // The event is reset at once, so the next round waits for a fresh Result event instead
             // of seeing this one.
-            Listener.SetEventState(EventCode.Result, EventState.NoInput);
+            Listener.SetEventState(EventCode.EV_RESULT, EventState.NoInput);
 
             ConsoleInput.AddText("Join Team      - " + Listener.JoinTeamID);
             ConsoleInput.AddText("Victory Team   - " + Listener.GameResult.VictoryTeam);
@@ -551,7 +550,7 @@ namespace Ord.Client.Menu
 
             {
                 //チュートリアル進行状態更新
-                if (!skip && CMenuMan.Instance.BattleMode == eBATTLEMODE.TUTORIAL && !CDebugParam.Instance.OfflineGamerServer)
+                if (!skip && CMenuMan.Instance.BattleMode == eBATTLEMODE.WORLD && !CDebugParam.Instance.OfflineGamerServer)
                 {
                     // Tutorial state 74 or above with the challenge goal reached takes priority
                     // over the rank check. Only one progress update is sent per result.
@@ -572,7 +571,7 @@ namespace Ord.Client.Menu
 
             // The state is polled about every 10 fixed frames until the server leaves FORWARD and
             // RESULT. A disconnect ends the process without the leave or restart step.
-            while (Listener.FieldState == FieldState.FORWARD || Listener.FieldState == FieldState.RESULT)
+            while (Listener.FieldState == FieldState.GAME || Listener.FieldState == FieldState.RESULT)
             {
                 uiCoWait = StartFixedCoroutine(CoSendRequest(Listener.RequestFieldState));
                 while (IsWaitCoroutine(uiCoWait)) yield return new WaitForFixedUpdate();

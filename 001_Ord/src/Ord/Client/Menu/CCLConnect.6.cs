@@ -134,7 +134,7 @@ namespace Ord.Client.Menu
             {
                 issue = ei;
             };
-            uint uiCoWait = base.StartFixedCoroutine(this.CoConnectServer(serverAddress, serverName, listener));
+            uint uiCoWait = this.StartFixedCoroutine(this.CoConnectServer(serverAddress, serverName, listener));
             while (this.IsWaitCoroutine(uiCoWait))
             {
                 yield return new WaitForFixedUpdate();
@@ -165,7 +165,7 @@ namespace Ord.Client.Menu
                     {
                         // The server is disconnected before delSuccess runs, so success handlers
                         // read results the listener has already stored rather than live replies.
-                        uiCoWait = base.StartFixedCoroutine(this.CoDisconnectServer(listener));
+                        uiCoWait = this.StartFixedCoroutine(this.CoDisconnectServer(listener));
                         while (this.IsWaitCoroutine(uiCoWait))
                         {
                             yield return new WaitForFixedUpdate();
@@ -181,7 +181,7 @@ namespace Ord.Client.Menu
                     // runs as is. A null entry, or one with neither, is skipped.
                     if ((request != null) && (request.func != null))
                     {
-                        uiCoWait = base.StartFixedCoroutine(this.CoSendRequest(request.func, errorAction, listener));
+                        uiCoWait = this.StartFixedCoroutine(this.CoSendRequest(request.func, errorAction, listener));
                         while (this.IsWaitCoroutine(uiCoWait))
                         {
                             yield return new WaitForFixedUpdate();
@@ -192,7 +192,7 @@ namespace Ord.Client.Menu
                         if (issue != 0)
                         {
                             this.m_bConnectError = true;
-                            uiCoWait = base.StartFixedCoroutine(this.CoDisconnectServer(listener));
+                            uiCoWait = this.StartFixedCoroutine(this.CoDisconnectServer(listener));
                             while (this.IsWaitCoroutine(uiCoWait))
                             {
                                 yield return new WaitForFixedUpdate();
@@ -217,7 +217,7 @@ namespace Ord.Client.Menu
                         // A nested coroutine may set m_bConnectError itself; only entries flagged
                         // bErrorBreak stop the sequence on it. This exit skips the disconnect
                         // step.
-                        uiCoWait = base.StartFixedCoroutine(request.coroutine);
+                        uiCoWait = this.StartFixedCoroutine(request.coroutine);
                         while (this.IsWaitCoroutine(uiCoWait))
                         {
                             yield return new WaitForFixedUpdate();
@@ -250,7 +250,7 @@ namespace Ord.Client.Menu
             this.m_bConnectError = false;
             foreach (IEnumerator coroutine in connectAndRequest)
             {
-                uint uiCoWait = base.StartFixedCoroutine(coroutine);
+                uint uiCoWait = this.StartFixedCoroutine(coroutine);
                 while (this.IsWaitCoroutine(uiCoWait))
                 {
                     yield return new WaitForFixedUpdate();
@@ -483,7 +483,7 @@ namespace Ord.Client.Menu
                         issue = eERROR_ISSUE_B.ISSUE_EV_FORCED_LEAVE_REQEST_TIMEOUT;
                         break;
 
-                    case eFORCELEAVE_CAUSE.FORCE_CLOSE:
+                    case eFORCELEAVE_CAUSE.CLOSE:
                         issue = eERROR_ISSUE_B.ISSUE_EV_FORCED_LEAVE_FORCE_CLOSE;
                         break;
                 }
@@ -523,7 +523,7 @@ namespace Ord.Client.Menu
             ConsoleInput.AddText("Start GameLoop & AbsTime...");
             CMapMan.AddLog(string.Format("Start AT Loop", new object[0]));
             // Clock advance does not begin until the field leaves START or the battle ends.
-            while ((Listener.FieldState == FieldState.START) && this.m_bInGame)
+            while ((Listener.FieldState == FieldState.WAIT) && this.m_bInGame)
             {
                 yield return new WaitForFixedUpdate();
             }
@@ -540,7 +540,7 @@ namespace Ord.Client.Menu
                     // Normal step of about 1/30 s. Joining the field is allowed only at normal
                     // speed, so a client that is catching up cannot join early.
                     CFixTime.FixedDeltaTime = 0.033332999795675278;
-                    if (((Listener.FieldState == FieldState.FINAL) || ((Listener.FieldState == FieldState.PREPARE) && (Listener.HaveFC >= 0))) && ((CDebugParam.Instance.FakeJoinAT <= 0) || (CDebugParam.Instance.FakeJoinAT <= CFixTime.AbsTime)))
+                    if (((Listener.FieldState == FieldState.GAME) || ((Listener.FieldState == FieldState.WAIT) && (Listener.HaveFC >= 0))) && ((CDebugParam.Instance.FakeJoinAT <= 0) || (CDebugParam.Instance.FakeJoinAT <= CFixTime.AbsTime)))
                     {
                         s_bCanJoinField = true;
                     }
@@ -612,7 +612,7 @@ namespace Ord.Client.Menu
             {
                 // Only one newest-update request is in flight at a time; further ticks are skipped
                 // until the pending reply has been read.
-                if (Listener.IsNoRequestedResponse(PacketCode.EV_C2_NEWEST_UPDATE_INFO))
+                if (Listener.IsNoRequestedResponse(PacketCode.PC_NEWEST_UPDATE))
                 {
                     base.StartCoroutine(this.CoSendRequest(new Func<PacketCode>(Listener.RequestNewestUpdate), (Action) null, null));
                 }

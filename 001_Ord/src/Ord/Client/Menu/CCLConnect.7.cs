@@ -4,7 +4,6 @@ using System.IO;
 using System.Collections;
 using System.Collections.Generic;
 using Ord;
-using Ord.Assets;
 using Ord.Common;
 using Ord.Common.Enum;
 using Ord.Common.Packet;
@@ -13,15 +12,9 @@ using Ord.Client;
 using Ord.Client.Battle;
 using Ord.Client.Network;
 using Ord.Client.PlayerData;
-using Ord.Client.Grphx;
-using Ord.Client.SoundPlay;
 using Ord.Client.Render;
 using Ord.Client.Render.UI.SystemPanel;
-using Ord.Client.Render.UI.BattlePanel;
-using Ord.Client.Render.UI.GamePanel;
-using Ord.Client.Render.UI.MenuPanel;
 using System.Linq;
-using Ord.Client.Render.UI.Common;
 
 namespace Ord.Client.Menu
 {
@@ -511,7 +504,7 @@ namespace Ord.Client.Menu
 	{
 		#region CONNECT LOGIN
 
-		public IEnumerator CoPreLogin (string garnorex_id, int region, string fb_id, string invite_id, string invite_fbid)
+		public IEnumerator CoConnectStartProcess (string garnorex_id, int region, string fb_id, string invite_id, string invite_fbid)
 		{
 			uint uiCoHandler = WaitCoroutinePush ();
 			IsOnline = true;
@@ -655,8 +648,8 @@ namespace Ord.Client.Menu
 					} else {
 						m_cAchievementData.SetPacket (CCLConnect.Listener.AchievementData);
 						//------------
-						if ((CStartUp.Instance != null && (CStartUp.Instance.m_bFaceBookLogin || CGarnorexIDAuthentication.Instance.m_cAuth.authFrom != CGarnorexIDAuthentication.AUTH_FROM.EAF_OTHER))) {
-							uint uiCo14 = StartFixedCoroutine (CoSendRequest (CCLConnect.Listener.RequestUpdateStorebox, Callback_FromServer));
+						if ((CStartUp.Instance != null && (CStartUp.Instance.m_bFaceBookLogin || CGarnorexIDAuthentication.Instance.m_cAuth.authFrom != com.garnorex.auth.AuthenticationFrom.Mobile))) {
+							uint uiCo14 = StartFixedCoroutine (CoSendRequest (() => CCLConnect.Listener.RequestUpdateStorebox (), Callback_FromServer));
 							while (IsWaitCoroutine (uiCo14)) {
 								yield return new WaitForFixedUpdate ();
 							}

@@ -5,7 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-using Garnorex.Resources.Asset;
 using Ord.Common;
 using Ord.Common.CraftTree;
 using Ord.Common.Enum;
@@ -13,11 +12,9 @@ using Ord.Client.Common;
 using Ord.Client.PlayerData;
 using Ord.Client.Render;
 using Ord.Client.Render.UI.MenuParts;
-using Ord.Client.Render.UI.Sound;
 using Ord.Client.Sound;
 using Ord.Client.Render.UI.ShareParts;
 
-using NetProtocol;
 
 namespace Ord.Client.Menu
 {
@@ -521,7 +518,7 @@ namespace Ord.Client.Menu
 
 			// The performance setup is stepped by hand, one frame per step, so m_bConnect stays
 			// true until it has finished.
-			IEnumerator coInitMakeUnitPerf = coInitMakeUnitPerformance(CCLConnect.Listener.ResultOfCraftUnit.unit_list_id);
+			IEnumerator coInitMakeUnitPerf = coMakePerformance(CCLConnect.Listener.ResultOfCraftUnit.unit_list_id, null, null);
 			while(coInitMakeUnitPerf.MoveNext())
 			{
 				yield return null;
@@ -747,16 +744,16 @@ namespace Ord.Client.Menu
 			string rar = string.Empty;
 			switch (rarity)
 			{
-				case eRARITY.C:
+				case eRARITY.COMMON:
 					rar = "C";
 					break;
-				case eRARITY.UC:
+				case eRARITY.UNCOMMON:
 					rar = "UC";
 					break;
-				case eRARITY.R:
+				case eRARITY.RARE:
 					rar = "R";
 					break;
-				case eRARITY.SR:
+				case eRARITY.SUPER_RARE:
 					rar = "SR";
 					break;
 				// Any rarity not listed above is shown with the SR frames.
@@ -769,7 +766,7 @@ namespace Ord.Client.Menu
 		//ポップアップでレア説明していいかをチェック
 		bool IsNewRareUnit(eRARITY rarity, bool bNewUnit)
 		{
-			return (bNewUnit && rarity == eRARITY.SR);
+			return (bNewUnit && rarity == eRARITY.SUPER_RARE);
 		}
 		//フレーム変える
 		void ChangeFrameMakeUnit(Transform tDetail,Transform tFlush,eUNIT_TYPE type,string strRarity,UITexture uiTex)

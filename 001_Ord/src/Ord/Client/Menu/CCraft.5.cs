@@ -614,7 +614,7 @@ namespace Ord.Client.Menu
 
 		private void StartPlaymakerFSM(string path)
 		{
-			Ord.Client.Menu.CTutorial.Instance.StartPlaymakerFSM(path, null, true, true);
+			CTutorial.Instance.StartPlaymakerFSM(path, null, true, true);
 			// Marks help as open. Colliders disabled above are not re-enabled here.
 			this.m_bHelpMode = true;
 		}
@@ -745,7 +745,7 @@ namespace Ord.Client.Menu
 			if (obj == null)
 			{
 				this.m_bInitFalse = true;
-				CLogMan.Log("取得失敗", null, 0);
+				CLogMan.Log("取得失敗");
 			}
 			Ord.Client.Menu.CCraft.s_texCardBase = (UnityEngine.Texture2D)obj;
 		}
@@ -755,7 +755,7 @@ namespace Ord.Client.Menu
 			if (obj == null)
 			{
 				this.m_bInitFalse = true;
-				CLogMan.Log("取得失敗", null, 0);
+				CLogMan.Log("取得失敗");
 				return;
 			}
 			// The material slot is chosen by a substring of the asset name. A name matching none
@@ -779,7 +779,7 @@ namespace Ord.Client.Menu
 			if (obj == null)
 			{
 				this.m_bInitFalse = true;
-				CLogMan.Log("取得失敗", null, 0);
+				CLogMan.Log("取得失敗");
 				return;
 			}
 			// Duplicate names are skipped, so the count reaches the expected total only once every
@@ -806,7 +806,7 @@ namespace Ord.Client.Menu
 				// leaving the section unstarted.
 				if (UnityEngine.Time.time - NowTime >= 10f)
 				{
-					CLogMan.Log("時間切れ", null, 0);
+					CLogMan.Log("時間切れ");
 					this.m_bInitFalse = true;
 					yield break;
 				}
@@ -877,7 +877,7 @@ namespace Ord.Client.Menu
 			// The cache is full and the name is new, so the least recently viewed entry in slot 9
 			// has its asset bundle unloaded before everything shifts down one slot. The hard-coded
 			// 9 means this step assumes the array holds exactly ten names.
-			Ord.Client.Menu.CAssetBundleManager.Instance.Unload(Ord.Client.Menu.CCraft.s_arysDetailsTex[9], true);
+			CAssetBundleManager.Instance.Unload(Ord.Client.Menu.CCraft.s_arysDetailsTex[9], true);
 			for (int k = 9; k > 0; k--)
 			{
 				Ord.Client.Menu.CCraft.s_arysDetailsTex[k] = Ord.Client.Menu.CCraft.s_arysDetailsTex[k - 1];

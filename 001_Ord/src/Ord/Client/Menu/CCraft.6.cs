@@ -3,11 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using Ord.Common;
 using Ord.Common.Enum;
-using Ord.Common.OrdLocalize;
 using Ord.Client.Sound;
 using Ord.Client.PlayerData;
-using Ord.Common.FileIO;
-using Ord.Common.Amf3;
 using Ord.Common.CraftTree;
 using Enum = System.Enum;
 
@@ -239,7 +236,7 @@ namespace Ord.Client.Menu
 					Debug.Log("No = " + (iCraftTreeNo + 2));
 				}
 
-				if((CDebugParam.Instance.Tutorial.TutorialOn == false && CDebugParam.Instance.AccessPoint != CDebugParam.eAccessPoint.NONE)
+				if((CDebugParam.Instance.Tutorial.TutorialOn == false && CDebugParam.Instance.AccessPoint != eACCESSPOINT.LOCAL)
 					|| NodeInfo.Unlock_victory_count_num <= CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.LT_MATCH, IAN_NO))
 				{
 					bUnLock = true;

@@ -2,15 +2,12 @@ using Ord;
 using Ord.Client;
 using Ord.Client.Common;
 using Ord.Client.Menu;
-using Ord.Client.Menu.CmdInput;
 using Ord.Client.PlayerData;
 using Ord.Client.Render;
 using Ord.Client.Render.UI;
 using Ord.Client.Render.UI.MenuParts;
 using Ord.Client.Render.UI.SharePanel;
-using Ord.Client.Render.UI.SupportIcon;
 using Ord.Client.Render.UI.SystemPanel;
-using Ord.Client.Scene;
 using Ord.Client.Sound;
 using Ord.Common;
 using Ord.Common.Enum;
@@ -18,10 +15,12 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityStandardAssets.ImageEffects;
 using Object = UnityEngine.Object;
 
 namespace Ord.Client.Menu
 {
+    using Component = UnityEngine.Component;
     public class CHomeTown : MonoBehaviour
     {
         [HideInInspector]
@@ -2063,7 +2062,7 @@ namespace Ord.Client.Menu
             {
                 return;
             }
-            string leftTimeStringTimely = CRenderDef.GetLeftTimeStringTimely();
+            string leftTimeStringTimely = CRenderDef.GetLeftTimeStringTimely(CLeftTimeMan.Instance.LeftTimes[CLeftTimeMan.TIME_CATEGORY.BONUS_TIME].isEnded);
             ((Component)m_oUI_HomeTown.transform.FindChild("UI_NamePlate_Gate/BonusTime").FindChild("Bonus_Clock")).GetComponent<UILabel>().text = leftTimeStringTimely;
             if (CLeftTimeMan.Instance.LeftTimes[CLeftTimeMan.TIME_CATEGORY.BONUS_TIME].isEnded)
             {

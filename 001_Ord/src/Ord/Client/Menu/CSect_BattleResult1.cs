@@ -135,7 +135,7 @@ namespace Ord.Client.Menu {
 		private void SetScoreData() {
 			if( CMenuMan.Instance.BattleMode != eBATTLEMODE.TRAINING ) {
 				switch( CCLConnect.Listener.FieldMode ) {
-				case FieldMode.GROUP:
+				case FieldMode.GodRank:
 					int RankP = CCLConnect.Listener.GameResult.RankPoint;
 					// Negative rank points are clamped to 0, so a loss never lowers the stored
 					// total; for example -5 adds 0 and 12 adds 12.
@@ -143,10 +143,10 @@ namespace Ord.Client.Menu {
 					int RankPoint = CCLConnect.Instance.ScoreData.GetScore( eREFER_CATEGORY.RANKING, 36 );
 					CCLConnect.Instance.ScoreData.SetScore( eREFER_CATEGORY.RANKING, 36, RankP + RankPoint );
 					break;
-				case FieldMode.EVENT:
-				case FieldMode.GROUP_EVENT:
+				case FieldMode.BestPoint3:
+				case FieldMode.BestPoint5:
 					break;
-				case FieldMode.COMMON:
+				case FieldMode.GodLevel:
 				default:
 
 					int GodLevel = CCLConnect.Instance.ScoreData.GetScore( eREFER_CATEGORY.RANKING, 41 );
@@ -199,10 +199,10 @@ namespace Ord.Client.Menu {
 		private void SetSNSData() {
 			if( CMenuMan.Instance.BattleMode != eBATTLEMODE.TRAINING ) {
 				switch( CCLConnect.Listener.FieldMode ) {
-				case FieldMode.GROUP:
-				case FieldMode.GROUP_EVENT:
+				case FieldMode.GodRank:
+				case FieldMode.BestPoint5:
 					break;
-				case FieldMode.EVENT:
+				case FieldMode.BestPoint3:
 					// Event battles report points and result but no rank and make no social post.
 					CLobiRecController.Instance.Meta.SetBattlePoint( CCLConnect.Listener.GameResult.BattlePoint );
 
@@ -216,7 +216,7 @@ namespace Ord.Client.Menu {
 						CLobiRecController.Instance.Meta.SetBattleResult( eBattleResult.DEFEAT );
 					}
 					break;
-				case FieldMode.COMMON:
+				case FieldMode.GodLevel:
 				default:
 					CLobiRecController.Instance.Meta.SetBattlePoint( CCLConnect.Listener.GameResult.BattlePoint );
 					CLobiRecController.Instance.Meta.SetResultRank( CBattleResultManager.Instance.m_PlayerRank );

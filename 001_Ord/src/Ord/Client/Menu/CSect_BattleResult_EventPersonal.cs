@@ -12,7 +12,6 @@ namespace Ord.Client.Menu
 	using Ord.Client.Render;
 	using Ord.Client.Render.Header;
 	using Ord.Client.Render.UI.ShareParts;
-	using Ord.Client.Scene.Connect;
 	using Ord.Client.Sound;
 	using Ord.Common;
 	using Ord.Common.Enum;
@@ -78,7 +77,7 @@ namespace Ord.Client.Menu
 
 				CBattleResultManager.Instance.SetEventPersonalResultData(
 					CCLConnect.Listener.JoinTeamID == CCLConnect.Listener.GameResult.VictoryTeam,
-					CCLConnect.Listener.GameResult.VictoryType == eVICTORY_TYPE.CONCEDE,
+					CCLConnect.Listener.GameResult.VictoryType == eVICTORY_TYPE.PERFECT,
 					CCLConnect.Listener.GameResult.BattlePoint,
 					CCLConnect.Listener.GameResult.EventPoint,
 					CCLConnect.Listener.GameResult.LastBestPoint1,

@@ -90,20 +90,20 @@ namespace Ord.Client.Menu {
 				// Training goes to its own screen whatever the field mode.
 				CMenuMan.Instance.ChangeSect( "CSect_BattleResult_TrainingPersonal" );
 				break;
-			case eBATTLEMODE.BATTLE:
-			case eBATTLEMODE.QUEST:
+			case eBATTLEMODE.WORLD:
+			case eBATTLEMODE.SINGLE:
 			default:
 				// Field mode picks the personal result screen; unknown modes fall back to the
 				// common one.
 				switch( CCLConnect.Listener.FieldMode ) {
-				case FieldMode.EVENT:
-				case FieldMode.GROUP_EVENT:
+				case FieldMode.BestPoint3:
+				case FieldMode.BestPoint5:
 					CMenuMan.Instance.ChangeSect( "CSect_BattleResult_EventPersonal" );
 					break;
-				case FieldMode.GROUP:
+				case FieldMode.GodRank:
 					CMenuMan.Instance.ChangeSect( "CSect_BattleResult_WorldPersonal_GodRank" );
 					break;
-				case FieldMode.COMMON:
+				case FieldMode.GodLevel:
 				default:
 					CMenuMan.Instance.ChangeSect( "CSect_BattleResult_WorldPersonal_GodLevel" );
 					break;

@@ -6,19 +6,15 @@ namespace Ord.Client.Menu
 	using UnityEngine.Purchasing;
 
 	using Ord.Client.Battle;
-	using Ord.Client.Battle.Camera;
 	using Ord.Client.Common;
 	using Ord.Client.Render;
 	using Ord.Client.Render.Header;
-	using Ord.Client.Render.Header.Notice;
 	using Ord.Client.Render.UI.ShareParts;
 	using Ord.Client.Render.UI.SharePanel;
-	using Ord.Client.Scene.Connect;
 	using Ord.Client.Sound;
 
 	using Ord.Common;
 	using Ord.Common.Enum;
-	using Ord.Json;
 
 	using System;
 
@@ -67,7 +63,7 @@ namespace Ord.Client.Menu
 				// the result's victory team, and a concede is passed separately.
 				CBattleResultManager.Instance.SetPersonalGodLevelResultData(
 					CCLConnect.Listener.JoinTeamID == CCLConnect.Listener.GameResult.VictoryTeam,
-					CCLConnect.Listener.GameResult.VictoryType == eVICTORY_TYPE.CONCEDE,
+					CCLConnect.Listener.GameResult.VictoryType == eVICTORY_TYPE.PERFECT,
 					CCLConnect.Listener.GameResult.BattlePoint,
 					CCLConnect.Listener.GameResult.LastLevel,
 					CCLConnect.Listener.GameResult.Level,

@@ -2,7 +2,6 @@ namespace Ord.Client.Menu
 {
 	using HutongGames.PlayMaker;
 
-	using MyLobiLib;
 
 	using System;
 	using System.Collections;
@@ -14,8 +13,6 @@ namespace Ord.Client.Menu
 	using Ord.Client.Render;
 	using Ord.Client.Render.Header;
 	using Ord.Client.Render.UI.ShareParts;
-	using Ord.Client.Scene;
-	using Ord.Client.Scene.Connect;
 	using Ord.Client.Sound;
 	using Ord.Common;
 	using Ord.Common.Enum;
@@ -62,7 +59,7 @@ namespace Ord.Client.Menu
 					// gives 20; the rank-up threshold comes from the previous rank's master row.
 					CBattleResultManager.Instance.SetPersonalGodRankResultData(
 						CCLConnect.Listener.JoinTeamID == CCLConnect.Listener.GameResult.VictoryTeam,
-						CCLConnect.Listener.GameResult.VictoryType == eVICTORY_TYPE.CONCEDE,
+						CCLConnect.Listener.GameResult.VictoryType == eVICTORY_TYPE.PERFECT,
 						CCLConnect.Listener.GameResult.BattlePoint,
 						CCLConnect.Listener.GameResult.RankPoint - CCLConnect.Listener.GameResult.LastRankPoint,
 						( eGOD_RANK_NAME )CCLConnect.Listener.GameResult.LastGodRank,

@@ -85,7 +85,7 @@ namespace Ord.Client.Menu
             }
             switch (_buttonType)
             {
-                case CUIPurchaseGachaButton.ButtonType.GodPower:
+                case CUIPurchaseGachaButton.ButtonType.Normal:
                     {
                         int myMoney = CPurchaseItemStorePackUtil.GetMyMoney();
                         // A campaign price of zero means no campaign, so the normal price applies.
@@ -103,7 +103,7 @@ namespace Ord.Client.Menu
                             this.ChangeCollider(false);
                             string title = _packData.name;
                             string msg = string.Empty;
-                            if (_buttonType == CUIPurchaseGachaButton.ButtonType.GodPower)
+                            if (_buttonType == CUIPurchaseGachaButton.ButtonType.Normal)
                             {
                                 msg = TextManager.Instance.GetText(eTEXT.eUI_STORE, 0x1a3);
                             }
@@ -184,7 +184,7 @@ namespace Ord.Client.Menu
             }
             else
             {
-                string msg = CPurchaseItemStorePackUtil.GetErrorText(gachaResult.result);
+                string msg = CPurchaseItemStorePackUtil.GetErrorText(CWebAPIAccess.ePURCHASERESULT.APIERROR);
                 Action<bool> act = _failAct;
                 string title = TextManager.Instance.GetText(eTEXT.eUI_STORE, 0x19e);
                 CUIYesNoOkWindow.Instance.OpenOk(title, msg, act, string.Empty);

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Ord.Menu;
 using Ord.Common;
 using Ord.Common.Enum;
 using Ord.Client.Menu;
@@ -592,7 +591,7 @@ public class CRenderManager
 		bool			isSkillLockOn = false
 	)
 	{
-		CPartyData pd = CRenderData.PartyData[partyNo];
+		Ord.Client.Render.Data.RenderClass.CPartyData pd = CRenderData.PartyData[partyNo];
 
 		pd.m_WorldPosition = pos;
 		pd.m_DegAngle      = degAngle;

@@ -6,18 +6,13 @@ using System.Collections.Generic;
 using Ord.Common;
 using Ord.Common.Packet;
 using Ord.Common.Enum;
-using Garnorex.Client;
-using Garnorex.Common;
 using Ord.Client.Render.UI;
 using Ord.Client.Render.Data;
 using Ord.Client.Render.Data.RenderClass;
 using PathologicalGames;
-using Ord.Client.Render.FogManager;
-using Ord.Client.Render.PrefabLoader;
 using Ord.Client.Render.Effect;
 using Ord.Client.Common;
 using System;
-using PhotonServer.Common;
 
 namespace Ord.Client.Render.UI {
     public class CBattleField2DObjectsManager : MonoBehaviour {
@@ -562,7 +557,7 @@ namespace Ord.Client.Render.UI {
                 // The crown objects are chosen by the player's team, not by map side. When the
                 // player is not on TEAM_WEST the two are swapped, so the "west" arguments always
                 // drive the player's own crown and the "east" arguments the opponent's.
-                if ( CRenderData.PlayerScoreData.m_eTeam == eTEAMID.TEAM_WEST ) {
+                if ( CRenderData.PlayerScoreData.m_eTeam == eTEAMID.WEST_TEAM ) {
                     westTransform = m_WestAceCrownTrans;
                     eastTransform = m_EastAceCrownTrans;
                 }

@@ -1,4 +1,3 @@
-using Garnorex.Easy.Minitour.Guide.Data;
 using Ord.Client.Common;
 using Ord.Client.Menu;
 using Ord.Client.Render.Data;
@@ -345,7 +344,7 @@ namespace Ord.Client.Render.UI
 			m_cMinimap.m_PlayerData = null;
 			foreach(CPartyData pData in CRenderData.PartyData)
 			{
-				if(pData.m_eBelongParty == eBELONGPARTY.MYSELF)
+				if(pData.m_eBelongParty == eBELONGPARTY.PLAYER)
 				{
 					m_cMinimap.m_PlayerData = pData;
 					break;

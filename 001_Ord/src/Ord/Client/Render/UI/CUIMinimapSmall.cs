@@ -5,7 +5,6 @@ using Ord.Client.Render.Data;
 using Ord.Client.Battle;
 using Ord.Client.Network;
 using Ord.Client.Menu;
-using Ord.Client.Render.UI.Generic;
 
 namespace Ord.Client.Render.UI
 {
@@ -198,7 +197,7 @@ namespace Ord.Client.Render.UI
 		
 		public void SetStampUI(Vector3 SettingPosition, string stampName)
 		{
-			MarkerConfig(m_StampArray, SettingPosition, stampName, CGameParam.Instance.Stamp.DisplayTime);
+			MarkerConfig(m_StampArray, SettingPosition, stampName, (float)CGameParam.Instance.Stamp.DisplayTime);
 		}
 		
 		private void MarkerConfig(CUIMinimapBase.CMarkerUI[] MarkerArray, Vector3 pos, string stampName, float UILimit )

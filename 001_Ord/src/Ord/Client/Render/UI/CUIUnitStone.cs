@@ -1,5 +1,6 @@
 using UnityEngine;
 using Ord.Client.Sound;
+using Ord.Client.Render.Data;
 using Ord.Common.Enum;
 
 namespace Ord.Client.Render.UI
@@ -61,7 +62,7 @@ namespace Ord.Client.Render.UI
         [SerializeField]
         private UISprite m_Frame = null;
         private Ord.Common.Enum.eUNIT_TYPE m_NowFrameType = Ord.Common.Enum.eUNIT_TYPE.None;
-        private Ord.Common.Enum.eRARITY m_NowRarityType = Ord.Common.Enum.eRARITY.None;
+        private Ord.Common.Enum.eRARITY m_NowRarityType = Ord.Common.Enum.eRARITY.NONE;
 
         /**  スキル発動クールタイム表示ラベル  */
         [SerializeField]
@@ -288,7 +289,7 @@ namespace Ord.Client.Render.UI
         }
 
         //UICardController.RenderDataを参照して描画する
-        public void SetStoneData(CUIStoneData data)
+        public void SetStoneData(Ord.Client.Render.Data.RenderClass.CUIStoneData data)
         {
             // A stone that is not rendered keeps its previous state, so the change checks compare
             // against stale values when it shows again.
@@ -417,16 +418,16 @@ namespace Ord.Client.Render.UI
 
                 switch (rarity)
                 {
-                    case Ord.Common.Enum.eRARITY.C:
+                    case Ord.Common.Enum.eRARITY.COMMON:
                         tempSpriteStr += "_C";
                         break;
-                    case Ord.Common.Enum.eRARITY.UC:
+                    case Ord.Common.Enum.eRARITY.UNCOMMON:
                         tempSpriteStr += "_UC";
                         break;
-                    case Ord.Common.Enum.eRARITY.R:
+                    case Ord.Common.Enum.eRARITY.RARE:
                         tempSpriteStr += "_R";
                         break;
-                    case Ord.Common.Enum.eRARITY.SR:
+                    case Ord.Common.Enum.eRARITY.SUPER_RARE:
                         tempSpriteStr += "_SR";
                         break;
                     // Rarities not listed use the C frame.

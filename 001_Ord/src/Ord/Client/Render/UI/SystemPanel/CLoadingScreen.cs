@@ -4,9 +4,8 @@ namespace Ord.Client.Render.UI.SystemPanel
     using System;
     using System.Collections;
     using System.Collections.Generic;
-    using Common;
+    using Ord.Common;
     using Sound;
-    using Asset;
 
     /// <summary> 新規ロード画面 </summary>
     public class CLoadingScreen : MonoBehaviour
