@@ -44,19 +44,10 @@ namespace Ord.Client.Common
 			TICKET,
 		}
 
-		/// <summary>
-		/// Result of a gacha draw, with the values of ePURCHASERESULT (the store shows it with the
-		/// purchase error texts).
-		/// </summary>
 		public enum eGACHAAPIERROR
 		{
-			OK = ePURCHASERESULT.OK,
-			NOT_ENOUGH_MONEY = ePURCHASERESULT.NOT_ENOUGH_MONEY,
-			OVER_LIMIT = ePURCHASERESULT.OVER_LIMIT,
-			NOT_SALES = ePURCHASERESULT.NOT_SALES,
-			MISSMATCH = ePURCHASERESULT.MISSMATCH,
-			NOT_REATRIEVED = ePURCHASERESULT.NOT_REATRIEVED,
-			APIERROR = ePURCHASERESULT.APIERROR,
+			OK,
+			APIERROR,
 		}
 
 		/// <summary>
