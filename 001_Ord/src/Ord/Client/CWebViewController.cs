@@ -14,8 +14,8 @@ namespace Ord.Client
 		/// <summary>Terms of use page; set by the start.</summary>
 		public static string s_sPolicyURL = string.Empty;
 
-		/// <summary>The game's Lobi community page (the page CUISNS opens in a browser otherwise).</summary>
-		public static string s_sLobiURL = "https://web.lobi.co/game/examplegame";
+		/// <summary>The game's Lobi community page (CUISNS opens it in a browser otherwise); set by the start.</summary>
+		public static string s_sLobiURL = string.Empty;
 
 		/// <summary>The page open, null while closed.</summary>
 		public string m_sURL;
