@@ -1,5 +1,5 @@
 // Stands in for Unity's asset loading (Resources, AssetBundle, Caching, TextAsset, AudioClip): no assets
-// exist here, so loads give null or nothing, and the cache holds nothing.
+// are built into the player and the cache holds nothing; a bundle holds the text files WWW found for it.
 using System;
 
 namespace UnityEngine
@@ -15,11 +15,13 @@ namespace UnityEngine
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { m_bDone = true }; }
 	}
 
-	/// <summary>A downloaded bundle; it holds nothing.</summary>
+	/// <summary>A downloaded bundle: the text assets WWW read for it (a folder's files), else nothing.</summary>
 	public class AssetBundle : Object
 	{
-		public Object[] LoadAllAssets() { return new Object[0]; }
-		public Object LoadAsset(string name) { return null; }
+		internal Object[] m_aAssets = new Object[0];
+
+		public Object[] LoadAllAssets() { return (Object[])m_aAssets.Clone(); }
+		public Object LoadAsset(string name) { return Array.Find(m_aAssets, o => o.name == name); }
 		public void Unload(bool unloadAllLoadedObjects) { }
 	}
 
@@ -35,7 +37,9 @@ namespace UnityEngine
 
 	public class TextAsset : Object
 	{
-		public string text { get { return ""; } }
+		internal string m_sText = "";
+
+		public string text { get { return m_sText; } }
 	}
 
 	public class AudioClip : Object

@@ -1,5 +1,6 @@
 // Stands in for Unity's UnityEngine.WWW and WWWForm: real HTTP through System.Net.Http (file:// reads the file).
-// A coroutine yielding a WWW waits until it is done. Asset bundles hold nothing.
+// A coroutine yielding a WWW waits until it is done. A bundle is empty, but one whose file:// URL names a
+// folder holds each file of it as a TextAsset named after the file (Unity's asset name: no extension).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -17,6 +18,7 @@ namespace UnityEngine
 		byte[] m_aBytes = new byte[0];
 		readonly Dictionary<string, string> m_dHeaders = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 		string m_sError;
+		string m_sFolder;
 		volatile bool m_bDone;
 
 		public WWW(string url) { Begin(url, null); }
@@ -32,7 +34,8 @@ namespace UnityEngine
 				try
 				{
 					var oUri = new Uri(sUrl);
-					if (oUri.IsFile) m_aBytes = await File.ReadAllBytesAsync(oUri.LocalPath);
+					if (oUri.IsFile && Directory.Exists(oUri.LocalPath)) m_sFolder = oUri.LocalPath;
+					else if (oUri.IsFile) m_aBytes = await File.ReadAllBytesAsync(oUri.LocalPath);
 					else
 					{
 						using (HttpResponseMessage oRes = oPost == null ? await s_oClient.GetAsync(oUri) : await s_oClient.PostAsync(oUri, oPost))
@@ -58,8 +61,18 @@ namespace UnityEngine
 		/// <summary>The response's headers, and its status line under "STATUS" (empty until done).</summary>
 		public Dictionary<string, string> responseHeaders { get { return m_bDone ? m_dHeaders : new Dictionary<string, string>(); } }
 		public string text { get { return m_bDone ? Encoding.UTF8.GetString(m_aBytes).TrimStart('\uFEFF') : ""; } }
-		/// <summary>An empty bundle once the download worked.</summary>
-		public AssetBundle assetBundle { get { return m_bDone && m_sError == null ? new AssetBundle() : null; } }
+		/// <summary>The bundle once the download worked: a folder's files as text assets, else empty.</summary>
+		public AssetBundle assetBundle
+		{
+			get
+			{
+				if (!m_bDone || m_sError != null) return null;
+				var ab = new AssetBundle();
+				if (m_sFolder != null)
+					ab.m_aAssets = Array.ConvertAll(Directory.GetFiles(m_sFolder), f => (Object)new TextAsset { name = Path.GetFileNameWithoutExtension(f), m_sText = File.ReadAllText(f) });
+				return ab;
+			}
+		}
 
 		public override bool keepWaiting { get { return !m_bDone; } }
 

@@ -1,0 +1,197 @@
+// Does Unity's part for the client, and no more: creates with their real classes the objects its scenes
+// hold, points the addresses its code names at this machine, and runs the frame loop.
+// dotnet run --project examples/OrdHost -- <frames>
+using System;
+using System.IO;
+using UnityEngine;
+using Ord.Client;
+using Ord.Client.Menu;
+using Ord.Client.Render.UI.SystemPanel;
+
+namespace OrdHost
+{
+	/// <summary>
+	/// The start: the first scene's objects, then the main scene's when the client loads it.
+	/// </summary>
+	public static class COrdHost
+	{
+		/// <summary>The main scene the start loads after its download.</summary>
+		public const string MAINSCENE = "Main";
+
+		public static void Main( string[] args )
+		{
+			int iFrames = ( args.Length > 0 ) ? int.Parse( args[0] ) : 600;
+			Start( Path.Combine( AppContext.BaseDirectory, "StreamingAssets" ), Path.Combine( Path.GetTempPath(), "OrdHost", "persistent" ) );
+			FrameLoop.RunFrames( iFrames );
+		}
+
+		/// <summary>
+		/// Creates the first scene. sData is the folder of the data the start reads, sSave the save folder.
+		/// </summary>
+		public static void Start( string sData, string sSave )
+		{
+			Application.persistentDataPath = sSave;
+			FrameLoop.SceneLoaded += OnSceneLoaded;
+
+			// Every address the start reads: the version file, and the asset host (the start's own asset-host
+			// setting picks ABURL_*; the version file names the control center, 127.0.0.1).
+			string sAssetHost = new Uri( Path.Combine( Path.GetFullPath( sData ), "assets", "android" ) + Path.DirectorySeparatorChar ).AbsoluteUri;
+			CStartUp_AssetBundle.ABURL_CDN = sAssetHost;
+			CStartUp_AssetBundle.ABURL_STG = sAssetHost;
+			CStartUp_AssetBundle.ABURL_VPS = sAssetHost;
+
+			// The download screen the start finds by name.
+			GameObject oStartUI = Make( null, "UI Root_Start" );
+			Make( oStartUI, "Percent01", typeof( UILabel ) );
+			Make( oStartUI, "Percent02", typeof( UILabel ) );
+			Make( oStartUI, "ProgressBar01", typeof( UISprite ) );
+			Make( oStartUI, "ProgressBar02", typeof( UISprite ) );
+			Make( oStartUI, "Situation", typeof( UILabel ) );
+			Make( oStartUI, "ProgressBar_Main/Bar_Scroll", typeof( UITexture ) );
+			Make( oStartUI, "ProgressBar_Sub/Bar_Scroll", typeof( UITexture ) );
+			Make( oStartUI, "WebView/WebViewController", typeof( CWebViewController ) );
+			Activate( oStartUI );
+
+			// The singletons that live through every scene.
+			Activate( Make( null, "CCLConnect", typeof( CCLConnect ) ) );
+			GameObject oAuth = Make( null, "GarnorexIDAuthentication" );
+			Make( oAuth, "PluginController", typeof( PluginController ) );
+			Make( oAuth, "GarnorexAuth", typeof( com.garnorex.auth.GarnorexAuth ) );
+			oAuth.AddComponent<CGarnorexIDAuthentication>();
+			Activate( oAuth );
+			Activate( Make( null, "FacebookAccess", typeof( CFacebookAccess ) ) );
+			Activate( Make( null, "InAppPurchaseing", typeof( CInAppPurchaseing ) ) );
+
+			// The start itself.
+			GameObject oRoot = Make( null, "StartUp_Root" );
+			CStartUp cStartUp = oRoot.AddComponent<CStartUp>();
+			cStartUp.m_sVersionAdress = new Uri( Path.Combine( Path.GetFullPath( sData ), "version.xml" ) ).AbsoluteUri;
+			cStartUp.m_sSceneName = MAINSCENE;
+			cStartUp.m_bAccessPointCustom = true;
+			cStartUp.m_eAccessPoint_AssetBundle = CStartUp.eACCESSPOINT_AB.RELEASE;
+			CStartUp_AssetBundle cAssetBundle = oRoot.AddComponent<CStartUp_AssetBundle>();
+			cAssetBundle.DownloadAssetBundleName = new string[0];
+			Activate( oRoot );
+		}
+
+		/// <summary>
+		/// The main scene: its managers, and blank objects where the code finds art by name.
+		/// </summary>
+		private static void OnSceneLoaded( string sScene )
+		{
+			if( sScene != MAINSCENE )
+			{
+				return;
+			}
+
+			// Roots found by name.
+			GameObject oTitle = Make( null, "Title Root" );
+			GameObject oTitleCamera = Make( oTitle, "TitleCamera", typeof( Camera ), typeof( UnityStandardAssets.ImageEffects.BloomOptimized ), typeof( UnityStandardAssets.ImageEffects.MotionBlur ) );
+			Make( oTitle, "Title/Hometown_catsle1" );
+			GameObject oUITitle = Make( oTitle, "UI Root_Title/Camera/UI_Title" );
+			Make( oUITitle, "FacebookIcon", typeof( UIButton ) );
+			Make( oUITitle, "GarnorexAccountIcon", typeof( UIButton ) );
+			Make( oUITitle, "Version", typeof( UILabel ) );
+			Make( oUITitle, "BackTouch", typeof( UIButton ) );
+			Make( oUITitle, "Title_TAPTOSTART" );
+			GameObject oHomeTown = Make( null, "Hometown Root" );
+			Make( oHomeTown, "HometownFacility" );
+			Make( oHomeTown, "TownCamera", typeof( Camera ), typeof( CViewerCameraCore ) );
+			Activate( oHomeTown );
+			Activate( Make( null, "WorldMap Root" ) );
+			Activate( Make( null, "WorldMapCamera", typeof( Camera ) ) );
+			Activate( Make( null, "RootGUI3DText" ) );
+			Activate( Make( null, "RenderManager" ) );
+
+			// The menu's GUI: the title panel, the header, the theater and the loading screen.
+			GameObject oGUI = Make( null, "UI Root" );
+			Make( oGUI, "Camera", typeof( Camera ) );
+			// The title panel wakes when its section shows it.
+			Make( oGUI, "MenuPanel/Title", typeof( CTitle ) ).SetActive( false );
+			GameObject oHeader = Make( oGUI, "SharePartsPanel/Header" );
+			Make( oHeader, "BackButton", typeof( UIButton ) );
+			Make( oHeader, "HelpButton", typeof( UIButton ) );
+			Make( oHeader, "HomeButton", typeof( UIButton ) );
+			Make( oHeader, "Caption", typeof( UILabel ) );
+			Make( oGUI, "SharePartsPanel/Theater/UI_QuestTheater" );
+			Make( oGUI, "SharePartsPanel/WebView/WebViewController", typeof( CWebViewController ) );
+			GameObject oLoading = Make( oGUI, "SystemPanel/Loading" );
+			GameObject oUILoading = Make( oLoading, "UI_Loading" );
+			Make( oUILoading, "Opeko_TalkWindow/TalkText", typeof( UILabel ) );
+			Make( oUILoading, "Getlight/Getlight", typeof( ParticleSystem ) );
+			oUILoading.transform.Find( "Getlight" ).gameObject.AddComponent<ParticleSystem>();
+			Make( oUILoading, "Getlight/Now_Loading" );
+			Make( oUILoading, "Title_logo" );
+			Make( oUILoading, "Updates/Percent", typeof( UILabel ) );
+			Make( oUILoading, "Updates/ProgressBar_base/ProgressBar", typeof( UISprite ) );
+			Make( oUILoading, "Updates/ProgressBar_base/Bar_Scroll", typeof( UITexture ) );
+			Make( oUILoading, "Illust/Texture", typeof( UITexture ) );
+			Make( oUILoading, "Illust/Label", typeof( UILabel ) );
+			oLoading.AddComponent<CLoadingScreen>();
+			Activate( oGUI );
+
+			// The managers, in the order their Awakes read each other.
+			Activate( Make( null, "DebugParam", typeof( CDebugParam ) ) );
+			Activate( Make( null, "RenderSetting", typeof( Ord.Client.Render.CRenderSetting ) ) );
+			Activate( Make( null, "InputMan", typeof( CInputMan ) ) );
+			GameObject oTutorial = Make( null, "Tutorial" );
+			CTutorial cTutorial = oTutorial.AddComponent<CTutorial>();
+			cTutorial.Tap2D = Make( null, "Tap2D" );
+			cTutorial.Tap3D = Make( null, "Tap3D" );
+			cTutorial.Tap2DCraftMake = Make( null, "Tap2DCraftMake" );
+			Activate( oTutorial );
+			Activate( Make( null, "QuestMan", typeof( CQuestMan ) ) );
+			Activate( Make( null, "BattleResultManager", typeof( CBattleResultManager ) ) );
+			GameObject oStartUpLoad = Make( null, "StartUpLoad" );
+			CStartUpLoad cStartUpLoad = oStartUpLoad.AddComponent<CStartUpLoad>();
+			cStartUpLoad.HomeTownPrefabName = new string[0];
+			cStartUpLoad.QuestPrefabName = new string[0];
+			cStartUpLoad.UnitBookPrefabName = new string[0];
+			// The title's art is in this scene (blank), so no title prefab is to be downloaded.
+			cStartUpLoad.TitlePrefabName = new string[0];
+			cStartUpLoad.m_bDownLoadCompTitle = true;
+			cStartUpLoad.m_sACFFileName = string.Empty;
+			Activate( oStartUpLoad );
+			Activate( Make( null, "MenuMan", typeof( CMenuMan ) ) );
+		}
+
+		/// <summary>
+		/// Creates the object at sPath under oParent, with the components. A new root is inactive until
+		/// Activate, so the scripts under it wake once all is in place; objects under a root are active.
+		/// </summary>
+		private static GameObject Make( GameObject oParent, string sPath, params Type[] acComponent )
+		{
+			Transform tParent = ( oParent != null ) ? oParent.transform : null;
+			string[] asName = sPath.Split( '/' );
+			for( int i = 0; i < asName.Length; i++ )
+			{
+				Transform tChild = ( tParent != null ) ? tParent.Find( asName[i] ) : null;
+				if( tChild == null )
+				{
+					GameObject oNew = new GameObject( asName[i] );
+					if( tParent != null )
+					{
+						oNew.transform.parent = tParent;
+					}
+					else
+					{
+						oNew.SetActive( false );
+					}
+					tChild = oNew.transform;
+				}
+				tParent = tChild;
+			}
+			foreach( Type t in acComponent )
+			{
+				tParent.gameObject.AddComponent( t );
+			}
+			return tParent.gameObject;
+		}
+
+		/// <summary>Activates the object: its scripts wake, as when a scene has loaded.</summary>
+		private static void Activate( GameObject oObj )
+		{
+			oObj.SetActive( true );
+		}
+	}
+}
