@@ -58,7 +58,7 @@ namespace Ord.Client.Menu
                 // within the first canSkipTime seconds of the loop.
                 canFirstSkipCnt -= Time.deltaTime;
                 waitCnt -= Time.deltaTime;
-                if (CInputMan.Instance.IsJustPush(EBUTTONID.UP))
+                if (CInputMan.Instance.IsJustPush(0))
                 {
                     // 演出スキップ可能時間内であればスキップ
                     if (0 < canFirstSkipCnt)
@@ -80,7 +80,7 @@ namespace Ord.Client.Menu
                     }
                     
                 }
-                // The loop yields once a frame, so the UP key is checked on every frame.
+                // The loop yields once a frame, so the tap is checked on every frame.
                 yield return null;
             }
 
@@ -300,12 +300,12 @@ namespace Ord.Client.Menu
             {
                 m_cPlaybackPerform3 = CSoundMan.Play(voiceName);    // 同期ボイスの再生
                 CLogMan.Log("ボイス再生開始");
-                // This waits until the cue is removed. Stopping it on UP lets the status reach
+                // This waits until the cue is removed. Stopping it on a tap lets the status reach
                 // Removed, which ends the loop.
                 while (m_cPlaybackPerform3.GetStatus() != CriAtomExPlayback.Status.Removed)
                 {             // ボイス再生終了まで待つ
                     //FastChallengeUp
-                    if (CInputMan.Instance.IsJustPush(EBUTTONID.UP))
+                    if (CInputMan.Instance.IsJustPush(0))
                     {
                         CLogMan.Log("ボイス再生スキップ");
                         CSoundMan.Stop(m_cPlaybackPerform3, false);
@@ -349,7 +349,7 @@ namespace Ord.Client.Menu
                 waitCnt -= Time.deltaTime;
 
                 // 演出途中でのスキップ
-                if (CInputMan.Instance.IsJustPush(EBUTTONID.UP))
+                if (CInputMan.Instance.IsJustPush(0))
                 {
                     CLogMan.Log("Skip EX");
                     // skipAct is called without a null check, so the caller must always pass one.

@@ -182,28 +182,28 @@ namespace Ord.Client.Render.UI.MenuParts
 
 			switch (rewardTableData.Categoly)
 			{
-			case (int)EMasterCategoly.CURRENCY:
-			case (int)EMasterCategoly.ITEM:
+			case (int)Ord.Common.Enum.eREWARD_CATEGORY.CURRENCY:
+			case (int)Ord.Common.Enum.eREWARD_CATEGORY.ITEM:
 				iconIcon.gameObject.SetActive(true);
 				detailLabel.text = CRenderDef.GetItemNo2ItemName(rewardTableData.Name_reward) + " x " + rewardTableData.Num_rewards.ToString();
 				iconIcon.spriteName = CRenderDef.GetItemNo2Name(rewardTableData.Name_reward);
 				break;
-			case (int)EMasterCategoly.MEDAL:
+			case (int)Ord.Common.Enum.eREWARD_CATEGORY.MEDAL:
 				iconIcon.gameObject.SetActive(true);
 				detailLabel.text = TextManager.Instance.GetText(eTEXT.ITEM_NAME, 325) + " x " + rewardTableData.Num_rewards.ToString();
 				iconIcon.spriteName = "ArcBerry";
 				break;
-			case (int)EMasterCategoly.DRAGON_STONE:
+			case (int)Ord.Common.Enum.eREWARD_CATEGORY.DRAGON_STONE:
 				iconIcon.gameObject.SetActive(true);
 				detailLabel.text = TextManager.Instance.GetText(eTEXT.ITEM_NAME, 539) + " x " + rewardTableData.Num_rewards.ToString();
 				iconIcon.spriteName = "Summon_Stone_001";
 				break;
-			case (int)EMasterCategoly.ARENA_TOKEN:
+			case (int)Ord.Common.Enum.eREWARD_CATEGORY.ARENA_TOKEN:
 				iconIcon.gameObject.SetActive(true);
 				detailLabel.text = TextManager.Instance.GetText(eTEXT.ITEM_NAME, 487) + " x " + rewardTableData.Num_rewards.ToString();
 				iconIcon.spriteName = "Token_Icon";
 				break;
-			case (int)EMasterCategoly.TITLE:
+			case (int)Ord.Common.Enum.eREWARD_CATEGORY.TITLE:
 				MPlayerTitleMasterData data;
 				MPlayerTitleMaster.Instance.TryGetMasterData(rewardTableData.Name_reward, out data);
 				detailLabel.text = TextManager.Instance.GetText(eTEXT.ITEM_NAME, 100) + TextManager.Instance.GetText(eTEXT.PLAYERINFO_DETAIL_01_00, data.ID);
@@ -211,7 +211,7 @@ namespace Ord.Client.Render.UI.MenuParts
 				iconIcon.gameObject.SetActive(true);
 				iconIcon.spriteName = "NickName_Icon";
 				break;
-			case (int)EMasterCategoly.UNIT:
+			case (int)Ord.Common.Enum.eREWARD_CATEGORY.UNIT:
 				detailLabel.text = TextManager.Instance.GetText(eTEXT.UNIT_NAME, rewardTableData.Name_reward);
 				iconUnit.gameObject.SetActive(true);
 				iconUnit.GetComponent<CUIUnitDisp>().SetUnitInfo(rewardTableData.Name_reward, CUIUnitDetails.eDETAILSTYPE.ALLUNIT, null);

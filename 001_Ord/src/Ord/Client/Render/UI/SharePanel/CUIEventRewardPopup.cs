@@ -573,30 +573,30 @@ namespace Ord.Client.Render.UI.SharePanel
             // 一旦隠す
             spRewardIcon.gameObject.SetActive(false);
             goUnitIcon.gameObject.SetActive(false);
-            switch ((MRewardTableMasterData.CATEGORIES)data.Categoly)
+            switch ((Ord.Common.Enum.eREWARD_CATEGORY)data.Categoly)
             {
-                case MRewardTableMasterData.CATEGORIES.ITEM:
-                case MRewardTableMasterData.CATEGORIES.KEYITEM:
+                case Ord.Common.Enum.eREWARD_CATEGORY.ITEM:
+                case Ord.Common.Enum.eREWARD_CATEGORY.KEYITEM:
                     spRewardIcon.gameObject.SetActive(true);
                     labelItem.text = CRenderDef.GetItemNo2ItemName(data.Name_reward) + " x " + data.Num_rewards.ToString();
                     spRewardIcon.spriteName = CRenderDef.GetItemNo2Name(data.Name_reward);
                     break;
-                case MRewardTableMasterData.CATEGORIES.SUPPORTPOINT:
+                case Ord.Common.Enum.eREWARD_CATEGORY.SUPPORTPOINT:
                     spRewardIcon.gameObject.SetActive(true);
                     labelItem.text = TextManager.Instance.GetText(eTEXT.eCOMMON, 325) + " x " + data.Num_rewards.ToString();
                     spRewardIcon.spriteName = "ArcBerry";
                     break;
-                case MRewardTableMasterData.CATEGORIES.SUMMONJEWEL:
+                case Ord.Common.Enum.eREWARD_CATEGORY.SUMMONJEWEL:
                     spRewardIcon.gameObject.SetActive(true);
                     labelItem.text = TextManager.Instance.GetText(eTEXT.eCOMMON, 539) + " x " + data.Num_rewards.ToString();
                     spRewardIcon.spriteName = "Summon_Stone_001";
                     break;
-                case MRewardTableMasterData.CATEGORIES.OT_COIN:
+                case Ord.Common.Enum.eREWARD_CATEGORY.OT_COIN:
                     spRewardIcon.gameObject.SetActive(true);
                     labelItem.text = TextManager.Instance.GetText(eTEXT.eCOMMON, 487) + " x " + data.Num_rewards.ToString();
                     spRewardIcon.spriteName = "Token_Icon";
                     break;
-                case MRewardTableMasterData.CATEGORIES.PERSONALCALL:
+                case Ord.Common.Enum.eREWARD_CATEGORY.PERSONALCALL:
                     {
                         MPlayerTitleMasterData titleData;
                         MPlayerTitleMaster.Instance.TryGetMasterData(data.Name_reward, out titleData);
@@ -605,7 +605,7 @@ namespace Ord.Client.Render.UI.SharePanel
                         spRewardIcon.spriteName = "NickName_Icon";
                     }
                     break;
-                case MRewardTableMasterData.CATEGORIES.UNIT:
+                case Ord.Common.Enum.eREWARD_CATEGORY.UNIT:
                     labelItem.text = TextManager.Instance.GetText(eTEXT.eUNIT_NAME, data.Name_reward);
                     goUnitIcon.gameObject.SetActive(true);
                     goUnitIcon.GetComponent<CUIUnitDisp>().SetUnitInfo(data.Name_reward , CUIUnitDetails.eDETAILSTYPE.ALLUNIT);
