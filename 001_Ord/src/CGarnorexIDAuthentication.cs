@@ -216,21 +216,21 @@ public class CGarnorexIDAuthentication : MonoBehaviour
         // 認証状況
         switch( authInfo.state )
         {
-            case AuthInfo.AuthState.NONE:
+            case AuthInfo.AuthState.STATE_NONE:
                 break;
-            case AuthInfo.AuthState.SIGNING_IN:
+            case AuthInfo.AuthState.STATE_SELECTING_AUTHID:
                 break;
-            case AuthInfo.AuthState.SIGNING_IN_DONE_TOKEN_WAITNING:
+            case AuthInfo.AuthState.STATE_GETTING_AUTHTOKEN:
                 break;
-            case AuthInfo.AuthState.SIGNING_IN_DONE_TOKEN_RECEVED:
+            case AuthInfo.AuthState.STATE_GETTING_ACSID:
                 break;
-            case AuthInfo.AuthState.TOKEN_CHECKING:
+            case AuthInfo.AuthState.STATE_CHECKING_GARNOREXTOKEN:
                 break;
-            case AuthInfo.AuthState.TOKEN_VALID:
+            case AuthInfo.AuthState.STATE_COMPLETE:
                 break;
-            case AuthInfo.AuthState.LOGIN_TIMEOUT:
+            case AuthInfo.AuthState.STATE_ACSID_NETWORK_ERROR:
                 break;
-            case AuthInfo.AuthState.ERROR:
+            case AuthInfo.AuthState.STATE_ERROR_MIN:
                 break;
             default:
                 m_bError = false;
