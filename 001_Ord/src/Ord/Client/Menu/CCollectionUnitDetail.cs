@@ -744,6 +744,20 @@ namespace Ord.Client.Menu
 
             }
 
+            /// <summary>
+            /// Fills the profile label from the unit's collection data, one line each: country,
+            /// hometown, birthday (month/day), age, height and weight.
+            /// </summary>
+            public void SetProfile(MCollectionUnitMasterData data)
+            {
+                ProfileLabel.text = TextManager.Instance.GetText(eTEXT.UNIT_COUNTRY_COLLECTION, data.Country) + "\n"
+                    + TextManager.Instance.GetText(eTEXT.HOMETOWN, data.Hometown) + "\n"
+                    + data.Birthday + "/" + data.Birthday_2 + "\n"
+                    + data.Age + "\n"
+                    + data.Height + "cm\n"
+                    + data.Weight + "kg";
+            }
+
 
 
 
