@@ -5,6 +5,7 @@ using Ord.Client.Sound;
 using UnityEngine;
 using Ord;
 using Ord.Common;
+using Ord.Common.Enum;
 
 namespace Ord.Client.Menu
 {
@@ -234,6 +235,117 @@ namespace Ord.Client.Menu
 		private void OnClickRecommendUnit3()
 		{
 			m_cCraft.ClickRecommendUnit(m_iCompatibilityUnit3);
+		}
+
+		/// <summary>
+		/// Fills the stone view for a tree unit: slot 0 is that unit, the next slots its other
+		/// special arts; the details, potentials, recommended units and materials follow slot 0.
+		/// </summary>
+		public void InitStoneDisp(MUnitListMasterData mUnitDispData)
+		{
+			m_iSelectBaseSkinUnitID = mUnitDispData.ID;
+			List<int> listArt = BaseArttoSPArt(mUnitDispData.ID);
+			listArt.Remove(mUnitDispData.ID);
+			listArt.Insert(0, mUnitDispData.ID);
+			m_arycUnitInfo = new CCraftTreeUnitStoneInfo[listArt.Count];
+			for(int i = 0; i < listArt.Count; i++)
+			{
+				MUnitListMasterData cArt;
+				MUnitListMaster.Instance.TryGetMasterData(listArt[i], out cArt);
+				m_arycUnitInfo[i] = new CCraftTreeUnitStoneInfo();
+				m_arycUnitInfo[i].iUnitID = cArt.ID;
+				m_arycUnitInfo[i].sUnitName = TextManager.Instance.GetText(eTEXT.UNIT_NAME, cArt.ID);
+				m_arycUnitInfo[i].sUnitIllustName = cArt.Id_card;
+				m_arycUnitInfo[i].bSpecial = i != 0;
+				m_arycUnitInfo[i].sUnitEffect = cArt.Card_effect;
+			}
+			m_iSelectUnitStone = 0;
+			m_iMaxUnitStone = m_arycUnitInfo.Length;
+			// With one art there is nothing to swipe to.
+			m_bNoDrag = m_iMaxUnitStone == 1;
+
+			MUnitMasterData md;
+			MUnitMaster.Instance.TryGetMasterData(mUnitDispData.Id_from_unit_status, out md);
+			foreach(CCraftUnitStone cStone in m_arycUnitStone)
+			{
+				cStone.InitDisp(md);
+			}
+			m_arycUnitStone[0].SetIllust(m_arycUnitInfo[0].sUnitIllustName);
+			if(m_iMaxUnitStone > 1)
+			{
+				m_arycUnitStone[2].SetIllust(m_arycUnitInfo[1].sUnitIllustName);
+			}
+			m_lUnitName.text = m_arycUnitInfo[0].sUnitName;
+
+			m_lDetailsAttack.text = md.Attack.ToString();
+			m_lDetailsHp.text = md.Hp.ToString();
+			m_spriteDetailsCost10.enabled = md.Cost >= 10;
+			m_spriteDetailsCost10.spriteName = "Cost_" + (md.Cost / 10).ToString();
+			m_spriteDetailsCost1.spriteName = "Cost_" + (md.Cost % 10).ToString();
+			m_lType.text = TextManager.Instance.GetText(eTEXT.TYPE, md.Type);
+			// Tribe bit (i-1) is race i, as the battle unit reads it.
+			m_lDetailsFamily.text = string.Empty;
+			for(int i = 1; i < (int)eRACE.NUM; i++)
+			{
+				if((md.Tribe & (1U << (i - 1))) != 0U)
+					m_lDetailsFamily.text += (m_lDetailsFamily.text.Length > 0 ? "\n" : "") + TextManager.Instance.GetText(eTEXT.RACE, i);
+			}
+
+			MSkillMasterData skill;
+			if(MSkillMaster.Instance.TryGetMasterData(md.Skill_no, out skill))
+			{
+				m_lSkillName.text = TextManager.Instance.GetText(eTEXT.SKILL_NAME, skill.ID);
+				m_lSkillExplanation.text = string.Format(TextManager.Instance.GetText(eTEXT.SKILL_INFO, skill.ID), skill.Ef1_max, skill.Ef2_max, skill.Ef1_max + skill.Ef2_max);
+				m_lSkillCoolTime.text = skill.Charge_coefficient.ToString();
+				m_texSkillIcon.mainTexture = CAssetBundleManager.Instance.DownloadAndGetAsset(skill.Skill_icon, skill.Skill_icon, GetSkillTex) as Texture2D;
+			}
+
+			// Three potentials of the unit, then the five of its extra set; ID 1 is an empty slot.
+			MExtraPotentialMasterData mEx;
+			MExtraPotentialMaster.Instance.TryGetMasterData(md.Ex_pote_set, out mEx);
+			int[] aryPoteNo = { md.Pote1_no, md.Pote2_no, md.Pote3_no, mEx.Ex_potential_1, mEx.Ex_potential_2, mEx.Ex_potential_3, mEx.Ex_potential_4, mEx.Ex_potential_5 };
+			MPotentialMasterData[] aryPote = new MPotentialMasterData[POTENTIAL_NUM_TREE];
+			m_lDetailsPotential.text = string.Empty;
+			m_lDetailsPotentialEx.text = string.Empty;
+			for(int i = 0; i < POTENTIAL_NUM_TREE; i++)
+			{
+				MPotentialMasterData mPote;
+				MPotentialMaster.Instance.TryGetMasterData(aryPoteNo[i], out mPote);
+				bool bHave = mPote.ID != 1;
+				m_oPotentialStar[i].SetActive(bHave);
+				m_arySpPotentialDetail[i].enabled = bHave;
+				if(!bHave)
+					continue;
+				aryPote[i] = mPote;
+				UILabel lDetails = i < 3 ? m_lDetailsPotential : m_lDetailsPotentialEx;
+				lDetails.text += string.Format(TextManager.Instance.GetText(eTEXT.SHARE_TEXT_POTENTIAL_DETAIL, mPote.Potential_name) + "\n",
+					mPote.Potential_number_ability, mPote.Targe_numeric_value_max_p, mPote.Targe_numeric_value_min_p);
+			}
+			CPotentialExplanation.SetUnitPotential(aryPote);
+
+			// おすすめユニット
+			m_iCompatibilityUnit1 = mUnitDispData.Recommend_unit_1;
+			m_iCompatibilityUnit2 = mUnitDispData.Recommend_unit_2;
+			m_iCompatibilityUnit3 = mUnitDispData.Recommend_unit_3;
+			int[] aryRecommend = { m_iCompatibilityUnit1, m_iCompatibilityUnit2, m_iCompatibilityUnit3 };
+			UISprite[] aryFrame = { m_spCompatibilityUnit1, m_spCompatibilityUnit2, m_spCompatibilityUnit3 };
+			System.Action<UnityEngine.Object>[] aryTexLoaded = { OnTextureLoaded1, OnTextureLoaded2, OnTextureLoaded3 };
+			System.Action<UnityEngine.Object>[] aryMatLoaded = { OnMaterialLoaded1, OnMaterialLoaded2, OnMaterialLoaded3 };
+			for(int i = 0; i < aryRecommend.Length; i++)
+			{
+				MUnitListMasterData cList;
+				MUnitMasterData cUnit = null;
+				bool bFound = MUnitListMaster.Instance.TryGetMasterData(aryRecommend[i], out cList) && MUnitMaster.Instance.TryGetMasterData(cList.Id_from_unit_status, out cUnit);
+				aryFrame[i].transform.parent.gameObject.SetActive(bFound);
+				if(!bFound)
+					continue;
+				aryFrame[i].spriteName = CUnitStoneUtil.GetUnitFrameName((eUNIT_TYPE)cUnit.Type, (eRARITY)cUnit.Rarity);
+				aryTexLoaded[i](CAssetBundleManager.Instance.DownloadAndGetAsset(cList.Id_card, cList.Id_card, aryTexLoaded[i]));
+				aryMatLoaded[i](CAssetBundleManager.Instance.DownloadAndGetAsset("framemask", CUnitStoneUtil.GetUnitMaskName((eUNIT_TYPE)cUnit.Type), aryMatLoaded[i]));
+			}
+
+			SetMaterial();
+			StoneDisp(true);
 		}
 
 		public void SetInfo(CUIEffectAssetBundle cEffectAssetBundle)

@@ -3,6 +3,7 @@ namespace Ord.Client.Render.UI.SharePanel
 	using Ord.Client.Menu;
 	using Ord.Client.PlayerData;
 	using Ord.Client.Sound;
+	using Ord.Common.Enum;
 	using System.Collections;
 	using System.Collections.Generic;
 	using UnityEngine;
@@ -698,6 +699,147 @@ namespace Ord.Client.Render.UI.SharePanel
 				m_oLock.SetActive(false);
 
 			SetFavorite(unitdata.m_bFavorite);
+		}
+
+		/**
+		 * 一覧などから開く(移動なし、矢印なし)
+		 */
+		public void SetUnitDetails(COneUnitData unitData, Vector3 vPos, eDETAILSTYPE eType)
+		{
+			ArrowDisp();
+			SetUnitDetails(unitData, vPos, eType, CUnitDetailsFlic.eMOVETYPE.NOMOVE, false);
+		}
+
+		/// <summary>
+		/// Fills the panel from one unit and opens it. With bPlayMaker the caller places the card
+		/// itself, so the scale-up from vPos is not started.
+		/// </summary>
+		public void SetUnitDetails(COneUnitData unitData, Vector3 vPos, eDETAILSTYPE eType, CUnitDetailsFlic.eMOVETYPE eMoveType, bool bPlayMaker)
+		{
+			m_eType = eType;
+			m_cUnitDetailsFlic.SetMoveType(eMoveType);
+
+			m_Obj.SetActive(true);
+			m_DetailsObj.SetActive(true);
+			m_oBG.SetActive(true);
+			m_oDetails.SetActive(true);
+			// The favourite lock can only be changed where FavoriteChange has a list to update.
+			m_oLock.SetActive(eType == eDETAILSTYPE.TROOPS || eType == eDETAILSTYPE.GROWTH || eType == eDETAILSTYPE.DISASSEMBLY);
+
+			Ord.Common.MUnitMasterData md = unitData.masterdata;
+			Ord.Common.TextManager text = Ord.Common.TextManager.Instance;
+			eUNIT_TYPE eUnitType = (eUNIT_TYPE)md.Type;
+
+			m_lUnitName.text = text.GetText(Ord.Common.eTEXT.UNIT_NAME, unitData.UnitNo);
+			m_lType.text = text.GetText(Ord.Common.eTEXT.TYPE, md.Type);
+			// Tribe bit (i-1) is race i, as the battle unit reads it.
+			m_lFamily.text = string.Empty;
+			for(int i = 1; i < (int)eRACE.NUM; i++)
+			{
+				if((md.Tribe & (1U << (i - 1))) != 0U)
+					m_lFamily.text += (m_lFamily.text.Length > 0 ? "\n" : "") + text.GetText(Ord.Common.eTEXT.RACE, i);
+			}
+
+			// コスト
+			m_spCost10.enabled = md.Cost >= 10;
+			m_spCost10.spriteName = "Cost_" + (md.Cost / 10).ToString();
+			m_spCost1.spriteName = "Cost_" + (md.Cost % 10).ToString();
+
+			// 基礎ステータス: potentials named 4 add attack and 6 add HP.
+			int iBonusAttack = 0, iBonusHP = 0;
+			foreach(CPotentialData pote in unitData.Potential)
+			{
+				if(pote.masterdata.Potential_name == 4) iBonusAttack += (int)pote.masterdata.Potential_number_ability;
+				if(pote.masterdata.Potential_name == 6) iBonusHP += (int)pote.masterdata.Potential_number_ability;
+			}
+			m_lAttack.text = md.Attack.ToString();
+			m_lBonusAttack.text = iBonusAttack > 0 ? "+" + iBonusAttack : string.Empty;
+			m_lHP.text = md.Hp.ToString();
+			m_lBonusHP.text = iBonusHP > 0 ? "+" + iBonusHP : string.Empty;
+
+			// 限界突破: red at the maximum, the prefab's colours otherwise.
+			bool bExMax = CUnitStoneUtil.IsHasMaxExPotential(unitData.Potential);
+			m_oPotentialEX.SetActive(CUnitStoneUtil.IsHasExPotential(unitData.Potential));
+			m_lPotentialExNum.text = CUnitStoneUtil.GetExPotentialNum(unitData.Potential).ToString();
+			m_lPotentialEx.color = bExMax ? Color.red : m_colPotentialEx;
+			m_lPotentialEx.effectColor = m_colPotentialExEffect;
+			m_lPotentialExNum.color = bExMax ? Color.red : m_colPotentialExNum;
+			m_lPotentialExNum.effectColor = m_colPotentialExNumEffect;
+
+			// 神Lv
+			m_oGodLv.SetActive(unitData.Level != 0);
+			m_lGodLv.text = "Lv" + unitData.Level.ToString();
+
+			// スキル
+			Ord.Common.MSkillMasterData skill;
+			if(Ord.Common.MSkillMaster.Instance.TryGetMasterData(md.Skill_no, out skill))
+			{
+				m_lSkillName.text = text.GetText(Ord.Common.eTEXT.SKILL_NAME, skill.ID);
+				m_lSkillExplanation.text = string.Format(text.GetText(Ord.Common.eTEXT.SKILL_INFO, skill.ID), skill.Ef1_max, skill.Ef2_max, skill.Ef1_max + skill.Ef2_max);
+				m_lSkillCoolTime.text = skill.Charge_coefficient.ToString();
+				m_texSkillIcon.mainTexture = CAssetBundleManager.Instance.DownloadAndGetAsset(skill.Skill_icon, skill.Skill_icon, GetSkillTex) as Texture2D;
+			}
+
+			// イラスト、マスク、タイプ別のフレーム
+			m_oDetailsFrameAttack.SetActive(eUnitType != eUNIT_TYPE.RANGE && eUnitType != eUNIT_TYPE.SUPPORT);
+			m_oDetailsFrameRange.SetActive(eUnitType == eUNIT_TYPE.RANGE);
+			m_oDetailsFrameSupport.SetActive(eUnitType == eUNIT_TYPE.SUPPORT);
+			System.Action<Object> frameCallBack = eUnitType == eUNIT_TYPE.RANGE ? GetIllustFrameR : eUnitType == eUNIT_TYPE.SUPPORT ? (System.Action<Object>)GetIllustFrameS : GetIllustFrameA;
+			frameCallBack(CAssetBundleManager.Instance.DownloadAndGetAsset("unitstoneframe", CUnitStoneUtil.GetUnitFrameName(eUnitType, (eRARITY)md.Rarity), frameCallBack));
+			GetIllustMask(CAssetBundleManager.Instance.DownloadAndGetAsset("framemask", CUnitStoneUtil.GetUnitMaskName(eUnitType), GetIllustMask));
+			m_iDownloadCnt = 0;
+			StartCoroutine(CoGetDetailsTex(unitData.skindata.Id_card + "_L"));
+
+			m_cEffectAssetBundle.HideEffect();
+			if(unitData.Aura)
+				m_cEffectAssetBundle.SetEffect(unitData.skindata.Card_effect + "_S", false, 0);
+
+			SetPotential(unitData);
+
+			// The base status page opens first.
+			m_bBaseStatus = true;
+			m_oBaseStatus.SetActive(true);
+			m_oFamily.SetActive(false);
+			m_oPotential.SetActive(false);
+			m_cDispAllPotentialEx.ChangeRootActive(false);
+
+			DispRecommendUnit(unitData.UnitNo, IsDispRecommend(eType));
+
+			if(!bPlayMaker)
+				StartCoroutine(coDetailUnitScaleUp(vPos, eType));
+		}
+
+		/// <summary>
+		/// Fills the twelve potential slots in display order, their texts and the explanation.
+		/// Shop types show every potential of the master instead.
+		/// </summary>
+		private void SetPotential(COneUnitData unitData)
+		{
+			if(m_eType == eDETAILSTYPE.PURCHASE_STORE || m_eType == eDETAILSTYPE.TOKEN_SHOP)
+			{
+				m_cDispAllPotentialEx.SetData(unitData);
+				return;
+			}
+
+			var aryType = new cPotentialDisp.ePOTETYPE[POTE_DISP];
+			var aryPote = new Ord.Common.MPotentialMasterData[POTE_DISP];
+			m_lPotential.text = string.Empty;
+			for(int i = 0; i < POTE_DISP; i++)
+			{
+				int idx = aryPotentialOrder[i];
+				CPotentialData pote = unitData.Potential[idx];
+				// Slots 1-3 are the unit's own, 4-8 growth, the others EX; ID 1 is empty.
+				if(pote.ID <= 1)
+					continue;
+				aryType[i] = (idx >= 1 && idx <= 3) ? cPotentialDisp.ePOTETYPE.INITIAL : (idx >= 4 && idx <= 8) ? cPotentialDisp.ePOTETYPE.GROWTH : cPotentialDisp.ePOTETYPE.EX;
+				aryPote[i] = pote.masterdata;
+				m_lPotential.text += string.Format(Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.SHARE_TEXT_POTENTIAL_DETAIL, pote.masterdata.Potential_name) + "\n",
+					pote.masterdata.Potential_number_ability,
+					pote.masterdata.Targe_numeric_value_max_p,
+					pote.masterdata.Targe_numeric_value_min_p);
+			}
+			m_cPotentialDisp.SetPotentialData(aryType);
+			CPotentialExplanation.SetUnitPotential(aryPote);
 		}
 		#endregion
 		#region アニメーション
