@@ -164,7 +164,7 @@ namespace Ord.Client.Battle {
             if ( m_cTargetActor.IsParty() ) {
                 CPartyAgent party = m_cTargetActor as CPartyAgent;
                 // 民家にパーティ同士の攻撃を送る
-                CCLConnect.BattleLog.AddEvent( new Common.EBAttack( (byte)cAttackerParty.m_iPartyID, (byte)party.m_iPartyID, (short)hp[0], (short)hp[1], (short)hp[2], (short)hp[3] ) );
+                CCLConnect.BattleLog.AddEvent( new EBAttack( (byte)cAttackerParty.m_iPartyID, (byte)party.m_iPartyID, (short)hp[0], (short)hp[1], (short)hp[2], (short)hp[3] ) );
             }
         }
 
