@@ -968,7 +968,7 @@ public class CHomeTown_Prize : MonoBehaviour {
 						name="No MasterData";
 						return;
 					}
-					name=OrdInformationMessage.Instance.ExternalText.GetText(OrdInformationMessage.ExternalText.eText.GROWTH_MATERIAL, itemMasterData.ID);
+					name=TextManager.Instance.GetText(eTEXT.ITEM_NAME, itemMasterData.ID);
 					spriteName=itemMasterData.Matz_sprite_id;
 
 					item_outline=itemMasterData.Item_info;
@@ -985,7 +985,7 @@ public class CHomeTown_Prize : MonoBehaviour {
 						name="No MasterData";
 						return;
 					}
-					name=OrdInformationMessage.Instance.ExternalText.GetText(OrdInformationMessage.ExternalText.eText.UNIT, unitListMasterData.ID);
+					name=TextManager.Instance.GetText(eTEXT.UNIT_NAME, unitListMasterData.ID);
 					spriteName=unitListMasterData.Id_card;
 
 					item_outline=0;
