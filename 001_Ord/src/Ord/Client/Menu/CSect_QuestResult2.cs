@@ -154,7 +154,7 @@ namespace Ord.Client.Menu {
 						OnClickJumpSect("CSect_HomeTown");
 
 						// チュートリアル進行状況更新
-						CCLConnect.Instance.ConnectTutorialProgressUpdate((int)TutorialManager.TutoType.BEGINER_CHALLANGE_END);
+						CCLConnect.Instance.ConnectTutorialProgressUpdate((int)Ord.Common.Enum.eFIRST_LANCH_FLAG.BEGINER_CHALLANGE_END);
 
 						return;
 					}
