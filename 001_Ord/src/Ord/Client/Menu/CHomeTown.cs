@@ -2244,7 +2244,7 @@ namespace Ord.Client.Menu
                     data.SetRank(nowRank, lastRank);
                 }
                 data.SetPacket(CCLConnect.Listener.EventRanking);
-                CHomeRanking.RankingOpen(data, FieldMode.LOCAL);
+                CHomeRanking.RankingOpen(data, FieldMode.LOCAL, true);
                 CMenuMan.Header.RootObj.SetActive(true);
                 // SetButtonEvent adds a delegate only if it is not already there, so opening again
                 // does not double the header back and help actions. The Return methods remove
