@@ -925,7 +925,7 @@ namespace Ord.Client.Battle
             //封印の罠が仕掛けられていたら取り除く
             if (this.CurSkillFactor(cSkillTarget.m_iFactorIdx).m_eSpecialPromise == eSPECIAL_SKILL_EFFECT.HAVE_SPECIAL)
             {
-                CTrap trap = cTargetBody.m_cSkillTotal.GetInstalledTrap();
+                CSkillStick trap = cTargetBody.m_cSkillTotal.GetInstalledTrap();
 
                 if (null != trap)
                 {

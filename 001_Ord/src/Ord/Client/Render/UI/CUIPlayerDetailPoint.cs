@@ -45,7 +45,7 @@ namespace Ord.Client.Render.UI {
 				m_UpdateCycle = 10;
 				
 				// スコア更新
-				CPlayerScoreData data = CRenderData.PlayerScoreData;
+				Ord.Client.Render.Data.RenderClass.CPartyStatusData data = CRenderData.PlayerScoreData;
 				// Until score data exists the labels keep their last text, which is "0" after
 				// ResetData.
 				if (data != null) {
