@@ -12,7 +12,7 @@ namespace Ord.Client.Battle
 	public class CTotalSkillStick
 	{
 		/// <summary>Flags that say which kind of stick a match status asks for.</summary>
-		private const eUNIT_STATUS_B KIND = eUNIT_STATUS_B.B_BUFF | eUNIT_STATUS_B.B_DEBUFF | eUNIT_STATUS_B.SEALED;
+		private static readonly eUNIT_STATUS_B KIND = eUNIT_STATUS_B.B_BUFF | eUNIT_STATUS_B.B_DEBUFF | eUNIT_STATUS_B.SEALED;
 
 		private List<CSkillStick> m_lsStick = new List<CSkillStick>();
 
