@@ -11,9 +11,9 @@ namespace Ord.Common.Enum
 		NONE = 0,
 		RACE_7 = 1 << 6,
 		/// <summary>
-		/// 全種族（1 から 18）
+		/// 全種族（どの種族にも当たるビット）
 		/// </summary>
-		ALL = (1 << 18) - 1,
+		ALL = 0x8000,
 		/// <summary>
 		/// 種族ではなく対象で選ぶ
 		/// </summary>

@@ -59,7 +59,7 @@ namespace Ord.Client.Battle
 			eTARGET_B bfTarget, eTARGET_NUMBER eNumber, eUNIT_STATUS_B bfStatus, eRACE_B bfRace, string sEffectSet)
 		{
 			CUnitBase cUnit = cTarget as CUnitBase;
-			if ((bfRace & eRACE_B.ALL) == 0 && cUnit != null)
+			if ((bfRace & (eRACE_B.ALL | eRACE_B.TARGET)) == 0 && cUnit != null)
 			{
 				eRACE_B bfUnitRace = eRACE_B.NONE;
 				foreach (eRACE eRace in cUnit.m_peRace)

@@ -24,12 +24,11 @@ namespace Ord.Client.Common
 		}
 
 		/// <summary>
-		/// Result of a purchase. SUCCESS is the same value as OK.
+		/// Result of a purchase.
 		/// </summary>
 		public enum ePURCHASERESULT
 		{
-			OK,
-			SUCCESS = OK,
+			SUCCESS,
 			NOT_ENOUGH_MONEY,
 			OVER_LIMIT,
 			NOT_SALES,
@@ -711,12 +710,12 @@ namespace Ord.Client.Common
 			{
 				yield return null;
 			}
-			if (eResult == ePURCHASERESULT.OK)
+			if (eResult == ePURCHASERESULT.SUCCESS)
 			{
 				// The store keeps the payment open until the server has credited it.
 				cStore.PurchaseComplete(sProductID);
 			}
-			cbResult(eResult == ePURCHASERESULT.OK);
+			cbResult(eResult == ePURCHASERESULT.SUCCESS);
 		}
 
 		/// <summary>

@@ -1268,7 +1268,7 @@ public class CHomeTown_Prize : MonoBehaviour {
 	}
 
 	private void RequestBerryCallBack (CWebAPIAccess.ePURCHASERESULT result) {
-		if (result==CWebAPIAccess.ePURCHASERESULT.OK) {
+		if (result==CWebAPIAccess.ePURCHASERESULT.SUCCESS) {
 			OnBuyArcBerrySucceeded();
 		}
 		else {
@@ -1468,7 +1468,7 @@ public class CHomeTown_Prize : MonoBehaviour {
 	private void RequestPremiumGachaCallBack (CWebAPIAccess.ePURCHASERESULT result) {
 		CMenuMan.Header.RootObj.SetActive(true);
 
-		if (result==CWebAPIAccess.ePURCHASERESULT.OK) {
+		if (result==CWebAPIAccess.ePURCHASERESULT.SUCCESS) {
 			OnBuyGachaSucceeded();
 		}
 		else {

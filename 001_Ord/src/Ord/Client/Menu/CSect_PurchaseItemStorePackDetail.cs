@@ -380,7 +380,7 @@ namespace Ord.Client.Menu
             string msg = string.Empty;
             Action<bool> act = _isYes => { };
             CLogMan.Log<string>("Purchase Res:" + result);
-            if (result == CWebAPIAccess.ePURCHASERESULT.OK)
+            if (result == CWebAPIAccess.ePURCHASERESULT.SUCCESS)
             {
                 msg = TextManager.Instance.GetText(eTEXT.eUI_STORE, 0x1a4);
                 msg = string.Format(msg, productName);
