@@ -12,7 +12,7 @@ namespace Ord.Client.Battle
 	public class CTotalSkillStick
 	{
 		/// <summary>Flags that say which kind of stick a match status asks for.</summary>
-		private const eUNIT_STATUS_B KIND = eUNIT_STATUS_B.B_BUFF | eUNIT_STATUS_B.B_DEBUFF | eUNIT_STATUS_B.SEALED;
+		private static readonly eUNIT_STATUS_B KIND = eUNIT_STATUS_B.B_BUFF | eUNIT_STATUS_B.B_DEBUFF | eUNIT_STATUS_B.SEALED;
 
 		private List<CSkillStick> m_lsStick = new List<CSkillStick>();
 
@@ -59,7 +59,7 @@ namespace Ord.Client.Battle
 			eTARGET_B bfTarget, eTARGET_NUMBER eNumber, eUNIT_STATUS_B bfStatus, eRACE_B bfRace, string sEffectSet)
 		{
 			CUnitBase cUnit = cTarget as CUnitBase;
-			if ((bfRace & eRACE_B.ALL) == 0 && cUnit != null)
+			if ((bfRace & (eRACE_B.ALL | eRACE_B.TARGET)) == 0 && cUnit != null)
 			{
 				eRACE_B bfUnitRace = eRACE_B.NONE;
 				foreach (eRACE eRace in cUnit.m_peRace)
