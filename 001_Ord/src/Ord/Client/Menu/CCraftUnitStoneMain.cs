@@ -318,7 +318,7 @@ namespace Ord.Client.Menu
 					continue;
 				aryPote[i] = mPote;
 				UILabel lDetails = i < 3 ? m_lDetailsPotential : m_lDetailsPotentialEx;
-				lDetails.text += string.Format(TextManager.Instance.GetText(eTEXT.SHARE_TEXT_POTENTIAL_DETAIL, mPote.Potential_name) + "\n",
+				lDetails.text += string.Format(TextManager.Instance.GetText(eTEXT.POTE, mPote.Potential_name) + "\n",
 					mPote.Potential_number_ability, mPote.Targe_numeric_value_max_p, mPote.Targe_numeric_value_min_p);
 			}
 			CPotentialExplanation.SetUnitPotential(aryPote);

@@ -833,7 +833,7 @@ namespace Ord.Client.Render.UI.SharePanel
 					continue;
 				aryType[i] = (idx >= 1 && idx <= 3) ? cPotentialDisp.ePOTETYPE.INITIAL : (idx >= 4 && idx <= 8) ? cPotentialDisp.ePOTETYPE.GROWTH : cPotentialDisp.ePOTETYPE.EX;
 				aryPote[i] = pote.masterdata;
-				m_lPotential.text += string.Format(Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.SHARE_TEXT_POTENTIAL_DETAIL, pote.masterdata.Potential_name) + "\n",
+				m_lPotential.text += string.Format(Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.POTE, pote.masterdata.Potential_name) + "\n",
 					pote.masterdata.Potential_number_ability,
 					pote.masterdata.Targe_numeric_value_max_p,
 					pote.masterdata.Targe_numeric_value_min_p);
