@@ -701,9 +701,9 @@ namespace Ord.Client.Render.UI.SharePanel
 			SetFavorite(unitdata.m_bFavorite);
 		}
 
-		/**
-		 * 一覧などから開く(移動なし、矢印なし)
-		 */
+		/// <summary>
+		/// Opens one unit from a list: no flicking to neighbours, so every arrow is hidden.
+		/// </summary>
 		public void SetUnitDetails(COneUnitData unitData, Vector3 vPos, eDETAILSTYPE eType)
 		{
 			ArrowDisp();
