@@ -40,5 +40,14 @@ namespace Ord.Common
 		public bool GetTicket;
 		public int tc_count;
 		public int tc_goal;
+		public bool tc_kakin;
+		public int tc_reward;
+		public int tc_reward_kakin;
+		public long tc_start_time;
+		public int tc_ticket_num;
+		public int tc_ticket_max;
+		public int tc_stock;
+		public int[] material_num;
+		public int[] material_num_mine;
 	}
 }

@@ -9,6 +9,8 @@ namespace UnityEngine
 		public void SetTrigger(string name) { }
 		public void ResetTrigger(string name) { }
 		public void SetBool(string name, bool value) { }
+		public void SetBool(int id, bool value) { }
+		public void Play(string stateName) { }
 		public bool IsInTransition(int layerIndex) { return false; }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return default(AnimatorStateInfo); }
 

@@ -107,6 +107,16 @@ namespace Ord.Client
 		}
 
 		/// <summary>
+		/// Normalizes the XZ part of v in place and returns its length before.
+		/// </summary>
+		public static double NormalizeXZ(ref Vector3d v)
+		{
+			double dLen = LengthXZ(v);
+			v = NormalizeXZ(v);
+			return dLen;
+		}
+
+		/// <summary>
 		/// (x, z) of v as a 2D vector.
 		/// </summary>
 		public static Vector2d Vec3to2(Vector3d v)
