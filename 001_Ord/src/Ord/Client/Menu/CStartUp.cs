@@ -47,8 +47,6 @@ namespace Ord.Client.Menu
 
 		/// <summary>バージョン情報(XML)のアドレス</summary>
 		public string m_sVersionAdress = string.Empty;
-		/// <summary>接続先がローカルのときのコントロールセンターのアドレス("ホスト:ポート")</summary>
-		public string m_sLocalControlCenterAddress = string.Empty;
 		/// <summary>ダウンロード後に読み込むメインシーン名</summary>
 		public string m_sSceneName = string.Empty;
 
@@ -132,10 +130,6 @@ namespace Ord.Client.Menu
 			{
 				Debug.Log( "StartUp: version info failed." );
 				yield break;
-			}
-			if( ISAccessPointLocal() && m_sLocalControlCenterAddress.Length > 0 )
-			{
-				sControlCenterAddress = m_sLocalControlCenterAddress;
 			}
 
 			// 認証してログイン
