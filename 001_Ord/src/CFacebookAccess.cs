@@ -494,7 +494,7 @@ public class CFacebookAccess : UnityEngine.MonoBehaviour
 		CUIScreenCoverCollider.Instance.Enable = true;
 		m_bOperation = true;
 		m_bError = false;
-		string title = TextManager.Instance.GetText( eTEXT.TEXTID_FBSHARE_TITLE, 11 );
+		string title = TextManager.Instance.GetText( eTEXT.FB_SHARE_TITLE, 11 );
 		string[] excludeIDs = Ord.Client.Menu.CCLConnect.Listener.SupportList.list_fb_id;
 		m_bRead = true;
 
@@ -576,7 +576,7 @@ public class CFacebookAccess : UnityEngine.MonoBehaviour
 		}
 
 		m_bRead = true;
-		string title = TextManager.Instance.GetText( eTEXT.TEXTID_FBSHARE_TITLE, 11 );
+		string title = TextManager.Instance.GetText( eTEXT.FB_SHARE_TITLE, 11 );
 		FB.AppRequest(
 			"GODGAMES",
 			listFBID,
@@ -699,12 +699,12 @@ public class CFacebookAccess : UnityEngine.MonoBehaviour
 			case eFBSHARETYPE.GAMESTART:
 				// Text ids are the enum value plus 2, so reordering eFBSHARETYPE changes which
 				// text is shown.
-				m_lShareTitle.text = TextManager.Instance.GetText( eTEXT.TEXTID_FBSHARE_TITLE, (int)eShareType + 2 );
+				m_lShareTitle.text = TextManager.Instance.GetText( eTEXT.FB_SHARE_TITLE, (int)eShareType + 2 );
 				sWork2 = "gs";
 				sWork = "l";
 				break;
 			case eFBSHARETYPE.RARECRAFT:
-				m_lShareTitle.text = TextManager.Instance.GetText( eTEXT.TEXTID_FBSHARE_TITLE, (int)eShareType + 2 );
+				m_lShareTitle.text = TextManager.Instance.GetText( eTEXT.FB_SHARE_TITLE, (int)eShareType + 2 );
 				// Pads the unit id to at least three digits, e.g. 7 becomes 007, to match the
 				// resource name rc_unit007_l.
 				for(int i = m_iUnitID.ToString().Length; i < 3; i++)
@@ -717,7 +717,7 @@ public class CFacebookAccess : UnityEngine.MonoBehaviour
 				sWork = "l";
 				break;
 			case eFBSHARETYPE.EXHIT:			//EX攻撃でボスに大ダメージ
-				m_lShareTitle.text = TextManager.Instance.GetText( eTEXT.TEXTID_FBSHARE_TITLE, (int)eShareType + 2 );
+				m_lShareTitle.text = TextManager.Instance.GetText( eTEXT.FB_SHARE_TITLE, (int)eShareType + 2 );
 				sWork2 = "ex";
 				sWork = "s";
 				// bWork chooses the large texture (true) or the small one (false); the resource
@@ -725,35 +725,35 @@ public class CFacebookAccess : UnityEngine.MonoBehaviour
 				bWork = false;
 				break;
 			case eFBSHARETYPE.BATTLERESULT:		//PVP結果
-				m_lShareTitle.text = TextManager.Instance.GetText( eTEXT.TEXTID_FBSHARE_TITLE, (int)eShareType + 2 );
+				m_lShareTitle.text = TextManager.Instance.GetText( eTEXT.FB_SHARE_TITLE, (int)eShareType + 2 );
 				sWork2 = "rk_1st";
 				sWork = "s";
 				bWork = false;
 				break;
 			case eFBSHARETYPE.QUESTCLEAR:	//クエストクリア
-				m_lShareTitle.text = TextManager.Instance.GetText( eTEXT.TEXTID_FBSHARE_TITLE, (int)eShareType + 2 );
+				m_lShareTitle.text = TextManager.Instance.GetText( eTEXT.FB_SHARE_TITLE, (int)eShareType + 2 );
 				sWork2 = "sc";
 				sWork = "l";
 				break;
 			case eFBSHARETYPE.ACHIEVEMENT:
-				m_lShareTitle.text = TextManager.Instance.GetText( eTEXT.TEXTID_FBSHARE_TITLE, (int)eShareType + 2 );
+				m_lShareTitle.text = TextManager.Instance.GetText( eTEXT.FB_SHARE_TITLE, (int)eShareType + 2 );
 				sWork2 = "rec";
 				sWork = "s";
 				bWork = false;
 				break;
 			case eFBSHARETYPE.PRIZE:
-				m_lShareTitle.text = TextManager.Instance.GetText( eTEXT.TEXTID_FBSHARE_TITLE, (int)eShareType + 2 );
+				m_lShareTitle.text = TextManager.Instance.GetText( eTEXT.FB_SHARE_TITLE, (int)eShareType + 2 );
 				sWork2 = "ri";
 				sWork = "s";
 				bWork = false;
 				break;
 			case eFBSHARETYPE.LEVELUP:
-				m_lShareTitle.text = TextManager.Instance.GetText( eTEXT.TEXTID_FBSHARE_TITLE, (int)eShareType + 2 );
+				m_lShareTitle.text = TextManager.Instance.GetText( eTEXT.FB_SHARE_TITLE, (int)eShareType + 2 );
 				sWork2 = "lu";
 				sWork = "l";
 				break;
 			case eFBSHARETYPE.GROUP:
-				m_lShareTitle.text = TextManager.Instance.GetText( eTEXT.TEXTID_FBSHARE_TITLE, (int)eShareType + 2 );
+				m_lShareTitle.text = TextManager.Instance.GetText( eTEXT.FB_SHARE_TITLE, (int)eShareType + 2 );
 				sWork2 = "co";
 				sWork = "s";
 				bWork = false;
@@ -828,13 +828,13 @@ public class CFacebookAccess : UnityEngine.MonoBehaviour
 		switch(eShareType)
 		{
 			case eFBSHARETYPE.GAMESTART:			//ゲームスタート
-				sTitle = TextManager.Instance.GetText( eTEXT.TEXTID_FBSHARE_TITLE, (int)eShareType + 2 );
-				sText = string.Format(TextManager.Instance.GetText( eTEXT.TEXTID_FBSHARE_TEXT, (int)eShareType + 2), listparam.ToArray() );
+				sTitle = TextManager.Instance.GetText( eTEXT.FB_SHARE_TITLE, (int)eShareType + 2 );
+				sText = string.Format(TextManager.Instance.GetText( eTEXT.FB_SHARE_TEXT, (int)eShareType + 2), listparam.ToArray() );
 				sPic = SHAREPICTURE + "GS_L.png";
 				break;
 			case eFBSHARETYPE.RARECRAFT:			//レアクラフト入手
-				sTitle = TextManager.Instance.GetText( eTEXT.TEXTID_FBSHARE_TITLE, (int)eShareType + 2 );
-				sText = string.Format(TextManager.Instance.GetText( eTEXT.TEXTID_FBSHARE_TEXT, (int)eShareType + 2), listparam.ToArray() );
+				sTitle = TextManager.Instance.GetText( eTEXT.FB_SHARE_TITLE, (int)eShareType + 2 );
+				sText = string.Format(TextManager.Instance.GetText( eTEXT.FB_SHARE_TEXT, (int)eShareType + 2), listparam.ToArray() );
 				string sWork = string.Empty;
 				// Same three-digit padding as in the preview, e.g. 42 becomes RC_unit042_L.png.
 				for(int i = m_iUnitID.ToString().Length; i < 3; i++)
@@ -845,38 +845,38 @@ public class CFacebookAccess : UnityEngine.MonoBehaviour
 				sPic = SHAREPICTURE + "RC_unit" + sWork + "_L.png";
 				break;
 			case eFBSHARETYPE.EXHIT:			//EX攻撃でボスに大ダメージ
-				sTitle = TextManager.Instance.GetText( eTEXT.TEXTID_FBSHARE_TITLE, (int)eShareType + 2 );
-				sText = string.Format(TextManager.Instance.GetText( eTEXT.TEXTID_FBSHARE_TEXT, (int)eShareType + 2), listparam.ToArray() );
+				sTitle = TextManager.Instance.GetText( eTEXT.FB_SHARE_TITLE, (int)eShareType + 2 );
+				sText = string.Format(TextManager.Instance.GetText( eTEXT.FB_SHARE_TEXT, (int)eShareType + 2), listparam.ToArray() );
 				sPic = SHAREPICTURE + "EX_S.png";
 				break;
 			case eFBSHARETYPE.BATTLERESULT:		//PVP結果
-				sTitle = TextManager.Instance.GetText( eTEXT.TEXTID_FBSHARE_TITLE, (int)eShareType + 2 );
-				sText = string.Format(TextManager.Instance.GetText( eTEXT.TEXTID_FBSHARE_TEXT, (int)eShareType + 2), listparam.ToArray() );
+				sTitle = TextManager.Instance.GetText( eTEXT.FB_SHARE_TITLE, (int)eShareType + 2 );
+				sText = string.Format(TextManager.Instance.GetText( eTEXT.FB_SHARE_TEXT, (int)eShareType + 2), listparam.ToArray() );
 				sPic = SHAREPICTURE + "RK_1st_S.png";
 				break;
 			case eFBSHARETYPE.QUESTCLEAR:	//クエストクリア
-				sTitle = TextManager.Instance.GetText( eTEXT.TEXTID_FBSHARE_TITLE, (int)eShareType + 2 );
-				sText = string.Format(TextManager.Instance.GetText( eTEXT.TEXTID_FBSHARE_TEXT, (int)eShareType + 2), listparam.ToArray() );
+				sTitle = TextManager.Instance.GetText( eTEXT.FB_SHARE_TITLE, (int)eShareType + 2 );
+				sText = string.Format(TextManager.Instance.GetText( eTEXT.FB_SHARE_TEXT, (int)eShareType + 2), listparam.ToArray() );
 				sPic = SHAREPICTURE + "SC_L.png";
 				break;
 			case eFBSHARETYPE.ACHIEVEMENT:	//実績達成
-				sTitle = TextManager.Instance.GetText( eTEXT.TEXTID_FBSHARE_TITLE, (int)eShareType + 2 );
-				sText = string.Format(TextManager.Instance.GetText( eTEXT.TEXTID_FBSHARE_TEXT, (int)eShareType + 2), listparam.ToArray() );
+				sTitle = TextManager.Instance.GetText( eTEXT.FB_SHARE_TITLE, (int)eShareType + 2 );
+				sText = string.Format(TextManager.Instance.GetText( eTEXT.FB_SHARE_TEXT, (int)eShareType + 2), listparam.ToArray() );
 				sPic = SHAREPICTURE + "Rec_S.png";
 				break;
 			case eFBSHARETYPE.PRIZE:			//プレゼント
-				sTitle = TextManager.Instance.GetText( eTEXT.TEXTID_FBSHARE_TITLE, (int)eShareType + 2 );
-				sText = string.Format(TextManager.Instance.GetText( eTEXT.TEXTID_FBSHARE_TEXT, (int)eShareType + 2), listparam.ToArray() );
+				sTitle = TextManager.Instance.GetText( eTEXT.FB_SHARE_TITLE, (int)eShareType + 2 );
+				sText = string.Format(TextManager.Instance.GetText( eTEXT.FB_SHARE_TEXT, (int)eShareType + 2), listparam.ToArray() );
 				sPic = SHAREPICTURE + "RI_S.png";
 				break;
 			case eFBSHARETYPE.LEVELUP:		//レベルアップ
-				sTitle = TextManager.Instance.GetText( eTEXT.TEXTID_FBSHARE_TITLE, (int)eShareType + 2 );
-				sText = string.Format(TextManager.Instance.GetText( eTEXT.TEXTID_FBSHARE_TEXT, (int)eShareType + 2), listparam.ToArray() );
+				sTitle = TextManager.Instance.GetText( eTEXT.FB_SHARE_TITLE, (int)eShareType + 2 );
+				sText = string.Format(TextManager.Instance.GetText( eTEXT.FB_SHARE_TEXT, (int)eShareType + 2), listparam.ToArray() );
 				sPic = SHAREPICTURE + "LU_L.png";
 				break;
 			case eFBSHARETYPE.GROUP:			//小隊参加
-				sTitle = TextManager.Instance.GetText( eTEXT.TEXTID_FBSHARE_TITLE, (int)eShareType + 2 );
-				sText = string.Format(TextManager.Instance.GetText( eTEXT.TEXTID_FBSHARE_TEXT, (int)eShareType + 2), listparam.ToArray() );
+				sTitle = TextManager.Instance.GetText( eTEXT.FB_SHARE_TITLE, (int)eShareType + 2 );
+				sText = string.Format(TextManager.Instance.GetText( eTEXT.FB_SHARE_TEXT, (int)eShareType + 2), listparam.ToArray() );
 				sPic = SHAREPICTURE + "CO_S.png";
 				break;
 		}

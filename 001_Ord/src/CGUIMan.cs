@@ -228,7 +228,7 @@ public class CGUIMan : CFixBehaviour
 												   BitChk(eUIStat.SELECTED_UNIT),
 												   m_pUnit.IsSummoned(),
 												   (m_pUnit.IsSummonReady(false) && !m_pUnit.IsSummonRequestNow()) ? true : false,
-												   true, fSkillTime, TextManager.Instance.GetText(eTEXT.UNIT_SKILLNAME_CAPTION, m_pUnit.CurSkillSet.m_iID)
+												   true, fSkillTime, TextManager.Instance.GetText(eTEXT.SKILL_NAME, m_pUnit.CurSkillSet.m_iID)
 												   );
 				
 				// 状態異常表示
@@ -254,7 +254,7 @@ public class CGUIMan : CFixBehaviour
 					
 					s_Info.Length = 0;
 					s_Info.Append(m_pUnit.m_cUnitSkinData.Unit_name + "\n" + m_pUnit.m_cUnitSkinData.Id_card + "\n");
-					s_Info.Append(TextManager.Instance.GetText(eTEXT.UNIT_SKILLNAME_CAPTION, m_pUnit.CurSkillSet.m_iID) + string.Format("({0}:{1:0.0})", m_pUnit.CurSkillSet.m_iID, m_pUnit.GetSkillPercent()) + "\n");
+					s_Info.Append(TextManager.Instance.GetText(eTEXT.SKILL_NAME, m_pUnit.CurSkillSet.m_iID) + string.Format("({0}:{1:0.0})", m_pUnit.CurSkillSet.m_iID, m_pUnit.GetSkillPercent()) + "\n");
 					s_Info.Append(string.Format("レベル {0}\n", m_pUnit.m_cUnitData.Level));
 					if (BitChk(eUIStat.ENABLE)) {
 						s_Info.Append("ENABLE\n");
@@ -332,7 +332,7 @@ public class CGUIMan : CFixBehaviour
 							CGUIMan.Instance.m_iNowPressingUnit = -1;
 							CGUIMan.Instance.m_fPressingUnitTime = 0;
 					
-							CRenderManager.SetCautionMessage (Ord.Common.TextManager.Instance.GetText (eTEXT.PARTY_CAUTION_MESSAGE, 10));
+							CRenderManager.SetCautionMessage (Ord.Common.TextManager.Instance.GetText (eTEXT.NOTE, 10));
 						} else {
 							float fSD = (float)CMath.RemapValClamped (CGUIMan.Instance.m_fPressingUnitTime, CGameParam.Instance.Unit.SelfDefeatCountStart, CGameParam.Instance.Unit.SelfDefeatCountStart + CGameParam.Instance.Unit.SelfDefeatCountTime, 1, 0);
 						
@@ -719,9 +719,9 @@ public class CGUIMan : CFixBehaviour
 			CUnitBase pUnit = CGUIMan.Instance.m_pLocalPlayer.m_pUnits[m_iCurUnit];
 			if(pUnit != null)
 			{
-				string sText = TextManager.Instance.GetText(eTEXT.UNIT_SKILLNAME_CAPTION, pUnit.CurSkillMD.ID);
-				string sName = TextManager.Instance.GetText(eTEXT.TUTORIAL_CAPTION, (int)pUnit.CurSkillMD.Effect_trigger);
-				string sExplain = string.Format(TextManager.Instance.GetText(eTEXT.UNIT_SKILL_EXPLANATION, pUnit.CurSkillMD.ID), 
+				string sText = TextManager.Instance.GetText(eTEXT.SKILL_NAME, pUnit.CurSkillMD.ID);
+				string sName = TextManager.Instance.GetText(eTEXT.ACTIVE_1, (int)pUnit.CurSkillMD.Effect_trigger);
+				string sExplain = string.Format(TextManager.Instance.GetText(eTEXT.SKILL_INFO, pUnit.CurSkillMD.ID), 
 					pUnit.CurSkillMD.Ef1_max, pUnit.CurSkillMD.Ef2_max, pUnit.CurSkillMD.Ef1_max + pUnit.CurSkillMD.Ef2_max);
 				
 				CRenderManager.UpdateSkillExplanationData(sText, sName, sExplain, pUnit.CurSkillMD.Skill_icon, true);
@@ -1222,10 +1222,10 @@ public class CGUIMan : CFixBehaviour
 							pUnit.SayVoice(eVOICE_CONDITION.SYUTSUGEKI);
 						}
 					} else if (!pUnit.IsEnoughCost()) {
-						CRenderManager.SetCautionMessage(TextManager.Instance.GetText(eTEXT.PARTY_CAUTION_MESSAGE, 4));
+						CRenderManager.SetCautionMessage(TextManager.Instance.GetText(eTEXT.NOTE, 4));
 					} else {
 						// サモン条件未満
-						CRenderManager.SetCautionMessage(TextManager.Instance.GetText(eTEXT.PARTY_CAUTION_MESSAGE, 3));
+						CRenderManager.SetCautionMessage(TextManager.Instance.GetText(eTEXT.NOTE, 3));
 					}
 				}
 
@@ -1263,11 +1263,11 @@ public class CGUIMan : CFixBehaviour
 							if (pUnit.IsSummoned())
 							{
 								if (!pUnit.IsSkillGaugeFull()) {
-									CRenderManager.SetCautionMessage(TextManager.Instance.GetText(eTEXT.PARTY_CAUTION_MESSAGE, 6));
+									CRenderManager.SetCautionMessage(TextManager.Instance.GetText(eTEXT.NOTE, 6));
 								} else if (pUnit.GetSkillTrigger() != eACTIVE.OPEN) {
-									CRenderManager.SetCautionMessage(TextManager.Instance.GetText(eTEXT.PARTY_CAUTION_MESSAGE, 5));
+									CRenderManager.SetCautionMessage(TextManager.Instance.GetText(eTEXT.NOTE, 5));
 								} else {
-									CRenderManager.SetCautionMessage(TextManager.Instance.GetText(eTEXT.PARTY_CAUTION_MESSAGE, 8));
+									CRenderManager.SetCautionMessage(TextManager.Instance.GetText(eTEXT.NOTE, 8));
 								}
 							}
 						} else {
@@ -1283,7 +1283,7 @@ public class CGUIMan : CFixBehaviour
 							}
 							if (eSkillType != eACTIVE.OPEN)
 							{
-								CRenderManager.SetCautionMessage(TextManager.Instance.GetText(eTEXT.PARTY_CAUTION_MESSAGE, 5));
+								CRenderManager.SetCautionMessage(TextManager.Instance.GetText(eTEXT.NOTE, 5));
 							}
 						}
 					}

@@ -302,7 +302,7 @@ public class CHomeTown_PrizeUI : MonoBehaviour {
 		Transform trans_gachaSelectIcon = transform.FindChild( "GachaSelectDisplay/base" );
 		trans_gachaSelectIcon.GetComponent<CLoadTexture>().LoadAssetBundle( gacha_id );
 
-		string str = Ord.Common.TextManager.Instance.GetText( Ord.Common.eTEXT.TEXT23570, GachaSelect.SelectedGachaID );
+		string str = Ord.Common.TextManager.Instance.GetText( Ord.Common.eTEXT.GACHA_NAME, GachaSelect.SelectedGachaID );
 		Transform trans_gachaSelectIconLabel = transform.FindChild( "GachaSelectDisplay/Label" );
 		trans_gachaSelectIconLabel.GetComponent<UILabel>().text = str;
 
@@ -852,7 +852,7 @@ public class CHomeTown_PrizeUI : MonoBehaviour {
 
 		protected virtual void SetItemData( int ID, Ord.Client.Menu.CHomeTown_Prize.ItemInfoData IID ) {
 			
-		    string text = Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.TEXT16470, 263);
+		    string text = Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.COMMON_WINDOW, 263);
 			string stock = text.Replace( "{0}", IID.stock.ToString() );
 			// The stock text is built and then cleared, so the stock label always ends up empty.
 			if( IID.stock <= 0 ) {
@@ -1057,7 +1057,7 @@ public class CHomeTown_PrizeUI : MonoBehaviour {
 
 			int ID = ID_Original;
 			
-		    string text = Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.TEXT16470, 263);
+		    string text = Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.COMMON_WINDOW, 263);
 			string stock = text.Replace( "{0}", IID.stock.ToString() );
 			if( IID.stock <= 0 ) {
 				stock = "[ff0000]" + text.Replace( "{0}", IID.stock.ToString() ) + "[-]";
@@ -1666,7 +1666,7 @@ public class CHomeTown_PrizeUI : MonoBehaviour {
 				
 				SetMainTexture( spriteID );
 				
-				gachaName = Ord.Common.TextManager.Instance.GetText( Ord.Common.eTEXT.TEXT23570, GachaID );
+				gachaName = Ord.Common.TextManager.Instance.GetText( Ord.Common.eTEXT.GACHA_NAME, GachaID );
 				
 				m_tUIRoot.FindChild( "RegionLabel" ).GetComponent<UILabel>().text = gachaName;
 				

@@ -250,7 +250,7 @@ namespace Ord.Common
         TWITTER_TEXT = QUEST_CHAPTER_INFO + 100,
 
         /// <summary>
-        /// The ILLUSTRATOR range is the last one; nothing after it bounds its size.
+        /// COLLECTION_SUB_DATA holds 70 IDs, up to ILLUSTRATOR; ILLUSTRATOR holds 1000, up to ITEM_INFO.
         /// </summary>
         COLLECTION_SUB_DATA = TWITTER_TEXT + 10,
 
@@ -258,6 +258,26 @@ namespace Ord.Common
         /// ユニットの担当
         /// </summary>
         ILLUSTRATOR = COLLECTION_SUB_DATA + 70,
+
+        /// <summary>
+        /// アイテム説明
+        /// </summary>
+        ITEM_INFO = ILLUSTRATOR + 1000,
+
+        /// <summary>
+        /// BP説明
+        /// </summary>
+        BATTLEPOINT_EXPLAIN = ITEM_INFO + 500,
+
+        /// <summary>
+        /// フレーム名
+        /// </summary>
+        eFRAME = BATTLEPOINT_EXPLAIN + 200,
+
+        /// <summary>
+        /// The last range; nothing after it bounds its size.
+        /// </summary>
+        masterdata_data_base_window_text = eFRAME + 100,
 
         
     }

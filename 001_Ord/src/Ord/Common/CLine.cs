@@ -28,7 +28,7 @@ public class CLine
     {
         string text = string.Empty;
         
-        text = TextManager.Instance.GetText( eTEXT.eText_SNS_Line_Text, 2 );
+        text = TextManager.Instance.GetText( eTEXT.TWITTER_TEXT, 2 );
         text = text.Replace( "{0}", resultRank.ToString() );
         text = text.Replace( "{1}", battlePoint.ToString() );
 

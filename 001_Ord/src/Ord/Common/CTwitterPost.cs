@@ -159,7 +159,7 @@ namespace Ord.Common
 			
 			
 			string tweetText = string.Empty;
-			tweetText = TextManager.Instance.GetText( eTEXT.eTEXT_TWEET_RESULTS, 2 );
+			tweetText = TextManager.Instance.GetText( eTEXT.TWITTER_TEXT, 2 );
 			
 			tweetText = tweetText.Replace( "{0}", resultRank.ToString() );
 			tweetText = tweetText.Replace( "{1}", battlePoint.ToString() );

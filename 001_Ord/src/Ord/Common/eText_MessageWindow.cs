@@ -1,7 +1,7 @@
 namespace Ord.Common
 {
 	/// <summary>
-	/// Text IDs of eTEXT.MessageWindow.
+	/// Text IDs of eTEXT.COMMON_WINDOW.
 	/// </summary>
 	public enum eText_MessageWindow
 	{

@@ -26,8 +26,8 @@ namespace HutongGames.PlayMaker.Actions
                     Ord.Client.Render.UI.SharePanel.CUITheater.Instance.m_tUIRoot.FindChild("QuestTitle").GetComponent<CQuestTitleSetter>().isRender = m_isRender;
                     // Chapter text is keyed by the quest ID and map text by the map's name key.
                     Ord.Client.Render.UI.SharePanel.CUITheater.Instance.m_tUIRoot.FindChild("QuestTitle").GetComponent<CQuestTitleSetter>().SetMapName(
-                        Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.EXT_UIText_QuestTitle_Chapter, questMasterData.ID),
-                        Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.EXT_UIText_QuestTitle_MapName, mapMasterData.Name_map)
+                        Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.QUEST_TITLE, questMasterData.ID),
+                        Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.AREA_NAME, mapMasterData.Name_map)
                     );
                 }
 

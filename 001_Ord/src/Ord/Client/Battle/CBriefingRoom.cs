@@ -345,8 +345,8 @@ namespace Ord.Client.Battle
             }
             else
             {
-                string text = TextManager.Instance.GetText(eTEXT.TTT_GAME_88141, (int)CMapInfo.Instance.m_MapData.Name_map);
-                string subMapName = TextManager.Instance.GetText(eTEXT.TTT_MST_B1110, (int)CMapInfo.Instance.m_MapData.Subtitle_map);
+                string text = TextManager.Instance.GetText(eTEXT.AREA_NAME, (int)CMapInfo.Instance.m_MapData.Name_map);
+                string subMapName = TextManager.Instance.GetText(eTEXT.MAP_SUBTITLE, (int)CMapInfo.Instance.m_MapData.Subtitle_map);
                 this.SetMapStringData(text, subMapName);
             }
         }
@@ -370,7 +370,7 @@ namespace Ord.Client.Battle
             }
 
             // Rounded up and never below 0, e.g. 2.1 seconds left shows 3.
-            m_cTime.text = string.Format(TextManager.Instance.GetText(eTEXT.TTT_GAME_88180, 188), Math.Max(Math.Ceiling(m_fLeftDispTime), 0.0));
+            m_cTime.text = string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 188), Math.Max(Math.Ceiling(m_fLeftDispTime), 0.0));
         }
 
         // 勝利マップ名書き換え
@@ -441,7 +441,7 @@ namespace Ord.Client.Battle
                         GameObject WkObj = this.gameObject.transform.FindChild("UI_Briefing/DeckSelect/Buttons").FindChild(string.Format("Button{0:D2}", i)).gameObject;
                         m_dicDeckSelect[WkObj].GameObj.SetActive(true);
                         // Squad labels use text ids 8 + i in TTT_GAME_88180.
-                        m_dicDeckSelect[WkObj].TroopNameLabel.text = TextManager.Instance.GetText(eTEXT.TTT_GAME_88180, 8 + i);
+                        m_dicDeckSelect[WkObj].TroopNameLabel.text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 8 + i);
                         if (CCLConnect.Listener.TroopNo == i)
                         {
                             m_dicDeckSelect[WkObj].SelectFrame.gameObject.SetActive(true);

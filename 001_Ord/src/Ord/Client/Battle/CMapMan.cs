@@ -732,7 +732,7 @@ namespace Ord.Client.Battle
               {
                 MBattlepointMasterData battlepointMasterData;
                 MBattlepointMaster.Instance.TryGetMasterData(bpIndex, out battlepointMasterData);
-                CBattleResultManager.Instance.BattlePointDetails[bpIndex].SetBPData((eBATTLEPOINT_CATEGORY) battlepointMasterData.Pt_group, TextManager.Instance.GetText(eTEXT.BATTLEPOINT_NAME, bpIndex), CPartyAgent.GetLocalPlayer().m_piBPIncrementCount[bpIndex], CPartyAgent.GetLocalPlayer().BattlePoint.GetPoint((eBATTLEPOINT_NAME) bpIndex), TextManager.Instance.GetText(eTEXT.BATTLEPOINT_EXPLAIN, bpIndex));
+                CBattleResultManager.Instance.BattlePointDetails[bpIndex].SetBPData((eBATTLEPOINT_CATEGORY) battlepointMasterData.Pt_group, TextManager.Instance.GetText(eTEXT.BP_NAME, bpIndex), CPartyAgent.GetLocalPlayer().m_piBPIncrementCount[bpIndex], CPartyAgent.GetLocalPlayer().BattlePoint.GetPoint((eBATTLEPOINT_NAME) bpIndex), TextManager.Instance.GetText(eTEXT.BATTLEPOINT_EXPLAIN, bpIndex));
               }
               CBattleResultManager.Instance.MyKillDetailData.LastKillCount = CPartyAgent.GetLocalPlayer().m_piBPIncrementCount[9];
               CBattleResultManager.Instance.MyKillDetailData.UnitDefeatCount = CPartyAgent.GetLocalPlayer().m_piBPIncrementCount[7];
@@ -1341,7 +1341,7 @@ namespace Ord.Client.Battle
     {
       CSoundMan.Stop(this.m_cBGMPlayback, false);
       if (!CMenuMan.Instance.IsQuest())
-        CRenderManager.Telop.SetJudgeWaitingTelop(true, TextManager.Instance.GetText(eTEXT.TELOP, 63));
+        CRenderManager.Telop.SetJudgeWaitingTelop(true, TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 63));
       if (!CFixTime.IsDrawSkip())
         yield return (object) new WaitForSeconds(2f);
       if (!CMenuMan.Instance.IsQuest())
@@ -1442,7 +1442,7 @@ namespace Ord.Client.Battle
       {
         if (this.m_fStampTime < (double) CGameParam.Instance.Stamp.IntervalTime)
         {
-          CRenderManager.SetCautionMessage(TextManager.Instance.GetText(eTEXT.COMMONUI, 7));
+          CRenderManager.SetCautionMessage(TextManager.Instance.GetText(eTEXT.NOTE, 7));
         }
         else
         {
@@ -1511,7 +1511,7 @@ namespace Ord.Client.Battle
         return;
       if (this.m_fEmotionTime < (double) CGameParam.Instance.Emotion.IntervalTime)
       {
-        CRenderManager.SetCautionMessage(TextManager.Instance.GetText(eTEXT.COMMONUI, 11));
+        CRenderManager.SetCautionMessage(TextManager.Instance.GetText(eTEXT.NOTE, 11));
       }
       else
       {

@@ -229,7 +229,7 @@ namespace Ord.Client.Battle
                         MBattlepointMaster.Instance.TryGetMasterData((int)eBATTLEPOINT_NAME.TOWER_KEEP, out oBG);
                         // The telop shows the combined award, iDone times the master point value;
                         // e.g. 4 parties × 50 shows 200.
-                        CRenderManager.FieldObject.Field2DObjectMan.PlayGimmickBPTelop(ControlID(), eBATTLEPOINT_CATEGORY.MAP, iDone * oBG.Point, TextManager.Instance.GetText(eTEXT.BP, (int)eBATTLEPOINT_NAME.TOWER_KEEP), m_eTeam);
+                        CRenderManager.FieldObject.Field2DObjectMan.PlayGimmickBPTelop(ControlID(), eBATTLEPOINT_CATEGORY.MAP, iDone * oBG.Point, TextManager.Instance.GetText(eTEXT.BP_NAME, (int)eBATTLEPOINT_NAME.TOWER_KEEP), m_eTeam);
                     }
 
                     m_iOccupationLevel += 1;

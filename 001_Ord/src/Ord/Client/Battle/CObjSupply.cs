@@ -133,8 +133,8 @@ namespace Ord.Client.Battle
                         iAddTotalBp = kData.Point * m_plsOccupation[(byte)eNewTeam].Count;
 
                         // 再占領した人に表示するナレーション
-                        szText = TextManager.Instance.GetText(eTEXT.GIMMICK, kData.Bp_name) + "\n" +
-                                 string.Format(TextManager.Instance.GetText(eTEXT.TOWER_OCCUPY, 563), (int)m_pfOccupationMana[Mathd.Min(m_iOccupationCountAlly, MANAUPCOUNTMAX - 1)]);
+                        szText = TextManager.Instance.GetText(eTEXT.BP_NAME, kData.Bp_name) + "\n" +
+                                 string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 563), (int)m_pfOccupationMana[Mathd.Min(m_iOccupationCountAlly, MANAUPCOUNTMAX - 1)]);
                         break;
                     }
                 // 再開放した人
@@ -146,7 +146,7 @@ namespace Ord.Client.Battle
                         // share handed out in OccupationDamage and drops the remainder. For
                         // example, 100 points and 3 occupiers gives 33 * 3 = 99.
                         iAddTotalBp = (kData.Point / m_plsOccupation[(byte)eNewTeam].Count) * m_plsOccupation[(byte)eNewTeam].Count;
-                        szText = TextManager.Instance.GetText(eTEXT.GIMMICK, kData.Bp_name);
+                        szText = TextManager.Instance.GetText(eTEXT.BP_NAME, kData.Bp_name);
                         break;
                     }
             }

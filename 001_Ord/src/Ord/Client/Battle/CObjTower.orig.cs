@@ -967,7 +967,7 @@ public class CObjTower : CBaseCaster, System.IComparable
 		iAddTotalBp = cBpMd.Point*m_plsOccupation[(int)eNewTeam].Count;
 		eBpName = (eBATTLEPOINT_NAME)cBpMd.Bp_name;
 
-		return TextManager.Instance.GetText(eTEXT.KEYSTEERINGWHELLCARE,(int)eBpName);
+		return TextManager.Instance.GetText(eTEXT.BP_NAME,(int)eBpName);
 	}
 
 
@@ -1015,7 +1015,7 @@ public class CObjTower : CBaseCaster, System.IComparable
 			CRenderManager.FieldObject.Field2DObjectMan.PlayGimmickBPTelop(ControlID(),
 			                                                               eBATTLEPOINT_CATEGORY.GIMMICK_CAPTURE,
 			                                                               iAddTotalBp,
-			                                                               TextManager.Instance.GetText(eTEXT.KEYSTEERINGWHELLCARE,(int)eBpName),
+			                                                               TextManager.Instance.GetText(eTEXT.BP_NAME,(int)eBpName),
 			                                                               eNewTeam);
 		}
 

@@ -1378,7 +1378,7 @@ namespace Ord.Client.Battle
 					}
 					CRenderManager.Telop.PlayGetBPTelop(Vector3d.ToF(vEffectPos), (eBATTLEPOINT_CATEGORY)cData.Pt_group, iNextValue);
 					CRenderManager.UIBattlePanelManager.BattleLog.AddBattleLog(new Render.UI.CUIBattleLog.LogInfo((eBATTLEPOINT_CATEGORY)cData.Pt_group, Render.UI.CUIBattleLog.eLogColor.BP, 
-					                                                                                              string.Format("{0} +{1}pt", TextManager.Instance.GetText(eTEXT.C15250, (int)eBpName), iNextValue)));
+					                                                                                              string.Format("{0} +{1}pt", TextManager.Instance.GetText(eTEXT.BP_NAME, (int)eBpName), iNextValue)));
 				}
 			}
 			return iNextValue;
@@ -1401,7 +1401,7 @@ namespace Ord.Client.Battle
 				
 				// The null check above covers only the battle data. A failed face icon lookup
 				// leaves cMd at its default.
-				CRenderManager.UpdatePartyStatusData(m_iPartyID, m_iUserID, cBattleData.Profile.PlayerName, TextManager.Instance.GetText(eTEXT.C18470, cBattleData.Profile.NickName),
+				CRenderManager.UpdatePartyStatusData(m_iPartyID, m_iUserID, cBattleData.Profile.PlayerName, TextManager.Instance.GetText(eTEXT.PLAYER_NAME_TITLE, cBattleData.Profile.NickName),
 				                                     cMd.Id_card, cBattleData.Profile.GodLevel,
 				                                     cBattleData.BattlePoint.GetPoint(eBATTLEPOINT_CATEGORY.KILL),
 				                                     cBattleData.BattlePoint.GetPoint(eBATTLEPOINT_CATEGORY.FEED),
@@ -1648,11 +1648,11 @@ namespace Ord.Client.Battle
 
 								m_eLastAttackerTeam = cEnemyParty.m_eTeam;
 								if (cBodyMaxDamage.m_bIsSkill == true) {
-									m_sKillerUnitMessage = TextManager.Instance.GetText(eTEXT.C05770, cAttackingUnit.CurSkillMD.ID);
+									m_sKillerUnitMessage = TextManager.Instance.GetText(eTEXT.SKILL_NAME, cAttackingUnit.CurSkillMD.ID);
 								} else {
-									m_sKillerUnitMessage = string.Format(TextManager.Instance.GetText(eTEXT.C16470, 532), TextManager.Instance.GetText(eTEXT.C09150, (int)cBodyMaxDamage.m_eElement));
+									m_sKillerUnitMessage = string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 532), TextManager.Instance.GetText(eTEXT.ELEMENT_S, (int)cBodyMaxDamage.m_eElement));
 								}
-								m_sLastAttackerMessage = string.Format(TextManager.Instance.GetText(eTEXT.C20770, 13), m_sLastAttackerPartyName);
+								m_sLastAttackerMessage = string.Format(TextManager.Instance.GetText(eTEXT.NARRATION, 13), m_sLastAttackerPartyName);
 								m_sLastAttackerIconNo = cMd.Id_card;
 							} else {
 								// Clearing the name switches Co_BackToPortal to the generic
@@ -4140,7 +4140,7 @@ namespace Ord.Client.Battle
 				}
 			}
 			if (bIsOk == false) {
-				CRenderManager.SetCautionMessage(TextManager.Instance.GetText(eTEXT.C15150, 2));
+				CRenderManager.SetCautionMessage(TextManager.Instance.GetText(eTEXT.NOTE, 2));
 			} else {
 				m_vFlagPos = m_vTargetPos = vNaviPos;
 				m_bChangeFlag = true;
@@ -4224,7 +4224,7 @@ namespace Ord.Client.Battle
 			// A new tap is ignored until SetMoveDestination_Player has used the one before it.
 			if (SealInputFlag == false && CInputMan.Instance.IsTap(3) == true && m_bTapped == false) {
 				if (IsLocalPlayer() == true && GetFightingUnits() == 0) {
-					CRenderManager.SetCautionMessage(TextManager.Instance.GetText(eTEXT.C15150, 9));
+					CRenderManager.SetCautionMessage(TextManager.Instance.GetText(eTEXT.NOTE, 9));
 				}
 				SetFlag(new Vector3d(CInputMan.Instance.CursorPosition()));
 			}

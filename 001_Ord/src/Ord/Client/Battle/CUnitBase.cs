@@ -374,7 +374,7 @@ namespace Ord.Client.Battle {
             if(!IsSummonReady(CGameParam.Instance.Unit.PermitSortieAttacking)) {
                 if(IsLocalPlayer()) {
                     // 出撃許可フラグが無いので撃てないぞっと
-                    CRenderManager.SetCautionMessage(TextManager.Instance.GetText(eTEXT.UI_CAUTION, 3));
+                    CRenderManager.SetCautionMessage(TextManager.Instance.GetText(eTEXT.NOTE, 3));
                     CRenderManager.PlaySortieFailedAnimation(m_iUnitSeat);
                     { if(CGameParam.Instance.Unit.AutoRetrySummon && IsAlive() && !IsSummoned() && IsEnoughCost()) { RequestSummon(); } }
                 }
@@ -383,7 +383,7 @@ namespace Ord.Client.Battle {
             if(!IsEnoughCost()) {
                 if(IsLocalPlayer()) {
                     // MANA不足で撃てないぞっと
-                    CRenderManager.SetCautionMessage(TextManager.Instance.GetText(eTEXT.UI_CAUTION, 4));
+                    CRenderManager.SetCautionMessage(TextManager.Instance.GetText(eTEXT.NOTE, 4));
                     CRenderManager.PlaySortieFailedAnimation(m_iUnitSeat);
                 }
                 return false;
@@ -1071,7 +1071,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
                             eB_LOG_TEXT eLogText = (eB_LOG_TEXT)iLogIdx;
                             if(eLogText != eB_LOG_TEXT.CURE_POST_STUN)
                             {
-                                CRenderManager.UIBattlePanelManager.BattleLog.AddBattleLog(new Ord.Client.Render.UI.CUIBattleLog.LogInfo((eCONDITION_ICON)cLogData.Condition_icon_b, (Ord.Client.Render.UI.CUIBattleLog.eLogColor)cLogData.Color_id, (iLogIdx == (int)eB_LOG_TEXT.EVENT_OCCUR) ? string.Format(TextManager.Instance.GetText(eTEXT.BATTLELOG_LOG, iLogIdx), (int)m_pfPoolLog[iLogIdx]) : TextManager.Instance.GetText(eTEXT.BATTLELOG_LOG, iLogIdx)));
+                                CRenderManager.UIBattlePanelManager.BattleLog.AddBattleLog(new Ord.Client.Render.UI.CUIBattleLog.LogInfo((eCONDITION_ICON)cLogData.Condition_icon_b, (Ord.Client.Render.UI.CUIBattleLog.eLogColor)cLogData.Color_id, (iLogIdx == (int)eB_LOG_TEXT.EVENT_OCCUR) ? string.Format(TextManager.Instance.GetText(eTEXT.BATTLE_LOG, iLogIdx), (int)m_pfPoolLog[iLogIdx]) : TextManager.Instance.GetText(eTEXT.BATTLE_LOG, iLogIdx)));
                             }
                         }
                     }

@@ -150,7 +150,7 @@ namespace Ord.Client.Menu
                 this.SetEventToken();
 
                 // 選択したアイテムを交換しました
-                CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.CUI_EXTRA_MODE_MENU, 494), OnClickExchangeComplete, string.Empty);
+                CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 494), OnClickExchangeComplete, string.Empty);
             }
             else 
             {
@@ -376,7 +376,7 @@ namespace Ord.Client.Menu
             oParent.FindChild("ScrollView/Window/ItemLabel").GetComponent<UILabel>().text = strName;
 
             // 必要トークン数を表示する
-            oParent.FindChild("ScrollView/Window/Label").GetComponent<UILabel>().text = string.Format(TextManager.Instance.GetText(eTEXT.CUI_EXTRA_MODE_MENU, 493), mTokenShopData.Token_price);
+            oParent.FindChild("ScrollView/Window/Label").GetComponent<UILabel>().text = string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 493), mTokenShopData.Token_price);
 
             // 交換可能の場合は交換ボタンを差し込む
             m_oExchangeButtons.SetActive(true);
@@ -432,10 +432,10 @@ namespace Ord.Client.Menu
                     MItemMasterData mItemData;
                     MItemMaster.Instance.TryGetMasterData((int)mTokenShopData.T_shop_item_id, out mItemData);
 
-                    strMessage += TextManager.Instance.GetText(eTEXT.ITG, (int)mItemData.Item_info);
+                    strMessage += TextManager.Instance.GetText(eTEXT.ITEM_INFO, (int)mItemData.Item_info);
                     break;
                 case eREWARD_CATEGORY.ARCBERRY:
-                    strMessage += TextManager.Instance.GetText(eTEXT.CUI_EXTRA_MODE_MENU, 447);
+                    strMessage += TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 447);
                     break;
             }
 
@@ -486,7 +486,7 @@ namespace Ord.Client.Menu
                 case eREWARD_CATEGORY.UNIT:     // ユニット
                     // For a unit, the display name comes from the unit text table, while the icon
                     // variant depends on the unit type in the unit master.
-                    sItemName = TextManager.Instance.GetText(eTEXT.UNIT, (int)mTokenShopData.T_shop_item_id);
+                    sItemName = TextManager.Instance.GetText(eTEXT.UNIT_NAME, (int)mTokenShopData.T_shop_item_id);
 
                     MUnitListMasterData mUnitListData;                  // ユニットリスト
                     MUnitListMaster.Instance.TryGetMasterData((int)mTokenShopData.T_shop_item_id, out mUnitListData);
@@ -513,14 +513,14 @@ namespace Ord.Client.Menu
                     break;
 
                 case eREWARD_CATEGORY.GP:       // ゴールドポイント
-                    sItemName = TextManager.Instance.GetText(eTEXT.CUI_EXTRA_MODE_MENU, 282);  // "GP";
+                    sItemName = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 282);  // "GP";
                     parent.FindChild("TokenItem/IconAtlas").gameObject.SetActive(true);
                     parent.FindChild("TokenItem/IconAtlas").GetComponent<UISprite>().spriteName = "Status_GP";
                     break;
                 case eREWARD_CATEGORY.ITEM:     // アイテム
                     MItemMasterData mItemData;
                     MItemMaster.Instance.TryGetMasterData((int)mTokenShopData.T_shop_item_id, out mItemData);
-                    sItemName = TextManager.Instance.GetText(eTEXT.NAME_ITEM, (int)mTokenShopData.T_shop_item_id);
+                    sItemName = TextManager.Instance.GetText(eTEXT.ITEM_NAME, (int)mTokenShopData.T_shop_item_id);
                     // The item id is compared against eITEM values. Only the listed ids use the
                     // atlas sprite. Every other item uses the downloadable texture.
                     switch ((eITEM)mTokenShopData.T_shop_item_id)
@@ -540,7 +540,7 @@ namespace Ord.Client.Menu
                     }
                     break;
                 case eREWARD_CATEGORY.SPICE:    // オオバナ
-                    sItemName = TextManager.Instance.GetText(eTEXT.CUI_EXTRA_MODE_MENU, 325);        // "オオバナである"
+                    sItemName = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 325);        // "オオバナである"
                     parent.FindChild("TokenItem/IconAtlas").gameObject.SetActive(true);
                     parent.FindChild("TokenItem/IconAtlas").GetComponent<UISprite>().spriteName = "ArcBerry";
                     break;

@@ -72,13 +72,13 @@ namespace Ord.Client.Menu
             // テキスト設定
             //グループバトル
             _tChild = obj.FindChild("GroupBattle_Sprite/CMText");
-            _tChild.GetComponent<UILabel>().text = Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.UI_MESSAGE, 23); //現在開催中のイベントはありません。
+            _tChild.GetComponent<UILabel>().text = Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.WARRING_MESSAGE, 23); //現在開催中のイベントはありません。
             //クエスト
             _tChild = obj.FindChild("Quest_Sprite/CMText");
-            _tChild.GetComponent<UILabel>().text = Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.UI_MESSAGE, 23); //現在開催中のイベントはありません。
+            _tChild.GetComponent<UILabel>().text = Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.WARRING_MESSAGE, 23); //現在開催中のイベントはありません。
             //ワールドバトル
             _tChild = obj.FindChild("WorldBattle_Sprite/CMText");
-            _tChild.GetComponent<UILabel>().text = Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.UI_MESSAGE, 23); //現在開催中のイベントはありません。
+            _tChild.GetComponent<UILabel>().text = Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.WARRING_MESSAGE, 23); //現在開催中のイベントはありません。
 		}
 
         /// <summary>
@@ -168,9 +168,9 @@ namespace Ord.Client.Menu
 
 				//解説
 				t2 = _tChild.FindChild("CommentaryTitle");
-				t2.GetComponent<UILabel>().text = Ord.Common.TextManager.Instance.GetText( Ord.Common.eTEXT.UI_Climb, 299 );
+				t2.GetComponent<UILabel>().text = Ord.Common.TextManager.Instance.GetText( Ord.Common.eTEXT.COMMON_WINDOW, 299 );
 				t2 = _tChild.FindChild("CommentaryText");
-				t2.GetComponent<UILabel>().text = Ord.Common.TextManager.Instance.GetText( Ord.Common.eTEXT.UI_Climb, 300 );
+				t2.GetComponent<UILabel>().text = Ord.Common.TextManager.Instance.GetText( Ord.Common.eTEXT.COMMON_WINDOW, 300 );
 			}
 			else
 			{
@@ -181,9 +181,9 @@ namespace Ord.Client.Menu
 
 				//解説
 				t2 = _tChild.FindChild("CommentaryTitle");
-				t2.GetComponent<UILabel>().text = Ord.Common.TextManager.Instance.GetText( Ord.Common.eTEXT.UI_Climb, 297 );
+				t2.GetComponent<UILabel>().text = Ord.Common.TextManager.Instance.GetText( Ord.Common.eTEXT.COMMON_WINDOW, 297 );
 				t2 = _tChild.FindChild("CommentaryText");
-				t2.GetComponent<UILabel>().text = Ord.Common.TextManager.Instance.GetText( Ord.Common.eTEXT.UI_Climb, 298 );
+				t2.GetComponent<UILabel>().text = Ord.Common.TextManager.Instance.GetText( Ord.Common.eTEXT.COMMON_WINDOW, 298 );
 			}
 
 			// _tChild is reassigned from the window root to its CloseButton child, so lookups
@@ -270,14 +270,14 @@ namespace Ord.Client.Menu
                 CCLConnect.Instance.m_iTutorialState < 97)
             {
                 Transform _tChild = m_tEventButton.FindChild("Event_Sprite/CMText");
-                _tChild.GetComponent<UILabel>().text = Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.UI_MESSAGE, 23); //現在開催中のイベントはありません。
+                _tChild.GetComponent<UILabel>().text = Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.WARRING_MESSAGE, 23); //現在開催中のイベントはありません。
                 _tChild.gameObject.SetActive(true);
             }
             else
             {
                 Transform _tChild = m_tEventButton.FindChild("Event_Sprite/CMText");
 
-                _tChild.GetComponent<UILabel>().text = Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.UI_MESSAGE, 23); //現在開催中のイベントはありません。
+                _tChild.GetComponent<UILabel>().text = Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.WARRING_MESSAGE, 23); //現在開催中のイベントはありません。
 
                 _tChild.gameObject.SetActive(!bDisp);
             }

@@ -748,9 +748,9 @@ public class CBattleResultPersonalGodRank : CBattleResultPersonalBase
 				{
 					//エピックセレクト解除のオープンウィンドウ
 					m_goEpicReleaseWindow.SetActive(true);
-					m_EpicReleaseExplainLabel.text = string.Format(TextManager.Instance.GetText(eTEXT.ETID_SUCCESS_UNLOCK_EPI,484), crnCraftTreeMD.Unlock_victory_count_num);;
+					m_EpicReleaseExplainLabel.text = string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW,484), crnCraftTreeMD.Unlock_victory_count_num);;
 
-					m_EpicTitleLabel.text = TextManager.Instance.GetText(eTEXT.ETID_CRAFTTREE, crnCraftTreeMD.ID);
+					m_EpicTitleLabel.text = TextManager.Instance.GetText(eTEXT.CRAFT_TREE_NAME, crnCraftTreeMD.ID);
 
 					m_goEpicIllust.GetComponent<CCrafttreeSelectObj>().SettingTexture(crnCraftTreeMD.Tree_button_id+"_L", m_goEpicIllust.GetComponent<CCraftTreeSelect>().GetMaterial(crnCraftTreeMD.Mask_button_image));
 					// Returns without clearing m_bEpicReleaseCheck; the window's close handler
@@ -790,28 +790,28 @@ public class CBattleResultPersonalGodRank : CBattleResultPersonalBase
 
 		if(CBattleResultManager.Instance.m_bTankChallengeComp == true)
 		{
-			typeText = typeText +  TextManager.Instance.GetText(eTEXT.ETID_SUCCESS_UNLOCK_EPI,540);
+			typeText = typeText +  TextManager.Instance.GetText(eTEXT.COMMON_WINDOW,540);
 		}
 		if(CBattleResultManager.Instance.m_bAssistChallengeComp == true)
 		{
 			if(string.IsNullOrEmpty(typeText))
 			{
-				typeText += TextManager.Instance.GetText(eTEXT.ETID_SUCCESS_UNLOCK_EPI,541);
+				typeText += TextManager.Instance.GetText(eTEXT.COMMON_WINDOW,541);
 			}
 			else
 			{
-				typeText = typeText + "\n" + TextManager.Instance.GetText(eTEXT.ETID_SUCCESS_UNLOCK_EPI,541);
+				typeText = typeText + "\n" + TextManager.Instance.GetText(eTEXT.COMMON_WINDOW,541);
 			}
 		}
 		if(CBattleResultManager.Instance.m_bStrikeChallengeComp == true)
 		{
 			if(string.IsNullOrEmpty(typeText))
 			{
-				typeText += TextManager.Instance.GetText(eTEXT.ETID_SUCCESS_UNLOCK_EPI,542);
+				typeText += TextManager.Instance.GetText(eTEXT.COMMON_WINDOW,542);
 			}
 			else
 			{
-				typeText = typeText + "\n" + TextManager.Instance.GetText(eTEXT.ETID_SUCCESS_UNLOCK_EPI,542);
+				typeText = typeText + "\n" + TextManager.Instance.GetText(eTEXT.COMMON_WINDOW,542);
 			}
 
 		}

@@ -409,10 +409,10 @@ namespace Ord.Client.Menu
 
 			// Text ids 266, 268, 267 and 269 are passed in capture, battle, skill, other order;
 			// they do not ascend with the rows.
-			m_cScoreBoard.m_DetailData.CapturePt.SetLabel(TextManager.Instance.GetText(eTEXT.MENU_ITEM_ONLY, 266), scoreData.m_CapturePt.ToString());
-			m_cScoreBoard.m_DetailData.BattlePt.SetLabel( TextManager.Instance.GetText(eTEXT.MENU_ITEM_ONLY, 268), scoreData.m_BattlePt.ToString() );
-			m_cScoreBoard.m_DetailData.SkillPt.SetLabel(  TextManager.Instance.GetText(eTEXT.MENU_ITEM_ONLY, 267), scoreData.m_SkillPt.ToString() );
-			m_cScoreBoard.m_DetailData.EtcPt.SetLabel(    TextManager.Instance.GetText(eTEXT.MENU_ITEM_ONLY, 269), scoreData.m_OtherPt.ToString() );
+			m_cScoreBoard.m_DetailData.CapturePt.SetLabel(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 266), scoreData.m_CapturePt.ToString());
+			m_cScoreBoard.m_DetailData.BattlePt.SetLabel( TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 268), scoreData.m_BattlePt.ToString() );
+			m_cScoreBoard.m_DetailData.SkillPt.SetLabel(  TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 267), scoreData.m_SkillPt.ToString() );
+			m_cScoreBoard.m_DetailData.EtcPt.SetLabel(    TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 269), scoreData.m_OtherPt.ToString() );
 
 			m_cScoreBoard.m_Id			= scoreData.m_UserId;
 			m_cScoreBoard.m_PartyId		= scoreData.m_PartyId;

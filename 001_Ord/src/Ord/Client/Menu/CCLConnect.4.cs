@@ -389,7 +389,7 @@ namespace Ord.Client.Menu
                     }
                     else
                     {
-                        sMapName = TextManager.Instance.GetText(eTEXT.MAP, (int)CMapInfo.Instance.m_MapData.Name_map);
+                        sMapName = TextManager.Instance.GetText(eTEXT.AREA_NAME, (int)CMapInfo.Instance.m_MapData.Name_map);
                     }
                     CLobiRecController.Instance.Meta.SetMapName(sMapName);
                 }

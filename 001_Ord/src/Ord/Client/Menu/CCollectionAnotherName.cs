@@ -134,7 +134,7 @@ public class CCollectionAnotherName : MonoBehaviour {
 			m_bWait_ServerAnotherName = true;
 			m_iWaitID = id;
 			
-			ViewNowName(TextManager.Instance.GetText(eTEXT.idText_System, id));	// 称号名取得
+			ViewNowName(TextManager.Instance.GetText(eTEXT.PLAYER_NAME_TITLE, id));	// 称号名取得
 			// m_bChanged only records that a change was made; it is cleared on connection failure.
 			m_bChanged = true;
 		}

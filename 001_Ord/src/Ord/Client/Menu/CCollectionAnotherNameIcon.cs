@@ -62,7 +62,7 @@ public class CCollectionAnotherNameIcon : MonoBehaviour {
 		MPlayerTitleMasterData data;
 		// The lookup result is not checked; an id missing from the master data leaves data null.
 		MPlayerTitleMaster.Instance.TryGetMasterData(m_nameID, out data);
-		string text = TextManager.Instance.GetText(eTEXT.MPlayerTitle, data.ID);
+		string text = TextManager.Instance.GetText(eTEXT.PLAYER_NAME_TITLE, data.ID);
 		
 		// 会話窓のように常に最前面で表示されるように
 		CUIExplanationWindow.Instance.Open(text, "");

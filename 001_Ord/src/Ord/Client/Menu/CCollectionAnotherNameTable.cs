@@ -137,7 +137,7 @@ public class CCollectionAnotherNameTable : MonoBehaviour {
 					continue;
 				}
 				
-				string nameText = Ord.Common.TextManager.Instance.GetText(eTEXT.idText_System, item_id);
+				string nameText = Ord.Common.TextManager.Instance.GetText(eTEXT.PLAYER_NAME_TITLE, item_id);
 				
 				GameObject newObject;
 				if (CPrefabLoader.Instance != null) {

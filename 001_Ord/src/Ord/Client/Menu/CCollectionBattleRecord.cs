@@ -151,7 +151,7 @@ namespace Ord.Client.Menu
                     HeaderObj = (GameObject)GameObject.Instantiate(m_g_OriginalHeader);
                 HeaderObj.transform.parent = m_t_Container;
                 HeaderObj.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
-                HeaderObj.transform.FindChild("Title").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.ID22070, List);
+                HeaderObj.transform.FindChild("Title").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.AWARRECORD_TABLE, List);
                 HeaderObj.SetActive(true);
                 HeaderObj.transform.localPosition = new Vector3(0, ypos, 0);
                 ypos -= HeaderObj.transform.FindChild("Back").GetComponent<UISprite>().localSize.y;
@@ -199,7 +199,7 @@ namespace Ord.Client.Menu
                     }
                     Obj.transform.parent = m_t_Container;
                     Obj.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
-                    Obj.transform.FindChild("Title").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.ID22170, data.ID);
+                    Obj.transform.FindChild("Title").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.AWARRECORD_NAME, data.ID);
                     // Scores are whole numbers, so unit division truncates. For example, 7199
                     // seconds with unit "h" shows as 1h, and 2500 with unit "km" shows as 2km.
                     int Score = CCLConnect.Instance.ScoreData.GetScore(data.Record_refer_status);

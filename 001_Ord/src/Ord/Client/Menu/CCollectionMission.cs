@@ -373,7 +373,7 @@ namespace Ord.Client.Menu
                         MPlayerTitleMaster.Instance.TryGetMasterData(id, out md2);
                         if (md2 != null)
                         {
-                            title = TextManager.Instance.GetText(eTEXT.TITLE_NAME, md2.ID);
+                            title = TextManager.Instance.GetText(eTEXT.PLAYER_NAME_TITLE, md2.ID);
                         }
                     }
 
@@ -504,7 +504,7 @@ namespace Ord.Client.Menu
 
                 //　ミッショ名
 
-                mission.name = Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.MISSION_NAME, id);
+                mission.name = Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.BMISSION_JISEKI, id);
                 mission.objectivePoint = md.Achievement_number;
 
                 //報酬えアイテム、称号ＩＤのリストを作る
@@ -941,8 +941,8 @@ namespace Ord.Client.Menu
                 // mission.
                 nowPoint = CCLConnect.Instance.ScoreData.GetScore(GetNowMissionData().referstatus);
 
-                TitleText = Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.MISSION_NAME, GetNowMissionData().missionID);
-                ObjectiveText = Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.MISSION_GOAL, GetNowMissionData().missionID);
+                TitleText = Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.BMISSION_JISEKI, GetNowMissionData().missionID);
+                ObjectiveText = Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.BMISSION_JISEKI_INFO, GetNowMissionData().missionID);
                 MMissionMaster m = MMissionMaster.Instance;
                 MMissionMasterData md;
                 m.TryGetMasterData(GetNowMissionData().missionID, out md);

@@ -118,13 +118,13 @@ namespace Ord.Client.Menu
 			switch (GetState())
 			{
 				case eCollectionUnitState.WORLDMAP://世界
-					ret = TextManager.Instance.GetText(eTEXT.ACHIEVEMENT_WORD, (int)eACHIEVEMENT_TEXT_RULE.COLLECTION_UNIT_WORD);
+					ret = TextManager.Instance.GetText(eTEXT.AC_CAT, (int)eACHIEVEMENT_TEXT_RULE.COLLECTION_UNIT_WORD);
 					break;
 				case eCollectionUnitState.LISTLOCATION://国
 					ret = SelectedLocationName;
 					break;
 				default:
-					ret = TextManager.Instance.GetText(eTEXT.ACHIEVEMENT_WORD, (int)eACHIEVEMENT_TEXT_RULE.COLLECTION_UNIT_WORD);
+					ret = TextManager.Instance.GetText(eTEXT.AC_CAT, (int)eACHIEVEMENT_TEXT_RULE.COLLECTION_UNIT_WORD);
 					break;
 			}
 			return ret;
@@ -184,7 +184,7 @@ namespace Ord.Client.Menu
 				UI3D.SetActive(true);
 			}
 			sectCollectionUnit.EraButton.Open();
-			sectCollectionUnit.EraButton.SetText(TextManager.Instance.GetText(eTEXT.UNIT_DETAIL_PARTY_EDIT_WORD, (int)m_eSelectAge));
+			sectCollectionUnit.EraButton.SetText(TextManager.Instance.GetText(eTEXT.TIME, (int)m_eSelectAge));
 			sectCollectionUnit.EraButton.SetEnable(false);
 
 			// Countries 2 through 13 are the twelve map locations; each needs an empty list before
@@ -254,12 +254,12 @@ namespace Ord.Client.Menu
 
 			EventDelegate.Set(m_gFullSort.transform.FindChild("Base").GetComponent<UIButton>().onClick, OpenAll_Number);
 
-			m_gSortMenu.transform.FindChild("NumberSort").GetComponent<CLabelSprite>().SetText(TextManager.Instance.GetText(eTEXT.REMARKS_SCREEN, 86));
-			m_gSortMenu.transform.FindChild("GetSort").GetComponent<CLabelSprite>().SetText(TextManager.Instance.GetText(eTEXT.REMARKS_SCREEN, 18));
-			m_gSortMenu.transform.FindChild("NameSort").GetComponent<CLabelSprite>().SetText(TextManager.Instance.GetText(eTEXT.REMARKS_SCREEN, 87));
+			m_gSortMenu.transform.FindChild("NumberSort").GetComponent<CLabelSprite>().SetText(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 86));
+			m_gSortMenu.transform.FindChild("GetSort").GetComponent<CLabelSprite>().SetText(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 18));
+			m_gSortMenu.transform.FindChild("NameSort").GetComponent<CLabelSprite>().SetText(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 87));
 
-			m_gFullSort.GetComponent<CLabelSprite>().SetText(TextManager.Instance.GetText(eTEXT.REMARKS_SCREEN, 85));
-			m_gSearch.GetComponent<CLabelSprite>().SetText(TextManager.Instance.GetText(eTEXT.REMARKS_SCREEN, 84));
+			m_gFullSort.GetComponent<CLabelSprite>().SetText(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 85));
+			m_gSearch.GetComponent<CLabelSprite>().SetText(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 84));
 
 			BuildLocationsIcon();
 					
@@ -273,14 +273,14 @@ namespace Ord.Client.Menu
 				cunit.table = UIUnitStoneTable.GetComponent<CCollectionUnitTable>();
 				cunit.UnitIDList = new List<int>();
 
-				cunit.LocationName = TextManager.Instance.GetText(eTEXT.COUNTRY_NAME_COLLECTION_UNIT, c);
+				cunit.LocationName = TextManager.Instance.GetText(eTEXT.UNIT_COUNTRY_COLLECTION, c);
 				cunit.Country = (eCOUNTRY)c;
 				cunit.maxNum = BaseUnitListDict[(eCOUNTRY)c].Count;
 
-				cunit.LocationName = TextManager.Instance.GetText(eTEXT.COUNTRY_NAME_COLLECTION_UNIT, c);
+				cunit.LocationName = TextManager.Instance.GetText(eTEXT.UNIT_COUNTRY_COLLECTION, c);
 					
 				//名前表示
-				childtr.FindChild("namelabel").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COUNTRY_NAME_COLLECTION_UNIT, c);
+				childtr.FindChild("namelabel").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.UNIT_COUNTRY_COLLECTION, c);
 				//達成度表示
 				childtr.FindChild("achievelabel").GetComponent<UILabel>().text = "?/" + childtr.GetComponent<CCollectionUnitLocation>().maxNum.ToString();
 				//ビルボード処理
@@ -462,7 +462,7 @@ namespace Ord.Client.Menu
 			{
 				m_eSelectAge = eAGE.TREE_TIME;
 			}
-			sectCollectionUnit.EraButton.SetText(TextManager.Instance.GetText(eTEXT.UNIT_DETAIL_PARTY_EDIT_WORD, (int)m_eSelectAge));
+			sectCollectionUnit.EraButton.SetText(TextManager.Instance.GetText(eTEXT.TIME, (int)m_eSelectAge));
 			EraLocationCheck();
 		}
 
@@ -524,7 +524,7 @@ namespace Ord.Client.Menu
 			m_lState.Add(m_eState);
 
 			sectCollectionUnit.SetHeaderName();
-			SelectedLocationName = TextManager.Instance.GetText(eTEXT.REMARKS_SCREEN, 85);
+			SelectedLocationName = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 85);
 
 			UIUnitStoneTable.GetComponent<CCollectionUnitTable>().CreateStone_AllNumber();
 		}
@@ -551,7 +551,7 @@ namespace Ord.Client.Menu
 
 				UI_CollectionUnit_List.SetActive(true);
 				m_cLocationGuideLS.gameObject.SetActive(true);
-				m_cLocationGuideLS.SetText(TextManager.Instance.GetText(eTEXT.COUNTRY_GUIDE_COLLECTION_UNIT, LocationID));
+				m_cLocationGuideLS.SetText(TextManager.Instance.GetText(eTEXT.UNIT_AREA_EPISODE_COLLECTION, LocationID));
 			}
 			else
 			{

@@ -181,16 +181,16 @@ namespace Ord.Client.Menu
             voiceNames[2] = string.Empty;
             if (null != cunitList)
             {
-                this.unitName = TextManager.Instance.GetText(eTEXT.UNIT, id);
+                this.unitName = TextManager.Instance.GetText(eTEXT.UNIT_NAME, id);
                 this.SetTitle(this.unitName);
-                this.fullName = TextManager.Instance.GetText(eTEXT.COLLECTION_UNIT_NAME_FULL, id);
+                this.fullName = TextManager.Instance.GetText(eTEXT.UNIT_FULLNAME_COLLECTION, id);
                 SetVoiceFromMasterData(cunitList);
                 SetCollectionIDText(cunitList.Collect_no);
                 SetUnitIllustFromMasterData(cunitList);
 
-                Detail.SetSpeechText(TextManager.Instance.GetText(eTEXT.COLLECTION_UNIT_INTRODUCTION, id));
-                string epistext =TextManager.Instance.GetText(eTEXT.UNIT_EPISODE, id);
-                string proftext =TextManager.Instance.GetText(eTEXT.COLLECTION_UNIT_PROFILE_INTRODUCTION, id);
+                Detail.SetSpeechText(TextManager.Instance.GetText(eTEXT.UNIT_WORDS_COLLECTION, id));
+                string epistext =TextManager.Instance.GetText(eTEXT.UNIT_EPISODE_COLLECTION, id);
+                string proftext =TextManager.Instance.GetText(eTEXT.UNIT_INFO_COLLECTTION, id);
                 Episode.SetScrollData(proftext, epistext);
                 Episode.SetProfile(cunitList);
 
@@ -259,7 +259,7 @@ namespace Ord.Client.Menu
             StartCoroutine(CoGetCardTex(CardName));
             
             //キャラクターイラストレーターコメント
-            string Name = TextManager.Instance.GetText(eTEXT.CHARACTER_ILLUSTRATOR, (int)collectionUnitMasterData.Illustrator);
+            string Name = TextManager.Instance.GetText(eTEXT.ILLUSTRATOR, (int)collectionUnitMasterData.Illustrator);
             SetAuthor("Illustrator：" + Name);
         }
 
@@ -488,17 +488,17 @@ namespace Ord.Client.Menu
 
             if (null != cunitList)
             {
-                unitName = TextManager.Instance.GetText(eTEXT.UNIT, unitID);
+                unitName = TextManager.Instance.GetText(eTEXT.UNIT_NAME, unitID);
                 this.SetTitle(unitName);
-                this.fullName = TextManager.Instance.GetText(eTEXT.COLLECTION_UNIT_NAME_FULL, unitID);
+                this.fullName = TextManager.Instance.GetText(eTEXT.UNIT_FULLNAME_COLLECTION, unitID);
                 SetVoiceFromMasterData(cunitList);
                 SetCollectionIDText(cunitList.Collect_no);
 
                 SetUnitIllustFromMasterData(cunitList);
 
-                Detail.SetSpeechText(TextManager.Instance.GetText(eTEXT.COLLECTION_UNIT_INTRODUCTION, unitID));
-                string episodeText = TextManager.Instance.GetText(eTEXT.COLLECTION_UNIT_PROFILE_INTRODUCTION, unitID);
-                string title = TextManager.Instance.GetText(eTEXT.UNIT_EPISODE, unitID);
+                Detail.SetSpeechText(TextManager.Instance.GetText(eTEXT.UNIT_WORDS_COLLECTION, unitID));
+                string episodeText = TextManager.Instance.GetText(eTEXT.UNIT_INFO_COLLECTTION, unitID);
+                string title = TextManager.Instance.GetText(eTEXT.UNIT_EPISODE_COLLECTION, unitID);
                 // The argument order here is profile then episode, the same as in SetMasterData.
                 Episode.SetScrollData(episodeText, title);
             }
@@ -595,7 +595,7 @@ namespace Ord.Client.Menu
                 m_tUIRoot = root;
                 m_tEpisodeButton = m_tUIRoot.FindChild("EpisodeButton");
                 // The episode button label comes from interface text 88.
-                m_tEpisodeButton.FindChild("Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.INTERFACE, 88);
+                m_tEpisodeButton.FindChild("Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 88);
 
                 m_cSpeechLabel = m_tUIRoot.FindChild("Speech/Label").GetComponent<UILabel>();
                 m_tSkinbutton = m_tUIRoot.FindChild("SkinSelectButton");

@@ -56,12 +56,12 @@ namespace Ord.Client.Menu
       m_Collider = m_tConfig.FindChild( "Scroll/ScrollView" ).GetComponent<Collider>();
 
       //get text
-      m_tScroll.FindChild("01_OfficialWebSite_Sprite/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.OrderScene, 45);
-      m_tScroll.FindChild("02_Option_Sprite/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.OrderScene, 46);
-      m_tScroll.FindChild("03_CopyLight_Sprite/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.OrderScene, 47);
-      m_tScroll.FindChild("04_Account_Sprite/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.OrderScene, 59);
-      m_tScroll.FindChild("05_Support_Sprite/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.OrderScene, 48);
-      m_tScroll.FindChild("06_CChange_Sprite/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.OrderScene, 49);
+      m_tScroll.FindChild("01_OfficialWebSite_Sprite/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 45);
+      m_tScroll.FindChild("02_Option_Sprite/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 46);
+      m_tScroll.FindChild("03_CopyLight_Sprite/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 47);
+      m_tScroll.FindChild("04_Account_Sprite/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 59);
+      m_tScroll.FindChild("05_Support_Sprite/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 48);
+      m_tScroll.FindChild("06_CChange_Sprite/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 49);
     }
     /// <summary>
     /// 表示になったとき
@@ -131,12 +131,12 @@ namespace Ord.Client.Menu
                 // both apply.
                 if(iPrize != 0)
                 {
-                  sMsgTemp += string.Format( TextManager.Instance.GetText( eTEXT.CH_BLACKLIST, 32 ), iPrize );
+                  sMsgTemp += string.Format( TextManager.Instance.GetText( eTEXT.WARRING_MESSAGE, 32 ), iPrize );
                   sMsgTemp +="\r\n";
                 }
                 if( bPrizeFlg )
                 {
-                  sMsgTemp += TextManager.Instance.GetText( eTEXT.CH_BLACKLIST, 31 );
+                  sMsgTemp += TextManager.Instance.GetText( eTEXT.WARRING_MESSAGE, 31 );
                 }
 
                 //結果を表示する。
@@ -145,33 +145,33 @@ namespace Ord.Client.Menu
             // シリアル認証失敗
             case "10000":
               {
-                DispSerialResult(true,TextManager.Instance.GetText( eTEXT.CH_BLACKLIST, 33 ));
+                DispSerialResult(true,TextManager.Instance.GetText( eTEXT.WARRING_MESSAGE, 33 ));
               }break;
             // コード使用済み
             case "10001":
               {
-                DispSerialResult(true,TextManager.Instance.GetText( eTEXT.CH_BLACKLIST, 34 ));
+                DispSerialResult(true,TextManager.Instance.GetText( eTEXT.WARRING_MESSAGE, 34 ));
               }break;
             // コードの連続入力禁止
             case "10002":
               {
-                DispSerialResult(true,TextManager.Instance.GetText( eTEXT.CH_BLACKLIST, 35 ));
+                DispSerialResult(true,TextManager.Instance.GetText( eTEXT.WARRING_MESSAGE, 35 ));
               }break;
             // コード入力回数制限
             case "10003":
               {
-                DispSerialResult(true,TextManager.Instance.GetText( eTEXT.CH_BLACKLIST, 36 ));
+                DispSerialResult(true,TextManager.Instance.GetText( eTEXT.WARRING_MESSAGE, 36 ));
               }break;
             // 不正ユーザー
             case "10004":
               {
-                DispSerialResult(true,TextManager.Instance.GetText( eTEXT.CH_BLACKLIST, 37 ));
+                DispSerialResult(true,TextManager.Instance.GetText( eTEXT.WARRING_MESSAGE, 37 ));
 
               }break;
             // エラー
             case "10005":
               {
-                DispSerialResult(true,TextManager.Instance.GetText( eTEXT.CH_BLACKLIST, 38 ));
+                DispSerialResult(true,TextManager.Instance.GetText( eTEXT.WARRING_MESSAGE, 38 ));
 
               }break;
             }// switch

@@ -90,7 +90,7 @@ namespace Ord.Client.Menu
 				if (CCLConnect.Listener.ChallengeInfo.ex_potential_point_rate != 1f)
 				{
 					m_tDisassembly.FindChild("CampaignLabel").gameObject.SetActive(true);
-					m_tDisassembly.FindChild("CampaignLabel/Label").GetComponent<UILabel>().text = string.Format(TextManager.Instance.GetText(eTEXT.CAMPAIGN, 591), CCLConnect.Listener.ChallengeInfo.ex_potential_point_rate);
+					m_tDisassembly.FindChild("CampaignLabel/Label").GetComponent<UILabel>().text = string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 591), CCLConnect.Listener.ChallengeInfo.ex_potential_point_rate);
 				}
 				else
 				{
@@ -506,7 +506,7 @@ namespace Ord.Client.Menu
 		public string GetTreeTitleText(int pageNo)
 		{
 			// Tree text entries are offset by 2, so page 0 reads entry 2 and page 3 reads entry 5.
-			return TextManager.Instance.GetText(eTEXT.COOPERATION_NAME, pageNo + 2);
+			return TextManager.Instance.GetText(eTEXT.CRAFT_TREE_NAME, pageNo + 2);
 		}
 
 		public string GetTreeTitleText(string objName)
@@ -519,7 +519,7 @@ namespace Ord.Client.Menu
 		public string GetTreeDescriptionText(int pageNo)
 		{
 			// This uses the same offset of 2 as the title text, applied to the little-help table.
-			return TextManager.Instance.GetText(eTEXT.COOPERATION_LITTLE_HELP, pageNo + 2);
+			return TextManager.Instance.GetText(eTEXT.CRAFT_TREE_INFO, pageNo + 2);
 		}
 
 		public void InitUnitTree()

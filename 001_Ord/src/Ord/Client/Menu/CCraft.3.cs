@@ -645,7 +645,7 @@ namespace Ord.Client.Menu {
             CUIYesNoOkWindow.Instance.gameObject.GetComponent<UIPanel>().sortingOrder = 2;
             // The price shown is the S-bottle unit price times the amount, and the purchase below
             // also uses the S product ID.
-            CUIYesNoOkWindow.Instance.OpenSpendResourceYesNo(TextManager.Instance.GetText(eTEXT.MENU, 479), string.Format(TextManager.Instance.GetText(eTEXT.MENU, 474), TextManager.Instance.GetText(eTEXT.MENU, 481), amount), CWebAPIAccess.Instance.m_SingleItem.energyBottleSPrice * amount, new Action<bool>(this.OnClickEnergyBottleYesNo), TextManager.Instance.GetText(eTEXT.MENU, 0x1b1), string.Empty);
+            CUIYesNoOkWindow.Instance.OpenSpendResourceYesNo(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 479), string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 474), TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 481), amount), CWebAPIAccess.Instance.m_SingleItem.energyBottleSPrice * amount, new Action<bool>(this.OnClickEnergyBottleYesNo), TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 0x1b1), string.Empty);
         }
 
         public void OnClickEnergyBottleYesNo(bool bYes) {
@@ -667,11 +667,11 @@ namespace Ord.Client.Menu {
             CUIYesNoOkWindow.Instance.gameObject.GetComponent<UIPanel>().sortingOrder = 2;
             switch (result) {
                 case CWebAPIAccess.ePURCHASERESULT.SUCCESS:
-                    CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.MENU, 479), string.Format(TextManager.Instance.GetText(eTEXT.MENU, 420), TextManager.Instance.GetText(eTEXT.MENU, 481)), new Action<bool>(this.OnClcikClosePurchaseResultEnergyBottle), string.Empty);
+                    CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 479), string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 420), TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 481)), new Action<bool>(this.OnClcikClosePurchaseResultEnergyBottle), string.Empty);
                     break;
 
                 case CWebAPIAccess.ePURCHASERESULT.OVER_LIMIT:
-                    CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.MENU, 479), TextManager.Instance.GetText(eTEXT.MENU, 0x1ac), new Action<bool>(this.OnClickClosePurchaseResultFailure), string.Empty);
+                    CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 479), TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 0x1ac), new Action<bool>(this.OnClickClosePurchaseResultFailure), string.Empty);
                     break;
 
                 case CWebAPIAccess.ePURCHASERESULT.NOT_ENOUGH_MONEY:
@@ -679,7 +679,7 @@ namespace Ord.Client.Menu {
                     break;
 
                 default:
-                    CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.MENU, 479), TextManager.Instance.GetText(eTEXT.MENU, 0x1ac), new Action<bool>(this.OnClickClosePurchaseResultFailure), string.Empty);
+                    CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 479), TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 0x1ac), new Action<bool>(this.OnClickClosePurchaseResultFailure), string.Empty);
                     break;
             }
         }
@@ -693,7 +693,7 @@ namespace Ord.Client.Menu {
             // When the server reports that the items went to the storebox, an extra notice is
             // shown before the result screen.
             if (CCLConnect.Listener.UpdateStorebox.b_itembox) {
-                CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.MENU, 479), TextManager.Instance.GetText(eTEXT.MENU, 0x1a5), new Action<bool>(this.ClosePaurchaseResultEnergyBottle), string.Empty);
+                CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 479), TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 0x1a5), new Action<bool>(this.ClosePaurchaseResultEnergyBottle), string.Empty);
             }
             else {
                 this.ClosePaurchaseResultEnergyBottle(true);

@@ -42,13 +42,13 @@ namespace Ord.Client.Menu
 				// every path that closes it must reset both to zero and 0.
 				CUIYesNoOkWindow.Instance.transform.localPosition = new Vector3(0, 0, -600);
 				CUIYesNoOkWindow.Instance.gameObject.GetComponent<UIPanel>().sortingOrder = 2;
-				CUIYesNoOkWindow.Instance.OpenYesNo(TextManager.Instance.GetText(eTEXT.text60127, 22), UnitBoxYesNo);
+				CUIYesNoOkWindow.Instance.OpenYesNo(TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 22), UnitBoxYesNo);
 			}
 			else
 			{
 				CUIYesNoOkWindow.Instance.transform.localPosition = new Vector3(0, 0, -600);
 				CUIYesNoOkWindow.Instance.gameObject.GetComponent<UIPanel>().sortingOrder = 2;
-				CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.text60127, 46), null);
+				CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 46), null);
 			}
 		}
 
@@ -57,11 +57,11 @@ namespace Ord.Client.Menu
 			if(bYes)
 			{
 				CUIYesNoOkWindow.Instance.OpenSpendResourceYesNo(
-					TextManager.Instance.GetText(eTEXT.text60143, 416),
-					TextManager.Instance.GetText(eTEXT.text60143, 422),
+					TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 416),
+					TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 422),
 					CWebAPIAccess.Instance.m_SingleItem.inventoryPrice,
 					OnClickExtensionInventoryYesNo, 
-					TextManager.Instance.GetText(eTEXT.text60143, 433));
+					TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 433));
 			}
 			else
 			{
@@ -101,8 +101,8 @@ namespace Ord.Client.Menu
 				case CWebAPIAccess.ePURCHASERESULT.SUCCESS:
 					// Shows old and new maximum while CoAfterPurchase refreshes the real value
 					// from the server.
-					CUIYesNoOkWindow.Instance.OpenValueUpOk(TextManager.Instance.GetText(eTEXT.text60143, 416),
-						TextManager.Instance.GetText(eTEXT.text60143, 423), m_iPossessionUnitMaxNum, m_iPossessionUnitMaxNum + CWebAPIAccess.Instance.m_SingleItem.inventoryStack, OnClcikClosePurchaseResult);
+					CUIYesNoOkWindow.Instance.OpenValueUpOk(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 416),
+						TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 423), m_iPossessionUnitMaxNum, m_iPossessionUnitMaxNum + CWebAPIAccess.Instance.m_SingleItem.inventoryStack, OnClcikClosePurchaseResult);
 					StartCoroutine(CoAfterPurchase());
 					break;
 				case CWebAPIAccess.ePURCHASERESULT.NOT_ENOUGH_MONEY:
@@ -110,8 +110,8 @@ namespace Ord.Client.Menu
 					break;
 				case CWebAPIAccess.ePURCHASERESULT.OVER_LIMIT:
 				default:
-					CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.text60143, 416),
-						TextManager.Instance.GetText(eTEXT.text60143, 428), OnClcikClosePurchaseResult);
+					CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 416),
+						TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 428), OnClcikClosePurchaseResult);
 					break;
 			}
 		}
@@ -341,7 +341,7 @@ namespace Ord.Client.Menu
 					CSoundMan.Play("SE_b_0082");
 					CUIYesNoOkWindow.Instance.transform.localPosition = new Vector3(0, 0, -600);
 					CUIYesNoOkWindow.Instance.gameObject.GetComponent<UIPanel>().sortingOrder = 2;
-					CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.text60127, 47), null);
+					CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 47), null);
 					m_iAfterGodPower = m_cProfile.GodPower - needGp;
 				}
 				else
@@ -349,7 +349,7 @@ namespace Ord.Client.Menu
 					CSoundMan.Play("SE_b_0082");
 					CUIYesNoOkWindow.Instance.transform.localPosition = new Vector3(0, 0, -600);
 					CUIYesNoOkWindow.Instance.gameObject.GetComponent<UIPanel>().sortingOrder = 2;
-					CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.text60127, 47), null);
+					CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 47), null);
 				}
 			}
 			else
@@ -411,14 +411,14 @@ namespace Ord.Client.Menu
 					case eRESULT_CRAFT_UNIT.CRAFT_ERROR_NOT_ENOUGH_GP:
 						CUIYesNoOkWindow.Instance.transform.localPosition = new Vector3(0, 0, -600);
 						CUIYesNoOkWindow.Instance.gameObject.GetComponent<UIPanel>().sortingOrder = 2;
-						CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.text60127, 47), null);
+						CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 47), null);
 						CSoundMan.Play("SE_b_0082");
 						break;
 					//素材不足の場合
 					case eRESULT_CRAFT_UNIT.CRAFT_ERROR_SHORTAGE_MATERIAL:
 						CUIYesNoOkWindow.Instance.transform.localPosition = new Vector3(0, 0, -600);
 						CUIYesNoOkWindow.Instance.gameObject.GetComponent<UIPanel>().sortingOrder = 2;
-						CUIYesNoOkWindow.Instance.OpenYesNo(TextManager.Instance.GetText(eTEXT.text60127, 22), UnitBoxYesNo);
+						CUIYesNoOkWindow.Instance.OpenYesNo(TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 22), UnitBoxYesNo);
 						CSoundMan.Play("SE_b_0082");
 						break;
 				}
@@ -562,7 +562,7 @@ namespace Ord.Client.Menu
 						// 一度でも起用が発動していたら名前を設定しておく
 						if(m_sGetEXPotential == string.Empty)
 						{
-							m_sGetEXPotential = string.Format(TextManager.Instance.GetText(eTEXT.text61620, poteMasData.Potential_name), poteMasData.Potential_number_ability, poteMasData.Targe_numeric_value_max_p, poteMasData.Targe_numeric_value_min_p);
+							m_sGetEXPotential = string.Format(TextManager.Instance.GetText(eTEXT.POTE, poteMasData.Potential_name), poteMasData.Potential_number_ability, poteMasData.Targe_numeric_value_max_p, poteMasData.Targe_numeric_value_min_p);
 						}
 
 						++enablePoteNum;

@@ -18,7 +18,7 @@ namespace Ord.Client.Menu
 			default:
 				// Pulled forward on z so the failure dialog draws in front of the craft UI.
 				CUIYesNoOkWindow.Instance.transform.localPosition = new UnityEngine.Vector3(0f, 0f, -600f);
-				CUIYesNoOkWindow.Instance.OpenOk(Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.COMMON_MESSAGE, 599), Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.COMMON_MESSAGE, 428), new System.Action<bool>(this.OnClickClosePurchaseResultFailure), string.Empty);
+				CUIYesNoOkWindow.Instance.OpenOk(Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.COMMON_WINDOW, 599), Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.COMMON_WINDOW, 428), new System.Action<bool>(this.OnClickClosePurchaseResultFailure), string.Empty);
 				this.m_bConnect = false;
 				break;
 			}

@@ -126,7 +126,7 @@ namespace Ord.Client.Menu {
 			MUnitMaster.Instance.TryGetMasterData( unitListMaster.Id_from_unit_status, out unitMaster );
 			// ユニット名
 
-			this.m_sMakeUnit = TextManager.Instance.GetText( eTEXT.UNIT, unitListMaster.ID );
+			this.m_sMakeUnit = TextManager.Instance.GetText( eTEXT.UNIT_NAME, unitListMaster.ID );
 			// ユニットレアリティ
 			string rarity = string.Empty;
 			rarity = GetRarityString( (eRARITY)unitMaster.Rarity );

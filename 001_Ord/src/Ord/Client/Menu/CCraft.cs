@@ -414,26 +414,26 @@ namespace Ord.Client.Menu
             Transform t2 = t.FindChild("UI_Unit_details2");
 
 
-            t2.FindChild("Details/Potential/Potential_Title").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MENU, 90);
-            t2.FindChild("Material/Dismantling/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MENU, 67);
+            t2.FindChild("Details/Potential/Potential_Title").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 90);
+            t2.FindChild("Material/Dismantling/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 67);
 
             //解体用
             t = transform.FindChild("UI_UnitDisassembly");
             t2 = t.FindChild("UI_sort_mode");
 
-            t2.FindChild("Acquisition_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MENU, 18);
-            t2.FindChild("Type_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MENU, 19);
-            t2.FindChild("Upbringing_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MENU, 20);
-            t2.FindChild("Rare_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MENU, 21);
-            t2.FindChild("High_cost_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MENU, 22);
-            t2.FindChild("Low_cost_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MENU, 23);
-            t2.FindChild("Attack_point_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MENU, 24);
-            t2.FindChild("HP_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MENU, 25);
-            t2.FindChild("Return_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MENU, 29);
+            t2.FindChild("Acquisition_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 18);
+            t2.FindChild("Type_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 19);
+            t2.FindChild("Upbringing_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 20);
+            t2.FindChild("Rare_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 21);
+            t2.FindChild("High_cost_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 22);
+            t2.FindChild("Low_cost_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 23);
+            t2.FindChild("Attack_point_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 24);
+            t2.FindChild("HP_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 25);
+            t2.FindChild("Return_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 29);
 
 
             t2 = t.FindChild("UI_Edit");
-            t2.FindChild("Material/Dismantling/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MENU, 96);
+            t2.FindChild("Material/Dismantling/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 96);
 
             CCraftGrowth.SetLabelText(transform);
         }

@@ -708,7 +708,7 @@ namespace Ord.Client.Menu
             m_eCraftState = eCRAFTSTATE.DESTRUCTIONCONFIRMATION;
 
             CSoundMan.Play("SE_c_0002");
-            CUIYesNoOkWindow.Instance.OpenYesNo(TextManager.Instance.GetText(eTEXT.WINDOW_FRIEND, 20), DisassemblyYesNo);
+            CUIYesNoOkWindow.Instance.OpenYesNo(TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 20), DisassemblyYesNo);
         }
 
         public void ConnectDisassemblyUnit()
@@ -962,7 +962,7 @@ namespace Ord.Client.Menu
             // The dialog is moved forward in z so it draws over the growth UI. It is put back when
             // the answer comes in.
             CUIYesNoOkWindow.Instance.transform.localPosition = new Vector3(0f, 0f, -600f);
-            CUIYesNoOkWindow.Instance.OpenSpendResourceYesNo(TextManager.Instance.GetText(eTEXT.UI_TEXT, 599), TextManager.Instance.GetText(eTEXT.UI_TEXT, 601), m_cCraftGrowth.GrowthPotentialDetail.GrowthItemInfo.Price, OnClickGrowthChangeItemYesNo, TextManager.Instance.GetText(eTEXT.UI_TEXT, 600));
+            CUIYesNoOkWindow.Instance.OpenSpendResourceYesNo(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 599), TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 601), m_cCraftGrowth.GrowthPotentialDetail.GrowthItemInfo.Price, OnClickGrowthChangeItemYesNo, TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 600));
         }
         public void OnClickGrowthChangeItemYesNo(bool bYes)
         {

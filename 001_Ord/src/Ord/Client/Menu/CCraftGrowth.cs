@@ -127,22 +127,22 @@ namespace Ord.Client.Menu
 		{
 			UnityEngine.Transform transform = root.FindChild("UI_UnitGrowth");
 			UnityEngine.Transform transform2 = transform.FindChild("UI_sort_mode");
-			transform2.FindChild("Acquisition_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.Grow, 18);
-			transform2.FindChild("Type_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.Grow, 19);
-			transform2.FindChild("Upbringing_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.Grow, 20);
-			transform2.FindChild("Rare_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.Grow, 21);
-			transform2.FindChild("High_cost_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.Grow, 22);
-			transform2.FindChild("Low_cost_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.Grow, 23);
-			transform2.FindChild("Attack_point_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.Grow, 24);
-			transform2.FindChild("HP_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.Grow, 25);
-			transform2.FindChild("Return_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.Grow, 29);
-			transform.FindChild("PotentialChoose/Title/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.Grow, 94);
+			transform2.FindChild("Acquisition_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 18);
+			transform2.FindChild("Type_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 19);
+			transform2.FindChild("Upbringing_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 20);
+			transform2.FindChild("Rare_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 21);
+			transform2.FindChild("High_cost_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 22);
+			transform2.FindChild("Low_cost_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 23);
+			transform2.FindChild("Attack_point_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 24);
+			transform2.FindChild("HP_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 25);
+			transform2.FindChild("Return_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 29);
+			transform.FindChild("PotentialChoose/Title/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 94);
 			UnityEngine.Transform transform3 = transform.FindChild("PotentialChoose/PotentialChange");
-			transform3.FindChild("Cancel/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.Grow, 66);
-			transform3.FindChild("Dismantling/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.Grow, 600);
+			transform3.FindChild("Cancel/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 66);
+			transform3.FindChild("Dismantling/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 600);
 			transform3 = transform.FindChild("PotentialChoose/PotentialDetail");
-			transform3.FindChild("Cancel/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.Grow, 66);
-			transform3.FindChild("Dismantling/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.Grow, 95);
+			transform3.FindChild("Cancel/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 66);
+			transform3.FindChild("Dismantling/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 95);
 		}
 
 		public CCraftGrowth()
@@ -535,7 +535,7 @@ namespace Ord.Client.Menu
 			this.m_cGrowthPotentialDetail.Show(false, false, false);
 			MPotentialMasterData potentialData;
 			MPotentialMaster.Instance.TryGetMasterData(this.m_cGrowthPotentialDetail.SelectPotentialID, out potentialData);
-			string _poteName = string.Format(TextManager.Instance.GetText(eTEXT.unitstatus, potentialData.Potential_name), potentialData.Potential_number_ability, potentialData.Targe_numeric_value_max_p, potentialData.Targe_numeric_value_min_p);
+			string _poteName = string.Format(TextManager.Instance.GetText(eTEXT.POTE, potentialData.Potential_name), potentialData.Potential_number_ability, potentialData.Targe_numeric_value_max_p, potentialData.Targe_numeric_value_min_p);
 			IEnumerator perf = this.PlayPerformance(_poteName, CCraftGrowthPotentialModeSelect.DispMode.Growth, retCriAtomPlayBack);
 			while (perf.MoveNext())
 			{
@@ -1485,16 +1485,16 @@ namespace Ord.Client.Menu
 			{
 				this.m_iSelectPotentialID = mPoteData.ID;
 				this.m_iSelectPotentialLevel = selNo;
-				this.m_GrowthlPotentialName.text = string.Format(TextManager.Instance.GetText(eTEXT.unitstatus, mPoteData.Potential_name), mPoteData.Potential_number_ability, mPoteData.Targe_numeric_value_max_p, mPoteData.Targe_numeric_value_min_p);
-				this.m_lGrowthPotentialExplanation.text = string.Format(TextManager.Instance.GetText(eTEXT.potentialinfo, mPoteData.Potential_info), mPoteData.Potential_number_ability, mPoteData.Targe_numeric_value_max_p, mPoteData.Targe_numeric_value_min_p);
-				this.m_ChangelPotentialName.text = string.Format(TextManager.Instance.GetText(eTEXT.unitstatus, mPoteData.Potential_name), mPoteData.Potential_number_ability, mPoteData.Targe_numeric_value_max_p, mPoteData.Targe_numeric_value_min_p);
-				this.m_lChangePotentialExplanation.text = string.Format(TextManager.Instance.GetText(eTEXT.potentialinfo, mPoteData.Potential_info), mPoteData.Potential_number_ability, mPoteData.Targe_numeric_value_max_p, mPoteData.Targe_numeric_value_min_p);
+				this.m_GrowthlPotentialName.text = string.Format(TextManager.Instance.GetText(eTEXT.POTE, mPoteData.Potential_name), mPoteData.Potential_number_ability, mPoteData.Targe_numeric_value_max_p, mPoteData.Targe_numeric_value_min_p);
+				this.m_lGrowthPotentialExplanation.text = string.Format(TextManager.Instance.GetText(eTEXT.POTE_EFFECT, mPoteData.Potential_info), mPoteData.Potential_number_ability, mPoteData.Targe_numeric_value_max_p, mPoteData.Targe_numeric_value_min_p);
+				this.m_ChangelPotentialName.text = string.Format(TextManager.Instance.GetText(eTEXT.POTE, mPoteData.Potential_name), mPoteData.Potential_number_ability, mPoteData.Targe_numeric_value_max_p, mPoteData.Targe_numeric_value_min_p);
+				this.m_lChangePotentialExplanation.text = string.Format(TextManager.Instance.GetText(eTEXT.POTE_EFFECT, mPoteData.Potential_info), mPoteData.Potential_number_ability, mPoteData.Targe_numeric_value_max_p, mPoteData.Targe_numeric_value_min_p);
 				// The item info is looked up by the one-based level. When there is none, the
 				// button label is left empty.
 				this.m_GrowthItemInfo = CWebAPIAccess.Instance.m_SingleItem.growthChangeItem.GetGrowthItemInfo(selNo + 1);
 				if (this.m_GrowthItemInfo != null)
 				{
-					this.m_lChangeItem.text = string.Format(TextManager.Instance.GetText(eTEXT.Grow, 598), this.m_GrowthItemInfo.Price);
+					this.m_lChangeItem.text = string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 598), this.m_GrowthItemInfo.Price);
 				}
 				else
 				{

@@ -202,7 +202,7 @@ namespace Ord.Client.Menu
 		private void DispFailText()
 		{
 			// fコードリスト 移行中 
-			var message = TextManager.Instance.GetText(eTEXT.fcode_list, 5);
+			var message = TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 5);
 
 			//* キー操作：両方の場合でタッチ操作可に強制復旧
 			CUIYesNoOkWindow.Instance.OpenOk(message, (bool _isYes) => OnFinishConnect());
@@ -272,7 +272,7 @@ namespace Ord.Client.Menu
 			if (MPotentialMaster.Instance.TryGetMasterData(_potentialID, out mPotentialMasterData))
 			{
 				return string.Format(
-					TextManager.Instance.GetText(	eTEXT.potential_name,
+					TextManager.Instance.GetText(	eTEXT.POTE,
 					                           		mPotentialMasterData.Potential_name),
 						                       		mPotentialMasterData.Potential_number_ability,
 						                       		mPotentialMasterData.Targe_numeric_value_max_p,
@@ -288,7 +288,7 @@ namespace Ord.Client.Menu
 			if (MPotentialMaster.Instance.TryGetMasterData(_potentialID, out mPotentialMasterData))
 			{
 				return string.Format(
-					TextManager.Instance.GetText(	eTEXT.potential_info,
+					TextManager.Instance.GetText(	eTEXT.POTE_EFFECT,
 					                          		mPotentialMasterData.Potential_info),
 					                          		mPotentialMasterData.Potential_number_ability,
 					                          		mPotentialMasterData.Targe_numeric_value_max_p,

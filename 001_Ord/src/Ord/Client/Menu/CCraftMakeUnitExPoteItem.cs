@@ -18,12 +18,12 @@ namespace Ord.Client.Menu
 
 			// The text entry is a format string filled with the ability value and its max and min.
 			attach.NameLabel.text = string.Format(
-				TextManager.Instance.GetText(eTEXT.potential_name, _mpoteData.Potential_name)
+				TextManager.Instance.GetText(eTEXT.POTE, _mpoteData.Potential_name)
 					                                          	, _mpoteData.Potential_number_ability
 					                                          	, _mpoteData.Targe_numeric_value_max_p
 					                                          	, _mpoteData.Targe_numeric_value_min_p);
 			attach.DescriptionLabel.text = string.Format(
-				TextManager.Instance.GetText(eTEXT.potential_info, _mpoteData.Potential_info)
+				TextManager.Instance.GetText(eTEXT.POTE_EFFECT, _mpoteData.Potential_info)
 					                                          	, _mpoteData.Potential_number_ability
 					                                          	, _mpoteData.Targe_numeric_value_max_p
 					                                          	, _mpoteData.Targe_numeric_value_min_p);

@@ -1001,15 +1001,15 @@ namespace Ord.Client.Menu
 					// warning. The desk-limit cases show none.
 					if(bSelectMax)
 					{
-						s_cCraft.StartCaveatSelectArea(TextManager.Instance.GetText(eTEXT.GAMETEXT, 23));
+						s_cCraft.StartCaveatSelectArea(TextManager.Instance.GetText(eTEXT.NOTE, 23));
 					}
 					else if(m_bTroops && !bDeskLimit)
 					{
-						s_cCraft.StartCaveatSelectArea(TextManager.Instance.GetText(eTEXT.GAMETEXT, 19));
+						s_cCraft.StartCaveatSelectArea(TextManager.Instance.GetText(eTEXT.NOTE, 19));
 					}
 					else if(m_bFavorite && !bDeskLimit)
 					{
-						s_cCraft.StartCaveatSelectArea(TextManager.Instance.GetText(eTEXT.GAMETEXT, 21));
+						s_cCraft.StartCaveatSelectArea(TextManager.Instance.GetText(eTEXT.NOTE, 21));
 					}
 					break;
 				}
@@ -1345,12 +1345,12 @@ namespace Ord.Client.Menu
 					case CCraft.eCRAFTSTATE.DESTRUCTION:
 						if(cc.m_bTroops == true)
 						{
-							s_cCraft.StartCaveatSelectArea(TextManager.Instance.GetText(eTEXT.GAMETEXT, 19));
+							s_cCraft.StartCaveatSelectArea(TextManager.Instance.GetText(eTEXT.NOTE, 19));
 							bDeskLimit = true;
 						}
 						else if(cc.m_bFavorite == true)
 						{
-							s_cCraft.StartCaveatSelectArea(TextManager.Instance.GetText(eTEXT.GAMETEXT, 21));
+							s_cCraft.StartCaveatSelectArea(TextManager.Instance.GetText(eTEXT.NOTE, 21));
 							bDeskLimit = true;
 						}
 						break;

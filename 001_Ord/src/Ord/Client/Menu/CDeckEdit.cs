@@ -374,24 +374,24 @@ namespace Ord.Client.Menu
 
             #region Init Text
             // テキスト入れ
-            tGraph.FindChild("Auto_Sprite/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.UI, 4);
-            tGraph.FindChild("Reset_Sprite/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.UI, 5);
-            tGraph.FindChild("Team_Change/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.UI, 6);
-            m_tTeamChangeMode.FindChild("Title/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.UI, 7);
-            m_tTeamChangeMode.FindChild("Return_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.UI, 29);
+            tGraph.FindChild("Auto_Sprite/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 4);
+            tGraph.FindChild("Reset_Sprite/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 5);
+            tGraph.FindChild("Team_Change/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 6);
+            m_tTeamChangeMode.FindChild("Title/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 7);
+            m_tTeamChangeMode.FindChild("Return_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 29);
 
-            m_tSortMode.FindChild("Acquisition_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.UI, 18);
-            m_tSortMode.FindChild("Type_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.UI, 19);
-            m_tSortMode.FindChild("Upbringing_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.UI, 20);
-            m_tSortMode.FindChild("Rare_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.UI, 21);
-            m_tSortMode.FindChild("High_cost_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.UI, 22);
-            m_tSortMode.FindChild("Low_cost_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.UI, 23);
-            m_tSortMode.FindChild("Attack_point_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.UI, 24);
-            m_tSortMode.FindChild("HP_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.UI, 25);
-            m_tSortMode.FindChild("Upbringing_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.UI, 20);
-            m_tSortMode.FindChild("Return_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.UI, 29);
+            m_tSortMode.FindChild("Acquisition_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 18);
+            m_tSortMode.FindChild("Type_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 19);
+            m_tSortMode.FindChild("Upbringing_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 20);
+            m_tSortMode.FindChild("Rare_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 21);
+            m_tSortMode.FindChild("High_cost_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 22);
+            m_tSortMode.FindChild("Low_cost_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 23);
+            m_tSortMode.FindChild("Attack_point_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 24);
+            m_tSortMode.FindChild("HP_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 25);
+            m_tSortMode.FindChild("Upbringing_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 20);
+            m_tSortMode.FindChild("Return_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 29);
 
-            m_oAllMemberUnit.transform.FindChild("Return_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.UI, 29);
+            m_oAllMemberUnit.transform.FindChild("Return_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 29);
             EventDelegate OnBackAllMember = new EventDelegate(this, "BackAllMember");
             m_oAllMemberUnit.transform.FindChild("Return_button").GetComponent<UIButton>().onClick.Add(OnBackAllMember);
             m_oAllMemberUnit.transform.GetComponent<UIButton>().onClick.Add(OnBackAllMember);
@@ -1381,7 +1381,7 @@ namespace Ord.Client.Menu
 
             CDeckEdit.m_bActionFlg = true;
 
-            CUIYesNoOkWindow.Instance.OpenYesNo(TextManager.Instance.GetText(eTEXT.MES, 4), ResetButton);
+            CUIYesNoOkWindow.Instance.OpenYesNo(TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 4), ResetButton);
 
             return true;
         }
@@ -2922,7 +2922,7 @@ namespace Ord.Client.Menu
                     {
                         MetapsAnalyticsScript.TrackEvent("TroopsExtension", "Open");
 
-                        CUIYesNoOkWindow.Instance.OpenYesNo(TextManager.Instance.GetText(eTEXT.MES, 3), this.CBTroopsInfoYesNo);
+                        CUIYesNoOkWindow.Instance.OpenYesNo(TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 3), this.CBTroopsInfoYesNo);
                     }
                     else
                     {
@@ -2968,7 +2968,7 @@ namespace Ord.Client.Menu
                 yield return new WaitForFixedUpdate();
             }
 
-            CUIYesNoOkWindow.Instance.OpenSpendResourceYesNo(TextManager.Instance.GetText( eTEXT.UI, 417 ), TextManager.Instance.GetText( eTEXT.UI, 424 ), CWebAPIAccess.Instance.m_SingleItem.troopsPrice, this.OnClickExtensionTroopsYesNo, TextManager.Instance.GetText( eTEXT.UI, 433 ));
+            CUIYesNoOkWindow.Instance.OpenSpendResourceYesNo(TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 417 ), TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 424 ), CWebAPIAccess.Instance.m_SingleItem.troopsPrice, this.OnClickExtensionTroopsYesNo, TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 433 ));
         }
 
         private void OnClickExtensionTroopsYesNo(bool flg)
@@ -3002,7 +3002,7 @@ namespace Ord.Client.Menu
             {
                 case CWebAPIAccess.ePURCHASERESULT.SUCCESS: //成功
 
-                    CUIYesNoOkWindow.Instance.OpenValueUpOk(TextManager.Instance.GetText( eTEXT.UI, 417 ), TextManager.Instance.GetText( eTEXT.UI, 425 ), this.m_MaxTroopsNum, this.m_MaxTroopsNum + 1);
+                    CUIYesNoOkWindow.Instance.OpenValueUpOk(TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 417 ), TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 425 ), this.m_MaxTroopsNum, this.m_MaxTroopsNum + 1);
                     StartCoroutine(this.CoAfterPurchase());
 
                     break;
@@ -3013,7 +3013,7 @@ namespace Ord.Client.Menu
 
                 default:// APIエラー
 
-                    CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText( eTEXT.UI, 417 ), TextManager.Instance.GetText( eTEXT.UI, 428 ), null);
+                    CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 417 ), TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 428 ), null);
                     break;
             }
         }
@@ -3094,11 +3094,11 @@ namespace Ord.Client.Menu
                 aryButton[i].normalSprite = "frame02";
             }
 
-            aryLabel[0].text = TextManager.Instance.GetText(eTEXT.UI, 8);
-            aryLabel[1].text = TextManager.Instance.GetText(eTEXT.UI, 9);
-            aryLabel[2].text = TextManager.Instance.GetText(eTEXT.UI, 10);
-            aryLabel[3].text = TextManager.Instance.GetText(eTEXT.UI, 11);
-            aryLabel[4].text = TextManager.Instance.GetText(eTEXT.UI, 12);
+            aryLabel[0].text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 8);
+            aryLabel[1].text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 9);
+            aryLabel[2].text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 10);
+            aryLabel[3].text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 11);
+            aryLabel[4].text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 12);
             
             for ( int iCnt = this.m_MaxTroopsNum; iCnt < aryButton.Length; iCnt++ )
             {
@@ -3107,7 +3107,7 @@ namespace Ord.Client.Menu
                     if (!CDebugParam.Instance.Tutorial.TutorialOn || CCLConnect.Instance.m_iTutorialState >= 58)
                     {
                         aryLabel[iCnt].transform.parent.FindChild("Icon").gameObject.SetActive(true);
-                        aryLabel[iCnt].text = TextManager.Instance.GetText(eTEXT.UI, 449);
+                        aryLabel[iCnt].text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 449);
                         aryButton[iCnt].normalSprite = "frame34";
                         continue;
                     }
@@ -3179,7 +3179,7 @@ namespace Ord.Client.Menu
                             m_aryTweenerManaBoost[i].PlayForward();
                         }
 
-                        m_lManaBoost.text = TextManager.Instance.GetText( eTEXT.UI, 118 );
+                        m_lManaBoost.text = TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 118 );
                     }
                     break;
                 case 2:
@@ -3194,7 +3194,7 @@ namespace Ord.Client.Menu
                             m_aryTweenerManaBoost[i].PlayForward();
                         }
 
-                        m_lManaBoost.text = TextManager.Instance.GetText( eTEXT.UI, 117 );
+                        m_lManaBoost.text = TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 117 );
                     }
                     break;
                 default:
@@ -3219,7 +3219,7 @@ namespace Ord.Client.Menu
             {
                 CDeckEdit.m_bActionFlg = true;
 
-                CUIYesNoOkWindow.Instance.OpenYesNo(TextManager.Instance.GetText(eTEXT.MES, 3), BackHomeButton);
+                CUIYesNoOkWindow.Instance.OpenYesNo(TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 3), BackHomeButton);
                 return false;
             }
 
@@ -3231,13 +3231,13 @@ namespace Ord.Client.Menu
             s_bEndFlg = true;
             Ord.Client.Sound.CSoundMan.Play("SE_c_0002");
             CDeckEdit.m_bActionFlg = true;
-            CUIYesNoOkWindow.Instance.OpenYesNo(TextManager.Instance.GetText(eTEXT.MES, 3), BackHomeButton);
+            CUIYesNoOkWindow.Instance.OpenYesNo(TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 3), BackHomeButton);
         }
 
         public void SaveError()
         {
             Ord.Client.Sound.CSoundMan.Play("SE_c_0002");
-            CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.MES, 2), null);
+            CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 2), null);
         }
 
         /// <summary>
@@ -3334,34 +3334,34 @@ namespace Ord.Client.Menu
                 switch (this.m_TroopsOrganizedDataManager.CurrentTroopNo)
                 {
                     case 0:
-                        sTroopsIndex = TextManager.Instance.GetText(eTEXT.UI, 8);
+                        sTroopsIndex = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 8);
                         break;
                     case 1:
-                        sTroopsIndex = TextManager.Instance.GetText(eTEXT.UI, 9);
+                        sTroopsIndex = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 9);
                         break;
                     case 2:
-                        sTroopsIndex = TextManager.Instance.GetText(eTEXT.UI, 10);
+                        sTroopsIndex = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 10);
                         break;
                     case 3:
-                        sTroopsIndex = TextManager.Instance.GetText(eTEXT.UI, 11);
+                        sTroopsIndex = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 11);
                         break;
                     case 4:
-                        sTroopsIndex = TextManager.Instance.GetText(eTEXT.UI, 12);
+                        sTroopsIndex = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 12);
                         break;
                     case 5:
-                        sTroopsIndex = TextManager.Instance.GetText(eTEXT.UI, 13);
+                        sTroopsIndex = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 13);
                         break;
                     case 6:
-                        sTroopsIndex = TextManager.Instance.GetText(eTEXT.UI, 14);
+                        sTroopsIndex = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 14);
                         break;
                     case 7:
-                        sTroopsIndex = TextManager.Instance.GetText(eTEXT.UI, 15);
+                        sTroopsIndex = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 15);
                         break;
                     case 8:
-                        sTroopsIndex = TextManager.Instance.GetText(eTEXT.UI, 16);
+                        sTroopsIndex = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 16);
                         break;
                     case 9:
-                        sTroopsIndex = TextManager.Instance.GetText(eTEXT.UI, 17);
+                        sTroopsIndex = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 17);
                         break;
                 }
                 this.m_lTeamName.text = sTroopsIndex;
@@ -3651,12 +3651,12 @@ namespace Ord.Client.Menu
             if (b3rd)
             {
                 //3人目と同じ職業のユニットは同時に編成できません
-                sWarningLabel = TextManager.Instance.GetText(eTEXT.MES, 6);
+                sWarningLabel = TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 6);
             }
             else
             {
                 //既に編成されているユニットと同名のユニットは編成できません。
-                sWarningLabel = TextManager.Instance.GetText(eTEXT.MES, 5);
+                sWarningLabel = TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 5);
             }
             m_tUnitError.FindChild("Label").GetComponent<UILabel>().text = sWarningLabel;
         }
@@ -3666,7 +3666,7 @@ namespace Ord.Client.Menu
             this.m_tUnitError.gameObject.SetActive(true);
 
             string sWarningLabel;
-            sWarningLabel = TextManager.Instance.GetText(eTEXT.MES, 7);
+            sWarningLabel = TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 7);
 
             this.m_tUnitError.FindChild("Label").GetComponent<UILabel>().text = sWarningLabel;
         }

@@ -75,8 +75,8 @@ namespace Ord.Client.Menu
                 winding = eERROR_WORDING.NW_ERROR;
                 winding2 = eERROR_WORDING.RELOGIN_DISPLAY;
             }
-            string sErrorHeader = TextManager.Instance.GetText(eTEXT.MENU_COMMON, (int) winding);
-            string sErrorComment = TextManager.Instance.GetText(eTEXT.MENU_COMMON, (int) winding2);
+            string sErrorHeader = TextManager.Instance.GetText(eTEXT.ERROR_MESSAGE, (int) winding);
+            string sErrorComment = TextManager.Instance.GetText(eTEXT.ERROR_MESSAGE, (int) winding2);
             bool bFix = false;
             // Maintenance and public key errors always reboot, even over a process given by the
             // caller.

@@ -110,8 +110,8 @@ namespace Ord.Client.Menu
 
 			// ボタン名を決定
 			Transform tLabel = transform;
-			tLabel.FindChild("SortieButton/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText( eTEXT.ID_16470, 160 );		// バトル開始!
-			tLabel.FindChild("GroupButton/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText( eTEXT.ID_16470, 248 );			// グループ戦開始!
+			tLabel.FindChild("SortieButton/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 160 );		// バトル開始!
+			tLabel.FindChild("GroupButton/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 248 );			// グループ戦開始!
 		}
 
 		/// <summary>
@@ -152,15 +152,15 @@ namespace Ord.Client.Menu
 
 			if (d > 0)
 			{
-				m_lTimeLimit.text = String.Format(TextManager.Instance.GetText(eTEXT.ID_16470, 141), d.ToString());			// [#DDDD内容]remains
+				m_lTimeLimit.text = String.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 141), d.ToString());			// [#DDDD内容]remains
 			}
 			else if (h > 0)
 			{
-				m_lTimeLimit.text = String.Format(TextManager.Instance.GetText(eTEXT.ID_16470, 142), h.ToString());			// [#DDDD内容]hours is left!
+				m_lTimeLimit.text = String.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 142), h.ToString());			// [#DDDD内容]hours is left!
 			}
 			else if (m > 0)
 			{
-				m_lTimeLimit.text = String.Format(TextManager.Instance.GetText(eTEXT.ID_16470, 143), m.ToString());			// [#DDDD内容]minutes is left!
+				m_lTimeLimit.text = String.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 143), m.ToString());			// [#DDDD内容]minutes is left!
 			}
 			else
 			{
@@ -176,7 +176,7 @@ namespace Ord.Client.Menu
 			{
 				//ランキング毎回設定しておく
 				m_oRanking.SetActive( true );
-				m_lRanking.text = String.Format(TextManager.Instance.GetText(eTEXT.ID_16470, 231), m_cEventData.MyRank.ToString ());		// ランキング [#1155ff]{0}位[-]を
+				m_lRanking.text = String.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 231), m_cEventData.MyRank.ToString ());		// ランキング [#1155ff]{0}位[-]を
 			}
 
 			//ポイントは非表示
@@ -191,14 +191,14 @@ namespace Ord.Client.Menu
 				// タイトル決定
 				switch( m_cEventData.FieldMode ){
 				case FieldMode.Single:		// 獲得ポイント
-					m_oPoint.transform.FindChild( "TitleLabel" ).GetComponent<UILabel>().text = TextManager.Instance.GetText( eTEXT.ID_16470, 227 );
+					m_oPoint.transform.FindChild( "TitleLabel" ).GetComponent<UILabel>().text = TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 227 );
 					break;
 				case FieldMode.Team:		// ベストポイント
-					m_oPoint.transform.FindChild( "TitleLabel" ).GetComponent<UILabel>().text = TextManager.Instance.GetText( eTEXT.ID_16470, 228 );
+					m_oPoint.transform.FindChild( "TitleLabel" ).GetComponent<UILabel>().text = TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 228 );
 					break;
 				case FieldMode.Team3_Best_Point:
 				case FieldMode.Best_Point:		// ポイント
-					m_oPoint.transform.FindChild( "TitleLabel" ).GetComponent<UILabel>().text = TextManager.Instance.GetText( eTEXT.ID_16470, 229 );
+					m_oPoint.transform.FindChild( "TitleLabel" ).GetComponent<UILabel>().text = TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 229 );
 					break;
 				}
 
@@ -259,7 +259,7 @@ namespace Ord.Client.Menu
 			{
 				Render.UI.SharePanel.CTroopsUnitDisp.Instance.SetUnitData(m_cEventData.Troop.Units, false);
 				Render.UI.SharePanel.CTroopsUnitDisp.Instance.DisplayWithTitle(
-					true, TextManager.Instance.GetText(eTEXT.ID_16470, 514));
+					true, TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 514));
 				Render.UI.SharePanel.CTroopsUnitDisp.Instance.BlackPlate = true;
 				CUIYesNoOkWindow.Instance.OpenYesNoOnlyButton((isYes) =>
 				{
@@ -273,7 +273,7 @@ namespace Ord.Client.Menu
 						Render.UI.SharePanel.CTroopsUnitDisp.Instance.Display(false, true);
 					}
 				},
-				TextManager.Instance.GetText(eTEXT.ID_16470, 160), TextManager.Instance.GetText(eTEXT.ID_16470, 29), -300.0f);
+				TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 160), TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 29), -300.0f);
 			}
 			else
 			{

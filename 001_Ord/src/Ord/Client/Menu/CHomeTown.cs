@@ -526,7 +526,7 @@ namespace Ord.Client.Menu
             // This fills the name label in the quest theater from the profile data already held.
             // Update sets the header labels after the fetch.
             m_lUserName.text = cProfileDetail.PlayerName;
-            m_lMiddleName.text = TextManager.Instance.GetText(eTEXT.v18470, cProfileDetail.NickName);
+            m_lMiddleName.text = TextManager.Instance.GetText(eTEXT.PLAYER_NAME_TITLE, cProfileDetail.NickName);
             m_ColliderIcon.enabled = true;
 
             CMenuMan.Instance.SetMapRoot(false);
@@ -588,7 +588,7 @@ namespace Ord.Client.Menu
 
         public void SetAnotherName(int no)
         {
-            m_lMiddleName.text = TextManager.Instance.GetText(eTEXT.v18470, no);
+            m_lMiddleName.text = TextManager.Instance.GetText(eTEXT.PLAYER_NAME_TITLE, no);
         }
 
         public void Update()
@@ -664,7 +664,7 @@ namespace Ord.Client.Menu
                     CProfileDetail profile = new CProfileDetail();
                     profile.SetPacket(CCLConnect.Listener.PlayerData);
                     m_lPlayerName.text = profile.PlayerName;
-                    m_lMiddleName.text = TextManager.Instance.GetText(eTEXT.v18470, profile.NickName);
+                    m_lMiddleName.text = TextManager.Instance.GetText(eTEXT.PLAYER_NAME_TITLE, profile.NickName);
                     int godLevel = profile.GodLevel;
                     // A god level of 0 is shown as the level 1 icon.
                     if (godLevel == 0)
@@ -1262,7 +1262,7 @@ namespace Ord.Client.Menu
                     case 1:
                         break;
                     case 2:
-                        yield return StartCoroutine(CoFacilityOpenAction(TextManager.Instance.GetText(eTEXT.v16470, 265)));
+                        yield return StartCoroutine(CoFacilityOpenAction(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 265)));
                         break;
                 }
                 while (m_bFacilityOpenAct)
@@ -1278,32 +1278,32 @@ namespace Ord.Client.Menu
             {
                 case eFIRST_LANCH_FLAG._35:
                 case eFIRST_LANCH_FLAG._36:
-                    yield return StartCoroutine(CoFacilityOpenAction(TextManager.Instance.GetText(eTEXT.v17970, 2)));
+                    yield return StartCoroutine(CoFacilityOpenAction(TextManager.Instance.GetText(eTEXT.MODE_NAME, 2)));
                     CCLConnect.Instance.ConnectTutorialProgressUpdate(37);
                     break;
                 case eFIRST_LANCH_FLAG._47:
                 case eFIRST_LANCH_FLAG._48:
-                    yield return StartCoroutine(CoFacilityOpenAction(TextManager.Instance.GetText(eTEXT.v17970, 8)));
+                    yield return StartCoroutine(CoFacilityOpenAction(TextManager.Instance.GetText(eTEXT.MODE_NAME, 8)));
                     CCLConnect.Instance.ConnectTutorialProgressUpdate(49);
                     break;
                 case eFIRST_LANCH_FLAG._54:
                 case eFIRST_LANCH_FLAG._55:
-                    yield return StartCoroutine(CoFacilityOpenAction(TextManager.Instance.GetText(eTEXT.v17970, 10)));
+                    yield return StartCoroutine(CoFacilityOpenAction(TextManager.Instance.GetText(eTEXT.MODE_NAME, 10)));
                     CCLConnect.Instance.ConnectTutorialProgressUpdate(56);
                     break;
                 case eFIRST_LANCH_FLAG._64:
-                    yield return StartCoroutine(CoFacilityOpenAction(TextManager.Instance.GetText(eTEXT.v17970, 6)));
+                    yield return StartCoroutine(CoFacilityOpenAction(TextManager.Instance.GetText(eTEXT.MODE_NAME, 6)));
                     CCLConnect.Instance.ConnectTutorialProgressUpdate(65);
                     break;
                 case eFIRST_LANCH_FLAG._70:
                     CCLConnect.Instance.ConnectTutorialProgressUpdate(71);
                     break;
                 case eFIRST_LANCH_FLAG._79:
-                    yield return StartCoroutine(CoFacilityOpenAction(TextManager.Instance.GetText(eTEXT.v17970, 41)));
+                    yield return StartCoroutine(CoFacilityOpenAction(TextManager.Instance.GetText(eTEXT.MODE_NAME, 41)));
                     CCLConnect.Instance.ConnectTutorialProgressUpdate(80);
                     break;
                 case eFIRST_LANCH_FLAG._88:
-                    yield return StartCoroutine(CoFacilityOpenAction(TextManager.Instance.GetText(eTEXT.v16470, 244)));
+                    yield return StartCoroutine(CoFacilityOpenAction(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 244)));
                     CCLConnect.Instance.ConnectTutorialProgressUpdate(89);
                     break;
                 case eFIRST_LANCH_FLAG._94:
@@ -1311,11 +1311,11 @@ namespace Ord.Client.Menu
                 case eFIRST_LANCH_FLAG._96:
                     // States 94 to 96 show five banners in a row, one after another, and then move
                     // the progress to 97.
-                    yield return StartCoroutine(CoFacilityOpenAction(TextManager.Instance.GetText(eTEXT.v17970, 12)));
-                    yield return StartCoroutine(CoFacilityOpenAction(TextManager.Instance.GetText(eTEXT.v17970, 9)));
-                    yield return StartCoroutine(CoFacilityOpenAction(TextManager.Instance.GetText(eTEXT.v16470, 239)));
-                    yield return StartCoroutine(CoFacilityOpenAction(TextManager.Instance.GetText(eTEXT.v16470, 235)));
-                    yield return StartCoroutine(CoFacilityOpenAction(TextManager.Instance.GetText(eTEXT.v16470, 233)));
+                    yield return StartCoroutine(CoFacilityOpenAction(TextManager.Instance.GetText(eTEXT.MODE_NAME, 12)));
+                    yield return StartCoroutine(CoFacilityOpenAction(TextManager.Instance.GetText(eTEXT.MODE_NAME, 9)));
+                    yield return StartCoroutine(CoFacilityOpenAction(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 239)));
+                    yield return StartCoroutine(CoFacilityOpenAction(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 235)));
+                    yield return StartCoroutine(CoFacilityOpenAction(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 233)));
                     CCLConnect.Instance.ConnectTutorialProgressUpdate(97);
                     break;
             }
@@ -1481,7 +1481,7 @@ namespace Ord.Client.Menu
             {
                 m_cPlaybackFacilityOpen = CSoundMan.Play("SE_m_0017");
                 m_bFacilityOpenAct = true;
-                ((Component)m_oFacilityOpen.transform.FindChild("FacilityOpen/Label")).GetComponent<UILabel>().text = string.Format(TextManager.Instance.GetText(eTEXT.v16470 , 262 ) , facilityName);
+                ((Component)m_oFacilityOpen.transform.FindChild("FacilityOpen/Label")).GetComponent<UILabel>().text = string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW , 262 ) , facilityName);
                 UITweener[] tween = m_oFacilityOpen.GetComponentsInChildren<UITweener>(true);
                 // Turning the banner off, waiting 0.1 s and turning it on again restarts its
                 // animations. The off/on pairs below do the same for the hikari and kiraB effects.
@@ -1610,14 +1610,14 @@ namespace Ord.Client.Menu
             }
             m_oUI_HomeTown = ((Component)GameObject.Find("Hometown Root").transform.FindChild("3DUI_Hometown")).gameObject;
             Transform transform2 = m_oUI_HomeTown.transform;
-            ((Component)transform2.FindChild("UI_NamePlate_Castle/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.v17970, 9 );
-            ((Component)transform2.FindChild("UI_NamePlate_Facility/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.v17970, 6 );
-            ((Component)transform2.FindChild("UI_NamePlate_Library/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.v17970, 12 );
-            ((Component)transform2.FindChild("UI_NamePlate_Tank/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.v17970, 8 );
-            ((Component)transform2.FindChild("UI_NamePlate_Spring/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.v17970, 11 );
-            ((Component)transform2.FindChild("UI_NamePlate_Temple/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.v17970, 10 );
-            ((Component)transform2.FindChild("UI_NamePlate_Gate/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.v17970, 2 );
-            ((Component)transform2.FindChild("UI_NamePlate_Prize/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.v17970, 41 );
+            ((Component)transform2.FindChild("UI_NamePlate_Castle/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 9 );
+            ((Component)transform2.FindChild("UI_NamePlate_Facility/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 6 );
+            ((Component)transform2.FindChild("UI_NamePlate_Library/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 12 );
+            ((Component)transform2.FindChild("UI_NamePlate_Tank/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 8 );
+            ((Component)transform2.FindChild("UI_NamePlate_Spring/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 11 );
+            ((Component)transform2.FindChild("UI_NamePlate_Temple/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 10 );
+            ((Component)transform2.FindChild("UI_NamePlate_Gate/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 2 );
+            ((Component)transform2.FindChild("UI_NamePlate_Prize/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 41 );
             if (CDebugParam.Instance.Tutorial.TutorialOn)
             {
                 GameObject oSetMesh = ((Component)transform.FindChild("Hometown_Temple")).gameObject;
@@ -2179,7 +2179,7 @@ namespace Ord.Client.Menu
                 m_RankingDifferenceValueOld = m_RankingDifferenceValue;
                 m_RankingDifferenceValue = nowRank;
                 ((Component)((Component)m_lRankingNow).transform.parent).gameObject.SetActive(true);
-                m_lRankingNow.text = string.Format(TextManager.Instance.GetText(eTEXT.v16470, 231), m_RankingDifferenceValue);
+                m_lRankingNow.text = string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 231), m_RankingDifferenceValue);
                 int num = m_RankingDifferenceValue - m_RankingDifferenceValueOld;
                 m_lRankingDifference.text = Mathf.Abs(num).ToString();
                 CLogMan.Log("--RankingDiff:" + num.ToString() + ":--RankingDiffOld:" + m_RankingDifferenceValueOld.ToString(), eLOGCOLOR.g);
@@ -2215,7 +2215,7 @@ namespace Ord.Client.Menu
         {
             if (!CCLConnect.Instance.m_bConnectError)
             {
-                CMenuMan.Instance.InformationText = TextManager.Instance.GetText(eTEXT.v17970, 44);
+                CMenuMan.Instance.InformationText = TextManager.Instance.GetText(eTEXT.MODE_NAME, 44);
                 m_bRankingMode = true;
                 DispHomeTownUI(false);
 
@@ -2295,7 +2295,7 @@ namespace Ord.Client.Menu
                 m_cGodRankRanking.cRankingButton.OldRank = m_cGodRankRanking.cRankingButton.NowRank;
                 m_cGodRankRanking.cRankingButton.NowRank = nowRank;
                 ((Component)((Component)m_cGodRankRanking.cRankingButton.lRankingNow).transform.parent).gameObject.SetActive(true);
-                m_cGodRankRanking.cRankingButton.lRankingNow.text = string.Format(TextManager.Instance.GetText(eTEXT.v16470, 231), m_cGodRankRanking.cRankingButton.NowRank);
+                m_cGodRankRanking.cRankingButton.lRankingNow.text = string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 231), m_cGodRankRanking.cRankingButton.NowRank);
                 int num = m_cGodRankRanking.cRankingButton.NowRank - m_cGodRankRanking.cRankingButton.OldRank;
                 m_cGodRankRanking.cRankingButton.lRankingDifference.text = Mathf.Abs(num).ToString();
                 CLogMan.Log("--GodRankingDiff:" + num.ToString() + ":--GodRankingDiffOld:" + m_cGodRankRanking.cRankingButton.OldRank.ToString(), eLOGCOLOR.g);
@@ -2329,7 +2329,7 @@ namespace Ord.Client.Menu
         {
             if (!CCLConnect.Instance.m_bConnectError)
             {
-                CMenuMan.Instance.InformationText = TextManager.Instance.GetText(eTEXT.v17970, 56);
+                CMenuMan.Instance.InformationText = TextManager.Instance.GetText(eTEXT.MODE_NAME, 56);
                 m_bGodRankingMode = true;
                 DispHomeTownUI(false);
                 CUIGodRankRanking.ArgData data;
@@ -2525,7 +2525,7 @@ namespace Ord.Client.Menu
                     m_NoSelectCastle = !bSelect;
                     if (!bSelect)
                     {
-                        ((Component)transform.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.v17970, 23 );
+                        ((Component)transform.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 23 );
                     }
                     break;
                 case "Hometown_Facility":
@@ -2533,7 +2533,7 @@ namespace Ord.Client.Menu
                     m_NoSelectTroops = !bSelect;
                     if (!bSelect)
                     {
-                        ((Component)transform.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.v17970, 23 ); ;
+                        ((Component)transform.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 23 ); ;
                     }
                     break;
                 case "Hometown_Library":
@@ -2541,7 +2541,7 @@ namespace Ord.Client.Menu
                     m_NoSelectCollection = !bSelect;
                     if (!bSelect)
                     {
-                        ((Component)transform.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.v17970, 23 ); ;
+                        ((Component)transform.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 23 ); ;
                     }
                     break;
                 case "Hometown_Tank":
@@ -2549,7 +2549,7 @@ namespace Ord.Client.Menu
                     m_NoSelectTank = !bSelect;
                     if (!bSelect)
                     {
-                        ((Component)transform.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.v16470, 289).Replace("\n", string.Empty);
+                        ((Component)transform.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 289).Replace("\n", string.Empty);
                     }
                     break;
                 case "Hometown_Spring":
@@ -2557,7 +2557,7 @@ namespace Ord.Client.Menu
                     m_NoSelectCommunity = !bSelect;
                     if (!bSelect)
                     {
-                        ((Component)transform.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.v17970, 23 ); ;
+                        ((Component)transform.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 23 ); ;
                     }
                     break;
                 case "Hometown_Temple":
@@ -2565,7 +2565,7 @@ namespace Ord.Client.Menu
                     m_NoSelectCraft = !bSelect;
                     if (!bSelect)
                     {
-                        ((Component)transform.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.v17970, 23 ); ;
+                        ((Component)transform.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 23 ); ;
                     }
                     break;
                 case "Hometown_Gate":
@@ -2573,7 +2573,7 @@ namespace Ord.Client.Menu
                     m_NoSelectBattle = !bSelect;
                     if (!bSelect)
                     {
-                        ((Component)transform.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.v17970, 23 ); ;
+                        ((Component)transform.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 23 ); ;
                     }
                     break;
                 case "Hometown_Prize":
@@ -2581,7 +2581,7 @@ namespace Ord.Client.Menu
                     m_NoSelectPrize = !bSelect;
                     if (!bSelect)
                     {
-                        ((Component)transform.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.v16470, 336);
+                        ((Component)transform.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 336);
                     }
                     break;
                 default:
@@ -2615,7 +2615,7 @@ namespace Ord.Client.Menu
                     ((Component)transform).gameObject.SetActive(true);
                     ((Component)transform.FindChild("OpenConditionSprite")).gameObject.SetActive(false);
                     ((Component)transform.FindChild("Sprite")).gameObject.SetActive(false);
-                    ((Component)transform.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.v17970, 23 );
+                    ((Component)transform.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 23 );
                     break;
             }
             ((Component)transform.FindChild("Info")).gameObject.SetActive(bSelect);

@@ -290,7 +290,7 @@ namespace Ord.Client.Menu
 						// OnClickFollowButton shows before sending a request.
 						if (CCLConnect.Listener2.RivalResult == eRESULT_RIVAL.HOKAN_MAX_NEW)
 						{
-							string msg = TextManager.Instance.GetText(eTEXT.UI_16270, 27);
+							string msg = TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 27);
 							CUIYesNoOkWindow.Instance.OpenOk(msg);
 						}
 
@@ -687,7 +687,7 @@ namespace Ord.Client.Menu
 			// 使用不可文字使用時のメッセージ
 			if (isWordOK == true)
 			{
-				string msg = TextManager.Instance.GetText(eTEXT.UI_16270, 11);
+				string msg = TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 11);
 				CUIYesNoOkWindow.Instance.OpenOk(msg);
 				return;
 			}
@@ -859,7 +859,7 @@ namespace Ord.Client.Menu
 				if (m_bFromAnotherName == false)
 				{
 					//二つ名を取得する
-					string name = TextManager.Instance.GetText(eTEXT.UI_18470, cPlayerData.NickName);
+					string name = TextManager.Instance.GetText(eTEXT.PLAYER_NAME_TITLE, cPlayerData.NickName);
 
 					//呼び名IDを取得
 					CMenuMan.Instance.GetGUIParts( "MenuPanel/AnotherName" ).GetComponent<CCollectionAnotherName>().nowNameID = cPlayerData.NickName;
@@ -891,7 +891,7 @@ namespace Ord.Client.Menu
 				m_tUIRoot.FindChild("MainPage/Profile/RankIcon/Icon").GetComponent<UISprite>().spriteName = cGodLevelData.God_level_icon;
 				// This overwrites the numeric GodLevel written to the same label a few lines above
 				// with the text for the level ID.
-				m_tUIRoot.FindChild("MainPage/Profile/RankIcon/Rank").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.UI_20670, cGodLevelData.ID);
+				m_tUIRoot.FindChild("MainPage/Profile/RankIcon/Rank").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.GOD_LEVEL, cGodLevelData.ID);
 
 				// 表示更新したため、ランクもそれにそって更新する
 				script.UpdateGodRankIcon(cGodLevelData.ID);
@@ -935,7 +935,7 @@ namespace Ord.Client.Menu
 						SimpleClose();
 
 						//メッセージを表示する
-						string msg = TextManager.Instance.GetText(eTEXT.UI_16270, 25);
+						string msg = TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 25);
 						CUIYesNoOkWindow.Instance.OpenOk(msg);
 						return;
 					}
@@ -1170,7 +1170,7 @@ namespace Ord.Client.Menu
 				// with a limit of 30, 30 follows blocks the request.
 				if (followNum >= maxHokan)
 				{
-					string msg = TextManager.Instance.GetText(eTEXT.UI_16270, 27);
+					string msg = TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 27);
 					CUIYesNoOkWindow.Instance.OpenOk(msg);
 				}
 				else

@@ -652,7 +652,7 @@ public class CHomeTown_Prize : MonoBehaviour {
 					OnFailedGetGachaResult();
 					break;
 				case eRESULT_GACHA.SOLD_OUT:
-					CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.U16270,48));
+					CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE,48));
 					// Sold-out applies only to the draw type that was requested. It stays set
 					// until OnGachaSelectSect clears it.
 					if (m_eSubSection==Subsection.SINGLEGACHA) {
@@ -664,7 +664,7 @@ public class CHomeTown_Prize : MonoBehaviour {
 					OnFailedGetGachaResult();
 					break;
 				case eRESULT_GACHA.OUT_OF_PERIOD:
-					CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.U16270,49),BackToGachaSelect);
+					CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE,49),BackToGachaSelect);
 					// Marks the screen as out of period so GachaButtonEnableCheck disables every
 					// draw button. Confirming the dialog reloads the selection section with a
 					// forced refresh.
@@ -675,7 +675,7 @@ public class CHomeTown_Prize : MonoBehaviour {
 				case eRESULT_GACHA.OK:
 					CLobiRecController.Instance.Meta.AddScene(eLobiCategory.GACHA);
 					//ガチャタイプ追加
-					string gachaName = TextManager.Instance.GetText(eTEXT.U23570, m_cUIRoot.GachaSelect.SelectedGachaID);
+					string gachaName = TextManager.Instance.GetText(eTEXT.GACHA_NAME, m_cUIRoot.GachaSelect.SelectedGachaID);
 					CLobiRecController.Instance.Meta.AddGachaName(gachaName);
 					
 					if (m_eSubSection==Subsection.SINGLEGACHA) {
@@ -893,19 +893,19 @@ public class CHomeTown_Prize : MonoBehaviour {
 			m_bOutServiceTime=true;
 		}
 		else if (t.Days>0) {
-			timeLimit=TextManager.Instance.GetText(eTEXT.U16470,141);
+			timeLimit=TextManager.Instance.GetText(eTEXT.COMMON_WINDOW,141);
 			timeLimit=timeLimit.Replace("{0}", t.Days.ToString());
 		}
 		else if (t.Hours>0) {
-			timeLimit=TextManager.Instance.GetText(eTEXT.U16470,142);
+			timeLimit=TextManager.Instance.GetText(eTEXT.COMMON_WINDOW,142);
 			timeLimit=timeLimit.Replace("{0}", t.Hours.ToString());
 		}
 		else if (t.Minutes>0) {
-			timeLimit=TextManager.Instance.GetText(eTEXT.U16470,143);
+			timeLimit=TextManager.Instance.GetText(eTEXT.COMMON_WINDOW,143);
 			timeLimit=timeLimit.Replace("{0}", t.Minutes.ToString());
 		}
 		else if (t.Seconds>0) {
-			timeLimit=TextManager.Instance.GetText(eTEXT.U16470,143);
+			timeLimit=TextManager.Instance.GetText(eTEXT.COMMON_WINDOW,143);
 			timeLimit=timeLimit.Replace("{0}", t.Minutes.ToString());
 		}
 		else {
@@ -972,7 +972,7 @@ public class CHomeTown_Prize : MonoBehaviour {
 					spriteName=itemMasterData.Matz_sprite_id;
 
 					item_outline=itemMasterData.Item_info;
-					sItem_outline=TextManager.Instance.GetText(eTEXT.U16370, item_outline);
+					sItem_outline=TextManager.Instance.GetText(eTEXT.PRIZE_ITEM_INFO, item_outline);
 					// Only materials get a rarity. Unit prizes keep rarity 0, so they never get
 					// the rare frame or a share entry.
 					rarity=itemMasterData.Growth_matz_grade;
@@ -1076,7 +1076,7 @@ public class CHomeTown_Prize : MonoBehaviour {
 	/// </summary>
 	private void OnClickOpenLineupButton () {
 		if (CheckTimeLimit()) {
-			CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.U16270,49),BackToGachaSelect);
+			CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE,49),BackToGachaSelect);
 			return;
 		}
 		if (m_bBlockButton) return;
@@ -1223,10 +1223,10 @@ public class CHomeTown_Prize : MonoBehaviour {
 	private void OpenBuyArcBerryYesNoWindow (int num) {
 		m_iRequestBerryNum=num;
 		string text0="";
-		text0=TextManager.Instance.GetText(eTEXT.U16470,478);
-		string arkBerry=TextManager.Instance.GetText(eTEXT.U16470,325);
+		text0=TextManager.Instance.GetText(eTEXT.COMMON_WINDOW,478);
+		string arkBerry=TextManager.Instance.GetText(eTEXT.COMMON_WINDOW,325);
 		string text1="アークベリーを"+num.ToString()+"個購入しますか仮";
-		text1 = TextManager.Instance.GetText(eTEXT.U16470, 474);
+		text1 = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 474);
 
 		text1=string.Format(text1, arkBerry, num);
 		// Total cost shown is unit price × amount. Example: price 120 and 5 berries shows 600.
@@ -1282,9 +1282,9 @@ public class CHomeTown_Prize : MonoBehaviour {
 		m_iLocalArcBerryNum+=m_iRequestBerryNum;
 		string text0="";
 		string text1="";
-		text0=TextManager.Instance.GetText(eTEXT.U16470,478);
-		string ArcBerry = TextManager.Instance.GetText(eTEXT.U16470, 325);
-		text1=TextManager.Instance.GetText(eTEXT.U16470,420);
+		text0=TextManager.Instance.GetText(eTEXT.COMMON_WINDOW,478);
+		string ArcBerry = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 325);
+		text1=TextManager.Instance.GetText(eTEXT.COMMON_WINDOW,420);
 		text1=string.Format(text1,ArcBerry);
 		CUIYesNoOkWindow.Instance.OpenOk(text0,text1,OnClickOKBuyBerrySucceeded);
 	}
@@ -1292,8 +1292,8 @@ public class CHomeTown_Prize : MonoBehaviour {
 	private void OnBuyArcBerryFailed () {
 		string text0="";
 		string text1="";
-		text0=TextManager.Instance.GetText(eTEXT.U16470,478);
-		text1=TextManager.Instance.GetText(eTEXT.U16470,428);
+		text0=TextManager.Instance.GetText(eTEXT.COMMON_WINDOW,478);
+		text1=TextManager.Instance.GetText(eTEXT.COMMON_WINDOW,428);
 		CUIYesNoOkWindow.Instance.OpenOk(text0,text1,OnClickOKBuyBerryFailed);
 	}
 
@@ -1309,8 +1309,8 @@ public class CHomeTown_Prize : MonoBehaviour {
 		if (CCLConnect.Listener.UpdateStorebox.b_itembox) {
 			string text0="";
 			string text1="";
-			text0=TextManager.Instance.GetText(eTEXT.U16470,478);
-			text1=TextManager.Instance.GetText(eTEXT.U16470,421);
+			text0=TextManager.Instance.GetText(eTEXT.COMMON_WINDOW,478);
+			text1=TextManager.Instance.GetText(eTEXT.COMMON_WINDOW,421);
 			CUIYesNoOkWindow.Instance.OpenOk(text0,text1,OnClickOKItemBox);
 		}
 		else {
@@ -1389,20 +1389,20 @@ public class CHomeTown_Prize : MonoBehaviour {
 	}
 	
 	private void OnGetGachaPrice () {
-		string title=TextManager.Instance.GetText(eTEXT.U16470,535);
+		string title=TextManager.Instance.GetText(eTEXT.COMMON_WINDOW,535);
 		string message;
 		int price;
 		// Only 1 and 10 are valid counts. Any other count ends the shopping flow without a dialog.
 		switch (m_iPremiumGachaNum) {
 		case 1:
 			message="1回収集しますか仮";
-			message = TextManager.Instance.GetText(eTEXT.U16470, 525);
+			message = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 525);
 			message = string.Format(message, 1);
 			price=m_iSingleGachaPrice;
 			break;
 		case 10:
 			message="10回収集しますか仮";
-			message = TextManager.Instance.GetText(eTEXT.U16470, 525);
+			message = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 525);
 			message = string.Format(message, 10);
 			price=m_iContinuousGachaPrice;
 			break;
@@ -1620,7 +1620,7 @@ public class CHomeTown_Prize : MonoBehaviour {
 
 		if (m_bBlockButton) return;
 		if (CheckTimeLimit()) {
-			CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.U16270,49),BackToGachaSelect);
+			CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE,49),BackToGachaSelect);
 			return;
 		}
 		m_bBlockButton=true;
@@ -2038,7 +2038,7 @@ public class CHomeTown_Prize : MonoBehaviour {
 		m_cUIRoot.GachaButtonTen_Premium.Activate(true);
 		if (m_iLocalArcBerryNum<Price_SingleGacha) {
 			m_cUIRoot.GachaButtonOne.Activate(false);
-			m_cUIRoot.GachaButtonOne.SetCaution(TextManager.Instance.GetText(eTEXT.U16470,271));
+			m_cUIRoot.GachaButtonOne.SetCaution(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW,271));
 			m_cUIRoot.GachaButtonOne_Premium.ViewRoot(true);
 			m_cUIRoot.GachaButtonOne.ViewRoot(false);
 		}
@@ -2048,7 +2048,7 @@ public class CHomeTown_Prize : MonoBehaviour {
 		}
 		if (m_iLocalArcBerryNum<Price_ContinuousGacha) {
 			m_cUIRoot.GachaButtonTen.Activate(false);
-			m_cUIRoot.GachaButtonTen.SetCaution(TextManager.Instance.GetText(eTEXT.U16470,271));
+			m_cUIRoot.GachaButtonTen.SetCaution(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW,271));
 			m_cUIRoot.GachaButtonTen.ViewRoot(false);
 			m_cUIRoot.GachaButtonTen_Premium.ViewRoot(true);
 		}
@@ -2060,14 +2060,14 @@ public class CHomeTown_Prize : MonoBehaviour {
 		if (m_bSoldOut_One) {
 			m_cUIRoot.GachaButtonOne.Activate(false);
 			m_cUIRoot.GachaButtonOne_Premium.Activate(false);
-			m_cUIRoot.GachaButtonOne.SetCaution(TextManager.Instance.GetText(eTEXT.U16470,270));
-			m_cUIRoot.GachaButtonOne_Premium.SetCaution(TextManager.Instance.GetText(eTEXT.U16470,270));
+			m_cUIRoot.GachaButtonOne.SetCaution(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW,270));
+			m_cUIRoot.GachaButtonOne_Premium.SetCaution(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW,270));
 		}
 		if (m_bSoldOut_Ten) {
 			m_cUIRoot.GachaButtonTen.Activate(false);
-			m_cUIRoot.GachaButtonTen.SetCaution(TextManager.Instance.GetText(eTEXT.U16470,270));
+			m_cUIRoot.GachaButtonTen.SetCaution(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW,270));
 			m_cUIRoot.GachaButtonTen_Premium.Activate(false);
-			m_cUIRoot.GachaButtonTen_Premium.SetCaution(TextManager.Instance.GetText(eTEXT.U16470,270));
+			m_cUIRoot.GachaButtonTen_Premium.SetCaution(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW,270));
 		}
 		
 		if (m_bOutServiceTime) {
@@ -2075,10 +2075,10 @@ public class CHomeTown_Prize : MonoBehaviour {
 			m_cUIRoot.GachaButtonTen.Activate(false);
 			m_cUIRoot.GachaButtonOne_Premium.Activate(false);
 			m_cUIRoot.GachaButtonTen_Premium.Activate(false);
-			m_cUIRoot.GachaButtonOne.SetCaution(TextManager.Instance.GetText(eTEXT.U16470,272));
-			m_cUIRoot.GachaButtonTen.SetCaution(TextManager.Instance.GetText(eTEXT.U16470,272));
-			m_cUIRoot.GachaButtonOne_Premium.SetCaution(TextManager.Instance.GetText(eTEXT.U16470,272));
-			m_cUIRoot.GachaButtonTen_Premium.SetCaution(TextManager.Instance.GetText(eTEXT.U16470,272));
+			m_cUIRoot.GachaButtonOne.SetCaution(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW,272));
+			m_cUIRoot.GachaButtonTen.SetCaution(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW,272));
+			m_cUIRoot.GachaButtonOne_Premium.SetCaution(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW,272));
+			m_cUIRoot.GachaButtonTen_Premium.SetCaution(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW,272));
 		}
 		// Premium buttons stay hidden until tutorial state 99.
 		if (CDebugParam.Instance.Tutorial.TutorialOn && CCLConnect.Instance.m_iTutorialState<99) {

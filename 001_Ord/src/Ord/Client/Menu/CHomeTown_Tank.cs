@@ -866,7 +866,7 @@ namespace Ord.Client.Menu
         private void UpdateChargeTimer()
         {
             TimeSpan ts = CLeftTimeMan.Instance.LeftTimes[CLeftTimeMan.TIME_CATEGORY.TANK_NEXT_OPEN].m_LeftTimeSpan;
-            string sLabelText = TextManager.Instance.GetText(eTEXT.MENU_HOMETOWN, 349);
+            string sLabelText = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 349);
             // Days are folded into hours so the label shows total hours. For example, 1 day and 3
             // hours shows "27" and 5 hours shows "05".
             int Days = ts.Days * 24 + ts.Hours;
@@ -1366,9 +1366,9 @@ namespace Ord.Client.Menu
         private void OpenChargeYesNoWindow()
         {
             string strTitle = "エナジー注入";
-            strTitle = TextManager.Instance.GetText(eTEXT.MENU_HOMETOWN, 440);
+            strTitle = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 440);
             string strMessage = string.Format("GPを消費してエナジータンクを収集しますか");
-            strMessage = TextManager.Instance.GetText(eTEXT.MENU_HOMETOWN, 441);
+            strMessage = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 441);
 
             CUIYesNoOkWindow.Instance.OpenSpendResourceYesNo(strTitle, strMessage, m_iChargePrice, OnSelectedChargeQuestion);
         }
@@ -1438,18 +1438,18 @@ namespace Ord.Client.Menu
         private void OnChargeSucceeded()
         {
             string title = "エナジー注入成功";
-            title = TextManager.Instance.GetText(eTEXT.MENU_HOMETOWN, 442);
+            title = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 442);
             string message = "エナジータンクが満タンになりました";
-            message = TextManager.Instance.GetText(eTEXT.MENU_HOMETOWN, 443);
+            message = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 443);
             CUIYesNoOkWindow.Instance.OpenOk(title, message , OnOKChargeSucceeded);
         }
 
         private void OnChargeFailed()
         {
             string title = "エナジー注入失敗";
-            title = TextManager.Instance.GetText(eTEXT.MENU_HOMETOWN, 444);
+            title = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 444);
             string message = "エナジーの注入に失敗しました";
-            message = TextManager.Instance.GetText(eTEXT.MENU_HOMETOWN, 445);
+            message = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 445);
             CUIYesNoOkWindow.Instance.OpenOk( title, message , OnOKChargeFailed);
         }
 

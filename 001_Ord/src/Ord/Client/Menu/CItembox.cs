@@ -131,7 +131,7 @@ namespace Ord.Client.Menu
 				m_aryItemButton[i] = new cItemButton();
 			}
 			
-			myTransform.FindChild("PageAllGetButton/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText( eTEXT.eRARE, 249 );	//"一括受取り";
+			myTransform.FindChild("PageAllGetButton/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 249 );	//"一括受取り";
 		}
 
 		//----------------------------
@@ -393,11 +393,11 @@ namespace Ord.Client.Menu
 					//ユニットの場合は専用の警告文を表示。
 					if(m_dicItemData[aryDicID[0]].category == (int)Enum.eREWARD_CATEGORY.UNIT)
 					{
-						CUIYesNoOkWindow.Instance.OpenOk( TextManager.Instance.GetText( eTEXT.eGET_DIALOG, 46 ) );
+						CUIYesNoOkWindow.Instance.OpenOk( TextManager.Instance.GetText( eTEXT.WARRING_MESSAGE, 46 ) );
 					}
 					else
 					{
-					CUIYesNoOkWindow.Instance.OpenOk( TextManager.Instance.GetText( eTEXT.eGET_DIALOG, 45 ) );	//"限界値を突破したので取得できません"
+					CUIYesNoOkWindow.Instance.OpenOk( TextManager.Instance.GetText( eTEXT.WARRING_MESSAGE, 45 ) );	//"限界値を突破したので取得できません"
 					}
 
 					m_bItemGetConnect = false;
@@ -408,36 +408,36 @@ namespace Ord.Client.Menu
 				switch((Enum.eREWARD_CATEGORY)m_dicItemData[aryDicID[0]].category)
 				{
 				case Enum.eREWARD_CATEGORY.UNIT:
-					itemName = TextManager.Instance.GetText( eTEXT.eUNIT, m_dicItemData[aryDicID[0]].item ) + " × " + m_dicItemData[aryDicID[0]].number;
+					itemName = TextManager.Instance.GetText( eTEXT.UNIT_NAME, m_dicItemData[aryDicID[0]].item ) + " × " + m_dicItemData[aryDicID[0]].number;
 					break;
 				case Enum.eREWARD_CATEGORY.PRESS:
 					bGetGodPower = true;
-					itemName = TextManager.Instance.GetText( eTEXT.eRARE, 282 ) + " × " + m_dicItemData[aryDicID[0]].number;
+					itemName = TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 282 ) + " × " + m_dicItemData[aryDicID[0]].number;
 					break;
 				case Enum.eREWARD_CATEGORY.SKILL:
-					itemName = TextManager.Instance.GetText( eTEXT.eSKILL, m_dicItemData[aryDicID[0]].item ) + " × " + m_dicItemData[aryDicID[0]].number;
+					itemName = TextManager.Instance.GetText( eTEXT.SKILL_NAME, m_dicItemData[aryDicID[0]].item ) + " × " + m_dicItemData[aryDicID[0]].number;
 					break;
 				case Enum.eREWARD_CATEGORY.FRAME:
 					itemName = TextManager.Instance.GetText( eTEXT.eFRAME, m_dicItemData[aryDicID[0]].item ) + " × " + m_dicItemData[aryDicID[0]].number;
 					break;
 				case Enum.eREWARD_CATEGORY.CP:
-					itemName = TextManager.Instance.GetText( eTEXT.eRARE, 325 ) + " × " + m_dicItemData[aryDicID[0]].number;//"CP";
+					itemName = TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 325 ) + " × " + m_dicItemData[aryDicID[0]].number;//"CP";
 					break;
 				case Enum.eREWARD_CATEGORY.ITEM:
-					itemName = TextManager.Instance.GetText( eTEXT.eRARE, 487 ) + " × " + m_dicItemData[aryDicID[0]].number;//"アイテム";
+					itemName = TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 487 ) + " × " + m_dicItemData[aryDicID[0]].number;//"アイテム";
 					break;
 				case Enum.eREWARD_CATEGORY.SHOP:
-					itemName = TextManager.Instance.GetText( eTEXT.eRARE, 539 ) + " × " + m_dicItemData[aryDicID[0]].number;//"アイテムボックス";
+					itemName = TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 539 ) + " × " + m_dicItemData[aryDicID[0]].number;//"アイテムボックス";
 					break;
 				case Enum.eREWARD_CATEGORY.AVATAR:
-					itemName = TextManager.Instance.GetText( eTEXT.eRARE, 595 ) + " × " + m_dicItemData[aryDicID[0]].number;	//"アバター";
+					itemName = TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 595 ) + " × " + m_dicItemData[aryDicID[0]].number;	//"アバター";
 					break;
 				case Enum.eREWARD_CATEGORY.PACK:
 					break;
 				case Enum.eREWARD_CATEGORY.BATTLEKIT:
 					break;
 				}
-				CUIYesNoOkWindow.Instance.OpenOk( string.Format( TextManager.Instance.GetText( eTEXT.eGET_DIALOG, 42 ) ,itemName) );
+				CUIYesNoOkWindow.Instance.OpenOk( string.Format( TextManager.Instance.GetText( eTEXT.WARRING_MESSAGE, 42 ) ,itemName) );
 
 				// The button is cleared before its entry is removed, so claim-all can't later look
 				// up a key that no longer exists.
@@ -474,13 +474,13 @@ namespace Ord.Client.Menu
 				
 				if( bLimitOver )
 				{
-					CUIYesNoOkWindow.Instance.OpenOk( TextManager.Instance.GetText( eTEXT.eGET_DIALOG, 44 ) );		//"所持限界を超えたので取得できないアイテムが存在します。"
+					CUIYesNoOkWindow.Instance.OpenOk( TextManager.Instance.GetText( eTEXT.WARRING_MESSAGE, 44 ) );		//"所持限界を超えたので取得できないアイテムが存在します。"
 				}
 				else
 				{
 					// The count shows claimed items only; on a partial failure just the limit
 					// message appears.
-					CUIYesNoOkWindow.Instance.OpenOk( string.Format ( TextManager.Instance.GetText ( eTEXT.eGET_DIALOG, 43 ), listGetDicNo.Count) );	//listGetDicNo.Count + "個  の報酬を受け取りました。"
+					CUIYesNoOkWindow.Instance.OpenOk( string.Format ( TextManager.Instance.GetText ( eTEXT.WARRING_MESSAGE, 43 ), listGetDicNo.Count) );	//listGetDicNo.Count + "個  の報酬を受け取りました。"
 				}
 			}
 			

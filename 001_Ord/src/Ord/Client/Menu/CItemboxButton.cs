@@ -47,49 +47,49 @@ namespace Ord.Client.Menu {
 			{
 			    case 17:
 			    case 22:
-				    sTransform.FindChild( "DetailLabel" ).GetComponent<UILabel>().text = string.Format( TextManager.Instance.GetText( eTEXT.eITEMBOX_SUBJECT, data.subject ), data.num_mon );
+				    sTransform.FindChild( "DetailLabel" ).GetComponent<UILabel>().text = string.Format( TextManager.Instance.GetText( eTEXT.ITEM_BOX_STRING, data.subject ), data.num_mon );
 			    	break;
 			    case 16:
-				    sTransform.FindChild( "DetailLabel" ).GetComponent<UILabel>().text = string.Format( TextManager.Instance.GetText( eTEXT.eTEMP, data.num_mon ) );
+				    sTransform.FindChild( "DetailLabel" ).GetComponent<UILabel>().text = string.Format( TextManager.Instance.GetText( eTEXT.ITEM_BOX_STRING, data.num_mon ) );
 			     	break;
 			    case 12:
 			    case 15:
 			    case 23:
-				    sTransform.FindChild( "DetailLabel" ).GetComponent<UILabel>().text = string.Format( TextManager.Instance.GetText( eTEXT.eITEMBOX_SUBJECT, data.subject ), data.num_mon, data.num_day );
+				    sTransform.FindChild( "DetailLabel" ).GetComponent<UILabel>().text = string.Format( TextManager.Instance.GetText( eTEXT.ITEM_BOX_STRING, data.subject ), data.num_mon, data.num_day );
 			     	break;
 			    case 26:
-				    sTransform.FindChild( "DetailLabel" ).GetComponent<UILabel>().text = string.Format( TextManager.Instance.GetText( eTEXT.eITEMBOX_SUBJECT, data.subject ), TextManager.Instance.GetText( eTEXT.eITEMBOX_OPTION, data.num_mon ) );
+				    sTransform.FindChild( "DetailLabel" ).GetComponent<UILabel>().text = string.Format( TextManager.Instance.GetText( eTEXT.ITEM_BOX_STRING, data.subject ), TextManager.Instance.GetText( eTEXT.ITEM_BOX_STRING, data.num_mon ) );
 				    break;
 			    default:
-				    sTransform.FindChild( "DetailLabel" ).GetComponent<UILabel>().text = TextManager.Instance.GetText( eTEXT.eITEMBOX_SUBJECT, data.subject );
+				    sTransform.FindChild( "DetailLabel" ).GetComponent<UILabel>().text = TextManager.Instance.GetText( eTEXT.ITEM_BOX_STRING, data.subject );
 			    	break;
 			}
 			
 			switch((Enum.eREWARD_CATEGORY)data.category)
 			{
 			case Enum.eREWARD_CATEGORY.UNIT:
-				sTransform.FindChild( "ItemLabel" ).GetComponent<UILabel>().text = TextManager.Instance.GetText( eTEXT.eUNIT, data.item );
+				sTransform.FindChild( "ItemLabel" ).GetComponent<UILabel>().text = TextManager.Instance.GetText( eTEXT.UNIT_NAME, data.item );
 				break;
 			case Enum.eREWARD_CATEGORY.PRESS:
-				sTransform.FindChild( "ItemLabel" ).GetComponent<UILabel>().text = TextManager.Instance.GetText( eTEXT.eRARE, 282 );	//"ゴッド"
+				sTransform.FindChild( "ItemLabel" ).GetComponent<UILabel>().text = TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 282 );	//"ゴッド"
 				break;
 			case Enum.eREWARD_CATEGORY.SKILL:
-				sTransform.FindChild( "ItemLabel" ).GetComponent<UILabel>().text = TextManager.Instance.GetText( eTEXT.eSKILL, data.item );
+				sTransform.FindChild( "ItemLabel" ).GetComponent<UILabel>().text = TextManager.Instance.GetText( eTEXT.SKILL_NAME, data.item );
 				break;
 			case Enum.eREWARD_CATEGORY.FRAME:
 				sTransform.FindChild( "ItemLabel" ).GetComponent<UILabel>().text = TextManager.Instance.GetText( eTEXT.eFRAME, data.item );
 				break;
 			case Enum.eREWARD_CATEGORY.CP:
-				sTransform.FindChild( "ItemLabel" ).GetComponent<UILabel>().text = TextManager.Instance.GetText( eTEXT.eRARE, 325 );//"CP";
+				sTransform.FindChild( "ItemLabel" ).GetComponent<UILabel>().text = TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 325 );//"CP";
 				break;
 			case Enum.eREWARD_CATEGORY.ITEM:
-				sTransform.FindChild( "ItemLabel" ).GetComponent<UILabel>().text = TextManager.Instance.GetText( eTEXT.eRARE, 487 );//"アイテム";
+				sTransform.FindChild( "ItemLabel" ).GetComponent<UILabel>().text = TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 487 );//"アイテム";
 				break;
 			case Enum.eREWARD_CATEGORY.SHOP:
-				sTransform.FindChild( "ItemLabel" ).GetComponent<UILabel>().text = TextManager.Instance.GetText( eTEXT.eRARE, 539 );//"アイテムボックス";
+				sTransform.FindChild( "ItemLabel" ).GetComponent<UILabel>().text = TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 539 );//"アイテムボックス";
 				break;
 			case Enum.eREWARD_CATEGORY.AVATAR:
-				sTransform.FindChild( "ItemLabel" ).GetComponent<UILabel>().text = TextManager.Instance.GetText( eTEXT.eRARE, 595 );	//"アバター";
+				sTransform.FindChild( "ItemLabel" ).GetComponent<UILabel>().text = TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 595 );	//"アバター";
 				break;
 			default:
 				// Unknown categories show their raw number instead of a name.

@@ -407,9 +407,9 @@ namespace Ord.Client.Menu
             // platforms this does nothing.
             if (Application.platform == RuntimePlatform.Android)
             {
-                string text = TextManager.Instance.GetText(eTEXT.LOBIREC, 378);
-                string strYesText = TextManager.Instance.GetText(eTEXT.LOBIREC, 382);
-                string strNoText = TextManager.Instance.GetText(eTEXT.LOBIREC, 383);
+                string text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 378);
+                string strYesText = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 382);
+                string strNoText = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 383);
                 CUIYesNoOkWindow.Instance.OpenYesNo(text, delegate (bool state) {
                     if (state)
                     {
@@ -455,7 +455,7 @@ namespace Ord.Client.Menu
                 int userID = detail.UserID;
                 this.Meta.SetUserID(userID);
                 int godLevel = detail.GodLevel;
-                this.Meta.SetGodRank(TextManager.Instance.GetText(eTEXT.RANK, godLevel));
+                this.Meta.SetGodRank(TextManager.Instance.GetText(eTEXT.GOD_LEVEL, godLevel));
                 // Flags are reset per capture, so a stale bNoPost or pending foreground post from
                 // an earlier clip cannot carry over.
                 this.bRecNow = true;

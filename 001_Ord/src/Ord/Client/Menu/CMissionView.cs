@@ -189,7 +189,7 @@ namespace Ord.Client.Menu
                 if (missiongroupData.GetNowMissionData().type == eACHIEVEMENT.eACHIEVEMENT_FAVORITE_MEMBERS)
                 {
                     int nowLevel = missiongroupData.nowMissionLevel;
-                    transform.FindChild("Title/Label").GetComponent<UILabel>().text = string.Format(TextManager.Instance.GetText(eTEXT.eTEXT_16470, 554), nowLevel + 1);
+                    transform.FindChild("Title/Label").GetComponent<UILabel>().text = string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 554), nowLevel + 1);
                 }
             }
             else
@@ -197,7 +197,7 @@ namespace Ord.Client.Menu
                 // At the last level the title is given a fixed 4, and the unit aura is restarted.
                 if (missiongroupData.GetNowMissionData().type == eACHIEVEMENT.eACHIEVEMENT_FAVORITE_MEMBERS)
                 {
-                    transform.FindChild("Title/Label").GetComponent<UILabel>().text = string.Format(TextManager.Instance.GetText(eTEXT.eTEXT_16470, 554), 4);
+                    transform.FindChild("Title/Label").GetComponent<UILabel>().text = string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 554), 4);
                     Transform tAura = transform.FindChild("UI_UnitStone_Template/Unit_Illust/UnitAura");
                     if (tAura != null)
                     {
@@ -234,7 +234,7 @@ namespace Ord.Client.Menu
         {
             m_bWaitGetReward = false;
             transform.FindChild("Title").GetComponent<CLabelSprite>().SetText(missionData.name);
-            string infoText = TextManager.Instance.GetText(eTEXT.eTEXT_13150, missionData.missionID);
+            string infoText = TextManager.Instance.GetText(eTEXT.BMISSION_JISEKI_INFO, missionData.missionID);
 
             //マスターデータから達成数の情報を取り出す
             int key = missionData.missionID;
@@ -403,7 +403,7 @@ namespace Ord.Client.Menu
                     case (int)Ord.Common.Enum.eREWARDTABLE_CATEGORY.eREWARD_ACHIEVEMENT:
                         break;
                     case (int)Ord.Common.Enum.eREWARDTABLE_CATEGORY.eREWARD_CHECK_OUT:
-                        rewardText += TextManager.Instance.GetText(eTEXT.eTEXT_16470, 558);
+                        rewardText += TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 558);
                         break;
                     case (int)Ord.Common.Enum.eREWARDTABLE_CATEGORY.eREWARD_SYNCHRONIZE_RATE_UP:
                         break;
@@ -418,8 +418,8 @@ namespace Ord.Client.Menu
                             }
                             else
                             {
-                                rewardText += TextManager.Instance.GetText(eTEXT.eTEXT_16470, 100) +
-                                    TextManager.Instance.GetText(eTEXT.eTEXT_18470, masterTitle.ID);
+                                rewardText += TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 100) +
+                                    TextManager.Instance.GetText(eTEXT.PLAYER_NAME_TITLE, masterTitle.ID);
                             }
                             break;
                         }

@@ -545,26 +545,26 @@ namespace Ord.Client.Menu
 		public void AllDefault () {
 			// YesNoウィンドウを出す
 			CUIYesNoOkWindow.Instance.OpenYesNo(
-				TextManager.Instance.GetText(eTEXT.WINDOW, 30),
+				TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 30),
 				this.AllDefaultYesNo);
 		}
 		public void SoundDefault () {
 			// YesNoウィンドウを出す
 			CUIYesNoOkWindow.Instance.OpenYesNo(
-				TextManager.Instance.GetText(eTEXT.WINDOW, 30),
+				TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 30),
 				this.SoundDefaultYesNo);
 		}
 		public void CameraDefault () {
 			// YesNoウィンドウを出す
 			CUIYesNoOkWindow.Instance.OpenYesNo(
-				TextManager.Instance.GetText(eTEXT.WINDOW, 30),
+				TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 30),
 				this.CameraDefaultYesNo);
 		}
 
 		public void FacebokkDefault () {
 			// YesNoウィンドウを出す
 			CUIYesNoOkWindow.Instance.OpenYesNo(
-				TextManager.Instance.GetText(eTEXT.WINDOW, 30),
+				TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 30),
 				this.FacebookDefaultYesNo);
 		}
 

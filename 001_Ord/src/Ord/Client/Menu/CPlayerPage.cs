@@ -145,7 +145,7 @@ namespace Ord.Client.Menu
 					} else {
 						// 総合力足りない.
 						if ( CCLConnect.Listener2.RivalResult == eRESULT_RIVAL.LACK_SCORE ) {	// Listener2.RivalResult
-							string strMessage		= TextManager.Instance.GetText( eTEXT.ID_TIP, 27 );
+							string strMessage		= TextManager.Instance.GetText( eTEXT.WARRING_MESSAGE, 27 );
 							CUIYesNoOkWindow.Instance.OpenOk( strMessage );
 							SetFollowState( false );
 							FollowIconReflesh();
@@ -201,7 +201,7 @@ namespace Ord.Client.Menu
 			// page closes. In page mode nothing is displayed for that player.
 			if ( CCLConnect.Instance.RivalData.Relation == eRivalStatus.BLOCK ) {	// ブロック状態である
 				if ( m_bPopupMode ) {
-					string strMessage				= TextManager.Instance.GetText( eTEXT.ID_TIP, 25 );		// テキスト.
+					string strMessage				= TextManager.Instance.GetText( eTEXT.WARRING_MESSAGE, 25 );		// テキスト.
 					CUIYesNoOkWindow.Instance.OpenOk( strMessage );											// 開く.
 					Close();																				// 自身を閉じる.
 				}
@@ -442,7 +442,7 @@ namespace Ord.Client.Menu
 			FollowIconReflesh();
 			
 			// プロフィール情報.
-			m_cLabel_AnotherName.text		= TextManager.Instance.GetText( eTEXT.ID_RIVALPAGE_NICKNAME, RivalData.NickName );		// リンクテキスト
+			m_cLabel_AnotherName.text		= TextManager.Instance.GetText( eTEXT.PLAYER_NAME_TITLE, RivalData.NickName );		// リンクテキスト
 			m_cLabel_PlayerName.text		= RivalData.PlayerName;							// メイン名称テキスト
 			m_cLabel_GodLevel.text			= RivalData.GodLevel.ToString();				// 神位テキスト
 			m_cLabel_BattlePoint.text		= RivalData.GetScore( eREFER_CATEGORY.CUR_PLAYERSTATUS, 65 ).ToString();			// 総合戦力テキスト
@@ -457,7 +457,7 @@ namespace Ord.Client.Menu
 			MGodLevelMaster.Instance.TryGetMasterData( RivalData.GodLevel, out data );
 			
 			m_cSprite_GodLevel.spriteName	= data.God_level_icon;
-			m_cLabel_GodLevel.text			= TextManager.Instance.GetText( eTEXT.ID_GOD_LEVEL, data.ID );
+			m_cLabel_GodLevel.text			= TextManager.Instance.GetText( eTEXT.GOD_LEVEL, data.ID );
 			UpdateGodRankIcon( data.ID );
 			
 			// 顔画像.
@@ -550,7 +550,7 @@ namespace Ord.Client.Menu
 						
 						SetBlockContinuityTouch();
 					} else {
-						string										strMessage		= TextManager.Instance.GetText( eTEXT.ID_TIP, 27 );
+						string										strMessage		= TextManager.Instance.GetText( eTEXT.WARRING_MESSAGE, 27 );
 						CUIYesNoOkWindow.Instance.OpenOk( strMessage );
 					}
 				}
@@ -573,7 +573,7 @@ namespace Ord.Client.Menu
 						
 						SetBlockContinuityTouch();
 					} else {
-						string										strMessage		= TextManager.Instance.GetText( eTEXT.ID_TIP, 27 );
+						string										strMessage		= TextManager.Instance.GetText( eTEXT.WARRING_MESSAGE, 27 );
 						CUIYesNoOkWindow.Instance.OpenOk( strMessage );
 					}
 				}

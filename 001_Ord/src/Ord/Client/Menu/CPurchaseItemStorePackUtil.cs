@@ -30,7 +30,7 @@ namespace Ord.Client.Menu
         /// </summary>
         public static string GetGachaUnitName(int unitListID)
         {
-            return TextManager.Instance.GetText(eTEXT.masterdata_unit_list_name, unitListID);
+            return TextManager.Instance.GetText(eTEXT.UNIT_NAME, unitListID);
         }
 
         /// <summary>
@@ -151,7 +151,7 @@ namespace Ord.Client.Menu
                     // A single result gets the single-draw title, more than one the multi-draw
                     // title.
                     eCOMMON_WINDOW resultTitle = unitIDAry.Length == 1 ? eCOMMON_WINDOW.SINGLE_GACHA_RESULT_TEXT : eCOMMON_WINDOW.MULTI_GACHA_RESULT_TEXT;
-                    string resultTitleText = TextManager.Instance.GetText(eTEXT.masterdata_common_window_text, (int)resultTitle);
+                    string resultTitleText = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, (int)resultTitle);
                     data = new CUIPurchaseGachaResult.ArgData(unitName, unitListID, rare, _nameAry, _descAry, _isGetAry, resultTitleText);
                 });
                 gachaResultData[i] = data;
@@ -180,9 +180,9 @@ namespace Ord.Client.Menu
 
                 // Format arguments: {0} is the ability number, {1} the max value, {2} the min
                 // value.
-                exPoteNameAry[i] = string.Format(TextManager.Instance.GetText(eTEXT.masterdata_potential_name, exPoteData.Potential_name),
+                exPoteNameAry[i] = string.Format(TextManager.Instance.GetText(eTEXT.POTE, exPoteData.Potential_name),
                     exPoteData.Potential_number_ability, exPoteData.Targe_numeric_value_max_p, exPoteData.Targe_numeric_value_min_p);
-                exPoteDescAry[i] = string.Format(TextManager.Instance.GetText(eTEXT.masterdata_potential_info_name, exPoteData.Potential_info),
+                exPoteDescAry[i] = string.Format(TextManager.Instance.GetText(eTEXT.POTE_EFFECT, exPoteData.Potential_info),
                     exPoteData.Potential_number_ability, exPoteData.Targe_numeric_value_max_p, exPoteData.Targe_numeric_value_min_p);
 
             }
@@ -374,16 +374,16 @@ namespace Ord.Client.Menu
             switch (err_res)
             {
                 case CWebAPIAccess.ePURCHASERESULT.NOT_ENOUGH_MONEY:		//  資源不足
-                    error_text = TextManager.Instance.GetText(eTEXT.masterdata_common_window_text, (int)eCOMMON_WINDOW.STORE_NOT_ENOUGH_MONEY);
+                    error_text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, (int)eCOMMON_WINDOW.STORE_NOT_ENOUGH_MONEY);
                     break;
                 case CWebAPIAccess.ePURCHASERESULT.APIERROR:				//  API問題
                 case CWebAPIAccess.ePURCHASERESULT.OVER_LIMIT:				//  リミット超えてる
                 case CWebAPIAccess.ePURCHASERESULT.NOT_REATRIEVED:			//  該当商品見つからない
                 case CWebAPIAccess.ePURCHASERESULT.MISSMATCH:               //  価格整合性エラー
-                    error_text = TextManager.Instance.GetText(eTEXT.masterdata_common_window_text, (int)eCOMMON_WINDOW.STORE_PURCHASE_ERROR);
+                    error_text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, (int)eCOMMON_WINDOW.STORE_PURCHASE_ERROR);
                     break;
                 default:
-                    error_text = TextManager.Instance.GetText(eTEXT.masterdata_common_window_text, (int)eCOMMON_WINDOW.STORE_PURCHASE_ERROR);
+                    error_text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, (int)eCOMMON_WINDOW.STORE_PURCHASE_ERROR);
                     break;
             }
             return error_text;

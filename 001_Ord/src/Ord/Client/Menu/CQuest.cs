@@ -149,7 +149,7 @@ namespace Ord.Client.Menu
 			m_oHitStory = null;
 			m_bFade = true;
 			m_eSelectAge = eAGE.TODAY;
-			m_sSelectAge = TextManager.Instance.GetText(eTEXT.ERA,(int)m_eSelectAge);
+			m_sSelectAge = TextManager.Instance.GetText(eTEXT.TIME,(int)m_eSelectAge);
 		
 			Transform tf = transform;
 		
@@ -197,7 +197,7 @@ namespace Ord.Client.Menu
 				// one-based episode number (episode 0 shows as 1). Add throws if two masters share
 				// an ID, so quest IDs must be unique.
 				if( mQuestData.Sub_title_id == 1 && mQuestData.Difficulty == (int)eDIFFICULTY.EASY )
-					s_dicQuestFirstStory.Add(mQuestData.ID, TextManager.Instance.GetText( eTEXT.STORYS_FORMAT, mQuestData.Episode_id + 1 ) );	
+					s_dicQuestFirstStory.Add(mQuestData.ID, TextManager.Instance.GetText( eTEXT.QUEST_SUBTILTE, mQuestData.Episode_id + 1 ) );	
 			}
 			
 			// A second pass is needed because every hard quest must already be grouped by episode
@@ -521,7 +521,7 @@ namespace Ord.Client.Menu
 							// The object name is the chapter number. OnClickChapter parses it back
 							// to find the chapter, so it must stay a plain integer.
 							obj.name = mQuestChapterData.Chapter_no.ToString();
-							tf.FindChild("KindLabel").GetComponent<UILabel>().text = TextManager.Instance.GetText( eTEXT.QUESTCHOICE, mQuestChapterData.Chapter_kind );
+							tf.FindChild("KindLabel").GetComponent<UILabel>().text = TextManager.Instance.GetText( eTEXT.QUEST_CHAPTER_KIND, mQuestChapterData.Chapter_kind );
 							UISprite SpriteBg = tf.FindChild("KindLabel/BG").GetComponent<UISprite>();
 							switch( (eQUEST_KIND)mQuestChapterData.Chapter_kind )
 							{
@@ -538,8 +538,8 @@ namespace Ord.Client.Menu
 								SpriteBg.color = m_cQuestChoiceColor.TutorialColor;
 								break;
 							}
-							tf.FindChild("TitleLabel").GetComponent<UILabel>().text = TextManager.Instance.GetText( eTEXT.STORYS_FORMAT, mQuestChapterData.Chapter_no +1);
-							tf.FindChild("Story").GetComponent<UILabel>().text = TextManager.Instance.GetText( eTEXT.CHAPTER_INTRODUCTION, mQuestChapterData.ID);
+							tf.FindChild("TitleLabel").GetComponent<UILabel>().text = TextManager.Instance.GetText( eTEXT.QUEST_SUBTILTE, mQuestChapterData.Chapter_no +1);
+							tf.FindChild("Story").GetComponent<UILabel>().text = TextManager.Instance.GetText( eTEXT.QUEST_CHAPTER_INFO, mQuestChapterData.ID);
 							objChildTf = tf.FindChild("Difficulty/Star");
 							for ( int i = 0 ; i < objChildTf.childCount; i++ )
 							{
@@ -673,7 +673,7 @@ namespace Ord.Client.Menu
 			
 				m_cCameraCore.SetCameraCanMoveFlag(false);
 				//UI設定
-				CUIEraButton.Instance.Open( s_sSelectChapter, string.Format( TextManager.Instance.GetText( eTEXT.UI, 195 ), SumQuestScore().ToString()));
+				CUIEraButton.Instance.Open( s_sSelectChapter, string.Format( TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 195 ), SumQuestScore().ToString()));
 				break;
 			
 			case eQUESTSTATE.CHAPTERFROMSTORY:
@@ -759,7 +759,7 @@ namespace Ord.Client.Menu
 			// A short delay lets the chapter list close before the camera starts moving.
 			yield return new WaitForSeconds(0.3f);
 			// Chapter IDs are zero-based, and the displayed chapter number is ID + 1.
-			s_sSelectChapter = TextManager.Instance.GetText( eTEXT.STORYS_FORMAT, m_cQuestMap.m_HitChapterInfo.ID + 1);
+			s_sSelectChapter = TextManager.Instance.GetText( eTEXT.QUEST_SUBTILTE, m_cQuestMap.m_HitChapterInfo.ID + 1);
 			int cnt = 0;
 			Vector3 cameraCv;
 			m_cCameraCore.GetCameraCv(out cameraCv);
@@ -967,7 +967,7 @@ namespace Ord.Client.Menu
 				break;
 			}
 			m_lStoryDetailsMaterialTitle.text = TextManager.Instance.GetText( eTEXT.QUEST_TITLE, titleID );
-			m_lStoryDetailsMaterialStoryNo.text = string.Format( TextManager.Instance.GetText( eTEXT.UI, 40 ), storyNo.ToString() );
+			m_lStoryDetailsMaterialStoryNo.text = string.Format( TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 40 ), storyNo.ToString() );
 
 			if( s_cQuestData.IsClear( s_ChallengeQuestID ) )
 			{
@@ -1007,15 +1007,15 @@ namespace Ord.Client.Menu
 				}
 				m_oStoryDetailsMaterialRewardClear.SetActive( true );
 				m_spStoryDetailsMaterialRank.spriteName = sprRankName;
-				m_lStoryDetailsMaterialScore.text = string.Format ( TextManager.Instance.GetText( eTEXT.UI, 196 ), score.ToString() );
+				m_lStoryDetailsMaterialScore.text = string.Format ( TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 196 ), score.ToString() );
 				m_oStoryDetailsUnitRewardClear.SetActive( true );
 				m_spStoryDetailsUnitRank.spriteName = sprRankName;
-				m_lStoryDetailsUnitScore.text = string.Format ( TextManager.Instance.GetText( eTEXT.UI, 196 ), score.ToString() );
+				m_lStoryDetailsUnitScore.text = string.Format ( TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 196 ), score.ToString() );
 			}else{
-				m_lStoryDetailsMaterialScore.text = TextManager.Instance.GetText( eTEXT.UI, 197 );
+				m_lStoryDetailsMaterialScore.text = TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 197 );
 				m_spStoryDetailsMaterialRank.spriteName = string.Empty;
 				m_oStoryDetailsMaterialRewardClear.SetActive( false );
-				m_lStoryDetailsUnitScore.text = TextManager.Instance.GetText( eTEXT.UI, 197 );
+				m_lStoryDetailsUnitScore.text = TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 197 );
 				m_spStoryDetailsUnitRank.spriteName = string.Empty;
 				m_oStoryDetailsUnitRewardClear.SetActive( false );
 			}
@@ -1164,8 +1164,8 @@ namespace Ord.Client.Menu
 				yield break;
 			}
 			
-			CUIYesNoOkWindow.Instance.OpenOk(	TextManager.Instance.GetText( eTEXT.UI, 607 ),
-												string.Format( TextManager.Instance.GetText( eTEXT.UI, 420 ), TextManager.Instance.GetText( eTEXT.UI, 609 ) )
+			CUIYesNoOkWindow.Instance.OpenOk(	TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 607 ),
+												string.Format( TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 420 ), TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 609 ) )
 												,
 												null,
 												string.Empty
@@ -1181,8 +1181,8 @@ namespace Ord.Client.Menu
 		{
 			// Throws KeyNotFoundException if no open-quest item is listed for the current quest;
 			// the premium currency button is only shown when one exists.
-			CUIYesNoOkWindow.Instance.OpenSpendResourceYesNo(	TextManager.Instance.GetText( eTEXT.UI, 607 ),
-				TextManager.Instance.GetText( eTEXT.UI, 608 ),
+			CUIYesNoOkWindow.Instance.OpenSpendResourceYesNo(	TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 607 ),
+				TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 608 ),
 				CWebAPIAccess.Instance.m_SingleItem.openQuestItem.m_dicOpenQuestItem[s_ChallengeQuestID].price,
 				OnClickOpenQuestItemYesNo,
 				string.Empty,
@@ -1202,8 +1202,8 @@ namespace Ord.Client.Menu
 			switch ( result )
 			{
 			case CWebAPIAccess.ePURCHASERESULT.SUCCESS:
-				CUIYesNoOkWindow.Instance.OpenOk(	TextManager.Instance.GetText( eTEXT.UI, 607 ),
-					string.Format( TextManager.Instance.GetText( eTEXT.UI, 420 ), TextManager.Instance.GetText( eTEXT.UI, 609 ) )
+				CUIYesNoOkWindow.Instance.OpenOk(	TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 607 ),
+					string.Format( TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 420 ), TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 609 ) )
 					,
 					null,
 					string.Empty
@@ -1215,8 +1215,8 @@ namespace Ord.Client.Menu
 				CUIPurchaseGodPowerWindow.Instance.OpenShortageGP();
 				break;
 			default:
-				CUIYesNoOkWindow.Instance.OpenOk(	TextManager.Instance.GetText( eTEXT.UI, 607 ),
-					TextManager.Instance.GetText( eTEXT.UI, 428 ),
+				CUIYesNoOkWindow.Instance.OpenOk(	TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 607 ),
+					TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 428 ),
 					null,
 					string.Empty
 					);
@@ -1281,11 +1281,11 @@ namespace Ord.Client.Menu
 					}
 					CTroopsUnitDisp.Instance.SetUnitData( troopUnitData ,true );
 				
-					CTroopsUnitDisp.Instance.DisplayWithTitle( true, TextManager.Instance.GetText ( eTEXT.UI, 362 ) );
+					CTroopsUnitDisp.Instance.DisplayWithTitle( true, TextManager.Instance.GetText ( eTEXT.COMMON_WINDOW, 362 ) );
 				}else{
 					CTroopsUnitDisp.Instance.SetUnitData( GetTroopsInfo(mQuestData),true );
 				
-					CTroopsUnitDisp.Instance.DisplayWithTitle( true, TextManager.Instance.GetText ( eTEXT.UI, 362 ) );
+					CTroopsUnitDisp.Instance.DisplayWithTitle( true, TextManager.Instance.GetText ( eTEXT.COMMON_WINDOW, 362 ) );
 				}
 			}
 		}

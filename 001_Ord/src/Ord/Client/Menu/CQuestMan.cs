@@ -461,10 +461,10 @@ namespace Ord.Client.Menu
 					CLogMan.Log("Error! Invalid Mission Number");
 					break;
 				}
-				empty = TextManager.Instance.GetText(eTEXT.QUEST, textID);
+				empty = TextManager.Instance.GetText(eTEXT.QUEST_SUBTILTE, textID);
 				result.name = empty;
 				// The points are inserted into text 368 of MENU_ORGANIZE.
-				result.battlePointText = string.Format(TextManager.Instance.GetText(eTEXT.MENU_ORGANIZE, 368), result2);
+				result.battlePointText = string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 368), result2);
 			}
 			else
 			{

@@ -234,7 +234,7 @@ namespace Ord.Client.Menu
 				StoryInfo[i].oNew = oStory.transform.FindChild("New").gameObject;
 
 				StoryInfo[i].oStory.transform.FindChild("Story_Label").GetComponent<UILabel>().text =
-					TextManager.Instance.GetText(eTEXT.Quest, StoryInfo[i].ID);
+					TextManager.Instance.GetText(eTEXT.QUEST_TITLE, StoryInfo[i].ID);
 
 				// クリアアイコン消しとく
 				StoryInfo[i].oClearIcon_S.SetActive(false);
@@ -499,7 +499,7 @@ namespace Ord.Client.Menu
 				StoryInfo[i].oNew = oStory.transform.FindChild("New").gameObject;
 
 				StoryInfo[i].oStory.transform.FindChild("Story_Label").GetComponent<UILabel>().text =
-					TextManager.Instance.GetText(eTEXT.Quest, StoryInfo[i].ID);
+					TextManager.Instance.GetText(eTEXT.QUEST_TITLE, StoryInfo[i].ID);
 
 				// フルスロットルすべて開放する場合はすべて開放状態にする
 				if (m_HitChapterInfo.AllOpen == true)

@@ -72,7 +72,7 @@ namespace Ord.Client.Menu
             {
                 m_oMission.SetActive(true);
 
-                m_lName.text = Common.TextManager.Instance.GetText(Common.eTEXT.MISSIONNAME, iMissionNameID);
+                m_lName.text = Common.TextManager.Instance.GetText(Common.eTEXT.QUEST_MISSION_NAME, iMissionNameID);
                 m_bClear = bClear;
                 m_bDisp = true;
 
@@ -348,8 +348,8 @@ namespace Ord.Client.Menu
             }
 
 
-            m_lStoryNo.text = String.Format(Common.TextManager.Instance.GetText(Common.eTEXT.UI, 40), episodeNo.ToString());
-            m_lStoryTitle.text = Common.TextManager.Instance.GetText(Common.eTEXT.QUEST_NAME, storyNo);
+            m_lStoryNo.text = String.Format(Common.TextManager.Instance.GetText(Common.eTEXT.COMMON_WINDOW, 40), episodeNo.ToString());
+            m_lStoryTitle.text = Common.TextManager.Instance.GetText(Common.eTEXT.QUEST_TITLE, storyNo);
 
             if (s_bWin)
             {

@@ -95,50 +95,50 @@ namespace Ord.Client.Menu
             // 名前入力ControlWindow
             UILabel sLabel;
             sLabel      = m_oBaseWindow.transform.FindChild("Name_Label/Label").GetComponent<UILabel>();
-            sLabel.text = TextManager.Instance.GetText( eTEXT.COMMON_SYSTEM, 41); // 名前を入力して下さい。
+            sLabel.text = TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 41); // 名前を入力して下さい。
             
             sLabel      = m_oBaseWindow.transform.FindChild("Notes").GetComponent<UILabel>();
-            sLabel.text = TextManager.Instance.GetText( eTEXT.REGIST_MESSAGE, 16); // 半角12文字までの小文字英数字＆記号、アカウント登録後に変更可能、他プレイヤーと同じ名前の設定が可能、『Fortified the zipang』内の呼び名となります。
+            sLabel.text = TextManager.Instance.GetText( eTEXT.WARRING_MESSAGE, 16); // 半角12文字までの小文字英数字＆記号、アカウント登録後に変更可能、他プレイヤーと同じ名前の設定が可能、『Fortified the zipang』内の呼び名となります。
 
             m_lInput.text = string.Empty;
 
             sLabel = m_oBaseOKWindow.transform.FindChild("Label").GetComponent<UILabel>();
-            sLabel.text = TextManager.Instance.GetText(eTEXT.COMMON_SYSTEM, 44); // 確認する
+            sLabel.text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 44); // 確認する
 
             // 名前入力確認ウィンドウ
             sLabel = m_oAskWindow.transform.FindChild("ask_window_Sprite/Name_Label/Label").GetComponent<UILabel>();
-            sLabel.text = TextManager.Instance.GetText(eTEXT.REGIST_MESSAGE, 10); // このユーザー名でよろしいですか？
+            sLabel.text = TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 10); // このユーザー名でよろしいですか？
             sLabel = m_oAskWindow.transform.FindChild("ask_window_Sprite/Notes").GetComponent<UILabel>();
-            sLabel.text = TextManager.Instance.GetText(eTEXT.REGIST_MESSAGE, 9); // ※ユーザー名は『Fortified the zipang』内の呼び名となります。
+            sLabel.text = TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 9); // ※ユーザー名は『Fortified the zipang』内の呼び名となります。
 
             sLabel = m_oAskWindow.transform.FindChild("ok_Sprite/Label").GetComponent<UILabel>();
-            sLabel.text = TextManager.Instance.GetText(eTEXT.COMMON_SYSTEM, 2); // はい
+            sLabel.text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 2); // はい
             sLabel = m_oAskWindow.transform.FindChild("no_Sprite/Label").GetComponent<UILabel>();
-            sLabel.text = TextManager.Instance.GetText(eTEXT.COMMON_SYSTEM,3); // いいえ
+            sLabel.text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW,3); // いいえ
 
             // 文字数オーバーウィンドウ
             sLabel = m_oCharacterOver.transform.FindChild("error_window_Sprite/ok_Sprite").FindChild("Label").GetComponent<UILabel>();
-            sLabel.text = TextManager.Instance.GetText(eTEXT.COMMON_SYSTEM,44); // 確認する
+            sLabel.text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW,44); // 確認する
             sLabel = m_oCharacterOver.transform.FindChild("error_window_Sprite/Character").FindChild("Label").GetComponent<UILabel>();
-            sLabel.text = TextManager.Instance.GetText(eTEXT.REGIST_MESSAGE,15); // 入力可能な最大文字数は8文字です。再度ユーザー名を入力して下さい。
+            sLabel.text = TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE,15); // 入力可能な最大文字数は8文字です。再度ユーザー名を入力して下さい。
 
             // 空白文字オーバーウィンドウ
             Transform tNoBlankWindow = m_oNoNameWindow.transform.FindChild("error_window_Sprite/Name_Blank");
             sLabel = tNoBlankWindow.GetChild(0).GetComponent<UILabel>();
-            sLabel.text = TextManager.Instance.GetText(eTEXT.REGIST_MESSAGE,13); // ユーザー名が入力されていません。
+            sLabel.text = TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE,13); // ユーザー名が入力されていません。
             sLabel = tNoBlankWindow.GetChild(1).GetComponent<UILabel>();
-            sLabel.text = TextManager.Instance.GetText(eTEXT.REGIST_MESSAGE,14); // ユーザー名を入力して下さい。
+            sLabel.text = TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE,14); // ユーザー名を入力して下さい。
             sLabel = m_oNoNameWindow.transform.FindChild("error_window_Sprite/ok_Sprite/Label").GetComponent<UILabel>();
-            sLabel.text = TextManager.Instance.GetText(eTEXT.COMMON_SYSTEM,44); // 確認する
+            sLabel.text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW,44); // 確認する
 
             // NG文字OKウィンドウ系
             Transform tNGWordWindow = m_oNGWordWindow.transform.FindChild("error_window_Sprite/NG_word");
             sLabel = tNGWordWindow.GetChild(0).GetComponent<UILabel>();
-            sLabel.text = TextManager.Instance.GetText(eTEXT.REGIST_MESSAGE,11); // 入力されたユーザー名には利用ができない文言が含まれているため、
+            sLabel.text = TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE,11); // 入力されたユーザー名には利用ができない文言が含まれているため、
             sLabel = tNGWordWindow.GetChild(1).GetComponent<UILabel>();
-            sLabel.text = TextManager.Instance.GetText(eTEXT.REGIST_MESSAGE,12); // 変更のうえ再度入力して下さい。
+            sLabel.text = TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE,12); // 変更のうえ再度入力して下さい。
             sLabel = m_oNGWordWindow.transform.FindChild("error_window_Sprite/ok_Sprite/Label").GetComponent<UILabel>();
-            sLabel.text = TextManager.Instance.GetText(eTEXT.COMMON_SYSTEM,44); // 確認する
+            sLabel.text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW,44); // 確認する
 
             // Loads the blocked-word and character tables before any name check runs.
             CUserCharacterLimit.InitHashSet();

@@ -410,15 +410,15 @@ namespace Ord.Client.Menu
                 switch ((int)Mode)
                 {
                     case (int)ePlayerPageMode.FOLLOWS:
-                        m_cPopup.Popup(TextManager.Instance.GetText(eTEXT.UI, 110));
+                        m_cPopup.Popup(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 110));
                         break;
 
                     case (int)ePlayerPageMode.FOLLOWER:
-                        m_cPopup.Popup(TextManager.Instance.GetText(eTEXT.UI, 111));
+                        m_cPopup.Popup(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 111));
                         break;
 
                     case (int)ePlayerPageMode.BLACK:
-                        m_cPopup.Popup(TextManager.Instance.GetText(eTEXT.UI, 112));
+                        m_cPopup.Popup(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 112));
                         break;
 
                     default:
@@ -610,7 +610,7 @@ namespace Ord.Client.Menu
         public void OnClickBlackPlayer(int id)
         {
             TargetBlackID = id;
-            string str = TextManager.Instance.GetText(eTEXT.MENU_EVENT, 50);
+            string str = TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 50);
             // The confirmation goes through the shared yes/no window. m_gQuestion has its own YES
             // and NO buttons, but only gets hidden here.
             CUIYesNoOkWindow.Instance.OpenYesNo(str, OnClickWhite);

@@ -133,7 +133,7 @@ namespace Ord.Client.Menu
                         //エラーハンドリング
                         if (CCLConnect.Listener.RivalResult == eRESULT_RIVAL.FOLLOW_UPPER_LIMIT)
                         {
-                            string str = TextManager.Instance.GetText(eTEXT.MENU_EVENT, 27);
+                            string str = TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 27);
                             CUIYesNoOkWindow.Instance.OpenOk(str);
                         }
                         // bFollow becomes true even when the server reports that the follow limit
@@ -315,7 +315,7 @@ namespace Ord.Client.Menu
                 int Num = CMenuMan.Instance.GetGUIParts("MenuPanel/HomeTown/UI_RivalIcon").GetComponent<CRivalIcon>().GetFollowNum();
                 if (Num >= Limit)
                 {
-                    string str = TextManager.Instance.GetText(eTEXT.MENU_EVENT, 27);
+                    string str = TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 27);
                     CUIYesNoOkWindow.Instance.OpenOk(str);
                     return;
                 }
@@ -413,13 +413,13 @@ namespace Ord.Client.Menu
         public void SetRivalData(CRivalData rivalData)
         {
             SetUserName(rivalData.PlayerName);
-            SetSecondName(TextManager.Instance.GetText(eTEXT.RIVAL_SECOND_NAME, rivalData.NickName));
+            SetSecondName(TextManager.Instance.GetText(eTEXT.PLAYER_NAME_TITLE, rivalData.NickName));
             SetID(rivalData.PlayerID);
             switch (rivalData.PlayerOnlineState)
             {
                 case ePLAYER_ONLINE_STATE.BATTLE:
                     SetOnline(true);
-                    SetBattleState(TextManager.Instance.GetText(eTEXT.UI, 105));
+                    SetBattleState(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 105));
                     break;
                 case ePLAYER_ONLINE_STATE.OFFLINE:
                     SetOnline(false);
@@ -430,25 +430,25 @@ namespace Ord.Client.Menu
                     elapsed /= 60;//分
                     if (elapsed < 60)
                     {
-                        SetBattleState(TextManager.Instance.GetText(eTEXT.UI, 109) + elapsed.ToString() + TextManager.Instance.GetText(eTEXT.UI, 106));
+                        SetBattleState(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 109) + elapsed.ToString() + TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 106));
                     }
                     else
                     {
                         elapsed /= 60;//時間
                         if (elapsed < 24)
                         {
-                            SetBattleState(TextManager.Instance.GetText(eTEXT.UI, 109) + elapsed.ToString() + TextManager.Instance.GetText(eTEXT.UI, 107));
+                            SetBattleState(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 109) + elapsed.ToString() + TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 107));
                         }
                         else
                         {
                             elapsed /= 24;
-                            SetBattleState(TextManager.Instance.GetText(eTEXT.UI, 109) + elapsed.ToString() + TextManager.Instance.GetText(eTEXT.UI, 108));
+                            SetBattleState(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 109) + elapsed.ToString() + TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 108));
                         }
                     }
                     break;
                 case ePLAYER_ONLINE_STATE.ONLINE:
                     SetOnline(true);
-                    SetBattleState(TextManager.Instance.GetText(eTEXT.UI, 104));
+                    SetBattleState(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 104));
                     break;
             }
 

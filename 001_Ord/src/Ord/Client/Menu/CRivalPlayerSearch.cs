@@ -103,7 +103,7 @@ namespace Ord.Client.Menu
 			// player who does not exist.
 			if( id.Length != 8 )
 			{
-				OpenError( TextManager.Instance.GetText( eTEXT.FOLLOW, 24 ) );
+				OpenError( TextManager.Instance.GetText( eTEXT.WARRING_MESSAGE, 24 ) );
 				return;
 			}
 
@@ -136,7 +136,7 @@ namespace Ord.Client.Menu
 			{
 				//自分は見ない
 				m_eMode = eSearchMode.NO_WAIT;
-				OpenError( TextManager.Instance.GetText( eTEXT.FOLLOW, 26 ) );
+				OpenError( TextManager.Instance.GetText( eTEXT.WARRING_MESSAGE, 26 ) );
 			}else
 			{
 				CLogMan.Log( "Success:" + id );
@@ -152,19 +152,19 @@ namespace Ord.Client.Menu
 			switch( result )
 			{
 			case eRESULT_RIVAL.NONEXISTENT: 
-				s = TextManager.Instance.GetText( eTEXT.FOLLOW, 24 );	
+				s = TextManager.Instance.GetText( eTEXT.WARRING_MESSAGE, 24 );	
 				break;
 			case eRESULT_RIVAL.TUTORIAL: 
 			case eRESULT_RIVAL.LEVEL_LOCK: 
-				s = TextManager.Instance.GetText( eTEXT.FOLLOW, 25 ); 
+				s = TextManager.Instance.GetText( eTEXT.WARRING_MESSAGE, 25 ); 
 				break;
 			case eRESULT_RIVAL.MY_LUCKY:  
 			case eRESULT_RIVAL.MY_ARMY:        
 			case eRESULT_RIVAL.MY_PLAYER:        
-				s = TextManager.Instance.GetText( eTEXT.FOLLOW, 27 );  
+				s = TextManager.Instance.GetText( eTEXT.WARRING_MESSAGE, 27 );  
 				break;
 			case eRESULT_RIVAL.RivalTypeZero:
-				s = TextManager.Instance.GetText( eTEXT.FOLLOW, 24 );
+				s = TextManager.Instance.GetText( eTEXT.WARRING_MESSAGE, 24 );
 				break;
 			// Unlisted results show the enum name as the message text.
 			default:

@@ -94,7 +94,7 @@ namespace Ord.Client.Menu
 
         public override string Caption ()
         {
-            var str = TextManager.Instance.GetText( eTEXT.eMENU_TEXT, 13 );
+            var str = TextManager.Instance.GetText( eTEXT.HOMETOWN, 13 );
             return CTrs.T( str );
         }
 
@@ -640,8 +640,8 @@ namespace Ord.Client.Menu
             MetapsAnalyticsScript.TrackEvent("ArcberryChallenge", "Open");
 
             CUIYesNoOkWindow.Instance.OpenSpendResourceYesNo(
-                TextManager.Instance.GetText(eTEXT.eSYSTEM_TEXT, 434),     //タイトル
-                TextManager.Instance.GetText(eTEXT.eSYSTEM_TEXT, 435),                //描写文
+                TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 434),     //タイトル
+                TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 435),                //描写文
                 CWebAPIAccess.Instance.m_SingleItem.arkBerryBoostPrice,
                 (bool isYes) =>
                 {
@@ -651,7 +651,7 @@ namespace Ord.Client.Menu
 
                     }
                 },
-                 TextManager.Instance.GetText(eTEXT.eSYSTEM_TEXT, 433),          //耐弾のこり
+                 TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 433),          //耐弾のこり
                 string.Empty
                 );
         }
@@ -667,8 +667,8 @@ namespace Ord.Client.Menu
             {
                 case CWebAPIAccess.ePURCHASERESULT.SUCCESS:
                     CUIYesNoOkWindow.Instance.OpenOk(
-                            TextManager.Instance.GetText(eTEXT.eSYSTEM_TEXT, 434),     //タイトル
-                            TextManager.Instance.GetText(eTEXT.eSYSTEM_TEXT, 438), //描写文
+                            TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 434),     //タイトル
+                            TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 438), //描写文
                             (bool isYes) =>
                             {
                                 m_cBattelMode.PlayBonusRewardStart();
@@ -683,8 +683,8 @@ namespace Ord.Client.Menu
                 case CWebAPIAccess.ePURCHASERESULT.OVER_LIMIT:
                 default:
                     CUIYesNoOkWindow.Instance.OpenOk(
-                            TextManager.Instance.GetText(eTEXT.eSYSTEM_TEXT, 434),     //タイトル
-                            TextManager.Instance.GetText(eTEXT.eSYSTEM_TEXT, 428), //描写文
+                            TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 434),     //タイトル
+                            TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 428), //描写文
                             null,
                             string.Empty);
                     break;
@@ -697,8 +697,8 @@ namespace Ord.Client.Menu
             Ord.Common.MBoostItemMaster.Instance.TryGetMasterData(data[2],out boostItem);
 
             CUIYesNoOkWindow.Instance.OpenSpendResourceYesNo(
-                Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.eSYSTEM_TEXT, 589),
-                string.Format( Ord.Common.TextManager.Instance.GetText( Ord.Common.eTEXT.eSYSTEM_TEXT, 586), (int)boostItem.Boost_item_multiple ),
+                Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.COMMON_WINDOW, 589),
+                string.Format( Ord.Common.TextManager.Instance.GetText( Ord.Common.eTEXT.COMMON_WINDOW, 586), (int)boostItem.Boost_item_multiple ),
                 data[0],
                 (bool isYes) =>
                 {
@@ -708,7 +708,7 @@ namespace Ord.Client.Menu
 
                     }
                 },
-                 TextManager.Instance.GetText(eTEXT.eSYSTEM_TEXT, 433),          //耐弾のこり
+                 TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 433),          //耐弾のこり
                 string.Empty
                 );
 
@@ -723,8 +723,8 @@ namespace Ord.Client.Menu
             {
                 case CWebAPIAccess.ePURCHASERESULT.SUCCESS:
                     CUIYesNoOkWindow.Instance.OpenOk(
-                            TextManager.Instance.GetText(eTEXT.eSYSTEM_TEXT, 589),     //タイトル
-                            TextManager.Instance.GetText(eTEXT.eSYSTEM_TEXT, 594), //描写文
+                            TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 589),     //タイトル
+                            TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 594), //描写文
                             (bool isYes) =>
                             {
                                 Ord.Client.Render.UI.SharePanel.CUIEventRewardPopup.Instance.OnPurchaseBoostBuyComplete();
@@ -740,8 +740,8 @@ namespace Ord.Client.Menu
                 case CWebAPIAccess.ePURCHASERESULT.OVER_LIMIT:
                 default:
                     CUIYesNoOkWindow.Instance.OpenOk(
-                            TextManager.Instance.GetText(eTEXT.eSYSTEM_TEXT, 589),     //タイトル
-                            TextManager.Instance.GetText(eTEXT.eSYSTEM_TEXT, 428), //描写文
+                            TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 589),     //タイトル
+                            TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 428), //描写文
                             null,
                             string.Empty);
                     break;

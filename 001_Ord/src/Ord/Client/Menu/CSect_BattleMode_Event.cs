@@ -101,7 +101,7 @@ namespace Ord.Client.Menu
 		/// タイトルの取得
 		/// </summary>
 		public override string Caption() {
-			string msg = Ord.Common.TextManager.Instance.GetText( Ord.Common.eTEXT.kUI, 65 );
+			string msg = Ord.Common.TextManager.Instance.GetText( Ord.Common.eTEXT.HOMETOWN, 65 );
 			return CTrs.T( msg );
 		}
 

@@ -85,7 +85,7 @@ namespace Ord.Client.Menu
 		/// タイトルの取得
 		/// </summary>
 		public override string Caption() {
-			string msg = Ord.Common.TextManager.Instance.GetText( Ord.Common.eTEXT.kUI, 45 );
+			string msg = Ord.Common.TextManager.Instance.GetText( Ord.Common.eTEXT.HOMETOWN, 45 );
 			return CTrs.T( msg );
 		}
 

@@ -85,7 +85,7 @@ namespace Ord.Client.Menu
 
       public override string Caption()
       {
-          var str = TextManager.Instance.GetText( eTEXT.eMENU_TEXT, 66 );
+          var str = TextManager.Instance.GetText( eTEXT.HOMETOWN, 66 );
           return CTrs.T( str );
       }
 

@@ -72,7 +72,7 @@ namespace Ord.Client.Menu
 		/// タイトルの取得
 		/// </summary>
 		public override string Caption() {
-			string msg = Ord.Common.TextManager.Instance.GetText( Ord.Common.eTEXT.kUI, 64 );
+			string msg = Ord.Common.TextManager.Instance.GetText( Ord.Common.eTEXT.HOMETOWN, 64 );
 			return CTrs.T( msg );
 		}
 

@@ -72,7 +72,7 @@ namespace Ord.Client.Menu
 
       public override string Caption()
       {
-          var str = TextManager.Instance.GetText( eTEXT.eMENU_TEXT, 14 );
+          var str = TextManager.Instance.GetText( eTEXT.HOMETOWN, 14 );
           return CTrs.T( str );
       }
 

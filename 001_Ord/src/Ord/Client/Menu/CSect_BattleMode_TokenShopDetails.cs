@@ -79,7 +79,7 @@ namespace Ord.Client.Menu
 		/// タイトルの取得
 		/// </summary>
 		public override string Caption() {
-			string msg = Ord.Common.TextManager.Instance.GetText( Ord.Common.eTEXT.kUI, 14 );
+			string msg = Ord.Common.TextManager.Instance.GetText( Ord.Common.eTEXT.HOMETOWN, 14 );
 			return CTrs.T( msg );
 		}
 

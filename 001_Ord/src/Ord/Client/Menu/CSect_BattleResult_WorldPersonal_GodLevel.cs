@@ -129,14 +129,14 @@ namespace Ord.Client.Menu
 
 			// Confirming only marks the purchase ready and leaves the room; the actual request is
 			// made later from Update.
-			CUIYesNoOkWindow.Instance.OpenSpendResourceYesNo( TextManager.Instance.GetText( eTEXT.UI_BATTLE_RESULT, 434 ), TextManager.Instance.GetText( eTEXT.UI_BATTLE_RESULT, 435 ), CWebAPIAccess.Instance.m_SingleItem.arkBerryBoostPrice , ( isYes ) =>
+			CUIYesNoOkWindow.Instance.OpenSpendResourceYesNo( TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 434 ), TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 435 ), CWebAPIAccess.Instance.m_SingleItem.arkBerryBoostPrice , ( isYes ) =>
 			{
 				if(isYes)
 				{
 					m_bArcBerryPurchaseReady = true;
 					CCLConnect.Instance.ExitGameRoom();
 				}
-			}, TextManager.Instance.GetText( eTEXT.UI_BATTLE_RESULT, 433 ), string.Empty );
+			}, TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 433 ), string.Empty );
 		}
 
 		public void OnReceiveBonusRewardPurchase( CWebAPIAccess.ePURCHASERESULT result )
@@ -144,7 +144,7 @@ namespace Ord.Client.Menu
 			switch ( result ) {
 				case CWebAPIAccess.ePURCHASERESULT.SUCCESS:
 					{
-						CUIYesNoOkWindow.Instance.OpenOk( TextManager.Instance.GetText( eTEXT.UI_BATTLE_RESULT, 434 ), TextManager.Instance.GetText( eTEXT.UI_BATTLE_RESULT, 438 ), (isYes) => {
+						CUIYesNoOkWindow.Instance.OpenOk( TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 434 ), TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 438 ), (isYes) => {
 							CBattleResultManager.Instance.PlayPurchaseBonusRewardStart();
 						}, string.Empty );
 					}
@@ -158,7 +158,7 @@ namespace Ord.Client.Menu
 				// Over-limit and any unknown result share the same failure message.
 				default:
 					{
-						CUIYesNoOkWindow.Instance.OpenOk( TextManager.Instance.GetText( eTEXT.UI_BATTLE_RESULT, 434 ), TextManager.Instance.GetText( eTEXT.UI_BATTLE_RESULT, 428 ), null, string.Empty );
+						CUIYesNoOkWindow.Instance.OpenOk( TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 434 ), TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 428 ), null, string.Empty );
 					}
 					break;
 			}
@@ -174,7 +174,7 @@ namespace Ord.Client.Menu
 			// masterData at its default.
 			MBoostItemMasterData masterData;
 			MBoostItemMaster.Instance.TryGetMasterData(data[2], out masterData);
-			CUIYesNoOkWindow.Instance.OpenSpendResourceYesNo(TextManager.Instance.GetText(eTEXT.UI_BATTLE_RESULT, 589), string.Format(TextManager.Instance.GetText(eTEXT.UI_BATTLE_RESULT, 586), (int)masterData.Boost_item_multiple), data[0], (isYes) =>
+			CUIYesNoOkWindow.Instance.OpenSpendResourceYesNo(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 589), string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 586), (int)masterData.Boost_item_multiple), data[0], (isYes) =>
 			{
 				if (isYes)
 				{
@@ -182,7 +182,7 @@ namespace Ord.Client.Menu
 					m_bEventBoostPurchaseReady = true;
 					CCLConnect.Instance.ExitGameRoom();
 				}
-			}, TextManager.Instance.GetText(eTEXT.UI_BATTLE_RESULT, 433), string.Empty);
+			}, TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 433), string.Empty);
 		}
 
 		public void OnReceiveBoostPurchase(CWebAPIAccess.ePURCHASERESULT result)
@@ -191,7 +191,7 @@ namespace Ord.Client.Menu
 			{
 				case CWebAPIAccess.ePURCHASERESULT.SUCCESS:
 					{
-						CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.UI_BATTLE_RESULT, 589), TextManager.Instance.GetText(eTEXT.UI_BATTLE_RESULT, 594), (isYes) =>{
+						CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 589), TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 594), (isYes) =>{
 							CUIEventRewardPopup.Instance.OnPurchaseBoostBuyComplete();
 						}, string.Empty);
 					}
@@ -204,7 +204,7 @@ namespace Ord.Client.Menu
 				case CWebAPIAccess.ePURCHASERESULT.OVER_LIMIT:
 				default:
 					{
-						CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.UI_BATTLE_RESULT, 589), TextManager.Instance.GetText(eTEXT.UI_BATTLE_RESULT, 428), null, string.Empty);
+						CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 589), TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 428), null, string.Empty);
 					}
 					break;
 			}
@@ -218,7 +218,7 @@ namespace Ord.Client.Menu
 			// Kept so the home town screen can open the chosen product after the jump.
 			m_BannerJumpProductID = id;
 
-			CUIYesNoOkWindow.Instance.OpenYesNo( TextManager.Instance.GetText( eTEXT.UI_BATTLE_RESULT, 518 ), OnSelectPurchaseBannerWindow, string.Empty, string.Empty );
+			CUIYesNoOkWindow.Instance.OpenYesNo( TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 518 ), OnSelectPurchaseBannerWindow, string.Empty, string.Empty );
 		}
 
 		/// <summary>

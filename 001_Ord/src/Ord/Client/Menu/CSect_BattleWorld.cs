@@ -187,7 +187,7 @@ namespace Ord.Client.Menu
 		/// </summary>
 		public override string Caption()
 		{
-			return CTrs.T( TextManager.Instance.GetText(eTEXT.UI_COMMON_SECTNAME4, 4));
+			return CTrs.T( TextManager.Instance.GetText(eTEXT.HOMETOWN, 4));
 		}
 
 
@@ -354,7 +354,7 @@ namespace Ord.Client.Menu
 		/// </summary>
 		public override string Caption()
 		{
-			return CTrs.T( TextManager.Instance.GetText(eTEXT.UI_COMMON_SECTNAME4, 25));
+			return CTrs.T( TextManager.Instance.GetText(eTEXT.HOMETOWN, 25));
 		}
 
 
@@ -460,7 +460,7 @@ namespace Ord.Client.Menu
 		/// </summary>
 		public override string Caption()
 		{
-			return CTrs.T( TextManager.Instance.GetText(eTEXT.UI_COMMON_SECTNAME4, 25));
+			return CTrs.T( TextManager.Instance.GetText(eTEXT.HOMETOWN, 25));
 		}
 
 

@@ -35,7 +35,7 @@ namespace Ord.Client.Menu
 
         public override string Caption() {
 			// Kept in m_sHeaderName as well as returned.
-			m_sHeaderName = TextManager.Instance.GetText(Ord.Common.eTEXT.TITLE_HOMETOWN_STRING, 29);
+			m_sHeaderName = TextManager.Instance.GetText(Ord.Common.eTEXT.HOMETOWN, 29);
 			return CTrs.T(m_sHeaderName);
         }
 
@@ -124,10 +124,10 @@ namespace Ord.Client.Menu
                 //ホームタウンの二つ名を更新
                 CMenuMan.Instance.RootGUI.transform.FindChild("MenuPanel/HomeTown").GetComponent<CHomeTown>().SetAnotherName(cCollectionAnotherName.nowNameID);
                 //2つ名の表示を更新
-                cCollectionAnotherName.ViewNowName(TextManager.Instance.GetText(eTEXT.DYNAMIC_OWN_NICKNAME, cCollectionAnotherName.nowNameID));
+                cCollectionAnotherName.ViewNowName(TextManager.Instance.GetText(eTEXT.PLAYER_NAME_TITLE, cCollectionAnotherName.nowNameID));
 
                 //ホームタウンの2つ名表示を更新
-                cHometownPlayerPage.ViewAnotherName(TextManager.Instance.GetText(eTEXT.DYNAMIC_OWN_NICKNAME, cCollectionAnotherName.nowNameID));
+                cHometownPlayerPage.ViewAnotherName(TextManager.Instance.GetText(eTEXT.PLAYER_NAME_TITLE, cCollectionAnotherName.nowNameID));
                 
                 FinalizeCollectionAnotherName();
             }

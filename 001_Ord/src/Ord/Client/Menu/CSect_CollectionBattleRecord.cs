@@ -28,7 +28,7 @@ namespace Ord.Client.Menu
         }
 
         public override string Caption() {
-            string sKey = TextManager.Instance.GetText(Ord.Common.eTEXT.TITLE_CHALLENGE_STRING, 53);
+            string sKey = TextManager.Instance.GetText(Ord.Common.eTEXT.HOMETOWN, 53);
             return CTrs.T(sKey);
         }
 

@@ -31,7 +31,7 @@ namespace Ord.Client.Menu
 		}
 		
 		public override string Caption() {
-			string sKey = TextManager.Instance.GetText(Ord.Common.eTEXT.TITLE_HOMETOWN_STRING, 68);
+			string sKey = TextManager.Instance.GetText(Ord.Common.eTEXT.HOMETOWN, 68);
 			return CTrs.T(sKey);
 		}
 		

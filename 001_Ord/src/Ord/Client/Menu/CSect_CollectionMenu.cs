@@ -268,7 +268,7 @@ namespace Ord.Client.Menu
 
         public override string Caption()
         {
-            return CTrs.T(TextManager.Instance.GetText(eTEXT.TITLE_HOMETOWN_STRING, 34));
+            return CTrs.T(TextManager.Instance.GetText(eTEXT.HOMETOWN, 34));
         }
 
         public override string[] MyPrefabName()

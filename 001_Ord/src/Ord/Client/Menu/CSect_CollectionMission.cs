@@ -25,7 +25,7 @@ namespace Ord.Client.Menu
         }
 
         public override string Caption() {
-            string sKey = TextManager.Instance.GetText(Ord.Common.eTEXT.TITLE_HOMETOWN_STRING, 33);
+            string sKey = TextManager.Instance.GetText(Ord.Common.eTEXT.HOMETOWN, 33);
             return CTrs.T(sKey);
         }
 

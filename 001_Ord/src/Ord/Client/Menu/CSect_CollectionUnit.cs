@@ -79,7 +79,7 @@ namespace Ord.Client.Menu
             m_bWaitHomeTownSet = false;
             // Placeholder header until InitializeCollectionUnit reads the real one from the
             // prefab.
-            m_sHeaderName = TextManager.Instance.GetText(Ord.Common.eTEXT.NAMEPLATE, 30);
+            m_sHeaderName = TextManager.Instance.GetText(Ord.Common.eTEXT.HOMETOWN, 30);
             // スペシャルアート無効化性能
             if(bDisableSpecialArt)
             {

@@ -112,7 +112,7 @@ namespace Ord.Client.Menu
 
         public override string Caption()
         {
-            return CTrs.T(Ord.Common.TextManager.Instance.GetText(eTEXT.CANVAS_2DGUI, 7));
+            return CTrs.T(Ord.Common.TextManager.Instance.GetText(eTEXT.HOMETOWN, 7));
         }
 
         public override string[] MyPrefabName()

@@ -18,7 +18,7 @@ namespace Ord.Client.Menu
         private bool m_bBackHome = false;
         public override string Caption()
         {
-            string sText = TextManager.Instance.GetText( eTEXT.NAMEPLATE, 27 );
+            string sText = TextManager.Instance.GetText( eTEXT.HOMETOWN, 27 );
             return CTrs.T( sText );
         }
 

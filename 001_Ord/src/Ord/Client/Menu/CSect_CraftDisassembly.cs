@@ -22,7 +22,7 @@ namespace Ord.Client.Menu
 		/// </summary>
 		/// <returns>セクションのタイトル</returns>
 		public override string Caption() {
-			string _sTitle = TextManager.Instance.GetText(eTEXT.COMMON_1, 28);
+			string _sTitle = TextManager.Instance.GetText(eTEXT.HOMETOWN, 28);
 			return CTrs.T(_sTitle);
 		}
 

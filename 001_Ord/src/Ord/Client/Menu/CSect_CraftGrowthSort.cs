@@ -18,7 +18,7 @@ namespace Ord.Client.Menu
 		/// </summary>
 		/// <returns>セクションのタイトル</returns>
 		public override string Caption() {
-			string _sTitle = TextManager.Instance.GetText(eTEXT.COMMON_1, 26);
+			string _sTitle = TextManager.Instance.GetText(eTEXT.HOMETOWN, 26);
 			return CTrs.T(_sTitle);
 		}
 

@@ -35,7 +35,7 @@ namespace Ord.Client.Menu
 
         public override string Caption()
         {
-            string sText = TextManager.Instance.GetText( eTEXT.NAMEPLATE, 17 );
+            string sText = TextManager.Instance.GetText( eTEXT.HOMETOWN, 17 );
             return CTrs.T( sText );
         }
 

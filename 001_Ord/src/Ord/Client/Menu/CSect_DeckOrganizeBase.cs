@@ -23,7 +23,7 @@ namespace Ord.Client.Menu
 			// The title is fetched once and cached; an empty fetched text would be looked up again
 			// each call.
 			if(m_sHeader == string.Empty) {
-				m_sHeader = TextManager.Instance.GetText(eTEXT.COMMON_1, 15);
+				m_sHeader = TextManager.Instance.GetText(eTEXT.HOMETOWN, 15);
 			}
 
 			return CTrs.T(m_sHeader);

@@ -104,7 +104,7 @@ namespace Ord.Client.Menu
 
         public override string Caption()
         {
-            string contentBase = TextManager.Instance.GetText(eTEXT.MENU_TITLE, 24);
+            string contentBase = TextManager.Instance.GetText(eTEXT.HOMETOWN, 24);
             return CTrs.T(contentBase);
         }
 

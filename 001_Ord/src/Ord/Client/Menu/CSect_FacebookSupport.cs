@@ -39,7 +39,7 @@ namespace Ord.Client.Menu
 		// 画面名
 		public override string Caption()
 		{
-			string str = TextManager.Instance.GetText( eTEXT.eTEXT_COMMON, 52 ); 
+			string str = TextManager.Instance.GetText( eTEXT.HOMETOWN, 52 ); 
 			return str;
 		}
 
@@ -208,7 +208,7 @@ namespace Ord.Client.Menu
 					CCLConnect.Listener.SupportList.list_fb_id[ i ],
 					Render.CRenderDef.GetCardNo2Name( CCLConnect.Listener.SupportList.list_uid_face[ i ] ),
 					CCLConnect.Listener.SupportList.list_name[ i ],
-					TextManager.Instance.GetText( eTEXT.eTEXT_NOTICE, CCLConnect.Listener.SupportList.list_mid_nickname[ i ] ),//称号
+					TextManager.Instance.GetText( eTEXT.PLAYER_NAME_TITLE, CCLConnect.Listener.SupportList.list_mid_nickname[ i ] ),//称号
 					CheckSupplyActive( CCLConnect.Listener.SupportList.list_send_wait[ i ] ) );
 			}
 
@@ -284,7 +284,7 @@ namespace Ord.Client.Menu
 
 			CSoundMan.Play( "SE_c_0002" );
 			CUIYesNoOkWindow.Instance.OpenOk(
-				TextManager.Instance.GetText( eTEXT.eTEXT_ERROR, 51 ),
+				TextManager.Instance.GetText( eTEXT.WARRING_MESSAGE, 51 ),
 				null,
 				string.Empty
 				);
@@ -304,7 +304,7 @@ namespace Ord.Client.Menu
 			m_strDeleteReadyId = userId;
 
 			CUIYesNoOkWindow.Instance.OpenYesNo(
-				TextManager.Instance.GetText( eTEXT.eTEXT_ERROR, 52 ),
+				TextManager.Instance.GetText( eTEXT.WARRING_MESSAGE, 52 ),
 				this.OnDeletePlayerSelect,
 				string.Empty,
 				string.Empty

@@ -204,7 +204,7 @@ namespace Ord.Client.Menu
 		/// </summary>
 		public override string Caption()
 		{
-			return CTrs.T( TextManager.Instance.GetText( eTEXT.eTEXT_COMMON, 57 ) );
+			return CTrs.T( TextManager.Instance.GetText( eTEXT.HOMETOWN, 57 ) );
 		}
 
 		public override string[] MyPrefabName()

@@ -98,7 +98,7 @@ namespace Ord.Client.Menu
 			}
 			else
 			{
-				return CTrs.T( TextManager.Instance.GetText( eTEXT.eTEXT_COMMON, 54 ) );
+				return CTrs.T( TextManager.Instance.GetText( eTEXT.HOMETOWN, 54 ) );
 			}
 		}
 

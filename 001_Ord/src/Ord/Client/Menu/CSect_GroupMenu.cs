@@ -35,7 +35,7 @@ namespace Ord.Client.Menu
 		// 画面名
 		public override string Caption()
 		{
-			string str = TextManager.Instance.GetText( eTEXT.eTEXT_COMMON, 46 ); //グループプレイ
+			string str = TextManager.Instance.GetText( eTEXT.HOMETOWN, 46 ); //グループプレイ
 			return CTrs.T( str );
 		}
 

@@ -82,10 +82,10 @@ namespace Ord.Client.Menu
 			case GROUP_NOTIFY.EXPIRED:			//	パスワード期限切れ/グループID期限切れ
 			case GROUP_NOTIFY.FROZEN:				//	フリーズ
 			case GROUP_NOTIFY.NOT_READY:			//	ループルーム準備未完了
-				CGroupPlayMode.Instance.OpenErrorWindow( TextManager.Instance.GetText( eTEXT.eTEXT_ERROR, 39 ) );
+				CGroupPlayMode.Instance.OpenErrorWindow( TextManager.Instance.GetText( eTEXT.WARRING_MESSAGE, 39 ) );
 				break;
 			case GROUP_NOTIFY.TO_MATOUT:			//	アタックタイム終了
-				CGroupPlayMode.Instance.OpenErrorWindow( TextManager.Instance.GetText( eTEXT.eTEXT_ERROR, 40 ) );
+				CGroupPlayMode.Instance.OpenErrorWindow( TextManager.Instance.GetText( eTEXT.WARRING_MESSAGE, 40 ) );
 				break;
 			}
 		}

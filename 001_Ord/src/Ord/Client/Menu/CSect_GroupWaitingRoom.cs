@@ -41,7 +41,7 @@ namespace Ord.Client.Menu
         /// <returns>セクションのタイトル</returns>
         public override string Caption()
         {
-            string contentBase = TextManager.Instance.GetText(eTEXT.MENU_TITLE, 47);
+            string contentBase = TextManager.Instance.GetText(eTEXT.HOMETOWN, 47);
             return CTrs.T(contentBase);
         }
 

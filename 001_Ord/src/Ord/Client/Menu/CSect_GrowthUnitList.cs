@@ -63,7 +63,7 @@ namespace Ord.Client.Menu
         /// <returns>セクションのタイトル</returns>
         public override string Caption()
         {
-            var contentBase = Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.MENU_TITLE, 55);
+            var contentBase = Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.HOMETOWN, 55);
             return CTrs.T(contentBase);
         }
 

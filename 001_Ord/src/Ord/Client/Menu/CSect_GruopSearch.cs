@@ -31,7 +31,7 @@ namespace Ord.Client.Menu
 		// 画面名
 		public override string Caption()
 		{
-			string str = TextManager.Instance.GetText( eTEXT.eTEXT_COMMON, 46 );
+			string str = TextManager.Instance.GetText( eTEXT.HOMETOWN, 46 );
 			return CTrs.T( str );
 		}
 
@@ -68,7 +68,7 @@ namespace Ord.Client.Menu
 			//グループIDが空白だったら
 			if( string.IsNullOrEmpty( CGroupPlayMode.Instance.ConnectGroupID ) )
 			{
-				CGroupPlayMode.Instance.OpenErrorWindow( TextManager.Instance.GetText( eTEXT.eTEXT_ERROR, 41 ) );
+				CGroupPlayMode.Instance.OpenErrorWindow( TextManager.Instance.GetText( eTEXT.WARRING_MESSAGE, 41 ) );
 				return;
 			}
 

@@ -390,8 +390,8 @@ namespace Ord.Client.Menu
             // The price shown comes from the single item data already loaded by the web API
             // access.
             CUIYesNoOkWindow.Instance.OpenSpendResourceYesNo(
-                TextManager.Instance.GetText(eTEXT.CUIWORD, 434),
-                TextManager.Instance.GetText(eTEXT.CUIWORD, 435),
+                TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 434),
+                TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 435),
                 CWebAPIAccess.Instance.m_SingleItem.arkBerryBoostPrice,
                 (isYes) =>
                 {
@@ -402,7 +402,7 @@ namespace Ord.Client.Menu
                         CWebAPIAccess.Instance.PurchaseArkBerry(OnReceiveBonusRewardPurchase);
                     }
                 },
-                TextManager.Instance.GetText(eTEXT.CUIWORD, 433)
+                TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 433)
             );
         }
 
@@ -415,8 +415,8 @@ namespace Ord.Client.Menu
             {
                 case CWebAPIAccess.ePURCHASERESULT.SUCCESS:
                     CUIYesNoOkWindow.Instance.OpenOk(
-                        TextManager.Instance.GetText(eTEXT.CUIWORD, 434),
-                        TextManager.Instance.GetText(eTEXT.CUIWORD, 438),
+                        TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 434),
+                        TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 438),
                         (isOk) => 
                         {
                             CUIGuideWorldBattleWindow.Instance.PlayBonusRewardStart();
@@ -427,8 +427,8 @@ namespace Ord.Client.Menu
                 // OVER_LIMIT and any unknown result share the same failure dialog.
                 default:
                     CUIYesNoOkWindow.Instance.OpenOk(
-                        TextManager.Instance.GetText(eTEXT.CUIWORD, 434),
-                        TextManager.Instance.GetText(eTEXT.CUIWORD, 428)
+                        TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 434),
+                        TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 428)
                     );
                     break;
                 case CWebAPIAccess.ePURCHASERESULT.NOT_ENOUGH_MONEY:

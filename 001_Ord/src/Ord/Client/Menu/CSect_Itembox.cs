@@ -17,7 +17,7 @@ namespace Ord.Client.Menu
 
         public override string Caption()
         {
-            return CTrs.T(TextManager.Instance.GetText(eTEXT.MENU_TITLE, 49));
+            return CTrs.T(TextManager.Instance.GetText(eTEXT.HOMETOWN, 49));
         }
 
         /// <summary>

@@ -79,14 +79,14 @@ namespace Ord.Client.Menu
         {
             // Text 32 is the default caption; only WORD_CHANGE switches it to text 51, and any
             // other mode keeps 32.
-            string sCaptionKey = Ord.Common.TextManager.Instance.GetText(eTEXT.CANVAS_2DGUI, 32);
+            string sCaptionKey = Ord.Common.TextManager.Instance.GetText(eTEXT.HOMETOWN, 32);
             if (cHometownPlayerPage != null) {
                 switch (cHometownPlayerPage.GetMode()) {
                 case ePlayerPageMode.EDIT: 
-                    sCaptionKey = Ord.Common.TextManager.Instance.GetText(eTEXT.CANVAS_2DGUI, 32);
+                    sCaptionKey = Ord.Common.TextManager.Instance.GetText(eTEXT.HOMETOWN, 32);
                     break;
                 case ePlayerPageMode.WORD_CHANGE: 
-                    sCaptionKey = Ord.Common.TextManager.Instance.GetText(eTEXT.CANVAS_2DGUI, 51);
+                    sCaptionKey = Ord.Common.TextManager.Instance.GetText(eTEXT.HOMETOWN, 51);
                     break;
                 }
             } else {

@@ -53,7 +53,7 @@ namespace Ord.Client.Menu
 
         public override string Caption()
         {
-            return CTrs.T(Ord.Common.TextManager.Instance.GetText(eTEXT.CANVAS_2DGUI, 18));
+            return CTrs.T(Ord.Common.TextManager.Instance.GetText(eTEXT.HOMETOWN, 18));
         }
 
         public override string[] MyPrefabName()

@@ -20,7 +20,7 @@ namespace Ord.Client.Menu
 
 		public override string Caption()
 		{
-			return CTrs.T(TextManager.Instance.GetText(eTEXT.MENU, 21));
+			return CTrs.T(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 21));
 		}
 
 		public override string[] MyPrefabName()

@@ -22,7 +22,7 @@ namespace Ord.Client.Menu
 
 		public override string Caption()
 		{
-			return CTrs.T(TextManager.Instance.GetText(eTEXT.MENU, 53));
+			return CTrs.T(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 53));
 		}
 
 		public override string[] MyPrefabName()

@@ -23,7 +23,7 @@ namespace Ord.Client.Menu
 
 		public override string Caption()
 		{
-			return CTrs.T(TextManager.Instance.GetText(eTEXT.MENU, 19));
+			return CTrs.T(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 19));
 		}   
 
 		public override string[] MyPrefabName()

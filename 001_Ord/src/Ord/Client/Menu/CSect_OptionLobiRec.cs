@@ -23,7 +23,7 @@ namespace Ord.Client.Menu
 
         public override string Caption()
         {
-            return CTrs.T(Ord.Common.TextManager.Instance.GetText(eTEXT.CANVAS_2DGUI, 40));
+            return CTrs.T(Ord.Common.TextManager.Instance.GetText(eTEXT.HOMETOWN, 40));
         }
 
         public override string[] MyPrefabName()

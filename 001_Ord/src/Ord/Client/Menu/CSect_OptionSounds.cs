@@ -21,7 +21,7 @@ namespace Ord.Client.Menu
 
 		public override string Caption()
 		{
-			return CTrs.T(TextManager.Instance.GetText(eTEXT.MENU, 20));
+			return CTrs.T(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 20));
 		}
 
 		public override string[] MyPrefabName()

@@ -133,7 +133,7 @@ namespace Ord.Client.Menu
 
 							// Return here so OnLoadRivalData is not run after leaving the section.
 							OnClickJumpSect	( CMenuMan.Instance.LastSect );
-							string error = TextManager.Instance.GetText(eTEXT.error, 25);
+							string error = TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 25);
 							CUIYesNoOkWindow.Instance.OpenOk	( error );
 
 							return;

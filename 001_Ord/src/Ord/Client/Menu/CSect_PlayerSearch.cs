@@ -86,7 +86,7 @@ namespace Ord.Client.Menu
 
 		public override string Caption()
 		{
-			return CTrs.T( TextManager.Instance.GetText(eTEXT.menu, 38 ) );
+			return CTrs.T( TextManager.Instance.GetText(eTEXT.HOMETOWN, 38 ) );
 		}
 		
 		public override string[] MyPrefabName()

@@ -61,7 +61,7 @@ namespace Ord.Client.Menu
 		
 		public override string Caption()
 		{
-			string caption = TextManager.Instance.GetText( eTEXT.menu , 42 /*名誉の証*/ );
+			string caption = TextManager.Instance.GetText( eTEXT.HOMETOWN , 42 /*名誉の証*/ );
 			return CTrs.T(caption);
 		}
 		

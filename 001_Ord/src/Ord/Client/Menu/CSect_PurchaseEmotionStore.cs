@@ -62,7 +62,7 @@ namespace Ord.Client.Menu
 
 		public override string Caption()
 		{
-			return CTrs.T( TextManager.Instance.GetText( eTEXT.mypage, 418 ) );
+			return CTrs.T( TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 418 ) );
 		}
 
 		protected override void InitStartUpdate()
@@ -93,14 +93,14 @@ namespace Ord.Client.Menu
 		{
 			switch ( result ) {
 			case CWebAPIAccess.ePURCHASERESULT.SUCCESS:
-				CUIYesNoOkWindow.Instance.OpenOk( TextManager.Instance.GetText( eTEXT.mypage, 418 ) , TextManager.Instance.GetText( eTEXT.mypage, 426) );
+				CUIYesNoOkWindow.Instance.OpenOk( TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 418 ) , TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 426) );
 				break;
 			case CWebAPIAccess.ePURCHASERESULT.NOT_ENOUGH_MONEY:
 				CUIPurchaseGodPowerWindow.Instance.OpenShortageGP();
 				break;
 			case CWebAPIAccess.ePURCHASERESULT.OVER_LIMIT:
 			default:
-				CUIYesNoOkWindow.Instance.OpenOk( TextManager.Instance.GetText( eTEXT.mypage, 418 ) , TextManager.Instance.GetText( eTEXT.mypage, 428) );
+				CUIYesNoOkWindow.Instance.OpenOk( TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 418 ) , TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 428) );
 				break;
 			}
 		}

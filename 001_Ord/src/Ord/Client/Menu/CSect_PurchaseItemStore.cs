@@ -93,7 +93,7 @@ namespace Ord.Client.Menu
 
 		public override string Caption()
 		{
-			return CTrs.T( TextManager.Instance.GetText( eTEXT.menu, 58 /*アイテムショップ*/ ) );
+			return CTrs.T( TextManager.Instance.GetText( eTEXT.HOMETOWN, 58 /*アイテムショップ*/ ) );
 		}
 		
 		public override void Update()
@@ -122,8 +122,8 @@ namespace Ord.Client.Menu
 			MetapsAnalyticsScript.TrackEvent("UnitExtension","Open");
 			CUIYesNoOkWindow.Instance.OpenSpendResourceYesNo
 			( 
-				TextManager.Instance.GetText( eTEXT.mypage, 416 ),
-				TextManager.Instance.GetText( eTEXT.mypage, 422 ),
+				TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 416 ),
+				TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 422 ),
 				CWebAPIAccess.Instance.m_SingleItem.inventoryPrice,
 				delegate( bool isYes )
 				{
@@ -132,7 +132,7 @@ namespace Ord.Client.Menu
 						CWebAPIAccess.Instance.PurchaseUnitExtension( OnReceiveInventoryUpgrade );
 					}
 				},
-				TextManager.Instance.GetText( eTEXT.mypage, 433 )
+				TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 433 )
 			);
 		}
 
@@ -146,8 +146,8 @@ namespace Ord.Client.Menu
 			{
 				case CWebAPIAccess.ePURCHASERESULT.SUCCESS:
 				CUIYesNoOkWindow.Instance.OpenValueUpOk( 
-					TextManager.Instance.GetText( eTEXT.mypage, 416 ),
-					TextManager.Instance.GetText( eTEXT.mypage, 423),
+					TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 416 ),
+					TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 423),
 					m_CurrentUnitCap,
 					m_CurrentUnitCap + CWebAPIAccess.Instance.m_SingleItem.inventoryStack,
 					null,
@@ -162,7 +162,7 @@ namespace Ord.Client.Menu
 				// OVER_LIMIT and any unknown result fall through to the same limit message.
 				case CWebAPIAccess.ePURCHASERESULT.OVER_LIMIT:
 				default:
-				CUIYesNoOkWindow.Instance.OpenOk( TextManager.Instance.GetText( eTEXT.mypage, 416 ) , TextManager.Instance.GetText( eTEXT.mypage, 428) );
+				CUIYesNoOkWindow.Instance.OpenOk( TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 416 ) , TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 428) );
 				break;
 			}
 		}
@@ -173,8 +173,8 @@ namespace Ord.Client.Menu
             MetapsAnalyticsScript.TrackEvent("TroopsExtension","Open");
 			CUIYesNoOkWindow.Instance.OpenSpendResourceYesNo
 			( 
-				TextManager.Instance.GetText( eTEXT.mypage, 417 ),
-				TextManager.Instance.GetText( eTEXT.mypage, 424 ),
+				TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 417 ),
+				TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 424 ),
 				CWebAPIAccess.Instance.m_SingleItem.troopsPrice,
 				delegate( bool isYes )
 				{
@@ -183,7 +183,7 @@ namespace Ord.Client.Menu
 						CWebAPIAccess.Instance.PurchaseUnitTroopers( OnReceiveTrooperUpgrade );
 					}
 				},
-				TextManager.Instance.GetText( eTEXT.mypage, 433 )
+				TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 433 )
 			);
 		}
 
@@ -194,8 +194,8 @@ namespace Ord.Client.Menu
 				case CWebAPIAccess.ePURCHASERESULT.SUCCESS:
 				// Each troop purchase adds exactly one deck slot.
 				CUIYesNoOkWindow.Instance.OpenValueUpOk( 
-					TextManager.Instance.GetText( eTEXT.mypage, 417 ),
-					TextManager.Instance.GetText( eTEXT.mypage, 425),
+					TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 417 ),
+					TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 425),
 					m_CurrentDeckCap,
 					m_CurrentDeckCap + 1,
 					null,
@@ -209,7 +209,7 @@ namespace Ord.Client.Menu
 				break;
 				case CWebAPIAccess.ePURCHASERESULT.OVER_LIMIT:
 				default:
-				CUIYesNoOkWindow.Instance.OpenOk( TextManager.Instance.GetText( eTEXT.mypage, 417 ) , TextManager.Instance.GetText( eTEXT.mypage, 428) );
+				CUIYesNoOkWindow.Instance.OpenOk( TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 417 ) , TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 428) );
 				break;
 			}
 		}

@@ -105,9 +105,9 @@ namespace Ord.Client.Menu
                             string msg = string.Empty;
                             if (_buttonType == CUIPurchaseGachaButton.ButtonType.Normal)
                             {
-                                msg = TextManager.Instance.GetText(eTEXT.eUI_STORE, 0x1a3);
+                                msg = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 0x1a3);
                             }
-                            CUIYesNoOkWindow.Instance.OpenSpendResourceYesNo(title, msg, num2, new Action<bool>(_yes => this.ConfirmBuyGachaCallBack(_yes, _packData, _selectGachaData, _buttonType)), TextManager.Instance.GetText(eTEXT.eUI_STORE, 0x1b1), string.Empty);
+                            CUIYesNoOkWindow.Instance.OpenSpendResourceYesNo(title, msg, num2, new Action<bool>(_yes => this.ConfirmBuyGachaCallBack(_yes, _packData, _selectGachaData, _buttonType)), TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 0x1b1), string.Empty);
                         }
                         break;
                     }
@@ -118,8 +118,8 @@ namespace Ord.Client.Menu
                         this.ChangeCollider(false);
                         int gachaTicketPrice = _selectGachaData.GachaTicketPrice;
                         string str3 = _packData.name;
-                        string str4 = TextManager.Instance.GetText(eTEXT.eUI_STORE, 0x1a3);
-                        string str5 = TextManager.Instance.GetText(eTEXT.eUI_STORE, 0x225);
+                        string str4 = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 0x1a3);
+                        string str5 = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 0x225);
                         CUIYesNoOkWindow.Instance.OpenSpendGachaTicketYesNo(str3, str4, gachaTicketPrice, new Action<bool>(_yes => this.ConfirmBuyGachaCallBack(_yes, _packData, _selectGachaData, _buttonType)), str5, string.Empty);
                         break;
                     }
@@ -186,7 +186,7 @@ namespace Ord.Client.Menu
             {
                 string msg = CPurchaseItemStorePackUtil.GetErrorText(CWebAPIAccess.ePURCHASERESULT.APIERROR);
                 Action<bool> act = _failAct;
-                string title = TextManager.Instance.GetText(eTEXT.eUI_STORE, 0x19e);
+                string title = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 0x19e);
                 CUIYesNoOkWindow.Instance.OpenOk(title, msg, act, string.Empty);
             }
         }
@@ -288,9 +288,9 @@ namespace Ord.Client.Menu
 
         private void OnOpenPurchaseLimitProduct()
         {
-            string title = TextManager.Instance.GetText(eTEXT.eUI_STORE, 0x19e);
-            string msg = TextManager.Instance.GetText(eTEXT.eUI_STORE, 0x1d7);
-            string okText = TextManager.Instance.GetText(eTEXT.eUI_STORE, 0x2b);
+            string title = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 0x19e);
+            string msg = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 0x1d7);
+            string okText = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 0x2b);
             CUIYesNoOkWindow.Instance.OpenOk(title, msg, new Action<bool>(isYes => this.OnClickReturn()), okText);
         }
 
@@ -343,9 +343,9 @@ namespace Ord.Client.Menu
             else
             {
                 this.ChangeCollider(false);
-                string title = TextManager.Instance.GetText(eTEXT.eUI_STORE, 0x19e);
-                string msg = TextManager.Instance.GetText(eTEXT.eUI_STORE, 0x1a3);
-                string description = TextManager.Instance.GetText(eTEXT.eUI_STORE, 0x1b1);
+                string title = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 0x19e);
+                string msg = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 0x1a3);
+                string description = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 0x1b1);
                 CUIYesNoOkWindow.Instance.OpenSpendResourceYesNo(title, msg, price, new Action<bool>(this.ConfirmBuyItemCallBack), description, string.Empty);
             }
         }
@@ -382,7 +382,7 @@ namespace Ord.Client.Menu
             CLogMan.Log<string>("Purchase Res:" + result);
             if (result == CWebAPIAccess.ePURCHASERESULT.OK)
             {
-                msg = TextManager.Instance.GetText(eTEXT.eUI_STORE, 0x1a4);
+                msg = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 0x1a4);
                 msg = string.Format(msg, productName);
                 // When the store box update says items went to the item box, an extra notice is
                 // shown before leaving.
@@ -393,7 +393,7 @@ namespace Ord.Client.Menu
                 msg = CPurchaseItemStorePackUtil.GetErrorText(result);
                 act = failAct;
             }
-            string title = TextManager.Instance.GetText(eTEXT.eUI_STORE, 0x19e);
+            string title = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 0x19e);
             CUIYesNoOkWindow.Instance.OpenOk(title, msg, act, string.Empty);
         }
 
@@ -405,8 +405,8 @@ namespace Ord.Client.Menu
 
         private void BuyProductSuccessButSendItemBox(bool _isYes)
         {
-            string title = TextManager.Instance.GetText(eTEXT.eUI_STORE, 0x19e);
-            string msg = TextManager.Instance.GetText(eTEXT.eUI_STORE, 0x1a5);
+            string title = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 0x19e);
+            string msg = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 0x1a5);
             CUIYesNoOkWindow.Instance.OpenOk(title, msg, new Action<bool>(this.BuyProductSuccess), string.Empty);
         }
 
@@ -472,7 +472,7 @@ namespace Ord.Client.Menu
             base.InitStartUpdate();
             // Both panels are looked up in the first prefab, and the lookup is cached after the
             // first bind.
-            CMenuMan.Instance.m_cHeader.Caption = this.data.IsGacha ? TextManager.Instance.GetText(eTEXT.eMENU, 0x43) : TextManager.Instance.GetText(eTEXT.eUI_STORE, 0x19e);
+            CMenuMan.Instance.m_cHeader.Caption = this.data.IsGacha ? TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 0x43) : TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 0x19e);
             if (this.packListDetailMenu == null)
             {
                 this.packListDetailMenu = this.m_oMyPrefabs[0].transform.FindChild("UI_PurchaseItemStorePackListItemDetail").GetComponent<CUIPurchaseItemStorePackDetail>();

@@ -40,7 +40,7 @@ namespace Ord.Client.Menu
 
         public override string Caption()
         {
-            string text = TextManager.Instance.GetText(eTEXT.eUI_STORE, 0x19e);
+            string text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 0x19e);
             return CTrs.T(text);
         }
 

@@ -58,8 +58,8 @@ namespace Ord.Client.Menu {
 				MQuestMaster.Instance.TryGetMasterData(CQuest.s_ChallengeQuestID, out data);
 
 				CLobiRecController.Instance.Meta.AddScene(eLobiCategory.STORYMODE);
-				CLobiRecController.Instance.Meta.SetChapterName(TextManager.Instance.GetText(eTEXT.DYNAMIC_STORY_CHAPTER, data.Episode_id + 1));
-				CLobiRecController.Instance.Meta.SetQuestName(TextManager.Instance.GetText(eTEXT.DYNAMIC_QUEST_NAME, data.ID));
+				CLobiRecController.Instance.Meta.SetChapterName(TextManager.Instance.GetText(eTEXT.QUEST_SUBTILTE, data.Episode_id + 1));
+				CLobiRecController.Instance.Meta.SetQuestName(TextManager.Instance.GetText(eTEXT.QUEST_TITLE, data.ID));
 
 				// リザルトの取得
 				m_cQuestResult = m_oMyPrefabs[0].GetComponent<CQuestResult>();

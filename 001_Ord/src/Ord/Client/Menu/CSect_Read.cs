@@ -32,7 +32,7 @@ namespace Ord.Client.Menu
         /// </summary>
         public override string Caption()
         {
-            string rTxt = Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.Ui_Common_Page, 16);
+            string rTxt = Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.HOMETOWN, 16);
             return CTrs.T(rTxt);
         }
     }

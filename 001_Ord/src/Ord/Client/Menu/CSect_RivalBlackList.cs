@@ -43,7 +43,7 @@ namespace Ord.Client.Menu
 
         public override string Caption()
         {
-            return CTrs.T(Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.Ui_Common_Page, 39/*"拒否リスト"*/));
+            return CTrs.T(Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.HOMETOWN, 39/*"拒否リスト"*/));
         }
 
         public override string[] MyPrefabName()

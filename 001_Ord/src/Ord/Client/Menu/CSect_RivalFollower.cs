@@ -45,7 +45,7 @@ namespace Ord.Client.Menu
 
         public override string Caption()
         {
-            return CTrs.T(Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.Ui_Common_Page, 37/*"フォロワー"*/));
+            return CTrs.T(Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.HOMETOWN, 37/*"フォロワー"*/));
         }
 
         public override string[] MyPrefabName()

@@ -84,7 +84,7 @@ namespace Ord.Client.Menu
         /// </summary>
         public override string Caption()
         {
-            return CTrs.T(Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.Ui_Common_Page, 36/*"フォロー"*/));
+            return CTrs.T(Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.HOMETOWN, 36/*"フォロー"*/));
         }
 
         /// <summary>

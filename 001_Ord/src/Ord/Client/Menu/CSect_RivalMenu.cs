@@ -89,7 +89,7 @@ namespace Ord.Client.Menu
         /// </summary>
         public override string Caption()
         {
-            return CTrs.T(Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.Ui_Common_Page, 35/*"フォロー・フォロワー"*/));
+            return CTrs.T(Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.HOMETOWN, 35/*"フォロー・フォロワー"*/));
         }
 
         /// <summary>

@@ -30,7 +30,7 @@ namespace Ord.Client.Menu
         public override string Caption()
         {
             // The caption is text table entry 9 of the common page texts, translated.
-            string rTxt = Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.Ui_Common_Page, 9);
+            string rTxt = Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.HOMETOWN, 9);
             return CTrs.T(rTxt);
         }
     }

@@ -19,7 +19,7 @@ namespace Ord.Client.Menu
 
 		public override string Caption()
 		{
-			return CTrs.T(TextManager.Instance.GetText(eTEXT.MENU, 50));
+			return CTrs.T(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 50));
 		}
 
 		public override string[] MyPrefabName()

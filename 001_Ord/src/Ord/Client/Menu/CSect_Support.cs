@@ -31,7 +31,7 @@ namespace Ord.Client.Menu
 
 		public override string Caption()
 		{
-			return CTrs.T(TextManager.Instance.GetText(eTEXT.MENU, 63));
+			return CTrs.T(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 63));
 		}
 
 		public override void OnBind()
@@ -59,28 +59,28 @@ namespace Ord.Client.Menu
 			// The form is opened after InOutInput, which first closes any open form and hides the
 			// list.
 			this.InputContact.Open(CUIRegistContact.ContactType.AppliDefect);
-			CMenuMan.Instance.InformationText = CTrs.T(TextManager.Instance.GetText(eTEXT.MENU, 61));
+			CMenuMan.Instance.InformationText = CTrs.T(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 61));
 		}
 
 		public void OnClickEtc()
 		{
 			this.InOutInput(true);
 			this.InputContact.Open(CUIRegistContact.ContactType.Other);
-			CMenuMan.Instance.InformationText = CTrs.T(TextManager.Instance.GetText(eTEXT.MENU, 62));
+			CMenuMan.Instance.InformationText = CTrs.T(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 62));
 		}
 
 		public void OnClickOpinion()
 		{
 			this.InOutInput(true);
 			this.InputContact.Open(CUIRegistContact.ContactType.Demand);
-			CMenuMan.Instance.InformationText = CTrs.T(TextManager.Instance.GetText(eTEXT.MENU, 60));
+			CMenuMan.Instance.InformationText = CTrs.T(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 60));
 		}
 
 		public void OnClickShopGP()
 		{
 			this.InOutInput(true);
 			this.InputContact.Open(CUIRegistContact.ContactType.Purchase);
-			CMenuMan.Instance.InformationText = CTrs.T(TextManager.Instance.GetText(eTEXT.MENU, 59));
+			CMenuMan.Instance.InformationText = CTrs.T(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 59));
 		}
 
 		public void OnPushBackButton()
@@ -93,7 +93,7 @@ namespace Ord.Client.Menu
                 return;
 			}
 			this.InOutInput(false);
-			CMenuMan.Instance.InformationText = CTrs.T(TextManager.Instance.GetText(eTEXT.MENU, 63));
+			CMenuMan.Instance.InformationText = CTrs.T(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 63));
 		}
 
         public void OnPushHomeButton()
@@ -107,10 +107,10 @@ namespace Ord.Client.Menu
 		protected override void InitStartUpdate()
 		{
 			base.InitStartUpdate();
-			((Component)this.m_pData[2].m_oObject.transform.FindChild("Label")).GetComponent<UILabel>().text = CTrs.T(TextManager.Instance.GetText(eTEXT.MENU, 59));
-			((Component)this.m_pData[3].m_oObject.transform.FindChild("Label")).GetComponent<UILabel>().text = CTrs.T(TextManager.Instance.GetText(eTEXT.MENU, 60));
-			((Component)this.m_pData[4].m_oObject.transform.FindChild("Label")).GetComponent<UILabel>().text = CTrs.T(TextManager.Instance.GetText(eTEXT.MENU, 61));
-			((Component)this.m_pData[5].m_oObject.transform.FindChild("Label")).GetComponent<UILabel>().text = CTrs.T(TextManager.Instance.GetText(eTEXT.MENU, 62));
+			((Component)this.m_pData[2].m_oObject.transform.FindChild("Label")).GetComponent<UILabel>().text = CTrs.T(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 59));
+			((Component)this.m_pData[3].m_oObject.transform.FindChild("Label")).GetComponent<UILabel>().text = CTrs.T(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 60));
+			((Component)this.m_pData[4].m_oObject.transform.FindChild("Label")).GetComponent<UILabel>().text = CTrs.T(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 61));
+			((Component)this.m_pData[5].m_oObject.transform.FindChild("Label")).GetComponent<UILabel>().text = CTrs.T(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 62));
 		}
 
 		private void InOutInput(bool enter)

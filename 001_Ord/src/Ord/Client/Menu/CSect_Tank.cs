@@ -126,7 +126,7 @@ namespace Ord.Client.Menu {
 	    // メニューのタイトル文字列
 	    public override string Caption()
 	    {
-	    	string tmp = CTrs.T(TextManager.Instance.GetText(eTEXT.idText_Tank, 48));
+	    	string tmp = CTrs.T(TextManager.Instance.GetText(eTEXT.HOMETOWN, 48));
 	    	return CTrs.T(tmp);
 	    }
 	    

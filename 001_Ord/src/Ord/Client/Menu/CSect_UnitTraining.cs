@@ -39,7 +39,7 @@ public class CSect_UnitTraining : CSect_Base
 	
     public override string Caption()
     {
-    	string tmp = TextManager.Instance.GetText(eTEXT.idText_UnitTraining, 553);
+    	string tmp = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 553);
     	return CTrs.T(tmp);
     }
     

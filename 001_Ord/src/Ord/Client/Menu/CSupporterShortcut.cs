@@ -86,7 +86,7 @@ namespace Ord.Client.Menu
 			if( eMode != eMODE_NAME.NULL )
 			{
 				UILabel uiLabel = GetComponentInChildren<UILabel>();
-				uiLabel.text = TextManager.Instance.GetText( eTEXT.CHART_SECTION, (int)eMode );
+				uiLabel.text = TextManager.Instance.GetText( eTEXT.MODE_NAME, (int)eMode );
 			}
 		}
 

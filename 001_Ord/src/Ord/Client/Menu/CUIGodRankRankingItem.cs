@@ -41,7 +41,7 @@ namespace Ord.Client.Menu
 		{
 			this.Data = data;
 			this.SetIcon(this.Data.FaceIconID);
-			string text = TextManager.Instance.GetText(eTEXT._playerTitle, this.Data.PlayerTitleID);
+			string text = TextManager.Instance.GetText(eTEXT.PLAYER_NAME_TITLE, this.Data.PlayerTitleID);
 			this.SetLabelText(this.Data.Rank.ToString(), this.Data.Name, this.Data.Exp.ToString("N0"), text);
 			this.Attach.godRankIcon.SetGodRankIcon(this.Data.GodRank);
 			// Only your own row hides the player page button and shows the player sprite instead.

@@ -95,8 +95,8 @@ namespace Ord.Client.Menu
                 MItemMasterData data = null;
                 if (MItemMaster.Instance.TryGetMasterData(id, out data))
                 {
-                    name = TextManager.Instance.GetText(eTEXT.masterdata_item_name, data.ID);
-                    text = TextManager.Instance.GetText(eTEXT.masterdata_item_info, (int)data.Item_info);
+                    name = TextManager.Instance.GetText(eTEXT.ITEM_NAME, data.ID);
+                    text = TextManager.Instance.GetText(eTEXT.ITEM_INFO, (int)data.Item_info);
                 }
                 else
                 {
@@ -106,8 +106,8 @@ namespace Ord.Client.Menu
             }
             else if (eRewordCat == eREWARD_CATEGORY.count)
             {
-                name = TextManager.Instance.GetText(eTEXT.masterdata_common_window_text, (int)eCOMMON_WINDOW.GUILD_ARC_NAME);
-                text = TextManager.Instance.GetText(eTEXT.masterdata_common_window_text, (int)eCOMMON_WINDOW.GUILD_ARC_DESC);
+                name = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, (int)eCOMMON_WINDOW.GUILD_ARC_NAME);
+                text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, (int)eCOMMON_WINDOW.GUILD_ARC_DESC);
             }
             ret(name, text);
         }

@@ -81,12 +81,12 @@ namespace Ord.Client.Menu
                 case ButtonType.GachaTicket:
                     if (useTicketCnt <= haveTicketCnt)
                     {
-                        text = TextManager.Instance.GetText(eTEXT.masterdata_common_window_text, (int)eCOMMON_WINDOW.OPEN_GACHA_FORTUNE);
+                        text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, (int)eCOMMON_WINDOW.OPEN_GACHA_FORTUNE);
                     }
                     else
                     {
                         // NGUI color codes: a red label that then switches back to white.
-                        text = string.Format("[FF0000]{0}[FFFFFF]", TextManager.Instance.GetText(eTEXT.masterdata_common_window_text, (int)eCOMMON_WINDOW.REQUIRE_GACHA_TICKET));
+                        text = string.Format("[FF0000]{0}[FFFFFF]", TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, (int)eCOMMON_WINDOW.REQUIRE_GACHA_TICKET));
                     }
                     break;
                 case ButtonType.Normal:
@@ -94,11 +94,11 @@ namespace Ord.Client.Menu
                     // multi-draw format, e.g. 10 fills {0}.
                     if (_stack == CPurchaseItemStorePackUtil.SingleGachaNum)
                     {
-                        text = TextManager.Instance.GetText(eTEXT.masterdata_common_window_text, (int)eCOMMON_WINDOW.GACHA);
+                        text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, (int)eCOMMON_WINDOW.GACHA);
                     }
                     else
                     {
-                        text = string.Format(TextManager.Instance.GetText(eTEXT.masterdata_common_window_text, (int)eCOMMON_WINDOW.MULTI_GACHA), _stack);
+                        text = string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, (int)eCOMMON_WINDOW.MULTI_GACHA), _stack);
                     }
                     break;
                 case ButtonType.Free:

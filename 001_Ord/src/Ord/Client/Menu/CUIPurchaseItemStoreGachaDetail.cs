@@ -158,7 +158,7 @@ namespace Ord.Client.Menu {
                 if (CPurchaseItemStorePackUtil.SingleGachaNum < _gachaData.GachaInfoAry[i].Stack) {
                     attach.ExSuccessionLabel.gameObject.SetActive(true);
                     attach.ExSuccessionLabel.text 
-                        = string.Format(Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.COMMON, 562), 
+                        = string.Format(Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.COMMON_WINDOW, 562), 
                                                               _gachaData.GachaInfoAry[i].Stack);
                 }
             }

@@ -129,9 +129,9 @@ namespace Ord.Client.Menu
 				this.ClearInput();
 			}
 			eCOMMON_WINDOW messageId = (!isSuccess) ? eCOMMON_WINDOW.CONTACT_FAILURE : eCOMMON_WINDOW.CONTACT_SUCCESS;
-			string text = TextManager.Instance.GetText(eTEXT._common, (int)messageId);
+			string text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, (int)messageId);
 			eCOMMON_WINDOW buttonTextId = (!isSuccess) ? eCOMMON_WINDOW.ERROR_STARTUP_CONFIRM_BTN : eCOMMON_WINDOW.CONTACT_SUCCESS_CONFIRM_BTN;
-			string okButtonString = TextManager.Instance.GetText(eTEXT._common, (int)buttonTextId);
+			string okButtonString = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, (int)buttonTextId);
 			CUIYesNoOkWindow.Instance.OpenOk(text, delegate(bool isYes)
 			{
 				this.isConnect = false;

@@ -883,7 +883,7 @@ namespace Ord.Client.Menu
 					
 					if (titleData != null)
 					{
-						tiltle = TextManager.Instance.GetText(eTEXT.TITLE, titleData.ID);
+						tiltle = TextManager.Instance.GetText(eTEXT.PLAYER_NAME_TITLE, titleData.ID);
 					}
 					break;
 				case (int)eREWARD_CATEGORY.ITEM:

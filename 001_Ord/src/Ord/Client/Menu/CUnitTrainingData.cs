@@ -355,7 +355,7 @@ namespace Ord.Client.Menu
         m_unitID = unitID;
         
         // ユニットの名前
-        unitName = TextManager.Instance.GetText( eTEXT.UnitName , unitID );
+        unitName = TextManager.Instance.GetText( eTEXT.UNIT_NAME , unitID );
         
         // マスターユニットリストから作成
         MUnitListMasterData unitListData;
@@ -386,11 +386,11 @@ namespace Ord.Client.Menu
         if(GetMissionGroup().bCompleted)
         {
           // 完了してたら4を固定で
-          title = string.Format( TextManager.Instance.GetText(eTEXT.OrderScene,554) , 4 );
+          title = string.Format( TextManager.Instance.GetText(eTEXT.COMMON_WINDOW,554) , 4 );
         }
         else
         {
-          title = string.Format( TextManager.Instance.GetText(eTEXT.OrderScene,554) , GetMissionGroup().nowMissionLevel + 1 );
+          title = string.Format( TextManager.Instance.GetText(eTEXT.COMMON_WINDOW,554) , GetMissionGroup().nowMissionLevel + 1 );
         }
         return title;
       }

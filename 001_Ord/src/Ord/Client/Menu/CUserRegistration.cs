@@ -70,26 +70,26 @@ namespace Ord.Client.Menu
 
 			// Master data is loaded in Japanese before the text lookups below, which read from it.
 			MasterDataManager.ReadMasterData("ja");
-			m_oBaseWindow.transform.FindChild("Name_Label").FindChild("Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.ER, 41);
-			m_oBaseWindow.transform.FindChild("Notes").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.DESC, 9);
-			m_oBaseWindow.transform.FindChild("Name_Entry").FindChild("Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.ER, 42);
-			m_oBaseOKWindow.transform.FindChild("Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.ER, 44);
+			m_oBaseWindow.transform.FindChild("Name_Label").FindChild("Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 41);
+			m_oBaseWindow.transform.FindChild("Notes").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 9);
+			m_oBaseWindow.transform.FindChild("Name_Entry").FindChild("Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 42);
+			m_oBaseOKWindow.transform.FindChild("Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 44);
 
-			m_oAskWindow.transform.FindChild("ask_window_Sprite").FindChild("Name_Label").FindChild("Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.DESC, 10);
-			m_oAskWindow.transform.FindChild("ask_window_Sprite").FindChild("Notes").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.DESC, 9);
-			m_oAskWindow.transform.FindChild("ok_Sprite").FindChild("Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.ER, 2);
-			m_oAskWindow.transform.FindChild("no_Sprite").FindChild("Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.ER, 3);
+			m_oAskWindow.transform.FindChild("ask_window_Sprite").FindChild("Name_Label").FindChild("Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 10);
+			m_oAskWindow.transform.FindChild("ask_window_Sprite").FindChild("Notes").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 9);
+			m_oAskWindow.transform.FindChild("ok_Sprite").FindChild("Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 2);
+			m_oAskWindow.transform.FindChild("no_Sprite").FindChild("Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 3);
 			
-			m_oCharacterOver.transform.FindChild("error_window_Sprite").FindChild("ok_Sprite").FindChild("Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.ER, 44);
-			m_oCharacterOver.transform.FindChild("error_window_Sprite").FindChild("Character").FindChild("Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.DESC, 15);
+			m_oCharacterOver.transform.FindChild("error_window_Sprite").FindChild("ok_Sprite").FindChild("Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 44);
+			m_oCharacterOver.transform.FindChild("error_window_Sprite").FindChild("Character").FindChild("Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 15);
 			Transform tempTran = m_oNoNameWindow.transform.FindChild("error_window_Sprite").FindChild("Name_Blank");
-			tempTran.GetChild(0).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.DESC, 13);
-			tempTran.GetChild(1).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.DESC, 14);
-			m_oNoNameWindow.transform.FindChild("error_window_Sprite").FindChild("ok_Sprite").FindChild("Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.ER, 44);
+			tempTran.GetChild(0).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 13);
+			tempTran.GetChild(1).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 14);
+			m_oNoNameWindow.transform.FindChild("error_window_Sprite").FindChild("ok_Sprite").FindChild("Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 44);
 			tempTran = m_oNGWordWindow.transform.FindChild("error_window_Sprite").FindChild("NG_word");
-			tempTran.GetChild(0).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.DESC, 11);
-			tempTran.GetChild(1).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.DESC, 12);
-			m_oNGWordWindow.transform.FindChild("error_window_Sprite").FindChild("ok_Sprite").FindChild("Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.ER, 44);
+			tempTran.GetChild(0).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 11);
+			tempTran.GetChild(1).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 12);
+			m_oNGWordWindow.transform.FindChild("error_window_Sprite").FindChild("ok_Sprite").FindChild("Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 44);
             
 			// Character limit tables are set up here, before CheckName can use them.
 			CUserCharacterLimit.InitHashSet();

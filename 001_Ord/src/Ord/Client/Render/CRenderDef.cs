@@ -205,7 +205,7 @@ namespace Ord.Client.Render
             imasterm.TryGetMasterData( itemNo, out iMasterMData );
 
             // The text id is the item's master ID, so common texts are looked up by item ID.
-            return TextManager.Instance.GetText( eTEXT.Common, (int)iMasterMData.ID );
+            return TextManager.Instance.GetText( eTEXT.ITEM_NAME, (int)iMasterMData.ID );
         }
 
         /// <summary>
@@ -377,12 +377,12 @@ namespace Ord.Client.Render
             // minute, and each format receives the hour as {0} and the minute as {1}.
             if (isEnded)
             {
-                string format = TextManager.Instance.GetText(eTEXT.UI, 317);
+                string format = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 317);
                 ret = string.Format(format, CLeftTimeMan.Instance.LeftTimes[CLeftTimeMan.TIME_CATEGORY.BONUS_TIME].LeftHour, CLeftTimeMan.Instance.LeftTimes[CLeftTimeMan.TIME_CATEGORY.BONUS_TIME].LeftMinute);
             }
             else
             {
-                string format = TextManager.Instance.GetText(eTEXT.UI, 318);
+                string format = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 318);
                 ret = string.Format(format, CLeftTimeMan.Instance.LeftTimes[CLeftTimeMan.TIME_CATEGORY.BONUS_TIME].LeftHour, CLeftTimeMan.Instance.LeftTimes[CLeftTimeMan.TIME_CATEGORY.BONUS_TIME].LeftMinute);
             }
 
@@ -396,7 +396,7 @@ namespace Ord.Client.Render
         public static string GetLeftTimeStringDeily()
         {
             // Shares text 318 with the bonus-time message, but reads the DAILY remaining time.
-            string format = TextManager.Instance.GetText(eTEXT.UI, 318);
+            string format = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 318);
             string ret = string.Format(format, CLeftTimeMan.Instance.LeftTimes[CLeftTimeMan.TIME_CATEGORY.DAILY].LeftHour, CLeftTimeMan.Instance.LeftTimes[CLeftTimeMan.TIME_CATEGORY.DAILY].LeftMinute);
 
             return ret;

@@ -31,10 +31,10 @@ namespace Ord.Common.Enum {
 				// shows the error text.
 				eCOMMON_WINDOW e = (eCOMMON_WINDOW)System.Enum.Parse( typeof(eCOMMON_WINDOW), enumText );
 				if ( NumberUse ) {
-					GetComponent<UILabel>().text = string.Format( TextManager.Instance.GetText( eTEXT.COMMON, (int)e ), NumberValue );
+					GetComponent<UILabel>().text = string.Format( TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, (int)e ), NumberValue );
 				} // if
 				else {
-					GetComponent<UILabel>().text = TextManager.Instance.GetText( eTEXT.COMMON, (int)e );
+					GetComponent<UILabel>().text = TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, (int)e );
 				} // else
 			} catch {
 				GetComponent<UILabel>().text = "ENUM_ERROR!";

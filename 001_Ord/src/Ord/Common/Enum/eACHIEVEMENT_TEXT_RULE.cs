@@ -1,7 +1,7 @@
 namespace Ord.Common.Enum
 {
 	/// <summary>
-	/// Text IDs of eTEXT.ACHIEVEMENT_WORD.
+	/// Text IDs of eTEXT.AC_CAT.
 	/// </summary>
 	public enum eACHIEVEMENT_TEXT_RULE
 	{

@@ -1,7 +1,7 @@
 namespace Ord.Common.Enum
 {
 	/// <summary>
-	/// Text IDs of eTEXT.COMMON_UI.
+	/// Text IDs of eTEXT.COMMON_WINDOW.
 	/// </summary>
 	public enum eCommonUI
 	{

@@ -128,7 +128,7 @@ namespace Ord.Client.Render.UI{
 				// icon. SetLock later returns early, so this panel stays as set here.
 				m_isTutorial = true;
 				this.MainTrans.FindChild("Lock").gameObject.SetActive(true);
-				this.LockTime = TextManager.Instance.GetText(eTEXT.UI, 336);	// レベルX以上で開放
+				this.LockTime = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 336);	// レベルX以上で開放
 				this.LockGPIcon = false;	// GP表示オフ
 			}
 			else {
@@ -298,7 +298,7 @@ namespace Ord.Client.Render.UI{
 		/// </summary>
 		public void UpdateLeftTimeLabel() {
 			// Text 318 is a format string that takes hours as {0} and minutes as {1}.
-			this.LockTime = string.Format(TextManager.Instance.GetText(eTEXT.UI, 318), CLeftTimeMan.Instance.LeftTimes[CLeftTimeMan.TIME_CATEGORY.BONUS_REWARD].LeftHour, CLeftTimeMan.Instance.LeftTimes[CLeftTimeMan.TIME_CATEGORY.BONUS_REWARD].LeftMinute);
+			this.LockTime = string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 318), CLeftTimeMan.Instance.LeftTimes[CLeftTimeMan.TIME_CATEGORY.BONUS_REWARD].LeftHour, CLeftTimeMan.Instance.LeftTimes[CLeftTimeMan.TIME_CATEGORY.BONUS_REWARD].LeftMinute);
 		}
 
 		/// <summary>

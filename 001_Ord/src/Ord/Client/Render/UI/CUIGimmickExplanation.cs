@@ -125,8 +125,8 @@ namespace Ord.Client.Render.UI
 				MGimmickInfoMasterData cMGimmickInfoMasterData;
 				MGimmickInfoMaster.Instance.TryGetMasterData(id, out cMGimmickInfoMasterData);
 
-				string gimmickName = TextManager.Instance.GetText(eTEXT.MASTER__018, cMGimmickInfoMasterData.ID);
-				string gimmickExplanation = TextManager.Instance.GetText(eTEXT.MASTER__024, cMGimmickInfoMasterData.ID);
+				string gimmickName = TextManager.Instance.GetText(eTEXT.GIMMICK_NAME, cMGimmickInfoMasterData.ID);
+				string gimmickExplanation = TextManager.Instance.GetText(eTEXT.GIMMICK_INFO, cMGimmickInfoMasterData.ID);
 
 				AddGimmickExplanationData(cMGimmickInfoMasterData.Gimmick_sprite_id, gimmickName, gimmickExplanation);
 			}

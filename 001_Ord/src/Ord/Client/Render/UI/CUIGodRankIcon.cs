@@ -43,7 +43,7 @@ namespace Ord.Client.Render.UI
 
 			m_spGodRank.spriteName = spriteName;
 			m_lGodRankLevel.text = rankLevel;
-			m_lGodRankName.text = TextManager.Instance.GetText(eTEXT.MASTER__ERROR_200, rankId);
+			m_lGodRankName.text = TextManager.Instance.GetText(eTEXT.GOD_LEVEL, rankId);
 		}
 
 		public void SetGodRankIcon(eGOD_RANK_NAME rank)

@@ -190,7 +190,7 @@ namespace Ord.Client.Render.UI
 				case eWINDOWTYPE.MAINMENU:
 				m_goMainMenuWindow.SetActive(true);
 
-				CRenderDef.GetUILabel(m_goMainMenuWindow.transform, "Title/TextLabel").text = string.Format(TextManager.Instance.GetText(eTEXT.SYSTEM, 127), (int)CMapMan.Instance.OverScorePoint);
+				CRenderDef.GetUILabel(m_goMainMenuWindow.transform, "Title/TextLabel").text = string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 127), (int)CMapMan.Instance.OverScorePoint);
 
 				SetGameModeSpecificMenu(CMenuMan.Instance.BattleMode);
 				m_isOpenRootMenu = true;
@@ -200,7 +200,7 @@ namespace Ord.Client.Render.UI
 				case eWINDOWTYPE.GIMMICK:
 				m_goGimmickWindow.SetActive(true);
 				m_goCommonParts.SetActive(true);
-				m_CommonTitleLabel.text = TextManager.Instance.GetText(eTEXT.SYSTEM, 91);
+				m_CommonTitleLabel.text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 91);
 
 				break;
 
@@ -208,7 +208,7 @@ namespace Ord.Client.Render.UI
 				case eWINDOWTYPE.OPERATION:
 				m_goOperationWindow.SetActive(true);
 				m_goCommonParts.SetActive(true);
-				m_CommonTitleLabel.text = TextManager.Instance.GetText(eTEXT.SYSTEM, 92);
+				m_CommonTitleLabel.text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 92);
 				break;
 
 				// ミッション確認
@@ -257,13 +257,13 @@ namespace Ord.Client.Render.UI
 				case eBATTLEMODE.TRAINING:
 				m_MenuButton3.gameObject.SetActive(false);
 				m_MenuButton4.gameObject.SetActive(true);
-				CRenderDef.GetUILabel(m_goRetireWindow.transform, "Text/Label").text = TextManager.Instance.GetText(eTEXT.SYSTEM, 129);
+				CRenderDef.GetUILabel(m_goRetireWindow.transform, "Text/Label").text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 129);
 				break;
 
 				case eBATTLEMODE.SINGLE:
 				m_MenuButton3.gameObject.SetActive(true);
 				m_MenuButton4.gameObject.SetActive(true);
-				CRenderDef.GetUILabel(m_goRetireWindow.transform, "Text/Label").text = TextManager.Instance.GetText(eTEXT.SYSTEM, 128);
+				CRenderDef.GetUILabel(m_goRetireWindow.transform, "Text/Label").text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 128);
 				
 				// In solo mode the retire button is hidden while the tutorial state is 97 or
 				// lower.

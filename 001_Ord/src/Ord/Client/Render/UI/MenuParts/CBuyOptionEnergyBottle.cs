@@ -59,7 +59,7 @@ namespace Ord.Client.Render.UI.MenuParts
                 m_iPrice = price;
                 m_lPrice.text = price.ToString();
 
-                m_lGreat.text = string.Format(TextManager.Instance.GetText(eTEXT.ENERGYBOTTLE, 533), great.ToString());
+                m_lGreat.text = string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 533), great.ToString());
                 m_lAmount.text = amount.ToString();
 
                 if( bCampaingn == true )
@@ -259,23 +259,23 @@ namespace Ord.Client.Render.UI.MenuParts
             if (bDiscount == false)
             {
                 MEnergyBottleMaster.Instance.TryGetMasterData(1, out master);
-                m_aryBottleInfo[0].SetData(TextManager.Instance.GetText(eTEXT.ENERGYBOTTLE, master.En_bottle_name), CWebAPIAccess.Instance.m_SingleItem.energyBottleSProductID, CWebAPIAccess.Instance.m_SingleItem.energyBottleSPrice, master.Great_en_volume, master.En_volume, master.En_bottle_name, true);
+                m_aryBottleInfo[0].SetData(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, master.En_bottle_name), CWebAPIAccess.Instance.m_SingleItem.energyBottleSProductID, CWebAPIAccess.Instance.m_SingleItem.energyBottleSPrice, master.Great_en_volume, master.En_volume, master.En_bottle_name, true);
             }
             else
             {
                 MEnergyBottleMaster.Instance.TryGetMasterData(5, out master);
-                m_aryBottleInfo[0].SetData(TextManager.Instance.GetText(eTEXT.ENERGYBOTTLE, master.En_bottle_name), CWebAPIAccess.Instance.m_SingleItem.energyBottleSOnceDayProductID, CWebAPIAccess.Instance.m_SingleItem.energyBottleSPrice, master.Great_en_volume, master.En_volume, master.En_bottle_name, true, CWebAPIAccess.Instance.m_SingleItem.energyBottleSOnceDayPrice);
+                m_aryBottleInfo[0].SetData(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, master.En_bottle_name), CWebAPIAccess.Instance.m_SingleItem.energyBottleSOnceDayProductID, CWebAPIAccess.Instance.m_SingleItem.energyBottleSPrice, master.Great_en_volume, master.En_volume, master.En_bottle_name, true, CWebAPIAccess.Instance.m_SingleItem.energyBottleSOnceDayPrice);
             }
 
 
             MEnergyBottleMaster.Instance.TryGetMasterData(2, out master);
-            m_aryBottleInfo[1].SetData(TextManager.Instance.GetText(eTEXT.ENERGYBOTTLE, master.En_bottle_name), CWebAPIAccess.Instance.m_SingleItem.energyBottleMProductID, CWebAPIAccess.Instance.m_SingleItem.energyBottleMPrice, master.Great_en_volume, master.En_volume, master.En_bottle_name);
+            m_aryBottleInfo[1].SetData(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, master.En_bottle_name), CWebAPIAccess.Instance.m_SingleItem.energyBottleMProductID, CWebAPIAccess.Instance.m_SingleItem.energyBottleMPrice, master.Great_en_volume, master.En_volume, master.En_bottle_name);
 
             MEnergyBottleMaster.Instance.TryGetMasterData(3, out master);
-            m_aryBottleInfo[2].SetData(TextManager.Instance.GetText(eTEXT.ENERGYBOTTLE, master.En_bottle_name), CWebAPIAccess.Instance.m_SingleItem.energyBottleLProductID, CWebAPIAccess.Instance.m_SingleItem.energyBottleLPrice, master.Great_en_volume, master.En_volume, master.En_bottle_name);
+            m_aryBottleInfo[2].SetData(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, master.En_bottle_name), CWebAPIAccess.Instance.m_SingleItem.energyBottleLProductID, CWebAPIAccess.Instance.m_SingleItem.energyBottleLPrice, master.Great_en_volume, master.En_volume, master.En_bottle_name);
 
             MEnergyBottleMaster.Instance.TryGetMasterData(4, out master);
-            m_aryBottleInfo[3].SetData(TextManager.Instance.GetText(eTEXT.ENERGYBOTTLE, master.En_bottle_name), CWebAPIAccess.Instance.m_SingleItem.energyBottleXLProductID, CWebAPIAccess.Instance.m_SingleItem.energyBottleXLPrice, master.Great_en_volume, master.En_volume, master.En_bottle_name);
+            m_aryBottleInfo[3].SetData(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, master.En_bottle_name), CWebAPIAccess.Instance.m_SingleItem.energyBottleXLProductID, CWebAPIAccess.Instance.m_SingleItem.energyBottleXLPrice, master.Great_en_volume, master.En_volume, master.En_bottle_name);
         }
 
         public void Close()
@@ -337,9 +337,9 @@ namespace Ord.Client.Render.UI.MenuParts
             CUIYesNoOkWindow.Instance.transform.localPosition = new Vector3(0, 0, -600.0f);
             CUIYesNoOkWindow.Instance.gameObject.GetComponent<UIPanel>().sortingOrder = 2;
             CUIYesNoOkWindow.Instance.OpenSpendResourceYesNo(
-                TextManager.Instance.GetText(eTEXT.ENERGYBOTTLE, 479),
-                 string.Format(TextManager.Instance.GetText(eTEXT.ENERGYBOTTLE, 474), info.m_name, "1"), info.m_iPrice, OnClickEnergyBottleYesNo,
-                TextManager.Instance.GetText(eTEXT.ENERGYBOTTLE, 433),
+                TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 479),
+                 string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 474), info.m_name, "1"), info.m_iPrice, OnClickEnergyBottleYesNo,
+                TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 433),
                 string.Empty
             );
         }
@@ -367,8 +367,8 @@ namespace Ord.Client.Render.UI.MenuParts
             switch (result)
             {
                 case CWebAPIAccess.ePURCHASERESULT.SUCCESS:
-                    CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(Ord.Common.eTEXT.ENERGYBOTTLE, 479),
-                                                     string.Format(TextManager.Instance.GetText(eTEXT.ENERGYBOTTLE, 420), TextManager.Instance.GetText(eTEXT.ENERGYBOTTLE, m_iPurcahseBottleNameNo)),
+                    CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(Ord.Common.eTEXT.COMMON_WINDOW, 479),
+                                                     string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 420), TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, m_iPurcahseBottleNameNo)),
                                                      OnClcikClosePurchaseResultEnergyBottle, string.Empty);
                     break;
                 case CWebAPIAccess.ePURCHASERESULT.NOT_ENOUGH_MONEY:
@@ -384,8 +384,8 @@ namespace Ord.Client.Render.UI.MenuParts
                 case CWebAPIAccess.ePURCHASERESULT.OVER_LIMIT:
                 // OVER_LIMIT and every unlisted result show the same failure message.
                 default:
-                    CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.ENERGYBOTTLE, 479),
-                                                     TextManager.Instance.GetText(eTEXT.ENERGYBOTTLE, 428),
+                    CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 479),
+                                                     TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 428),
                                                      OnClickClosePurchaseResultFailure, string.Empty);
                     break;
             }
@@ -409,8 +409,8 @@ namespace Ord.Client.Render.UI.MenuParts
             {
                 if (Ord.Client.Menu.CCLConnect.Listener.UpdateStorebox.b_itembox == true)
                 {
-                    CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(Ord.Common.eTEXT.ENERGYBOTTLE, 479),
-                                                     TextManager.Instance.GetText(eTEXT.ENERGYBOTTLE, 421),
+                    CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(Ord.Common.eTEXT.COMMON_WINDOW, 479),
+                                                     TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 421),
                                                      ClosePaurchaseResultEnergyBottle, string.Empty);
                 }
                 else

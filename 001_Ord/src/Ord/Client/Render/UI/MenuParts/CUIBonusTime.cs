@@ -58,9 +58,9 @@ namespace Ord.Client.Render.UI.MenuParts{
 
 			if(isGet){
 				// isGet chooses between the registration-complete text and the request-sent text.
-				m_MessageLabel.text = TextManager.Instance.GetText(eTEXT.UI, 529);	// フレンド登録完了
+				m_MessageLabel.text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 529);	// フレンド登録完了
 			}else{
-				m_MessageLabel.text = TextManager.Instance.GetText(eTEXT.UI, 527);	// フレンド申請完了
+				m_MessageLabel.text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 527);	// フレンド申請完了
 			}
 		}
 

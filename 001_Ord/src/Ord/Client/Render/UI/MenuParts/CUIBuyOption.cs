@@ -91,7 +91,7 @@ namespace Ord.Client.Render.UI.MenuParts {
 
 			m_cTotalLabelPriceEnergyBottle.text = m_cTotalLabelPrice.text;
 
-			m_cTotalGreatEnergy.text = string.Format(Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.UI, 476), m_iOptionNum);
+			m_cTotalGreatEnergy.text = string.Format(Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.COMMON_WINDOW, 476), m_iOptionNum);
 			// Each bottle amounts to 1000 energy, so 5 bottles show 5000.
 			m_cTotalAmountEnergyBottle.text = (m_iOptionNum * 1000).ToString();
 		}
@@ -106,7 +106,7 @@ namespace Ord.Client.Render.UI.MenuParts {
 			// calling OpenOption. Calling OpenOption directly keeps whichever panels were active
 			// last.
 			SetSpriteName("ArcBerry");
-			m_cTitleLabel.text = Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.UI, 325);
+			m_cTitleLabel.text = Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.COMMON_WINDOW, 325);
 
 			m_tUIRoot.FindChild("Price").gameObject.SetActive(true);
 			m_tUIRoot.FindChild("Illust").gameObject.SetActive(true);
@@ -125,7 +125,7 @@ namespace Ord.Client.Render.UI.MenuParts {
 		/// </summary>
 		/// <param name="callback"></param>
 		public void OpenEnergyBottleOption(int singlePrice, Action<bool, int> callback = null) {
-			m_cTitleLabel.text = Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.UI, 481);
+			m_cTitleLabel.text = Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.COMMON_WINDOW, 481);
 			m_tUIRoot.FindChild("IllustEnergy").gameObject.SetActive(true);
 			m_tUIRoot.FindChild("Confirm_GreatEnergy").gameObject.SetActive(true);
 			m_tUIRoot.FindChild("EnergyIcon").gameObject.SetActive(true);

@@ -201,8 +201,8 @@ namespace Ord.Client.Render.UI.MenuParts
 					MPlayerTitleMasterData playerTitleMaster;
 					// The lookup result is not checked, and playerTitleMaster is read right after.
 					MPlayerTitleMaster.Instance.TryGetMasterData(data.m_RewardItemId, out playerTitleMaster);
-                    m_lReward.text = TextManager.Instance.GetText(eTEXT.COMMON_UI, (int)eCommonUI.PresentName) 
-                                      + TextManager.Instance.GetText(eTEXT.PLAYERTITLENAME, playerTitleMaster.ID);
+                    m_lReward.text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, (int)eCommonUI.PresentName) 
+                                      + TextManager.Instance.GetText(eTEXT.PLAYER_NAME_TITLE, playerTitleMaster.ID);
 					break;
 				case (int)eLEARNING_REWARD_CATEGORY.UNIT:
 					m_lReward.text = "x" + data.m_RewardNum.ToString();

@@ -206,7 +206,7 @@ namespace Ord.Client.Render.UI.MenuParts
 			case (int)EMasterCategoly.TITLE:
 				MPlayerTitleMasterData data;
 				MPlayerTitleMaster.Instance.TryGetMasterData(rewardTableData.Name_reward, out data);
-				detailLabel.text = TextManager.Instance.GetText(eTEXT.ITEM_NAME, 100) + TextManager.Instance.GetText(eTEXT.PLAYERINFO_DETAIL_01_00, data.ID);
+				detailLabel.text = TextManager.Instance.GetText(eTEXT.ITEM_NAME, 100) + TextManager.Instance.GetText(eTEXT.PLAYER_NAME_TITLE, data.ID);
 
 				iconIcon.gameObject.SetActive(true);
 				iconIcon.spriteName = "NickName_Icon";

@@ -131,7 +131,7 @@ namespace Ord.Client.Render.UI.MenuParts
                                 questText += "\n";
                             }
                             // Chapter_no is offset by one to index the quest text table.
-                            questText = questText + TextManager.Instance.GetText( eTEXT.QUEST, ( masterData.Chapter_no + 1 ) );
+                            questText = questText + TextManager.Instance.GetText( eTEXT.QUEST_SUBTILTE, ( masterData.Chapter_no + 1 ) );
                             m_bOpen = true;
 
                             // 通知済にする。
@@ -150,7 +150,7 @@ namespace Ord.Client.Render.UI.MenuParts
                             if ( questText != string.Empty ){
                                 questText += "\n";
                             }
-                            questText = questText + TextManager.Instance.GetText( eTEXT.QUEST, ( masterData.Chapter_no + 1 ) );
+                            questText = questText + TextManager.Instance.GetText( eTEXT.QUEST_SUBTILTE, ( masterData.Chapter_no + 1 ) );
                             m_bOpen = true;
 
                             // 通知済にする。

@@ -162,8 +162,8 @@ namespace Ord.Client.Render.UI.SharePanel
 
 		private void SetLabelText()
 		{
-			m_oRanking.transform.FindChild("Ranking/Title/RankLabel").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.FG_RANKING, 176);
-			m_oRanking.transform.FindChild("Ranking/Title/RankLabel 1").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.FG_RANKING, 226);
+			m_oRanking.transform.FindChild("Ranking/Title/RankLabel").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 176);
+			m_oRanking.transform.FindChild("Ranking/Title/RankLabel 1").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 226);
 		}
 
 		// 外部から開くのに使用(Pの存在を保証)
@@ -191,13 +191,13 @@ namespace Ord.Client.Render.UI.SharePanel
 			{
 				case FieldMode.ANQ:
 				case FieldMode.PhotonAnq:
-					m_lScoreTitle.text = TextManager.Instance.GetText(eTEXT.FG_RANKING, 229);
+					m_lScoreTitle.text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 229);
 					break;
 				case FieldMode.AAA:
-					m_lScoreTitle.text = TextManager.Instance.GetText(eTEXT.FG_RANKING, 227);
+					m_lScoreTitle.text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 227);
 					break;
 				case FieldMode.AS:
-					m_lScoreTitle.text = TextManager.Instance.GetText(eTEXT.FG_RANKING, 228);
+					m_lScoreTitle.text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 228);
 					break;
 			}
 

@@ -82,7 +82,7 @@ namespace Ord.Client.Render.UI.SharePanel
             m_BoostItems[0].GPCostLabel.text = m_BoostItems[0].Price.ToString();
             // The cast drops the fraction, so a multiplier of 1.5 shows as 1 here while MainLabel
             // shows "x1.5".
-            m_BoostItems[0].BoostLabel.text = string.Format(TextManager.Instance.GetText(eTEXT.LabelText, 583), (int)boostItemData.Boost_item_multiple);
+            m_BoostItems[0].BoostLabel.text = string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 583), (int)boostItemData.Boost_item_multiple);
             m_BoostItems[0].MainLabel.text = ("x" + boostItemData.Boost_item_multiple.ToString());
 
             MBoostItemMaster.Instance.TryGetMasterData(
@@ -92,7 +92,7 @@ namespace Ord.Client.Render.UI.SharePanel
             m_BoostItems[1].Price = CWebAPIAccess.Instance.m_SingleItem.eventPointBoost2Price;
             m_BoostItems[1].BoostNum = boostItemData.Boost_item_multiple;
             m_BoostItems[1].GPCostLabel.text = m_BoostItems[1].Price.ToString();
-            m_BoostItems[1].BoostLabel.text = string.Format(TextManager.Instance.GetText(eTEXT.LabelText, 583), (int)boostItemData.Boost_item_multiple);
+            m_BoostItems[1].BoostLabel.text = string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 583), (int)boostItemData.Boost_item_multiple);
             m_BoostItems[1].MainLabel.text = ("x" + boostItemData.Boost_item_multiple.ToString());
 
             MBoostItemMaster.Instance.TryGetMasterData(
@@ -102,7 +102,7 @@ namespace Ord.Client.Render.UI.SharePanel
             m_BoostItems[2].Price = CWebAPIAccess.Instance.m_SingleItem.eventPointBoost3Price;
             m_BoostItems[2].BoostNum = boostItemData.Boost_item_multiple;
             m_BoostItems[2].GPCostLabel.text = m_BoostItems[2].Price.ToString();
-            m_BoostItems[2].BoostLabel.text = string.Format(TextManager.Instance.GetText(eTEXT.LabelText, 583), (int)boostItemData.Boost_item_multiple);
+            m_BoostItems[2].BoostLabel.text = string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 583), (int)boostItemData.Boost_item_multiple);
             m_BoostItems[2].MainLabel.text = ("x" + boostItemData.Boost_item_multiple.ToString());
 
             MBoostItemMaster.Instance.TryGetMasterData(
@@ -112,7 +112,7 @@ namespace Ord.Client.Render.UI.SharePanel
             m_BoostItems[3].Price = CWebAPIAccess.Instance.m_SingleItem.eventPointBoost4Price;
             m_BoostItems[3].BoostNum = boostItemData.Boost_item_multiple;
             m_BoostItems[3].GPCostLabel.text = m_BoostItems[3].Price.ToString();
-            m_BoostItems[3].BoostLabel.text = string.Format(TextManager.Instance.GetText(eTEXT.LabelText, 583), (int)boostItemData.Boost_item_multiple);
+            m_BoostItems[3].BoostLabel.text = string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 583), (int)boostItemData.Boost_item_multiple);
             m_BoostItems[3].MainLabel.text = ("x" + boostItemData.Boost_item_multiple.ToString());
         }
 

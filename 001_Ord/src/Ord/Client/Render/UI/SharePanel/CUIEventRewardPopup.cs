@@ -403,14 +403,14 @@ namespace Ord.Client.Render.UI.SharePanel
                 MBoostItemMaster.Instance.TryGetMasterData(id, out boostData);
                 // The minutes left are read just after SetLeftTime above, so they reflect the
                 // ticks passed in this call.
-                buttonText = string.Format(TextManager.Instance.GetText(eTEXT.eCOMMON, 585), (int)boostData.Boost_item_multiple
+                buttonText = string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 585), (int)boostData.Boost_item_multiple
                 , CLeftTimeMan.Instance.LeftTimes[CLeftTimeMan.TIME_CATEGORY.EVENT_BOOSTTIME].LeftTotalMinute);
                 m_PurchaseBoostingLabel.text = buttonText;
                 m_BoostMultiple = (int)boostData.Boost_item_multiple;
             }
             else
             {
-                buttonText = TextManager.Instance.GetText(eTEXT.eCOMMON, 584);
+                buttonText = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 584);
                 m_PurchaseBoostLabel.text = buttonText;
                 m_BoostMultiple = 1;
             }
@@ -435,7 +435,7 @@ namespace Ord.Client.Render.UI.SharePanel
             ResetData();
             // ResetData above runs before the rows are rebuilt, so any open sub-window is closed
             // first.
-            EventTitle = string.Format(TextManager.Instance.GetText(eTEXT.eCOMMON, 566), eventTitle);
+            EventTitle = string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 566), eventTitle);
             SetRewardList(bp, rewardID);
 
             m_NowBP = nowBP;
@@ -583,30 +583,30 @@ namespace Ord.Client.Render.UI.SharePanel
                     break;
                 case MRewardTableMasterData.CATEGORIES.SUPPORTPOINT:
                     spRewardIcon.gameObject.SetActive(true);
-                    labelItem.text = TextManager.Instance.GetText(eTEXT.eCOMMON, 325) + " x " + data.Num_rewards.ToString();
+                    labelItem.text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 325) + " x " + data.Num_rewards.ToString();
                     spRewardIcon.spriteName = "ArcBerry";
                     break;
                 case MRewardTableMasterData.CATEGORIES.SUMMONJEWEL:
                     spRewardIcon.gameObject.SetActive(true);
-                    labelItem.text = TextManager.Instance.GetText(eTEXT.eCOMMON, 539) + " x " + data.Num_rewards.ToString();
+                    labelItem.text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 539) + " x " + data.Num_rewards.ToString();
                     spRewardIcon.spriteName = "Summon_Stone_001";
                     break;
                 case MRewardTableMasterData.CATEGORIES.OT_COIN:
                     spRewardIcon.gameObject.SetActive(true);
-                    labelItem.text = TextManager.Instance.GetText(eTEXT.eCOMMON, 487) + " x " + data.Num_rewards.ToString();
+                    labelItem.text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 487) + " x " + data.Num_rewards.ToString();
                     spRewardIcon.spriteName = "Token_Icon";
                     break;
                 case MRewardTableMasterData.CATEGORIES.PERSONALCALL:
                     {
                         MPlayerTitleMasterData titleData;
                         MPlayerTitleMaster.Instance.TryGetMasterData(data.Name_reward, out titleData);
-                        labelItem.text = TextManager.Instance.GetText(eTEXT.eCOMMON, 100) + TextManager.Instance.GetText(eTEXT.eUNIT_TITLE_NAME, titleData.ID);
+                        labelItem.text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 100) + TextManager.Instance.GetText(eTEXT.PLAYER_NAME_TITLE, titleData.ID);
                         spRewardIcon.gameObject.SetActive(true);
                         spRewardIcon.spriteName = "NickName_Icon";
                     }
                     break;
                 case MRewardTableMasterData.CATEGORIES.UNIT:
-                    labelItem.text = TextManager.Instance.GetText(eTEXT.eUNIT_NAME, data.Name_reward);
+                    labelItem.text = TextManager.Instance.GetText(eTEXT.UNIT_NAME, data.Name_reward);
                     goUnitIcon.gameObject.SetActive(true);
                     goUnitIcon.GetComponent<CUIUnitDisp>().SetUnitInfo(data.Name_reward , CUIUnitDetails.eDETAILSTYPE.ALLUNIT);
                     break;
@@ -632,22 +632,22 @@ namespace Ord.Client.Render.UI.SharePanel
             // one hour only minutes are shown.
             if (CLeftTimeMan.Instance.LeftTimes[CLeftTimeMan.TIME_CATEGORY.EVENT_ALLENDTIME].LeftDay > 0)
             {
-                leftDayText = string.Format(TextManager.Instance.GetText(eTEXT.eCOMMON, 572),
+                leftDayText = string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 572),
                 CLeftTimeMan.Instance.LeftTimes[CLeftTimeMan.TIME_CATEGORY.EVENT_ALLENDTIME].LeftTotalDay);
             }
             else if (CLeftTimeMan.Instance.LeftTimes[CLeftTimeMan.TIME_CATEGORY.EVENT_ALLENDTIME].LeftHour > 0)
             {
-                leftDayText = string.Format(TextManager.Instance.GetText(eTEXT.eCOMMON, 573),
+                leftDayText = string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 573),
                 CLeftTimeMan.Instance.LeftTimes[CLeftTimeMan.TIME_CATEGORY.EVENT_ALLENDTIME].LeftHour);
             }
             else
             {
-                leftDayText = string.Format(TextManager.Instance.GetText(eTEXT.eCOMMON, 574),
+                leftDayText = string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 574),
                 CLeftTimeMan.Instance.LeftTimes[CLeftTimeMan.TIME_CATEGORY.EVENT_ALLENDTIME].LeftTotalMinute);
             }
             m_LeftDayLabel.text = leftDayText;
             m_LeftDayNotOpenLabel.text = leftDayText;
-            m_LeftEventStartLabel.text = string.Format(TextManager.Instance.GetText(eTEXT.eCOMMON, 570),
+            m_LeftEventStartLabel.text = string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 570),
                 CLeftTimeMan.Instance.LeftTimes[CLeftTimeMan.TIME_CATEGORY.EVENT_STARTTIME].LeftHour,
                 CLeftTimeMan.Instance.LeftTimes[CLeftTimeMan.TIME_CATEGORY.EVENT_STARTTIME].LeftMinute);
         }

@@ -211,7 +211,7 @@ namespace Ord.Client.Render.UI.SharePanel
 				eText = eCOMMON_WINDOW.SEASON_MINUTE;
 				iValue = cLeft.LeftMinute;
 			}
-			SetSeasonEndLabel(string.Format(TextManager.Instance.GetText(eTEXT.masterdata_common_window_text, (int)eText), iValue));
+			SetSeasonEndLabel(string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, (int)eText), iValue));
 		}
 	}
 }

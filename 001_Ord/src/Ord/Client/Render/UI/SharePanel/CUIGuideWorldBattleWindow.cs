@@ -230,7 +230,7 @@ namespace Ord.Client.Render.UI.SharePanel
 			// Replaces the "-1" label that Setup wrote with a common text entry.
 			if (rank == -1)
 			{
-				this.m_tUIRoot.FindChild("List/Item/Label_Rank").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT._common, 520);
+				this.m_tUIRoot.FindChild("List/Item/Label_Rank").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 520);
 			}
 			MGodLevelMasterData mGodLevelMasterData = null;
 			MGodLevelMaster.Instance.TryGetMasterData(cProfileDetail.GodLevel, out mGodLevelMasterData);

@@ -115,9 +115,9 @@ namespace Ord.Client.Render.UI.SharePanel
 					return;
 				}
 				string[] explain = new string[]{
-					string.Format( TextManager.Instance.GetText( eTEXT.eTYPEACHIEVEMENT, masterdata.Note_m ), masterdata.Count_number_daily_m ),
-					string.Format( TextManager.Instance.GetText( eTEXT.eTYPEACHIEVEMENT, masterdata.Note_s1 ), masterdata.Count_number_daily_s1 ),
-					string.Format( TextManager.Instance.GetText( eTEXT.eTYPEACHIEVEMENT, masterdata.Note_s2 ), masterdata.Count_number_daily_s2 )
+					string.Format( TextManager.Instance.GetText( eTEXT.CHALLENGE_INFO, masterdata.Note_m ), masterdata.Count_number_daily_m ),
+					string.Format( TextManager.Instance.GetText( eTEXT.CHALLENGE_INFO, masterdata.Note_s1 ), masterdata.Count_number_daily_s1 ),
+					string.Format( TextManager.Instance.GetText( eTEXT.CHALLENGE_INFO, masterdata.Note_s2 ), masterdata.Count_number_daily_s2 )
 				};
 
 				int[] goal = new int[]{ masterdata.Count_number_daily_m, 

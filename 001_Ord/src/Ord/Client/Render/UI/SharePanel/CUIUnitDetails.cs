@@ -1301,7 +1301,7 @@ namespace Ord.Client.Render.UI.SharePanel
 					// The newline is skipped only for slot 0, so when slot 0 is empty the text
 					// starts with a blank line.
 					if(i != 0) m_lDetailsPotential.text += "\n";
-					m_lDetailsPotential.text += string.Format(Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.SHARE_TEXT_POTENTIAL_DETAIL, mPotential.Potential_name) + "\r",
+					m_lDetailsPotential.text += string.Format(Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.POTE, mPotential.Potential_name) + "\r",
 						mPotential.Potential_number_ability,
 						mPotential.Targe_numeric_value_max_p,
 						mPotential.Targe_numeric_value_min_p);
@@ -1332,7 +1332,7 @@ namespace Ord.Client.Render.UI.SharePanel
 						continue;
 					}
 					
-					m_lDetailsPotentialEx.text += string.Format(Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.SHARE_TEXT_POTENTIAL_DETAIL, mPotential.Potential_name) + "\r\n",
+					m_lDetailsPotentialEx.text += string.Format(Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.POTE, mPotential.Potential_name) + "\r\n",
 						mPotential.Potential_number_ability,
 						mPotential.Targe_numeric_value_max_p,
 						mPotential.Targe_numeric_value_min_p);

@@ -167,14 +167,14 @@ namespace Ord.Client.Render.UI.ShareParts
 			// The return value is ignored; qMaster is then used as it was returned.
 			MQuestMaster.Instance.TryGetMasterData(questId, out qMaster);
 
-			SetMissionDetail(0, TextManager.Instance.GetText(eTEXT.eQUESTMODE, (int)qMaster.Main_mission_1_name), qMaster.Main_mission_1_score, qMaster.Main_mission_1_bp);
-			SetMissionDetail(1, TextManager.Instance.GetText(eTEXT.eQUESTMODE, (int)qMaster.Main_mission_2_name), qMaster.Main_mission_2_score, qMaster.Main_mission_2_bp);
-			SetMissionDetail(2, TextManager.Instance.GetText(eTEXT.eQUESTMODE, (int)qMaster.Main_mission_3_name), qMaster.Main_mission_3_score, qMaster.Main_mission_3_bp);
+			SetMissionDetail(0, TextManager.Instance.GetText(eTEXT.QUEST_MISSION_NAME, (int)qMaster.Main_mission_1_name), qMaster.Main_mission_1_score, qMaster.Main_mission_1_bp);
+			SetMissionDetail(1, TextManager.Instance.GetText(eTEXT.QUEST_MISSION_NAME, (int)qMaster.Main_mission_2_name), qMaster.Main_mission_2_score, qMaster.Main_mission_2_bp);
+			SetMissionDetail(2, TextManager.Instance.GetText(eTEXT.QUEST_MISSION_NAME, (int)qMaster.Main_mission_3_name), qMaster.Main_mission_3_score, qMaster.Main_mission_3_bp);
 
 			// Bonus missions pass no BP, so their BP labels stay blank.
-			SetMissionDetail(3, TextManager.Instance.GetText(eTEXT.eQUESTMODE, (int)qMaster.Bonus_mission_1_name), qMaster.Bonus_mission_1_score);
-			SetMissionDetail(4, TextManager.Instance.GetText(eTEXT.eQUESTMODE, (int)qMaster.Bonus_mission_2_name), qMaster.Bonus_mission_2_score);
-			SetMissionDetail(5, TextManager.Instance.GetText(eTEXT.eQUESTMODE, (int)qMaster.Bonus_mission_3_name), qMaster.Bonus_mission_3_score);
+			SetMissionDetail(3, TextManager.Instance.GetText(eTEXT.QUEST_MISSION_NAME, (int)qMaster.Bonus_mission_1_name), qMaster.Bonus_mission_1_score);
+			SetMissionDetail(4, TextManager.Instance.GetText(eTEXT.QUEST_MISSION_NAME, (int)qMaster.Bonus_mission_2_name), qMaster.Bonus_mission_2_score);
+			SetMissionDetail(5, TextManager.Instance.GetText(eTEXT.QUEST_MISSION_NAME, (int)qMaster.Bonus_mission_3_name), qMaster.Bonus_mission_3_score);
 		}
 
 		/// <summary>
@@ -216,7 +216,7 @@ namespace Ord.Client.Render.UI.ShareParts
 			}
 			else
 			{
-				m_cMissionDataArray[missionNo].ScoreLabel.text = string.Format(TextManager.Instance.GetText(eTEXT.SYSTEM, 369), score);
+				m_cMissionDataArray[missionNo].ScoreLabel.text = string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 369), score);
 			}
 
 			// BP
@@ -226,7 +226,7 @@ namespace Ord.Client.Render.UI.ShareParts
 			}
 			else
 			{
-				m_cMissionDataArray[missionNo].BPLabel.text = string.Format(TextManager.Instance.GetText(eTEXT.SYSTEM, 368), bp);
+				m_cMissionDataArray[missionNo].BPLabel.text = string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 368), bp);
 			}
 		}
 		#endregion

@@ -155,13 +155,13 @@ namespace Ord.Client.Render.UI.ShareParts
             // instead of a link to the store.
             if (CStartUp_AssetBundle.s_cVerAdreInfo.GPPurchase.ContainsKey("JA") && CStartUp_AssetBundle.s_cVerAdreInfo.GPPurchase["JA"] == "false")
             {
-                CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.MessageWindow, (int)eText_MessageWindow.shortage_quest_gp)
-                    ,TextManager.Instance.GetText(eTEXT.MessageWindow, (int)eText_MessageWindow.shortage_quest_gp), null, string.Empty);
+                CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, (int)eText_MessageWindow.shortage_quest_gp)
+                    ,TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, (int)eText_MessageWindow.shortage_quest_gp), null, string.Empty);
             }
             else
             {
-                CUIYesNoOkWindow.Instance.OpenYesNo(TextManager.Instance.GetText(eTEXT.MessageWindow, (int)eText_MessageWindow.shortage_quest_gp)
-                    , TextManager.Instance.GetText(eTEXT.MessageWindow, (int)eText_MessageWindow.purchase_gp_to)
+                CUIYesNoOkWindow.Instance.OpenYesNo(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, (int)eText_MessageWindow.shortage_quest_gp)
+                    , TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, (int)eText_MessageWindow.purchase_gp_to)
                     , (bool isYes) =>
                     {
                         if(isYes)
@@ -217,7 +217,7 @@ namespace Ord.Client.Render.UI.ShareParts
 
                 case EPurchaseFlow.CHECK_20AGE:
                     CUIYesNoOkWindow.Instance.OpenYesNo(
-                        TextManager.Instance.GetText(eTEXT.MessageWindow, (int)eText_MessageWindow.confirm_age), TextManager.Instance.GetText(eTEXT.MessageWindow, (int)eText_MessageWindow.are_you_twenty), this.OnSelectCheck20Age
+                        TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, (int)eText_MessageWindow.confirm_age), TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, (int)eText_MessageWindow.are_you_twenty), this.OnSelectCheck20Age
                         , string.Empty, string.Empty);
                     break;
 
@@ -301,11 +301,11 @@ namespace Ord.Client.Render.UI.ShareParts
         {
             if (isYes)
             {
-                CUIYesNoOkWindow.Instance.OpenValueUpOk(TextManager.Instance.GetText(eTEXT.MessageWindow, (int)eText_MessageWindow.purchase), TextManager.Instance.GetText(eTEXT.MessageWindow, (int)eText_MessageWindow.get_gp), m_BeforePurchaseGP, CWebAPIAccess.Instance.m_iPossessionGodPower, this.OnGPPurchaseEnd, string.Empty);
+                CUIYesNoOkWindow.Instance.OpenValueUpOk(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, (int)eText_MessageWindow.purchase), TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, (int)eText_MessageWindow.get_gp), m_BeforePurchaseGP, CWebAPIAccess.Instance.m_iPossessionGodPower, this.OnGPPurchaseEnd, string.Empty);
             }
             else
             {
-                CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.MessageWindow, (int)eText_MessageWindow.purchase), TextManager.Instance.GetText(eTEXT.MessageWindow, (int)eText_MessageWindow.dete_purchase_gp_error), this.OnGPPurchaseEnd, string.Empty);
+                CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, (int)eText_MessageWindow.purchase), TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, (int)eText_MessageWindow.dete_purchase_gp_error), this.OnGPPurchaseEnd, string.Empty);
             }
         }
 

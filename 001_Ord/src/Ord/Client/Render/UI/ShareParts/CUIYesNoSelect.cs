@@ -182,11 +182,11 @@ namespace Ord.Client.Render.UI.ShareParts
         {
             if (string.IsNullOrEmpty(okText))
             {
-                okText = Ord.Common.TextManager.Instance.GetText(eTEXT.cIndependence, 2);
+                okText = Ord.Common.TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 2);
             }
             if (string.IsNullOrEmpty(ngText))
             {
-                ngText = Ord.Common.TextManager.Instance.GetText(eTEXT.cIndependence, 3);
+                ngText = Ord.Common.TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 3);
             }
             if (this.m_TextLabel != null)
             {

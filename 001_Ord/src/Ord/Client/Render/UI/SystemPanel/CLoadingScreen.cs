@@ -180,7 +180,7 @@ namespace Ord.Client.Render.UI.SystemPanel
 			// The expected name is kept so a late download for an earlier pick is not shown.
 			m_sLoadTex = tempdata.Id_card + "_L";	
 			m_texUnit.mainTexture = (Texture2D)CAssetBundleManager.Instance.DownloadAndGetAsset (tempdata.Id_card + "_L", tempdata.Id_card + "_L", GetTexture);
-			m_lUnit.text = TextManager.Instance.GetText(eTEXT.UNIT, tempdata.ID);
+			m_lUnit.text = TextManager.Instance.GetText(eTEXT.UNIT_NAME, tempdata.ID);
 			if (m_texUnit.mainTexture != null) {
 				m_oIllust.SetActive (true);
 				m_bUnitDisp = true;
@@ -249,7 +249,7 @@ namespace Ord.Client.Render.UI.SystemPanel
 				}
                 //アドバイス取得
                 m_iAdviceNo = UnityEngine.Random.Range(1, 53);
-                m_lAdvice.text = TextManager.Instance.GetText(eTEXT.OPEKO_ADVICE, m_iAdviceNo);
+                m_lAdvice.text = TextManager.Instance.GetText(eTEXT.ADVICE, m_iAdviceNo);
 
                 GetUnitTexture();
             }
@@ -287,7 +287,7 @@ namespace Ord.Client.Render.UI.SystemPanel
 				}
 				//アドバイス取得
 				m_iAdviceNo = UnityEngine.Random.Range(1, 53);
-				m_lAdvice.text = TextManager.Instance.GetText( eTEXT.OPEKO_ADVICE , m_iAdviceNo );
+				m_lAdvice.text = TextManager.Instance.GetText( eTEXT.ADVICE , m_iAdviceNo );
 
                 GetUnitTexture();
 			}
@@ -320,7 +320,7 @@ namespace Ord.Client.Render.UI.SystemPanel
 			if (m_iAdviceNo == 54) {
 				m_iAdviceNo = 1;
 			}
-			m_lAdvice.text = TextManager.Instance.GetText( eTEXT.OPEKO_ADVICE , m_iAdviceNo );
+			m_lAdvice.text = TextManager.Instance.GetText( eTEXT.ADVICE , m_iAdviceNo );
 
 		}
 
