@@ -643,6 +643,9 @@ namespace Ord.Common.Enum
         QUEST_BUY_TITLE,
         QUEST_BUY_TEXT_1,
         QUEST_BUY_TEXT_2,
+
+        OPEN_GACHA_FORTUNE,
+        REQUIRE_GACHA_TICKET,
         MAX
     }
 }

@@ -150,7 +150,7 @@ namespace Ord.Client.Menu
                 {
                     // A single result gets the single-draw title, more than one the multi-draw
                     // title.
-                    eCOMMON_WINDOW resultTitle = unitIDAry.Length == 1 ? eCOMMON_WINDOW.SINGLE_GACHA_RESULT_TEXT : eCOMMON_WINDOW.MULTI_GACHA_RESULT_TEXT;
+                    eCOMMON_WINDOW resultTitle = unitIDAry.Length == 1 ? eCOMMON_WINDOW.GACHA_RESULT : eCOMMON_WINDOW.UNIT_GACHA_10;
                     string resultTitleText = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, (int)resultTitle);
                     data = new CUIPurchaseGachaResult.ArgData(unitName, unitListID, rare, _nameAry, _descAry, _isGetAry, resultTitleText);
                 });
@@ -374,16 +374,16 @@ namespace Ord.Client.Menu
             switch (err_res)
             {
                 case CWebAPIAccess.ePURCHASERESULT.NOT_ENOUGH_MONEY:		//  資源不足
-                    error_text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, (int)eCOMMON_WINDOW.STORE_NOT_ENOUGH_MONEY);
+                    error_text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, (int)eCOMMON_WINDOW.SHORT_OF_GP);
                     break;
                 case CWebAPIAccess.ePURCHASERESULT.APIERROR:				//  API問題
                 case CWebAPIAccess.ePURCHASERESULT.OVER_LIMIT:				//  リミット超えてる
                 case CWebAPIAccess.ePURCHASERESULT.NOT_REATRIEVED:			//  該当商品見つからない
                 case CWebAPIAccess.ePURCHASERESULT.MISSMATCH:               //  価格整合性エラー
-                    error_text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, (int)eCOMMON_WINDOW.STORE_PURCHASE_ERROR);
+                    error_text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, (int)eCOMMON_WINDOW.PURCHASE_ERROR);
                     break;
                 default:
-                    error_text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, (int)eCOMMON_WINDOW.STORE_PURCHASE_ERROR);
+                    error_text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, (int)eCOMMON_WINDOW.PURCHASE_ERROR);
                     break;
             }
             return error_text;

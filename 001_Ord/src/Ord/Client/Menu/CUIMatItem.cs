@@ -106,8 +106,8 @@ namespace Ord.Client.Menu
             }
             else if (eRewordCat == eREWARD_CATEGORY.count)
             {
-                name = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, (int)eCOMMON_WINDOW.GUILD_ARC_NAME);
-                text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, (int)eCOMMON_WINDOW.GUILD_ARC_DESC);
+                name = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, (int)eCOMMON_WINDOW.ARC_BELLY_NAME);
+                text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, (int)eCOMMON_WINDOW.ARC_BELLY_INFO);
             }
             ret(name, text);
         }

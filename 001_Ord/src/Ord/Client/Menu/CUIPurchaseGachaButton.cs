@@ -94,11 +94,11 @@ namespace Ord.Client.Menu
                     // multi-draw format, e.g. 10 fills {0}.
                     if (_stack == CPurchaseItemStorePackUtil.SingleGachaNum)
                     {
-                        text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, (int)eCOMMON_WINDOW.GACHA);
+                        text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, (int)eCOMMON_WINDOW.GACHA_1);
                     }
                     else
                     {
-                        text = string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, (int)eCOMMON_WINDOW.MULTI_GACHA), _stack);
+                        text = string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, (int)eCOMMON_WINDOW.GACHA_10), _stack);
                     }
                     break;
                 case ButtonType.Free:

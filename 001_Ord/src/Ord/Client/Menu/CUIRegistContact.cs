@@ -128,9 +128,9 @@ namespace Ord.Client.Menu
 			{
 				this.ClearInput();
 			}
-			eCOMMON_WINDOW messageId = (!isSuccess) ? eCOMMON_WINDOW.CONTACT_FAILURE : eCOMMON_WINDOW.CONTACT_SUCCESS;
+			eCOMMON_WINDOW messageId = (!isSuccess) ? eCOMMON_WINDOW.FAIL_SEND_FORM : eCOMMON_WINDOW.SUCCESS_SEND_FORM;
 			string text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, (int)messageId);
-			eCOMMON_WINDOW buttonTextId = (!isSuccess) ? eCOMMON_WINDOW.ERROR_STARTUP_CONFIRM_BTN : eCOMMON_WINDOW.CONTACT_SUCCESS_CONFIRM_BTN;
+			eCOMMON_WINDOW buttonTextId = (!isSuccess) ? eCOMMON_WINDOW.OK : eCOMMON_WINDOW.OK;
 			string okButtonString = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, (int)buttonTextId);
 			CUIYesNoOkWindow.Instance.OpenOk(text, delegate(bool isYes)
 			{
