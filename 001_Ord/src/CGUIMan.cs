@@ -234,9 +234,9 @@ public class CGUIMan : CFixBehaviour
 				// 状態異常表示
 				for (int i = 2; i < 29; i++)
 				{
-					if (i == (int)eCONDITION_ICON.ANTIEFFECT_DAMAGE)
+					if (i == (int)eCONDITION_ICON.DAMAGE_OVER_TIME_ICON_CONDITION)
 					{
-						if (m_pUnit.m_cSkillTotal.GetConditionFactor(eCONDITION_ICON.ANTIEFFECT_SUICIDE) > 0)
+						if (m_pUnit.m_cSkillTotal.GetConditionFactor(eCONDITION_ICON.SEAL_NORMAL_ATTACK) > 0)
 						{
 							// 自爆アクションの時は表示しない
 							continue;

@@ -107,7 +107,7 @@ public class CRenderTestUnitStoneProcess : MonoBehaviour
 		public int ATK = 100;
 		public int Lv = 1;
 
-		public eCONDITION_ICON StatusIcon = eCONDITION_ICON.abnormal_confusion;
+		public eCONDITION_ICON StatusIcon = eCONDITION_ICON.CROWD_CONTROL_ICON_CONDITION;
 
 		public eUNIT_TYPE UnitType = eUNIT_TYPE.SHOOTING;
 		public eRARITY Rarity = eRARITY.MONSTER;

@@ -100,7 +100,7 @@ namespace Ord.Common.Enum
         /// HP_HEAL is 23 (first of the effect-only group). Inserting into the first group moves
         /// every effect-only value as well.
         /// </summary>
-        D = 1,
+        CURE_POST_STUN = 1,
         // １ターン持続
         /// <summary>?UP[1Tの攻撃力設定]</summary>
         ATK_UP,

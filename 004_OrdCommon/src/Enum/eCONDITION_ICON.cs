@@ -2,7 +2,7 @@ namespace Ord.Common.Enum
 {
     public enum eCONDITION_ICON
     {
-        D = 1,
+        NONE = 1,
         BUFF_ICON_CONDITION,
         DEBUFF_ICON_CONDITION,
         DAMAGE_OVER_TIME_ICON_CONDITION,
@@ -30,6 +30,31 @@ namespace Ord.Common.Enum
         FIRE,
         N_ATK_BUFF,
         NATK_DEBUFF,
+
+        // Conditions without an icon: the icon loops stop before 29.
+        UP_CRITICAL,
+        DOWN_CRITICAL,
+        UP_AVOID,
+        DOWN_AVOID,
+        KNOCKBACK,
+        EXP,
+        GOLD,
+        ITEMDROP,
+        BARRIER,
+        NOPAIN,
+        ENTERAIR,
+        HERO_OTHER,
+        LIFE_HURT,
+        LIFE_HURT2,
+        MIND_HURT,
+        TIME_DOWN,
+        ATTACK_DRAIN,
+        DEFFENCE_DRAIN,
+        SPEED_DRAIN,
+        REFLECT,
+        DEADLY_WOUND,
+        BUFF_DRAIN,
+        DEBUFF_IMMUNE,
         MAX
     }
 }

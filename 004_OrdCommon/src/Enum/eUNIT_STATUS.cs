@@ -2,7 +2,7 @@ namespace Ord.Common.Enum
 {
 	public enum eUNIT_STATUS
 	{
-		D = 1,
+		FIRST_STAB = 1,
 		HP,
 		ATTACK_POWER,
 		DEFENCE_POWER,
@@ -29,6 +29,7 @@ namespace Ord.Common.Enum
 		SKILL_AFFECT_TIME,
 		SKILL_SKILL_AMOR_PENETRATION,
 		SKILL_REFLECTION,
-		MAX
+		MAX_HP,
+		NUM
 	}
 }

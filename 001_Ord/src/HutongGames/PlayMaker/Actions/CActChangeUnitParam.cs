@@ -86,7 +86,7 @@ namespace HutongGames.PlayMaker.Actions
 				eStatus = Ord.Common.Enum.eUNIT_STATUS_B.CAPTURE_ABILITY;
 				break;
 			case eUNITPARAM.SKILL_RESIST:
-				eStatus = Ord.Common.Enum.eUNIT_STATUS_B.SKILL_RESIST;
+				eStatus = Ord.Common.Enum.eUNIT_STATUS_B.SKILL_DAMAGE_RESIST;
 				break;
 			}
 

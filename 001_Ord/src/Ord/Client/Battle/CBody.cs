@@ -155,13 +155,13 @@ namespace Ord.Client.Battle
 				// magnitude alone is passed on, so -5 becomes 5 with CLAMP_NEGATIVE.
 				if ( fValue >= 0 )
 				{
-					bfFactorStatus |= eUNIT_STATUS_B.CLAMP_POSITIVE;
-					bfFactorStatus &= ~eUNIT_STATUS_B.CLAMP_NEGATIVE;
+					bfFactorStatus |= eUNIT_STATUS_B.POSITIVE;
+					bfFactorStatus &= ~eUNIT_STATUS_B.NEGATIVE;
 				}
 				else
 				{
-					bfFactorStatus &= ~eUNIT_STATUS_B.CLAMP_POSITIVE;
-					bfFactorStatus |= eUNIT_STATUS_B.CLAMP_NEGATIVE;
+					bfFactorStatus &= ~eUNIT_STATUS_B.POSITIVE;
+					bfFactorStatus |= eUNIT_STATUS_B.NEGATIVE;
 				}
 			}
 
@@ -212,7 +212,7 @@ namespace Ord.Client.Battle
 			if ( false == IsSkillValueUseRaw( iFactorIdx ) )
 			{
 				// The HPCOEF factor is added only when the skill value is not used raw.
-				f += m_cSkillTotal.GetStatusFactor( eUNIT_STATUS.HPCOEF );
+				f += m_cSkillTotal.GetStatusFactor( eUNIT_STATUS.MAX_HP );
 			}
 
 			return f;
@@ -221,13 +221,13 @@ namespace Ord.Client.Battle
 		/* スキルの値を取得 */
 		public override double GetSkillRangePlus()
 		{
-			return base.GetSkillRangePlus() + m_cSkillTotal.GetStatusFactor( eUNIT_STATUS.RANGE );
+			return base.GetSkillRangePlus() + m_cSkillTotal.GetStatusFactor( eUNIT_STATUS.SKILL_RANGE );
 		}
 
 		/* 通常防御力 */
 		public virtual double GetNormalDefence()
 		{
-			return m_cSkillTotal.GetStatusFactor( eUNIT_STATUS.DEFENCE_NORMAL );
+			return m_cSkillTotal.GetStatusFactor( eUNIT_STATUS.DEFENCE_POWER );
 		}
 
 		/* ガード貫通力率 */

@@ -372,7 +372,7 @@ namespace Ord.Client.Battle
                     // Factors flagged HP_CREATURE_OFF skip the defence reduction. All others lose
                     // the target's flat normal defence, clamped at zero. For example, 30 minus
                     // defence 45 gives 0.
-                    if ((bfStatus & eUNIT_STATUS_B.HP_CREATURE_OFF) == 0)
+                    if ((bfStatus & eUNIT_STATUS_B.SKILL_AMOR_PENETRATION) == 0)
                     {   // 直接HP以外は防御値差し引き
                         fVal -= cUnitTarget.GetNormalDefence();      // ここでStatus補正しない
                         if (fVal < 0) fVal = 0;

@@ -79,7 +79,7 @@ namespace Ord.Client.Battle
                     m_fInitialMana += m_pcPotencial[i].GetCategoryValue(
                         ePOTENCIAL_CATEGORY.INITIAL_MANA);
 
-                    for (int j = (int)eUNIT_STATUS.ANGER; j < (int)eUNIT_STATUS.NUM; j++)
+                    for (int j = (int)eUNIT_STATUS.FIRST_STAB; j < (int)eUNIT_STATUS.NUM; j++)
                     {
                         m_pfAddStat[j] += m_pcPotencial[i].GetCategoryChange(
                             ePOTENCIAL_CATEGORY.STATUS, (eUNIT_STATUS)j);

@@ -1788,7 +1788,7 @@ namespace Ord.Client.Battle
 
 			int iSealed = 0;
 			for (int i=0; i<m_pUnits.Length; i++) {
-				if (m_pUnits[i].IsStatusSealed(eUNIT_STATUS.STANBY)) {
+				if (m_pUnits[i].IsStatusSealed(eUNIT_STATUS.MOVE_SPEED)) {
 					iSealed++;
 				}
 			}
@@ -1823,7 +1823,7 @@ namespace Ord.Client.Battle
 		public bool CanNormalAttackUnits ()
 		{
 			for (int i=0; i<m_pUnits.Length; i++) {
-				if (m_pUnits[i].IsFighting() && !m_pUnits[i].IsStatusSealed(eUNIT_STATUS.ATTACK)) {
+				if (m_pUnits[i].IsFighting() && !m_pUnits[i].IsStatusSealed(eUNIT_STATUS.ATTACK_POWER)) {
 					return true;
 				}
 			}
@@ -3373,7 +3373,7 @@ namespace Ord.Client.Battle
 			double dOfsTotal = 0;
 			int iUnits = 0;
 			for (int i=0; i<m_pUnits.Length; i++) {
-				if (m_pUnits[i].IsStatusSealed(eUNIT_STATUS.STANBY)) {
+				if (m_pUnits[i].IsStatusSealed(eUNIT_STATUS.MOVE_SPEED)) {
 					// A single unit in standby holds the whole party still.
 					return 0;																			// スタンバイ状態の時は移動不可能
 				}

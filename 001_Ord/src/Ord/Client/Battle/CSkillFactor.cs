@@ -134,12 +134,12 @@ namespace Ord.Client.Battle					// 名前空間宣言.
 				switch (m_eContidionIcon)
 				{
 					// 状態異常ステータス（封印、毒、ダメージ系は除く）
-					case eCONDITION_ICON.ATTACK:
-					case eCONDITION_ICON.GUARD:
-					case eCONDITION_ICON.RUN:
-					case eCONDITION_ICON.CRITICAL:
+					case eCONDITION_ICON.N_ATK_BUFF:
+					case eCONDITION_ICON.N_DEF_BUFF:
+					case eCONDITION_ICON.MS_BUFF:
+					case eCONDITION_ICON.UP_CRITICAL:
 					case eCONDITION_ICON.KNOCKBACK:
-					case eCONDITION_ICON.RESIST:
+					case eCONDITION_ICON.S_DEF_BUFF:
 					case eCONDITION_ICON.EXP:
 					case eCONDITION_ICON.GOLD:
 					case eCONDITION_ICON.ITEMDROP:
@@ -182,7 +182,7 @@ namespace Ord.Client.Battle					// 名前空間宣言.
 		{
 			// Status numbers start at 1, so status n checks bit n-1 together with the coercive
 			// flag, and both must be set.
-			eUNIT_STATUS_B val = (eUNIT_STATUS_B)((1 << ((byte)eStat - 1)) | (int)eUNIT_STATUS_B.STATUS_EFFECT_COERCIVE);
+			eUNIT_STATUS_B val = (eUNIT_STATUS_B)((1 << ((byte)eStat - 1)) | (int)eUNIT_STATUS_B.SEAL);
 			if ((m_bfChangeStatus & val) == val)
 			{
 				return true;

@@ -17,27 +17,27 @@ public class CSkillStick {
 
   // bfIsHPDamage
   public static eUNIT_STATUS_B s_bfIsHPDamage =
-    eUNIT_STATUS_B.HP | eUNIT_STATUS_B.MINUS;
+    eUNIT_STATUS_B.HP | eUNIT_STATUS_B.NEGATIVE;
 
   // bfIsHPRecover
   public static eUNIT_STATUS_B s_bfIsHPRecover =
-    eUNIT_STATUS_B.HP | eUNIT_STATUS_B.PLUS;
+    eUNIT_STATUS_B.HP | eUNIT_STATUS_B.POSITIVE;
 
   // bfIsCoolTimerRecover
   public static eUNIT_STATUS_B s_bfIsHPSkillCD =
-    eUNIT_STATUS_B.SKILL | eUNIT_STATUS_B.PLUS;
+    eUNIT_STATUS_B.SKILL_EFFECT_TIME | eUNIT_STATUS_B.POSITIVE;
 
   // bfIsStun
   public static eUNIT_STATUS_B s_bfIsStun =
-    eUNIT_STATUS_B.STAT | eUNIT_STATUS_B.SPEED | eUNIT_STATUS_B.ATK;
+    eUNIT_STATUS_B.SEAL | eUNIT_STATUS_B.MOVE_SPEED | eUNIT_STATUS_B.ATTACK_POWER;
 
   // bfIsClearBuff
   public static eUNIT_STATUS_B s_bfIsClearBuff =
-    eUNIT_STATUS_B.BUFF | eUNIT_STATUS_B.MINUS;
+    eUNIT_STATUS_B.CLEAR_CONDITION | eUNIT_STATUS_B.NEGATIVE;
 
   // bfIsClearDeBuff
   public static eUNIT_STATUS_B s_bfIsClearDeBuff =
-    eUNIT_STATUS_B.BUFF | eUNIT_STATUS_B.PLUS;
+    eUNIT_STATUS_B.CLEAR_CONDITION | eUNIT_STATUS_B.POSITIVE;
 
 
   ///////////////////////////////////////////////////////////// class Field //
@@ -45,39 +45,39 @@ public class CSkillStick {
   public static Dictionary<eUNIT_STATUS_B, eB_LOG_TEXT> s_dtBattleLogSkill =
       new Dictionary<eUNIT_STATUS_B, eB_LOG_TEXT>() {
     // 減少.
-    {eUNIT_STATUS_B.HP | eUNIT_STATUS_B.MINUS           ,eB_LOG_TEXT.HP_DAMAGE},
-    {eUNIT_STATUS_B.ATK | eUNIT_STATUS_B.MINUS          ,eB_LOG_TEXT.ATK_DOWN},
-    {eUNIT_STATUS_B.DEF | eUNIT_STATUS_B.MINUS          ,eB_LOG_TEXT.DEF_DOWN},
-    {eUNIT_STATUS_B.PHY_DAMAGE | eUNIT_STATUS_B.MINUS   ,eB_LOG_TEXT.PHY_DAMAGE_DOWN},
-    {eUNIT_STATUS_B.REGENE | eUNIT_STATUS_B.MINUS       ,eB_LOG_TEXT.REGENE_DOWN},
-    {eUNIT_STATUS_B.MAGIC_DAMAGE | eUNIT_STATUS_B.MINUS ,eB_LOG_TEXT.MAGIC_DAMAGE_DOWN},
-    {eUNIT_STATUS_B.RESIST | eUNIT_STATUS_B.MINUS       ,eB_LOG_TEXT.RESIST_DOWN},
-    {eUNIT_STATUS_B.SKILL | eUNIT_STATUS_B.MINUS        ,eB_LOG_TEXT.SKILL_DOWN},
-    {eUNIT_STATUS_B.MAX_HP | eUNIT_STATUS_B.MINUS       ,eB_LOG_TEXT.MAX_HP_DOWN},
-    {eUNIT_STATUS_B.SPEED | eUNIT_STATUS_B.MINUS        ,eB_LOG_TEXT.SPEED_DOWN},
-    {eUNIT_STATUS_B.CRITICAL | eUNIT_STATUS_B.MINUS     ,eB_LOG_TEXT.CRITICAL_DOWN},
-    {eUNIT_STATUS_B.AVOID | eUNIT_STATUS_B.MINUS        ,eB_LOG_TEXT.AVOID_DOWN},
-    {eUNIT_STATUS_B.BUFF | eUNIT_STATUS_B.MINUS         ,eB_LOG_TEXT.CLEAR_BUFF},
+    {eUNIT_STATUS_B.HP | eUNIT_STATUS_B.NEGATIVE           ,eB_LOG_TEXT.POISON},
+    {eUNIT_STATUS_B.ATTACK_POWER | eUNIT_STATUS_B.NEGATIVE          ,eB_LOG_TEXT.ATK_DOWN},
+    {eUNIT_STATUS_B.DEFENCE_POWER | eUNIT_STATUS_B.NEGATIVE          ,eB_LOG_TEXT.DEF_DOWN},
+    {eUNIT_STATUS_B.PHY_DAMAGE | eUNIT_STATUS_B.NEGATIVE   ,eB_LOG_TEXT.ATK_DOWN},
+    {eUNIT_STATUS_B.REGENE | eUNIT_STATUS_B.NEGATIVE       ,eB_LOG_TEXT.POISON},
+    {eUNIT_STATUS_B.SKILL_POWER | eUNIT_STATUS_B.NEGATIVE ,eB_LOG_TEXT.S_ATK_DOWN},
+    {eUNIT_STATUS_B.SKILL_DAMAGE_RESIST | eUNIT_STATUS_B.NEGATIVE       ,eB_LOG_TEXT.S_DEF_DOWN},
+    {eUNIT_STATUS_B.SKILL_EFFECT_TIME | eUNIT_STATUS_B.NEGATIVE        ,eB_LOG_TEXT.S_EF_TIME_DOWN},
+    {eUNIT_STATUS_B.MAX_HP | eUNIT_STATUS_B.NEGATIVE       ,eB_LOG_TEXT.CAP_DOWN},
+    {eUNIT_STATUS_B.MOVE_SPEED | eUNIT_STATUS_B.NEGATIVE        ,eB_LOG_TEXT.MS_DOWN},
+    {eUNIT_STATUS_B.CRITICAL | eUNIT_STATUS_B.NEGATIVE     ,eB_LOG_TEXT.ATK_DOWN},
+    {eUNIT_STATUS_B.AVOID_NORMAL_ATTACK | eUNIT_STATUS_B.NEGATIVE        ,eB_LOG_TEXT.ATK_AVO},
+    {eUNIT_STATUS_B.CLEAR_CONDITION | eUNIT_STATUS_B.NEGATIVE         ,eB_LOG_TEXT.BUFF_CLEAR},
     // 増加.
-    {eUNIT_STATUS_B.HP | eUNIT_STATUS_B.PLUS            ,eB_LOG_TEXT.HP_HEAL},
-    {eUNIT_STATUS_B.ATK | eUNIT_STATUS_B.PLUS           ,eB_LOG_TEXT.ATK_UP},
-    {eUNIT_STATUS_B.DEF | eUNIT_STATUS_B.PLUS           ,eB_LOG_TEXT.DEF_UP},
-    {eUNIT_STATUS_B.SPEED | eUNIT_STATUS_B.PLUS         ,eB_LOG_TEXT.SPEED_UP},
-    {eUNIT_STATUS_B.CRITICAL | eUNIT_STATUS_B.PLUS      ,eB_LOG_TEXT.CRITICAL_UP},
-    {eUNIT_STATUS_B.AVOID | eUNIT_STATUS_B.PLUS         ,eB_LOG_TEXT.AVOID_UP},
-    {eUNIT_STATUS_B.MAGIC_DEF | eUNIT_STATUS_B.PLUS     ,eB_LOG_TEXT.MAGIC_DEF_UP},
-    {eUNIT_STATUS_B.MAX_SKILL | eUNIT_STATUS_B.PLUS     ,eB_LOG_TEXT.MAX_SKILL_UP},
-    {eUNIT_STATUS_B.REGENE | eUNIT_STATUS_B.PLUS        ,eB_LOG_TEXT.REGENE_UP},
-    {eUNIT_STATUS_B.PHY_DAMAGE | eUNIT_STATUS_B.PLUS    ,eB_LOG_TEXT.PHY_DAMAGE_UP},
-    {eUNIT_STATUS_B.MAX_HP | eUNIT_STATUS_B.PLUS        ,eB_LOG_TEXT.MAX_HP_UP},
-    {eUNIT_STATUS_B.RESIST | eUNIT_STATUS_B.PLUS        ,eB_LOG_TEXT.RESIST_UP},
-    {eUNIT_STATUS_B.MAGIC_DAMAGE | eUNIT_STATUS_B.PLUS  ,eB_LOG_TEXT.MAGIC_DAMAGE_UP},
-    {eUNIT_STATUS_B.SKILL | eUNIT_STATUS_B.PLUS         ,eB_LOG_TEXT.SKILL_UP},
-    {eUNIT_STATUS_B.BUFF | eUNIT_STATUS_B.PLUS          ,eB_LOG_TEXT.CLEAR_DEBUFF},
+    {eUNIT_STATUS_B.HP | eUNIT_STATUS_B.POSITIVE            ,eB_LOG_TEXT.HP_HEAL},
+    {eUNIT_STATUS_B.ATTACK_POWER | eUNIT_STATUS_B.POSITIVE           ,eB_LOG_TEXT.ATK_UP},
+    {eUNIT_STATUS_B.DEFENCE_POWER | eUNIT_STATUS_B.POSITIVE           ,eB_LOG_TEXT.DEF_UP},
+    {eUNIT_STATUS_B.MOVE_SPEED | eUNIT_STATUS_B.POSITIVE         ,eB_LOG_TEXT.MS_UP},
+    {eUNIT_STATUS_B.CRITICAL | eUNIT_STATUS_B.POSITIVE      ,eB_LOG_TEXT.ATK_UP},
+    {eUNIT_STATUS_B.AVOID_NORMAL_ATTACK | eUNIT_STATUS_B.POSITIVE         ,eB_LOG_TEXT.ATK_AVO},
+    {eUNIT_STATUS_B.AVOID_SKILL_ATTACK | eUNIT_STATUS_B.POSITIVE     ,eB_LOG_TEXT.S_ATK_AVO},
+    {eUNIT_STATUS_B.SKILL_CHARGE_SPEED | eUNIT_STATUS_B.POSITIVE     ,eB_LOG_TEXT.S_CH_SP_UP},
+    {eUNIT_STATUS_B.REGENE | eUNIT_STATUS_B.POSITIVE        ,eB_LOG_TEXT.HP_HEAL},
+    {eUNIT_STATUS_B.PHY_DAMAGE | eUNIT_STATUS_B.POSITIVE    ,eB_LOG_TEXT.ATK_UP},
+    {eUNIT_STATUS_B.MAX_HP | eUNIT_STATUS_B.POSITIVE        ,eB_LOG_TEXT.CAP_UP},
+    {eUNIT_STATUS_B.SKILL_DAMAGE_RESIST | eUNIT_STATUS_B.POSITIVE        ,eB_LOG_TEXT.S_DEF_UP},
+    {eUNIT_STATUS_B.SKILL_POWER | eUNIT_STATUS_B.POSITIVE  ,eB_LOG_TEXT.S_ATK_UP},
+    {eUNIT_STATUS_B.SKILL_EFFECT_TIME | eUNIT_STATUS_B.POSITIVE         ,eB_LOG_TEXT.S_EF_TIME_UP},
+    {eUNIT_STATUS_B.CLEAR_CONDITION | eUNIT_STATUS_B.POSITIVE          ,eB_LOG_TEXT.CLEAN},
     //State.
-    {eUNIT_STATUS_B.STAT | eUNIT_STATUS_B.SPEED | eUNIT_STATUS_B.ATK ,eB_LOG_TEXT.STUN},
-    {eUNIT_STATUS_B.STAT | eUNIT_STATUS_B.SPEED         ,eB_LOG_TEXT.BIND},
-    {eUNIT_STATUS_B.STAT | eUNIT_STATUS_B.ATK           ,eB_LOG_TEXT.SEAL},
+    {eUNIT_STATUS_B.SEAL | eUNIT_STATUS_B.MOVE_SPEED | eUNIT_STATUS_B.ATTACK_POWER ,eB_LOG_TEXT.STUN},
+    {eUNIT_STATUS_B.SEAL | eUNIT_STATUS_B.MOVE_SPEED         ,eB_LOG_TEXT.MS_DOWN},
+    {eUNIT_STATUS_B.SEAL | eUNIT_STATUS_B.ATTACK_POWER           ,eB_LOG_TEXT.ATK_SEAL},
   };
   /////////////////////////////////////////////////////////// class Method //
 
@@ -86,37 +86,37 @@ public class CSkillStick {
     // State flags are checked first, so a stun mask that also carries ATK maps to STUN rather than
     // to an attack icon. SPEED wins over ATK, matching stun (STAT|SPEED|ATK) and bind (STAT|SPEED)
     // both giving STUN.
-    if ((bfStatusFactor & eUNIT_STATUS_B.STAT) != 0)
+    if ((bfStatusFactor & eUNIT_STATUS_B.SEAL) != 0)
     { // 状態異常.
-      if ((bfStatusFactor & eUNIT_STATUS_B.SPEED) != 0)
+      if ((bfStatusFactor & eUNIT_STATUS_B.MOVE_SPEED) != 0)
       {
-        return eCONDITION_ICON.STUN;
+        return eCONDITION_ICON.CROWD_CONTROL_ICON_CONDITION;
       }
-      else if ((bfStatusFactor & eUNIT_STATUS_B.ATK) != 0)
+      else if ((bfStatusFactor & eUNIT_STATUS_B.ATTACK_POWER) != 0)
       {
-        return eCONDITION_ICON.SEAL;
+        return eCONDITION_ICON.SEAL_NORMAL_ATTACK;
       }
     }
 
     // Branch order matters here: a mask matching several stat bits gets the icon of the first one
     // tested. Anything with PLUS that matches no listed bit falls back to the generic BUFF icon.
-    if ((bfStatusFactor & eUNIT_STATUS_B.PLUS) != 0)
+    if ((bfStatusFactor & eUNIT_STATUS_B.POSITIVE) != 0)
     {
       if ((bfStatusFactor & eUNIT_STATUS_B.HP) != 0)
       {
-        return eCONDITION_ICON.REGENE;
+        return eCONDITION_ICON.HP_REGE;
       }
-      else if ((bfStatusFactor & eUNIT_STATUS_B.ATK) != 0)
+      else if ((bfStatusFactor & eUNIT_STATUS_B.ATTACK_POWER) != 0)
       {
-        return eCONDITION_ICON.UP_ATK;
+        return eCONDITION_ICON.N_ATK_BUFF;
       }
-      else if ((bfStatusFactor & eUNIT_STATUS_B.DEF) != 0)
+      else if ((bfStatusFactor & eUNIT_STATUS_B.DEFENCE_POWER) != 0)
       {
-        return eCONDITION_ICON.UP_DEF;
+        return eCONDITION_ICON.N_DEF_BUFF;
       }
-      else if ((bfStatusFactor & eUNIT_STATUS_B.SPEED) != 0)
+      else if ((bfStatusFactor & eUNIT_STATUS_B.MOVE_SPEED) != 0)
       {
-        return eCONDITION_ICON.UP_SPEED;
+        return eCONDITION_ICON.MS_BUFF;
       }
 
       else if ((bfStatusFactor & eUNIT_STATUS_B.CRITICAL) != 0)
@@ -124,72 +124,72 @@ public class CSkillStick {
         return eCONDITION_ICON.UP_CRITICAL;
       }
 
-      else if ((bfStatusFactor & eUNIT_STATUS_B.AVOID) != 0)
+      else if ((bfStatusFactor & eUNIT_STATUS_B.AVOID_NORMAL_ATTACK) != 0)
       {
         return eCONDITION_ICON.UP_AVOID;
       }
-      else if ((bfStatusFactor & eUNIT_STATUS_B.BUFF) != 0)
+      else if ((bfStatusFactor & eUNIT_STATUS_B.CLEAR_CONDITION) != 0)
       {
-        return eCONDITION_ICON.CLEAR_DEBUFF;
+        return eCONDITION_ICON.DEBUFF_CLEAN;
       }
       else if ((bfStatusFactor & eUNIT_STATUS_B.PHY_DAMAGE) != 0)
       {
-        return eCONDITION_ICON.UP_DAMAGE;
+        return eCONDITION_ICON.S_EF_BUFF;
       }
 
       else if ((bfStatusFactor & eUNIT_STATUS_B.MAX_HP) != 0)
       {
-        return eCONDITION_ICON.UP_MAX;
+        return eCONDITION_ICON.S_GAGUE_BUFF;
       }
-      else if ((bfStatusFactor & eUNIT_STATUS_B.MAGIC_DAMAGE) != 0)
+      else if ((bfStatusFactor & eUNIT_STATUS_B.SKILL_POWER) != 0)
       {
-        return eCONDITION_ICON.UP_DAMAGE;
+        return eCONDITION_ICON.S_EF_BUFF;
       }
-      else if ((bfStatusFactor & eUNIT_STATUS_B.MAGIC_DEF) != 0)
+      else if ((bfStatusFactor & eUNIT_STATUS_B.AVOID_SKILL_ATTACK) != 0)
       {
-        return eCONDITION_ICON.UP_DEF;
+        return eCONDITION_ICON.N_DEF_BUFF;
       }
-      else if ((bfStatusFactor & eUNIT_STATUS_B.MAX_SKILL) != 0)
+      else if ((bfStatusFactor & eUNIT_STATUS_B.SKILL_CHARGE_SPEED) != 0)
       {
-        return eCONDITION_ICON.UP_MAX;
+        return eCONDITION_ICON.S_GAGUE_BUFF;
       }
-      return eCONDITION_ICON.BUFF;
+      return eCONDITION_ICON.BUFF_ICON_CONDITION;
     }
     else if ((bfStatusFactor & eUNIT_STATUS_B.HP) != 0)
     {
-      return eCONDITION_ICON.POISON;
+      return eCONDITION_ICON.DAMAGE_OVER_TIME_ICON_CONDITION;
     }
-    else if ((bfStatusFactor & eUNIT_STATUS_B.ATK) != 0)
+    else if ((bfStatusFactor & eUNIT_STATUS_B.ATTACK_POWER) != 0)
     {
-      return eCONDITION_ICON.DOWN_ATK;
+      return eCONDITION_ICON.NATK_DEBUFF;
     }
-    else if ((bfStatusFactor & eUNIT_STATUS_B.DEF) != 0)
+    else if ((bfStatusFactor & eUNIT_STATUS_B.DEFENCE_POWER) != 0)
     {
-      return eCONDITION_ICON.DOWN_DEF;
+      return eCONDITION_ICON.N_DEF_DEBUFF;
     }
-    else if ((bfStatusFactor & eUNIT_STATUS_B.SPEED) != 0)
+    else if ((bfStatusFactor & eUNIT_STATUS_B.MOVE_SPEED) != 0)
     {
-      return eCONDITION_ICON.DOWN_SPEED;
+      return eCONDITION_ICON.MS_DEBUFF;
     }
     else if ((bfStatusFactor & eUNIT_STATUS_B.CRITICAL) != 0)
     {
       return eCONDITION_ICON.DOWN_CRITICAL;
     }
-    else if ((bfStatusFactor & eUNIT_STATUS_B.AVOID) != 0)
+    else if ((bfStatusFactor & eUNIT_STATUS_B.AVOID_NORMAL_ATTACK) != 0)
     {
       return eCONDITION_ICON.DOWN_AVOID;
     }
     else if ((bfStatusFactor & eUNIT_STATUS_B.PHY_DAMAGE) != 0)
     {
-      return eCONDITION_ICON.DOWN_DAMAGE;
+      return eCONDITION_ICON.S_EF_DEBUFF;
     }
-    else if ((bfStatusFactor & eUNIT_STATUS_B.MAGIC_DAMAGE) != 0)
+    else if ((bfStatusFactor & eUNIT_STATUS_B.SKILL_POWER) != 0)
     {
-      return eCONDITION_ICON.DOWN_DAMAGE;
+      return eCONDITION_ICON.S_EF_DEBUFF;
     }
-    else if ((bfStatusFactor & eUNIT_STATUS_B.BUFF) != 0)
+    else if ((bfStatusFactor & eUNIT_STATUS_B.CLEAR_CONDITION) != 0)
     {
-      return eCONDITION_ICON.CLEAR_BUFF;
+      return eCONDITION_ICON.BUFF_CLEAN;
     }
     return eCONDITION_ICON.NONE;
   }
@@ -203,7 +203,7 @@ public class CSkillStick {
     if ((bfStatusFactor & eUNIT_STATUS_B.HP) != 0)
     {
       // Any HP mask without PLUS counts as damage, MINUS is not required.
-      if ((bfStatusFactor & eUNIT_STATUS_B.PLUS) != 0)
+      if ((bfStatusFactor & eUNIT_STATUS_B.POSITIVE) != 0)
       {
         return eSKILLCATEGORY.HPRECOVER;
       }
@@ -216,21 +216,21 @@ public class CSkillStick {
     // STAT on its own matches none of these bits and so is UNKNOWN; a state effect is a debuff
     // only when combined with a stat such as SPEED or ATK.
     if ((bfStatusFactor & (
-        eUNIT_STATUS_B.ATK |
-        eUNIT_STATUS_B.DEF |
-        eUNIT_STATUS_B.SPEED |
+        eUNIT_STATUS_B.ATTACK_POWER |
+        eUNIT_STATUS_B.DEFENCE_POWER |
+        eUNIT_STATUS_B.MOVE_SPEED |
         eUNIT_STATUS_B.CRITICAL |
-        eUNIT_STATUS_B.AVOID |
-        eUNIT_STATUS_B.SKILL |
+        eUNIT_STATUS_B.AVOID_NORMAL_ATTACK |
+        eUNIT_STATUS_B.SKILL_EFFECT_TIME |
         eUNIT_STATUS_B.PHY_DAMAGE |
-        eUNIT_STATUS_B.MAX_SKILL |
-        eUNIT_STATUS_B.MAGIC_DEF |
-        eUNIT_STATUS_B.RESIST |
-        eUNIT_STATUS_B.MAGIC_DAMAGE |
+        eUNIT_STATUS_B.SKILL_CHARGE_SPEED |
+        eUNIT_STATUS_B.AVOID_SKILL_ATTACK |
+        eUNIT_STATUS_B.SKILL_DAMAGE_RESIST |
+        eUNIT_STATUS_B.SKILL_POWER |
         eUNIT_STATUS_B.MAX_HP)) != 0)
     {
       // A state effect counts as a debuff even without MINUS.
-      if(((bfStatusFactor & eUNIT_STATUS_B.MINUS) != 0) || ((bfStatusFactor & eUNIT_STATUS_B.STAT) != 0))
+      if(((bfStatusFactor & eUNIT_STATUS_B.NEGATIVE) != 0) || ((bfStatusFactor & eUNIT_STATUS_B.SEAL) != 0))
       {
         return eSKILLCATEGORY.DEBUFF;
       }
@@ -408,14 +408,14 @@ public class CSkillStick {
       bResult = true;
     }
 
-    if (cTarget.HaveStatusSealedResist(eUNIT_STATUS.ATK)
-      && IsSealStatus(eUNIT_STATUS.ATK))
+    if (cTarget.HaveStatusSealedResist(eUNIT_STATUS.ATTACK_POWER)
+      && IsSealStatus(eUNIT_STATUS.ATTACK_POWER))
     {
       bResult = true;
     }
 
-    if (cTarget.HaveStatusSealedResist(eUNIT_STATUS.SPEED)
-      && IsSealStatus(eUNIT_STATUS.SPEED))
+    if (cTarget.HaveStatusSealedResist(eUNIT_STATUS.MOVE_SPEED)
+      && IsSealStatus(eUNIT_STATUS.MOVE_SPEED))
     {
       bResult = true;
     }
@@ -480,7 +480,7 @@ public class CSkillStick {
     // Maps a status enum to its flag bit: enum value n selects bit n-1, so value 1 gives bit 0 and
     // value 3 gives bit 2, combined with STAT. The check passes only when both the stat bit and
     // STAT are set.
-    eUNIT_STATUS_B bfCheck = (eUNIT_STATUS_B)(1 << ((int)eStat - 1)) | eUNIT_STATUS_B.STAT;
+    eUNIT_STATUS_B bfCheck = (eUNIT_STATUS_B)(1 << ((int)eStat - 1)) | eUNIT_STATUS_B.SEAL;
     if ((m_bfChangeStatus & bfCheck) == bfCheck)
     {
       return true;
@@ -544,15 +544,15 @@ public class CSkillStick {
         {
           switch(m_eContidionIcon)
           {
-            case eCONDITION_ICON.BUFF:
-            case eCONDITION_ICON.UP_DEF:
-            case eCONDITION_ICON.UP_DAMAGE:
-            case eCONDITION_ICON.UP_MAX:
-            case eCONDITION_ICON.UP_SPEED:
+            case eCONDITION_ICON.BUFF_ICON_CONDITION:
+            case eCONDITION_ICON.N_DEF_BUFF:
+            case eCONDITION_ICON.S_EF_BUFF:
+            case eCONDITION_ICON.S_GAGUE_BUFF:
+            case eCONDITION_ICON.MS_BUFF:
             case eCONDITION_ICON.UP_CRITICAL:
-            case eCONDITION_ICON.UP_RESIST:
+            case eCONDITION_ICON.S_DEF_BUFF:
             case eCONDITION_ICON.UP_AVOID:
-            case eCONDITION_ICON.UP_ATK:
+            case eCONDITION_ICON.N_ATK_BUFF:
               // A buff earns support points only when the target is in another party of the same
               // team, so buffing yourself or your own party earns nothing.
               if (cTarget.ParentParty().m_iPartyID != cAttacker.ParentParty().m_iPartyID &&
@@ -563,18 +563,18 @@ public class CSkillStick {
                     ? cAttacker.GetSkillRangeCenter() : Vector3d.zero);
               }
               break;
-            case eCONDITION_ICON.DEBUFF:
-            case eCONDITION_ICON.POISON:
-            case eCONDITION_ICON.SLEEP:
-            case eCONDITION_ICON.STUN:
-            case eCONDITION_ICON.DOWN_DEF:
-            case eCONDITION_ICON.DOWN_DAMAGE:
-            case eCONDITION_ICON.DOWN_MAX:
-            case eCONDITION_ICON.DOWN_SPEED:
+            case eCONDITION_ICON.DEBUFF_ICON_CONDITION:
+            case eCONDITION_ICON.DAMAGE_OVER_TIME_ICON_CONDITION:
+            case eCONDITION_ICON.NONPLAY_SKILL_ICON_CONDITION:
+            case eCONDITION_ICON.CROWD_CONTROL_ICON_CONDITION:
+            case eCONDITION_ICON.N_DEF_DEBUFF:
+            case eCONDITION_ICON.S_EF_DEBUFF:
+            case eCONDITION_ICON.S_GAGUE_DEBUFF:
+            case eCONDITION_ICON.MS_DEBUFF:
             case eCONDITION_ICON.DOWN_CRITICAL:
-            case eCONDITION_ICON.DOWN_RESIST:
+            case eCONDITION_ICON.S_DEF_DEBUFF:
             case eCONDITION_ICON.DOWN_AVOID:
-            case eCONDITION_ICON.DOWN_ATK:
+            case eCONDITION_ICON.NATK_DEBUFF:
               // A debuff earns points only when the target is in another party of another team.
               if (cTarget.ParentParty().m_iPartyID != cAttacker.ParentParty().m_iPartyID &&
                   cTarget.m_eTeam != cAttacker.m_eTeam)

@@ -28,7 +28,7 @@ namespace Ord.Client.Battle {
             m_lsEffectSetName.Clear();
             for ( int i = 0; i < cAttackerActor.CrewNum(); i++ ) {
                 CUnitBase cAttacker     = cAttackerActor.Crew(i) as CUnitBase;
-                if ( cAttacker.IsFighting() == false || true == cAttacker.IsStatusSealed( eUNIT_STATUS.BECOME_UNFIGHTABLE ) ) {
+                if ( cAttacker.IsFighting() == false || true == cAttacker.IsStatusSealed( eUNIT_STATUS.ATTACK_POWER ) ) {
                     continue;
                 }
 

@@ -53,7 +53,7 @@ namespace Ord.Client.Battle {
             m_lsEffectSetName.Clear();
             for ( int i = 0; i < cAttackerParty.CrewNum(); i++ ) {
                 CUnitBase cAttacker     = cAttackerParty.Crew(i) as CUnitBase;
-                if ( cAttacker.IsFighting() == false || true == cAttacker.IsStatusSealed( eUNIT_STATUS.BECOME_UNFIGHTABLE ) ) {
+                if ( cAttacker.IsFighting() == false || true == cAttacker.IsStatusSealed( eUNIT_STATUS.ATTACK_POWER ) ) {
                     continue;
                 }
 
@@ -120,9 +120,9 @@ namespace Ord.Client.Battle {
                         }
                         // A barrier with at least 1 charge absorbs any hit above zero and spends
                         // one charge; a zero-damage hit passes without using it.
-                        if ( 0d < damage && 1d <= cDefender.m_cSkillTotal.GetStatusFactor( eUNIT_STATUS.BECOME_BARRIER ) ) {
+                        if ( 0d < damage && 1d <= cDefender.m_cSkillTotal.GetStatusFactor( eUNIT_STATUS.AVOID_NORMAL_ATTACK ) ) {
                             // バリア状態の場合は１ダメージでも発生でレジスト扱い
-                            cDefender.m_cSkillTotal.UseStatusFactor( eUNIT_STATUS.BECOME_BARRIER, 1d );
+                            cDefender.m_cSkillTotal.UseStatusFactor( eUNIT_STATUS.AVOID_NORMAL_ATTACK, 1d );
                             usedGuard                = true;
                         } else {
                             ReserveHPDamage( cAttacker, cDefender, damage, false, false );

@@ -12,7 +12,7 @@ namespace Ord.Client.Battle
 	public class CTotalSkillStick
 	{
 		/// <summary>Flags that say which kind of stick a match status asks for.</summary>
-		private const eUNIT_STATUS_B KIND = eUNIT_STATUS_B.B_BUFF | eUNIT_STATUS_B.B_DEBUFF | eUNIT_STATUS_B.SEALED;
+		private const eUNIT_STATUS_B KIND = eUNIT_STATUS_B.POSITIVE | eUNIT_STATUS_B.NEGATIVE | eUNIT_STATUS_B.SEAL;
 
 		private List<CSkillStick> m_lsStick = new List<CSkillStick>();
 
@@ -23,12 +23,12 @@ namespace Ord.Client.Battle
 
 		private static bool IsSealed(CSkillStick cStick)
 		{
-			return (cStick.m_bfChangeStatus & eUNIT_STATUS_B.STAT) != 0;
+			return (cStick.m_bfChangeStatus & eUNIT_STATUS_B.SEAL) != 0;
 		}
 
 		private static double SignedValue(CSkillStick cStick)
 		{
-			bool bNegative = (cStick.m_bfChangeStatus & (eUNIT_STATUS_B.MINUS | eUNIT_STATUS_B.CLAMP_NEGATIVE)) != 0;
+			bool bNegative = (cStick.m_bfChangeStatus & (eUNIT_STATUS_B.NEGATIVE | eUNIT_STATUS_B.NEGATIVE)) != 0;
 			return bNegative ? -cStick.m_fFactorValue : cStick.m_fFactorValue;
 		}
 
@@ -239,15 +239,15 @@ namespace Ord.Client.Battle
 		/// </summary>
 		public bool AnyStatusMatched(eUNIT_STATUS_B bfMatch)
 		{
-			if ((bfMatch & eUNIT_STATUS_B.B_BUFF) != 0)
+			if ((bfMatch & eUNIT_STATUS_B.POSITIVE) != 0)
 			{
 				return GetStatusBuff(bfMatch);
 			}
-			if ((bfMatch & eUNIT_STATUS_B.B_DEBUFF) != 0)
+			if ((bfMatch & eUNIT_STATUS_B.NEGATIVE) != 0)
 			{
 				return GetStatusDebuff(bfMatch);
 			}
-			if ((bfMatch & eUNIT_STATUS_B.SEALED) != 0)
+			if ((bfMatch & eUNIT_STATUS_B.SEAL) != 0)
 			{
 				return GetStatusSealed(bfMatch);
 			}

@@ -273,11 +273,11 @@ namespace Ord.Client.Battle {
             // Bit 0x04 means any ride property.
             if(((int)cFactor.m_bfMatchUnitProperty & 0x04) != 0x04 && ((int)cFactor.m_bfMatchUnitProperty & m_cUnitMasterData.Ride_type) == (long)0) { return false; }
             if((int)cFactor.m_bfMatchStatus > 0) {
-                if(((int)cFactor.m_bfMatchStatus & (int)eUNIT_STATUS_B.B_BUFF) != 0) {
+                if(((int)cFactor.m_bfMatchStatus & (int)eUNIT_STATUS_B.POSITIVE) != 0) {
                    if(!m_cSkillTotal.GetStatusBuff(cFactor.m_bfMatchStatus)) { return false; }
-                } else if(((int)cFactor.m_bfMatchStatus & (int)eUNIT_STATUS_B.B_DEBUFF) != 0) {
+                } else if(((int)cFactor.m_bfMatchStatus & (int)eUNIT_STATUS_B.NEGATIVE) != 0) {
                    if(!m_cSkillTotal.GetStatusDebuff(cFactor.m_bfMatchStatus)) { return false; }
-                } else if(((int)cFactor.m_bfMatchStatus & (int)eUNIT_STATUS_B.SEALED) != 0) {
+                } else if(((int)cFactor.m_bfMatchStatus & (int)eUNIT_STATUS_B.SEAL) != 0) {
                    if(!m_cSkillTotal.GetStatusSealed(cFactor.m_bfMatchStatus)) { return false; }
                 }
             }
@@ -500,7 +500,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
                 // Initial charge and the gauge potential are percents turned into a fraction. For
                 // example, 50 and 20 start the gauge at 0.7. The total is clamped to 0..1. Only
                 // the first skill phase gets the initial charge; later phases start empty.
-                m_fSkill = (CurSkillMD.Init_charge * 0.01f) + (m_cPotencial.GetOwnChange(eUNIT_STATUS.SKILLGAUGE) * 0.01f);
+                m_fSkill = (CurSkillMD.Init_charge * 0.01f) + (m_cPotencial.GetOwnChange(eUNIT_STATUS.SKILL_CHARGE_SPEED) * 0.01f);
                 if(m_cParentParty.m_cQuestSet != null) {
                     m_fSkill += m_cParentParty.m_cQuestSet.GetUnitSkillGauge(this);
                 }
@@ -618,7 +618,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
         }
 
         public double GetSkillChargeTime() {
-            return ((CMenuMan.Instance.IsQuest() ? m_cParentParty.m_cQuestSet.GetUnitSkillChargeTime(this) : CurSkillMD.Charge_coefficient) + m_cSkillTotal.GetStatusFactor(eUNIT_STATUS.OWN_CHARGEFUNCTION) + m_cPotencial.GetOwnChange(eUNIT_STATUS.OWN_CHARGEFUNCTION));
+            return ((CMenuMan.Instance.IsQuest() ? m_cParentParty.m_cQuestSet.GetUnitSkillChargeTime(this) : CurSkillMD.Charge_coefficient) + m_cSkillTotal.GetStatusFactor(eUNIT_STATUS.SKILL_CHARGE_SPEED) + m_cPotencial.GetOwnChange(eUNIT_STATUS.SKILL_CHARGE_SPEED));
         }
 
         public void UpdateSkillGauge() {
@@ -936,7 +936,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
                         default:
                             break;
                         case eSPECIAL_SKILL_EFFECT.SELF_ASSAULT:
-                            CountBattleLog(eB_LOG_TEXT.USE_SKILL_CLERMONT, 1.0);
+                            CountBattleLog(eB_LOG_TEXT.EFFECT_WHILE_MOVING, 1.0);
                             break;
                         case eSPECIAL_SKILL_EFFECT.MANA_SEAL:
                             CountBattleLog((eUNIT_STATUS_B)1280); // マナ封
@@ -1049,7 +1049,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
             // Heals are summed and written as one log entry once more than 3 ticks pass without a
             // new heal.
             if(m_fPoolHealValue > 0.0 && m_iLastPoolHealAT > 0 && (CFixTime.AbsTime - m_iLastPoolHealAT > 3)) {
-                CountBattleLog(eB_LOG_TEXT.EVENT_OCCUR, m_fPoolHealValue);
+                CountBattleLog(eB_LOG_TEXT.HP_HEAL, m_fPoolHealValue);
                 m_fPoolHealValue = 0.0;
                 m_iLastPoolHealAT = 0;
             }
@@ -1071,7 +1071,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
                             eB_LOG_TEXT eLogText = (eB_LOG_TEXT)iLogIdx;
                             if(eLogText != eB_LOG_TEXT.CURE_POST_STUN)
                             {
-                                CRenderManager.UIBattlePanelManager.BattleLog.AddBattleLog(new Ord.Client.Render.UI.CUIBattleLog.LogInfo((eCONDITION_ICON)cLogData.Condition_icon_b, (Ord.Client.Render.UI.CUIBattleLog.eLogColor)cLogData.Color_id, (iLogIdx == (int)eB_LOG_TEXT.EVENT_OCCUR) ? string.Format(TextManager.Instance.GetText(eTEXT.BATTLE_LOG, iLogIdx), (int)m_pfPoolLog[iLogIdx]) : TextManager.Instance.GetText(eTEXT.BATTLE_LOG, iLogIdx)));
+                                CRenderManager.UIBattlePanelManager.BattleLog.AddBattleLog(new Ord.Client.Render.UI.CUIBattleLog.LogInfo((eCONDITION_ICON)cLogData.Condition_icon_b, (Ord.Client.Render.UI.CUIBattleLog.eLogColor)cLogData.Color_id, (iLogIdx == (int)eB_LOG_TEXT.HP_HEAL) ? string.Format(TextManager.Instance.GetText(eTEXT.BATTLE_LOG, iLogIdx), (int)m_pfPoolLog[iLogIdx]) : TextManager.Instance.GetText(eTEXT.BATTLE_LOG, iLogIdx)));
                             }
                         }
                     }
@@ -1219,7 +1219,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
         public double GetStrength(CBaseActor cTarget = null) {
             // The target is passed on so killer bonuses can apply. Without a target those bonuses
             // are zero.
-            double d = GetRawStrength() + m_cSkillTotal.GetStatusFactor(eUNIT_STATUS.UNIT_ATK) + m_cPotencial.GetTotalSum(this, eUNIT_STATUS.UNIT_ATK, cTarget) + GetSameRaceStrength() + GetKillerStrength(cTarget);
+            double d = GetRawStrength() + m_cSkillTotal.GetStatusFactor(eUNIT_STATUS.ATTACK_POWER) + m_cPotencial.GetTotalSum(this, eUNIT_STATUS.ATTACK_POWER, cTarget) + GetSameRaceStrength() + GetKillerStrength(cTarget);
             d *= CGameParam.Instance.Battle.AttackPowerFactor;
             d += CGameParam.Instance.Battle.AttackPowerAddition;
             // Strength is kept at least 1 before the critical factor multiplies it.
@@ -1286,7 +1286,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
                         break;
                     }
                 }
-                d += m_cPotencial.GetTotalSum(this, eUNIT_STATUS.OWN_EFFECTVALUE, cTarget);
+                d += m_cPotencial.GetTotalSum(this, eUNIT_STATUS.SKILL_POWER, cTarget);
                 d += dPlus;
                 // The multiplier is applied after the additions. For VALUE_DIFFUSION with 3 pooled
                 // races, a value of 10 with plus 2 becomes 36.
@@ -1298,7 +1298,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
         public override double GetSkillDurationValue(int iFactorIdx) {
             double d = base.GetSkillDurationValue(iFactorIdx);
             if(d > 0.0) {
-                d += m_cSkillTotal.GetStatusFactor(eUNIT_STATUS.OWN_EFFECTTIME) + m_cPotencial.GetTotalSum(this, eUNIT_STATUS.OWN_EFFECTTIME, null);
+                d += m_cSkillTotal.GetStatusFactor(eUNIT_STATUS.SKILL_EFFECT_TIME) + m_cPotencial.GetTotalSum(this, eUNIT_STATUS.SKILL_EFFECT_TIME, null);
             }
             return Mathd.Max(0.0, d);
         }
@@ -1310,7 +1310,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
             } else {
                 fRes = 0;
             }
-            return Mathd.Max(0.0, fRes + base.GetSkillFactorDefence() + m_cSkillTotal.GetStatusFactor(eUNIT_STATUS.UNIT_ANTI_FUNC) + m_cPotencial.GetTotalSum(this, eUNIT_STATUS.UNIT_ANTI_FUNC, null));
+            return Mathd.Max(0.0, fRes + base.GetSkillFactorDefence() + m_cSkillTotal.GetStatusFactor(eUNIT_STATUS.SKILL_DAMAGE_RESIST) + m_cPotencial.GetTotalSum(this, eUNIT_STATUS.SKILL_DAMAGE_RESIST, null));
         }
 
         public override double GetResistPierce() {
@@ -1344,7 +1344,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
             } else {
                 fRes = 0;
             }
-            return Mathd.Max(0.0, fRes + base.GetNormalDefence() + m_cPotencial.GetTotalSum(this, eUNIT_STATUS.UNIT_DEF, null));
+            return Mathd.Max(0.0, fRes + base.GetNormalDefence() + m_cPotencial.GetTotalSum(this, eUNIT_STATUS.DEFENCE_POWER, null));
         }
 
         public override double GetGuardPierce() {
@@ -1352,30 +1352,30 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
         }
 
         public double GetSpeedOfs() {
-            return (CMenuMan.Instance.IsQuest() ? m_cParentParty.m_cQuestSet.GetUnitSpeedOfs(this) : m_cUnitMasterData.Speed) + m_cSkillTotal.GetStatusFactor(eUNIT_STATUS.UNIT_DEC) + m_cPotencial.GetTotalSum(this, eUNIT_STATUS.UNIT_DEC, null);
+            return (CMenuMan.Instance.IsQuest() ? m_cParentParty.m_cQuestSet.GetUnitSpeedOfs(this) : m_cUnitMasterData.Speed) + m_cSkillTotal.GetStatusFactor(eUNIT_STATUS.MOVE_SPEED) + m_cPotencial.GetTotalSum(this, eUNIT_STATUS.MOVE_SPEED, null);
         }
 
         public double GetLightIntensity() {
             if(!IsFighting()) { return 0.0; }
-            return Mathd.Max(0.0, (CMenuMan.Instance.IsQuest() ? m_cParentParty.m_cQuestSet.GetUnitLightIntensity(this) : m_cUnitMasterData.Visual_field) + m_cSkillTotal.GetStatusFactor(eUNIT_STATUS.UNIT_CONSUME) + m_cPotencial.GetTotalSum(this, eUNIT_STATUS.UNIT_CONSUME, null));
+            return Mathd.Max(0.0, (CMenuMan.Instance.IsQuest() ? m_cParentParty.m_cQuestSet.GetUnitLightIntensity(this) : m_cUnitMasterData.Visual_field) + m_cSkillTotal.GetStatusFactor(eUNIT_STATUS.VIEW_RANGE) + m_cPotencial.GetTotalSum(this, eUNIT_STATUS.VIEW_RANGE, null));
         }
 
         public double GetOccupationPower() {
-            return Mathd.Max(0.0, (CMenuMan.Instance.IsQuest() ? m_cParentParty.m_cQuestSet.GetUnitOccupationPower(this) : m_cUnitMasterData.Hold) + m_cSkillTotal.GetStatusFactor(eUNIT_STATUS.UNIT_OCUUPATION) + m_cPotencial.GetTotalSum(this, eUNIT_STATUS.UNIT_OCUUPATION, null));
+            return Mathd.Max(0.0, (CMenuMan.Instance.IsQuest() ? m_cParentParty.m_cQuestSet.GetUnitOccupationPower(this) : m_cUnitMasterData.Hold) + m_cSkillTotal.GetStatusFactor(eUNIT_STATUS.CAPTURE_ABILITY) + m_cPotencial.GetTotalSum(this, eUNIT_STATUS.CAPTURE_ABILITY, null));
         }
 
         public double GetStatusParam(eUNIT_STATUS_B bfStatus) {
             if((bfStatus & eUNIT_STATUS_B.HP) != 0) {
                 return GetHP();
-            } else if((bfStatus & eUNIT_STATUS_B.ATK) != 0) {
+            } else if((bfStatus & eUNIT_STATUS_B.ATTACK_POWER) != 0) {
                 return GetStrength();
-            } else if((bfStatus & eUNIT_STATUS_B.DEF) != 0) {
+            } else if((bfStatus & eUNIT_STATUS_B.DEFENCE_POWER) != 0) {
                 return GetNormalDefence();
-            } else if((bfStatus & eUNIT_STATUS_B.DEC) != 0) {
+            } else if((bfStatus & eUNIT_STATUS_B.MOVE_SPEED) != 0) {
                 return GetSpeedOfs();
-            } else if((bfStatus & eUNIT_STATUS_B.CONSUME) != 0) {
+            } else if((bfStatus & eUNIT_STATUS_B.VIEW_RANGE) != 0) {
                 return GetLightIntensity();
-            } else if((bfStatus & eUNIT_STATUS_B.OCUUPATION) != 0) {
+            } else if((bfStatus & eUNIT_STATUS_B.CAPTURE_ABILITY) != 0) {
                 return GetOccupationPower();
             }
             return 0.0;
@@ -1507,7 +1507,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
             // 通常攻撃のカウンター計算
             if(m_iLastNormalAttackCount < m_iNormalAttackCount) {
                 double dDelta = m_iNormalAttackCount - m_iLastNormalAttackCount;
-                double dNAHP = m_cPotencial.IsWhileAttack(this, eUNIT_STATUS.OWN_HP, true) * dDelta;
+                double dNAHP = m_cPotencial.IsWhileAttack(this, eUNIT_STATUS.HP, true) * dDelta;
                 if(!CMath.IsInfiniteZero(dNAHP)) {
                     if(dNAHP < 0.0) {
                         Vehicle().m_cDamageInfo.ReserveHPDamage(this, this, Mathd.Abs(dNAHP), true, false);
@@ -1515,7 +1515,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
                         RecoverHP(dNAHP, this);
                     }
                 }
-                double dNASkillGauge = m_cPotencial.IsWhileAttack(this, eUNIT_STATUS.SKILLGAUGE, true) * dDelta;
+                double dNASkillGauge = m_cPotencial.IsWhileAttack(this, eUNIT_STATUS.SKILL_CHARGE_SPEED, true) * dDelta;
                 if(!CMath.IsInfiniteZero(dNASkillGauge)) {
                     // The magnitude is taken, so a negative gauge value still fills the gauge.
                     RecoverSkillGauge(Mathd.Abs(dNASkillGauge * 0.01));
@@ -1524,7 +1524,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
             }
             if(m_iLastNormalDamagedCount < m_iNormalDamagedCount) {
                 double dDelta = m_iNormalDamagedCount - m_iLastNormalDamagedCount;
-                double dNDHP = m_cPotencial.IsWhileDamaged(this, eUNIT_STATUS.OWN_HP, true) * dDelta;
+                double dNDHP = m_cPotencial.IsWhileDamaged(this, eUNIT_STATUS.HP, true) * dDelta;
                 if(!CMath.IsInfiniteZero(dNDHP)) {
                     if(dNDHP < 0.0) {
                         Vehicle().m_cDamageInfo.ReserveHPDamage(this, this, Mathd.Abs(dNDHP), true, false);
@@ -1532,7 +1532,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
                         RecoverHP(dNDHP, this);
                     }
                 }
-                double dNDSkillGauge = m_cPotencial.IsWhileDamaged(this, eUNIT_STATUS.SKILLGAUGE, true) * dDelta;
+                double dNDSkillGauge = m_cPotencial.IsWhileDamaged(this, eUNIT_STATUS.SKILL_CHARGE_SPEED, true) * dDelta;
                 if(!CMath.IsInfiniteZero(dNDSkillGauge)) {
                     RecoverSkillGauge(Mathd.Abs(dNDSkillGauge * 0.01));
                 }
@@ -1773,9 +1773,9 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
                 DeleteStatusIcon();
                 return;
             }
-            for(int iCheck = (int)eCONDITION_ICON.BEAST; iCheck < 29; iCheck++) {
+            for(int iCheck = (int)eCONDITION_ICON.BUFF_ICON_CONDITION; iCheck < 29; iCheck++) {
                 // The AQ icon is hidden while a scroll panel is shown.
-                if(iCheck == (int)eCONDITION_ICON.AQ && m_cSkillTotal.GetConditionFactor(eCONDITION_ICON.SCROLL_PANEL) > 0.0) { continue; }
+                if(iCheck == (int)eCONDITION_ICON.DAMAGE_OVER_TIME_ICON_CONDITION && m_cSkillTotal.GetConditionFactor(eCONDITION_ICON.SEAL_NORMAL_ATTACK) > 0.0) { continue; }
                 if(m_cSkillTotal.GetConditionFactor((eCONDITION_ICON)iCheck) > 0.0) {
                     CRenderManager.FieldObject.AddStatusIcon(m_iRenderUnitNo, (eCONDITION_ICON)iCheck);
                     bClearIcon = true;

@@ -558,7 +558,7 @@ namespace Ord.Client.Battle
 			for (int _i = (int)eUNIT_STATUS.FIRST_STAB; _i < (int)eUNIT_STATUS.NUM; _i++)
 			{
 				// These two statuses are left out of the own-stat log.
-				if (_i == (int)eUNIT_STATUS.INPARTY_FIGHTING_POTENCIAL || _i == (int)eUNIT_STATUS.SYMPATHY_POTENCIAL)
+				if (_i == (int)eUNIT_STATUS.NEGATIVE || _i == (int)eUNIT_STATUS.POSITIVE)
 				{
 					continue;
 				}

@@ -938,7 +938,7 @@ namespace Ord.Client.Battle
                 bIsCounterSkill = true;
             }
 
-            if (1 <= cTargetBody.m_cSkillTotal.GetStatusFactor(eUNIT_STATUS.COUNTER_SKILL_PRESENTE) ||
+            if (1 <= cTargetBody.m_cSkillTotal.GetStatusFactor(eUNIT_STATUS.SKILL_REFLECTION) ||
                 bInSafetyArea || bIsCounterSkill)
             {
                 switch (this.CurSkillFactor(cSkillTarget.m_iFactorIdx).m_eContidionIcon)
@@ -956,20 +956,20 @@ namespace Ord.Client.Battle
                     case eCONDITION_ICON.DEADLY_WOUND:
                     case eCONDITION_ICON.BUFF_DRAIN:
                     case eCONDITION_ICON.DEBUFF_IMMUNE:
-                    case eCONDITION_ICON.AVOID:
-                    case eCONDITION_ICON.GUARD:
-                    case eCONDITION_ICON.ATTACK_DOWN:
-                    case eCONDITION_ICON.DEFFENCE_DOWN:
+                    case eCONDITION_ICON.UP_AVOID:
+                    case eCONDITION_ICON.N_DEF_BUFF:
+                    case eCONDITION_ICON.NATK_DEBUFF:
+                    case eCONDITION_ICON.N_DEF_DEBUFF:
                         //ステルス状態はすべての攻撃的スキル、アイテムを避ける
                          if (bInSafetyArea == true)
                          {
                             return false;
                          }
 
-                        if (1 <= cTargetBody.m_cSkillTotal.GetStatusFactor(eUNIT_STATUS.COUNTER_SKILL_PRESENTE))
+                        if (1 <= cTargetBody.m_cSkillTotal.GetStatusFactor(eUNIT_STATUS.SKILL_REFLECTION))
                         {
                             // カウンター使用
-                            cTargetBody.m_cSkillTotal.UseStatusFactor(eUNIT_STATUS.COUNTER_SKILL_PRESENTE, 1);
+                            cTargetBody.m_cSkillTotal.UseStatusFactor(eUNIT_STATUS.SKILL_REFLECTION, 1);
 
                             CUnitEffect.Birth(Ord.Client.Render.CRenderManager.GetSkillEffectSet("efc_set_0009"), eEFFECTSET.HIT, this, cTargetBody.Vehicle(), Vector3d.zero);
 

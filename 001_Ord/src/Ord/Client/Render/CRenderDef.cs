@@ -429,36 +429,36 @@ namespace Ord.Client.Render
             string res = string.Empty;
             switch( icon )
             {
-            case eCONDITION_ICON.BUF:               res = "ConditionIcon_Buff"; break;
-            case eCONDITION_ICON.DEBUF:             res = "ConditionIcon_Debuff"; break;
-            case eCONDITION_ICON.DMOT:              res = "ConditionIcon_DamageOverTime"; break;
-            case eCONDITION_ICON.NOT_PLAY_SKILL:    res = "ConditionIcon_NonplaySkill"; break;
-            case eCONDITION_ICON.STUN:              res = "ConditionIcon_CrowdControl"; break;
-            case eCONDITION_ICON.SUICIDE:           res = "ConditionIcon_AttacksStop"; break;
-            case eCONDITION_ICON.DOT:               res = "ConditionIcon_Recovery"; break;
+            case eCONDITION_ICON.BUFF_ICON_CONDITION:               res = "ConditionIcon_Buff"; break;
+            case eCONDITION_ICON.DEBUFF_ICON_CONDITION:             res = "ConditionIcon_Debuff"; break;
+            case eCONDITION_ICON.DAMAGE_OVER_TIME_ICON_CONDITION:              res = "ConditionIcon_DamageOverTime"; break;
+            case eCONDITION_ICON.NONPLAY_SKILL_ICON_CONDITION:    res = "ConditionIcon_NonplaySkill"; break;
+            case eCONDITION_ICON.CROWD_CONTROL_ICON_CONDITION:              res = "ConditionIcon_CrowdControl"; break;
+            case eCONDITION_ICON.SEAL_NORMAL_ATTACK:           res = "ConditionIcon_AttacksStop"; break;
+            case eCONDITION_ICON.HP_REGE:               res = "ConditionIcon_Recovery"; break;
                 // ここから追加
-            case eCONDITION_ICON.DEFENCE_UP:        res = "Attribute_NormalDefense_Up"; break;
-            case eCONDITION_ICON.DEFENCE_DOWN:      res = "Attribute_NormalDefense_Down"; break;
-            case eCONDITION_ICON.SKILL_BUF_PLUS:    res = "Attribute_SkillBuff_Up"; break;
-            case eCONDITION_ICON.SKILL_BUF_MINUS:   res = "Attribute_SkillBuff_Down"; break;
-            case eCONDITION_ICON.SKILL_DEF_PLUS:    res = "Attribute_SkillDefense_Up"; break;
-            case eCONDITION_ICON.SKILL_DEF_MINUS:   res = "Attribute_SkillDefense_Down"; break;
-            case eCONDITION_ICON.SPD_PLUS:          res = "Attribute_Speed_Up"; break;
-            case eCONDITION_ICON.SPD_MINUS:         res = "Attribute_Speed_Down"; break;
-            case eCONDITION_ICON.FOG_PLUS:          res = "Attribute_Visibility_Up"; break;
-            case eCONDITION_ICON.FOG_MINUS:         res = "Attribute_Visibility_Down"; break;
-            case eCONDITION_ICON.GAUGE_PLUS:        res = "Attribute_SkillGaugeCharge_Up"; break;
-            case eCONDITION_ICON.GAUGE_MINUS:       res = "Attribute_SkillGaugeCharge_Down"; break;
-            case eCONDITION_ICON.ELECTION_PLUS:     res = "Attribute_Election_Up"; break;
-            case eCONDITION_ICON.ELECTION_MINUS:    res = "Attribute_Election_Down"; break;
+            case eCONDITION_ICON.N_DEF_BUFF:        res = "Attribute_NormalDefense_Up"; break;
+            case eCONDITION_ICON.N_DEF_DEBUFF:      res = "Attribute_NormalDefense_Down"; break;
+            case eCONDITION_ICON.S_EF_BUFF:    res = "Attribute_SkillBuff_Up"; break;
+            case eCONDITION_ICON.S_EF_DEBUFF:   res = "Attribute_SkillBuff_Down"; break;
+            case eCONDITION_ICON.S_DEF_BUFF:    res = "Attribute_SkillDefense_Up"; break;
+            case eCONDITION_ICON.S_DEF_DEBUFF:   res = "Attribute_SkillDefense_Down"; break;
+            case eCONDITION_ICON.MS_BUFF:          res = "Attribute_Speed_Up"; break;
+            case eCONDITION_ICON.MS_DEBUFF:         res = "Attribute_Speed_Down"; break;
+            case eCONDITION_ICON.V_BUFF:          res = "Attribute_Visibility_Up"; break;
+            case eCONDITION_ICON.V_DEBUFF:         res = "Attribute_Visibility_Down"; break;
+            case eCONDITION_ICON.S_GAGUE_BUFF:        res = "Attribute_SkillGaugeCharge_Up"; break;
+            case eCONDITION_ICON.S_GAGUE_DEBUFF:       res = "Attribute_SkillGaugeCharge_Down"; break;
+            case eCONDITION_ICON.CAP_BUFF:     res = "Attribute_Election_Up"; break;
+            case eCONDITION_ICON.CAP_DEBUFF:    res = "Attribute_Election_Down"; break;
             // These conditions intentionally have no icon. An empty string here is a valid result,
             // not an error.
-            case eCONDITION_ICON.CP_REDUCE:         res = string.Empty; break;
-            case eCONDITION_ICON.HP:                res = string.Empty; break;
-            case eCONDITION_ICON.BP:                res = string.Empty; break;
-            case eCONDITION_ICON.CP:                res = string.Empty; break;
-            case eCONDITION_ICON.ATK_PLUS:          res = "Attribute_NormalAttack_Up"; break;
-            case eCONDITION_ICON.ATK_MINUS:         res = "Attribute_NormalAttack_Down"; break;
+            case eCONDITION_ICON.DEBUFF_CLEAN:         res = string.Empty; break;
+            case eCONDITION_ICON.BUFF_CLEAN:                res = string.Empty; break;
+            case eCONDITION_ICON.SEAL_M:                res = string.Empty; break;
+            case eCONDITION_ICON.FIRE:                res = string.Empty; break;
+            case eCONDITION_ICON.N_ATK_BUFF:          res = "Attribute_NormalAttack_Up"; break;
+            case eCONDITION_ICON.NATK_DEBUFF:         res = "Attribute_NormalAttack_Down"; break;
 
             default:
                 // Values not listed log an error and also return an empty string, so callers
