@@ -34,6 +34,8 @@ namespace Ord.Common.Enum
 		UNLOCK_NEW_STORY,
 		UNLOCK_NEW_EPIC,
 		COUNT_UNIT_EXP,
+		EN_UNIT,
+		UNITSKIN,
 		MAX
 	}
 }

@@ -701,27 +701,27 @@ namespace Ord.Client.Battle
           {
             if (this.m_eVictoryTeam == CCLConnect.Listener.JoinTeamID)
             {
-              this.AddPlayerData(eREFER_CATEGORY.TOTAL, 14, 1);
+              this.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, 14, 1);
               if (CMenuMan.Instance.BattleMode == eBATTLEMODE.EVENT)
-                this.AddPlayerData(eREFER_CATEGORY.TOTAL, 45, 1);
+                this.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, 45, 1);
               if (this.GetVictoryType() == eVICTORY_TYPE.PERFECT)
               {
-                this.AddPlayerData(eREFER_CATEGORY.TOTAL, 15, 1);
+                this.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, 15, 1);
                 if (CMenuMan.Instance.BattleMode == eBATTLEMODE.EVENT)
-                  this.AddPlayerData(eREFER_CATEGORY.TOTAL, 46, 1);
+                  this.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, 46, 1);
               }
             }
             else
             {
-              this.AddPlayerData(eREFER_CATEGORY.TOTAL, 68, 1);
+              this.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, 68, 1);
             }
             switch (CMenuMan.Instance.BattleMode)
             {
               case eBATTLEMODE.WORLD:
-                this.AddPlayerData(eREFER_CATEGORY.TOTAL, 27, (int) (CFixTime.AbsTime * 0.033332999795675278));
+                this.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, 27, (int) (CFixTime.AbsTime * 0.033332999795675278));
                 break;
               case eBATTLEMODE.EVENT:
-                this.AddPlayerData(eREFER_CATEGORY.TOTAL, 44, (int) (CFixTime.AbsTime * 0.033332999795675278));
+                this.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, 44, (int) (CFixTime.AbsTime * 0.033332999795675278));
                 break;
             }
             if ((UnityEngine.Object) CPartyAgent.GetLocalPlayer() != (UnityEngine.Object) null)
@@ -1468,7 +1468,7 @@ namespace Ord.Client.Battle
         return;
       CRenderManager.Stamp.CreateStampObject(this.m_eStampName[num], hitInfo.point);
       CCLConnect.Listener.RequestStamp((int) this.m_eStampName[num], hitInfo.point.x, hitInfo.point.y, hitInfo.point.z);
-      this.AddPlayerData(eREFER_CATEGORY.ETC, (int) this.m_eStampName[num], 1);
+      this.AddPlayerData(eREFER_CATEGORY.COUNT_USE_STAMP, (int) this.m_eStampName[num], 1);
       this.m_fStampTime = 0.0;
     }
 
@@ -1517,7 +1517,7 @@ namespace Ord.Client.Battle
       {
         CRenderManager.FieldObject.CreateEmotionIcon(CPartyAgent.GetLocalPlayer().m_iPartyID, this.m_eEmotionName[this.m_iEmotionNo], true);
         CCLConnect.Listener.RequestEmotion((int) this.m_eEmotionName[this.m_iEmotionNo]);
-        this.AddPlayerData(eREFER_CATEGORY.TOTAL, 85, 1);
+        this.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, 85, 1);
         this.m_fEmotionTime = 0.0;
       }
     }

@@ -327,7 +327,7 @@ namespace Ord.Client.Battle
                                 if (player.IsLocalPlayer())
                                 {
                                     // マナを加算する
-                                    CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.LOGDATA, (int)eMANAUP_LOGDATA.MANAUP_WO, 1);
+                                    CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eMANAUP_LOGDATA.MANAUP_WO, 1);
                                 }
                             }
                         }

@@ -1036,12 +1036,12 @@ public class CObjTower : CBaseCaster, System.IComparable
 					//奪取した陣営が初期陣営じゃない
 					if(IsGimmick(eMAP_GIMMICK.BLACKBOARD)==true && m_eDefaultTeam!=eNewTeam)
 					{
-						CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.BLACKBOARD_TAKE,(int)m_eGimmick);
+						CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ENEMY_GIMMICK_CAPTURE,(int)m_eGimmick);
 					}else{
-						CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.GIMMICK,(int)m_eGimmick);
+						CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_GIMMICK_CAPTURE,(int)m_eGimmick);
 					}
 								
-					CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.GIMMICK_TYPE,63);
+					CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM,63);
 				}
 			}
 		}

@@ -745,7 +745,7 @@ namespace Ord.Client.Battle
 				CCLConnect.BattleLog.AddEvent(new EBManaUp((byte)m_iPartyID, (byte)dInteger, eAction));
 			}
 			if (IsLocalPlayer() == true) {
-				CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.AVG, (int)eREFER.COST_ADD, (int)dInteger);
+				CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER.COST_ADD, (int)dInteger);
 				// The pop-up animation plays only for granted cost of one or more, and never for
 				// timed income.
 				if (bByTime == false && fValue >= 1.0) {
@@ -1242,7 +1242,7 @@ namespace Ord.Client.Battle
 				if (IsLocalPlayer() == true) {
 					// The walking distance is recorded before the nav path is cleared, because it
 					// is read from m_cPathMove.
-					CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.AVG, (int)eREFER.WALKING_DIST, (int)GetWalkingDistGGM());
+					CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER.WALKING_DIST, (int)GetWalkingDistGGM());
 				}
 				CPrefabLoader.Instance.Despawn(m_oNaviControl.transform);
 				m_oNaviControl = null;
@@ -1326,19 +1326,19 @@ namespace Ord.Client.Battle
 			m_piBPIncrementCount[(int)eBpName]++;
 			m_piBPCategoryCount[(int)cData.Pt_group]++;
 			if (IsLocalPlayer() == true) {
-				CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.BP_INC, (int)eBpName, 1);
+				CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_BATTLE_POINT, (int)eBpName, 1);
 				if (cData.Pt_group == (int)eBATTLEPOINT_CATEGORY.GOOD) {
-					CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.AVG, (int)eREFER.BP_GOOD_NUM, 1);
+					CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER.BP_GOOD_NUM, 1);
 				}
 				if (eBpName == eBATTLEPOINT_NAME.BP_019_19) {
-					CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.AVG, (int)eREFER.DEFEAT_COUNTER5, 1);
+					CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER.DEFEAT_COUNTER5, 1);
 				}
 			}
 
 			// 加算する
 			if (iNextValue > 0) {
 				if (IsLocalPlayer() == true) {
-					CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.AVG, (int)eREFER.BP_NUM, iNextValue);
+					CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER.BP_NUM, iNextValue);
 				}
 				m_cBattlePoint.AddPoint(eBpName, iNextValue);
 
@@ -1504,12 +1504,12 @@ namespace Ord.Client.Battle
 			
 			if (IsLocalPlayer() == true) {
 				cTargetParty.StartEffectSetOne("efc_set_death_Troops", eEFFECTSET.TRIGGER, this, cTargetParty);
-				CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.AVG, (int)eREFER.TACTICS_KO, 1);
+				CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER.TACTICS_KO, 1);
 				if( cTargetParty.IsPlayer() )
-					CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.AVG, (int)eREFER.KILL_USER_NUM, 1);
+					CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER.KILL_USER_NUM, 1);
 
 				if( cTargetParty.IsNPC() )
-					CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.AVG, (int)eREFER.KILL_NPC_NUM, 1);
+					CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER.KILL_NPC_NUM, 1);
 
 				if (cTargetParty.IsPlayer() == true || cTargetParty.IsGhost() == true || CMenuMan.Instance.BattleMode == eBATTLEMODE.TRAINING ||
 					CDebugParam.Instance.DispDeathTelop == true) {
@@ -1588,7 +1588,7 @@ namespace Ord.Client.Battle
 
 				// ユニットが倒された
 				if (IsLocalPlayer() == true) {
-					CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.AVG, (int)eREFER.DEFEAT_COUNTER, 1);
+					CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER.DEFEAT_COUNTER, 1);
 				}
 
 				// Self-inflicted or same-party deaths give no kill credit.
@@ -2343,7 +2343,7 @@ namespace Ord.Client.Battle
 				switch(eName) {
 					case eBATTLEPOINT_NAME.BP_007_7:
 						if (m_iNextMultiUnitAT < CFixTime.AbsTime && m_iLastUnitDefeatAT + CFixTime.FtoI(CGameParam.Instance.Party.RememberDefeatUnitTime) >= CFixTime.AbsTime) {
-							CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.AVG, (int)eREFER.DEFEAT_COUNTER2, 1);
+							CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER.DEFEAT_COUNTER2, 1);
 							m_iNextMultiUnitAT = CFixTime.AbsTime + CFixTime.FtoI(1);
 						}
 						m_iLastUnitDefeatAT = CFixTime.AbsTime;
@@ -2412,22 +2412,22 @@ namespace Ord.Client.Battle
 							if (cTargetParty.IsElite() == true) {
 								AddBattlePoint(eBATTLEPOINT_NAME.BP_011_11, cTargetActor, vTargetPos);
 								if (IsLocalPlayer() == true) {
-									CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.AVG, (int)eREFER.ELITE_ACE0, 1);
+									CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER.ELITE_ACE0, 1);
 									if (cTargetParty.IsPlayer() == true) {
-										CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.AVG, (int)eREFER.ELITE_ACE1, 1);
+										CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER.ELITE_ACE1, 1);
 									} else {
-										CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.AVG, (int)eREFER.ELITE_ACE2, 1);
+										CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER.ELITE_ACE2, 1);
 									}
 								}
 							}
 							if (cTargetParty.IsAce() == true) {
 								AddBattlePoint(eBATTLEPOINT_NAME.BP_012_12, cTargetActor, vTargetPos);
 								if (IsLocalPlayer() == true) {
-									CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.AVG, (int)eREFER.ACE_KILLER0, 1);
+									CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER.ACE_KILLER0, 1);
 									if (cTargetParty.IsPlayer() == true) {
-										CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.AVG, (int)eREFER.ACE_KILLER1, 1);
+										CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER.ACE_KILLER1, 1);
 									} else {
-										CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.AVG, (int)eREFER.ACE_KILLER2, 1);
+										CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER.ACE_KILLER2, 1);
 									}
 								}
 							}
@@ -2460,7 +2460,7 @@ namespace Ord.Client.Battle
 				case eBATTLEPOINT_NAME.BP_015_15:			// 回復支援（メモリー集計用 enableAddBP 参照。）
 					m_fPoolHealHP += fAdd;
 					if (IsLocalPlayer() == true) {
-						CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.AVG, (int)eREFER.HELPER, (int)fAdd);
+						CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER.HELPER, (int)fAdd);
 					}
 					if (m_fPoolHealHP >= CGameParam.Instance.BP.NeedHealAssist) {
 						m_fUsedHealHP += CGameParam.Instance.BP.NeedHealAssist;
@@ -2496,7 +2496,7 @@ namespace Ord.Client.Battle
 		{
 			// Player data records only the party's first time as ace.
 			if (m_iAceTime == 0 && IsLocalPlayer() == true) {
-				CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.AVG, (int)eREFER.ACE_NONBP, 1);
+				CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER.ACE_NONBP, 1);
 			}
 			m_iAceTime++;
 		}
@@ -2510,7 +2510,7 @@ namespace Ord.Client.Battle
 				return;
 			}
 			if (m_iEliteTime == 0 && IsLocalPlayer() == true) {
-				CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.AVG, (int)eREFER.ELITE_NONBP, 1);
+				CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER.ELITE_NONBP, 1);
 			}
 			m_iEliteTime++;
 		}
@@ -2654,7 +2654,7 @@ namespace Ord.Client.Battle
 						m_fCostGauge -= ManaPerSecond();
 						AddCost(1.0f, true);
 						if (IsLocalPlayer() == true) {
-							CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.AVG, (int)eREFER.COST, 1);
+							CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER.COST, 1);
 						}
 
 						// ログ書いておく

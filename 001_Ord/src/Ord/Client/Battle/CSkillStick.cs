@@ -847,7 +847,7 @@ public class CSkillStick {
           u.ParentParty().AddCost(Mathd.Abs(m_fFactorValue), false, eMANA_UP_ACTION.SKILL);
           if (u.IsLocalPlayer())
           {
-            CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.SKILL, (int)eSKILL_KEY.MANA_HEAL, (int)Mathd.Abs(m_fFactorValue));
+            CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eSKILL_KEY.MANA_HEAL, (int)Mathd.Abs(m_fFactorValue));
           }
         }
 

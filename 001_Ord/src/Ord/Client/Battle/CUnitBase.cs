@@ -488,7 +488,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
             // The refund rounds up. For example, cost 5 with factor 0.5 gives 3.
             m_cParentParty.AddCost(CMath.ToRoundUp(GetRawCost() * CGameParam.Instance.Unit.SelfDefeatManaFactor), false, eMANA_UP_ACTION.UNIT_SELF_DEFEAT);
             if(IsLocalPlayer()) {
-                CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.OTHER, 60, (int)1);
+                CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, 60, (int)1);
             }
             m_bSelfDefeated = true;
             m_iSelfDefeatCount++;
@@ -712,8 +712,8 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
                 StickSkillTarget();
                 m_cParentParty.OnBeginSkill(this);
                 if(IsLocalPlayer()) {
-                    CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.OTHER, 21, (int)1);
-                    CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.USESKILL, (int)GetSkillTrigger(), (int)1);                    
+                    CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, 21, (int)1);
+                    CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_SKILL_ACTIVE_TYPE, (int)GetSkillTrigger(), (int)1);                    
                 }
                 // The gauge drops to zero only when targets were stuck; a failed attempt keeps the
                 // full gauge.
@@ -996,7 +996,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
                             iBuffCount++;
                         }
                         if(iBuffCount >= 2) {
-                            CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.OTHER, 66, (int)1);
+                            CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, 66, (int)1);
                         }
                     }
                 }
@@ -1383,43 +1383,43 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
 
         private void AddUnitSummonedScore() {
             if(!IsLocalPlayer()) { return; }
-            CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.UNITTYPE, m_cUnitMasterData.Type, (int)1);
+            CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_SUMMON_TYPE, m_cUnitMasterData.Type, (int)1);
             // Costs above 11 share the bucket for 11.
-            CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.OTHER_D, CMath.Min<int>(GetRawCost(), 11), (int)1);
+            CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_SUMMON_COST_SOLO, CMath.Min<int>(GetRawCost(), 11), (int)1);
             switch(GetRawCost()) {
             case 1:
             case 2:
             case 3:
-                CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.DEPLOY, 2, (int)1);
+                CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, 2, (int)1);
                 break;
             case 4:
             case 5:
             case 6:
-                CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.DEPLOY, 3, (int)1);
+                CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, 3, (int)1);
                 break;
             case 7:
             case 8:
             case 9:
-                CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.DEPLOY, 4, (int)1);
+                CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, 4, (int)1);
                 break;
             default:
-                CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.DEPLOY, 5, (int)1);
+                CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, 5, (int)1);
                 break;
             }
-            CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.OTHER, 20, GetRawCost());
+            CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, 20, GetRawCost());
             if(!m_cParentParty.IsOutMyTerritory()) {
-                CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.DEPLOY_PL, 6, (int)1);
+                CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, 6, (int)1);
             } else {
-                CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.DEPLOY_PL, 7, (int)1);
+                CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, 7, (int)1);
             }
             for(int iIdx = 0; iIdx < 2; iIdx++) {
                 if(m_peRace[iIdx] != eRACE.NOTHING) {
-                    CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.UNITTRIBE, (int)m_peRace[iIdx], 1);
+                    CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_SUMMON_RACE, (int)m_peRace[iIdx], 1);
                 }
             }
-            CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.UNITRARITY, m_cUnitMasterData.Rarity, (int)1);
-            CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.UNITLV, m_cUnitData.Level, (int)1);
-            CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.OTHER, 17, 1);
+            CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_SUMMON_RARITY, m_cUnitMasterData.Rarity, (int)1);
+            CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_SUMMON_GROWTH, m_cUnitData.Level, (int)1);
+            CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, 17, 1);
             CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.UNITSKIN, m_cUnitSkinData.ID, (int)1);
         }
 
@@ -1431,39 +1431,39 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
                 m_cParentParty.AddBP(eBATTLEPOINT_NAME.OCCUPATION_ENEMY_FEE, cTargetUnit.ParentParty().m_cLastOccupationTower, 0.0);
             }
             if(cTargetUnit.IsLocalPlayer()) {
-                CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.OTHER, 48, (int)1); // N体撃破
+                CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, 48, (int)1); // N体撃破
                 if(bIsSkill) {
-                    CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.OTHER, 61, (int)1); // スキルで被撃破されました
-                    CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.ATTRIBUTE, (int)AttackElement(true), (int)1);
+                    CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, 61, (int)1); // スキルで被撃破されました
+                    CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_DEFEAT_SELF_ATTACK_BY_ELEMENT, (int)AttackElement(true), (int)1);
                 } else {
-                    CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.OTHER, 62, (int)1); // 通常攻撃で被撃破されました
-                    CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.ATTRIBUTE, (int)AttackElement(false), (int)1);
+                    CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, 62, (int)1); // 通常攻撃で被撃破されました
+                    CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_DEFEAT_SELF_ATTACK_BY_ELEMENT, (int)AttackElement(false), (int)1);
                 }
             }
             // ユニット撃破
             if(!IsLocalPlayer()) { return; }
-            CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.OTHER, 16, (int)1);
+            CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, 16, (int)1);
             if(cTargetUnit.ParentParty().IsPlayer()) {
-                CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.OTHER, 91, (int)1);
+                CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, 91, (int)1);
             }
             if(cTargetUnit.ParentParty().IsNPC()) {
-                CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.OTHER, 50, (int)1);
+                CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, 50, (int)1);
             }
-            CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.KILLEDUNITTYPE, cTargetUnit.m_cUnitMasterData.Type, (int)1);
+            CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_DEFEAT_TYPE, cTargetUnit.m_cUnitMasterData.Type, (int)1);
             for(int iIdx = 0; iIdx < 2; iIdx++) {
                 if(cTargetUnit.m_peRace[iIdx] != eRACE.NOTHING) {
-                    CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.KILLINGUNITTRIBE, (int)cTargetUnit.m_peRace[iIdx], (int)1);
+                    CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_DEFEAT_RACE, (int)cTargetUnit.m_peRace[iIdx], (int)1);
                 }
             }
             if(bIsSkill) {
-                CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.HOW_KILL, 9, (int)1);
+                CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, 9, (int)1);
             } else {
-                CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.HOW_KILL, 10, (int)1);
-                CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.KILLING_ATTRIBUTE, (int)AttackElement(false), (int)1);
+                CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, 10, (int)1);
+                CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_DEFEAT_ATTACK_ELEMENT, (int)AttackElement(false), (int)1);
             }
-            CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.KILLEDUNITCOST, CMath.Min<int>(cTargetUnit.GetRawCost(), 11), (int)1);
-            CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.KILLEDUNITRARITY, cTargetUnit.m_cUnitMasterData.Rarity, (int)1);
-            CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.KILLEDUNITLV, cTargetUnit.m_cUnitData.Level, (int)1);
+            CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_DEFEAT_COST_SOLO, CMath.Min<int>(cTargetUnit.GetRawCost(), 11), (int)1);
+            CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_DEFEAT_RARITY, cTargetUnit.m_cUnitMasterData.Rarity, (int)1);
+            CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_DEFEAT_GROWTH, cTargetUnit.m_cUnitData.Level, (int)1);
         }
 
         public void UpdateLifeTime() {

@@ -293,7 +293,7 @@ namespace Ord.Client.Menu
 
                 // The New badge shows while score BONUS_EVENT 37 is 0. The group battle and world
                 // battle use their own score keys in the same way.
-                if (CCLConnect.Instance.ScoreData.GetScore(Ord.Common.Enum.eREFER_CATEGORY.BONUS_EVENT, 37) == 0)
+                if (CCLConnect.Instance.ScoreData.GetScore(Ord.Common.Enum.eREFER_CATEGORY.COUNT_ALL_SUM, 37) == 0)
                 {
                     m_tEventButton.FindChild("New").gameObject.SetActive(true);
                 }
@@ -348,7 +348,7 @@ namespace Ord.Client.Menu
                 m_tGroupBattle.FindChild("ModeName").gameObject.SetActive(true);
                 m_tGroupBattle.FindChild("Framelight/light").gameObject.SetActive(true);
 
-                if (CCLConnect.Instance.ScoreData.GetScore(Ord.Common.Enum.eREFER_CATEGORY.FUNCTION_OPEN, 109) == 0)
+                if (CCLConnect.Instance.ScoreData.GetScore(Ord.Common.Enum.eREFER_CATEGORY.COUNT_ALL_SUM, 109) == 0)
                 {
                     m_tGroupBattle.FindChild("New").gameObject.SetActive(true);
                 }
@@ -436,7 +436,7 @@ namespace Ord.Client.Menu
 				m_tWorldBattle.FindChild("Framelight/light").gameObject.SetActive(true);
 				m_tWorldBattle.FindChild("CMText").gameObject.SetActive(false);
 
-                if (CCLConnect.Instance.ScoreData.GetScore(Ord.Common.Enum.eREFER_CATEGORY.BONUS_EVENT, 26) == 0)
+                if (CCLConnect.Instance.ScoreData.GetScore(Ord.Common.Enum.eREFER_CATEGORY.COUNT_ALL_SUM, 26) == 0)
                 {
                     m_tWorldBattle.FindChild("New").gameObject.SetActive(true);
                 }
@@ -467,7 +467,7 @@ namespace Ord.Client.Menu
 
             // The New badge shows while score FUNCTION_OPEN 99 is 0. If the mode is locked, the
             // badge is hidden again below.
-            if (CCLConnect.Instance.ScoreData.GetScore(Ord.Common.Enum.eREFER_CATEGORY.FUNCTION_OPEN, 99) == 0)
+            if (CCLConnect.Instance.ScoreData.GetScore(Ord.Common.Enum.eREFER_CATEGORY.COUNT_ALL_SUM, 99) == 0)
             {
                 _tChild.FindChild("New").gameObject.SetActive(true);
             }

@@ -730,7 +730,7 @@ public class CBattleResultPersonalGodRank : CBattleResultPersonalBase
 		MCraftTreeMasterData crnCraftTreeMD;
 		MCraftTreeMaster.Instance.TryGetMasterData(3, out crnCraftTreeMD);
 
-		int VictoryCount = CCLConnect.Instance.ScoreData.GetScore( eREFER_CATEGORY.BP, 14 );
+		int VictoryCount = CCLConnect.Instance.ScoreData.GetScore( eREFER_CATEGORY.COUNT_ALL_SUM, 14 );
 
 		int EpicID = 4;
 
@@ -742,7 +742,7 @@ public class CBattleResultPersonalGodRank : CBattleResultPersonalBase
 			if (crnCraftTreeMD.Unlock_victory_count_num == VictoryCount)
 			{
 				//匠フラグをチェック
-				int CraftComp = CCLConnect.Instance.ScoreData.GetScore( eREFER_CATEGORY.BP, 81 );
+				int CraftComp = CCLConnect.Instance.ScoreData.GetScore( eREFER_CATEGORY.COUNT_ALL_SUM, 81 );
 				
 				if (crnCraftTreeMD.Unlock_unit_num < CraftComp)
 				{

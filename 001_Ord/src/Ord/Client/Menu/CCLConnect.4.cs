@@ -440,7 +440,7 @@ namespace Ord.Client.Menu
             // skipped.
             if (CSect_BattleResultBase.isSkipResult || s_bRecvNetworkError || CPartyAgent.GetLocalPlayer() == null)
             {
-                CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.MAP_SCORE, (int)eREFER_MAPSCORE.SCENE_RESULT);
+                CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER_MAPSCORE.SCENE_RESULT);
             }
 
             if (s_bRecvNetworkError)

@@ -254,7 +254,7 @@ namespace Ord.Client.Menu
 
             // The login count from the player data is copied into the local score data before any
             // later stage runs.
-            ScoreData.SetScore(eREFER_CATEGORY.GENERAL, (int)eGENERAL_META.LOGIN_COUNT, Listener.PlayerData.cnt_login.Value);
+            ScoreData.SetScore(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eGENERAL_META.LOGIN_COUNT, Listener.PlayerData.cnt_login.Value);
 
             // エラーが発生した場合は通信を終了して戻る
             if (Listener.PlayerData != null && m_bConnectError)
@@ -480,13 +480,13 @@ namespace Ord.Client.Menu
                         // server count when that count is higher, and never lowered. For example a
                         // stored 10 and a follow count of 12 gives 12; a follow count of 8 keeps
                         // 10.
-                        if (ScoreData.GetScore(eREFER_CATEGORY.GENERAL, (int)eGENERAL_META.LIMIT_PARTY) < Listener.FollowCount)
+                        if (ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eGENERAL_META.LIMIT_PARTY) < Listener.FollowCount)
                         {
-                            ScoreData.SetScore(eREFER_CATEGORY.GENERAL, (int)eGENERAL_META.LIMIT_PARTY, Listener.FollowCount);
+                            ScoreData.SetScore(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eGENERAL_META.LIMIT_PARTY, Listener.FollowCount);
                         }
-                        if (ScoreData.GetScore(eREFER_CATEGORY.GENERAL, (int)eGENERAL_META.LIMIT_FIND_PARTY) < Listener.FollowerCount)
+                        if (ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eGENERAL_META.LIMIT_FIND_PARTY) < Listener.FollowerCount)
                         {
-                            ScoreData.SetScore(eREFER_CATEGORY.GENERAL, (int)eGENERAL_META.LIMIT_FIND_PARTY, Listener.FollowerCount);
+                            ScoreData.SetScore(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eGENERAL_META.LIMIT_FIND_PARTY, Listener.FollowerCount);
                         }
 
                     }

@@ -233,7 +233,7 @@ namespace Ord.Client.Menu
 			// リプレイ矛盾
 			if ( IsForceEnd() == false && bStopProgress==false )
 			{
-				CMapMan.Instance.AddPlayerData ( eREFER_CATEGORY.MISS_RESULT , 42 , 1 );
+				CMapMan.Instance.AddPlayerData ( eREFER_CATEGORY.COUNT_ALL_SUM , 42 , 1 );
 				for( int i=0;i<30;++i ){
 					yield return new WaitForFixedUpdate();
 				}

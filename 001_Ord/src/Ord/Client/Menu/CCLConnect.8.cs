@@ -232,13 +232,13 @@ namespace Ord.Client.Menu
                     CMenuMan.Instance.GetGUIParts("MenuPanel/HomeTown/UI_RivalIcon").GetComponent<CRivalIcon>().OnFollowerCheckEnd();
 
                     //フォロー数記録更新
-                    if (ScoreData.GetScore(Enum.eREFER_CATEGORY.FOLLOW, (int)Enum.eREFER_FOLLOW.FOLLOW_COUNT) < Listener.FollowCount)
+                    if (ScoreData.GetScore(Enum.eREFER_CATEGORY.COUNT_ALL_SUM, (int)Enum.eREFER_FOLLOW.FOLLOW_COUNT) < Listener.FollowCount)
                     {
-                        ScoreData.SetScore(Enum.eREFER_CATEGORY.FOLLOW, (int)Enum.eREFER_FOLLOW.FOLLOW_COUNT, Listener.FollowCount);
+                        ScoreData.SetScore(Enum.eREFER_CATEGORY.COUNT_ALL_SUM, (int)Enum.eREFER_FOLLOW.FOLLOW_COUNT, Listener.FollowCount);
                     }
-                    if (ScoreData.GetScore(Enum.eREFER_CATEGORY.FOLLOW, (int)Enum.eREFER_FOLLOW.FOLLOWER_COUNT) < Listener.FollowerCount)
+                    if (ScoreData.GetScore(Enum.eREFER_CATEGORY.COUNT_ALL_SUM, (int)Enum.eREFER_FOLLOW.FOLLOWER_COUNT) < Listener.FollowerCount)
                     {
-                        ScoreData.SetScore(Enum.eREFER_CATEGORY.FOLLOW, (int)Enum.eREFER_FOLLOW.FOLLOWER_COUNT, Listener.FollowerCount);
+                        ScoreData.SetScore(Enum.eREFER_CATEGORY.COUNT_ALL_SUM, (int)Enum.eREFER_FOLLOW.FOLLOWER_COUNT, Listener.FollowerCount);
                     }
                 });
         }

@@ -581,7 +581,7 @@ namespace Ord.Client.Menu
 		// 定期的に戦績を加算
 		if ((m_iFixedUpdate % 30) == 0)
 		{
-			ScoreData.AddScore(eREFER_CATEGORY.ACT_LANCH, (int)COUNT_ACTLAUNCH.LIVING, 1);
+			ScoreData.AddScore(eREFER_CATEGORY.COUNT_ALL_SUM, (int)COUNT_ACTLAUNCH.LIVING, 1);
 		}
 
 		// Both listeners are polled every fixed step, in this order.

@@ -223,7 +223,7 @@ namespace Ord.Client.Menu
                     if (RefStatus.Refer_category_id == 86)
                     {
                         string WTStatus = string.Empty;
-                        int Limit = CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.ID004, 26);
+                        int Limit = CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 26);
                         // A negative count is only logged. The first loop then does not run and
                         // the second one pads more than 10 characters, but only the first 10 are
                         // displayed.

@@ -182,15 +182,15 @@ namespace Ord.Client.Menu
             m_g_AchievementLabel.GetComponent<UILabel>().text = m_iAchievementCleardNum.ToString() + "/" + m_iAchievementNum.ToString();
             m_tUIRoot.FindChild("Whole/AchievementLabel").GetComponent<UILabel>().text = (m_iBattleMissionCleardNum + m_iAchievementCleardNum).ToString() + "/" + (m_iBattleMissionNum + m_iAchievementNum).ToString();
 
-            int oldCount = CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.ACHIEVEMENT, 30);
+            int oldCount = CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 30);
             if (m_iBattleMissionCleardNum > oldCount)
             {
-                CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.ACHIEVEMENT, 30, m_iBattleMissionCleardNum);
+                CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 30, m_iBattleMissionCleardNum);
             }
-            int oldCount2 = CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.ACHIEVEMENT, 31);
+            int oldCount2 = CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 31);
             if (m_iAchievementCleardNum > oldCount2)
             {
-                CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.ACHIEVEMENT, 31, m_iAchievementCleardNum);
+                CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 31, m_iAchievementCleardNum);
             }
         }
 
@@ -424,15 +424,15 @@ namespace Ord.Client.Menu
                 switch (m_eViewMode)
                 {
                     case ViewMode.CHALLENGE:
-                        int oldCount = CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.ACHIEVEMENT, 30);
+                        int oldCount = CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 30);
                         m_iBattleMissionCleardNum++;
-                        CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.ACHIEVEMENT, 30, oldCount + 1);
+                        CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 30, oldCount + 1);
                         break;
 
                     case ViewMode.ACHIEVEMENT:
-                        int oldCount2 = CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.ACHIEVEMENT, 31);
+                        int oldCount2 = CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 31);
                         m_iAchievementCleardNum++;
-                        CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.ACHIEVEMENT, 31, oldCount2 + 1);
+                        CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 31, oldCount2 + 1);
                         break;
                 }
 

@@ -77,7 +77,7 @@ namespace Ord.Client.Menu
 				m_tDisassembly.FindChild("Parts2").GetComponent<UISprite>().color = Color.white;
 				m_tDisassembly.FindChild("NotOpenLabel").gameObject.SetActive(false);
 				// The New badge shows while score entry 94 in the NEW category is still 0.
-				if (CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.NEW, 94) == 0)
+				if (CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 94) == 0)
 				{
 					m_tDisassembly.FindChild("New").gameObject.SetActive(true);
 				}
@@ -144,7 +144,7 @@ namespace Ord.Client.Menu
 				}
 				m_tGrowth.FindChild("NotOpenLabel").gameObject.SetActive(false);
 				// The New badge shows while score entry 90 in the NEW category is still 0.
-				if (CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.NEW, 90) == 0)
+				if (CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 90) == 0)
 				{
 					m_tGrowth.FindChild("New").gameObject.SetActive(true);
 				}

@@ -27,7 +27,7 @@ namespace Ord.Client.Menu {
             // victories have been recorded. It is also unlocked when the tutorial flag is off and
             // the access point is not debug. Master data is looked up with pageNo + 2, so page 0
             // reads entry 2.
-            if ((craftTreeMasterData.Unlock_unit_num <= this.m_cCollectionData.GetCreatedUnitList().Length) || (!CDebugParam.Instance.Tutorial.TutorialOn && (CDebugParam.Instance.AccessPoint != eACCESSPOINT.LOCAL)) || (craftTreeMasterData.Unlock_victory_count_num <= CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.PVE, IAN_NO))) {
+            if ((craftTreeMasterData.Unlock_unit_num <= this.m_cCollectionData.GetCreatedUnitList().Length) || (!CDebugParam.Instance.Tutorial.TutorialOn && (CDebugParam.Instance.AccessPoint != eACCESSPOINT.LOCAL)) || (craftTreeMasterData.Unlock_victory_count_num <= CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, IAN_NO))) {
                 this.m_bCraftOK = true;
             }
             else {

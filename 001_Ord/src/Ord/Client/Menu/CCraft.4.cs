@@ -444,13 +444,13 @@ namespace Ord.Client.Menu
 
 			// Statistics use the amounts computed in MakeUnit, so when crafting came through
 			// GPMaterialYesNo they hold whatever that call set last.
-			CCLConnect.Instance.ScoreData.AddScore(eREFER_CATEGORY.eCATE_CRAFT, (int)eREFER_CRAFT.EXEC_COUNT, 1);	// 実行回数をインクリメントする
-			CCLConnect.Instance.ScoreData.AddScore(eREFER_CATEGORY.eCATE_CRAFT, (int)eREFER_CRAFT.USE_ITEM_COUNT, m_iUseMaterial1 + m_iUseMaterial2 + m_iUseMaterial3);// 使用個数
+			CCLConnect.Instance.ScoreData.AddScore(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER_CRAFT.EXEC_COUNT, 1);	// 実行回数をインクリメントする
+			CCLConnect.Instance.ScoreData.AddScore(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER_CRAFT.USE_ITEM_COUNT, m_iUseMaterial1 + m_iUseMaterial2 + m_iUseMaterial3);// 使用個数
 
 			// 使用個数
-            CCLConnect.Instance.ScoreData.AddScore(eREFER_CATEGORY.eCATE_ITEM, (int)eREFER_ITEM.CRFT_1, m_iUseMaterial1);// 翠玉核　使用個数をインクリメントする
-            CCLConnect.Instance.ScoreData.AddScore(eREFER_CATEGORY.eCATE_ITEM, (int)eREFER_ITEM.CRFT_2, m_iUseMaterial2);// 水晶体　使用個数をインクリメントする
-			CCLConnect.Instance.ScoreData.AddScore(eREFER_CATEGORY.eCATE_ITEM, (int)eREFER_ITEM.CRFT_3, m_iUseMaterial3);// 金剛核　使用個数をインクリメントする
+            CCLConnect.Instance.ScoreData.AddScore(eREFER_CATEGORY.COUNT_SPEND_ITEMS, (int)eREFER_ITEM.CRFT_1, m_iUseMaterial1);// 翠玉核　使用個数をインクリメントする
+            CCLConnect.Instance.ScoreData.AddScore(eREFER_CATEGORY.COUNT_SPEND_ITEMS, (int)eREFER_ITEM.CRFT_2, m_iUseMaterial2);// 水晶体　使用個数をインクリメントする
+			CCLConnect.Instance.ScoreData.AddScore(eREFER_CATEGORY.COUNT_SPEND_ITEMS, (int)eREFER_ITEM.CRFT_3, m_iUseMaterial3);// 金剛核　使用個数をインクリメントする
 
 			// ユニット新規作成
 			if (m_bNewUnit)
@@ -476,7 +476,7 @@ namespace Ord.Client.Menu
 				{
 					SetCnt = aryCreatedUnit.Length - SPArtNum+1;
 				}
-				CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.eCATE_CRAFT, (int)eREFER_CRAFT.CRAFTED_COMPLETE_2, SetCnt);// ユニット作製完了数を更新( 分岐装飾品を除く )
+				CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER_CRAFT.CRAFTED_COMPLETE_2, SetCnt);// ユニット作製完了数を更新( 分岐装飾品を除く )
 
 				//制作レシピ発見数更新　一つでも作った回数があったらOK
 				int iReleaceCnt = 0;
@@ -502,7 +502,7 @@ namespace Ord.Client.Menu
 					}
 				}
 
-				CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.eCATE_CRAFT, (int)eREFER_CRAFT.CRAFT_DISCORED_COUNT, iReleaceCnt);// ユニット作製完了数を更新する
+				CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER_CRAFT.CRAFT_DISCORED_COUNT, iReleaceCnt);// ユニット作製完了数を更新する
 			}
 
 			//素材受け取り削除
@@ -582,7 +582,7 @@ namespace Ord.Client.Menu
 			// ability.
 			if(m_bExPotential)
 			{
-				CCLConnect.Instance.ScoreData.AddScore(eREFER_CATEGORY.eCATE_CRAFT, (int)eREFER_CRAFT.USE_EX_ITEM_COUNT, 1);// 使用個数をインクリメントする
+				CCLConnect.Instance.ScoreData.AddScore(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER_CRAFT.USE_EX_ITEM_COUNT, 1);// 使用個数をインクリメントする
 			}
 
 			SetExMakeUnitPerformanceEffect(m_oCraftPerformance, m_bExPotential, enablePoteNum, makeUnitExPerformanceRateAry);

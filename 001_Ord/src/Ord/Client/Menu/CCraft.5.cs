@@ -65,7 +65,7 @@ namespace Ord.Client.Menu
 			this.m_eCraftState = Ord.Client.Menu.CCraft.eCRAFTSTATE.GROWTHPERFORMANCE;
 			// The score is recorded only after the server reports success, before the performance
 			// runs.
-			Ord.Client.Menu.CCLConnect.Instance.ScoreData.AddScore(Ord.Common.Enum.eREFER_CATEGORY.CHALLENGE_MOBAGE_FORCE, 118, 1);
+			Ord.Client.Menu.CCLConnect.Instance.ScoreData.AddScore(Ord.Common.Enum.eREFER_CATEGORY.COUNT_ALL_SUM, 118, 1);
 			base.StartCoroutine(this.m_cCraftGrowth.GrowthPerformance(Ord.Client.Menu.CCraftUnit.GetSelectUnitDic(), delegate(CriAtomExPlayback atomPlayback)
 			{
 				this.m_cPlaybackPerform2 = atomPlayback;

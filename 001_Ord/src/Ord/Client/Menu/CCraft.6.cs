@@ -219,7 +219,7 @@ namespace Ord.Client.Menu
 
 			int iCraftTreeNo;
 
-			int iFirstNo = CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.GENERAL, 114);
+			int iFirstNo = CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 114);
 			foreach(GameObject item in m_listoCraftTreeSelect)
 			{
 				if(item.name.Contains("dummy"))continue;
@@ -237,7 +237,7 @@ namespace Ord.Client.Menu
 				}
 
 				if((CDebugParam.Instance.Tutorial.TutorialOn == false && CDebugParam.Instance.AccessPoint != eACCESSPOINT.LOCAL)
-					|| NodeInfo.Unlock_victory_count_num <= CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.LT_MATCH, IAN_NO))
+					|| NodeInfo.Unlock_victory_count_num <= CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, IAN_NO))
 				{
 					bUnLock = true;
 					tNew.FindChild("OpenCondition").gameObject.SetActive(false);
@@ -266,7 +266,7 @@ namespace Ord.Client.Menu
 				{
 					if(bSetCondition == false)
 					{
-						string open_condition_1 = "[00FF80FF]" + (NodeInfo.Unlock_victory_count_num - CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.LT_MATCH, IAN_NO)).ToString() + "[-]";
+						string open_condition_1 = "[00FF80FF]" + (NodeInfo.Unlock_victory_count_num - CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, IAN_NO)).ToString() + "[-]";
 						string open_condition_2 = "[00FF80FF]" + (NodeInfo.Unlock_unit_num - m_cCollectionData.GetCreatedUnitList().Length).ToString() + "[-]";
 						tNew.FindChild("OpenCondition").gameObject.SetActive(true);
 						tNew.FindChild("Label").gameObject.SetActive(false);
@@ -286,7 +286,7 @@ namespace Ord.Client.Menu
 			CCollectionData collectionData = new CCollectionData();
 			collectionData.SetPacket(CCLConnect.Listener.CollectionData);
 
-			int iFirstNo = CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.GENERAL, 114);
+			int iFirstNo = CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 114);
 			foreach(int no in Ord.Common.MCraftTreeMaster.Instance.GetIDs())
 			{
 				if(no <= 1)continue;
@@ -296,7 +296,7 @@ namespace Ord.Client.Menu
 				{
 					Ord.Common.MCraftTreeMaster.Instance.TryGetMasterData(no, out NodeInfo);
 
-					if(NodeInfo.Unlock_victory_count_num <= CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.LT_MATCH, IAN_NO))
+					if(NodeInfo.Unlock_victory_count_num <= CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, IAN_NO))
 					{
 						return true;
 					}
@@ -312,12 +312,12 @@ namespace Ord.Client.Menu
 
 		public void TreeAtFirstCheck(int MasterNo)
 		{
-			int iFirstNo = CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.GENERAL, 114);
+			int iFirstNo = CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 114);
 			int iFirstFlg = (1 << MasterNo);
 			if((iFirstNo & iFirstFlg) == 0)
 			{
 				iFirstNo += iFirstFlg;
-				CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.GENERAL, 114 ,iFirstNo);
+				CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 114 ,iFirstNo);
 			}
 		}
 

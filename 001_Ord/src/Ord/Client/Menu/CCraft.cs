@@ -782,7 +782,7 @@ namespace Ord.Client.Menu
 
         public void ModeDisp()
         {
-            m_cCraftGrowth.FirstGrowth = CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.TUTORIAL, 90);
+            m_cCraftGrowth.FirstGrowth = CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 90);
             m_oCraftMode.SetActive(true);
         }
 

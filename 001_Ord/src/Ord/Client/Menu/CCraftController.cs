@@ -783,7 +783,7 @@ namespace Ord.Client.Menu
             // One tutorial score step is added for each unit scrapped.
             for (int i = 0; i < CCraftUnit.s_dicSelect.Count; i++)
             {
-                CCLConnect.Instance.ScoreData.AddScore(eREFER_CATEGORY.TUTORIAL, 119, 1);
+                CCLConnect.Instance.ScoreData.AddScore(eREFER_CATEGORY.COUNT_ALL_SUM, 119, 1);
             }
 
             StartCoroutine("coDestructionPerformance");

@@ -209,7 +209,7 @@ namespace Ord.Client.Menu
 		/// </summary>
 		public static int GetReleaseLevel(eFIRST_LANCH_FLAG eFirstLanchFlag)
 		{
-			int score = CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.godrank, 41);
+			int score = CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 41);
 			CLogMan.Log<string>(string.Format("最高到達ランク:{0}", (eGOD_RANK_NAME)score));
 			// Checked from the highest threshold down, so the first match is the highest unlocked
 			// level.
@@ -657,10 +657,10 @@ namespace Ord.Client.Menu
 			{
 				int growthMat2 = CCraftGrowth.GetGrowthMat(j + 1, growMaterialData);
 				int growthMatNum2 = CCraftGrowth.GetGrowthMatNum(j + 1, growMaterialData);
-				CCLConnect.Instance.ScoreData.AddScore(eREFER_CATEGORY.item, (int)((eITEM)growthMat2), growthMatNum2);
+				CCLConnect.Instance.ScoreData.AddScore(eREFER_CATEGORY.COUNT_SPEND_ITEMS, (int)((eITEM)growthMat2), growthMatNum2);
 				num3 += growthMatNum2;
 			}
-			CCLConnect.Instance.ScoreData.AddScore(eREFER_CATEGORY.mission, 88, num3);
+			CCLConnect.Instance.ScoreData.AddScore(eREFER_CATEGORY.COUNT_ALL_SUM, 88, num3);
 			PlayerData.COneUnitDataEx unit = troopData.GetUnit(this.m_iSelectUnitUID);
 			CCraftUnit craftUnitData = CCraftUnit.FindUnit(this.m_iSelectUnitUID, selectDic);
 			// If the unit is already past this index, the server call was a change, so the stored
@@ -721,7 +721,7 @@ namespace Ord.Client.Menu
 
 		public void InitFirstGrowth()
 		{
-			this.m_iFirstGrowth = CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.tutorial, 90);
+			this.m_iFirstGrowth = CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 90);
 		}
 
 		public void DoGrowthOperation()

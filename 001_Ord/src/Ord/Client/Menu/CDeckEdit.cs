@@ -1026,7 +1026,7 @@ namespace Ord.Client.Menu
                     CTutorial.Instance.StartPlaymakerFSMTutorial("TutorialFlow8", null);
                     CCLConnect.Instance.ConnectTutorialProgressUpdate(69);
                 }
-                CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.TROOPSCHANGE, 95, 1);
+                CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 95, 1);
             }
         }
 
@@ -3811,7 +3811,7 @@ namespace Ord.Client.Menu
                         m_bFadeNow = true;
                     }
                 }
-                CCLConnect.Instance.ScoreData.AddScore(eREFER_CATEGORY.DECKORGANIZE, 117, 1);
+                CCLConnect.Instance.ScoreData.AddScore(eREFER_CATEGORY.COUNT_ALL_SUM, 117, 1);
 
             }
 

@@ -212,7 +212,7 @@ namespace Ord.Client.Menu
 				{
 					// In the tutorial the group button appears only after the group tutorial flag
 					// is set to 1.
-					if( CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.EVENT_FLAG_26, 110) == 1 )	// 1:グループチュートリアル済み
+					if( CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 110) == 1 )	// 1:グループチュートリアル済み
 					{
 						m_oGroupButton.SetActive( true );
 					} else

@@ -862,12 +862,12 @@ namespace Ord.Client.Menu
                             {
                                 case "UI_NamePlate_Spring":
                                     m_bClickCommunity = true;
-                                    CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.EVENT_ENTER, 102, 1);
+                                    CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 102, 1);
                                     facilityName = "Hometown_Spring";
                                     break;
                                 case "UI_NamePlate_Castle":
                                     m_bClickCastle = true;
-                                    CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.EVENT_ENTER, 101, 1);
+                                    CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 101, 1);
                                     facilityName = "Hometown_Castle";
                                     break;
                                 case "UI_NamePlate_Facility":
@@ -880,7 +880,7 @@ namespace Ord.Client.Menu
                                     break;
                                 case "UI_NamePlate_Library":
                                     m_bClickCollection = true;
-                                    CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.EVENT_ENTER, 100, 1);
+                                    CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 100, 1);
                                     facilityName = "Hometown_Library";
                                     break;
                                 case "UI_NamePlate_Tank":
@@ -889,7 +889,7 @@ namespace Ord.Client.Menu
                                     break;
                                 case "UI_NamePlate_Temple":
                                     m_bClickCraft = true;
-                                    CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.EVENT_ENTER, 103, 1);
+                                    CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 103, 1);
                                     facilityName = "Hometown_Temple";
                                     break;
                                 case "UI_NamePlate_Prize":
@@ -1240,15 +1240,15 @@ namespace Ord.Client.Menu
             // Each god-level unlock is shown only once. The FACILITY_OPEN score 110 or 111 is set
             // to 1 as soon as the unlock is queued. For example, with g_lvl_achive_1 = 10, a
             // player who reaches level 10 queues level 1 one time and never again.
-            if (profile.GodLevel >= g_lvl_achive_1 && CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.FACILITY_OPEN, 110) == 0)
+            if (profile.GodLevel >= g_lvl_achive_1 && CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 110) == 0)
             {
                 listOpenAct.Add(1);
-                CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.FACILITY_OPEN, 110, 1);
+                CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 110, 1);
             }
-            if (profile.GodLevel >= g_lvl_achive_2 && CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.FACILITY_OPEN, 111) == 0)
+            if (profile.GodLevel >= g_lvl_achive_2 && CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 111) == 0)
             {
                 listOpenAct.Add(2);
-                CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.FACILITY_OPEN, 111, 1);
+                CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 111, 1);
             }
 
             yield return new WaitForSeconds(FADETIME);
@@ -1434,7 +1434,7 @@ namespace Ord.Client.Menu
         private IEnumerator CoCheckReview()
         {
             m_bReviewWindow = false;
-            if (!(CMenuMan.Instance.LastSect == "CSect_ErrorDisplay") && CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.GOD_PHASE,112) == 0)
+            if (!(CMenuMan.Instance.LastSect == "CSect_ErrorDisplay") && CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM,112) == 0)
             {
                 CProfileDetail profile = new CProfileDetail();
                 profile.SetPacket(CCLConnect.Listener.PlayerData);
@@ -1458,7 +1458,7 @@ namespace Ord.Client.Menu
 
         public void OnClickReviewYES()
         {
-            CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.GOD_PHASE,112, 1);
+            CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.COUNT_ALL_SUM,112, 1);
             Application.OpenURL("https://play.google.com/store/apps/details?id=com.garnorex.godgames");
             m_bReviewWindow = false;
             m_oReviewWindow.SetActive(false);
@@ -1600,7 +1600,7 @@ namespace Ord.Client.Menu
         public void SetCompHometown()
         {
             Transform transform = CMenuMan.Instance.HomeTown.transform;
-            if( !m_bClickSup && CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.EVENT_ENTER, 96) == 0 )
+            if( !m_bClickSup && CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 96) == 0 )
             {
                 CMenuMan.Instance.GetGUIParts("MenuPanel/HomeTown/UI_SupportIcon/New").gameObject.SetActive(true);
             }
@@ -1664,7 +1664,7 @@ namespace Ord.Client.Menu
                     {
                         eplateType = eFACILITYPLATETYPE.NAME;
                         flag = true;
-                        if (!m_bClickTroops && CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.EVENT_ENTER, 95) == 0)
+                        if (!m_bClickTroops && CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 95) == 0)
                         {
                             flag2 = true;
                         }
@@ -1731,7 +1731,7 @@ namespace Ord.Client.Menu
                     {
                         eplateType = eFACILITYPLATETYPE.NAME;
                         flag = true;
-                        if (!m_bClickCollection && CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.EVENT_ENTER, 100) == 0)
+                        if (!m_bClickCollection && CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 100) == 0)
                         {
                             flag2 = true;
                         }
@@ -1799,7 +1799,7 @@ namespace Ord.Client.Menu
                 else
                 {
                     eplateType = eFACILITYPLATETYPE.NAME;
-                    if (!m_bClickCommunity && CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.EVENT_ENTER, 102) == 0)
+                    if (!m_bClickCommunity && CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 102) == 0)
                     {
                         flag2 = true;
                     }
@@ -1828,7 +1828,7 @@ namespace Ord.Client.Menu
                     else
                     {
                         eplateType = eFACILITYPLATETYPE.NAME;
-                        if (!m_bClickPrize && CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.EVENT_ENTER, 97) == 0)
+                        if (!m_bClickPrize && CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 97) == 0)
                         {
                             flag2 = true;
                         }
@@ -1893,7 +1893,7 @@ namespace Ord.Client.Menu
                 {
                     eplateType = eFACILITYPLATETYPE.NAME;
                     flag = true;
-                    if (!m_bClickTank && CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.EVENT_ENTER, 98) == 0)
+                    if (!m_bClickTank && CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 98) == 0)
                     {
                         flag2 = true;
                     }

@@ -878,7 +878,7 @@ namespace Ord.Client.Menu
 
 				// 攻撃力
 				m_tUIRoot.FindChild("MainPage/Profile/Average/BP").GetComponent<UILabel>().text =
-					CCLConnect.Instance.ScoreData.GetScore( eREFER_CATEGORY.USER_TOTAL, (int) eREFERCONST_USER.POWER ).ToString();
+					CCLConnect.Instance.ScoreData.GetScore( eREFER_CATEGORY.COUNT_ALL_SUM, (int) eREFERCONST_USER.POWER ).ToString();
 
 
 				// ---------------------------- 階級/ランクアイコンの設定 ---------------------------
@@ -1002,59 +1002,59 @@ namespace Ord.Client.Menu
 				//---------------- CH&BOSS　クリア-------------------
 				m_tUIRoot.FindChild("BattleRecord/Profile/MiddleName/Count")
 					.GetComponent<UILabel>().text = CCLConnect.Instance.ScoreData.GetScore(
-						Ord.Common.Enum.eREFER_CATEGORY.USER,
+						Ord.Common.Enum.eREFER_CATEGORY.COUNT_ALL_SUM,
 						(int)Ord.Common.Enum.eREFERCONST_USER.BATTLE_STATUS_CH_CLEAR).ToString();
 
 
 				//---------------- 陣 クリア-------------------
 				m_tUIRoot.FindChild("BattleRecord/Profile/MiddleName 2/Count")
 					.GetComponent<UILabel>().text = CCLConnect.Instance.ScoreData.GetScore(
-						Ord.Common.Enum.eREFER_CATEGORY.USER,
+						Ord.Common.Enum.eREFER_CATEGORY.COUNT_ALL_SUM,
 						(int)Ord.Common.Enum.eREFERCONST_USER.IKUSA).ToString();
 				//---------------------　演習場-------------------
 				m_tUIRoot.FindChild("BattleRecord/Profile/MiddleName 3/Count")
 					.GetComponent<UILabel>().text = CCLConnect.Instance.ScoreData.GetScore(
-						Ord.Common.Enum.eREFER_CATEGORY.ENSHUJO,
+						Ord.Common.Enum.eREFER_CATEGORY.COUNT_ALL_SUM,
 						(int)Ord.Common.Enum.eREFERCONST_ENSHUJO.CLEAR).ToString();
 
 
 				//----------------------武勲獲得数------------------
 				m_tUIRoot.FindChild("BattleRecord/Profile/MiddleName 4/Count").GetComponent<UILabel>().text =
 					CCLConnect.Instance.ScoreData.GetScore(
-						Ord.Common.Enum.eREFER_CATEGORY.USER_TOTAL, (int)Ord.Common.Enum.eREFERCONST_USER.EXCHANGE_ABILITY).ToString();
+						Ord.Common.Enum.eREFER_CATEGORY.COUNT_ALL_SUM, (int)Ord.Common.Enum.eREFERCONST_USER.EXCHANGE_ABILITY).ToString();
 
 
 				//------------収容所 クリア-------------------
 				m_tUIRoot.FindChild("BattleRecord/Profile/MiddleName 5/Count").GetComponent<UILabel>().text =
 					CCLConnect.Instance.ScoreData.GetScore(
-						Ord.Common.Enum.eREFER_CATEGORY.CHRONICLE, (int)Ord.Common.Enum.eREFERCONST_CHRONICLE.TOWER_CLEAR).ToString();
+						Ord.Common.Enum.eREFER_CATEGORY.COUNT_ALL_SUM, (int)Ord.Common.Enum.eREFERCONST_CHRONICLE.TOWER_CLEAR).ToString();
 
 
 				//------------- 地獄の報酬 クリア-------------------
 				m_tUIRoot.FindChild("BattleRecord/Profile/MiddleName 6/Count")
 					.GetComponent<UILabel>().text = CCLConnect.Instance.ScoreData.GetScore(
-						Ord.Common.Enum.eREFER_CATEGORY.USER,
+						Ord.Common.Enum.eREFER_CATEGORY.COUNT_ALL_SUM,
 						(int)Ord.Common.Enum.eREFERCONST_USER.MISSION_CLEAR).ToString();
 
 
 				//--------------武侠レース 獲得数----------------------
 				m_tUIRoot.FindChild("BattleRecord/Profile/MiddleName 7/Count")
 					.GetComponent<UILabel>().text = CCLConnect.Instance.ScoreData.GetScore(
-					Ord.Common.Enum.eREFER_CATEGORY.USER,
+					Ord.Common.Enum.eREFER_CATEGORY.COUNT_ALL_SUM,
 					(int)Ord.Common.Enum.eREFERCONST_USER.ANGEL_RACE).ToString();
 
 
 				//飛竜飯店 獲得数
 				m_tUIRoot.FindChild("BattleRecord/Profile/MiddleName 8/Count")
 					.GetComponent<UILabel>().text = CCLConnect.Instance.ScoreData.GetScore(
-					Ord.Common.Enum.eREFER_CATEGORY.USER_TOTAL,
+					Ord.Common.Enum.eREFER_CATEGORY.COUNT_ALL_SUM,
 					(int)Ord.Common.Enum.eREFERCONST_USER.UNICORN_LINE_ATTACK_WIN).ToString();
 
 
 				//フォワードライン獲得数
 				m_tUIRoot.FindChild("BattleRecord/Profile/MiddleName 9/Count")
 					.GetComponent<UILabel>().text = CCLConnect.Instance.ScoreData.GetScore(
-						Ord.Common.Enum.eREFER_CATEGORY.USER,
+						Ord.Common.Enum.eREFER_CATEGORY.COUNT_ALL_SUM,
 						(int)Ord.Common.Enum.eREFERCONST_USER.UNICORN_LINE_DEFENCE_WIN).ToString();
 
 			}

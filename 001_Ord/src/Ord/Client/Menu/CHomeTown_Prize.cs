@@ -430,9 +430,9 @@ public class CHomeTown_Prize : MonoBehaviour {
 		OpenMainUI (true);
 		// Tutorial flag 97 makes the help FSM play only on the first visit. The finger hint check
 		// runs after the help closes.
-		if (CCLConnect.Instance.ScoreData.GetScore(Enum.eREFER_CATEGORY.TUTORIAL_FLAG, 97)==0) {
+		if (CCLConnect.Instance.ScoreData.GetScore(Enum.eREFER_CATEGORY.COUNT_ALL_SUM, 97)==0) {
 			CTutorial.Instance.StartPlaymakerFSM("PrizeHelp3",()=>{CheckInitialFlow_SingleGachaButton();});
-			CCLConnect.Instance.ScoreData.SetScore(Enum.eREFER_CATEGORY.TUTORIAL_FLAG, 97, 1);
+			CCLConnect.Instance.ScoreData.SetScore(Enum.eREFER_CATEGORY.COUNT_ALL_SUM, 97, 1);
 		}
 		else {
 			CheckInitialFlow_SingleGachaButton();
@@ -682,12 +682,12 @@ public class CHomeTown_Prize : MonoBehaviour {
 						CLobiRecController.Instance.Meta.AddGachaMode("シングル");
 						// Local estimate only. The real balance comes back through player data.
 						m_iLocalArcBerryNum-=Price_SingleGacha;
-						CCLConnect.Instance.ScoreData.AddScore(Enum.eREFER_CATEGORY.ARCBERRY_CONSUMPTION_GACHA, 116, 1);
+						CCLConnect.Instance.ScoreData.AddScore(Enum.eREFER_CATEGORY.COUNT_ALL_SUM, 116, 1);
 					}
 					if (m_eSubSection==Subsection.CONTINUOUSGACHA) {
 						CLobiRecController.Instance.Meta.AddGachaMode("11連");
 						m_iLocalArcBerryNum-=Price_ContinuousGacha;
-						CCLConnect.Instance.ScoreData.AddScore(Enum.eREFER_CATEGORY.ARCBERRY_CONSUMPTION_GACHA, 116, 10);
+						CCLConnect.Instance.ScoreData.AddScore(Enum.eREFER_CATEGORY.COUNT_ALL_SUM, 116, 10);
 					}
 					m_cUIRoot.SetChildLabel(m_sLabel_ArcBerryNum_Name,m_iLocalArcBerryNum.ToString());
 
@@ -1485,11 +1485,11 @@ public class CHomeTown_Prize : MonoBehaviour {
 		switch (m_iPremiumGachaNum) {
 		case 1:
 			m_eSubSection=Subsection.SINGLEGACHA;
-			CCLConnect.Instance.ScoreData.AddScore(Enum.eREFER_CATEGORY.ARCBERRY_CONSUMPTION_GACHA, 116, 1);
+			CCLConnect.Instance.ScoreData.AddScore(Enum.eREFER_CATEGORY.COUNT_ALL_SUM, 116, 1);
 			break;
 		case 10:
 			m_eSubSection=Subsection.CONTINUOUSGACHA;
-			CCLConnect.Instance.ScoreData.AddScore(Enum.eREFER_CATEGORY.ARCBERRY_CONSUMPTION_GACHA, 116, 10);
+			CCLConnect.Instance.ScoreData.AddScore(Enum.eREFER_CATEGORY.COUNT_ALL_SUM, 116, 10);
 			break;
 		default:
 			return;

@@ -715,13 +715,13 @@ namespace Ord.Client.Menu
 
             // On the first visit the help FSM plays and the flag is saved at once. The tap hint
             // check then waits for the FSM callback.
-            if (CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.CURRENT, (int)eCUMULATIVE_SCORE.TUTORIAL_TANK) == 0)
+            if (CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eCUMULATIVE_SCORE.TUTORIAL_TANK) == 0)
             {
                 CTutorial.Instance.StartPlaymakerFSM("TankHelp2", delegate()
                 {
                     CheckInitialFlow_GetMaterialButton();
                 }, true, true);
-                CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.CURRENT, (int)eCUMULATIVE_SCORE.TUTORIAL_TANK, 1);
+                CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eCUMULATIVE_SCORE.TUTORIAL_TANK, 1);
             }
             else
             {

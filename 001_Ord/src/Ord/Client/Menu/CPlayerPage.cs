@@ -445,7 +445,7 @@ namespace Ord.Client.Menu
 			m_cLabel_AnotherName.text		= TextManager.Instance.GetText( eTEXT.PLAYER_NAME_TITLE, RivalData.NickName );		// リンクテキスト
 			m_cLabel_PlayerName.text		= RivalData.PlayerName;							// メイン名称テキスト
 			m_cLabel_GodLevel.text			= RivalData.GodLevel.ToString();				// 神位テキスト
-			m_cLabel_BattlePoint.text		= RivalData.GetScore( eREFER_CATEGORY.CUR_PLAYERSTATUS, 65 ).ToString();			// 総合戦力テキスト
+			m_cLabel_BattlePoint.text		= RivalData.GetScore( eREFER_CATEGORY.COUNT_ALL_SUM, 65 ).ToString();			// 総合戦力テキスト
 			m_cLabel_FollowNum.text			= RivalData.FollowCount.ToString();				// フォロー数.
 			m_cLabel_FollowerNum.text		= RivalData.FollowerCount.ToString();			// フォロワー数.
 			m_cLabel_ID.text				= "ID:" + RivalData.PlayerID;					// Player(UniqueID).
@@ -466,15 +466,15 @@ namespace Ord.Client.Menu
 			
 			
 			// 対戦成績.
-			m_cLabel_CountTotalWorldBattle.text	= RivalData.GetScore( eREFER_CATEGORY.BATTLE_RECORD,	26 ).ToString();		// 世界に仕様変更。(既存のCountryPlayer対応)
-			m_cLabel_CountVictory.text			= RivalData.GetScore( eREFER_CATEGORY.BATTLE_RECORD,	14 ).ToString();		// 対戦回数(勝)
-			m_cLabel_CurrentVictory.text		= RivalData.GetScore( eREFER_CATEGORY.CUR_CHALLENGE_INFO,	8 ).ToString();		// 連勝数(現在)
-			m_cLabel_MaxVictory.text			= RivalData.GetScore( eREFER_CATEGORY.CUR_PLAYERSTATUS,		35 ).ToString();		// 連勝数(最高)
-			m_cLabel_CountFirstPlace.text		= RivalData.GetScore( eREFER_CATEGORY.BATTLE_RANKING,	11 ).ToString();		// BattleRanking1位獲得数
-			m_cLabel_CountEventBattle.text		= RivalData.GetScore( eREFER_CATEGORY.BATTLE_RECORD,	37 ).ToString();		// イベント戦回数
-			m_cLabel_CountEventBattleWin.text	= RivalData.GetScore( eREFER_CATEGORY.BATTLE_RECORD,	38 ).ToString();		// イベント戦勝利数
-			m_cLabel_MaxDailyRanking.text		= RivalData.GetScore( eREFER_CATEGORY.CUR_PLAYERSTATUS,		39 ).ToString();	// イベント戦日間最高ランク！！
-			m_cLabel_CountDailyRankingWin.text	= RivalData.GetScore( eREFER_CATEGORY.BATTLE_RECORD,	40 ).ToString();	// イベント戦1位獲得数
+			m_cLabel_CountTotalWorldBattle.text	= RivalData.GetScore( eREFER_CATEGORY.COUNT_ALL_SUM,	26 ).ToString();		// 世界に仕様変更。(既存のCountryPlayer対応)
+			m_cLabel_CountVictory.text			= RivalData.GetScore( eREFER_CATEGORY.COUNT_ALL_SUM,	14 ).ToString();		// 対戦回数(勝)
+			m_cLabel_CurrentVictory.text		= RivalData.GetScore( eREFER_CATEGORY.COUNT_ALL_SUM,	8 ).ToString();		// 連勝数(現在)
+			m_cLabel_MaxVictory.text			= RivalData.GetScore( eREFER_CATEGORY.COUNT_ALL_SUM,		35 ).ToString();		// 連勝数(最高)
+			m_cLabel_CountFirstPlace.text		= RivalData.GetScore( eREFER_CATEGORY.COUNT_ALL_SUM,	11 ).ToString();		// BattleRanking1位獲得数
+			m_cLabel_CountEventBattle.text		= RivalData.GetScore( eREFER_CATEGORY.COUNT_ALL_SUM,	37 ).ToString();		// イベント戦回数
+			m_cLabel_CountEventBattleWin.text	= RivalData.GetScore( eREFER_CATEGORY.COUNT_ALL_SUM,	38 ).ToString();		// イベント戦勝利数
+			m_cLabel_MaxDailyRanking.text		= RivalData.GetScore( eREFER_CATEGORY.COUNT_ALL_SUM,		39 ).ToString();	// イベント戦日間最高ランク！！
+			m_cLabel_CountDailyRankingWin.text	= RivalData.GetScore( eREFER_CATEGORY.COUNT_ALL_SUM,	40 ).ToString();	// イベント戦1位獲得数
 			
 			// 部隊.
 			COneUnitData[]	troop							= new COneUnitData[RivalData.Troop.UnitNumber];

@@ -485,7 +485,7 @@ namespace Ord.Client.Menu
 			
 			// The god rank score with category ID 41 gates which chapters are listed while the
 			// tutorial is on.
-			int i_iLocalScore = CCLConnect.Instance.ScoreData.GetScore( eREFER_CATEGORY.GOD_RANK, 41 );
+			int i_iLocalScore = CCLConnect.Instance.ScoreData.GetScore( eREFER_CATEGORY.COUNT_ALL_SUM, 41 );
 			
 			foreach(int chapterID in MQuestChapterMaster.Instance.GetIDs() )
 			{
@@ -732,7 +732,7 @@ namespace Ord.Client.Menu
 				if (s_cQuestData.IsClear( s_ChallengeQuestID ) == false)
 					++ clearQuestCount;
 			
-				CCLConnect.Instance.ScoreData.SetScore( eREFER_CATEGORY.QUEST, (int)eCLEAR_CATEGORY.QUEST, clearQuestCount);
+				CCLConnect.Instance.ScoreData.SetScore( eREFER_CATEGORY.COUNT_ALL_SUM, (int)eCLEAR_CATEGORY.QUEST, clearQuestCount);
 				break;
 			}
 		}
@@ -1439,7 +1439,7 @@ namespace Ord.Client.Menu
 			m_eQuestState = eQUESTSTATE.QUESTBATTLE;
 		
 			// Adds one to the quest-count score with category ID 115.
-			CCLConnect.Instance.ScoreData.AddScore( eREFER_CATEGORY.QUEST, 115, 1);
+			CCLConnect.Instance.ScoreData.AddScore( eREFER_CATEGORY.COUNT_ALL_SUM, 115, 1);
 			StartCoroutine( CoWaitLoadingUnit() );
 		}
 		[System.NonSerialized]public bool m_bLoadQuestMapComp = false;
@@ -1693,7 +1693,7 @@ namespace Ord.Client.Menu
 				sum += s_cQuestData.GetScore(quest);
 			// The quest score total is the sum of best scores over every open quest; unopened
 			// quests count as 0.
-			CCLConnect.Instance.ScoreData.SetScore( eREFER_CATEGORY.QUEST, (int)eQUEST_SCORE.ALL, sum );
+			CCLConnect.Instance.ScoreData.SetScore( eREFER_CATEGORY.COUNT_ALL_SUM, (int)eQUEST_SCORE.ALL, sum );
 			return sum;
 		}
 		//難しいクエストをクリアしているか

@@ -212,7 +212,7 @@ namespace Ord.Client.Menu
                 //通信終わり
                 if (m_bQuestConnect && !CCLConnect.Instance.IsOnline)
                 {
-                    CCLConnect.Instance.ScoreData.SetScore( Ord.Common.Enum.eREFER_CATEGORY.FLAG, 99, 1);
+                    CCLConnect.Instance.ScoreData.SetScore( Ord.Common.Enum.eREFER_CATEGORY.COUNT_ALL_SUM, 99, 1);
                     m_bQuestConnect = false;
                     OnClickJumpAct("CSect_BattleQuest");
                     return;
@@ -231,7 +231,7 @@ namespace Ord.Client.Menu
                 {
                     m_cBattelMode.m_bLobiApprovalGroup = false;
 
-                    CCLConnect.Instance.ScoreData.SetScore(Ord.Common.Enum.eREFER_CATEGORY.FLAG, 109, 1);
+                    CCLConnect.Instance.ScoreData.SetScore(Ord.Common.Enum.eREFER_CATEGORY.COUNT_ALL_SUM, 109, 1);
                     m_isGroupPlayMode = true;
                     m_bGoSect = true;
 
@@ -491,7 +491,7 @@ namespace Ord.Client.Menu
             if (m_bGoSect)
                 return;
 
-            if ( CDebugParam.Instance.Tutorial.TutorialOn && CCLConnect.Instance.ScoreData.GetScore(Ord.Common.Enum.eREFER_CATEGORY.TUTORIAL, 26) == 0 && !m_bOnceWorldBattle)
+            if ( CDebugParam.Instance.Tutorial.TutorialOn && CCLConnect.Instance.ScoreData.GetScore(Ord.Common.Enum.eREFER_CATEGORY.COUNT_ALL_SUM, 26) == 0 && !m_bOnceWorldBattle)
             {
                 m_cBattelMode.OpenCommentary(false);
                 m_bOnceWorldBattle = true;
@@ -540,7 +540,7 @@ namespace Ord.Client.Menu
             if (m_bQuestConnect || m_bGoSect)
                 return;
 
-            if (CDebugParam.Instance.Tutorial.TutorialOn && CCLConnect.Instance.ScoreData.GetScore(Ord.Common.Enum.eREFER_CATEGORY.FLAG, 99) == 0 && !m_bOnceQuest)
+            if (CDebugParam.Instance.Tutorial.TutorialOn && CCLConnect.Instance.ScoreData.GetScore(Ord.Common.Enum.eREFER_CATEGORY.COUNT_ALL_SUM, 99) == 0 && !m_bOnceQuest)
             {
                 m_cBattelMode.OpenCommentary(true);
                 m_bOnceQuest = true;

@@ -40,7 +40,7 @@ namespace Ord.Client.Menu
 				}
 				if( m_cEventBattle.m_bGoGroupSect == true ) {
 					// Records that the group menu was entered from the event top before leaving.
-					CCLConnect.Instance.ScoreData.SetScore( Ord.Common.Enum.eREFER_CATEGORY.EVENT_TOP, 109, 1 );
+					CCLConnect.Instance.ScoreData.SetScore( Ord.Common.Enum.eREFER_CATEGORY.COUNT_ALL_SUM, 109, 1 );
 					OnClickJumpSect( "CSect_GroupMenu" );
 					return;
 				}

@@ -140,8 +140,8 @@ namespace Ord.Client.Menu {
 					// Negative rank points are clamped to 0, so a loss never lowers the stored
 					// total; for example -5 adds 0 and 12 adds 12.
 					RankP = RankP > 0 ? RankP : 0;
-					int RankPoint = CCLConnect.Instance.ScoreData.GetScore( eREFER_CATEGORY.RANKING, 36 );
-					CCLConnect.Instance.ScoreData.SetScore( eREFER_CATEGORY.RANKING, 36, RankP + RankPoint );
+					int RankPoint = CCLConnect.Instance.ScoreData.GetScore( eREFER_CATEGORY.COUNT_ALL_SUM, 36 );
+					CCLConnect.Instance.ScoreData.SetScore( eREFER_CATEGORY.COUNT_ALL_SUM, 36, RankP + RankPoint );
 					break;
 				case FieldMode.EVENT:
 				case FieldMode.GROUP_EVENT:
@@ -149,23 +149,23 @@ namespace Ord.Client.Menu {
 				case FieldMode.GodLevel:
 				default:
 
-					int GodLevel = CCLConnect.Instance.ScoreData.GetScore( eREFER_CATEGORY.RANKING, 41 );
+					int GodLevel = CCLConnect.Instance.ScoreData.GetScore( eREFER_CATEGORY.COUNT_ALL_SUM, 41 );
 					// The stored level only ever rises, so the best level is kept.
 					if( GodLevel < CCLConnect.Listener.GameResult.Level ) {
-						CCLConnect.Instance.ScoreData.SetScore( eREFER_CATEGORY.RANKING, 41, CCLConnect.Listener.GameResult.Level );
+						CCLConnect.Instance.ScoreData.SetScore( eREFER_CATEGORY.COUNT_ALL_SUM, 41, CCLConnect.Listener.GameResult.Level );
 					}
 
-					CCLConnect.Instance.ScoreData.SetScore( eREFER_CATEGORY.PLAYER, 75, CCLConnect.Listener.GameResult.Exp );
+					CCLConnect.Instance.ScoreData.SetScore( eREFER_CATEGORY.COUNT_ALL_SUM, 75, CCLConnect.Listener.GameResult.Exp );
 
-					int BattleCount = CCLConnect.Instance.ScoreData.GetScore( eREFER_CATEGORY.BATTLE, 34 );
+					int BattleCount = CCLConnect.Instance.ScoreData.GetScore( eREFER_CATEGORY.COUNT_ALL_SUM, 34 );
 					// The stored battle count only rises; a lower count after a return home does
 					// not overwrite it.
 					if( m_NextBattleCount > BattleCount ) {
-						CCLConnect.Instance.ScoreData.SetScore( eREFER_CATEGORY.BATTLE, 34, m_NextBattleCount );
+						CCLConnect.Instance.ScoreData.SetScore( eREFER_CATEGORY.COUNT_ALL_SUM, 34, m_NextBattleCount );
 					}
 
-					m_WinningStreakCount = CCLConnect.Instance.ScoreData.GetScore( eREFER_CATEGORY.RANKING, 8 );
-					int VictDefeatCount = CCLConnect.Instance.ScoreData.GetScore( eREFER_CATEGORY.RANKING, 86 );
+					m_WinningStreakCount = CCLConnect.Instance.ScoreData.GetScore( eREFER_CATEGORY.COUNT_ALL_SUM, 8 );
+					int VictDefeatCount = CCLConnect.Instance.ScoreData.GetScore( eREFER_CATEGORY.COUNT_ALL_SUM, 86 );
 					// A history of wins and losses as bits: shift left, then set the low bit on a
 					// win. For example 0b101 then a win gives 0b1011, a loss gives 0b1010. Old
 					// bits fall off the top of the int.
@@ -176,20 +176,20 @@ namespace Ord.Client.Menu {
 					} else {
 						m_WinningStreakCount = 0;
 					}
-					CCLConnect.Instance.ScoreData.SetScore( eREFER_CATEGORY.RANKING, 86, VictDefeatCount );
-					CCLConnect.Instance.ScoreData.SetScore( eREFER_CATEGORY.RANKING, 8, m_WinningStreakCount );
+					CCLConnect.Instance.ScoreData.SetScore( eREFER_CATEGORY.COUNT_ALL_SUM, 86, VictDefeatCount );
+					CCLConnect.Instance.ScoreData.SetScore( eREFER_CATEGORY.COUNT_ALL_SUM, 8, m_WinningStreakCount );
 
-					BattleCount = CCLConnect.Instance.ScoreData.GetScore( eREFER_CATEGORY.BATTLE, 35 );
+					BattleCount = CCLConnect.Instance.ScoreData.GetScore( eREFER_CATEGORY.COUNT_ALL_SUM, 35 );
 					// Keeps the best streak; it is updated after the current streak has been
 					// written.
 					if( m_WinningStreakCount > BattleCount ) {
-						CCLConnect.Instance.ScoreData.SetScore( eREFER_CATEGORY.BATTLE, 35, m_WinningStreakCount );
+						CCLConnect.Instance.ScoreData.SetScore( eREFER_CATEGORY.COUNT_ALL_SUM, 35, m_WinningStreakCount );
 					}
 
 					break;
 				}
 				// Counted for every non-training battle whatever the field mode, including events.
-				CCLConnect.Instance.ScoreData.AddScore( eREFER_CATEGORY.PLAYER, 77, 1 );
+				CCLConnect.Instance.ScoreData.AddScore( eREFER_CATEGORY.COUNT_ALL_SUM, 77, 1 );
 			}
 		}
 

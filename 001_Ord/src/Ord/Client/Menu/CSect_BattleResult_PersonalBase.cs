@@ -204,7 +204,7 @@ namespace Ord.Client.Menu {
 		/// 次のレベルの経験値をサーバーにセット
 		/// </summary>
 		public void SetNextExpRefer( int nextExp ) {
-			CCLConnect.Instance.ScoreData.SetScore( eREFER_CATEGORY.RANKING, 89, nextExp );
+			CCLConnect.Instance.ScoreData.SetScore( eREFER_CATEGORY.COUNT_ALL_SUM, 89, nextExp );
 		}
 
 		/// <summary>

@@ -174,10 +174,10 @@ namespace Ord.Client.Menu
 
 				// Custom refer score 94 flags that the disassembly help has been shown; it is set
 				// to 1 right after so the help opens only on the first visit.
-				if(CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.CUSTOM_REFER, 94) == 0) {
+				if(CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 94) == 0) {
 					m_cCraft.CraftSellHelp();
 					m_cCraft.m_bOnceTutorial = true;
-					CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.CUSTOM_REFER, 94, 1);
+					CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 94, 1);
 				}
 
 				// Returning here leaves navigation checks for the next frame, after the display

@@ -97,7 +97,7 @@ namespace Ord.Client.Menu
 
             m_cCraft.ConnectCraftUnit();
             // Mission score for unit crafting is recorded on the click, before the server replies.
-            CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.TACTICS_MISSION, 104, 1);
+            CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 104, 1);
             m_sJumpSection = "CSect_Craft";
         }
 
@@ -120,7 +120,7 @@ namespace Ord.Client.Menu
                 return;
             }
             m_bChange = true;
-            CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.TACTICS_MISSION, 90, 1);
+            CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 90, 1);
             // Growth sends the same disassembly request; only the target section differs.
             m_cCraft.ConnectCraftDisassembly();
             m_sJumpSection = "CSect_CraftGrowth";

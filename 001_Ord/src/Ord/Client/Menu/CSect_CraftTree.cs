@@ -80,7 +80,7 @@ namespace Ord.Client.Menu
                     m_cCraft.TutorialCheckTree();
                     // Mission score 93 is recorded each time the tree screen first gets its
                     // prefab.
-                    CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.TACTICS_MISSION, 93, 1);
+                    CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 93, 1);
                 }
                 else if (m_cCraft.m_bBackHome)
                 {

@@ -182,11 +182,11 @@ namespace Ord.Client.Menu
 			m_oMyPrefabs[ 0 ].GetComponent<CUIFacebookSupport>().SetItemRender( false );
 
 		//助手ヘルプが終わっていない場合
-			if( CCLConnect.Instance.ScoreData.GetScore( eREFER_CATEGORY.VALUE, 96 ) == 0 )
+			if( CCLConnect.Instance.ScoreData.GetScore( eREFER_CATEGORY.COUNT_ALL_SUM, 96 ) == 0 )
 			{
 				CTutorial.Instance.StartPlaymakerFSM( "FacebookSupHelp", HelpModeEnd, true, true );
 				m_bHelpMode = true;
-				CCLConnect.Instance.ScoreData.SetScore( eREFER_CATEGORY.VALUE, 96, 1 );
+				CCLConnect.Instance.ScoreData.SetScore( eREFER_CATEGORY.COUNT_ALL_SUM, 96, 1 );
 			}
 		}
 

@@ -521,34 +521,34 @@ namespace Ord.Client.PlayerData
 			{
 				AddScore(scoreID,value);
 
-				if(category == Common.Enum.eREFER_CATEGORY.BATTLE)
+				if(category == Common.Enum.eREFER_CATEGORY.COUNT_ALL_SUM)
 				{
 					// Analytics fire only for BATTLE category IDs listed here, once per call,
 					// whatever the value added.
 					switch((Common.Enum.eREFER_STATUS)id )
 					{
-					case Common.Enum.eREFER_STATUS.GOLD_LEVELUP:		// Gミッションレベルアップ
+					case Common.Enum.eREFER_STATUS.COUNT_TOTAL_WORLD_BATTLE_MULTIPLE:		// Gミッションレベルアップ
 						MetapsAnalyticsScript.TrackEvent("Game_Battle", "Godgame");
 						break;
-					case Common.Enum.eREFER_STATUS.EVENT_WITHDRAW://イベント撤退
+					case Common.Enum.eREFER_STATUS.COUNT_TOTAL_EVENT_BATTLE://イベント撤退
 						MetapsAnalyticsScript.TrackEvent("Game_Battle", "Event");
 						break;
-					case Common.Enum.eREFER_STATUS.ADVENTURE_WITHDRAW:	// 冒険撤退
+					case Common.Enum.eREFER_STATUS.COUNT_QUEST_ENTER:	// 冒険撤退
 						MetapsAnalyticsScript.TrackEvent("Game_Battle", "SinglePlay");
 						break;
-					case Common.Enum.eREFER_STATUS.KURIKIYO_CONSUME_1:	// クリキヨノ使用１
+					case Common.Enum.eREFER_STATUS.COUNT_KURIKIYO_GACHA:	// クリキヨノ使用１
 						MetapsAnalyticsScript.TrackEvent("Game_Kurikiyo", "Consume1");
 						break;
-					case Common.Enum.eREFER_STATUS.TROOPS_EDIT_OK:		// 編成完了
+					case Common.Enum.eREFER_STATUS.COUNT_DECK_OK_TAPED:		// 編成完了
 						MetapsAnalyticsScript.TrackEvent("Game_Troops", "OK");
 						break;
-					case Common.Enum.eREFER_STATUS.TANKSHOP_MAKE_OK:		// 軍団の聖杯錬成完了
+					case Common.Enum.eREFER_STATUS.COUNT_TOTAL_CRAFT:		// 軍団の聖杯錬成完了
 						MetapsAnalyticsScript.TrackEvent("Game_Sanctuary", "Craft");
 						break;
-					case Common.Enum.eREFER_STATUS.TANKSHOP_STRENGTHEN:	// 軍団の聖杯熟練
+					case Common.Enum.eREFER_STATUS.COUNT_UNIT_GROWTH:	// 軍団の聖杯熟練
 						MetapsAnalyticsScript.TrackEvent("Game_Sanctuary", "Mastery");
 						break;
-					case Common.Enum.eREFER_STATUS.TANKSHOP_DISMANTLE:	// 軍団の聖杯分解
+					case Common.Enum.eREFER_STATUS.COUNT_UNIT_DISASSEMBLE:	// 軍団の聖杯分解
 						MetapsAnalyticsScript.TrackEvent("Game_Sanctuary", "Disassemble");
 						break;
 

@@ -1,7 +1,7 @@
 namespace Ord.Common.Enum
 {
 	/// <summary>
-	/// Refer IDs of the quest clear counts (eREFER_CATEGORY.QUEST).
+	/// Refer IDs of the quest clear counts (eREFER_CATEGORY.COUNT_ALL_SUM).
 	/// </summary>
 	public enum eCLEAR_CATEGORY
 	{

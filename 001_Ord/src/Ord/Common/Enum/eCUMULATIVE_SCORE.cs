@@ -1,7 +1,7 @@
 namespace Ord.Common.Enum
 {
 	/// <summary>
-	/// Refer IDs of the current scores (eREFER_CATEGORY.CURRENT).
+	/// Refer IDs of the current scores (eREFER_CATEGORY.COUNT_ALL_SUM).
 	/// </summary>
 	public enum eCUMULATIVE_SCORE
 	{

@@ -1,7 +1,7 @@
 namespace Ord.Common.Enum
 {
 	/// <summary>
-	/// Refer IDs of the general statistics (eREFER_CATEGORY.GENERAL).
+	/// Refer IDs of the general statistics (eREFER_CATEGORY.COUNT_ALL_SUM).
 	/// </summary>
 	public enum eGENERAL_META
 	{

@@ -1,7 +1,7 @@
 namespace Ord.Common.Enum
 {
 	/// <summary>
-	/// Refer IDs of the mana-up log (eREFER_CATEGORY.LOGDATA).
+	/// Refer IDs of the mana-up log (eREFER_CATEGORY.COUNT_ALL_SUM).
 	/// </summary>
 	public enum eMANAUP_LOGDATA
 	{

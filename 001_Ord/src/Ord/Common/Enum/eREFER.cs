@@ -1,7 +1,7 @@
 namespace Ord.Common.Enum
 {
 	/// <summary>
-	/// Refer IDs of the average battle statistics (eREFER_CATEGORY.AVG).
+	/// Refer IDs of the average battle statistics (eREFER_CATEGORY.COUNT_ALL_SUM).
 	/// </summary>
 	public enum eREFER
 	{

@@ -1,7 +1,7 @@
 namespace Ord.Common.Enum
 {
 	/// <summary>
-	/// Refer IDs of the chronicle results (eREFER_CATEGORY.CHRONICLE).
+	/// Refer IDs of the chronicle results (eREFER_CATEGORY.COUNT_ALL_SUM).
 	/// </summary>
 	public enum eREFERCONST_CHRONICLE
 	{

@@ -1,7 +1,7 @@
 namespace Ord.Common.Enum
 {
 	/// <summary>
-	/// Refer IDs of the player's totals (eREFER_CATEGORY.USER_TOTAL) shown on the player page.
+	/// Refer IDs of the player's totals (eREFER_CATEGORY.COUNT_ALL_SUM) shown on the player page.
 	/// </summary>
 	public enum eREFERCONST_USER
 	{

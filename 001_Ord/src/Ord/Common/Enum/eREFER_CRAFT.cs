@@ -1,7 +1,7 @@
 namespace Ord.Common.Enum
 {
 	/// <summary>
-	/// Refer IDs of the craft statistics (eREFER_CATEGORY.eCATE_CRAFT).
+	/// Refer IDs of the craft statistics (eREFER_CATEGORY.COUNT_ALL_SUM).
 	/// </summary>
 	public enum eREFER_CRAFT
 	{

@@ -1,7 +1,7 @@
 namespace Ord.Common.Enum
 {
 	/// <summary>
-	/// Refer IDs of the follow counts (eREFER_CATEGORY.FOLLOW).
+	/// Refer IDs of the follow counts (eREFER_CATEGORY.COUNT_ALL_SUM).
 	/// </summary>
 	public enum eREFER_FOLLOW
 	{

@@ -1,7 +1,7 @@
 namespace Ord.Common.Enum
 {
 	/// <summary>
-	/// Refer IDs of the craft materials used (eREFER_CATEGORY.eCATE_ITEM).
+	/// Refer IDs of the craft materials used (eREFER_CATEGORY.COUNT_SPEND_ITEMS).
 	/// </summary>
 	public enum eREFER_ITEM
 	{

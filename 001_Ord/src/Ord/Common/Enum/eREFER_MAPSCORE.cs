@@ -1,7 +1,7 @@
 namespace Ord.Common.Enum
 {
 	/// <summary>
-	/// Refer IDs of the map scores (eREFER_CATEGORY.MAP_SCORE).
+	/// Refer IDs of the map scores (eREFER_CATEGORY.COUNT_ALL_SUM).
 	/// </summary>
 	public enum eREFER_MAPSCORE
 	{

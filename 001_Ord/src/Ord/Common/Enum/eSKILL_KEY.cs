@@ -1,7 +1,7 @@
 namespace Ord.Common.Enum
 {
 	/// <summary>
-	/// Refer IDs of the skill statistics (eREFER_CATEGORY.SKILL).
+	/// Refer IDs of the skill statistics (eREFER_CATEGORY.COUNT_ALL_SUM).
 	/// </summary>
 	public enum eSKILL_KEY
 	{

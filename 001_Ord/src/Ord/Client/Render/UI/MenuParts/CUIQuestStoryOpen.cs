@@ -76,7 +76,7 @@ namespace Ord.Client.Render.UI.MenuParts
             MQuestChapterMasterData masterData;
 
             // 通知済を取得
-            int iSendData = CCLConnect.Instance.ScoreData.GetScore( Ord.Common.Enum.eREFER_CATEGORY.QUEST, 113 );
+            int iSendData = CCLConnect.Instance.ScoreData.GetScore( Ord.Common.Enum.eREFER_CATEGORY.COUNT_ALL_SUM, 113 );
             int mask;
 
             // 通知が未通知の場合、ストーリーオープン条件を確認
@@ -85,7 +85,7 @@ namespace Ord.Client.Render.UI.MenuParts
 
             if ( bHomeTown ){
                 // ホームタウンにいる場合はランク&レス数を取得
-                iGodRank = CCLConnect.Instance.ScoreData.GetScore( Ord.Common.Enum.eREFER_CATEGORY.STATUS, 41 );
+                iGodRank = CCLConnect.Instance.ScoreData.GetScore( Ord.Common.Enum.eREFER_CATEGORY.COUNT_ALL_SUM, 41 );
                 // Tutorial state is compared with First_lanch_condition_id as the story progress
                 // value.
                 iStoryLestSize = CCLConnect.Instance.m_iTutorialState;
@@ -161,7 +161,7 @@ namespace Ord.Client.Render.UI.MenuParts
             }
 
             // 通知3（ストーリーオープン）データを更新
-            CCLConnect.Instance.ScoreData.SetScore( Ord.Common.Enum.eREFER_CATEGORY.QUEST, 113, iSendData );
+            CCLConnect.Instance.ScoreData.SetScore( Ord.Common.Enum.eREFER_CATEGORY.COUNT_ALL_SUM, 113, iSendData );
 
             if ( m_bOpen )
             {
