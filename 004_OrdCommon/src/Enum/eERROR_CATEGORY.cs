@@ -4,7 +4,7 @@ namespace Ord.Common.Enum
 {
 	public enum eERROR_CATEGORY
 	{
-		D = 1,
+		ENPTY = 1,
 		ERROR_CONNECTION,
 		ERROR_CLIENT,
 		ERROR_COMMON,
@@ -26,6 +26,7 @@ namespace Ord.Common.Enum
 		ERROR_BATTLERECORD,
 		ERROR_EMOTION_EDIT,
 		ERROR_PLAY_MAKER,
+		CRAFT,
 		MAX
 	}
 }

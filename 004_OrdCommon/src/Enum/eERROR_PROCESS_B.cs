@@ -4,7 +4,8 @@ namespace Ord.Common.Enum
 {
 	public enum eERROR_PROCESS_B
 	{
-		D = 1,
+		NONE = 0,
+		ONLY_DEFAULT = 1,
 		RESTART = 2,
 		STORE = 4,
 		DELETE_WINDOW = 8,

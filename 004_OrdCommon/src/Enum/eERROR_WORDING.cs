@@ -25,6 +25,10 @@ namespace Ord.Common.Enum
 		ERROR_INFO_11,
 		ERROR_SEALED_MENU_TITLE,
 		ERROR_INFO_12,
+		NW_ERROR,
+		INSTALL_ERROR,
+		BATTLE_ERROR_3,
+		DY_ERROR_1,
 		MAX
 	}
 }

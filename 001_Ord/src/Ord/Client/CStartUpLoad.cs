@@ -253,7 +253,7 @@ namespace Ord.Client
 				m_bDownloadCompQuest = false;
 				m_iDownloadQuestCnt = 0;
 				//エラー表示
-				CCLConnect.Instance.ErrorDisplay(eERROR_CATEGORY.ASSET, eERROR_ISSUE_B.ASSET_FAILED, eERROR_PROCESS_B.ASSET_GETHOME);
+				CCLConnect.Instance.ErrorDisplay(eERROR_CATEGORY.ERROR_CLIENT, eERROR_ISSUE_B.GAME_DATA_LOST_ERROR, eERROR_PROCESS_B.RETURN_HOME_TOWN);
 				DeleteQuestPrefabs();
 
 				m_bDownloading = false;
@@ -337,7 +337,7 @@ namespace Ord.Client
 				m_bDownloadCompQuest = false;
 				m_iDownloadQuestCnt = 0;
 				//エラー表示
-				CCLConnect.Instance.ErrorDisplay(eERROR_CATEGORY.ASSET, eERROR_ISSUE_B.ASSET_FAILED, eERROR_PROCESS_B.ASSET_GETWORLD);
+				CCLConnect.Instance.ErrorDisplay(eERROR_CATEGORY.ERROR_CLIENT, eERROR_ISSUE_B.GAME_DATA_LOST_ERROR, eERROR_PROCESS_B.DELETE_WINDOW);
 				DeleteQuestPrefabs();
 				return;
 			}

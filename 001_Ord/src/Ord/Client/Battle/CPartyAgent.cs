@@ -1044,7 +1044,7 @@ namespace Ord.Client.Battle
 					CCLConnect.Instance.DumpBattleData(m_sPartyID, "Player[" + m_sPartyID + "]Birth:");
 				} else {
 					ConsoleInput.AddText("BattleMember " + m_sPartyID + " not found!");
-					CCLConnect.Instance.ErrorReport(eERROR_CATEGORY.Field, eERROR_ISSUE_B.ASSERT_FAIL, eERROR_PROCESS_B.BATTLE_PLAYER);
+					CCLConnect.Instance.ErrorReport(eERROR_CATEGORY.ERROR_WORLD_BATTLE, eERROR_ISSUE_B.CRASH_ERROR, eERROR_PROCESS_B.RESTART);
 					CCLConnect.Instance.SetNetworkError();
 				}
 			} else {

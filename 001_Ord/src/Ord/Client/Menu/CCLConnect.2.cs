@@ -10,24 +10,24 @@ namespace Ord.Client.Menu
         {
             // After the name update, the quest and own battle data are fetched in the same
             // connection. Both error paths show the dialog with the EXEC process kind.
-            base.StartCoroutine(this.CoConnectAndRequest(Listener.PlayerDataServerAddress, this.m_sPlayerDataServer_ServiceName, null, Ord.Common.Enum.eERROR_CATEGORY.NAMESIGNUP, delegate (Ord.Common.Enum.eERROR_CATEGORY cate, Ord.Common.Enum.eERROR_ISSUE_B issue) {
-                ErrorDisplay(cate, issue, Ord.Common.Enum.eERROR_PROCESS_B.EXEC);
+            base.StartCoroutine(this.CoConnectAndRequest(Listener.PlayerDataServerAddress, this.m_sPlayerDataServer_ServiceName, null, Ord.Common.Enum.eERROR_CATEGORY.ERROR_NAME_ENTRY, delegate (Ord.Common.Enum.eERROR_CATEGORY cate, Ord.Common.Enum.eERROR_ISSUE_B issue) {
+                ErrorDisplay(cate, issue, Ord.Common.Enum.eERROR_PROCESS_B.RESTART);
             }, delegate (Ord.Common.Enum.eERROR_CATEGORY cate, Ord.Common.Enum.eERROR_ISSUE_B issue) {
-                ErrorDisplay(cate, issue, Ord.Common.Enum.eERROR_PROCESS_B.EXEC);
+                ErrorDisplay(cate, issue, Ord.Common.Enum.eERROR_PROCESS_B.RESTART);
             }, new RequestAction[] { new RequestAction(() => Listener.RequestPlayerNameUpdate(name), null), new RequestAction(new Func<Ord.Common.Packet.PacketCode>(Listener.RequestQuest), null), new RequestAction(new Func<Ord.Common.Packet.PacketCode>(Listener.RequestOwnBattleData), null) }));
         }
 
         public void ConnectQuestMode()
         {
             // Items are requested before quests.
-            base.StartCoroutine(this.CoConnectAndRequest(Listener.PlayerDataServerAddress, this.m_sPlayerDataServer_ServiceName, null, Ord.Common.Enum.eERROR_CATEGORY.QUEST, new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new RequestAction[] { new RequestAction(new Func<Ord.Common.Packet.PacketCode>(Listener.RequestItem), null), new RequestAction(new Func<Ord.Common.Packet.PacketCode>(Listener.RequestQuest), null) }));
+            base.StartCoroutine(this.CoConnectAndRequest(Listener.PlayerDataServerAddress, this.m_sPlayerDataServer_ServiceName, null, Ord.Common.Enum.eERROR_CATEGORY.ERROR_SINGLE_MODE, new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new RequestAction[] { new RequestAction(new Func<Ord.Common.Packet.PacketCode>(Listener.RequestItem), null), new RequestAction(new Func<Ord.Common.Packet.PacketCode>(Listener.RequestQuest), null) }));
         }
 
         public void ConnectOpenQuestPurchaseMaterial(int questID)
         {
             // The quest list is refetched after the purchase request so that the opened quest
             // shows up.
-            base.StartCoroutine(this.CoConnectAndRequest(Listener.PlayerDataServerAddress, this.m_sPlayerDataServer_ServiceName, null, Ord.Common.Enum.eERROR_CATEGORY.QUEST, new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new RequestAction[] { new RequestAction(() => Listener.RequestOpenQuestPurcahse(questID), null), new RequestAction(new Func<Ord.Common.Packet.PacketCode>(Listener.RequestQuest), null) }));
+            base.StartCoroutine(this.CoConnectAndRequest(Listener.PlayerDataServerAddress, this.m_sPlayerDataServer_ServiceName, null, Ord.Common.Enum.eERROR_CATEGORY.ERROR_SINGLE_MODE, new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new RequestAction[] { new RequestAction(() => Listener.RequestOpenQuestPurcahse(questID), null), new RequestAction(new Func<Ord.Common.Packet.PacketCode>(Listener.RequestQuest), null) }));
         }
 
         public void ConnectGoQuest(int questID)
@@ -43,13 +43,13 @@ namespace Ord.Client.Menu
             }
             // The second element is null unless this is the QUESTBT_NO quest. Only that quest
             // queues the tutorial progress step, and it runs after the quest start request.
-            base.StartCoroutine(this.CoConnectAndRequest(Listener.PlayerDataServerAddress, this.m_sPlayerDataServer_ServiceName, null, Ord.Common.Enum.eERROR_CATEGORY.QUEST, new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_default_or_nosection), new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_default_or_nosection), new RequestAction[] { new RequestAction(() => Listener.RequestQuestStart(questID), null), item }));
+            base.StartCoroutine(this.CoConnectAndRequest(Listener.PlayerDataServerAddress, this.m_sPlayerDataServer_ServiceName, null, Ord.Common.Enum.eERROR_CATEGORY.ERROR_SINGLE_MODE, new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_default_or_nosection), new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_default_or_nosection), new RequestAction[] { new RequestAction(() => Listener.RequestQuestStart(questID), null), item }));
         }
 
         public void ConnectQuestScoreUpDate(int questID, int score)
         {
             // The score update is followed by an item refresh in the same connection.
-            base.StartCoroutine(this.CoConnectAndRequest(Listener.PlayerDataServerAddress, this.m_sPlayerDataServer_ServiceName, null, Ord.Common.Enum.eERROR_CATEGORY.QUEST, new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_default_or_nosection), new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_default_or_nosection), new RequestAction[] { new RequestAction(() => Listener.RequestQuestUpdate(questID, score), null), new RequestAction(new Func<Ord.Common.Packet.PacketCode>(Listener.RequestItem), null) }));
+            base.StartCoroutine(this.CoConnectAndRequest(Listener.PlayerDataServerAddress, this.m_sPlayerDataServer_ServiceName, null, Ord.Common.Enum.eERROR_CATEGORY.ERROR_SINGLE_MODE, new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_default_or_nosection), new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_default_or_nosection), new RequestAction[] { new RequestAction(() => Listener.RequestQuestUpdate(questID, score), null), new RequestAction(new Func<Ord.Common.Packet.PacketCode>(Listener.RequestItem), null) }));
         }
 
         public void ConnectQuestClear(int questID, int score)
@@ -73,7 +73,7 @@ namespace Ord.Client.Menu
             // Order matters here: the tutorial step comes first, then the score and quest update,
             // then the item refresh, and finally the score packet. Both the first and last entries
             // may be null, so this array can hold null elements.
-            base.StartCoroutine(this.CoConnectAndRequest(Listener.PlayerDataServerAddress, this.m_sPlayerDataServer_ServiceName, null, Ord.Common.Enum.eERROR_CATEGORY.QUEST, new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_default_or_nosection), new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_default_or_nosection), new RequestAction[] { item, new RequestAction(() => Listener.RequestQuestUpdate(questID, score), null), new RequestAction(new Func<Ord.Common.Packet.PacketCode>(Listener.RequestItem), null), action }));
+            base.StartCoroutine(this.CoConnectAndRequest(Listener.PlayerDataServerAddress, this.m_sPlayerDataServer_ServiceName, null, Ord.Common.Enum.eERROR_CATEGORY.ERROR_SINGLE_MODE, new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_default_or_nosection), new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_default_or_nosection), new RequestAction[] { item, new RequestAction(() => Listener.RequestQuestUpdate(questID, score), null), new RequestAction(new Func<Ord.Common.Packet.PacketCode>(Listener.RequestItem), null), action }));
         }
 
         public void WaitLeavingGame()
@@ -84,7 +84,7 @@ namespace Ord.Client.Menu
         public void ConnectSetFaceIcon(int id)
         {
             // Player data is refetched after the icon update so the new icon shows up.
-            base.StartCoroutine(this.CoConnectAndRequest(Listener.PlayerDataServerAddress, this.m_sPlayerDataServer_ServiceName, null, Ord.Common.Enum.eERROR_CATEGORY.COLLECTION_ICON, new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new RequestAction[] { new RequestAction(() => Listener.RequestFaceIconUpdate(id), null), new RequestAction(new Func<Ord.Common.Packet.PacketCode>(Listener.RequestPlayerData), null) }));
+            base.StartCoroutine(this.CoConnectAndRequest(Listener.PlayerDataServerAddress, this.m_sPlayerDataServer_ServiceName, null, Ord.Common.Enum.eERROR_CATEGORY.ERROR_UNIT_COLLECTION, new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new RequestAction[] { new RequestAction(() => Listener.RequestFaceIconUpdate(id), null), new RequestAction(new Func<Ord.Common.Packet.PacketCode>(Listener.RequestPlayerData), null) }));
         }
 
         public void ConnectGetFaceIconData()
@@ -95,7 +95,7 @@ namespace Ord.Client.Menu
                 CCollectionData data = new CCollectionData();
                 data.SetPacket(Listener.CollectionData);
                 this.m_FaceIconData = data.UnitCollection;
-            }, Ord.Common.Enum.eERROR_CATEGORY.COLLECTION_ICON, new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new RequestAction[] { new RequestAction(new Func<Ord.Common.Packet.PacketCode>(Listener.RequestCollection), null) }));
+            }, Ord.Common.Enum.eERROR_CATEGORY.ERROR_UNIT_COLLECTION, new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new RequestAction[] { new RequestAction(new Func<Ord.Common.Packet.PacketCode>(Listener.RequestCollection), null) }));
         }
 
         public void ConnectSetProfileWord(string word)
@@ -106,7 +106,7 @@ namespace Ord.Client.Menu
                 CCollectionData data = new CCollectionData();
                 data.SetPacket(Listener.CollectionData);
                 this.m_FaceIconData = data.UnitCollection;
-            }, Ord.Common.Enum.eERROR_CATEGORY.COLLECTION_ICON, new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new RequestAction[] { new RequestAction(() => Listener.RequestMessageUpdate(word), null), new RequestAction(new Func<Ord.Common.Packet.PacketCode>(Listener.RequestPlayerData), null) }));
+            }, Ord.Common.Enum.eERROR_CATEGORY.ERROR_UNIT_COLLECTION, new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new RequestAction[] { new RequestAction(() => Listener.RequestMessageUpdate(word), null), new RequestAction(new Func<Ord.Common.Packet.PacketCode>(Listener.RequestPlayerData), null) }));
         }
 
         public void ConnectGetEmotionData()
@@ -115,7 +115,7 @@ namespace Ord.Client.Menu
                 CEmotionData data = new CEmotionData();
                 data.SetPacket(Listener.EmotionData);
                 this.m_EmotionData = data.EmotionList;
-            }, Ord.Common.Enum.eERROR_CATEGORY.EMOTION, new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new RequestAction[] { new RequestAction(new Func<Ord.Common.Packet.PacketCode>(Listener.RequestEmotionData), null) }));
+            }, Ord.Common.Enum.eERROR_CATEGORY.ERROR_EMOTION_EDIT, new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new RequestAction[] { new RequestAction(new Func<Ord.Common.Packet.PacketCode>(Listener.RequestEmotionData), null) }));
         }
 
         public void ConnectUpdateEmotion(int emotion1, int emotion2, int emotion3)
@@ -126,7 +126,7 @@ namespace Ord.Client.Menu
                 CEmotionData data = new CEmotionData();
                 data.SetPacket(Listener.EmotionData);
                 this.m_EmotionData = data.EmotionList;
-            }, Ord.Common.Enum.eERROR_CATEGORY.EMOTION, new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new RequestAction[] { new RequestAction(() => Listener.RequestEmotionUpdate(emotion1, emotion2, emotion3), null), new RequestAction(new Func<Ord.Common.Packet.PacketCode>(Listener.RequestPlayerData), null) }));
+            }, Ord.Common.Enum.eERROR_CATEGORY.ERROR_EMOTION_EDIT, new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new RequestAction[] { new RequestAction(() => Listener.RequestEmotionUpdate(emotion1, emotion2, emotion3), null), new RequestAction(new Func<Ord.Common.Packet.PacketCode>(Listener.RequestPlayerData), null) }));
         }
 
         public void ConnectGetAnotherNameData()
@@ -135,7 +135,7 @@ namespace Ord.Client.Menu
                 CNickNameData data = new CNickNameData();
                 data.SetPacket(Listener.NickNameData);
                 this.m_NickNameData = data.NickNameList;
-            }, Ord.Common.Enum.eERROR_CATEGORY.COLLECTION_ICON, delegate (Ord.Common.Enum.eERROR_CATEGORY cate, Ord.Common.Enum.eERROR_ISSUE_B issue) {
+            }, Ord.Common.Enum.eERROR_CATEGORY.ERROR_UNIT_COLLECTION, delegate (Ord.Common.Enum.eERROR_CATEGORY cate, Ord.Common.Enum.eERROR_ISSUE_B issue) {
                 // On both error paths, the AnotherName panel is told about the failure before the
                 // common hometown error dialog appears.
                 CMenuMan.Instance.GetGUIParts("MenuPanel/AnotherName").GetComponent<CCollectionAnotherName>().OnConnectFailed();
@@ -153,7 +153,7 @@ namespace Ord.Client.Menu
         public void ConnectOnMyPage(Action OnTroops, Action OnAnotherName, Action OnFaceIcon)
         {
             base.StartCoroutine(this.CoConnectAndRequest(Listener.PlayerDataServerAddress, this.m_sPlayerDataServer_ServiceName, delegate {
-            }, Ord.Common.Enum.eERROR_CATEGORY.COLLECTION_ICON, delegate (Ord.Common.Enum.eERROR_CATEGORY cate, Ord.Common.Enum.eERROR_ISSUE_B issue) {
+            }, Ord.Common.Enum.eERROR_CATEGORY.ERROR_UNIT_COLLECTION, delegate (Ord.Common.Enum.eERROR_CATEGORY cate, Ord.Common.Enum.eERROR_ISSUE_B issue) {
                 this.ErrorDisplay_HomeTown(cate, issue);
             }, delegate (Ord.Common.Enum.eERROR_CATEGORY cate, Ord.Common.Enum.eERROR_ISSUE_B issue) {
                 this.ErrorDisplay_HomeTown(cate, issue);
@@ -174,7 +174,7 @@ namespace Ord.Client.Menu
         {
             // No success delegate is given here, so only the failure paths touch the AnotherName
             // panel.
-            base.StartCoroutine(this.CoConnectAndRequest(Listener.PlayerDataServerAddress, this.m_sPlayerDataServer_ServiceName, null, Ord.Common.Enum.eERROR_CATEGORY.COLLECTION_ICON, delegate (Ord.Common.Enum.eERROR_CATEGORY cate, Ord.Common.Enum.eERROR_ISSUE_B issue) {
+            base.StartCoroutine(this.CoConnectAndRequest(Listener.PlayerDataServerAddress, this.m_sPlayerDataServer_ServiceName, null, Ord.Common.Enum.eERROR_CATEGORY.ERROR_UNIT_COLLECTION, delegate (Ord.Common.Enum.eERROR_CATEGORY cate, Ord.Common.Enum.eERROR_ISSUE_B issue) {
                 CMenuMan.Instance.GetGUIParts("MenuPanel/AnotherName").GetComponent<CCollectionAnotherName>().OnConnectFailed();
                 this.ErrorDisplay_HomeTown(cate, issue);
             }, delegate (Ord.Common.Enum.eERROR_CATEGORY cate, Ord.Common.Enum.eERROR_ISSUE_B issue) {
@@ -191,17 +191,17 @@ namespace Ord.Client.Menu
             // so a failed request leaves local achievement state untouched.
             base.StartCoroutine(this.CoConnectAndRequest(Listener.PlayerDataServerAddress, this.m_sPlayerDataServer_ServiceName, delegate {
                 this.AchivementData.RecieveReward(missionID);
-            }, Ord.Common.Enum.eERROR_CATEGORY.ACHIEVEMENT, new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new RequestAction[] { new RequestAction(() => Listener.RequestAchievementUpdate(missionID), null) }));
+            }, Ord.Common.Enum.eERROR_CATEGORY.ERROR_CHALLENGE, new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new RequestAction[] { new RequestAction(() => Listener.RequestAchievementUpdate(missionID), null) }));
         }
 
         public void ConnectGetPlayerData()
         {
-            base.StartCoroutine(this.CoConnectAndRequest(Listener.PlayerDataServerAddress, this.m_sPlayerDataServer_ServiceName, null, Ord.Common.Enum.eERROR_CATEGORY.PLAYERINFO, new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new RequestAction[] { new RequestAction(new Func<Ord.Common.Packet.PacketCode>(Listener.RequestPlayerData), null) }));
+            base.StartCoroutine(this.CoConnectAndRequest(Listener.PlayerDataServerAddress, this.m_sPlayerDataServer_ServiceName, null, Ord.Common.Enum.eERROR_CATEGORY.ERROR_MYPAGE, new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new RequestAction[] { new RequestAction(new Func<Ord.Common.Packet.PacketCode>(Listener.RequestPlayerData), null) }));
         }
 
         public void ConnectGetArcBerryData()
         {
-            base.StartCoroutine(this.CoConnectAndRequest(Listener.PlayerDataServerAddress, this.m_sPlayerDataServer_ServiceName, null, Ord.Common.Enum.eERROR_CATEGORY.ARC_BERRY, new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new RequestAction[] { new RequestAction(new Func<Ord.Common.Packet.PacketCode>(Listener.RequestPlayerData), null) }));
+            base.StartCoroutine(this.CoConnectAndRequest(Listener.PlayerDataServerAddress, this.m_sPlayerDataServer_ServiceName, null, Ord.Common.Enum.eERROR_CATEGORY.ERROR_PRIZE, new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new RequestAction[] { new RequestAction(new Func<Ord.Common.Packet.PacketCode>(Listener.RequestPlayerData), null) }));
         }
 
         public void ConnectHometownInfoBase()
@@ -219,7 +219,7 @@ namespace Ord.Client.Menu
             // player data refreshes come after it.
             base.StartCoroutine(this.CoConnectAndRequest(Listener.PlayerDataServerAddress, this.m_sPlayerDataServer_ServiceName, delegate {
                 this.m_ResultOfTakeMaterial = Listener.ResultOfTakeMaterial;
-            }, Ord.Common.Enum.eERROR_CATEGORY.PLAYERINFO, new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new RequestAction[] { new RequestAction(this.CoTutorialProgressUpdate(0x35, null), true), new RequestAction(new Func<Ord.Common.Packet.PacketCode>(Listener.RequestTakeMaterial), null), new RequestAction(new Func<Ord.Common.Packet.PacketCode>(Listener.RequestItem), null), new RequestAction(new Func<Ord.Common.Packet.PacketCode>(Listener.RequestPlayerData), null) }));
+            }, Ord.Common.Enum.eERROR_CATEGORY.ERROR_MYPAGE, new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new RequestAction[] { new RequestAction(this.CoTutorialProgressUpdate(0x35, null), true), new RequestAction(new Func<Ord.Common.Packet.PacketCode>(Listener.RequestTakeMaterial), null), new RequestAction(new Func<Ord.Common.Packet.PacketCode>(Listener.RequestItem), null), new RequestAction(new Func<Ord.Common.Packet.PacketCode>(Listener.RequestPlayerData), null) }));
         }
 
         public void ConnectGetSeason()
@@ -228,12 +228,12 @@ namespace Ord.Client.Menu
             // runs after the season info request.
             base.StartCoroutine(this.CoConnectAndRequest(Listener.PlayerDataServerAddress, this.m_sPlayerDataServer_ServiceName, delegate {
                 this.m_ResultOfSeasonInfo = Listener.SeasonInfo;
-            }, Ord.Common.Enum.eERROR_CATEGORY.PLAYERINFO, new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new RequestAction[] { new RequestAction(new Func<Ord.Common.Packet.PacketCode>(Listener.RequestSeasonInfo), null), new RequestAction(new Func<Ord.Common.Packet.PacketCode>(Listener.RequestPlayerData), null) }));
+            }, Ord.Common.Enum.eERROR_CATEGORY.ERROR_MYPAGE, new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new RequestAction[] { new RequestAction(new Func<Ord.Common.Packet.PacketCode>(Listener.RequestSeasonInfo), null), new RequestAction(new Func<Ord.Common.Packet.PacketCode>(Listener.RequestPlayerData), null) }));
         }
 
         public void ConnectGetGrowthMaterial()
         {
-            base.StartCoroutine(this.CoConnectAndRequest(Listener.PlayerDataServerAddress, this.m_sPlayerDataServer_ServiceName, null, Ord.Common.Enum.eERROR_CATEGORY.ARC_BERRY, new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new RequestAction[] { new RequestAction(new Func<Ord.Common.Packet.PacketCode>(Listener.RequestItem), null) }));
+            base.StartCoroutine(this.CoConnectAndRequest(Listener.PlayerDataServerAddress, this.m_sPlayerDataServer_ServiceName, null, Ord.Common.Enum.eERROR_CATEGORY.ERROR_PRIZE, new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new Action<Ord.Common.Enum.eERROR_CATEGORY, Ord.Common.Enum.eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new RequestAction[] { new RequestAction(new Func<Ord.Common.Packet.PacketCode>(Listener.RequestItem), null) }));
         }
 
         public void ConnectCraftUnit()

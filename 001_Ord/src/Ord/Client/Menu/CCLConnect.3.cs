@@ -21,11 +21,11 @@ namespace Ord.Client.Menu
             // must come first.
             base.StartCoroutine(this.CoMultiConnectAndRequest(new IEnumerator[]
             {
-                this.CoConnectAndRequest0(CCLConnect.Listener, null, CCLConnect.Listener.PlayerDataServerAddress, this.m_sPlayerDataServer_ServiceName, null, eERROR_CATEGORY.eEC_NEEDRETRYWITH_HOMETOWN, new Action<eERROR_CATEGORY, eERROR_ISSUE_B>(ErrorDisplay_HomeTown), new Action<eERROR_CATEGORY, eERROR_ISSUE_B>(ErrorDisplay_HomeTown), new CCLConnect.RequestAction[]
+                this.CoConnectAndRequest0(CCLConnect.Listener, null, CCLConnect.Listener.PlayerDataServerAddress, this.m_sPlayerDataServer_ServiceName, null, eERROR_CATEGORY.ERROR_HOME_TOWN, new Action<eERROR_CATEGORY, eERROR_ISSUE_B>(ErrorDisplay_HomeTown), new Action<eERROR_CATEGORY, eERROR_ISSUE_B>(ErrorDisplay_HomeTown), new CCLConnect.RequestAction[]
                 {
                     new CCLConnect.RequestAction(new Func<PacketCode>(CCLConnect.Listener.RequestEventBattleOpenList), null)
                 }),
-                this.CoConnectAndRequest0(CCLConnect.Listener, null, CCLConnect.Listener.RankingServerAddress, CCLConnect.Listener.RankingServerName, null, eERROR_CATEGORY.eEC_NEEDRETRYWITH_HOMETOWN, new Action<eERROR_CATEGORY, eERROR_ISSUE_B>(ErrorDisplay_HomeTown), new Action<eERROR_CATEGORY, eERROR_ISSUE_B>(ErrorDisplay_HomeTown), new CCLConnect.RequestAction[]
+                this.CoConnectAndRequest0(CCLConnect.Listener, null, CCLConnect.Listener.RankingServerAddress, CCLConnect.Listener.RankingServerName, null, eERROR_CATEGORY.ERROR_HOME_TOWN, new Action<eERROR_CATEGORY, eERROR_ISSUE_B>(ErrorDisplay_HomeTown), new Action<eERROR_CATEGORY, eERROR_ISSUE_B>(ErrorDisplay_HomeTown), new CCLConnect.RequestAction[]
                 {
                     new CCLConnect.RequestAction(() => CCLConnect.Listener.RequestEventRank(new CEventBattleData(CCLConnect.Listener.EventBattleOpenList).EventIDs), null)
                 })
@@ -34,7 +34,7 @@ namespace Ord.Client.Menu
 
         public void ConnectEventBattleRanking(int event_no)
         {
-            base.StartCoroutine(this.CoConnectAndRequest(CCLConnect.Listener.RankingServerAddress, CCLConnect.Listener.RankingServerName, null, eERROR_CATEGORY.eEC_NEEDRETRYWITH_HOMETOWN, new Action<eERROR_CATEGORY, eERROR_ISSUE_B>(ErrorDisplay_HomeTown), new Action<eERROR_CATEGORY, eERROR_ISSUE_B>(ErrorDisplay_HomeTown), new CCLConnect.RequestAction[]
+            base.StartCoroutine(this.CoConnectAndRequest(CCLConnect.Listener.RankingServerAddress, CCLConnect.Listener.RankingServerName, null, eERROR_CATEGORY.ERROR_HOME_TOWN, new Action<eERROR_CATEGORY, eERROR_ISSUE_B>(ErrorDisplay_HomeTown), new Action<eERROR_CATEGORY, eERROR_ISSUE_B>(ErrorDisplay_HomeTown), new CCLConnect.RequestAction[]
                 {
                     new CCLConnect.RequestAction(() => CCLConnect.Listener.RequestEventRankingRange(event_no), null)
                 }));
@@ -48,7 +48,7 @@ namespace Ord.Client.Menu
         {
             // Both requests run in array order on one player data server connection; any network
             // error returns the player to the home town.
-            base.StartCoroutine(this.CoConnectAndRequest(CCLConnect.Listener.PlayerDataServerAddress, this.m_sPlayerDataServer_ServiceName, null, eERROR_CATEGORY.eEC_NEEDRETRYWITH_HOMETOWN, new Action<eERROR_CATEGORY, eERROR_ISSUE_B>(ErrorDisplay_HomeTown), new Action<eERROR_CATEGORY, eERROR_ISSUE_B>(ErrorDisplay_HomeTown), new CCLConnect.RequestAction[]
+            base.StartCoroutine(this.CoConnectAndRequest(CCLConnect.Listener.PlayerDataServerAddress, this.m_sPlayerDataServer_ServiceName, null, eERROR_CATEGORY.ERROR_HOME_TOWN, new Action<eERROR_CATEGORY, eERROR_ISSUE_B>(ErrorDisplay_HomeTown), new Action<eERROR_CATEGORY, eERROR_ISSUE_B>(ErrorDisplay_HomeTown), new CCLConnect.RequestAction[]
                 {
                     new CCLConnect.RequestAction(() => CCLConnect.Listener.RequestItemboxGet(arySubject), null),
                     new CCLConnect.RequestAction(() => CCLConnect.Listener.RequestItemboxList(0), null)
@@ -61,7 +61,7 @@ namespace Ord.Client.Menu
         /// </summary>
         public void ConnectUpdateChallengeInfo()
         {
-            base.StartCoroutine(this.CoConnectAndRequest(CCLConnect.Listener.PlayerDataServerAddress, this.m_sPlayerDataServer_ServiceName, null, eERROR_CATEGORY.eEC_NEEDRETRYWITH_HOMETOWN, new Action<eERROR_CATEGORY, eERROR_ISSUE_B>(ErrorDisplay_HomeTown), new Action<eERROR_CATEGORY, eERROR_ISSUE_B>(ErrorDisplay_HomeTown), new CCLConnect.RequestAction[]
+            base.StartCoroutine(this.CoConnectAndRequest(CCLConnect.Listener.PlayerDataServerAddress, this.m_sPlayerDataServer_ServiceName, null, eERROR_CATEGORY.ERROR_HOME_TOWN, new Action<eERROR_CATEGORY, eERROR_ISSUE_B>(ErrorDisplay_HomeTown), new Action<eERROR_CATEGORY, eERROR_ISSUE_B>(ErrorDisplay_HomeTown), new CCLConnect.RequestAction[]
                 {
                     new CCLConnect.RequestAction(() => CCLConnect.Listener.RequestChallengeInfo(), null)
                 }));
@@ -140,11 +140,11 @@ namespace Ord.Client.Menu
 			// waiting for it, and shows a restart error. Later steps check bError and stop.
 			Action<eERROR_ISSUE_B> errorAction = delegate(eERROR_ISSUE_B ei)
 			{
-				if (ei != eERROR_ISSUE_B.eEI_OK) {
+				if (ei != eERROR_ISSUE_B.NONE) {
 					bError = true;
 					CLogMan.Log("network error in " + string.Format("{0}:{1}", base.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name));
 					base.StartCoroutine(this.CoDisconnectServer(null));
-					this.ErrorDisplay(eERROR_CATEGORY.eEC_NEEDRETRY, ei, eERROR_PROCESS_B.eEP_NTO_RESTART);
+					this.ErrorDisplay(eERROR_CATEGORY.ERROR_CONNECTION, ei, eERROR_PROCESS_B.RESTART);
 				}
 			};
 			// These flags may still be set from an earlier group session; clearing them keeps an
@@ -171,7 +171,7 @@ namespace Ord.Client.Menu
 			if (!bError) {
 				if (!CCLConnect.Listener.Connected) {
 					CLogMan.Log("Connect Failed!");
-					ErrorDisplay(eERROR_CATEGORY.eEC_NEEDRETRY, eERROR_ISSUE_B.eEI_NW_CONNECT_FAILED, eERROR_PROCESS_B.eEP_NTO_RESTART);
+					ErrorDisplay(eERROR_CATEGORY.ERROR_CONNECTION, eERROR_ISSUE_B.CONECTION_ERROR, eERROR_PROCESS_B.RESTART);
 				} else {
 					uiCoWait = this.StartFixedCoroutine(this.CoSendRequest(() => CCLConnect.Listener.RequestGroupEntry(event_id, group_pass, group_status), errorAction, null));
 					while (this.IsWaitCoroutine(uiCoWait)) {
@@ -222,7 +222,7 @@ namespace Ord.Client.Menu
 							while (!CCLConnect.Listener.IsReceivedEvent(EventCode.EVENT_READYTOENTRY)) {
 								if (!CCLConnect.Listener.Connected) {
 									CLogMan.Log("Connect Failed!");
-									this.ErrorDisplay(eERROR_CATEGORY.eEC_NEEDRETRY, eERROR_ISSUE_B.eEI_NW_CONNECT_FAILED, eERROR_PROCESS_B.eEP_NTO_RESTART);
+									this.ErrorDisplay(eERROR_CATEGORY.ERROR_CONNECTION, eERROR_ISSUE_B.CONECTION_ERROR, eERROR_PROCESS_B.RESTART);
 									bFinished = true;
 									break;
 								}
@@ -280,7 +280,7 @@ namespace Ord.Client.Menu
 								// FakeMatchingFail forces the failure path for debugging, even
 								// when matching completed.
 								if (!CCLConnect.Listener.MatchingComplete || CDebugParam.Instance.FakeMatchingFail) {
-									errorAction(eERROR_ISSUE_B.eEI_NW_MATCHING_INCOMPLETE);
+									errorAction(eERROR_ISSUE_B.MATCHING_ERROR);
 								} else {
 									CLogMan.Log("Matching Complete!");
 									CLogMan.Log("Disconnecting from Ord.ControlCenter...");
@@ -296,7 +296,7 @@ namespace Ord.Client.Menu
 									}
 									if (!CCLConnect.Listener.Connected) {
 										CLogMan.Log("Connect Failed!");
-										this.ErrorDisplay(eERROR_CATEGORY.eEC_NEEDRETRY, eERROR_ISSUE_B.eEI_NW_CONNECT_FAILED, eERROR_PROCESS_B.eEP_NTO_RESTART);
+										this.ErrorDisplay(eERROR_CATEGORY.ERROR_CONNECTION, eERROR_ISSUE_B.CONECTION_ERROR, eERROR_PROCESS_B.RESTART);
 									} else {
 										CLogMan.Log("Login...");
 										uiCoWait = this.StartFixedCoroutine(this.CoSendRequest(() => CCLConnect.Listener.RequestLogin(), errorAction, null));
@@ -360,10 +360,10 @@ namespace Ord.Client.Menu
 			// static network-error flag for other code to read.
 			Action<eERROR_ISSUE_B> errorAction = delegate(eERROR_ISSUE_B ei)
 			{
-				if (ei != eERROR_ISSUE_B.eEI_OK) {
+				if (ei != eERROR_ISSUE_B.NONE) {
 					bError = true;
 					ConsoleInput.AddText("network error in " + string.Format("{0}:{1}", base.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name));
-					this.ErrorReport(eERROR_CATEGORY.eEC_NEEDRETRY, ei, eERROR_PROCESS_B.eEP_NTO_RESTART);
+					this.ErrorReport(eERROR_CATEGORY.ERROR_CONNECTION, ei, eERROR_PROCESS_B.RESTART);
 					CCLConnect.s_bRecvNetworkError = true;
 				}
 			};
@@ -382,7 +382,7 @@ namespace Ord.Client.Menu
 			}
 			if (!CCLConnect.Listener.Connected) {
 				ConsoleInput.AddText("Connect Failed!");
-				ErrorDisplay(eERROR_CATEGORY.eEC_NEEDRETRY, eERROR_ISSUE_B.eEI_NW_CONNECT_FAILED, eERROR_PROCESS_B.eEP_NTO_RESTART);
+				ErrorDisplay(eERROR_CATEGORY.ERROR_CONNECTION, eERROR_ISSUE_B.CONECTION_ERROR, eERROR_PROCESS_B.RESTART);
 			} else {
 				// The tutorial progress update is sent only for PVE entries that are not from
 				// CSect_QuickBattle2, and only when the offline debug setting is off.
@@ -425,7 +425,7 @@ namespace Ord.Client.Menu
 					if (!bError) {
 						if (!CCLConnect.Listener.Connected) {
 							ConsoleInput.AddText("Connect Failed!");
-							ErrorDisplay(eERROR_CATEGORY.eEC_NEEDRETRY, eERROR_ISSUE_B.eEI_NW_CONNECT_FAILED, eERROR_PROCESS_B.eEP_NTO_RESTART);
+							ErrorDisplay(eERROR_CATEGORY.ERROR_CONNECTION, eERROR_ISSUE_B.CONECTION_ERROR, eERROR_PROCESS_B.RESTART);
 						} else {
 							// While a replay runs, matching is skipped and the game server
 							// connection follows straight away; login is skipped as well.
@@ -441,7 +441,7 @@ namespace Ord.Client.Menu
 									while (!CCLConnect.Listener.IsReceivedEvent(EventCode.EVENT_READYTOENTRY)) {
 										if (!CCLConnect.Listener.Connected) {
 											ConsoleInput.AddText("Connect Failed!");
-											ErrorDisplay(eERROR_CATEGORY.eEC_NEEDRETRY, eERROR_ISSUE_B.eEI_NW_CONNECT_FAILED, eERROR_PROCESS_B.eEP_NTO_RESTART);
+											ErrorDisplay(eERROR_CATEGORY.ERROR_CONNECTION, eERROR_ISSUE_B.CONECTION_ERROR, eERROR_PROCESS_B.RESTART);
 											bFinished = true;
 											break;
 										}
@@ -475,7 +475,7 @@ namespace Ord.Client.Menu
 								}
 								if (!CCLConnect.Listener.Connected) {
 									ConsoleInput.AddText("Connect Failed!");
-									ErrorDisplay(eERROR_CATEGORY.eEC_NEEDRETRY, eERROR_ISSUE_B.eEI_NW_CONNECT_FAILED, eERROR_PROCESS_B.eEP_NTO_RESTART);
+									ErrorDisplay(eERROR_CATEGORY.ERROR_CONNECTION, eERROR_ISSUE_B.CONECTION_ERROR, eERROR_PROCESS_B.RESTART);
 								} else {
 									ConsoleInput.AddText("Login...");
 									if (!this.IsReplaying()) {

@@ -32,7 +32,7 @@ namespace Ord.Client.Menu
             };
 
             bool bError = false;
-            eERROR_ISSUE_B issue = eERROR_ISSUE_B.NO_ERROR;
+            eERROR_ISSUE_B issue = eERROR_ISSUE_B.NONE;
             Action setErrorOn = () =>
             {
                 bError = true;
@@ -54,7 +54,7 @@ namespace Ord.Client.Menu
                                                                  (i) =>
                                                                  {
                                                                      issue = i;
-                                                                     if (i != eERROR_ISSUE_B.NO_ERROR) setErrorOn();
+                                                                     if (i != eERROR_ISSUE_B.NONE) setErrorOn();
                                                                  }));
                 while (IsWaitCoroutine(uiCoWait)) yield return new WaitForFixedUpdate();
                 if (bError)
@@ -63,7 +63,7 @@ namespace Ord.Client.Menu
 
                     // Only a CLEAR_TIME_LIMIT refusal sends a field leave before disconnecting.
                     // Every other refusal only disconnects before matching starts again.
-                    if (issue == eERROR_ISSUE_B.CLEAR_TIME_LIMIT)
+                    if (issue == eERROR_ISSUE_B.EVENT_CLOSED_ERROR)
                     {
                         uiCoWait = StartFixedCoroutine(CoSendRequest(Listener.RequestFieldLeave));
                         while (IsWaitCoroutine(uiCoWait)) yield return new WaitForFixedUpdate();
@@ -133,8 +133,8 @@ namespace Ord.Client.Menu
                     {
                         uint uiCoWait3 = StartFixedCoroutine(CoDisconnectServer());
                         while (IsWaitCoroutine(uiCoWait3)) yield return new WaitForFixedUpdate();
-                        ErrorDisplay(eERROR_CATEGORY.UNTREATED, eERROR_ISSUE_B.MAP_DATA_ERROR,
-                                     eERROR_PROCESS_B.RESTART_CONNECT);
+                        ErrorDisplay(eERROR_CATEGORY.ERROR_COMMON, eERROR_ISSUE_B.DATA_READ_ERROR,
+                                     eERROR_PROCESS_B.RESTART);
                         Debug.Log("No MapID");
                         ConsoleInput.AddText("No MapID");
 
@@ -173,8 +173,8 @@ namespace Ord.Client.Menu
                     {
                         uint uiCoWait3 = StartFixedCoroutine(CoDisconnectServer());
                         while (IsWaitCoroutine(uiCoWait3)) yield return new WaitForFixedUpdate();
-                        ErrorDisplay(eERROR_CATEGORY.UNTREATED, eERROR_ISSUE_B.MAP_DATA_ERROR,
-                                     eERROR_PROCESS_B.RESTART_CONNECT);
+                        ErrorDisplay(eERROR_CATEGORY.ERROR_COMMON, eERROR_ISSUE_B.DATA_READ_ERROR,
+                                     eERROR_PROCESS_B.RESTART);
                         Debug.Log("MapLoadError");
                         ConsoleInput.AddText("MapLoadError");
                         goto GAMELOOP_COMPLETE;
@@ -509,8 +509,8 @@ namespace Ord.Client.Menu
             {
                 if (!Listener.Connected)
                 {
-                    ErrorReport(eERROR_CATEGORY.UNTREATED, eERROR_ISSUE_B.THE_NETWORK_CONNECTION,
-                                eERROR_PROCESS_B.RESTART_CONNECT);
+                    ErrorReport(eERROR_CATEGORY.ERROR_COMMON, eERROR_ISSUE_B.CONECTION_ERROR,
+                                eERROR_PROCESS_B.RESTART);
                     s_bRecvNetworkError = true;
                     goto GAMELOOP_COMPLETE;
                 }
@@ -739,7 +739,7 @@ namespace Ord.Client.Menu
 
             Listener.SetOnline(true);
 
-            eERROR_ISSUE_B issue = eERROR_ISSUE_B.NO_ERROR;
+            eERROR_ISSUE_B issue = eERROR_ISSUE_B.NONE;
             m_bConnectError = false;
 
             Action<eERROR_ISSUE_B> errorAction = (ei) =>
@@ -766,7 +766,7 @@ namespace Ord.Client.Menu
                     uiCoWait = StartFixedCoroutine(CoSendRequest(() => { return Listener.RequestC2Login(id); }, errorAction));
                     while (IsWaitCoroutine(uiCoWait)) yield return new WaitForFixedUpdate();
 
-                    if (issue != eERROR_ISSUE_B.NO_ERROR)
+                    if (issue != eERROR_ISSUE_B.NONE)
                     {
                         m_bConnectError = true;
                         m_eErrorIssue = issue;
@@ -831,7 +831,7 @@ namespace Ord.Client.Menu
 
             if (!listener.Connected)
             {
-                m_eErrorIssue = eERROR_ISSUE_B.CONNECT_ERR;
+                m_eErrorIssue = eERROR_ISSUE_B.CONECTION_ERROR;
                 m_bConnectError = true;
                 ConsoleInput.AddText("Connect Failed!");
             }

@@ -80,7 +80,7 @@ namespace Ord.Client.Menu
                 // The error popup needs the menu manager, so it is skipped when there is none, but
                 // the error flag and the disconnect still apply.
                 if (CMenuMan.Instance != null)
-                    ErrorDisplay(eERROR_CATEGORY.NETWORK, issue, eERROR_PROCESS_B.PLAYERDATASERVER);
+                    ErrorDisplay(eERROR_CATEGORY.ERROR_CONNECTION, issue, eERROR_PROCESS_B.RESTART);
 
                 uiCoWait = StartFixedCoroutine(CoDisconnectServer());
                 while (IsWaitCoroutine(uiCoWait)) yield return new WaitForFixedUpdate();
@@ -108,7 +108,7 @@ namespace Ord.Client.Menu
 
             if (!Listener.Connected)
             {
-                m_eErrorIssue = eERROR_ISSUE_B.CONNECTION_SERVERERROR;
+                m_eErrorIssue = eERROR_ISSUE_B.CONECTION_ERROR;
                 m_bConnectError = true;
                 ConsoleInput.AddText("Connect Failed!");
             }
@@ -181,7 +181,7 @@ namespace Ord.Client.Menu
             {
                 ConsoleInput.AddText("Connect Failed!");
                 m_bConnectError = true;
-                ErrorDisplay(eERROR_CATEGORY.HOMETOWN_BASE, eERROR_ISSUE_B.CONNECTION_SERVERERROR, eERROR_PROCESS_B.BASE_SUPPLIER);
+                ErrorDisplay(eERROR_CATEGORY.ERROR_HOME_TOWN, eERROR_ISSUE_B.CONECTION_ERROR, eERROR_PROCESS_B.RETURN_HOME_TOWN);
                 goto Through;
             }
 
@@ -243,7 +243,7 @@ namespace Ord.Client.Menu
             {
                 if (aryIssue[i] != eERROR_ISSUE_B.NONE)
                 {
-                    ErrorDisplay(eERROR_CATEGORY.HOMETOWN_BASE, aryIssue[i], eERROR_PROCESS_B.BASE_SUPPLIER);
+                    ErrorDisplay(eERROR_CATEGORY.ERROR_HOME_TOWN, aryIssue[i], eERROR_PROCESS_B.RETURN_HOME_TOWN);
                     m_bConnectError = true;
 
                     uiCoWait = StartFixedCoroutine(CoDisconnectServer());
@@ -270,7 +270,7 @@ namespace Ord.Client.Menu
             // passing through Through.
             if (CWebAPIAccess.Instance.m_bError)
             {
-                ErrorDisplay(eERROR_CATEGORY.HOMETOWN_BASE, eERROR_ISSUE_B.WEBAPI_NONEDATA, eERROR_PROCESS_B.PLAYERDATASERVER);
+                ErrorDisplay(eERROR_CATEGORY.ERROR_HOME_TOWN, eERROR_ISSUE_B.PLAYER_DATA_ERROR, eERROR_PROCESS_B.RESTART);
                 yield break;
             }
 
@@ -293,7 +293,7 @@ namespace Ord.Client.Menu
                 while (IsWaitCoroutine(uiCoWait)) yield return new WaitForFixedUpdate();
                 m_bConnectError = true;
 
-                ErrorDisplay(eERROR_CATEGORY.HOMETOWN_BASE, issue, eERROR_PROCESS_B.PLAYERDATASERVER);
+                ErrorDisplay(eERROR_CATEGORY.ERROR_HOME_TOWN, issue, eERROR_PROCESS_B.RESTART);
             }
             else
             {
@@ -307,7 +307,7 @@ namespace Ord.Client.Menu
                 if (!Listener.Connected)
                 {
                     CLogMan.Log<string>("Connect Failed!");
-                    ErrorDisplay(eERROR_CATEGORY.HOMETOWN_BASE, eERROR_ISSUE_B.CONNECTION_SERVERERROR, eERROR_PROCESS_B.PLAYERDATASERVER);
+                    ErrorDisplay(eERROR_CATEGORY.ERROR_HOME_TOWN, eERROR_ISSUE_B.CONECTION_ERROR, eERROR_PROCESS_B.RESTART);
 
                 }
                 else
@@ -326,7 +326,7 @@ namespace Ord.Client.Menu
                         while (IsWaitCoroutine(uiCoWait)) yield return new WaitForFixedUpdate();
                         m_bConnectError = true;
 
-                        ErrorDisplay(eERROR_CATEGORY.HOMETOWN_BASE, issue, eERROR_PROCESS_B.PLAYERDATASERVER);
+                        ErrorDisplay(eERROR_CATEGORY.ERROR_HOME_TOWN, issue, eERROR_PROCESS_B.RESTART);
                     }
                     else
                     {
@@ -371,7 +371,7 @@ namespace Ord.Client.Menu
                 }
                 catch
                 {
-                    ErrorDisplay(eERROR_CATEGORY.FOLLOW_INFO, eERROR_ISSUE_B.INVALID_ERROR, eERROR_PROCESS_B.FOLLOW_GET);
+                    ErrorDisplay(eERROR_CATEGORY.ERROR_RIVAL, eERROR_ISSUE_B.UNKNOWN_ERROR, eERROR_PROCESS_B.DELETE_WINDOW);
                 }
             };
 
@@ -400,7 +400,7 @@ namespace Ord.Client.Menu
             StartCoroutine(CoConnectAndRequest(
                 Listener.FriendServerAddress, Listener.FriendServerName,
                 successAction
-                  , eERROR_CATEGORY.FOLLOW_INFO
+                  , eERROR_CATEGORY.ERROR_RIVAL
                   , ErrorDisplay_HomeTown, ErrorDisplay_HomeTown
                   , actionRequests));
         }
@@ -490,7 +490,7 @@ namespace Ord.Client.Menu
                         }
 
                     }
-                , eERROR_CATEGORY.FOLLOW_INFO
+                , eERROR_CATEGORY.ERROR_RIVAL
                 , ErrorDisplay_HomeTown, ErrorDisplay_HomeTown
                 , actionRequests));
         }
@@ -510,7 +510,7 @@ namespace Ord.Client.Menu
                     CMenuMan.Instance.GetGUIParts("MenuPanel/HomeTown/UI_RivalIcon").GetComponent<CRivalIcon>().AddFollowNum(1);
                     CMenuMan.Instance.GetGUIParts("MenuPanel/Rival_FollowList").GetComponent<CRivalFollowList>().AddFollowNum(1);
                 }
-                , eERROR_CATEGORY.FOLLOW_INFO
+                , eERROR_CATEGORY.ERROR_RIVAL
                 , (eERROR_CATEGORY cate, eERROR_ISSUE_B issue) => { ErrorDisplay_HomeTown(cate, issue); }
                 , (eERROR_CATEGORY cate, eERROR_ISSUE_B issue) => { ErrorDisplay_HomeTown(cate, issue); }
                 , new[] {
@@ -533,7 +533,7 @@ namespace Ord.Client.Menu
                     CMenuMan.Instance.GetGUIParts("MenuPanel/HomeTown/UI_RivalIcon").GetComponent<CRivalIcon>().AddFollowNum(-1);
                     CMenuMan.Instance.GetGUIParts("MenuPanel/Rival_FollowList").GetComponent<CRivalFollowList>().AddFollowNum(-1);
                 }
-                , eERROR_CATEGORY.FOLLOW_INFO
+                , eERROR_CATEGORY.ERROR_RIVAL
                 , (eERROR_CATEGORY cate, eERROR_ISSUE_B issue) => { ErrorDisplay_HomeTown(cate, issue); }
                 , (eERROR_CATEGORY cate, eERROR_ISSUE_B issue) => { ErrorDisplay_HomeTown(cate, issue); }
                 , new[] {
@@ -575,7 +575,7 @@ namespace Ord.Client.Menu
             StartCoroutine(CoConnectAndRequest2(
                 Listener.FriendServerAddress, Listener.FriendServerName,
                 null
-                , eERROR_CATEGORY.FOLLOW_INFO
+                , eERROR_CATEGORY.ERROR_RIVAL
                 , (eERROR_CATEGORY cate, eERROR_ISSUE_B issue) => { ErrorDisplay_HomeTown(cate, issue); }
                 , (eERROR_CATEGORY cate, eERROR_ISSUE_B issue) => { ErrorDisplay_HomeTown(cate, issue); }
                 , new[] {
@@ -596,7 +596,7 @@ namespace Ord.Client.Menu
                     this.m_NormalGachaInfo = Listener.NormalGachaInfo;
                     CHomeTown_Prize.s_instance.CallBack_GetNormalGashaInfo(true);
                 }
-                , eERROR_CATEGORY.CAPSULE
+                , eERROR_CATEGORY.ERROR_PRIZE
                 , (eERROR_CATEGORY cate, eERROR_ISSUE_B issue) => { 
                     this.m_NormalGachaInfo = null; 
                     CHomeTown_Prize.s_instance.CallBack_GetNormalGashaInfo(false); 
@@ -641,7 +641,7 @@ namespace Ord.Client.Menu
                     this.m_ResultOfNormalGacha = Listener.ResultOfNormalGacha;
                     CHomeTown_Prize.s_instance.CallBack_Result_Gacha(true);
                 }
-                , eERROR_CATEGORY.CAPSULE
+                , eERROR_CATEGORY.ERROR_PRIZE
                 , (eERROR_CATEGORY cate, eERROR_ISSUE_B issue) => { CHomeTown_Prize.s_instance.CallBack_Result_Gacha(false); ErrorDisplay_HomeTown(cate, issue); }
                 , (eERROR_CATEGORY cate, eERROR_ISSUE_B issue) => { CHomeTown_Prize.s_instance.CallBack_Result_Gacha(false); ErrorDisplay_HomeTown(cate, issue); }
                 , new[] {
@@ -663,7 +663,7 @@ namespace Ord.Client.Menu
                     this.m_ResultOfNormalGacha = Listener.ResultOfNormalGacha;
                     CHomeTown_Prize.s_instance.CallBack_Result_Gacha(true);
                 }
-                , eERROR_CATEGORY.CAPSULE
+                , eERROR_CATEGORY.ERROR_PRIZE
                 , (eERROR_CATEGORY cate, eERROR_ISSUE_B issue) => { CHomeTown_Prize.s_instance.CallBack_Result_Gacha(false); ErrorDisplay_HomeTown(cate, issue); }
                 , (eERROR_CATEGORY cate, eERROR_ISSUE_B issue) => { CHomeTown_Prize.s_instance.CallBack_Result_Gacha(false); ErrorDisplay_HomeTown(cate, issue); }
                 , new[] {

@@ -21,7 +21,7 @@ namespace Ord.Client.Menu
                 CRivalDetail detail = new CRivalDetail();
                 detail.SetPacket(Listener.RivalDetail);
                 CHomeTown_PlayerPage.s_rivalData = detail;
-            }, eERROR_CATEGORY.PLAYER_DATA_SERVER_CONNECT, new Action<eERROR_CATEGORY, eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new Action<eERROR_CATEGORY, eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new RequestAction[] { new RequestAction(() => Listener2.RequestRivalDetail(id), null) }));
+            }, eERROR_CATEGORY.ERROR_CONNECTION, new Action<eERROR_CATEGORY, eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new Action<eERROR_CATEGORY, eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new RequestAction[] { new RequestAction(() => Listener2.RequestRivalDetail(id), null) }));
         }
 
         public void RequestRivalData(int userId)
@@ -29,7 +29,7 @@ namespace Ord.Client.Menu
             base.StartCoroutine(this.CoConnectAndRequest2(Listener.FriendServerAddress, Listener.FriendServerName, delegate {
                 this.m_RivalData = new CRivalDetail();
                 this.m_RivalData.SetPacket(Listener.RivalDetail);
-            }, eERROR_CATEGORY.PLAYER_DATA_SERVER_CONNECT, new Action<eERROR_CATEGORY, eERROR_ISSUE_B>(this.ErrorDisplay_default_or_nosection), new Action<eERROR_CATEGORY, eERROR_ISSUE_B>(this.ErrorDisplay_default_or_nosection), new RequestAction[] { new RequestAction(() => Listener2.RequestRivalDetail(userId), null) }));
+            }, eERROR_CATEGORY.ERROR_CONNECTION, new Action<eERROR_CATEGORY, eERROR_ISSUE_B>(this.ErrorDisplay_default_or_nosection), new Action<eERROR_CATEGORY, eERROR_ISSUE_B>(this.ErrorDisplay_default_or_nosection), new RequestAction[] { new RequestAction(() => Listener2.RequestRivalDetail(userId), null) }));
         }
 
         public void SearchRequest(string id)
@@ -45,7 +45,7 @@ namespace Ord.Client.Menu
                     Debug.Log("SEARCH: " + Listener.RivalResult);
                     CMenuMan.Instance.GetGUIParts("MenuPanel/Rival_PlayerSearch").GetComponent<CRivalPlayerSearch>().Failed(Listener.RivalResult);
                 }
-            }, eERROR_CATEGORY.PLAYER_DATA_SERVER_CONNECT, delegate (eERROR_CATEGORY cate, eERROR_ISSUE_B issue) {
+            }, eERROR_CATEGORY.ERROR_CONNECTION, delegate (eERROR_CATEGORY cate, eERROR_ISSUE_B issue) {
                 CMenuMan.Instance.GetGUIParts("MenuPanel/Rival_PlayerSearch").GetComponent<CRivalPlayerSearch>().Failed(Listener.RivalResult);
                 this.ErrorDisplay_HomeTown(cate, issue);
             }, delegate (eERROR_CATEGORY cate, eERROR_ISSUE_B issue) {
@@ -56,32 +56,32 @@ namespace Ord.Client.Menu
 
         public void ConnectSupportMemberGet()
         {
-            base.StartCoroutine(this.CoConnectAndRequest(Listener.FriendServerAddress, Listener.FriendServerName, null, eERROR_CATEGORY.GAME_SERVER_CONNECT, new Action<eERROR_CATEGORY, eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new Action<eERROR_CATEGORY, eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new RequestAction[] { new RequestAction(new Func<PacketCode>(Listener.RequestSupportList), null) }));
+            base.StartCoroutine(this.CoConnectAndRequest(Listener.FriendServerAddress, Listener.FriendServerName, null, eERROR_CATEGORY.ERROR_CONNECTION, new Action<eERROR_CATEGORY, eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new Action<eERROR_CATEGORY, eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new RequestAction[] { new RequestAction(new Func<PacketCode>(Listener.RequestSupportList), null) }));
         }
 
         public void ConnectSupportRecv()
         {
-            base.StartCoroutine(this.CoConnectAndRequest(Listener.PlayerDataServerAddress, this.m_sPlayerDataServer_ServiceName, null, eERROR_CATEGORY.GAME_SERVER_CONNECT, new Action<eERROR_CATEGORY, eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new Action<eERROR_CATEGORY, eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new RequestAction[] { new RequestAction(new Func<PacketCode>(Listener.RequestSupportRecv), null) }));
+            base.StartCoroutine(this.CoConnectAndRequest(Listener.PlayerDataServerAddress, this.m_sPlayerDataServer_ServiceName, null, eERROR_CATEGORY.ERROR_CONNECTION, new Action<eERROR_CATEGORY, eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new Action<eERROR_CATEGORY, eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new RequestAction[] { new RequestAction(new Func<PacketCode>(Listener.RequestSupportRecv), null) }));
         }
 
         public void ConnectSupportSend(int userId, string fbId)
         {
-            base.StartCoroutine(this.CoConnectAndRequest(Listener.FriendServerAddress, Listener.FriendServerName, null, eERROR_CATEGORY.GAME_SERVER_CONNECT, new Action<eERROR_CATEGORY, eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new Action<eERROR_CATEGORY, eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new RequestAction[] { new RequestAction(() => Listener.RequestSupportSend(userId, fbId), null) }));
+            base.StartCoroutine(this.CoConnectAndRequest(Listener.FriendServerAddress, Listener.FriendServerName, null, eERROR_CATEGORY.ERROR_CONNECTION, new Action<eERROR_CATEGORY, eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new Action<eERROR_CATEGORY, eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new RequestAction[] { new RequestAction(() => Listener.RequestSupportSend(userId, fbId), null) }));
         }
 
         public void ConnectSupportMemberDelete(string userId)
         {
-            base.StartCoroutine(this.CoConnectAndRequest(Listener.FriendServerAddress, Listener.FriendServerName, null, eERROR_CATEGORY.GAME_SERVER_CONNECT, new Action<eERROR_CATEGORY, eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new Action<eERROR_CATEGORY, eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new RequestAction[] { new RequestAction(() => Listener.RequestSupportDelete(userId), null) }));
+            base.StartCoroutine(this.CoConnectAndRequest(Listener.FriendServerAddress, Listener.FriendServerName, null, eERROR_CATEGORY.ERROR_CONNECTION, new Action<eERROR_CATEGORY, eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new Action<eERROR_CATEGORY, eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new RequestAction[] { new RequestAction(() => Listener.RequestSupportDelete(userId), null) }));
         }
 
         public void RequestLobiReward()
         {
-            base.StartCoroutine(this.CoConnectAndRequest2(Listener.PlayerDataServerAddress, this.m_sPlayerDataServer_ServiceName, null, eERROR_CATEGORY.GAME_SERVER_CONNECT, new Action<eERROR_CATEGORY, eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new Action<eERROR_CATEGORY, eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new RequestAction[] { new RequestAction(() => Listener2.RequestLobiReward(), null) }));
+            base.StartCoroutine(this.CoConnectAndRequest2(Listener.PlayerDataServerAddress, this.m_sPlayerDataServer_ServiceName, null, eERROR_CATEGORY.ERROR_CONNECTION, new Action<eERROR_CATEGORY, eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new Action<eERROR_CATEGORY, eERROR_ISSUE_B>(this.ErrorDisplay_HomeTown), new RequestAction[] { new RequestAction(() => Listener2.RequestLobiReward(), null) }));
         }
 
         public void RequestTwitterReward()
         {
-            base.StartCoroutine(this.CoConnectAndRequest2(Listener.PlayerDataServerAddress, this.m_sPlayerDataServer_ServiceName, null, eERROR_CATEGORY.GAME_SERVER_CONNECT, delegate (eERROR_CATEGORY cate, eERROR_ISSUE_B issue) {
+            base.StartCoroutine(this.CoConnectAndRequest2(Listener.PlayerDataServerAddress, this.m_sPlayerDataServer_ServiceName, null, eERROR_CATEGORY.ERROR_CONNECTION, delegate (eERROR_CATEGORY cate, eERROR_ISSUE_B issue) {
                 this.ErrorDisplay_HomeTown(cate, issue);
             }, delegate (eERROR_CATEGORY cate, eERROR_ISSUE_B issue) {
                 this.ErrorDisplay_HomeTown(cate, issue);
@@ -147,11 +147,11 @@ namespace Ord.Client.Menu
                 this.m_bConnectError = true;
                 if (delConnErr == null)
                 {
-                    this.ErrorDisplay(errCate, eERROR_ISSUE_B.ISSUE_DISCONNECT_CONNECTION, eERROR_PROCESS_B.TITLE);
+                    this.ErrorDisplay(errCate, eERROR_ISSUE_B.CONECTION_ERROR, eERROR_PROCESS_B.RESTART);
                 }
                 else
                 {
-                    delConnErr(errCate, eERROR_ISSUE_B.ISSUE_DISCONNECT_CONNECTION);
+                    delConnErr(errCate, eERROR_ISSUE_B.CONECTION_ERROR);
                 }
             }
             else
@@ -199,7 +199,7 @@ namespace Ord.Client.Menu
                             }
                             if (delReqErr == null)
                             {
-                                this.ErrorDisplay(errCate, issue, eERROR_PROCESS_B.TITLE);
+                                this.ErrorDisplay(errCate, issue, eERROR_PROCESS_B.RESTART);
                             }
                             else
                             {
@@ -310,12 +310,12 @@ namespace Ord.Client.Menu
             // callback is called without a null check.
             if ((CDebugParam.Instance != null) && CDebugParam.Instance.FakeConnectionError)
             {
-                issue = eERROR_ISSUE_B.ISSUE_DISCONNECT_CONNECTION;
+                issue = eERROR_ISSUE_B.CONECTION_ERROR;
                 delCallback(issue);
             }
             else if ((CDebugParam.Instance != null) && CDebugParam.Instance.FakeMaintenanceError)
             {
-                issue = eERROR_ISSUE_B.ISSUE_MAINTENANCE;
+                issue = eERROR_ISSUE_B.MAINTENACE_ERROR;
                 delCallback(issue);
             }
             else
@@ -336,7 +336,7 @@ namespace Ord.Client.Menu
                 // always reported as ISSUE_DISCONNECT_CONNECTION.
                 if (!listener.Connected)
                 {
-                    issue |= eERROR_ISSUE_B.ISSUE_DISCONNECT_CONNECTION;
+                    issue |= eERROR_ISSUE_B.CONECTION_ERROR;
                     CLogMan.Log(string.Format("ERR_CONN:{0}", eCode));
                 }
                 else if (state == RequestState.Failed)
@@ -464,30 +464,30 @@ namespace Ord.Client.Menu
                 s_bRecvNetworkError = true;
                 // Causes not listed below keep the request-timeout issue. PREPARE_TIMEOUT is
                 // reported with the same issue as a manual disconnect.
-                eERROR_ISSUE_B issue = eERROR_ISSUE_B.ISSUE_EV_FORCED_LEAVE_REQEST_TIMEOUT;
+                eERROR_ISSUE_B issue = eERROR_ISSUE_B.TIMEOUT_ERROR;
                 switch (Listener.ForceLeaveCause)
                 {
                     case eFORCELEAVE_CAUSE.JOIN_INCOMPLETE:
-                        issue = eERROR_ISSUE_B.ISSUE_EV_FORCED_LEAVE_JOIN_INCOMPLETE;
+                        issue = eERROR_ISSUE_B.MATCHING_ERROR;
                         break;
 
                     case eFORCELEAVE_CAUSE.MANUAL_DISCONNECT:
-                        issue = eERROR_ISSUE_B.ISSUE_EV_FORCED_LEAVE_MANUAL_DISCONNECT;
+                        issue = eERROR_ISSUE_B.LINK_ERROR;
                         break;
 
                     case eFORCELEAVE_CAUSE.PREPARE_TIMEOUT:
-                        issue = eERROR_ISSUE_B.ISSUE_EV_FORCED_LEAVE_MANUAL_DISCONNECT;
+                        issue = eERROR_ISSUE_B.LINK_ERROR;
                         break;
 
                     case eFORCELEAVE_CAUSE.REQUEST_TIMEOUT:
-                        issue = eERROR_ISSUE_B.ISSUE_EV_FORCED_LEAVE_REQEST_TIMEOUT;
+                        issue = eERROR_ISSUE_B.TIMEOUT_ERROR;
                         break;
 
                     case eFORCELEAVE_CAUSE.CLOSE:
-                        issue = eERROR_ISSUE_B.ISSUE_EV_FORCED_LEAVE_FORCE_CLOSE;
+                        issue = eERROR_ISSUE_B.FAIL_ROOM_ERROR;
                         break;
                 }
-                this.ErrorReport(eERROR_CATEGORY.GAME_BATTLE_CONNECTION, issue, eERROR_PROCESS_B.BATTLE);
+                this.ErrorReport(eERROR_CATEGORY.ERROR_WORLD_BATTLE, issue, eERROR_PROCESS_B.RESTART);
             }
         }
 
@@ -498,7 +498,7 @@ namespace Ord.Client.Menu
             if ((Listener.IsOnLine && this.m_bInGame) && (!Listener.Connected && !s_bRecvNetworkError))
             {
                 ConsoleInput.AddText("Server Connection DisConnected!");
-                this.ErrorReport(eERROR_CATEGORY.GAME_BATTLE_CONNECTION, eERROR_ISSUE_B.ISSUE_DISCONNECT_SERVER, eERROR_PROCESS_B.BATTLE);
+                this.ErrorReport(eERROR_CATEGORY.ERROR_WORLD_BATTLE, eERROR_ISSUE_B.LINK_ERROR, eERROR_PROCESS_B.RESTART);
                 s_bRecvNetworkError = true;
                 return false;
             }
@@ -508,7 +508,7 @@ namespace Ord.Client.Menu
         private void OnMatchingCompleteFailed()
         {
             ConsoleInput.AddText("Matching Imcomplete! addr");
-            this.ErrorReport(eERROR_CATEGORY.GAME_BATTLE_CONNECTION, eERROR_ISSUE_B.ISSUE_MATCHING_INCOMPLETE_BY_ADDREES, eERROR_PROCESS_B.BATTLE);
+            this.ErrorReport(eERROR_CATEGORY.ERROR_WORLD_BATTLE, eERROR_ISSUE_B.MATCHING_ERROR, eERROR_PROCESS_B.RESTART);
             s_bRecvNetworkError = true;
         }
 

@@ -203,7 +203,7 @@ namespace Ord.Client.Menu
 					iStopProgress++;
 					if (iStopProgress > 150 && CDebugParam.Instance.NoRapidTimeOut == false) {
 						ConsoleInput.AddText ("ProgressBar TimeOut in FastForwarding. iStoProgress=" + iStopProgress);
-						ErrorReport (eERROR_CATEGORY.CL_GAME, eERROR_ISSUE_B.FASTFORWARD, eERROR_PROCESS_B.GAME);
+						ErrorReport (eERROR_CATEGORY.ERROR_WORLD_BATTLE, eERROR_ISSUE_B.FASTFORWARD, eERROR_PROCESS_B.RESTART);
 						s_bRecvNetworkError = true;
 						bStopProgress = true;
 						break;
@@ -510,7 +510,7 @@ namespace Ord.Client.Menu
 			IsOnline = true;
 			Listener.SetOnline ( true );
 
-			eERROR_ISSUE_B eei = eERROR_ISSUE_B.NOERR;
+			eERROR_ISSUE_B eei = eERROR_ISSUE_B.NONE;
 			m_bConnectError = false;
 			// Every request in this login shares this callback, so eei holds the outcome of
 			// whichever request ran last; each check must follow its own request directly.
@@ -551,7 +551,7 @@ namespace Ord.Client.Menu
 				// The control server only hands out the player-data server address; on success it
 				// is disconnected before connecting to Listener.PlayerDataServerAddress, so only
 				// one connection is open at a time.
-				if (eei != eERROR_ISSUE_B.NOERR) {
+				if (eei != eERROR_ISSUE_B.NONE) {
 					m_bConnectError = true;
 					m_eErrorIssue = eei;
 					Debug.Log ("issue = " + eei);
@@ -588,13 +588,13 @@ namespace Ord.Client.Menu
 							// Cleared on each pass because Callback_FromServer only overwrites eei
 							// when called, and a stale error from the previous try would otherwise
 							// count again.
-							eei = eERROR_ISSUE_B.NOERR;
+							eei = eERROR_ISSUE_B.NONE;
 							uint uiCo7 = StartFixedCoroutine (CoSendRequest (Listener.RequestPlayerData, Callback_FromServer));
 							while (IsWaitCoroutine (uiCo7)) {
 								yield return new WaitForFixedUpdate ();
 							}
 
-							if (eei != eERROR_ISSUE_B.NOERR) {
+							if (eei != eERROR_ISSUE_B.NONE) {
 								errCnt++;
 								if (errCnt >= 15) {
 									m_eErrorIssue = eei;
@@ -622,7 +622,7 @@ namespace Ord.Client.Menu
 				while (IsWaitCoroutine (uiCo10)) {
 					yield return new WaitForFixedUpdate ();
 				}
-				if (eei != eERROR_ISSUE_B.NOERR) {
+				if (eei != eERROR_ISSUE_B.NONE) {
 					m_eErrorIssue = eei;
 					m_bConnectError = true;
 					bLoginSucceeded = false;
@@ -637,7 +637,7 @@ namespace Ord.Client.Menu
 					while (IsWaitCoroutine (uiCo12)) {
 						yield return new WaitForFixedUpdate ();
 					}
-					if (eei != eERROR_ISSUE_B.NOERR) {
+					if (eei != eERROR_ISSUE_B.NONE) {
 						m_eErrorIssue = eei;
 						m_bConnectError = true;
 						bLoginSucceeded = false;
@@ -653,7 +653,7 @@ namespace Ord.Client.Menu
 							while (IsWaitCoroutine (uiCo14)) {
 								yield return new WaitForFixedUpdate ();
 							}
-							if (eei != eERROR_ISSUE_B.NOERR) {
+							if (eei != eERROR_ISSUE_B.NONE) {
 								m_eErrorIssue = eei;
 								m_bConnectError = true;
 								bLoginSucceeded = false;

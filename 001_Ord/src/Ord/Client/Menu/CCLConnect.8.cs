@@ -74,7 +74,7 @@ namespace Ord.Client.Menu
         {
             ConnectAnnounce("プレイヤー名更新 開始",
                 () => Listener.RequestPlayerNameUpdate(name),
-                (cate, issue) => ErrorDisplay(cate, issue, Enum.eERROR_PROCESS_B.NAME_ERROR));
+                (cate, issue) => ErrorDisplay(cate, issue, Enum.eERROR_PROCESS_B.DELETE_WINDOW));
         }
         #endregion
 

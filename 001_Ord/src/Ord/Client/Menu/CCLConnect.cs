@@ -82,8 +82,8 @@ namespace Ord.Client.Menu
 
 	// -- 通信エラー報告用変数 -- //
 	private eERROR_CATEGORY	m_eCategory;
-	private eERROR_ISSUE_B	m_eIssue			= eERROR_ISSUE_B.ZERO;
-	private eERROR_PROCESS_B m_eProcess			= eERROR_PROCESS_B.ZERO;
+	private eERROR_ISSUE_B	m_eIssue			= eERROR_ISSUE_B.NONE;
+	private eERROR_PROCESS_B m_eProcess			= eERROR_PROCESS_B.NONE;
 
 	private List<uint> m_lsActiveHandlers		= null;
 	private uint m_uiHandlerID					= 0;
@@ -91,7 +91,7 @@ namespace Ord.Client.Menu
 	public bool m_bLeaveGroup					= false;
 	bool m_bDoAchievementProcess				= false;
 	public bool m_bConnectError					= false;
-	public eERROR_ISSUE_B m_eErrorIssue			= eERROR_ISSUE_B.ZERO;
+	public eERROR_ISSUE_B m_eErrorIssue			= eERROR_ISSUE_B.NONE;
 
 
 	/// <summary>
@@ -365,14 +365,14 @@ namespace Ord.Client.Menu
 	}
 	public void ErrorDisplay_HomeTown(eERROR_CATEGORY eCategory, eERROR_ISSUE_B eIssue)
 	{
-		ErrorDisplay(eCategory, eIssue, eERROR_PROCESS_B.HOMETOWN);
+		ErrorDisplay(eCategory, eIssue, eERROR_PROCESS_B.RETURN_HOME_TOWN);
 	}
 	public void ErrorDisplay_default_or_nosection(eERROR_CATEGORY eCategory, eERROR_ISSUE_B eIssue)
 	{
 		// Session-broken and old-version errors go through the error section screen; every other
 		// issue is shown in place without a section change.
-		if ((eIssue & eERROR_ISSUE_B.SESSION_BROKEN) != eERROR_ISSUE_B.ZERO
-		|| (eIssue & eERROR_ISSUE_B.OLD_VERSION) != eERROR_ISSUE_B.ZERO)
+		if ((eIssue & eERROR_ISSUE_B.SESSION_ERROR) != eERROR_ISSUE_B.NONE
+		|| (eIssue & eERROR_ISSUE_B.APP_VERSION_ERROR) != eERROR_ISSUE_B.NONE)
 		{
 			ErrorDisplay(eCategory, eIssue, eERROR_PROCESS_B.ONLY_DEFAULT);
 		}
@@ -393,7 +393,7 @@ namespace Ord.Client.Menu
 		// Process resets to ONLY_DEFAULT rather than ZERO, matching the default argument of the
 		// report methods.
 		m_eCategory = eERROR_CATEGORY.ENPTY;
-		m_eIssue = eERROR_ISSUE_B.ZERO;
+		m_eIssue = eERROR_ISSUE_B.NONE;
 		m_eProcess = eERROR_PROCESS_B.ONLY_DEFAULT;
 	}
 
@@ -662,7 +662,7 @@ namespace Ord.Client.Menu
 		StartCoroutine(CoConnectAndRequest(
 			Listener.PlayerDataServerAddress,
 			m_sPlayerDataServer_ServiceName, null,
-			eERROR_CATEGORY.BATTLE, new System.Action<eERROR_CATEGORY, eERROR_ISSUE_B>(ErrorDisplay_HomeTown), new System.Action<eERROR_CATEGORY, eERROR_ISSUE_B>(ErrorDisplay_HomeTown),
+			eERROR_CATEGORY.ERROR_WORLD_BATTLE, new System.Action<eERROR_CATEGORY, eERROR_ISSUE_B>(ErrorDisplay_HomeTown), new System.Action<eERROR_CATEGORY, eERROR_ISSUE_B>(ErrorDisplay_HomeTown),
 			new RequestAction(Listener.RequestOwnBattleData),
 			new RequestAction(Listener.RequestEventBattleOpenList)
 		));
@@ -700,7 +700,7 @@ namespace Ord.Client.Menu
 			Listener, null,
 			Listener.PlayerDataServerAddress,
 			m_sPlayerDataServer_ServiceName, null,
-			eERROR_CATEGORY.SHOP, new System.Action<eERROR_CATEGORY, eERROR_ISSUE_B>(ErrorDisplay_default_or_nosection), new System.Action<eERROR_CATEGORY, eERROR_ISSUE_B>(ErrorDisplay_default_or_nosection),
+			eERROR_CATEGORY.ERROR_PRIZE, new System.Action<eERROR_CATEGORY, eERROR_ISSUE_B>(ErrorDisplay_default_or_nosection), new System.Action<eERROR_CATEGORY, eERROR_ISSUE_B>(ErrorDisplay_default_or_nosection),
 			new RequestAction(() => { return Listener.RequestUpdateStorebox(isSpecialGacha,exchangeLevel,exchangeUnitSerial,exchangePotential); }),
 			new RequestAction(Listener.RequestItem),
 			new RequestAction(Listener.RequestPlayerData),
@@ -718,7 +718,7 @@ namespace Ord.Client.Menu
 			Listener, null,
 			Listener.PlayerDataServerAddress,
 			m_sPlayerDataServer_ServiceName, null,
-			eERROR_CATEGORY.SHOP, new System.Action<eERROR_CATEGORY, eERROR_ISSUE_B>(ErrorDisplay_default_or_nosection), new System.Action<eERROR_CATEGORY, eERROR_ISSUE_B>(ErrorDisplay_default_or_nosection),
+			eERROR_CATEGORY.ERROR_PRIZE, new System.Action<eERROR_CATEGORY, eERROR_ISSUE_B>(ErrorDisplay_default_or_nosection), new System.Action<eERROR_CATEGORY, eERROR_ISSUE_B>(ErrorDisplay_default_or_nosection),
 			new RequestAction(Listener.RequestExchangeGachaTicket)
 			)
 		));
@@ -735,7 +735,7 @@ namespace Ord.Client.Menu
 			Listener, null,
 			Listener.PlayerDataServerAddress,
 			m_sPlayerDataServer_ServiceName, callback,
-			eERROR_CATEGORY.SHOP, new System.Action<eERROR_CATEGORY, eERROR_ISSUE_B>(ErrorDisplay_HomeTown), new System.Action<eERROR_CATEGORY, eERROR_ISSUE_B>(ErrorDisplay_HomeTown),
+			eERROR_CATEGORY.ERROR_PRIZE, new System.Action<eERROR_CATEGORY, eERROR_ISSUE_B>(ErrorDisplay_HomeTown), new System.Action<eERROR_CATEGORY, eERROR_ISSUE_B>(ErrorDisplay_HomeTown),
 			new RequestAction(Listener.RequestShopInfo)
 			)
 		));
@@ -848,7 +848,7 @@ namespace Ord.Client.Menu
 			Listener, null,
 			Listener.PlayerDataServerAddress,
 			m_sPlayerDataServer_ServiceName, null,
-			eERROR_CATEGORY.SHOP_TOKEN, new System.Action<eERROR_CATEGORY, eERROR_ISSUE_B>(ErrorDisplay_default_or_nosection), new System.Action<eERROR_CATEGORY, eERROR_ISSUE_B>(ErrorDisplay_default_or_nosection),
+			eERROR_CATEGORY.ERROR_EVENT_MODE, new System.Action<eERROR_CATEGORY, eERROR_ISSUE_B>(ErrorDisplay_default_or_nosection), new System.Action<eERROR_CATEGORY, eERROR_ISSUE_B>(ErrorDisplay_default_or_nosection),
 			new RequestAction(() => { return Listener.RequestTokenShop(TokenShopID); }),
 			new RequestAction(() => { return Listener.RequestPlayerData(); })
 			)
@@ -886,7 +886,7 @@ namespace Ord.Client.Menu
 				ConsoleInput.AddText("Read Troops:" + s);
 
 			},
-			eERROR_CATEGORY.TROOPORGANIZE, new System.Action<eERROR_CATEGORY, eERROR_ISSUE_B>(ErrorDisplay_HomeTown), new System.Action<eERROR_CATEGORY, eERROR_ISSUE_B>(ErrorDisplay_HomeTown),
+			eERROR_CATEGORY.ERROR_DECK_BUILD, new System.Action<eERROR_CATEGORY, eERROR_ISSUE_B>(ErrorDisplay_HomeTown), new System.Action<eERROR_CATEGORY, eERROR_ISSUE_B>(ErrorDisplay_HomeTown),
 			new RequestAction(Listener.RequestTroopsOrganized),
 			new RequestAction(Listener.RequestTroops)
 		));
@@ -910,7 +910,7 @@ namespace Ord.Client.Menu
 		StartCoroutine(CoConnectAndRequest(
 			Listener.PlayerDataServerAddress,
 			m_sPlayerDataServer_ServiceName, null,
-			eERROR_CATEGORY.TROOPORGANIZE, new System.Action<eERROR_CATEGORY, eERROR_ISSUE_B>(ErrorDisplay_default_or_nosection), new System.Action<eERROR_CATEGORY, eERROR_ISSUE_B>(ErrorDisplay_default_or_nosection),
+			eERROR_CATEGORY.ERROR_DECK_BUILD, new System.Action<eERROR_CATEGORY, eERROR_ISSUE_B>(ErrorDisplay_default_or_nosection), new System.Action<eERROR_CATEGORY, eERROR_ISSUE_B>(ErrorDisplay_default_or_nosection),
 			new RequestAction(() => { return Listener.RequestTroopsUpdate(troopsData); }),
 			cRequestStatus
 		));
@@ -924,7 +924,7 @@ namespace Ord.Client.Menu
 		StartCoroutine(CoConnectAndRequest(
 			Listener.PlayerDataServerAddress,
 			m_sPlayerDataServer_ServiceName, null,
-			eERROR_CATEGORY.TROOPORGANIZE, new System.Action<eERROR_CATEGORY, eERROR_ISSUE_B>(ErrorDisplay_default_or_nosection), new System.Action<eERROR_CATEGORY, eERROR_ISSUE_B>(ErrorDisplay_default_or_nosection),
+			eERROR_CATEGORY.ERROR_DECK_BUILD, new System.Action<eERROR_CATEGORY, eERROR_ISSUE_B>(ErrorDisplay_default_or_nosection), new System.Action<eERROR_CATEGORY, eERROR_ISSUE_B>(ErrorDisplay_default_or_nosection),
 			new RequestAction(() => { return Listener.RequestSetUnitStatus(arySerialNo, aryStatus); })
 		));
 	}

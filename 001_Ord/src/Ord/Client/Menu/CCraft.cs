@@ -514,7 +514,7 @@ namespace Ord.Client.Menu
 
                         CConnectionErrorScreen.s_bError = true;
                         CFadeManager.FadeOut();
-                        CCLConnect.Instance.ErrorDisplay_NoSection(eERROR_CATEGORY.NET_LOGIN, eERROR_ISSUE_B.PLAYER_DATA_UPDATING);
+                        CCLConnect.Instance.ErrorDisplay_NoSection(eERROR_CATEGORY.ERROR_CONNECTION, eERROR_ISSUE_B.PLAYER_DATA_ERROR);
                         return;
                     }
                     break;

@@ -2735,7 +2735,7 @@ namespace Ord.Client.Menu
                 this.PriorityObjectActive( true );
 
                 CCLConnect.Instance.m_bConnectError = true;
-                CCLConnect.Instance.ErrorDisplay_NoSection( eERROR_CATEGORY.ASSETBUNDLE, eERROR_ISSUE_B.ASSET_BUNDLE_LOAD_ERROR );
+                CCLConnect.Instance.ErrorDisplay_NoSection( eERROR_CATEGORY.ERROR_CLIENT, eERROR_ISSUE_B.GAME_DATA_LOST_ERROR );
             }
         }
 

@@ -29,89 +29,89 @@ namespace Ord.Client.Menu
             s_eIssue = CCLConnect.Instance.ErrorIssue;
             CSoundMan.AllStop();
             // Default texts when no flag below matches.
-            eERROR_WORDING winding = eERROR_WORDING.CONNECTION_ERROR;
-            eERROR_WORDING winding2 = eERROR_WORDING.TITLE_DISPLAY;
+            eERROR_WORDING winding = eERROR_WORDING.ERROR_CONNECTION;
+            eERROR_WORDING winding2 = eERROR_WORDING.ERROR_INFO_1;
             // The checks run in sequence and each match overwrites the last, so with several flags
             // set the lowest block wins; session expiry has the highest priority.
-            if ((s_eIssue & eERROR_ISSUE_B.CLIENT_OLD) != eERROR_ISSUE_B.NONE)
+            if ((s_eIssue & eERROR_ISSUE_B.APP_VERSION_ERROR) != eERROR_ISSUE_B.NONE)
             {
-                winding = eERROR_WORDING.CLIENT_OLD;
-                winding2 = eERROR_WORDING.CLIENT_OLD_2;
+                winding = eERROR_WORDING.ERROR_VERSION;
+                winding2 = eERROR_WORDING.ERROR_INFO_2;
             }
-            if ((((s_eIssue & eERROR_ISSUE_B.MT_INACTIVE_PLAYER) != eERROR_ISSUE_B.NONE) || ((s_eIssue & eERROR_ISSUE_B.RELAY_NOT_FOUND) != eERROR_ISSUE_B.NONE)) || (((s_eIssue & eERROR_ISSUE_B.EXECUTE_PING) != eERROR_ISSUE_B.NONE) || ((s_eIssue & eERROR_ISSUE_B.EXECUTE_SELECT) != eERROR_ISSUE_B.NONE)) || ((s_eIssue & eERROR_ISSUE_B.EXECUTE_UPDATE) != eERROR_ISSUE_B.NONE))
+            if ((((s_eIssue & eERROR_ISSUE_B.CONECTION_ERROR) != eERROR_ISSUE_B.NONE) || ((s_eIssue & eERROR_ISSUE_B.CONECTION_ERROR) != eERROR_ISSUE_B.NONE)) || (((s_eIssue & eERROR_ISSUE_B.CONECTION_ERROR) != eERROR_ISSUE_B.NONE) || ((s_eIssue & eERROR_ISSUE_B.CONECTION_ERROR) != eERROR_ISSUE_B.NONE)) || ((s_eIssue & eERROR_ISSUE_B.CONECTION_ERROR) != eERROR_ISSUE_B.NONE))
             {
-                winding = eERROR_WORDING.CONNECTION_ERROR;
-                winding2 = eERROR_WORDING.TITLE_DISPLAY;
+                winding = eERROR_WORDING.ERROR_CONNECTION;
+                winding2 = eERROR_WORDING.ERROR_INFO_1;
             }
-            if ((s_eIssue & eERROR_ISSUE_B.DESIGNFILE_READ) != eERROR_ISSUE_B.NONE)
+            if ((s_eIssue & eERROR_ISSUE_B.DATA_READ_ERROR) != eERROR_ISSUE_B.NONE)
             {
-                winding = eERROR_WORDING.READ_ERROR;
-                winding2 = eERROR_WORDING.READ_ERROR_2;
+                winding = eERROR_WORDING.ERROR_DATA;
+                winding2 = eERROR_WORDING.ERROR_INFO_3;
             }
             // ASSET_BUNDLE_NONE is grouped here, so the asset-load failure raised by the deck
             // screen shows the network error texts.
-            if ((((((((s_eIssue & eERROR_ISSUE_B.TLD_CALL) != eERROR_ISSUE_B.NONE) || ((s_eIssue & eERROR_ISSUE_B.CL_CALL) != eERROR_ISSUE_B.NONE)) || ((s_eIssue & eERROR_ISSUE_B.EM_CALL) != eERROR_ISSUE_B.NONE)) || ((s_eIssue & eERROR_ISSUE_B.EMI_CALL) != eERROR_ISSUE_B.NONE)) || (((s_eIssue & eERROR_ISSUE_B.EM_CONNECT_USERERROR) != eERROR_ISSUE_B.NONE) || ((s_eIssue & eERROR_ISSUE_B.EMI_CONNECT_RETURN) != eERROR_ISSUE_B.NONE))) || ((((s_eIssue & eERROR_ISSUE_B.DL_CONNECT_TIMEOUT) != eERROR_ISSUE_B.NONE) || ((s_eIssue & eERROR_ISSUE_B.ASSET_BUNDLE_NONE) != eERROR_ISSUE_B.NONE)))) || ((s_eIssue & eERROR_ISSUE_B.DL_CONNECT_MNT) != eERROR_ISSUE_B.NONE))
+            if ((((((((s_eIssue & eERROR_ISSUE_B.SEND_ERROR) != eERROR_ISSUE_B.NONE) || ((s_eIssue & eERROR_ISSUE_B.SEND_ERROR) != eERROR_ISSUE_B.NONE)) || ((s_eIssue & eERROR_ISSUE_B.SEND_ERROR) != eERROR_ISSUE_B.NONE)) || ((s_eIssue & eERROR_ISSUE_B.SEND_ERROR) != eERROR_ISSUE_B.NONE)) || (((s_eIssue & eERROR_ISSUE_B.LINK_ERROR) != eERROR_ISSUE_B.NONE) || ((s_eIssue & eERROR_ISSUE_B.LINK_ERROR) != eERROR_ISSUE_B.NONE))) || ((((s_eIssue & eERROR_ISSUE_B.TIMEOUT_ERROR) != eERROR_ISSUE_B.NONE) || ((s_eIssue & eERROR_ISSUE_B.ASSET_BUNDLE_NONE) != eERROR_ISSUE_B.NONE)))) || ((s_eIssue & eERROR_ISSUE_B.MAINTENACE_ERROR) != eERROR_ISSUE_B.NONE))
             {
                 winding = eERROR_WORDING.NW_ERROR;
-                winding2 = eERROR_WORDING.RETRY_TITLE_DISPLAY;
+                winding2 = eERROR_WORDING.ERROR_INFO_4;
             }
-            if (((s_eIssue & eERROR_ISSUE_B.ASSET_BUNDLE_DLERR) != eERROR_ISSUE_B.NONE) || ((s_eIssue & eERROR_ISSUE_B.ASSET_BUNDLE_LOADERR) != eERROR_ISSUE_B.NONE))
+            if (((s_eIssue & eERROR_ISSUE_B.GAME_DATA_LOST_ERROR) != eERROR_ISSUE_B.NONE) || ((s_eIssue & eERROR_ISSUE_B.GAME_DATA_LOST_ERROR) != eERROR_ISSUE_B.NONE))
             {
                 winding = eERROR_WORDING.INSTALL_ERROR;
-                winding2 = eERROR_WORDING.INSTALL_ERROR_2;
+                winding2 = eERROR_WORDING.ERROR_INFO_5;
             }
             if ((s_eIssue & eERROR_ISSUE_B.EXTRACT_PUBKEY) != eERROR_ISSUE_B.NONE)
             {
                 winding = eERROR_WORDING.BATTLE_ERROR_3;
-                winding2 = eERROR_WORDING.BATTLE_ERROR_4;
+                winding2 = eERROR_WORDING.ERROR_INFO_6;
             }
             if ((s_eIssue & eERROR_ISSUE_B.BATTLE_BONUS) != eERROR_ISSUE_B.NONE)
             {
                 winding = eERROR_WORDING.DY_ERROR_1;
-                winding2 = eERROR_WORDING.DY_ERROR_2;
+                winding2 = eERROR_WORDING.ERROR_INFO_7;
             }
-            if ((s_eIssue & eERROR_ISSUE_B.SESSION_EXPIRED) != eERROR_ISSUE_B.NONE)
+            if ((s_eIssue & eERROR_ISSUE_B.SESSION_ERROR) != eERROR_ISSUE_B.NONE)
             {
                 winding = eERROR_WORDING.NW_ERROR;
-                winding2 = eERROR_WORDING.RELOGIN_DISPLAY;
+                winding2 = eERROR_WORDING.ERROR_INFO_8;
             }
             string sErrorHeader = TextManager.Instance.GetText(eTEXT.ERROR_MESSAGE, (int) winding);
             string sErrorComment = TextManager.Instance.GetText(eTEXT.ERROR_MESSAGE, (int) winding2);
             bool bFix = false;
             // Maintenance and public key errors always reboot, even over a process given by the
             // caller.
-            if (((s_eIssue & eERROR_ISSUE_B.DL_CONNECT_MNT) != eERROR_ISSUE_B.NONE) || ((s_eIssue & eERROR_ISSUE_B.EXTRACT_PUBKEY) != eERROR_ISSUE_B.NONE))
+            if (((s_eIssue & eERROR_ISSUE_B.MAINTENACE_ERROR) != eERROR_ISSUE_B.NONE) || ((s_eIssue & eERROR_ISSUE_B.EXTRACT_PUBKEY) != eERROR_ISSUE_B.NONE))
             {
-                CCLConnect.Instance.ErrorProcess = eERROR_PROCESS_B.REBOOT;
+                CCLConnect.Instance.ErrorProcess = eERROR_PROCESS_B.RESTART;
             }
-            else if (CCLConnect.Instance.ErrorProcess == eERROR_PROCESS_B.AUTO)
+            else if (CCLConnect.Instance.ErrorProcess == eERROR_PROCESS_B.ONLY_DEFAULT)
             {
                 // The switch uses the final header, so a later flag's header decides the step.
                 switch (winding)
                 {
                     case eERROR_WORDING.NW_ERROR:
-                    case eERROR_WORDING.READ_ERROR:
-                        CCLConnect.Instance.ErrorProcess = eERROR_PROCESS_B.RELAY;
+                    case eERROR_WORDING.ERROR_DATA:
+                        CCLConnect.Instance.ErrorProcess = eERROR_PROCESS_B.DELETE_WINDOW;
                         break;
 
-                    case eERROR_WORDING.CONNECTION_ERROR:
+                    case eERROR_WORDING.ERROR_CONNECTION:
                     case eERROR_WORDING.DY_ERROR_1:
-                        CCLConnect.Instance.ErrorProcess = eERROR_PROCESS_B.REBOOT;
+                        CCLConnect.Instance.ErrorProcess = eERROR_PROCESS_B.RESTART;
                         break;
 
                     case eERROR_WORDING.INSTALL_ERROR:
-                        CCLConnect.Instance.ErrorProcess = eERROR_PROCESS_B.EXIT;
+                        CCLConnect.Instance.ErrorProcess = eERROR_PROCESS_B.STORE;
                         break;
 
                     case eERROR_WORDING.BATTLE_ERROR_3:
-                        CCLConnect.Instance.ErrorProcess = eERROR_PROCESS_B.REBOOT;
+                        CCLConnect.Instance.ErrorProcess = eERROR_PROCESS_B.RESTART;
                         break;
                 }
             }
             s_eProcess = CCLConnect.Instance.ErrorProcess;
             s_eCategory = CCLConnect.Instance.ErrorCategory;
             // bFix is set only for EXIT.
-            if ((s_eProcess & eERROR_PROCESS_B.EXIT) != eERROR_PROCESS_B.NONE)
+            if ((s_eProcess & eERROR_PROCESS_B.STORE) != eERROR_PROCESS_B.NONE)
             {
                 bFix = true;
             }

@@ -593,7 +593,7 @@ namespace Ord.Client.Menu
                 m_bWaitTakeMaterial = false;
 
                 CLogMan.Log("TakeSeason:" + result.season_id.ToString() + " nowSeason:" + m_iNowSeasonID.ToString());
-                CCLConnect.Instance.ErrorDisplay(eERROR_CATEGORY.CONFIRM, eERROR_ISSUE_B.TANK_DAY_OVER, eERROR_PROCESS_B.TANK1);
+                CCLConnect.Instance.ErrorDisplay(eERROR_CATEGORY.ERROR_TANK, eERROR_ISSUE_B.TANK_DAY_OVER, eERROR_PROCESS_B.RETURN_HOME_TOWN);
                 m_bShopping = false;
                 CalcTankOpenDateTime();
             }

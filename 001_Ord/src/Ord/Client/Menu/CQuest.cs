@@ -1499,7 +1499,7 @@ namespace Ord.Client.Menu
 				// asset読込に失敗したらプレイ画面には遷移できないので、ここで処理を止める
 				CCLConnect.Instance.m_bConnectError = true;
 				CLoadingScreen.Instance.SetOpekoAdvice(false);
-				CCLConnect.Instance.ErrorDisplay( eERROR_CATEGORY.ASSET, eERROR_ISSUE_B.NOT_EXIST, eERROR_PROCESS_B.IN_GAME );
+				CCLConnect.Instance.ErrorDisplay( eERROR_CATEGORY.ERROR_CLIENT, eERROR_ISSUE_B.ASSET_BUNDLE_NONE, eERROR_PROCESS_B.RETURN_HOME_TOWN );
 			}
 		}
 		public IEnumerator CoClearAction()

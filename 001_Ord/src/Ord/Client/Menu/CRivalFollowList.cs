@@ -228,7 +228,7 @@ namespace Ord.Client.Menu
                             CLogMan.Log("!!Error!!  Expand FollowList");
                             m_eFollowListMode = FollowListMode.NO_WAIT;
 
-                            CCLConnect.Instance.ErrorDisplay(eERROR_CATEGORY.NETWORK, eERROR_ISSUE_B.PACKET_LOST, eERROR_PROCESS_B.PACKET_ANALYSIS);
+                            CCLConnect.Instance.ErrorDisplay(eERROR_CATEGORY.ERROR_CONNECTION, eERROR_ISSUE_B.SEND_ERROR, eERROR_PROCESS_B.DELETE_WINDOW);
                         }
                     }
                     break;
@@ -374,7 +374,7 @@ namespace Ord.Client.Menu
             catch
             {
                 m_ExpandRivalDataList = null;
-                CCLConnect.Instance.ErrorDisplay(eERROR_CATEGORY.NETWORK, eERROR_ISSUE_B.PACKET_LOST, eERROR_PROCESS_B.PACKET_ANALYSIS);
+                CCLConnect.Instance.ErrorDisplay(eERROR_CATEGORY.ERROR_CONNECTION, eERROR_ISSUE_B.SEND_ERROR, eERROR_PROCESS_B.DELETE_WINDOW);
                 return;
             }
 

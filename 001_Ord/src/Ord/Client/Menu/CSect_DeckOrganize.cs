@@ -245,7 +245,7 @@ namespace Ord.Client.Menu
                 // with a return to home.
                 if (m_cDeckEdit.m_bAssetLoadFalse)
                 {
-                    CCLConnect.Instance.ErrorDisplay(eERROR_CATEGORY.ASSET, eERROR_ISSUE_B.ASSET_BUNDLE_NONE, eERROR_PROCESS_B.HOME);
+                    CCLConnect.Instance.ErrorDisplay(eERROR_CATEGORY.ERROR_CLIENT, eERROR_ISSUE_B.ASSET_BUNDLE_NONE, eERROR_PROCESS_B.RETURN_HOME_TOWN);
                 }
                 else if ((m_cDeckEdit != null) && m_cDeckEdit.BackHome())
                 {

@@ -47,15 +47,15 @@ namespace Ord.Client.Menu
                 CCLConnect.Instance.ErrorClear();
                 // Flags are checked in priority order: reboot, then relay (previous screen), then
                 // home; EXIT or no flag leaves the screen as is.
-                if ((CErrorDisplay.s_eProcess & eERROR_PROCESS_B.REBOOT) != eERROR_PROCESS_B.NONE)
+                if ((CErrorDisplay.s_eProcess & eERROR_PROCESS_B.RESTART) != eERROR_PROCESS_B.NONE)
                 {
                     this.Reboot();
                 }
-                else if ((CErrorDisplay.s_eProcess & eERROR_PROCESS_B.RELAY) != eERROR_PROCESS_B.NONE)
+                else if ((CErrorDisplay.s_eProcess & eERROR_PROCESS_B.DELETE_WINDOW) != eERROR_PROCESS_B.NONE)
                 {
                     this.OnClickJumpPrev();
                 }
-                else if ((CErrorDisplay.s_eProcess & eERROR_PROCESS_B.HOME) != eERROR_PROCESS_B.NONE)
+                else if ((CErrorDisplay.s_eProcess & eERROR_PROCESS_B.RETURN_HOME_TOWN) != eERROR_PROCESS_B.NONE)
                 {
                     // Home town is entered without its fade.
                     CHomeTown.s_bNoFade = true;

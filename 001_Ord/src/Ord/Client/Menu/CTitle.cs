@@ -305,7 +305,7 @@ namespace Ord.Client.Menu
 					CCLConnect.Instance.m_bConnectError = false;
 					m_eTitleState = eTITLESTATE.ERRORTAP;
 					m_bError		= true;
-					CCLConnect.Instance.ErrorDisplay(eERROR_CATEGORY.CONNECT, eERROR_ISSUE_B.SERVER_LOGIN, eERROR_PROCESS_B.TITLE_TAP_RECONNECT );
+					CCLConnect.Instance.ErrorDisplay(eERROR_CATEGORY.ERROR_CONNECTION, eERROR_ISSUE_B.USER_ACCOUNT_ERROR, eERROR_PROCESS_B.RESTART );
 				}
 				break;
 				
@@ -316,9 +316,9 @@ namespace Ord.Client.Menu
 					if( CWebAPIAccess.Instance.m_bError ){
 						m_bError		= true;
 						if(CWebAPIAccess.Instance.m_eErrorType == CWebAPIAccess.eWEBAPIRESULT.MAINTENANCE){
-							CCLConnect.Instance.ErrorDisplay(eERROR_CATEGORY.CONNECT, eERROR_ISSUE_B.SERVER_MANTENANCE, eERROR_PROCESS_B.TITLE_TAP_RECONNECT );
+							CCLConnect.Instance.ErrorDisplay(eERROR_CATEGORY.ERROR_CONNECTION, eERROR_ISSUE_B.MAINTENACE_ERROR, eERROR_PROCESS_B.RESTART );
 						}else{
-							CCLConnect.Instance.ErrorDisplay(eERROR_CATEGORY.CONNECT, eERROR_ISSUE_B.SERVER_LOGIN, eERROR_PROCESS_B.TITLE_TAP_RECONNECT );
+							CCLConnect.Instance.ErrorDisplay(eERROR_CATEGORY.ERROR_CONNECTION, eERROR_ISSUE_B.USER_ACCOUNT_ERROR, eERROR_PROCESS_B.RESTART );
 						}
 					}else{
 		                int nRegion		= CLocalSaveData.GetRegion();
@@ -340,7 +340,7 @@ namespace Ord.Client.Menu
 					if( CCLConnect.Instance.m_bConnectError == true ) {
 						CCLConnect.Instance.m_bConnectError = false;
 						m_bError		= true;
-						CCLConnect.Instance.ErrorDisplay(eERROR_CATEGORY.CONNECT, eERROR_ISSUE_B.SERVER_LOGIN, eERROR_PROCESS_B.TITLE_TAP_RECONNECT );
+						CCLConnect.Instance.ErrorDisplay(eERROR_CATEGORY.ERROR_CONNECTION, eERROR_ISSUE_B.USER_ACCOUNT_ERROR, eERROR_PROCESS_B.RESTART );
 						m_eTitleState = eTITLESTATE.ERRORTAP;
 					}else{
 						m_eTitleState = eTITLESTATE.SERVERCONNECT;
@@ -353,7 +353,7 @@ namespace Ord.Client.Menu
 				// CHECKVERSION branch of TapAct.
 				if( !CWebAPIAccess.Instance.bConnecting ){
 					if( CWebAPIAccess.Instance.m_bError ){
-						CCLConnect.Instance.ErrorDisplay(eERROR_CATEGORY.CONNECT, eERROR_ISSUE_B.SERVER_LOGIN, eERROR_PROCESS_B.TITLE_TAP_RECONNECT );
+						CCLConnect.Instance.ErrorDisplay(eERROR_CATEGORY.ERROR_CONNECTION, eERROR_ISSUE_B.USER_ACCOUNT_ERROR, eERROR_PROCESS_B.RESTART );
 						m_eTitleState = eTITLESTATE.ERRORTAP;
 				
 					}else{
@@ -369,10 +369,10 @@ namespace Ord.Client.Menu
 					if( CCLConnect.Instance.m_bConnectError == true ) {
 						CCLConnect.Instance.m_bConnectError = false;
 						m_bError		= true;
-						if(CCLConnect.Instance.m_eErrorIssue == eERROR_ISSUE_B.SERVER_MANTENANCE){
-							CCLConnect.Instance.ErrorDisplay(eERROR_CATEGORY.CONNECT, eERROR_ISSUE_B.SERVER_MANTENANCE, eERROR_PROCESS_B.TITLE_TAP_RECONNECT );
+						if(CCLConnect.Instance.m_eErrorIssue == eERROR_ISSUE_B.MAINTENACE_ERROR){
+							CCLConnect.Instance.ErrorDisplay(eERROR_CATEGORY.ERROR_CONNECTION, eERROR_ISSUE_B.MAINTENACE_ERROR, eERROR_PROCESS_B.RESTART );
 						}else{
-							CCLConnect.Instance.ErrorDisplay(eERROR_CATEGORY.CONNECT, eERROR_ISSUE_B.SERVER_LOGIN, eERROR_PROCESS_B.TITLE_TAP_RECONNECT );
+							CCLConnect.Instance.ErrorDisplay(eERROR_CATEGORY.ERROR_CONNECTION, eERROR_ISSUE_B.USER_ACCOUNT_ERROR, eERROR_PROCESS_B.RESTART );
 						}
 						m_eTitleState = eTITLESTATE.ERRORTAP;
 					}
@@ -638,7 +638,7 @@ namespace Ord.Client.Menu
 			//	処理をキャンセルした時
 			CCLConnect.Instance.m_bConnectError = true;
 			CLoadingScreen.Instance.SetOpekoAdvice (false,true);
-			CCLConnect.Instance.ErrorDisplay( eERROR_CATEGORY.CONNECT, eERROR_ISSUE_B.MISSING_MASTER, eERROR_PROCESS_B.RETRY_OR_DELETE_DATA );
+			CCLConnect.Instance.ErrorDisplay( eERROR_CATEGORY.ERROR_CONNECTION, eERROR_ISSUE_B.DATA_READ_ERROR, eERROR_PROCESS_B.RESTART );
 		}
 	
 		/// <summary>
@@ -713,7 +713,7 @@ namespace Ord.Client.Menu
 					}
 					// エラー発生
 					else if( CStartUp_AssetBundle.s_bVersionInfoFalse ) {
-						CCLConnect.Instance.ErrorDisplay_NoSection( eERROR_CATEGORY.CONNECT, eERROR_ISSUE_B.SERVER_LOGIN );
+						CCLConnect.Instance.ErrorDisplay_NoSection( eERROR_CATEGORY.ERROR_CONNECTION, eERROR_ISSUE_B.USER_ACCOUNT_ERROR );
 						m_eTitleState = eTITLESTATE.ERRORTAP;
 					}
 					break;
@@ -728,7 +728,7 @@ namespace Ord.Client.Menu
 			if( CStartUp.s_bFirstTitle == true ) {
 				// With no network, the error screen is shown before any request is made.
 				if( Application.internetReachability == NetworkReachability.NotReachable ) {
-					CCLConnect.Instance.ErrorDisplay(eERROR_CATEGORY.CONNECT, eERROR_ISSUE_B.SERVER_LOGIN, eERROR_PROCESS_B.TITLE_TAP_RECONNECT);
+					CCLConnect.Instance.ErrorDisplay(eERROR_CATEGORY.ERROR_CONNECTION, eERROR_ISSUE_B.USER_ACCOUNT_ERROR, eERROR_PROCESS_B.RESTART);
 					m_eTitleState = eTITLESTATE.ERRORTAP;
 				}
 				else {

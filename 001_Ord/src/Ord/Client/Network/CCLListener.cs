@@ -1172,22 +1172,22 @@ namespace Ord.Client.Network
 			{
 				// サーバーエラー
 				case eRETURN_CODE.eRETURN_SERVER_UNDER_MAINTENANCE:			// メンテナンス中
-                	issueType |= eERROR_ISSUE_B.SERVER_ERROR_MAINTENANCE;
+                	issueType |= eERROR_ISSUE_B.MAINTENACE_ERROR;
 					break;
                 case eRETURN_CODE.eRETURN_NO_RESPONSE:			            // 応答なし
-                	issueType |= eERROR_ISSUE_B.TRANSLATE_NETWORK_120;
+                	issueType |= eERROR_ISSUE_B.TIMEOUT_ERROR;
                     break;
                 case eRETURN_CODE.SESSION_INVALID:			                // セッションエラー
-                	issueType |= eERROR_ISSUE_B.SESSION_INVALID;
+                	issueType |= eERROR_ISSUE_B.SESSION_ERROR;
                     break;
 				case eRETURN_CODE.eRETURN_DB_REGISTER:			            // DB通信エラー
 				case eRETURN_CODE.eRETURN_DB_UNEXPECTED:			        // DBアクセス失敗
-					issueType |= eERROR_ISSUE_B.SERVER_ERROR;
+					issueType |= eERROR_ISSUE_B.DATA_WRITE_ERROR;
 					break;
 
                 // アプリケーションエラー
                 case eRETURN_CODE.eRETURN_APP_GOOGLE_PLAY_VERSION:          // アプリバージョンが更新されていない
-                    issueType |= eERROR_ISSUE_B.APP_VERSION_DIFFERENT;
+                    issueType |= eERROR_ISSUE_B.APP_VERSION_ERROR;
 					break;
 
                 // 機体強化プロモーション条件
@@ -1205,7 +1205,7 @@ namespace Ord.Client.Network
 				//その他
 				default:
 					{
-						issueType |= eERROR_ISSUE_B.SERVER_ERROR_MAINTENANCE;
+						issueType |= eERROR_ISSUE_B.MAINTENACE_ERROR;
 					}
 					break;
 			}
