@@ -1320,7 +1320,7 @@ public class CGUIMan : CFixBehaviour
 			pSlot.AddWiggle(20, 40, 150, 200);
 			pUnit.SayVoice(eVOICE_CONDITION.LOST);
 
-			eELEMENT eBlow = eELEMENT.FORCE;
+			eELEMENT eBlow = eELEMENT.BLOW;
 			// The death animation uses the element of the last hit; with no damage record it falls
 			// back to FORCE.
 			CBodyDamage pDamage = pSlot.m_pUnit.LastDamage();

@@ -48,7 +48,7 @@ public class CRenderTestTelopProcess : MonoBehaviour
 
 	[Header("バトルアワード")]
 	public bool PlayBattleAward = false;
-	public eBATTLEPOINT_CATEGORY AwardIcon = eBATTLEPOINT_CATEGORY.PLAYER_KILL;
+	public eBATTLEPOINT_CATEGORY AwardIcon = eBATTLEPOINT_CATEGORY.BATTLE_POINT;
 	public int AwardPoint;
 	public string AwardMessage = "プレイヤー撃破";
 	public string AwardKillName = "テストネーム";
@@ -95,7 +95,7 @@ public class CRenderTestTelopProcess : MonoBehaviour
 	public string unitIllust = "crd1_000001";
 	public eUNIT_TYPE eUnitType = eUNIT_TYPE.MAGIC;
 	public eRARITY rarity = eRARITY.SR;
-	public eELEMENT deathPatern = eELEMENT.WIND;
+	public eELEMENT deathPatern = eELEMENT.BREATH;
 
 	bool isStart = false;
 

@@ -232,7 +232,7 @@ namespace Ord.Common.Enum
         /// <summary>
         /// CAPTURE_POINT is 2 and ETC_POINT is 5.
         /// </summary>
-        D = 1,
+        NONE = 1,
         /// <summary>タワー占拠成功</summary>
         CAPTURE_POINT,
         /// <summary>戦闘各ポイント</summary>
@@ -343,7 +343,7 @@ namespace Ord.Common.Enum
         /// <summary>
         /// Says whose total the points go to. POSITION_PLAYER is 2 and POSITION_SKILL is 5.
         /// </summary>
-        D = 1,
+        target_unit = 1,
         /// <summary>プレイヤー(自分)加算の場合</summary>
 		POSITION_PLAYER,
         /// <summary>敵プレイヤーからの加算の場合</summary>

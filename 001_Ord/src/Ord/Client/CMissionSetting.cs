@@ -214,7 +214,7 @@ namespace Ord.Client
 			this.m_bTotalBPNumOver			= false;
 			this.m_iTotalBPUnitNumOver		= 0;
 			this.m_bOneBPCntOver			= false;
-			this.m_eOneBP					= eBATTLEPOINT_NAME.MELEE;
+			this.m_eOneBP					= eBATTLEPOINT_NAME.ENEMY_UNIT_DEFEAT;
 			this.m_iOneBPCntOver			= 0;
 			this.m_bBPCategoryNumOver		= false;
 			this.m_eBPCategory				= eBATTLEPOINT_CATEGORY.NONE;

@@ -174,11 +174,11 @@ namespace HutongGames.PlayMaker.Actions
 			m_iTotalBPUnitNumOver = 0;
 			// 数値チェック：BP1項目数
 			m_bOneBPCntOver = false;
-			m_eOneBP = Ord.Common.Enum.eBATTLEPOINT_NAME.NUMOFUNITAKER;
+			m_eOneBP = Ord.Common.Enum.eBATTLEPOINT_NAME.ENEMY_UNIT_DEFEAT;
 			m_iOneBPCntOver = 0;
 			// 数値チェック：BPカテゴリ別数
 			m_bBPCategoryNumOver = false;
-			m_eBPCategory = Ord.Common.Enum.eBATTLEPOINT_CATEGORY.NAME_ATTACK;
+			m_eBPCategory = Ord.Common.Enum.eBATTLEPOINT_CATEGORY.BATTLE_POINT;
 			m_iBPCategoryNumOver = 0;
 			// Defeat
 			m_bDefeated = false;

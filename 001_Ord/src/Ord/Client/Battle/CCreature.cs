@@ -213,7 +213,7 @@ namespace Ord.Client.Battle
                 CPartyAgent cParty = cTarget as CPartyAgent;
                 if (cParty != null)
                 {
-                    cParty.AddBP(eBATTLEPOINT_NAME.GIMMICK_CORRECTION, this);
+                    cParty.AddBP(eBATTLEPOINT_NAME.MONSTER_ATTACK_ENEMY, this);
                 }
                 ReversalStart();
             }

@@ -138,7 +138,7 @@ namespace Ord.Client.Battle
             }
             // The absolute value makes the points positive whichever sign the gauge has; TEAM_B's
             // side is positive and TEAM_A's side is negative.
-            cParty.AddBP(eBATTLEPOINT_NAME.TOWER_OCCUPATION, this, Mathd.Abs(fOccupationOneParty));
+            cParty.AddBP(eBATTLEPOINT_NAME.CAPTURE_POINT_PER_SEC, this, Mathd.Abs(fOccupationOneParty));
         }
 
         public override void ApplyEffective()
@@ -211,7 +211,7 @@ namespace Ord.Client.Battle
                     {
                         if (cParty != null && cParty.m_eTeam == this.m_eTeam)
                         {
-                            cParty.AddBP(eBATTLEPOINT_NAME.TOWER_KEEP, cParty);
+                            cParty.AddBP(eBATTLEPOINT_NAME.CAPTURE_KEEP, cParty);
                             iDone++;
                         }
                     }
@@ -226,10 +226,10 @@ namespace Ord.Client.Battle
                             eCondition = eNARRATION_CONDITION.TOWER_KEEP_SUCCESS_ENEMY;
                         }
                         MBattlepointMasterData oBG;
-                        MBattlepointMaster.Instance.TryGetMasterData((int)eBATTLEPOINT_NAME.TOWER_KEEP, out oBG);
+                        MBattlepointMaster.Instance.TryGetMasterData((int)eBATTLEPOINT_NAME.CAPTURE_KEEP, out oBG);
                         // The telop shows the combined award, iDone times the master point value;
                         // e.g. 4 parties × 50 shows 200.
-                        CRenderManager.FieldObject.Field2DObjectMan.PlayGimmickBPTelop(ControlID(), eBATTLEPOINT_CATEGORY.MAP, iDone * oBG.Point, TextManager.Instance.GetText(eTEXT.BP_NAME, (int)eBATTLEPOINT_NAME.TOWER_KEEP), m_eTeam);
+                        CRenderManager.FieldObject.Field2DObjectMan.PlayGimmickBPTelop(ControlID(), eBATTLEPOINT_CATEGORY.CAPTURE_POINT, iDone * oBG.Point, TextManager.Instance.GetText(eTEXT.BP_NAME, (int)eBATTLEPOINT_NAME.CAPTURE_KEEP), m_eTeam);
                     }
 
                     m_iOccupationLevel += 1;
@@ -356,9 +356,9 @@ namespace Ord.Client.Battle
         {
             if (m_bIsMiniArea)
             {
-                return eBATTLEPOINT_NAME.MINIAREA;
+                return eBATTLEPOINT_NAME.CAPTURE_SUCCESS;
             }
-            return eBATTLEPOINT_NAME.TOWER;
+            return eBATTLEPOINT_NAME.CAPTURE_SUCCESS;
         }
 
         protected override bool CanOccupation(eTEAMID eTeam)

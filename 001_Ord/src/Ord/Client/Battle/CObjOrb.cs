@@ -301,7 +301,7 @@ namespace Ord.Client.Battle
         /// <summary>加算するポイントの指定。</summary>
         protected override eBATTLEPOINT_NAME CapturedBattlePointName()
         {
-            return eBATTLEPOINT_NAME.ORB;
+            return eBATTLEPOINT_NAME.ORB_GET;
         }
 
         /// <summary>表示変化。</summary>

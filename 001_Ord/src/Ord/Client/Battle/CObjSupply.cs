@@ -126,7 +126,7 @@ namespace Ord.Client.Battle
                 // An unexpected condition falls back to the retake narration.
                 default:
                     {
-                        MBattlepointMaster.Instance.TryGetMasterData((int)eBATTLEPOINT_NAME.WO_GET_POINT, out kData);
+                        MBattlepointMaster.Instance.TryGetMasterData((int)eBATTLEPOINT_NAME.MANA_LIBERATION, out kData);
                         // The owning side's retakers each get the full master point, so the total
                         // scales with head count. For example, 50 points and 4 occupiers gives
                         // 200.
@@ -141,7 +141,7 @@ namespace Ord.Client.Battle
                 case eNARRATION_CONDITION.OCCUPIED_ENEMY_ENEMY:
                 case eNARRATION_CONDITION.OCCUPIED_FRIEND_ENEMY:
                     {
-                        MBattlepointMaster.Instance.TryGetMasterData((int)eBATTLEPOINT_NAME.WO_GET_POINT_ENEMY, out kData);
+                        MBattlepointMaster.Instance.TryGetMasterData((int)eBATTLEPOINT_NAME.MANA_SEAL, out kData);
                         // Divide first, then multiply back, so the total matches the per-head
                         // share handed out in OccupationDamage and drops the remainder. For
                         // example, 100 points and 3 occupiers gives 33 * 3 = 99.
@@ -284,7 +284,7 @@ namespace Ord.Client.Battle
             {
                 // 追加BP取得
                 MBattlepointMasterData kBpData;
-                MBattlepointMaster.Instance.TryGetMasterData((int)eBATTLEPOINT_NAME.WO_GET_POINT_ENEMY, out kBpData);
+                MBattlepointMaster.Instance.TryGetMasterData((int)eBATTLEPOINT_NAME.MANA_SEAL, out kBpData);
                 iAddBpValue = kBpData.Point / m_plsOccupation[iNewTeam].Count;
             }
             // 各人員
@@ -300,13 +300,13 @@ namespace Ord.Client.Battle
                     {
                         // 再度攻略した人間BP
                         // WO奪還
-                        kParty.AddBP(eBATTLEPOINT_NAME.WO_GET_POINT, this);
+                        kParty.AddBP(eBATTLEPOINT_NAME.MANA_LIBERATION, this);
                     }
                     else
                     {
                         // 再度攻略した人間以外BP
                         // WO攻略
-                        kParty.AddBP(eBATTLEPOINT_NAME.WO_GET_POINT_ENEMY, this, iAddBpValue);
+                        kParty.AddBP(eBATTLEPOINT_NAME.MANA_SEAL, this, iAddBpValue);
                     }
                 }
             }

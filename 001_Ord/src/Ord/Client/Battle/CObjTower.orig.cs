@@ -1013,7 +1013,7 @@ public class CObjTower : CBaseCaster, System.IComparable
 
 			//テロップ出力
 			CRenderManager.FieldObject.Field2DObjectMan.PlayGimmickBPTelop(ControlID(),
-			                                                               eBATTLEPOINT_CATEGORY.GIMMICK_CAPTURE,
+			                                                               eBATTLEPOINT_CATEGORY.CAPTURE_POINT,
 			                                                               iAddTotalBp,
 			                                                               TextManager.Instance.GetText(eTEXT.BP_NAME,(int)eBpName),
 			                                                               eNewTeam);
@@ -1142,7 +1142,7 @@ public class CObjTower : CBaseCaster, System.IComparable
 
 	protected virtual eBATTLEPOINT_NAME CapturedBattlePointName()
 	{
-		return eBATTLEPOINT_NAME.KEYSTEERINGWHELL;
+		return eBATTLEPOINT_NAME.IMPORTANT_CAPTURE_SUCCESS;
 	}
 
 	// 1チームなることができる最大人数を返す（制圧中でも可能な人数を返す）

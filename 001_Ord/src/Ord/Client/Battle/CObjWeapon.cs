@@ -113,7 +113,7 @@ namespace Ord.Client.Battle
 			{
 				DecideSkillTarget(false);
 				// Battle points go only to occupiers whose key equals "partyID userID".
-				if (StickSkillTarget(false) > 0) foreach(var cit2 in m_dtLastOccupaid) if (cit2.Key == (cit2.Value.m_sPartyID + " " + cit2.Value.m_sUserID)) cit2.Value.AddBP(eBATTLEPOINT_NAME.TOWER_SUPPORT, this, 0);
+				if (StickSkillTarget(false) > 0) foreach(var cit2 in m_dtLastOccupaid) if (cit2.Key == (cit2.Value.m_sPartyID + " " + cit2.Value.m_sUserID)) cit2.Value.AddBP(eBATTLEPOINT_NAME.WEAPON_EFFECT, this, 0);
 			}
 			CRenderManager.MapGimmick.PlayAttackDamageEffect(ControlID(), 0);
 			m_eMode = eWEAPONMODE.COOLDOWN;
@@ -168,7 +168,7 @@ namespace Ord.Client.Battle
 		protected override void AddCapturePoint_PerSec(CPartyAgent cParty, Double fOccupationOneParty)
 		{
 			if (cParty == null) return;
-			cParty.AddBP(eBATTLEPOINT_NAME.WEAPON_CAPTURE, this, Mathd.Abs(fOccupationOneParty));
+			cParty.AddBP(eBATTLEPOINT_NAME.CAPTURE_POINT_PER_SEC, this, Mathd.Abs(fOccupationOneParty));
 		}
 		protected override void OccupationDamage(eTEAMID eNewTeam)
 		{
@@ -222,7 +222,7 @@ namespace Ord.Client.Battle
 		}
 		protected override eBATTLEPOINT_NAME CapturedBattlePointName()
 		{
-			return eBATTLEPOINT_NAME.WEAPON_CAPTURED;
+			return eBATTLEPOINT_NAME.CAPTURE_SUCCESS;
 		}
 		public override void Update()
 		{

@@ -1327,10 +1327,10 @@ namespace Ord.Client.Battle
 			m_piBPCategoryCount[(int)cData.Pt_group]++;
 			if (IsLocalPlayer() == true) {
 				CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_BATTLE_POINT, (int)eBpName, 1);
-				if (cData.Pt_group == (int)eBATTLEPOINT_CATEGORY.GOOD) {
+				if (cData.Pt_group == (int)eBATTLEPOINT_CATEGORY.SUPPORT_POINT) {
 					CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER.BP_GOOD_NUM, 1);
 				}
-				if (eBpName == eBATTLEPOINT_NAME.BP_019_19) {
+				if (eBpName == eBATTLEPOINT_NAME.PLURAL_BLOW) {
 					CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER.DEFEAT_COUNTER5, 1);
 				}
 			}
@@ -1364,15 +1364,15 @@ namespace Ord.Client.Battle
 					Vector3d vEffectPos;
 					switch((eBATTLEPOINT_POSITION)cData.Position) {
 						case eBATTLEPOINT_POSITION.target_unit:
-						case eBATTLEPOINT_POSITION.target_unit_2:
-						case eBATTLEPOINT_POSITION.target_unit_3:
-						case eBATTLEPOINT_POSITION.target_unit_4:
+						case eBATTLEPOINT_POSITION.POSITION_PLAYER:
+						case eBATTLEPOINT_POSITION.POSITION_ENEMY:
+						case eBATTLEPOINT_POSITION.POSITION_SKILL:
 						default:
 							// Every position except feedpoint puts the effect on the target actor,
 							// so cTargetActor must not be null for those kinds.
 							vEffectPos = cTargetActor.m_vPositiond;
 							break;
-						case eBATTLEPOINT_POSITION.feedpoint:
+						case eBATTLEPOINT_POSITION.POSITION_GIMMICK:
 							vEffectPos = vTargetPos;
 							break;
 					}
@@ -1403,10 +1403,10 @@ namespace Ord.Client.Battle
 				// leaves cMd at its default.
 				CRenderManager.UpdatePartyStatusData(m_iPartyID, m_iUserID, cBattleData.Profile.PlayerName, TextManager.Instance.GetText(eTEXT.PLAYER_NAME_TITLE, cBattleData.Profile.NickName),
 				                                     cMd.Id_card, cBattleData.Profile.GodLevel,
-				                                     cBattleData.BattlePoint.GetPoint(eBATTLEPOINT_CATEGORY.KILL),
-				                                     cBattleData.BattlePoint.GetPoint(eBATTLEPOINT_CATEGORY.FEED),
-				                                     cBattleData.BattlePoint.GetPoint(eBATTLEPOINT_CATEGORY.GOOD),
-				                                     cBattleData.BattlePoint.GetPoint(eBATTLEPOINT_CATEGORY.BAD),
+				                                     cBattleData.BattlePoint.GetPoint(eBATTLEPOINT_CATEGORY.BATTLE_POINT),
+				                                     cBattleData.BattlePoint.GetPoint(eBATTLEPOINT_CATEGORY.CAPTURE_POINT),
+				                                     cBattleData.BattlePoint.GetPoint(eBATTLEPOINT_CATEGORY.SUPPORT_POINT),
+				                                     cBattleData.BattlePoint.GetPoint(eBATTLEPOINT_CATEGORY.ETC_POINT),
 				                                     m_iAddLastBPTime,
 				                                     GetBelongParty(),
 				                                     m_eTeam,
@@ -1414,10 +1414,10 @@ namespace Ord.Client.Battle
 				                                     cBattleData.Profile.Aura);
 			} else {
 				// バトルポイントの反映
-				CRenderManager.UpdatePlayerScorePointData(cBattleData.BattlePoint.GetPoint(eBATTLEPOINT_CATEGORY.KILL),
-														  cBattleData.BattlePoint.GetPoint(eBATTLEPOINT_CATEGORY.FEED),
-														  cBattleData.BattlePoint.GetPoint(eBATTLEPOINT_CATEGORY.GOOD),
-														  cBattleData.BattlePoint.GetPoint(eBATTLEPOINT_CATEGORY.BAD));
+				CRenderManager.UpdatePlayerScorePointData(cBattleData.BattlePoint.GetPoint(eBATTLEPOINT_CATEGORY.BATTLE_POINT),
+														  cBattleData.BattlePoint.GetPoint(eBATTLEPOINT_CATEGORY.CAPTURE_POINT),
+														  cBattleData.BattlePoint.GetPoint(eBATTLEPOINT_CATEGORY.SUPPORT_POINT),
+														  cBattleData.BattlePoint.GetPoint(eBATTLEPOINT_CATEGORY.ETC_POINT));
 			}
 		}
 
@@ -1533,16 +1533,16 @@ namespace Ord.Client.Battle
 			}
 			// The base kill points. This also drives the kill streak, elite and ace bonuses in
 			// AddBP.
-			AddBP(eBATTLEPOINT_NAME.BP_009_9, cTargetParty);
+			AddBP(eBATTLEPOINT_NAME.ENEMY_PARTY_DESTROY, cTargetParty);
 
 			// ゴール防衛（Set）
 			if (cTargetParty.m_iOccupationEnemyLastTime + 20 >= CFixTime.AbsTime) {
-				AddBP(eBATTLEPOINT_NAME.BP_017_17, cTargetParty.m_cLastOccupationTower);
+				AddBP(eBATTLEPOINT_NAME.TOWER_GUARD, cTargetParty.m_cLastOccupationTower);
 			}
 
 			// ポイント獲得
 			if (cTargetParty.GetFollower() != null && cTargetParty.GetFollower().IsGimmick(eMAP_GIMMICK.PRIORITY_TARGET)) {
-				AddBP(eBATTLEPOINT_NAME.BP_033_33, cTargetParty);
+				AddBP(eBATTLEPOINT_NAME.ORB_BUSTER, cTargetParty);
 			}
 
 			// 複数パーティ撃破
@@ -1554,7 +1554,7 @@ namespace Ord.Client.Battle
 				if (cEnemyParty == this) {								// 同じ
 					continue;
 				} else {
-					cEnemyParty.AddBP(eBATTLEPOINT_NAME.BP_008_8, cEnemyParty);
+					cEnemyParty.AddBP(eBATTLEPOINT_NAME.ENEMY_DEFEAT_ASSIST, cEnemyParty);
 				}
 			}
 			cTargetParty.m_dtDefeated.Clear();
@@ -2341,7 +2341,7 @@ namespace Ord.Client.Battle
 			// multi-kill in the player data. This can happen at most once per second.
 			if (IsLocalPlayer() == true) {
 				switch(eName) {
-					case eBATTLEPOINT_NAME.BP_007_7:
+					case eBATTLEPOINT_NAME.ENEMY_UNIT_DEFEAT:
 						if (m_iNextMultiUnitAT < CFixTime.AbsTime && m_iLastUnitDefeatAT + CFixTime.FtoI(CGameParam.Instance.Party.RememberDefeatUnitTime) >= CFixTime.AbsTime) {
 							CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER.DEFEAT_COUNTER2, 1);
 							m_iNextMultiUnitAT = CFixTime.AbsTime + CFixTime.FtoI(1);
@@ -2357,7 +2357,7 @@ namespace Ord.Client.Battle
 					AddBattlePoint(eName, cTargetActor, vTargetPos);
 					break;
 
-				case eBATTLEPOINT_NAME.BP_024_24:
+				case eBATTLEPOINT_NAME.MANA_SEAL:
 					// For this kind, fAdd is the amount of points, truncated to an int.
 					AddBattlePoint(eName, cTargetActor, vTargetPos, (int)fAdd);
 					break;
@@ -2366,7 +2366,7 @@ namespace Ord.Client.Battle
 				// the pool reaches its threshold, keeping the remainder. For example, a threshold
 				// of 100 with 250 collected gives one award now and 150 left. Only one award is
 				// given per call, even when the pool holds several thresholds.
-				case eBATTLEPOINT_NAME.BP_002_2:			// エリア占領評価値加算
+				case eBATTLEPOINT_NAME.CAPTURE_POINT_PER_SEC:			// エリア占領評価値加算
 					m_fPoolOccupiedPower_Area += fAdd;
 					// Area capture progress is cashed in only while the party holds a tower.
 					if (m_cOccupationTower != null && m_fPoolOccupiedPower_Area >= CGameParam.Instance.BP.NeedCapturePer) {
@@ -2376,7 +2376,7 @@ namespace Ord.Client.Battle
 					}
 					break;
 
-				case eBATTLEPOINT_NAME.BP_031_31:			// エリア占領評価値加算（所属ユニットでの攻撃）
+				case eBATTLEPOINT_NAME.WEAPON_PREPARATION:			// エリア占領評価値加算（所属ユニットでの攻撃）
 					m_fPoolOccupiedPower_Weapon += fAdd;
 					if (m_cOccupationTower != null && m_fPoolOccupiedPower_Weapon >= CGameParam.Instance.BP.NeedCaptureWeapon) {
 						m_fUsedOccupiedPower_Weapon += CGameParam.Instance.BP.NeedCaptureWeapon;
@@ -2385,13 +2385,13 @@ namespace Ord.Client.Battle
 					}
 					break;
 
-				case eBATTLEPOINT_NAME.BP_009_9: {
+				case eBATTLEPOINT_NAME.ENEMY_PARTY_DESTROY: {
 						AddBattlePoint(eName, cTargetActor, vTargetPos);
 						m_iEnemyDefeatContinuity++;
 						m_iMaxEnemyDefeatContinuity = Mathd.Max(m_iEnemyDefeatContinuity, m_iMaxEnemyDefeatContinuity);
 						// Kill streaks of two or more earn a streak bonus.
 						if (m_iEnemyDefeatContinuity >= 2) {
-							AddBattlePoint(eBATTLEPOINT_NAME.BP_010_10, cTargetActor, vTargetPos);
+							AddBattlePoint(eBATTLEPOINT_NAME.ENEMY_DEFEAT_MULTIPLE, cTargetActor, vTargetPos);
 						}
 						int iArmedAgents = 0;
 						for (int i=0; i<m_piPartyDefeatBySkillAT.Length; i++) {
@@ -2402,15 +2402,15 @@ namespace Ord.Client.Battle
 						// Two or more parties wiped with skills within RememberDefeatPartyTime
 						// earn a bonus.
 						if (iArmedAgents >= 2) {
-							AddBattlePoint(eBATTLEPOINT_NAME.BP_019_19, cTargetActor, vTargetPos);
+							AddBattlePoint(eBATTLEPOINT_NAME.PLURAL_BLOW, cTargetActor, vTargetPos);
 						}
 						if (cTargetActor != null && cTargetActor.IsParty() == true) {
 							CPartyAgent cTargetParty = cTargetActor as CPartyAgent;
 							if (cTargetParty.IsPlayer() == true) {									// プレイヤー会心する
-								AddBattlePoint(eBATTLEPOINT_NAME.BP_018_18, cTargetActor, vTargetPos);
+								AddBattlePoint(eBATTLEPOINT_NAME.PLAYER_KILL, cTargetActor, vTargetPos);
 							}
 							if (cTargetParty.IsElite() == true) {
-								AddBattlePoint(eBATTLEPOINT_NAME.BP_011_11, cTargetActor, vTargetPos);
+								AddBattlePoint(eBATTLEPOINT_NAME.ELITE_BUSTER, cTargetActor, vTargetPos);
 								if (IsLocalPlayer() == true) {
 									CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER.ELITE_ACE0, 1);
 									if (cTargetParty.IsPlayer() == true) {
@@ -2421,7 +2421,7 @@ namespace Ord.Client.Battle
 								}
 							}
 							if (cTargetParty.IsAce() == true) {
-								AddBattlePoint(eBATTLEPOINT_NAME.BP_012_12, cTargetActor, vTargetPos);
+								AddBattlePoint(eBATTLEPOINT_NAME.ACE_BUSTER, cTargetActor, vTargetPos);
 								if (IsLocalPlayer() == true) {
 									CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER.ACE_KILLER0, 1);
 									if (cTargetParty.IsPlayer() == true) {
@@ -2434,12 +2434,12 @@ namespace Ord.Client.Battle
 							if (cTargetParty.GetTargetingNum() >= 3) {
 								// A victim that three or more parties were targeting gives the
 								// bonus to the victim itself.
-								cTargetParty.AddBattlePoint(eBATTLEPOINT_NAME.BP_020_20, cTargetActor, vTargetPos);
+								cTargetParty.AddBattlePoint(eBATTLEPOINT_NAME.DECOY_RETREAT, cTargetActor, vTargetPos);
 							}
 						}
 						break;
 					}
-				case eBATTLEPOINT_NAME.BP_013_13:			// 強化支援
+				case eBATTLEPOINT_NAME.BUFF_ASSIST:			// 強化支援
 					m_iPoolBuffedUnits += (int)fAdd;
 					if (m_iPoolBuffedUnits >= CGameParam.Instance.BP.NeedBuffAssist) {
 						m_iUsedBuffedUnits += CGameParam.Instance.BP.NeedBuffAssist;
@@ -2448,7 +2448,7 @@ namespace Ord.Client.Battle
 					}
 					break;
 
-				case eBATTLEPOINT_NAME.BP_014_14:			// 弱化支援
+				case eBATTLEPOINT_NAME.DEBUFF_ASSIST:			// 弱化支援
 					m_iPoolDebuffedUnits += (int)fAdd;
 					if (m_iPoolDebuffedUnits >= CGameParam.Instance.BP.NeedDebuffAssist) {
 						m_iUsedDebuffedUnits += CGameParam.Instance.BP.NeedDebuffAssist;
@@ -2457,7 +2457,7 @@ namespace Ord.Client.Battle
 					}
 					break;
 
-				case eBATTLEPOINT_NAME.BP_015_15:			// 回復支援（メモリー集計用 enableAddBP 参照。）
+				case eBATTLEPOINT_NAME.HEAL_ASSIST:			// 回復支援（メモリー集計用 enableAddBP 参照。）
 					m_fPoolHealHP += fAdd;
 					if (IsLocalPlayer() == true) {
 						CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER.HELPER, (int)fAdd);
@@ -2469,7 +2469,7 @@ namespace Ord.Client.Battle
 					}
 					break;
 
-				case eBATTLEPOINT_NAME.BP_021_21:			// スキル命中貯蓄量
+				case eBATTLEPOINT_NAME.SKILL_STORAGE:			// スキル命中貯蓄量
 					m_fPoolSkillStorage += fAdd;
 					if (m_fPoolSkillStorage >= CGameParam.Instance.BP.NeedSkillStorage) {
 						m_fUsedSkillStorage += CGameParam.Instance.BP.NeedSkillStorage;
@@ -2478,7 +2478,7 @@ namespace Ord.Client.Battle
 					}
 					break;
 
-				case eBATTLEPOINT_NAME.BP_034_34:			// クリーチャーゴールドへのダメージ量
+				case eBATTLEPOINT_NAME.MONSTER_KILL_POINT:			// クリーチャーゴールドへのダメージ量
 					m_fPoolHPDamage_Creature += fAdd;
 					if (m_fPoolHPDamage_Creature >= CGameParam.Instance.BP.NeedHPDamageCreature) {
 						m_fUsedHPDamage_Creature += CGameParam.Instance.BP.NeedHPDamageCreature;

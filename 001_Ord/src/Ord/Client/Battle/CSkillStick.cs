@@ -559,7 +559,7 @@ public class CSkillStick {
                   cTarget.m_eTeam == cAttacker.m_eTeam)
               {
                 //バフ系.
-                cAttacker.ParentParty().AddBP(eBATTLEPOINT_NAME.HELP_BUFF, (cAttacker.IsLocalPlayer())
+                cAttacker.ParentParty().AddBP(eBATTLEPOINT_NAME.BUFF_ASSIST, (cAttacker.IsLocalPlayer())
                     ? cAttacker.GetSkillRangeCenter() : Vector3d.zero);
               }
               break;
@@ -580,7 +580,7 @@ public class CSkillStick {
                   cTarget.m_eTeam != cAttacker.m_eTeam)
               {
                 //デバフ系.
-                cAttacker.ParentParty().AddBP(eBATTLEPOINT_NAME.HELP_DEBUFF, (cAttacker.IsLocalPlayer())
+                cAttacker.ParentParty().AddBP(eBATTLEPOINT_NAME.DEBUFF_ASSIST, (cAttacker.IsLocalPlayer())
                     ? cAttacker.GetSkillRangeCenter() : Vector3d.zero);
               }
               break;
@@ -780,7 +780,7 @@ public class CSkillStick {
                   && cTarget.m_eTeam != cAttacker.m_eTeam)
               {
                 //デバフ系.
-                cAttacker.ParentParty().AddBP(eBATTLEPOINT_NAME.HELP_DEBUFF, (cAttacker.IsLocalPlayer())
+                cAttacker.ParentParty().AddBP(eBATTLEPOINT_NAME.DEBUFF_ASSIST, (cAttacker.IsLocalPlayer())
                     ? cAttacker.GetSkillRangeCenter() : Vector3d.zero);
               }
             }
@@ -802,7 +802,7 @@ public class CSkillStick {
                   && cTarget.m_eTeam == cAttacker.m_eTeam)
               {
                 //バフ系.
-                cAttacker.ParentParty().AddBP(eBATTLEPOINT_NAME.HELP_BUFF, (cAttacker.IsLocalPlayer())
+                cAttacker.ParentParty().AddBP(eBATTLEPOINT_NAME.BUFF_ASSIST, (cAttacker.IsLocalPlayer())
                     ? cAttacker.GetSkillRangeCenter() : Vector3d.zero);
               }
             }
@@ -833,7 +833,7 @@ public class CSkillStick {
                     && u.m_eTeam != cAttacker.m_eTeam)
                 {
                   //デバフ系.
-                  cAttacker.ParentParty().AddBP(eBATTLEPOINT_NAME.HELP_DEBUFF, (cAttacker.IsLocalPlayer())
+                  cAttacker.ParentParty().AddBP(eBATTLEPOINT_NAME.DEBUFF_ASSIST, (cAttacker.IsLocalPlayer())
                       ? cAttacker.GetSkillRangeCenter() : Vector3d.zero);
                 }
               }

@@ -146,7 +146,7 @@ namespace Ord.Client.Battle {
                 if ( bIsSkill ) {
                     // スキル使用回数をインクリメント
                     if ( cAttackerUnit.ParentParty() != null ) {
-                        cAttackerUnit.ParentParty().AddBP( eBATTLEPOINT_NAME.TAKE_SKILL_RATE, cAttackerUnit.IsLocalPlayer() ? cAttackerUnit.GetSkillRangeCenter() : Vector3d.zero, fDamage );
+                        cAttackerUnit.ParentParty().AddBP( eBATTLEPOINT_NAME.SKILL_STORAGE, cAttackerUnit.IsLocalPlayer() ? cAttackerUnit.GetSkillRangeCenter() : Vector3d.zero, fDamage );
                     }
                 } else {
                     // 通常攻撃増加
@@ -160,7 +160,7 @@ namespace Ord.Client.Battle {
                 }
                 // ギミックに対する攻撃
                 if ( cTarget != null && cTarget.IsGimmick( eMAP_GIMMICK.PROXY_ULTIMATE ) ) {
-                    cAttackerUnit.ParentParty().AddBP( eBATTLEPOINT_NAME.TAKE_ULTIMATE_GIMMICK, cAttackerUnit.ParentParty(), fDamage );
+                    cAttackerUnit.ParentParty().AddBP( eBATTLEPOINT_NAME.ORB_BUSTER, cAttackerUnit.ParentParty(), fDamage );
                 }
             }
         }

@@ -52,7 +52,7 @@ namespace Ord.Client.Battle {
         private double[] m_pfPoolLog = new double[35];
         private double m_fPoolHealValue;
         private int m_iLastPoolHealAT;
-        private eELEMENT m_eLastPoolElement = eELEMENT.BIRD;
+        private eELEMENT m_eLastPoolElement = eELEMENT.NONE;
         private Quaternion m_qOnSkillCache = Quaternion.identity;
 
         public CUnitBase() {
@@ -265,7 +265,7 @@ namespace Ord.Client.Battle {
             }
             if(cFactor.m_bGeneric) { return true; }
 
-            if(cFactor.m_eMatchSkillElement != eELEMENT.ALL_STATE && cFactor.m_eMatchSkillElement != CurSkillSet.m_eAttribute) { return false; }
+            if(cFactor.m_eMatchSkillElement != eELEMENT.ALL_ELEMENTS && cFactor.m_eMatchSkillElement != CurSkillSet.m_eAttribute) { return false; }
             if(cFactor.m_eMatchUnitType != eUNIT_TYPE.ALL_TYPE && (int)cFactor.m_eMatchUnitType != m_cUnitMasterData.Type) { return false; }
             // Bit 0x8000 in the race mask means any race. Otherwise one shared tribe bit is
             // needed.
@@ -1016,7 +1016,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
             for(int iClear = 0; iClear < 35; iClear++) {
                 m_pfPoolLog[iClear] = 0.0;
             }
-            m_eLastPoolElement = eELEMENT.BIRD;
+            m_eLastPoolElement = eELEMENT.NONE;
             m_fPoolHealValue = 0.0;
             m_iLastPoolHealAT = 0;
         }
@@ -1085,7 +1085,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
             CUnitBase cAttacker = cAttackerCaster as CUnitBase;
             if(GetSkillTrigger() == eACTIVE.DEATH_STRUCK || GetSkillTrigger() == eACTIVE.ASSAULT_START) {
                 if(CurSkillSet.m_eEffectType != eUNIT_TYPE.ALL_TYPE && (int)CurSkillSet.m_eEffectType != cAttacker.m_cUnitMasterData.Type) { return false; }
-                if(CurSkillSet.m_eEffectSkillElement != eELEMENT.ALL_STATE && CurSkillSet.m_eEffectSkillElement != cAttacker.CurSkillSet.m_eAttribute) { return false; }
+                if(CurSkillSet.m_eEffectSkillElement != eELEMENT.ALL_ELEMENTS && CurSkillSet.m_eEffectSkillElement != cAttacker.CurSkillSet.m_eAttribute) { return false; }
                 if(((int)CurSkillSet.m_bEffectRace != 0x08000) && ((int)CurSkillSet.m_bEffectRace & cAttacker.m_cUnitMasterData.Tribe) == (long)0) { return false; }
                 return true;
             }
@@ -1146,7 +1146,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
                 CPartyAgent cKiller = (cCaster as CUnitBase).ParentParty();
                 if(cKiller.m_iPartyID != ParentParty().m_iPartyID) {
                     // 味方回復
-                    cKiller.AddBP(eBATTLEPOINT_NAME.HEAL_OTHERTERR_HP, cCaster.IsLocalPlayer() ? (cCaster as CUnitBase).GetSkillRangeCenter() : Vector3d.zero, fDelta);
+                    cKiller.AddBP(eBATTLEPOINT_NAME.HEAL_ASSIST, cCaster.IsLocalPlayer() ? (cCaster as CUnitBase).GetSkillRangeCenter() : Vector3d.zero, fDelta);
                 }
             }
             return fDelta;
@@ -1425,10 +1425,10 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
 
         private void AddUnitDefeatedScore(CUnitBase cTargetUnit, bool bIsSkill) {
             // どの攻撃でも被撃破ボーナス
-            m_cParentParty.AddBP(eBATTLEPOINT_NAME.DEAD_ENEMY, cTargetUnit.ParentParty(), 0.0);
+            m_cParentParty.AddBP(eBATTLEPOINT_NAME.ENEMY_UNIT_DEFEAT, cTargetUnit.ParentParty(), 0.0);
             // Extra points go when the victim's party took a tower within the last 20 ticks.
             if(cTargetUnit.ParentParty().m_iOccupationEnemyLastTime + 20 >= CFixTime.AbsTime) {
-                m_cParentParty.AddBP(eBATTLEPOINT_NAME.OCCUPATION_ENEMY_FEE, cTargetUnit.ParentParty().m_cLastOccupationTower, 0.0);
+                m_cParentParty.AddBP(eBATTLEPOINT_NAME.CAPTURE_COUNTER, cTargetUnit.ParentParty().m_cLastOccupationTower, 0.0);
             }
             if(cTargetUnit.IsLocalPlayer()) {
                 CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, 48, (int)1); // N体撃破
@@ -1677,7 +1677,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
                 // 自分を殺した部隊は減算無し
                 if(LastAttackerUnit() != null && LastAttackerUnit().m_cParentParty == cAlly) { continue; }
                 if(cAlly == m_cParentParty) { continue; }
-                cAlly.AddBP(eBATTLEPOINT_NAME.ANNIHILATION_ADD_FRIEND_NOTHIG_LOSS, ParentParty(), 0.0);
+                cAlly.AddBP(eBATTLEPOINT_NAME.DECOY_RETREAT, ParentParty(), 0.0);
             }
 
             // Defeat scores are only given across parties. LastDamage must be set whenever an

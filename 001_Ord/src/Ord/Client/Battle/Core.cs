@@ -1069,7 +1069,7 @@ namespace Ord.Client.Battle
             return GetEffectSetOne(CurSkillSet.m_sEffectSet, eSet);
         }
 
-        public virtual eELEMENT AttackElement(bool bIsSkill) { return eELEMENT.NORMAL; }
+        public virtual eELEMENT AttackElement(bool bIsSkill) { return eELEMENT.NONE; }
         public virtual double GetSkillFactorValue(CBody cTarget, dtInt iFactorIdx)
         {
             CSkillFactor cSkillF = this.CurSkillFactor(iFactorIdx);

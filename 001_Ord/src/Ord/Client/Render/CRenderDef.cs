@@ -252,19 +252,19 @@ namespace Ord.Client.Render
             switch (icon)
             {
                 // 滅
-            case eBATTLEPOINT_CATEGORY.Destroy:
+            case eBATTLEPOINT_CATEGORY.BATTLE_POINT:
                 spriteName = "BP_Bat";
                 break;
                 // 力
-            case eBATTLEPOINT_CATEGORY.Power:
+            case eBATTLEPOINT_CATEGORY.CAPTURE_POINT:
                 spriteName = "BP_Cap";
                 break;
                 // 財
-            case eBATTLEPOINT_CATEGORY.Wealth:
+            case eBATTLEPOINT_CATEGORY.SUPPORT_POINT:
                 spriteName = "BP_Sup";
                 break;
                 // 知
-            case eBATTLEPOINT_CATEGORY.Knowledge:
+            case eBATTLEPOINT_CATEGORY.ETC_POINT:
                 spriteName = "BP_ETC";
                 break;
                 
@@ -482,13 +482,13 @@ namespace Ord.Client.Render
             string res = string.Empty;
             switch (icon)
             {
-                case eELEMENT.COMFORT: res = string.Empty; break;
-                case eELEMENT.DARK: res = string.Empty; break;
-                case eELEMENT.FIRE: res = string.Empty; break;
-                case eELEMENT.THUNDER: res = string.Empty; break;
-                case eELEMENT.WATER: res = string.Empty; break;
-                case eELEMENT.WIND: res = string.Empty; break;
-                case eELEMENT.EARTH: res = string.Empty; break;
+                case eELEMENT.NONE: res = string.Empty; break;
+                case eELEMENT.BLOW: res = string.Empty; break;
+                case eELEMENT.SHOT: res = string.Empty; break;
+                case eELEMENT.SLASH: res = string.Empty; break;
+                case eELEMENT.MAGIC: res = string.Empty; break;
+                case eELEMENT.BREATH: res = string.Empty; break;
+                case eELEMENT.ALL_ELEMENTS: res = string.Empty; break;
 
                 default:
                     Debug.LogError("Elementアイコン引数が不正です：" + icon);
@@ -508,10 +508,10 @@ namespace Ord.Client.Render
             string res = string.Empty;
             switch (icon)
             {
-                case eBATTLEPOINT_CATEGORY.Destroy: res = "BP_Bat"; break;
-                case eBATTLEPOINT_CATEGORY.Power: res = "BP_Cap"; break;
-                case eBATTLEPOINT_CATEGORY.Knowledge: res = "BP_ETC"; break;
-                case eBATTLEPOINT_CATEGORY.Wealth: res = "BP_Sup"; break;
+                case eBATTLEPOINT_CATEGORY.BATTLE_POINT: res = "BP_Bat"; break;
+                case eBATTLEPOINT_CATEGORY.CAPTURE_POINT: res = "BP_Cap"; break;
+                case eBATTLEPOINT_CATEGORY.ETC_POINT: res = "BP_ETC"; break;
+                case eBATTLEPOINT_CATEGORY.SUPPORT_POINT: res = "BP_Sup"; break;
 
                 default:
                     Debug.LogError("eBATTLEPOINT_CATEGORYアイコン引数が不正です：" + icon);

@@ -859,7 +859,7 @@ namespace Ord.Client.Render.UI
 			switch( eIcon )
 			{
 				// バトル
-				case( eBATTLEPOINT_CATEGORY.ENEMY_COUNT ):
+				case( eBATTLEPOINT_CATEGORY.BATTLE_POINT ):
 				{
 					spriteNo = "BP_Bat";
 
@@ -869,7 +869,7 @@ namespace Ord.Client.Render.UI
 				}
 
 				// キャプチャ
-				case( eBATTLEPOINT_CATEGORY.CAPTURE ):
+				case( eBATTLEPOINT_CATEGORY.CAPTURE_POINT ):
 				{
 					spriteNo = "BP_Cap";
 
@@ -879,7 +879,7 @@ namespace Ord.Client.Render.UI
 				}
 
 				// サポート
-				case( eBATTLEPOINT_CATEGORY.SUPPORT ):
+				case( eBATTLEPOINT_CATEGORY.SUPPORT_POINT ):
 				{
 					spriteNo = "BP_Sup";
 
@@ -889,7 +889,7 @@ namespace Ord.Client.Render.UI
 				}
 
 				// ETC
-				case( eBATTLEPOINT_CATEGORY.ETC ):
+				case( eBATTLEPOINT_CATEGORY.ETC_POINT ):
 				{
 					spriteNo = "BP_ETC";
 

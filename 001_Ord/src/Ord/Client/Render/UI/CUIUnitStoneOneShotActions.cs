@@ -231,23 +231,23 @@ namespace Ord.Client.Render.UI
             GameObject _deathAnimation;
             switch (deathPatern)
             {
-                case eELEMENT.SP:
+                case eELEMENT.SLASH:
                     _deathAnimation = m_OneShotDeathSlash;
                     Sound.CSoundMan.Play("SE_b_0020");
 					break;
-                case eELEMENT.REALSHOT:
+                case eELEMENT.SHOT:
                     _deathAnimation = m_OneShotDeathShot;
 					Sound.CSoundMan.Play("SE_b_0023");
 					break;
-                case eELEMENT.PHYSICSS:
+                case eELEMENT.BLOW:
                     _deathAnimation = m_OneShotDeathStrike;
 					Sound.CSoundMan.Play("SE_b_0019");
 					break;
-                case eELEMENT.MAGICSS:
+                case eELEMENT.MAGIC:
                     _deathAnimation = m_OneShotDeathMagic;
 					Sound.CSoundMan.Play("SE_b_0021");
 					break;
-                case eELEMENT.BREATHSS:
+                case eELEMENT.BREATH:
                     _deathAnimation = m_OneShotDeathBreath;
 					Sound.CSoundMan.Play("SE_b_0022");
 					break;

@@ -41,16 +41,16 @@ namespace Ord.Client.Render.UI.Test
             new CUIBattleLog.LogInfo(Common.Enum.eCONDITION_ICON.N_ATK_BUFF, CUIBattleLog.eLogColor.BUFF, "通常攻撃強化アイコン"),
             new CUIBattleLog.LogInfo(Common.Enum.eCONDITION_ICON.NATK_DEBUFF, CUIBattleLog.eLogColor.BUFF, "通常攻撃弱体アイコン"),
             new CUIBattleLog.LogInfo(Common.Enum.eELEMENT.NONE, CUIBattleLog.eLogColor.SKILL, "なし"),
-            new CUIBattleLog.LogInfo(Common.Enum.eELEMENT.BLUNT, CUIBattleLog.eLogColor.SKILL, "打撃アイコン"),
-            new CUIBattleLog.LogInfo(Common.Enum.eELEMENT.SHARP, CUIBattleLog.eLogColor.SKILL, "斬撃アイコン"),
+            new CUIBattleLog.LogInfo(Common.Enum.eELEMENT.BLOW, CUIBattleLog.eLogColor.SKILL, "打撃アイコン"),
+            new CUIBattleLog.LogInfo(Common.Enum.eELEMENT.SLASH, CUIBattleLog.eLogColor.SKILL, "斬撃アイコン"),
             new CUIBattleLog.LogInfo(Common.Enum.eELEMENT.MAGIC, CUIBattleLog.eLogColor.SKILL, "魔法アイコン"),
-            new CUIBattleLog.LogInfo(Common.Enum.eELEMENT.FIRE, CUIBattleLog.eLogColor.SKILL, "射撃アイコン"),
-            new CUIBattleLog.LogInfo(Common.Enum.eELEMENT.SOUL, CUIBattleLog.eLogColor.SKILL, "ブレスアイコン"),
-            new CUIBattleLog.LogInfo(Common.Enum.eELEMENT.UNIT, CUIBattleLog.eLogColor.SKILL, "全属性アイコン"),
-            new CUIBattleLog.LogInfo(Common.Enum.eBATTLEPOINT_CATEGORY.SUPPORT, CUIBattleLog.eLogColor.BP, "占拠Ptアイコン"),
-            new CUIBattleLog.LogInfo(Common.Enum.eBATTLEPOINT_CATEGORY.BATTLE, CUIBattleLog.eLogColor.BP, "戦闘Ptアイコン"),
-            new CUIBattleLog.LogInfo(Common.Enum.eBATTLEPOINT_CATEGORY.ORG_CREDIT, CUIBattleLog.eLogColor.BP, "支援Ptアイコン"),
-            new CUIBattleLog.LogInfo(Common.Enum.eBATTLEPOINT_CATEGORY.OTHER, CUIBattleLog.eLogColor.BP, "その他Ptアイコン"),
+            new CUIBattleLog.LogInfo(Common.Enum.eELEMENT.SHOT, CUIBattleLog.eLogColor.SKILL, "射撃アイコン"),
+            new CUIBattleLog.LogInfo(Common.Enum.eELEMENT.BREATH, CUIBattleLog.eLogColor.SKILL, "ブレスアイコン"),
+            new CUIBattleLog.LogInfo(Common.Enum.eELEMENT.ALL_ELEMENTS, CUIBattleLog.eLogColor.SKILL, "全属性アイコン"),
+            new CUIBattleLog.LogInfo(Common.Enum.eBATTLEPOINT_CATEGORY.SUPPORT_POINT, CUIBattleLog.eLogColor.BP, "占拠Ptアイコン"),
+            new CUIBattleLog.LogInfo(Common.Enum.eBATTLEPOINT_CATEGORY.BATTLE_POINT, CUIBattleLog.eLogColor.BP, "戦闘Ptアイコン"),
+            new CUIBattleLog.LogInfo(Common.Enum.eBATTLEPOINT_CATEGORY.SUPPORT_POINT, CUIBattleLog.eLogColor.BP, "支援Ptアイコン"),
+            new CUIBattleLog.LogInfo(Common.Enum.eBATTLEPOINT_CATEGORY.ETC_POINT, CUIBattleLog.eLogColor.BP, "その他Ptアイコン"),
         };
 
         /// <summary>
@@ -61,8 +61,8 @@ namespace Ord.Client.Render.UI.Test
             new CUIBattleLog.LogInfo(Common.Enum.eCONDITION_ICON.BUFF_ICON_CONDITION, CUIBattleLog.eLogColor.BUFF, "バフ色"), 
             new CUIBattleLog.LogInfo(Common.Enum.eCONDITION_ICON.DEBUFF_ICON_CONDITION, CUIBattleLog.eLogColor.DEBUFF, "デバフ色"), 
             new CUIBattleLog.LogInfo(Common.Enum.eCONDITION_ICON.HP_REGE, CUIBattleLog.eLogColor.CURE, "回復色"), 
-            new CUIBattleLog.LogInfo(Common.Enum.eELEMENT.BLUNT, CUIBattleLog.eLogColor.SKILL, "スキル色"), 
-            new CUIBattleLog.LogInfo(Common.Enum.eBATTLEPOINT_CATEGORY.SUPPORT, CUIBattleLog.eLogColor.BP, "BP色"),
+            new CUIBattleLog.LogInfo(Common.Enum.eELEMENT.BLOW, CUIBattleLog.eLogColor.SKILL, "スキル色"), 
+            new CUIBattleLog.LogInfo(Common.Enum.eBATTLEPOINT_CATEGORY.SUPPORT_POINT, CUIBattleLog.eLogColor.BP, "BP色"),
         };
     }
 }
