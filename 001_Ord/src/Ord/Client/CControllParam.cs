@@ -161,7 +161,7 @@ namespace Ord.Client
 	public class CTutorialFlow
 	{
         public bool TutorialOn;
-		public Ord.Common.Enum.eFIRST_LANCH_FLAG TutorialNo = Ord.Common.Enum.eFIRST_LANCH_FLAG.NEW_FOLDER1;
+		public Ord.Common.Enum.eFIRST_LANCH_FLAG TutorialNo = Ord.Common.Enum.eFIRST_LANCH_FLAG.FIRST_LANCH;
     }
 
 	// === note ================================================================

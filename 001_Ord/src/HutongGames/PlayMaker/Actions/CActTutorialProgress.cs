@@ -17,18 +17,18 @@ namespace HutongGames.PlayMaker.Actions
 		/// <summary>
 		/// Static, so it is shared by every instance for the whole app session.
 		/// </summary>
-		private static eFIRST_LANCH_FLAG s_LastSendFlag				= eFIRST_LANCH_FLAG.INITIAL;	// 最後に送信したフラグ
+		private static eFIRST_LANCH_FLAG s_LastSendFlag				= eFIRST_LANCH_FLAG.FIRST_LANCH;	// 最後に送信したフラグ
 
 
 		public override void Reset()
 		{
-			m_eLaunchFlag = eFIRST_LANCH_FLAG.QUEUE_LAUNCH_GACHA;
+			m_eLaunchFlag = eFIRST_LANCH_FLAG.GET_FIRST_GACHA;
 		}
 
 		public override void OnEnter()
 		{
 			// Once the tutorial state has reached LAST_FLAG, nothing more is sent.
-			if(! (CCLConnect.Instance.m_iTutorialState >= (int)eFIRST_LANCH_FLAG.LAST_FLAG) ) {
+			if(! (CCLConnect.Instance.m_iTutorialState >= (int)eFIRST_LANCH_FLAG.UPDATE_429_MYROOM_COMPLETE) ) {
 				// Only a flag higher than the last one sent is sent, so repeats and backward steps
 				// are dropped.
 				if( (int)s_LastSendFlag < (int)m_eLaunchFlag ) {

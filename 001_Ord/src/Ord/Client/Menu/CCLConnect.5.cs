@@ -47,19 +47,19 @@ namespace Ord.Client.Menu
             // happen locally at once, before the server confirms the step.
             switch ((eFIRST_LANCH_FLAG)m_iTutorialState)
             {
-                case eFIRST_LANCH_FLAG.TUTO_PRIZE_BOX_FIRST_DONE:
-                case eFIRST_LANCH_FLAG.TUTO_PRIZE_END:
+                case eFIRST_LANCH_FLAG.GET_FIRST_GACHA:
+                case eFIRST_LANCH_FLAG.OPEKO_16_FINISH:
                 {
                     GameObject goHometown = CMenuMan.Instance.GetGUIParts("MenuPanel/HomeTown");
                     CHomeTown   comp = goHometown.GetComponent<CHomeTown>();
                     comp.SetCompHometown();
                     break;
                 }
-                case eFIRST_LANCH_FLAG.TUTO_BATTLEMODE:
-                case eFIRST_LANCH_FLAG.TUTO_BATTLEMODE_END:
+                case eFIRST_LANCH_FLAG.DISPLAY_BATTLE_MODE:
+                case eFIRST_LANCH_FLAG.DISPLAY_BATTLE_MODE_INFO:
                     CTutorial.Instance.CheckIconBattleModeInfo();
                     break;
-                case eFIRST_LANCH_FLAG.TUTO_PRIZE_BOX_RETURN:
+                case eFIRST_LANCH_FLAG.OPEKO_15_FINISH:
                     CTutorial.Instance.CheckIconPrize();
                     break;
             }
@@ -668,7 +668,7 @@ namespace Ord.Client.Menu
                 , (eERROR_CATEGORY cate, eERROR_ISSUE_B issue) => { CHomeTown_Prize.s_instance.CallBack_Result_Gacha(false); ErrorDisplay_HomeTown(cate, issue); }
                 , new[] {
                     new RequestAction(()=>{ return Listener.RequestNormalGacha(count, gachaID);},null),
-                    new RequestAction(CoTutorialProgressUpdate((int)eFIRST_LANCH_FLAG.TUTO_PRIZE_BOX_FIRST_DONE), true)
+                    new RequestAction(CoTutorialProgressUpdate((int)eFIRST_LANCH_FLAG.GET_FIRST_GACHA), true)
                 }));
         }
 

@@ -366,8 +366,8 @@ namespace Ord.Client.Menu
 			}
 			switch ((eFIRST_LANCH_FLAG)CCLConnect.Instance.m_iTutorialState)
 			{
-			case eFIRST_LANCH_FLAG.CRAFT_FIRST:
-			case eFIRST_LANCH_FLAG.CRAFT_FAST:
+			case eFIRST_LANCH_FLAG.DISPLAY_UNIT_TREE:
+			case eFIRST_LANCH_FLAG.DISPLAY_EPIC_MODE:
 				StartCoroutine(WaitTutorial());
 				break;
 			default:

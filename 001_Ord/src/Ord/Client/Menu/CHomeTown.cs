@@ -1191,18 +1191,18 @@ namespace Ord.Client.Menu
             // them.
             switch ((eFIRST_LANCH_FLAG)CCLConnect.Instance.m_iTutorialState)
             {
-                case eFIRST_LANCH_FLAG._45:
-                case eFIRST_LANCH_FLAG._46:
-                case eFIRST_LANCH_FLAG._47:
+                case eFIRST_LANCH_FLAG.GODRANKUP1:
+                case eFIRST_LANCH_FLAG.GODGAME_HOME:
+                case eFIRST_LANCH_FLAG.OPEKO_6_START:
                     CTutorial.Instance.StartPlaymakerFSMTutorial("GodRankUpHelp", null);
                     CCLConnect.Instance.ConnectTutorialProgressUpdate(47);
                     break;
-                case eFIRST_LANCH_FLAG._51:
-                case eFIRST_LANCH_FLAG._52:
+                case eFIRST_LANCH_FLAG.OPEKO_7_START:
+                case eFIRST_LANCH_FLAG.OPEKO_7_FINISH:
                     CCLConnect.Instance.m_iTutorialState = 50;
                     break;
-                case eFIRST_LANCH_FLAG._86:
-                case eFIRST_LANCH_FLAG._87:
+                case eFIRST_LANCH_FLAG.GET_FIRST_GACHA:
+                case eFIRST_LANCH_FLAG.OPEKO_16_START:
                     CCLConnect.Instance.m_iTutorialState = 88;
                     break;
             }
@@ -1276,39 +1276,39 @@ namespace Ord.Client.Menu
             // For example, a 51 set back to 50 matches none of these cases.
             switch ((eFIRST_LANCH_FLAG)CCLConnect.Instance.m_iTutorialState)
             {
-                case eFIRST_LANCH_FLAG._35:
-                case eFIRST_LANCH_FLAG._36:
+                case eFIRST_LANCH_FLAG.OPEKO_3_START:
+                case eFIRST_LANCH_FLAG.OPEKO_3_FINISH:
                     yield return StartCoroutine(CoFacilityOpenAction(TextManager.Instance.GetText(eTEXT.MODE_NAME, 2)));
                     CCLConnect.Instance.ConnectTutorialProgressUpdate(37);
                     break;
-                case eFIRST_LANCH_FLAG._47:
-                case eFIRST_LANCH_FLAG._48:
+                case eFIRST_LANCH_FLAG.OPEKO_6_START:
+                case eFIRST_LANCH_FLAG.OPEKO_6_FINISH:
                     yield return StartCoroutine(CoFacilityOpenAction(TextManager.Instance.GetText(eTEXT.MODE_NAME, 8)));
                     CCLConnect.Instance.ConnectTutorialProgressUpdate(49);
                     break;
-                case eFIRST_LANCH_FLAG._54:
-                case eFIRST_LANCH_FLAG._55:
+                case eFIRST_LANCH_FLAG.OPEKO_8_START:
+                case eFIRST_LANCH_FLAG.OPEKO_8_FINISH:
                     yield return StartCoroutine(CoFacilityOpenAction(TextManager.Instance.GetText(eTEXT.MODE_NAME, 10)));
                     CCLConnect.Instance.ConnectTutorialProgressUpdate(56);
                     break;
-                case eFIRST_LANCH_FLAG._64:
+                case eFIRST_LANCH_FLAG.OPEKO_10_FINISH:
                     yield return StartCoroutine(CoFacilityOpenAction(TextManager.Instance.GetText(eTEXT.MODE_NAME, 6)));
                     CCLConnect.Instance.ConnectTutorialProgressUpdate(65);
                     break;
-                case eFIRST_LANCH_FLAG._70:
+                case eFIRST_LANCH_FLAG.OPEKO_12_FINISH:
                     CCLConnect.Instance.ConnectTutorialProgressUpdate(71);
                     break;
-                case eFIRST_LANCH_FLAG._79:
+                case eFIRST_LANCH_FLAG.BERRY3_COMPLATE:
                     yield return StartCoroutine(CoFacilityOpenAction(TextManager.Instance.GetText(eTEXT.MODE_NAME, 41)));
                     CCLConnect.Instance.ConnectTutorialProgressUpdate(80);
                     break;
-                case eFIRST_LANCH_FLAG._88:
+                case eFIRST_LANCH_FLAG.OPEKO_16_FINISH:
                     yield return StartCoroutine(CoFacilityOpenAction(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 244)));
                     CCLConnect.Instance.ConnectTutorialProgressUpdate(89);
                     break;
-                case eFIRST_LANCH_FLAG._94:
-                case eFIRST_LANCH_FLAG._95:
-                case eFIRST_LANCH_FLAG._96:
+                case eFIRST_LANCH_FLAG.GROWTH_FIRST_UNIT:
+                case eFIRST_LANCH_FLAG.OPEKO_19_START:
+                case eFIRST_LANCH_FLAG.OPEKO_19_FINISH:
                     // States 94 to 96 show five banners in a row, one after another, and then move
                     // the progress to 97.
                     yield return StartCoroutine(CoFacilityOpenAction(TextManager.Instance.GetText(eTEXT.MODE_NAME, 12)));
@@ -1550,38 +1550,38 @@ namespace Ord.Client.Menu
         {
             switch ((eFIRST_LANCH_FLAG)CCLConnect.Instance.m_iTutorialState)
             {
-                case eFIRST_LANCH_FLAG._37:
-                case eFIRST_LANCH_FLAG._38:
+                case eFIRST_LANCH_FLAG.DISPLAY_HOMETOWN_1:
+                case eFIRST_LANCH_FLAG.OPEKO_4_START:
                     CTutorial.Instance.StartPlaymakerFSMTutorial("Tutorial03", new Action(CBTutorialEnd));
                     CCLConnect.Instance.ConnectTutorialProgressUpdate(38);
                     break;
-                case eFIRST_LANCH_FLAG._56:
-                case eFIRST_LANCH_FLAG._57:
+                case eFIRST_LANCH_FLAG.DISPLAY_HOMETOWN_3:
+                case eFIRST_LANCH_FLAG.OPEKO_9_START:
                     CTutorial.Instance.StartPlaymakerFSMTutorial("GoCraftIanHelp", new Action(CBTutorialEnd));
                     CCLConnect.Instance.ConnectTutorialProgressUpdate(57);
                     break;
-                case eFIRST_LANCH_FLAG._65:
-                case eFIRST_LANCH_FLAG._66:
+                case eFIRST_LANCH_FLAG.DISPLAY_HOMETOWN_4:
+                case eFIRST_LANCH_FLAG.OPEKO_11_START:
                     CTutorial.Instance.StartPlaymakerFSMTutorial("GoIanDeckHelp", new Action(CBTutorialEnd));
                     CCLConnect.Instance.ConnectTutorialProgressUpdate(66);
                     break;
-                case eFIRST_LANCH_FLAG._71:
-                case eFIRST_LANCH_FLAG._72:
+                case eFIRST_LANCH_FLAG.DISPLAY_HOMETOWN_5:
+                case eFIRST_LANCH_FLAG.OPEKO_13_START:
                     CTutorial.Instance.StartPlaymakerFSMTutorial("GODGAME3WinHelp", new Action(CBTutorialEnd));
                     CCLConnect.Instance.ConnectTutorialProgressUpdate(72);
                     break;
-                case eFIRST_LANCH_FLAG._80:
-                case eFIRST_LANCH_FLAG._81:
+                case eFIRST_LANCH_FLAG.DISPLAY_HOMETOWN_6:
+                case eFIRST_LANCH_FLAG.OPEKO_14_START:
                     CTutorial.Instance.StartPlaymakerFSMTutorial("B_Tutorial01", new Action(CBTutorialEnd));
                     CCLConnect.Instance.ConnectTutorialProgressUpdate(81);
                     break;
-                case eFIRST_LANCH_FLAG._89:
-                case eFIRST_LANCH_FLAG._90:
+                case eFIRST_LANCH_FLAG.DISPLAY_HOMETOWN_7:
+                case eFIRST_LANCH_FLAG.OPEKO_17_START:
                     CTutorial.Instance.StartPlaymakerFSMTutorial("B_Tutorial03", new Action(CBTutorialEnd));
                     CCLConnect.Instance.ConnectTutorialProgressUpdate(90);
                     break;
-                case eFIRST_LANCH_FLAG._97:
-                case eFIRST_LANCH_FLAG._98:
+                case eFIRST_LANCH_FLAG.DISPLAY_HOMETOWN_8:
+                case eFIRST_LANCH_FLAG.OPEKO_20_START:
                     CTutorial.Instance.StartPlaymakerFSMTutorial("B_Tutorial04", new Action(CBTutorialEnd));
                     CCLConnect.Instance.ConnectTutorialProgressUpdate(98);
                     break;

@@ -150,7 +150,7 @@ namespace Ord.Client.Menu
 
 			//	ポーズ解除
 			if( CStartUp.Instance != null ) {
-				CCLConnect.Instance.ConnectTutorialProgressUpdate( (int)eFIRST_LANCH_FLAG.PAUSE_TITLE_PLAY );
+				CCLConnect.Instance.ConnectTutorialProgressUpdate( (int)eFIRST_LANCH_FLAG.DISPLAY_TITLE );
 			}
 			CheckAccountStateUI();
 		}
@@ -379,7 +379,7 @@ namespace Ord.Client.Menu
 					else {
 						// A debug tutorial number above LAUNCH_END overrides the progress value
 						// the server reported.
-						if( CDebugParam.Instance.Tutorial.TutorialNo > eFIRST_LANCH_FLAG.LAUNCH_END ) {
+						if( CDebugParam.Instance.Tutorial.TutorialNo > eFIRST_LANCH_FLAG.ASSET_MAP_FINISH_ ) {
 							CCLConnect.Instance.m_iTutorialState = (int)CDebugParam.Instance.Tutorial.TutorialNo;
 						}
 
@@ -417,7 +417,7 @@ namespace Ord.Client.Menu
 								CTutorial.Instance.StartPlaymakerFSM("Tutorial01", null, true, true );
 								m_IsTutorial = true;
 								m_eTitleState = eTITLESTATE.TUTORIALTALK1;
-								CCLConnect.Instance.ConnectTutorialProgressUpdate( (int)eFIRST_LANCH_FLAG.TUTORIAL_TITLE_PLAY );
+								CCLConnect.Instance.ConnectTutorialProgressUpdate( (int)eFIRST_LANCH_FLAG.OPEKO_1_START );
 							}					
 						}
 						else {
@@ -426,16 +426,16 @@ namespace Ord.Client.Menu
 							// TIPS_PLAY or above open the information web view first, and anything
 							// in between waits for a tap.
 							switch( (eFIRST_LANCH_FLAG)CCLConnect.Instance.m_iTutorialState ) {
-							case eFIRST_LANCH_FLAG.ADDITIONAL_TITLE_PLAY:
-							case eFIRST_LANCH_FLAG.REGIST_NAME:
+							case eFIRST_LANCH_FLAG.DISPLAY_NAME_ENTRY_:
+							case eFIRST_LANCH_FLAG.FINISH_NAME_ENTRY_:
 								PlayNewTutorial02();
 								break;
 							default:
 								// チュートリアル終了
-								if( CCLConnect.Instance.m_iTutorialState < (int)eFIRST_LANCH_FLAG.OPENING_PLAY ) {
+								if( CCLConnect.Instance.m_iTutorialState < (int)eFIRST_LANCH_FLAG.FINISH_NAME_ENTRY_ ) {
 									m_eTitleState = eTITLESTATE.NAMEAFTER;
 								}
-								else if( CCLConnect.Instance.m_iTutorialState >= (int)eFIRST_LANCH_FLAG.TIPS_PLAY ) {
+								else if( CCLConnect.Instance.m_iTutorialState >= (int)eFIRST_LANCH_FLAG.BATTLE_TUTORIAL_FINISH ) {
 									// The account menu is closed before the web view opens, so the
 									// two never overlap. WebViewClose then moves the state to
 									// INFOWAIT.
@@ -739,7 +739,7 @@ namespace Ord.Client.Menu
 					}else{
 						//	ポーズ解除( チュートリアル開始前 )
 						m_eTitleState = eTITLESTATE.TUTORIALTITLE;
-						CCLConnect.Instance.ConnectTutorialProgressUpdate( (int)eFIRST_LANCH_FLAG.PAUSE_TUTORIAL_TITLE_PLAY );
+						CCLConnect.Instance.ConnectTutorialProgressUpdate( (int)eFIRST_LANCH_FLAG.TOUCH_TITLE );
 					}
 				}
 			}
@@ -812,7 +812,7 @@ namespace Ord.Client.Menu
 
 				// A player returning to the title after name registration goes straight back into
 				// the second tutorial, skipping the version check.
-				if(m_bNameRegistration == true && CCLConnect.Instance.m_iTutorialState >= (int)eFIRST_LANCH_FLAG.ADDITIONAL_TITLE_PLAY)
+				if(m_bNameRegistration == true && CCLConnect.Instance.m_iTutorialState >= (int)eFIRST_LANCH_FLAG.DISPLAY_NAME_ENTRY_)
 				{
 					PlayNewTutorial02();
 					return;
@@ -866,7 +866,7 @@ namespace Ord.Client.Menu
 			}
 			
 			CTutorial.Instance.StartPlaymakerFSM("NewTutorial02", null, true, true );
-			CCLConnect.Instance.ConnectTutorialProgressUpdate( (int)eFIRST_LANCH_FLAG.REGIST_NAME );
+			CCLConnect.Instance.ConnectTutorialProgressUpdate( (int)eFIRST_LANCH_FLAG.FINISH_NAME_ENTRY_ );
 			m_eTitleState = eTITLESTATE.NAMEAFTER;
 		}
 
