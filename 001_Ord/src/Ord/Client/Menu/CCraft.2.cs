@@ -460,7 +460,7 @@ namespace Ord.Client.Menu
 				m_TreeScrollView = m_tTreeParent.GetComponent<UIScrollView>();
 				m_TreeScrollBar = m_oTreeObj.transform.FindChild("ScrollBarHeight_Base").GetComponent<UIScrollBar>();
 				m_lPossessionUnit = m_oCraft_Header.transform.FindChild("UnitNum/Num").GetComponent<UILabel>();
-				CUICraftMaterial.Instance.Set(m_cItemData.GetItemNumber(eITEM.FRAGMENT), m_cItemData.GetItemNumber(eITEM.STONE), m_cItemData.GetItemNumber(eITEM.ENERGY));
+				CUICraftMaterial.Instance.Set(m_cItemData.GetItemNumber(eITEM.CRAFT_MATERIAL_FIRE), m_cItemData.GetItemNumber(eITEM.CRAFT_MATERIAL_WATER), m_cItemData.GetItemNumber(eITEM.CRAFT_MATERIAL_WIND));
 				m_iPossessionUnitNum = m_cTroopsData.UnitNumber;
 				m_iPossessionUnitMaxNum = m_cProfile.MaxUnitCount;
 				m_lPossessionUnit.text = m_iPossessionUnitNum + " / " + m_iPossessionUnitMaxNum;
@@ -533,7 +533,7 @@ namespace Ord.Client.Menu
 				s_sCraftHederName = GetTreeTitleText(UIButton.current.name);
 				CMenuMan.Header.Caption = s_sCraftHederName;
 				InitUnitTreeSelect(num);
-				CUICraftMaterial.Instance.Open(m_cItemData.GetItemNumber(eITEM.FRAGMENT), m_cItemData.GetItemNumber(eITEM.STONE), m_cItemData.GetItemNumber(eITEM.ENERGY));
+				CUICraftMaterial.Instance.Open(m_cItemData.GetItemNumber(eITEM.CRAFT_MATERIAL_FIRE), m_cItemData.GetItemNumber(eITEM.CRAFT_MATERIAL_WATER), m_cItemData.GetItemNumber(eITEM.CRAFT_MATERIAL_WIND));
 			}
 		}
 	}

@@ -609,9 +609,9 @@ namespace Ord.Client.Menu {
             CBuyOptionEnergyBottle.Instance.transform.localPosition = new Vector3(0f, 0f, -600f);
             // The order S, M, L is the one the buy-option window receives.
             int[] material = new int[3];
-            material[0] = this.m_cItemData.GetItemNumber(eITEM.ENERGY_BOTTLE_S);
-            material[1] = this.m_cItemData.GetItemNumber(eITEM.ENERGY_BOTTLE_M);
-            material[2] = this.m_cItemData.GetItemNumber(eITEM.ENERGY_BOTTLE_L);
+            material[0] = this.m_cItemData.GetItemNumber(eITEM.NORMAL_ENERGY_BOTTLE);
+            material[1] = this.m_cItemData.GetItemNumber(eITEM.HIGH_ENERGY_BOTTLE);
+            material[2] = this.m_cItemData.GetItemNumber(eITEM.GOD_ENERGY_BOTTLE);
             CBuyOptionEnergyBottle.Instance.Open(new Action<bool>(this.EnergyBottleBuyResult), material);
         }
 
@@ -710,9 +710,9 @@ namespace Ord.Client.Menu {
             // Counts from before the sync are captured so the material window can show what
             // changed.
             int[] beforemate = new int[3];
-            beforemate[0] = this.m_cItemData.GetItemNumber(eITEM.ENERGY_BOTTLE_S);
-            beforemate[1] = this.m_cItemData.GetItemNumber(eITEM.ENERGY_BOTTLE_M);
-            beforemate[2] = this.m_cItemData.GetItemNumber(eITEM.ENERGY_BOTTLE_L);
+            beforemate[0] = this.m_cItemData.GetItemNumber(eITEM.NORMAL_ENERGY_BOTTLE);
+            beforemate[1] = this.m_cItemData.GetItemNumber(eITEM.HIGH_ENERGY_BOTTLE);
+            beforemate[2] = this.m_cItemData.GetItemNumber(eITEM.GOD_ENERGY_BOTTLE);
             CCLConnect.Instance.ConnectCraftUnit();
             // This waits for the craft-unit sync to finish before item data is read back.
             while (CCLConnect.Instance.IsOnline) {
@@ -721,7 +721,7 @@ namespace Ord.Client.Menu {
             this.m_cItemData.SetPacket(CCLConnect.Listener.ItemData);
             CUIMaterialGetWindow.Instance.transform.localPosition = new Vector3(0f, 0f, -600f);
             CUIMaterialGetWindow.Instance.Open(beforemate, CCLConnect.Listener.UpdateStorebox.result_energybottle, true);
-            CUICraftMaterial.Instance.Set(this.m_cItemData.GetItemNumber(eITEM.ENERGY_BOTTLE_S), this.m_cItemData.GetItemNumber(eITEM.ENERGY_BOTTLE_M), this.m_cItemData.GetItemNumber(eITEM.ENERGY_BOTTLE_L));
+            CUICraftMaterial.Instance.Set(this.m_cItemData.GetItemNumber(eITEM.NORMAL_ENERGY_BOTTLE), this.m_cItemData.GetItemNumber(eITEM.HIGH_ENERGY_BOTTLE), this.m_cItemData.GetItemNumber(eITEM.GOD_ENERGY_BOTTLE));
             CUIScreenCoverCollider.Instance.Enable = true;
             // A screen cover blocks taps for 1.2 seconds, so the result window is not dismissed by
             // the same tap that closed the dialog.

@@ -675,15 +675,15 @@ namespace Ord.Client.Menu
             m_cUnitStoneMain.SetMaterial();
             m_cCollectionData.SetPacket(CCLConnect.Listener.CollectionData);
             CraftTreeUnitOpen();
-            m_cItemData.SetItemNumber(eITEM.GRATITTUDE, m_iAfterMaterial1);
-            m_cItemData.SetItemNumber(eITEM.SPECIALGRATITTUDE, m_iAfterMaterial2);
-            m_cItemData.SetItemNumber(eITEM.GREATGRATITTUDE, m_iAfterMaterial3);
+            m_cItemData.SetItemNumber(eITEM.CRAFT_MATERIAL_FIRE, m_iAfterMaterial1);
+            m_cItemData.SetItemNumber(eITEM.CRAFT_MATERIAL_WATER, m_iAfterMaterial2);
+            m_cItemData.SetItemNumber(eITEM.CRAFT_MATERIAL_WIND, m_iAfterMaterial3);
             m_cProfile.SetGodPower(m_iAfterGodPower);
 
             CUICraftMaterial.Instance.Open(
-                m_cItemData.GetItemNumber(eITEM.GRATITTUDE),
-                m_cItemData.GetItemNumber(eITEM.SPECIALGRATITTUDE),
-                m_cItemData.GetItemNumber(eITEM.GREATGRATITTUDE)
+                m_cItemData.GetItemNumber(eITEM.CRAFT_MATERIAL_FIRE),
+                m_cItemData.GetItemNumber(eITEM.CRAFT_MATERIAL_WATER),
+                m_cItemData.GetItemNumber(eITEM.CRAFT_MATERIAL_WIND)
             );
 
             // One unit was just made, so the held count goes up by one; the label turns to the max

@@ -818,30 +818,30 @@ namespace Ord.Client.Menu
             }
             MItemMasterData mItem;
             // The platinum item's inventory cap is used as the limit for all three materials.
-            MItemMaster.Instance.TryGetMasterData((int)eITEM.PLATINA, out mItem);
+            MItemMaster.Instance.TryGetMasterData((int)eITEM.CRAFT_MATERIAL_FIRE, out mItem);
 
             //1
-            cnt = m_cItemData.GetItemNumber(eITEM.PLATINA) + m_iAfterMaterial1;
+            cnt = m_cItemData.GetItemNumber(eITEM.CRAFT_MATERIAL_FIRE) + m_iAfterMaterial1;
             if (cnt >= mItem.Max_item_inv)
             {
                 cnt = mItem.Max_item_inv;
             }
-            m_cItemData.SetItemNumber(eITEM.PLATINA, cnt);
+            m_cItemData.SetItemNumber(eITEM.CRAFT_MATERIAL_FIRE, cnt);
 
             //2
-            cnt = m_cItemData.GetItemNumber(eITEM.HOLMIUM) + m_iAfterMaterial2;
+            cnt = m_cItemData.GetItemNumber(eITEM.CRAFT_MATERIAL_WATER) + m_iAfterMaterial2;
             if (cnt >= mItem.Max_item_inv)
             {
                 cnt = mItem.Max_item_inv;
             }
-            m_cItemData.SetItemNumber(eITEM.HOLMIUM, cnt);
+            m_cItemData.SetItemNumber(eITEM.CRAFT_MATERIAL_WATER, cnt);
             //3
-            cnt = m_cItemData.GetItemNumber(eITEM.PALLADIUM) + m_iAfterMaterial3;
+            cnt = m_cItemData.GetItemNumber(eITEM.CRAFT_MATERIAL_WIND) + m_iAfterMaterial3;
             if (cnt >= mItem.Max_item_inv)
             {
                 cnt = mItem.Max_item_inv;
             }
-            m_cItemData.SetItemNumber(eITEM.PALLADIUM, cnt);
+            m_cItemData.SetItemNumber(eITEM.CRAFT_MATERIAL_WIND, cnt);
 
             // The ex potential points go up by the same amount as material 1.
             m_cProfile.SetExPotentialPoint(m_cProfile.ExPotentialPoint + m_iAfterMaterial1);

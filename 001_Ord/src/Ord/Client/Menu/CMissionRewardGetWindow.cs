@@ -27,9 +27,9 @@ namespace Ord.Client.Menu
 		{
 			Ord.Client.PlayerData.CItemData data = new Ord.Client.PlayerData.CItemData();
 			data.SetPacket(CCLConnect.Listener.ItemData);
-			s_iNormalEnergy = data.GetItemNumber(eITEM.ENERGY_NORMAL_SP);
-			s_iHighEnergy = data.GetItemNumber(eITEM.ENERGY_HIGH_SP);
-			s_iGrateEnergy = data.GetItemNumber(eITEM.ENERGY_GREATE_SP);
+			s_iNormalEnergy = data.GetItemNumber(eITEM.NORMAL_ENERGY_BOTTLE);
+			s_iHighEnergy = data.GetItemNumber(eITEM.HIGH_ENERGY_BOTTLE);
+			s_iGrateEnergy = data.GetItemNumber(eITEM.GOD_ENERGY_BOTTLE);
 
 		}
 		/// <summary>

@@ -351,41 +351,41 @@ namespace Ord.Client.Menu
                                 {
                                     switch (itemData.ID)
                                     {
-                                        case (int)eITEM.eITEM_SCRAP:
+                                        case (int)eITEM.CRAFT_MATERIAL_FIRE:
                                             transform.FindChild("Reward/Icons/Mat1").gameObject.SetActive(true);
                                             transform.FindChild("Reward/Icons/Mat1/Label").GetComponent<UILabel>().text = "×" + rewardData.Num_rewards;
                                             break;
-                                        case (int)eITEM.eITEM_SPIRITPIECE:
+                                        case (int)eITEM.CRAFT_MATERIAL_WATER:
                                             transform.FindChild("Reward/Icons/Mat2").gameObject.SetActive(true);
                                             transform.FindChild("Reward/Icons/Mat2/Label").GetComponent<UILabel>().text = "×" + rewardData.Num_rewards;
                                             break;
-                                        case (int)eITEM.eITEM_HEART:
+                                        case (int)eITEM.CRAFT_MATERIAL_WIND:
                                             transform.FindChild("Reward/Icons/Mat3").gameObject.SetActive(true);
                                             transform.FindChild("Reward/Icons/Mat3/Label").GetComponent<UILabel>().text = "×" + rewardData.Num_rewards;
                                             break;
-                                        case (int)eITEM.eITEM_ASSIST_R:
+                                        case (int)eITEM.GROW_MATZ_ASSIST_R:
                                             transform.FindChild("Reward/Icons/AssistR").gameObject.SetActive(true);
                                             transform.FindChild("Reward/Icons/AssistR/Label").GetComponent<UILabel>().text = "×" + rewardData.Num_rewards;
                                             break;
-                                        case (int)eITEM.eITEM_ASSIST_SR:
+                                        case (int)eITEM.GROW_MATZ_ASSIST_SR:
                                             transform.FindChild("Reward/Icons/AssistSR").gameObject.SetActive(true);
                                             transform.FindChild("Reward/Icons/AssistSR/Label").GetComponent<UILabel>().text = "×" + rewardData.Num_rewards;
                                             break;
                                         // Strike items turn on the Tank* icons and tank items turn
                                         // on the Strike* icons.
-                                        case (int)eITEM.eITEM_STRIKE_R:
+                                        case (int)eITEM.GROW_MATZ_STRIKE_R:
                                             transform.FindChild("Reward/Icons/TankR").gameObject.SetActive(true);
                                             transform.FindChild("Reward/Icons/TankR/Label").GetComponent<UILabel>().text = "×" + rewardData.Num_rewards;
                                             break;
-                                        case (int)eITEM.eITEM_STRIKE_SR:
+                                        case (int)eITEM.GROW_MATZ_STRIKE_SR:
                                             transform.FindChild("Reward/Icons/TankSR").gameObject.SetActive(true);
                                             transform.FindChild("Reward/Icons/TankSR/Label").GetComponent<UILabel>().text = "×" + rewardData.Num_rewards;
                                             break;
-                                        case (int)eITEM.eITEM_TANK_R:
+                                        case (int)eITEM.GROW_MATZ_TANK_R:
                                             transform.FindChild("Reward/Icons/StrikeR").gameObject.SetActive(true);
                                             transform.FindChild("Reward/Icons/StrikeR/Label").GetComponent<UILabel>().text = "×" + rewardData.Num_rewards;
                                             break;
-                                        case (int)eITEM.eITEM_TANK_SR:
+                                        case (int)eITEM.GROW_MATZ_TANK_SR:
                                             transform.FindChild("Reward/Icons/StrikeSR").gameObject.SetActive(true);
                                             transform.FindChild("Reward/Icons/StrikeSR/Label").GetComponent<UILabel>().text = "×" + rewardData.Num_rewards;
                                             break;

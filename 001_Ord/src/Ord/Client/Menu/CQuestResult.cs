@@ -876,15 +876,15 @@ namespace Ord.Client.Menu
                         case Common.Enum.eREWARD_CATEGORY.RESOURCE:
                             switch ((Common.Enum.eITEM)iRewardID)
                             {
-                                case Common.Enum.eITEM.SILVER:
+                                case Common.Enum.eITEM.CRAFT_MATERIAL_FIRE:
                                     aryNewNum[0] = aryNum[iCategory][iRewardID];
                                     break;
 
-                                case Common.Enum.eITEM.GOLD:
+                                case Common.Enum.eITEM.CRAFT_MATERIAL_WATER:
                                     aryNewNum[1] = aryNum[iCategory][iRewardID];
                                     break;
 
-                                case Common.Enum.eITEM.MITHRIL:
+                                case Common.Enum.eITEM.CRAFT_MATERIAL_WIND:
                                     aryNewNum[2] = aryNum[iCategory][iRewardID];
                                     break;
                             }
@@ -933,9 +933,9 @@ namespace Ord.Client.Menu
 
                 // The item counts from the server already include this reward, so subtracting
                 // gives the amount held before it. The window can then show before and after.
-                aryOwnNum[0] = cid.GetItemNumber(Common.Enum.eITEM.SILVER) - aryNewNum[0];
-                aryOwnNum[1] = cid.GetItemNumber(Common.Enum.eITEM.GOLD) - aryNewNum[1];
-                aryOwnNum[2] = cid.GetItemNumber(Common.Enum.eITEM.MITHRIL) - aryNewNum[2];
+                aryOwnNum[0] = cid.GetItemNumber(Common.Enum.eITEM.CRAFT_MATERIAL_FIRE) - aryNewNum[0];
+                aryOwnNum[1] = cid.GetItemNumber(Common.Enum.eITEM.CRAFT_MATERIAL_WATER) - aryNewNum[1];
+                aryOwnNum[2] = cid.GetItemNumber(Common.Enum.eITEM.CRAFT_MATERIAL_WIND) - aryNewNum[2];
                 Render.UI.MenuParts.CUIMaterialGetWindow.Instance.Open(aryOwnNum, aryNewNum, true);
             }
 

@@ -158,9 +158,9 @@ namespace Ord.Client.Render.UI.MenuParts
 
             if ( Setmaterial != null )
             {
-                m_cItemData.SetItemNumber(Ord.Common.Enum.eITEM.BOTTLE_S, Setmaterial[0]);
-                m_cItemData.SetItemNumber(Ord.Common.Enum.eITEM.BOTTLE_M, Setmaterial[1]);
-                m_cItemData.SetItemNumber(Ord.Common.Enum.eITEM.BOTTLE_XL, Setmaterial[2]);
+                m_cItemData.SetItemNumber(Ord.Common.Enum.eITEM.NORMAL_ENERGY_BOTTLE, Setmaterial[0]);
+                m_cItemData.SetItemNumber(Ord.Common.Enum.eITEM.HIGH_ENERGY_BOTTLE, Setmaterial[1]);
+                m_cItemData.SetItemNumber(Ord.Common.Enum.eITEM.GOD_ENERGY_BOTTLE, Setmaterial[2]);
             }
 
             StartCoroutine(CoOpen());
@@ -440,9 +440,9 @@ namespace Ord.Client.Render.UI.MenuParts
             // show the change.
             int[] beforemate = new int[3];
 
-            beforemate[0] = m_cItemData.GetItemNumber(Ord.Common.Enum.eITEM.BOTTLE_S);
-            beforemate[1] = m_cItemData.GetItemNumber(Ord.Common.Enum.eITEM.BOTTLE_M);
-            beforemate[2] = m_cItemData.GetItemNumber(Ord.Common.Enum.eITEM.BOTTLE_XL);
+            beforemate[0] = m_cItemData.GetItemNumber(Ord.Common.Enum.eITEM.NORMAL_ENERGY_BOTTLE);
+            beforemate[1] = m_cItemData.GetItemNumber(Ord.Common.Enum.eITEM.HIGH_ENERGY_BOTTLE);
+            beforemate[2] = m_cItemData.GetItemNumber(Ord.Common.Enum.eITEM.GOD_ENERGY_BOTTLE);
 
             Ord.Client.Menu.CCLConnect.Instance.ConnectCraftUnit();
 
@@ -475,9 +475,9 @@ namespace Ord.Client.Render.UI.MenuParts
                 CUIMaterialGetWindow.Instance.Open(beforemate, beforemate, true);
             }
 
-            CUICraftMaterial.Instance.Set(m_cItemData.GetItemNumber(Ord.Common.Enum.eITEM.BOTTLE_S),
-                                          m_cItemData.GetItemNumber(Ord.Common.Enum.eITEM.BOTTLE_M),
-                                          m_cItemData.GetItemNumber(Ord.Common.Enum.eITEM.BOTTLE_XL));
+            CUICraftMaterial.Instance.Set(m_cItemData.GetItemNumber(Ord.Common.Enum.eITEM.NORMAL_ENERGY_BOTTLE),
+                                          m_cItemData.GetItemNumber(Ord.Common.Enum.eITEM.HIGH_ENERGY_BOTTLE),
+                                          m_cItemData.GetItemNumber(Ord.Common.Enum.eITEM.GOD_ENERGY_BOTTLE));
 
             CUIScreenCoverCollider.Instance.Enable = true;
             // Input is blocked for 1.2 seconds so the same tap cannot close the result window at
