@@ -125,7 +125,7 @@ public class CGUIMan : CFixBehaviour
 			
 			m_cStoneMarker = null;
 			
-			CRenderManager.UpdateUnitStoneData(m_iSeat, eUNIT_TYPE.INIT, eRARITY.INIT,
+			CRenderManager.UpdateUnitStoneData(m_iSeat, eUNIT_TYPE.NONE, eRARITY.INIT,
 											   0, 0,
 											   string.Empty, 0, 0, 0, 0,
 											   false, false, false, false, false, 10.90f, string.Empty);
@@ -199,7 +199,7 @@ public class CGUIMan : CFixBehaviour
 			}
 			
 			if (m_pUnit == null) {
-				CRenderManager.UpdateUnitStoneData(m_iSeat, eUNIT_TYPE.INIT, eRARITY.INIT,
+				CRenderManager.UpdateUnitStoneData(m_iSeat, eUNIT_TYPE.NONE, eRARITY.INIT,
 												   0, 0,
 												   string.Empty, 0, 0, 0, 0,
 												   false, false, false, false, false, 10.90f, string.Empty);

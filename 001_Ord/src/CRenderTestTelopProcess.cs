@@ -93,7 +93,7 @@ public class CRenderTestTelopProcess : MonoBehaviour
 	public bool PlayDeathPartyTelop = false;
 	public string partyName = "TestParty";
 	public string unitIllust = "crd1_000001";
-	public eUNIT_TYPE eUnitType = eUNIT_TYPE.MAGIC;
+	public eUNIT_TYPE eUnitType = eUNIT_TYPE.RANGE;
 	public eRARITY rarity = eRARITY.SR;
 	public eELEMENT deathPatern = eELEMENT.BREATH;
 

@@ -109,7 +109,7 @@ public class CRenderTestUnitStoneProcess : MonoBehaviour
 
 		public eCONDITION_ICON StatusIcon = eCONDITION_ICON.CROWD_CONTROL_ICON_CONDITION;
 
-		public eUNIT_TYPE UnitType = eUNIT_TYPE.SHOOTING;
+		public eUNIT_TYPE UnitType = eUNIT_TYPE.RANGE;
 		public eRARITY Rarity = eRARITY.MONSTER;
 		public float EscapeValue = 1f;
 
@@ -126,7 +126,7 @@ public class CRenderTestUnitStoneProcess : MonoBehaviour
 		public eELEMENT DeathAnim = eELEMENT.NONE;
 		public bool PlayDeathAnim = false;
 
-		public eUNIT_TYPE eNextUnitType = eUNIT_TYPE.SLASH;
+		public eUNIT_TYPE eNextUnitType = eUNIT_TYPE.ATTACKER;
 		public bool PlayReload = false;
 
 		public bool PlaySkillShot = false;

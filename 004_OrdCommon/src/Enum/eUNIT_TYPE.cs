@@ -2,11 +2,11 @@ namespace Ord.Common.Enum
 {
 	public enum eUNIT_TYPE
 	{
-		D = 1,
+		NONE = 1,
 		ATTACKER,
 		RANGE,
 		SUPPORT,
 		ALL_TYPE,
-		MAX
+		NUM
 	}
 }

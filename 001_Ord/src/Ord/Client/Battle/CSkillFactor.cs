@@ -100,7 +100,7 @@ namespace Ord.Client.Battle					// 名前空間宣言.
 
 			// Generic means no filter: any unit type, no element, all races and properties, no
 			// status, cost 0 and potential at most 1.
-			if ((m_eMatchUnitType == eUNIT_TYPE.ALL)
+			if ((m_eMatchUnitType == eUNIT_TYPE.ALL_TYPE)
 			 && (m_eMatchSkillElement == eELEMENT.NONE)
 			 && ((m_bfMatchRace & (eRACE_B.ALL)) == eRACE_B.ALL)
 			 && ((m_bfMatchUnitProperty & (eUNIT_PROPERTY_B.ALL)) == eUNIT_PROPERTY_B.ALL)

@@ -1240,7 +1240,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
                 break;
             case eSPECIAL_SKILL_EFFECT.DMG_REWARD:
                 // With no fighting strikers this makes the value zero.
-                fRate *= m_cParentParty.GetFightingUnitsType(eUNIT_TYPE.STRIKER);
+                fRate *= m_cParentParty.GetFightingUnitsType(eUNIT_TYPE.ATTACKER);
                 break;
             case eSPECIAL_SKILL_EFFECT.RACE_BASE:
                 // RACE_BASE adds to the rate instead of multiplying, so 2 such units give 3 times

@@ -497,15 +497,15 @@ namespace Ord.Client.Menu
 
                     switch ((eUNIT_TYPE)mUnitData.Type)
                     {
-                        case eUNIT_TYPE.ATK:   // アタッカー
+                        case eUNIT_TYPE.ATTACKER:   // アタッカー
                             parent.FindChild("TokenItem/UI_DeckEdit_Attack_Unit").gameObject.SetActive(true);
                             parent.FindChild("TokenItem/UI_DeckEdit_Attack_Unit").GetComponent<CUIUnitDisp>().SetUnitInfo(mTokenShopData.T_shop_item_id, CUIUnitDetails.eDETAILSTYPE.TOKEN_SHOP);
                             break;
-                        case eUNIT_TYPE.RNG:   // レンジャー
+                        case eUNIT_TYPE.RANGE:   // レンジャー
                             parent.FindChild("TokenItem/UI_DeckEdit_Range_Unit").gameObject.SetActive(true);
                             parent.FindChild("TokenItem/UI_DeckEdit_Range_Unit").GetComponent<CUIUnitDisp>().SetUnitInfo(mTokenShopData.T_shop_item_id, CUIUnitDetails.eDETAILSTYPE.TOKEN_SHOP);
                             break;
-                        case eUNIT_TYPE.SUP:   // サポーター
+                        case eUNIT_TYPE.SUPPORT:   // サポーター
                             parent.FindChild("TokenItem/UI_DeckEdit_Support_Unit").gameObject.SetActive(true);
                             parent.FindChild("TokenItem/UI_DeckEdit_Support_Unit").GetComponent<CUIUnitDisp>().SetUnitInfo(mTokenShopData.T_shop_item_id, CUIUnitDetails.eDETAILSTYPE.TOKEN_SHOP);
                             break;

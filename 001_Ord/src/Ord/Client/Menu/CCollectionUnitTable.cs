@@ -179,7 +179,7 @@ namespace Ord.Client.Menu
 					// missing throws here.
 					switch ( ( Ord.Common.Enum.eUNIT_TYPE )unitData.Type )
 					{
-						case Ord.Common.Enum.eUNIT_TYPE.ATTACK:
+						case Ord.Common.Enum.eUNIT_TYPE.ATTACKER:
 						 	isAttackDict.Add( i, "Attack" );
 							spriteName = "Attack_Frame_";
 							break;

@@ -785,7 +785,7 @@ namespace Ord.Client.Menu
 			// ﾕﾆｯﾄ属性では攻撃ﾕﾆｯﾄを変更
 			switch(type)
 			{
-			case eUNIT_TYPE.ATTACK:
+			case eUNIT_TYPE.ATTACKER:
 				tDetailAttack.gameObject.SetActive(true);
 				tDetailSpt.gameObject.SetActive(false);
 				tDetailRange.gameObject.SetActive(false);

@@ -2313,7 +2313,7 @@ namespace Ord.Client.Menu
 			
 			switch(m_UnitMasterData.Type)
 			{
-			case (int)(eUNIT_TYPE.ATTACK):
+			case (int)(eUNIT_TYPE.ATTACKER):
 				m_spSelect.spriteName = "Frame_light_Attack";
 				m_spCraftFrame.spriteName = "Frame_light_Attack";
 				m_texIllust.material = CCraft.s_matMaskAttack;

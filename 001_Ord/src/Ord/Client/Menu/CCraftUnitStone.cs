@@ -62,7 +62,7 @@ namespace Ord.Client.Menu
 			fileName = CUnitStoneUtil.GetUnitFrameName((eUNIT_TYPE)mUnitData.Type, (eRARITY)mUnitData.Rarity);
 
 			switch((eUNIT_TYPE)mUnitData.Type) {
-			case eUNIT_TYPE.eFighter:
+			case eUNIT_TYPE.ATTACKER:
 				// Attack
 				m_oDetailsFrameAttack.SetActive(true);
 				m_oDetailsFrameRange.SetActive(false);
@@ -72,7 +72,7 @@ namespace Ord.Client.Menu
 				m_matFrameAttack.mainTexture = CCraft.s_dicTexFrame[fileName];
 				m_texDetailsIllust.material = CCraft.s_matMaskAttack;
 				break;
-			case eUNIT_TYPE.eShooter:
+			case eUNIT_TYPE.RANGE:
 				// Range
 				m_oDetailsFrameAttack.SetActive(false);
 				m_oDetailsFrameRange.SetActive(true);
@@ -80,7 +80,7 @@ namespace Ord.Client.Menu
 				m_matFrameRange.mainTexture = CCraft.s_dicTexFrame[fileName];
 				m_texDetailsIllust.material = CCraft.s_matMaskRange;
 				break;
-			case eUNIT_TYPE.eEnchanter:
+			case eUNIT_TYPE.SUPPORT:
 				// Support
 				m_oDetailsFrameAttack.SetActive(false);
 				m_oDetailsFrameRange.SetActive(false);

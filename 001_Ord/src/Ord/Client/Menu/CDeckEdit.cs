@@ -3138,13 +3138,13 @@ namespace Ord.Client.Menu
                 muTarget = csTarget.m_UnitStatus.m_UnitData.masterdata;
                 switch( (eUNIT_TYPE)muTarget.Type )
                 {
-                    case eUNIT_TYPE.TYPE2:
+                    case eUNIT_TYPE.ATTACKER:
                         bType1 = true;
                         break;
-                    case eUNIT_TYPE.TYPE3:
+                    case eUNIT_TYPE.RANGE:
                         bType2 = true;
                         break;
-                    case eUNIT_TYPE.TYPE4:
+                    case eUNIT_TYPE.SUPPORT:
                         bType3 = true;
                         break;
                 }

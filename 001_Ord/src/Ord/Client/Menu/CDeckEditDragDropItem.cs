@@ -78,7 +78,7 @@ namespace Ord.Client.Menu {
 
 			// PrefabのNameを設定
 			switch (Type) {
-			case eUNIT_TYPE.ATTACK:		PrefabName = "UI_DeckEdit_Attack_Unit";		break;
+			case eUNIT_TYPE.ATTACKER:		PrefabName = "UI_DeckEdit_Attack_Unit";		break;
 			case eUNIT_TYPE.RANGE:		PrefabName = "UI_DeckEdit_Range_Unit";		break;
 			case eUNIT_TYPE.SUPPORT:	PrefabName = "UI_DeckEdit_Support_Unit";	break;
 			}

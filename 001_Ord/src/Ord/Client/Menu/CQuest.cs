@@ -1746,7 +1746,7 @@ namespace Ord.Client.Menu
 		{
 			switch( type )
 			{
-			case eUNIT_TYPE.ATTACK:
+			case eUNIT_TYPE.ATTACKER:
 				return "IllustMask_Attack";
 			case eUNIT_TYPE.RANGE:
 				return "IllustMask_Range";

@@ -321,9 +321,9 @@ public class CUnitStatusData : MonoBehaviour
 
         switch (( eUNIT_TYPE )m_UnitData.masterdata.Type)
         {
-            case eUNIT_TYPE.ATTACK:     Frame += "Attack_Frame_";     break;
+            case eUNIT_TYPE.ATTACKER:     Frame += "Attack_Frame_";     break;
             case eUNIT_TYPE.RANGE:      Frame += "Range_Frame_";      break;
-            case eUNIT_TYPE.DEFENCE:    Frame += "Support_Frame_";    break;
+            case eUNIT_TYPE.SUPPORT:    Frame += "Support_Frame_";    break;
         }
 
         switch (( eRARITY )m_UnitData.masterdata.Rarity)
@@ -462,9 +462,9 @@ public class CUnitStatusData : MonoBehaviour
 
         switch (( eUNIT_TYPE )m_UnitData.masterdata.Type)
         {
-            case eUNIT_TYPE.ATTACK:     m_IllustMaterialName += "Attack"; break;
+            case eUNIT_TYPE.ATTACKER:     m_IllustMaterialName += "Attack"; break;
             case eUNIT_TYPE.RANGE:      m_IllustMaterialName += "Range";  break;
-            case eUNIT_TYPE.DEFENCE:    m_IllustMaterialName += "Support"; break;
+            case eUNIT_TYPE.SUPPORT:    m_IllustMaterialName += "Support"; break;
         }
 
         // Registers the art name's depth here so every card already has one before

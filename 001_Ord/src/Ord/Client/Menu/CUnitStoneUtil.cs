@@ -189,12 +189,12 @@ namespace Ord.Client.Menu{
 			string frameName = string.Empty;
 			switch(eType)
 			{
-			case eUNIT_TYPE.RANGE:
+			case eUNIT_TYPE.ATTACKER:
 				{
 					frameName += "Attack_Frame_";
 				}
 				break;
-			case eUNIT_TYPE.MAGIC:
+			case eUNIT_TYPE.RANGE:
 				{
 					frameName += "Range_Frame_";
 				}
@@ -204,11 +204,11 @@ namespace Ord.Client.Menu{
 					frameName += "Support_Frame_";
 				}
 				break;
-			// Unknown types fall back to the RANGE frame after a warning.
+			// Unknown types fall back to the ATTACKER frame after a warning.
 			default:
 				{
 					Debug.LogWarning("AnotherType");
-					goto case eUNIT_TYPE.RANGE;
+					goto case eUNIT_TYPE.ATTACKER;
 				}
 			}
 			
@@ -253,11 +253,11 @@ namespace Ord.Client.Menu{
 		{
 			switch(eType)
 			{
-			case eUNIT_TYPE.RANGE:
+			case eUNIT_TYPE.ATTACKER:
 				{
 					return "IllustMask_Attack";
 				}
-			case eUNIT_TYPE.MAGIC:
+			case eUNIT_TYPE.RANGE:
 				{
 					return "IllustMask_Range";
 				}
@@ -268,7 +268,7 @@ namespace Ord.Client.Menu{
 			default:
 				{
 					Debug.LogWarning("AnotherType");
-					goto case eUNIT_TYPE.RANGE;
+					goto case eUNIT_TYPE.ATTACKER;
 				}
 			}
 		}

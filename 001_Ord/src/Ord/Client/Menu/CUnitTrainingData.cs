@@ -142,7 +142,7 @@ namespace Ord.Client.Menu
           continue;
         }
         
-        int unitType = (int)eUNIT_TYPE.eUT_NONE;
+        int unitType = (int)eUNIT_TYPE.NONE;
         MUnitMasterData unitData;
         MUnitMaster.Instance.TryGetMasterData( unitListData.Id_from_unit_status , out unitData );
         if(unitData == null)
@@ -156,13 +156,13 @@ namespace Ord.Client.Menu
         // row. Any other type is logged and dropped.
         switch( unitType )
         {
-        case (int)eUNIT_TYPE.eUT_TANK:
+        case (int)eUNIT_TYPE.RANGE:
           list_Tank.Add(unit_id);
           break;
-        case (int)eUNIT_TYPE.eUT_SUPPORT:
+        case (int)eUNIT_TYPE.SUPPORT:
           list_Assist.Add(unit_id);
           break;
-        case (int)eUNIT_TYPE.eUT_STRIKE:
+        case (int)eUNIT_TYPE.ATTACKER:
           list_Strike.Add(unit_id);
           break;
         default:

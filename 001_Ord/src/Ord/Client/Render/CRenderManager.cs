@@ -413,15 +413,15 @@ public class CRenderManager
 			// the type and rare flag below are still written.
 			switch( (eUNIT_TYPE)unitStatMasData.Type )
 			{
-			case eUNIT_TYPE.RED:
+			case eUNIT_TYPE.ATTACKER:
 				cd.m_ModelName = "cha1_90_a";
 				cd.m_AttackEffectSetName = "efc_set_0001";
 				break;
-			case eUNIT_TYPE.BLUE:
+			case eUNIT_TYPE.RANGE:
 				cd.m_ModelName = "cha2_90_a";
 				cd.m_AttackEffectSetName = "efc_set_0002";
 				break;
-			case eUNIT_TYPE.GREEN:
+			case eUNIT_TYPE.SUPPORT:
 				cd.m_ModelName = "cha3_90_a";
 				cd.m_AttackEffectSetName = "efc_set_0003";
 				break;
@@ -501,15 +501,15 @@ public class CRenderManager
 		if( unitStatMasData != null ){ 
 			switch( (eUNIT_TYPE)unitStatMasData.Type )
 			{
-			case eUNIT_TYPE.RED:
+			case eUNIT_TYPE.ATTACKER:
 				cd.m_ModelName = "cha1_90_a";
 				cd.m_AttackEffectSetName = "efc_set_0001";
 				break;
-			case eUNIT_TYPE.BLUE:
+			case eUNIT_TYPE.RANGE:
 				cd.m_ModelName = "cha2_90_a";
 				cd.m_AttackEffectSetName = "efc_set_0002";
 				break;
-			case eUNIT_TYPE.GREEN:
+			case eUNIT_TYPE.SUPPORT:
 				cd.m_ModelName = "cha3_90_a";
 				cd.m_AttackEffectSetName = "efc_set_0003";
 				break;
@@ -831,7 +831,7 @@ public class CRenderManager
 		else {
 		}
 	}
-	static public float PlayReloadAnimation( int stoneNo, eUNIT_TYPE nextType = eUNIT_TYPE.INVALID )
+	static public float PlayReloadAnimation( int stoneNo, eUNIT_TYPE nextType = eUNIT_TYPE.NONE )
 	{
 		if( CRenderSetting.Instance.OutLogUnitStoneAction ){
 			CLogMan.Log("UnitStone PlayReloadAnim:"+stoneNo.ToString());

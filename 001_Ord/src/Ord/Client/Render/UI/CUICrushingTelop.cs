@@ -162,7 +162,7 @@ namespace Ord.Client.Render.UI
             m_cUnitStoneIllust.gameObject.SetActive(true);
             // The illustration is always drawn as FAMILIAR; the real unit type only picks the
             // frame sprite.
-            m_cUnitStoneIllust.SetUnitIllust(data.unitIllustName, eUNIT_TYPE.FAMILIAR, data.rarity);
+            m_cUnitStoneIllust.SetUnitIllust(data.unitIllustName, eUNIT_TYPE.NONE, data.rarity);
             m_cStoneOneShotAction.ChangeFrameSprite(data.eUnitType);
 
             StartCoroutine(PlayDeathAnim(data.deathPatern));

@@ -61,7 +61,7 @@ namespace Ord.Client.Render.UI
         /**  各ユニットフレーム  */
         [SerializeField]
         private UISprite m_Frame = null;
-        private Ord.Common.Enum.eUNIT_TYPE m_NowFrameType = Ord.Common.Enum.eUNIT_TYPE.None;
+        private Ord.Common.Enum.eUNIT_TYPE m_NowFrameType = Ord.Common.Enum.eUNIT_TYPE.NONE;
         private Ord.Common.Enum.eRARITY m_NowRarityType = Ord.Common.Enum.eRARITY.None;
 
         /**  スキル発動クールタイム表示ラベル  */
@@ -372,7 +372,7 @@ namespace Ord.Client.Render.UI
                         Debug.Log("ユニットフレームの指定が不正です。Attackerを適用します。");
                         tempSpriteStr = "Attack_Frame";
                         break;
-                    case Ord.Common.Enum.eUNIT_TYPE.Attacker:
+                    case Ord.Common.Enum.eUNIT_TYPE.ATTACKER:
                         ChangeFrameSprite("Attack");
                         if (m_AttackMaskMaterial == null)
                         {
@@ -386,7 +386,7 @@ namespace Ord.Client.Render.UI
                         tempSpriteStr = "Attack_Frame";
 
                         break;
-                    case Ord.Common.Enum.eUNIT_TYPE.Shooter:
+                    case Ord.Common.Enum.eUNIT_TYPE.RANGE:
                         ChangeFrameSprite("Range");
                         if (m_RangeMaskMaterial == null)
                         {
@@ -400,7 +400,7 @@ namespace Ord.Client.Render.UI
                         tempSpriteStr = "Range_Frame";
 
                         break;
-                    case Ord.Common.Enum.eUNIT_TYPE.Supporter:
+                    case Ord.Common.Enum.eUNIT_TYPE.SUPPORT:
                         ChangeFrameSprite("Support");
                         if (m_SupportMaskMaterial == null)
                         {

@@ -96,7 +96,7 @@ namespace Ord.Client.Render.UI
                 string one_shot_frame;
                 switch (eUnitType)
                 {
-                    case eUNIT_TYPE.ATTACK:
+                    case eUNIT_TYPE.ATTACKER:
                         if (m_AttackMaskMaterial != null)
                         {
                             m_UnitIllustTexture.material = m_AttackMaskMaterial;

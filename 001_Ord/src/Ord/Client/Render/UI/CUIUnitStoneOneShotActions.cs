@@ -104,7 +104,7 @@ namespace Ord.Client.Render.UI
             string type;
             switch (eUnitType)
             {
-                case eUNIT_TYPE.ATTACK:
+                case eUNIT_TYPE.ATTACKER:
                     type = "Attack";
                     break;
                 case eUNIT_TYPE.RANGE:
@@ -207,7 +207,7 @@ namespace Ord.Client.Render.UI
             // Other types leave the previous frame sprite unchanged.
             switch (nextType)
             {
-                case eUNIT_TYPE.ATTACK:
+                case eUNIT_TYPE.ATTACKER:
                     m_spReloadUnitFrame.spriteName = "Frame_light_" + "Attack";
                     break;
                 case eUNIT_TYPE.RANGE:

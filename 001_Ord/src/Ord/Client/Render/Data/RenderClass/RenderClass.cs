@@ -96,7 +96,7 @@ namespace Ord.Client.Render.Data.RenderClass
             m_ePlayAnimation = eUNITANIMATION.UNKNOWN;
             m_PlayAnimationSpeed = 1.0f;
             m_RareUnit = false;
-            m_eUnitType = eUNIT_TYPE.WARRIOR;
+            m_eUnitType = eUNIT_TYPE.ATTACKER;
             m_AttackAngle = 0f;
             // Uses the text "None", not an empty string, as the unset effect name.
             m_AttackEffectSetName = "None";
@@ -147,7 +147,7 @@ namespace Ord.Client.Render.Data.RenderClass
             m_isRender = true;
             m_isSortie = false;
             m_isSortieReady = false;
-            m_UnitType = eUNIT_TYPE.WARRIOR;
+            m_UnitType = eUNIT_TYPE.ATTACKER;
             m_SkillName = string.Empty;
             m_UnitHP = 0;
             m_UnitAtk = 0;

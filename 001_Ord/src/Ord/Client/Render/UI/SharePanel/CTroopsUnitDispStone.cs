@@ -111,9 +111,9 @@ public class CTroopsUnitDispStone : MonoBehaviour
         // "Range_Frame_UC".
         switch (( eUNIT_TYPE )m_status.masterdata.Type)
         {
-            case eUNIT_TYPE.ATTACK:     Frame += "Attack_Frame_";     break;
+            case eUNIT_TYPE.ATTACKER:     Frame += "Attack_Frame_";     break;
             case eUNIT_TYPE.RANGE:      Frame += "Range_Frame_";      break;
-            case eUNIT_TYPE.DEFENCE:    Frame += "Support_Frame_";    break;
+            case eUNIT_TYPE.SUPPORT:    Frame += "Support_Frame_";    break;
         }
 
         switch (( eRARITY )m_status.masterdata.Rarity)
@@ -131,9 +131,9 @@ public class CTroopsUnitDispStone : MonoBehaviour
         string Illust = "IllustMask_";
         switch (( eUNIT_TYPE )m_status.masterdata.Type)
         {
-            case eUNIT_TYPE.ATTACK:     Illust += "Attack"; break;
+            case eUNIT_TYPE.ATTACKER:     Illust += "Attack"; break;
             case eUNIT_TYPE.RANGE:      Illust += "Range";  break;
-            case eUNIT_TYPE.DEFENCE:    Illust += "Support";break;
+            case eUNIT_TYPE.SUPPORT:    Illust += "Support";break;
         }
 
         // The previous card's art is cleared first so a reused stone does not show the old unit
