@@ -873,7 +873,7 @@ public class CHomeTown_PrizeUI : MonoBehaviour {
 			}
 
 			switch( IID.eCategory ){
-			case Ord.Common.Enum.eREWARD_CATEGORY.UNIT: // ユニット
+			case Ord.Common.Enum.eREWARD_CATEGORY.CARD: // ユニット
 				{
 					// Unit entries open unit details with no press delay. Other rewards use a 0.2
 					// delay and close the explanation on release.
@@ -1081,7 +1081,7 @@ public class CHomeTown_PrizeUI : MonoBehaviour {
 			}
 			
 			switch( IID.eCategory ){
-			case Ord.Common.Enum.eREWARD_CATEGORY.UNIT: // ユニット
+			case Ord.Common.Enum.eREWARD_CATEGORY.CARD: // ユニット
 				{
 					lpf.nextTime = 0.0f;
 					

@@ -24,6 +24,9 @@ namespace Ord.Common.Enum
 		BOOST_ITEM,
 		SWITCH_GROWTH_ITEM,
 		STORY_OPEN,
+		SKILL,
+		FRAME,
+		PACK,
 		MAX
 	}
 }

@@ -428,13 +428,13 @@ namespace Ord.Client.Menu
             // name.
             switch ((eREWARD_CATEGORY)mTokenShopData.T_shop_item_category)
             {
-                case eREWARD_CATEGORY.ITEM:
+                case eREWARD_CATEGORY.USEABLE_ITEM:
                     MItemMasterData mItemData;
                     MItemMaster.Instance.TryGetMasterData((int)mTokenShopData.T_shop_item_id, out mItemData);
 
                     strMessage += TextManager.Instance.GetText(eTEXT.ITEM_INFO, (int)mItemData.Item_info);
                     break;
-                case eREWARD_CATEGORY.ARCBERRY:
+                case eREWARD_CATEGORY.ARC_BELLY:
                     strMessage += TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 447);
                     break;
             }
@@ -483,7 +483,7 @@ namespace Ord.Client.Menu
 
             switch ((eREWARD_CATEGORY)mTokenShopData.T_shop_item_category)
             {
-                case eREWARD_CATEGORY.UNIT:     // ユニット
+                case eREWARD_CATEGORY.CARD:     // ユニット
                     // For a unit, the display name comes from the unit text table, while the icon
                     // variant depends on the unit type in the unit master.
                     sItemName = TextManager.Instance.GetText(eTEXT.UNIT_NAME, (int)mTokenShopData.T_shop_item_id);
@@ -512,12 +512,12 @@ namespace Ord.Client.Menu
                     }
                     break;
 
-                case eREWARD_CATEGORY.GP:       // ゴールドポイント
+                case eREWARD_CATEGORY.GOD_POWER:       // ゴールドポイント
                     sItemName = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 282);  // "GP";
                     parent.FindChild("TokenItem/IconAtlas").gameObject.SetActive(true);
                     parent.FindChild("TokenItem/IconAtlas").GetComponent<UISprite>().spriteName = "Status_GP";
                     break;
-                case eREWARD_CATEGORY.ITEM:     // アイテム
+                case eREWARD_CATEGORY.USEABLE_ITEM:     // アイテム
                     MItemMasterData mItemData;
                     MItemMaster.Instance.TryGetMasterData((int)mTokenShopData.T_shop_item_id, out mItemData);
                     sItemName = TextManager.Instance.GetText(eTEXT.ITEM_NAME, (int)mTokenShopData.T_shop_item_id);
@@ -539,7 +539,7 @@ namespace Ord.Client.Menu
                             break;
                     }
                     break;
-                case eREWARD_CATEGORY.SPICE:    // オオバナ
+                case eREWARD_CATEGORY.ARC_BELLY:    // オオバナ
                     sItemName = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 325);        // "オオバナである"
                     parent.FindChild("TokenItem/IconAtlas").gameObject.SetActive(true);
                     parent.FindChild("TokenItem/IconAtlas").GetComponent<UISprite>().spriteName = "ArcBerry";

@@ -352,7 +352,7 @@ namespace Ord.Client.Menu
 
             {
                 MissionData md = GetMissionData(s_iWaitMissionID);
-                eREWARD_CATEGORY reward_category = eREWARD_CATEGORY.POINT;
+                eREWARD_CATEGORY reward_category = eREWARD_CATEGORY.EX_POINT;
                 string title = string.Empty;
                 int iron = 0;
                 int wood = 0;
@@ -363,10 +363,10 @@ namespace Ord.Client.Menu
                 // item id shows zero.
                 foreach (var m in md.rewardList)
                 {
-                    if (m.Categoly == (int)eREWARD_CATEGORY.TITLE)
+                    if (m.Categoly == (int)eREWARD_CATEGORY.SUB_TITLE)
                     {
                         //称号獲得
-                        reward_category = eREWARD_CATEGORY.TITLE;
+                        reward_category = eREWARD_CATEGORY.SUB_TITLE;
                         int id = m.Name_reward;
 
                         MPlayerTitleMasterData md2;
@@ -377,10 +377,10 @@ namespace Ord.Client.Menu
                         }
                     }
 
-                    if (m.Categoly == (int)eREWARD_CATEGORY.ITEM)
+                    if (m.Categoly == (int)eREWARD_CATEGORY.USEABLE_ITEM)
                     {
                         //アイテム獲得
-                        reward_category = eREWARD_CATEGORY.ITEM;
+                        reward_category = eREWARD_CATEGORY.USEABLE_ITEM;
 
                         MItemMasterData md2;
                         MItemMaster.Instance.TryGetMasterData(m.Name_reward, out md2);
@@ -408,10 +408,10 @@ namespace Ord.Client.Menu
                 {
                     switch (reward_category)
                     {
-                        case eREWARD_CATEGORY.TITLE:
+                        case eREWARD_CATEGORY.SUB_TITLE:
                             CMissionRewardGetWindow.Instance.OpenGetAnotherName(title);
                             break;
-                        case eREWARD_CATEGORY.ITEM:
+                        case eREWARD_CATEGORY.USEABLE_ITEM:
                             CMissionRewardGetWindow.Instance.OpenGetMaterial(iron, wood, stone);
                             break;
                     }
@@ -1014,7 +1014,7 @@ namespace Ord.Client.Menu
                         rewardData.Add(md.Reward_id, new List<int>());
                     }
 
-                    if (md.Categoly == (int)eREWARD_CATEGORY.POINT)
+                    if (md.Categoly == (int)eREWARD_CATEGORY.EX_POINT)
                     {
                         continue;
                     }

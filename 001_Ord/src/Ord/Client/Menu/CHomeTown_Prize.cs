@@ -960,7 +960,7 @@ public class CHomeTown_Prize : MonoBehaviour {
 
 			eCategory=(Enum.eREWARD_CATEGORY)category;
 			switch (eCategory) {
-				case Enum.eREWARD_CATEGORY.MATERIAL:
+				case Enum.eREWARD_CATEGORY.EN_GACHA_MATZ:
 					MItemMaster.Instance.TryGetMasterData(itemID,out itemMasterData);
 					if (itemMasterData==null) {
 						CLogMan.Log("ERROR　itemID("+itemID+")がマスターデータにありません。");
@@ -977,7 +977,7 @@ public class CHomeTown_Prize : MonoBehaviour {
 					// the rare frame or a share entry.
 					rarity=itemMasterData.Growth_matz_grade;
 					break;
-				case Enum.eREWARD_CATEGORY.UNIT:
+				case Enum.eREWARD_CATEGORY.CARD:
 					MUnitListMaster.Instance.TryGetMasterData(itemID,out unitListMasterData);
 					if (unitListMasterData==null) {
 						CLogMan.Log("ERROR　itemID("+itemID+")がマスターデータにありません。");
@@ -1653,7 +1653,7 @@ public class CHomeTown_Prize : MonoBehaviour {
 		m_cGrowthItemCollection.ResetGachaLineup();
 		List<int> list=new List<int>();
 		foreach (ItemInfoData itemInfoData in ItemInfoDataListDic[m_cUIRoot.GachaSelect.SelectedGachaID]) {
-			if (itemInfoData.eCategory==Enum.eREWARD_CATEGORY.MATERIAL) {
+			if (itemInfoData.eCategory==Enum.eREWARD_CATEGORY.EN_GACHA_MATZ) {
 				list.Add(itemInfoData.itemID);
 			}
 		}

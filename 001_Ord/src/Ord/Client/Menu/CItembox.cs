@@ -391,7 +391,7 @@ namespace Ord.Client.Menu
 				if( 1 != result[0].result )
 				{
 					//ユニットの場合は専用の警告文を表示。
-					if(m_dicItemData[aryDicID[0]].category == (int)Enum.eREWARD_CATEGORY.UNIT)
+					if(m_dicItemData[aryDicID[0]].category == (int)Enum.eREWARD_CATEGORY.CARD)
 					{
 						CUIYesNoOkWindow.Instance.OpenOk( TextManager.Instance.GetText( eTEXT.WARRING_MESSAGE, 46 ) );
 					}
@@ -407,10 +407,10 @@ namespace Ord.Client.Menu
 				string	itemName = string.Empty;
 				switch((Enum.eREWARD_CATEGORY)m_dicItemData[aryDicID[0]].category)
 				{
-				case Enum.eREWARD_CATEGORY.UNIT:
+				case Enum.eREWARD_CATEGORY.CARD:
 					itemName = TextManager.Instance.GetText( eTEXT.UNIT_NAME, m_dicItemData[aryDicID[0]].item ) + " × " + m_dicItemData[aryDicID[0]].number;
 					break;
-				case Enum.eREWARD_CATEGORY.PRESS:
+				case Enum.eREWARD_CATEGORY.GOD_POWER:
 					bGetGodPower = true;
 					itemName = TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 282 ) + " × " + m_dicItemData[aryDicID[0]].number;
 					break;
@@ -420,21 +420,21 @@ namespace Ord.Client.Menu
 				case Enum.eREWARD_CATEGORY.FRAME:
 					itemName = TextManager.Instance.GetText( eTEXT.eFRAME, m_dicItemData[aryDicID[0]].item ) + " × " + m_dicItemData[aryDicID[0]].number;
 					break;
-				case Enum.eREWARD_CATEGORY.CP:
+				case Enum.eREWARD_CATEGORY.ARC_BELLY:
 					itemName = TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 325 ) + " × " + m_dicItemData[aryDicID[0]].number;//"CP";
 					break;
-				case Enum.eREWARD_CATEGORY.ITEM:
+				case Enum.eREWARD_CATEGORY.USEABLE_ITEM:
 					itemName = TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 487 ) + " × " + m_dicItemData[aryDicID[0]].number;//"アイテム";
 					break;
-				case Enum.eREWARD_CATEGORY.SHOP:
+				case Enum.eREWARD_CATEGORY.SUMMON_STONE:
 					itemName = TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 539 ) + " × " + m_dicItemData[aryDicID[0]].number;//"アイテムボックス";
 					break;
-				case Enum.eREWARD_CATEGORY.AVATAR:
+				case Enum.eREWARD_CATEGORY.EX_POINT:
 					itemName = TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 595 ) + " × " + m_dicItemData[aryDicID[0]].number;	//"アバター";
 					break;
 				case Enum.eREWARD_CATEGORY.PACK:
 					break;
-				case Enum.eREWARD_CATEGORY.BATTLEKIT:
+				case Enum.eREWARD_CATEGORY.BOOST_ITEM:
 					break;
 				}
 				CUIYesNoOkWindow.Instance.OpenOk( string.Format( TextManager.Instance.GetText( eTEXT.WARRING_MESSAGE, 42 ) ,itemName) );
@@ -460,7 +460,7 @@ namespace Ord.Client.Menu
 					{
 						// Each server result at index i is matched to the request at the same
 						// index, so the server must answer in request order.
-						if(m_dicItemData[aryDicID[i]].category == (int)Enum.eREWARD_CATEGORY.PRESS)
+						if(m_dicItemData[aryDicID[i]].category == (int)Enum.eREWARD_CATEGORY.GOD_POWER)
 						{
 							bGetGodPower = true;
 						}

@@ -67,10 +67,10 @@ namespace Ord.Client.Menu {
 			
 			switch((Enum.eREWARD_CATEGORY)data.category)
 			{
-			case Enum.eREWARD_CATEGORY.UNIT:
+			case Enum.eREWARD_CATEGORY.CARD:
 				sTransform.FindChild( "ItemLabel" ).GetComponent<UILabel>().text = TextManager.Instance.GetText( eTEXT.UNIT_NAME, data.item );
 				break;
-			case Enum.eREWARD_CATEGORY.PRESS:
+			case Enum.eREWARD_CATEGORY.GOD_POWER:
 				sTransform.FindChild( "ItemLabel" ).GetComponent<UILabel>().text = TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 282 );	//"ゴッド"
 				break;
 			case Enum.eREWARD_CATEGORY.SKILL:
@@ -79,16 +79,16 @@ namespace Ord.Client.Menu {
 			case Enum.eREWARD_CATEGORY.FRAME:
 				sTransform.FindChild( "ItemLabel" ).GetComponent<UILabel>().text = TextManager.Instance.GetText( eTEXT.eFRAME, data.item );
 				break;
-			case Enum.eREWARD_CATEGORY.CP:
+			case Enum.eREWARD_CATEGORY.ARC_BELLY:
 				sTransform.FindChild( "ItemLabel" ).GetComponent<UILabel>().text = TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 325 );//"CP";
 				break;
-			case Enum.eREWARD_CATEGORY.ITEM:
+			case Enum.eREWARD_CATEGORY.USEABLE_ITEM:
 				sTransform.FindChild( "ItemLabel" ).GetComponent<UILabel>().text = TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 487 );//"アイテム";
 				break;
-			case Enum.eREWARD_CATEGORY.SHOP:
+			case Enum.eREWARD_CATEGORY.SUMMON_STONE:
 				sTransform.FindChild( "ItemLabel" ).GetComponent<UILabel>().text = TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 539 );//"アイテムボックス";
 				break;
-			case Enum.eREWARD_CATEGORY.AVATAR:
+			case Enum.eREWARD_CATEGORY.EX_POINT:
 				sTransform.FindChild( "ItemLabel" ).GetComponent<UILabel>().text = TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 595 );	//"アバター";
 				break;
 			default:

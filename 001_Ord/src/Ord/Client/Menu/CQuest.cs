@@ -227,7 +227,7 @@ namespace Ord.Client.Menu
 				MRewardTableMasterData mRewardData;
 				MRewardTableMaster.Instance.TryGetMasterData( tableID, out mRewardData );
 				//通常素材
-				if( mRewardData.Categoly == (int)eREWARD_CATEGORY.MATERIAL )
+				if( mRewardData.Categoly == (int)eREWARD_CATEGORY.EN_GACHA_MATZ )
 				{
 					// If one reward table ID lists the same material more than once, the last row
 					// seen wins.
@@ -241,7 +241,7 @@ namespace Ord.Client.Menu
 					}
 				}
 				//ユニット素材
-				else if( mRewardData.Categoly == (int)eREWARD_CATEGORY.UNIT_MATERIAL && !unitReward.ContainsKey( mRewardData.Reward_id ) )
+				else if( mRewardData.Categoly == (int)eREWARD_CATEGORY.CARD && !unitReward.ContainsKey( mRewardData.Reward_id ) )
 				{
 					tagRewardUnit rewardUnit;
 					rewardUnit.unitNo = mRewardData.Name_reward;

@@ -873,7 +873,7 @@ namespace Ord.Client.Menu
                 {
                     switch ((Common.Enum.eREWARD_CATEGORY)iCategory)
                     {
-                        case Common.Enum.eREWARD_CATEGORY.RESOURCE:
+                        case Common.Enum.eREWARD_CATEGORY.USEABLE_ITEM:
                             switch ((Common.Enum.eITEM)iRewardID)
                             {
                                 case Common.Enum.eITEM.CRAFT_MATERIAL_FIRE:
@@ -891,10 +891,10 @@ namespace Ord.Client.Menu
 
                             break;
 
-                        case Common.Enum.eREWARD_CATEGORY.MATERIAL:
+                        case Common.Enum.eREWARD_CATEGORY.EN_GACHA_MATZ:
                             break;
 
-                        case Common.Enum.eREWARD_CATEGORY.UNIT:
+                        case Common.Enum.eREWARD_CATEGORY.CARD:
 
                             Common.MUnitListMasterData ulData;
                             Common.MUnitListMaster.Instance.TryGetMasterData(iRewardID, out ulData);

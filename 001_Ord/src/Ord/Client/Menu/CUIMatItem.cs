@@ -69,12 +69,12 @@ namespace Ord.Client.Menu
             //SetImage
             switch (rewardCat)
             {
-                case eREWARD_CATEGORY.item:
+                case eREWARD_CATEGORY.USEABLE_ITEM:
                     {
                         CCraftGrowth.SetGrowthMatTexture(imgTex, id);
                         break;
                     }
-                case eREWARD_CATEGORY.count:
+                case eREWARD_CATEGORY.ARC_BELLY:
                     {
                         // The old texture is cleared before the fixed count image is set. Other
                         // categories leave the texture as it is.
@@ -90,7 +90,7 @@ namespace Ord.Client.Menu
             string name = string.Empty;
             string text = string.Empty;
 
-            if (eRewordCat == eREWARD_CATEGORY.item)
+            if (eRewordCat == eREWARD_CATEGORY.USEABLE_ITEM)
             {
                 MItemMasterData data = null;
                 if (MItemMaster.Instance.TryGetMasterData(id, out data))
@@ -104,7 +104,7 @@ namespace Ord.Client.Menu
                     CLogMan.Log("アイテムデータが無い:" + id.ToString(), eLOGCOLOR.r);
                 }
             }
-            else if (eRewordCat == eREWARD_CATEGORY.count)
+            else if (eRewordCat == eREWARD_CATEGORY.ARC_BELLY)
             {
                 name = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, (int)eCOMMON_WINDOW.ARC_BELLY_NAME);
                 text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, (int)eCOMMON_WINDOW.ARC_BELLY_INFO);

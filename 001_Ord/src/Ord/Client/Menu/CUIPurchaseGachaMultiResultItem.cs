@@ -28,7 +28,7 @@ namespace Ord.Client.Menu
             byte[] exIDAry = CreateGetExIDAry(_argData.UnitListID, _argData.IsGetAry);
 
             CUIPurchaseItemStorePackDetailItem.ArgData unitArgData = new CUIPurchaseItemStorePackDetailItem.ArgData(
-                Ord.Common.Enum.eREWARD_CATEGORY.UNIT, _argData.UnitListID, 1, _argData.Rare, exIDAry, Render.UI.SharePanel.CUIUnitDetails.eDETAILSTYPE.GACHA_RESULT);
+                Ord.Common.Enum.eREWARD_CATEGORY.CARD, _argData.UnitListID, 1, _argData.Rare, exIDAry, Render.UI.SharePanel.CUIUnitDetails.eDETAILSTYPE.GACHA_RESULT);
 
             this.attach.DetailItem.Setup(unitArgData);
 

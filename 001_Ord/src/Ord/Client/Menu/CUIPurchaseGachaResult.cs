@@ -123,7 +123,7 @@ namespace Ord.Client.Menu
                 byte[] exIDAry = CUIPurchaseGachaMultiResultItem.CreateGetExIDAry(_data.UnitListID, _data.IsGetAry);
 
                 CUIPurchaseItemStorePackDetailItem.ArgData unitArgData = new CUIPurchaseItemStorePackDetailItem.ArgData(
-                    Ord.Common.Enum.eREWARD_CATEGORY.UNIT, this.data.UnitListID, 0, this.data.Rare, exIDAry, Render.UI.SharePanel.CUIUnitDetails.eDETAILSTYPE.GACHA_RESULT);
+                    Ord.Common.Enum.eREWARD_CATEGORY.CARD, this.data.UnitListID, 0, this.data.Rare, exIDAry, Render.UI.SharePanel.CUIUnitDetails.eDETAILSTYPE.GACHA_RESULT);
                 this.attach.DetailItem.Setup(unitArgData);
             }
             // Null callbacks are replaced with empty ones so Close and the skip button can call

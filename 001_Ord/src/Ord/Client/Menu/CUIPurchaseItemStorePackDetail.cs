@@ -189,7 +189,7 @@ namespace Ord.Client.Menu {
 
             // Every kind is mapped to one key, so all items share a single run of groups whatever
             // their category.
-            eREWARD_CATEGORY _kind = eREWARD_CATEGORY.CHR_TROOP; //DataTableの変更を加えない前提
+            eREWARD_CATEGORY _kind = eREWARD_CATEGORY.CARD; //DataTableの変更を加えない前提
             
             if(!itemGroupDic.TryGetValue(_kind, out list)) {
                 itemGroupDic[_kind] = new List<CUIPurchaseItemStorePackDetailItemGroup>();

@@ -80,7 +80,7 @@ namespace Ord.Client.Menu {
             }
 
             // 兵士表示
-            if(this.data.Kind == eREWARD_CATEGORY.CHR_PLAYER) {
+            if(this.data.Kind == eREWARD_CATEGORY.CARD) {
                 if(Attach.matItem != null) {
                     Attach.matItem.gameObject.SetActive(false);
                 }

@@ -859,7 +859,7 @@ namespace Ord.Client.Menu
 			//報酬情報を取ってきて画面に描画したり
 			CCollectionMission.MissionData missionData = CCollectionMission.GetMissionData(CCollectionMission.s_iWaitMissionID);
 			
-			eREWARD_CATEGORY eType = eREWARD_CATEGORY.MONEY;
+			eREWARD_CATEGORY eType = eREWARD_CATEGORY.ARC_BELLY;
 			
 			//称号
 			string tiltle = string.Empty;
@@ -872,11 +872,11 @@ namespace Ord.Client.Menu
 			{
 				switch (rewardData.Categoly)
 				{
-				case (int)eREWARD_CATEGORY.UNIT:
-					eType = eREWARD_CATEGORY.UNIT;
+				case (int)eREWARD_CATEGORY.CARD:
+					eType = eREWARD_CATEGORY.CARD;
 					break;
-				case (int)eREWARD_CATEGORY.MEDAL:
-					eType = eREWARD_CATEGORY.MEDAL;
+				case (int)eREWARD_CATEGORY.SUB_TITLE:
+					eType = eREWARD_CATEGORY.SUB_TITLE;
 					
 					MPlayerTitleMasterData titleData;
 					MPlayerTitleMaster.Instance.TryGetMasterData(rewardData.Name_reward,out titleData);
@@ -886,10 +886,10 @@ namespace Ord.Client.Menu
 						tiltle = TextManager.Instance.GetText(eTEXT.PLAYER_NAME_TITLE, titleData.ID);
 					}
 					break;
-				case (int)eREWARD_CATEGORY.ITEM:
+				case (int)eREWARD_CATEGORY.USEABLE_ITEM:
 					CLogMan.Log("RewardItem");
 					
-					eType = eREWARD_CATEGORY.ITEM;
+					eType = eREWARD_CATEGORY.USEABLE_ITEM;
 					
 					//報酬数
 					MItemMasterData Data;
@@ -956,14 +956,14 @@ namespace Ord.Client.Menu
 				//必要な勲章の種別にあわせて表示する画像オブジェクトを有効にする
 				switch (eType)
 				{
-				case eREWARD_CATEGORY.UNIT:
+				case eREWARD_CATEGORY.CARD:
 					m_tRewardWindow.FindChild("Window/UnitAura").gameObject.SetActive(true);
 					CLogMan.Log("unitID:"+unitID);
 
 					CUnitTrainingData.Instance.GetUnitMissionGroup(unitID).bCanGetReward = false;
 
 					break;
-				case eREWARD_CATEGORY.MEDAL:
+				case eREWARD_CATEGORY.SUB_TITLE:
 					m_tRewardWindow.FindChild("Window/SecondName").gameObject.SetActive(true);
 					m_tRewardWindow.FindChild("Window/SecondName/Name").GetComponent<UILabel>().text = tiltle;
 
@@ -973,7 +973,7 @@ namespace Ord.Client.Menu
 						CUnitTrainingData.Instance.GetUnitMissionGroup(unitID).bCanGetReward = false;
 					}
 					break;
-				case eREWARD_CATEGORY.ITEM:
+				case eREWARD_CATEGORY.USEABLE_ITEM:
 					var targetCard = m_tRewardWindow.FindChild("Window/" + targetItemName );
 					targetCard.gameObject.SetActive(true);
 					targetCard.FindChild("Name").gameObject.SetActive(true);
