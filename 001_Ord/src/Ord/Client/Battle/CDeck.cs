@@ -82,7 +82,7 @@ namespace Ord.Client.Battle
                     for (int j = (int)eUNIT_STATUS.FIRST_STAB; j < (int)eUNIT_STATUS.NUM; j++)
                     {
                         m_pfAddStat[j] += m_pcPotencial[i].GetCategoryChange(
-                            ePOTENCIAL_CATEGORY.STATUS, (eUNIT_STATUS)j);
+                            ePOTENCIAL_CATEGORY.NONE, (eUNIT_STATUS)j);
                     }
 
                     // 図鑑埋め

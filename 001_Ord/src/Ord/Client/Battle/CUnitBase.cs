@@ -313,7 +313,7 @@ namespace Ord.Client.Battle {
         }
 
         private bool IsNormalAttackCritical() {
-            int iCritical = Math.Max((int)m_cPotencial.GetCategoryValue(ePOTENCIAL_CATEGORY.ATTACK_CRITICAL), CDebugParam.Instance.FakeCritical);
+            int iCritical = Math.Max((int)m_cPotencial.GetCategoryValue(ePOTENCIAL_CATEGORY.CRITICAL_POTENCIAL), CDebugParam.Instance.FakeCritical);
             if(iCritical < 2) { return false; }
             // Every Nth normal attack is critical, counting the attack about to land. With N=3 the
             // 3rd, 6th and so on are critical. Values below 2 disable it.
@@ -322,7 +322,7 @@ namespace Ord.Client.Battle {
         }
 
         public int NumberOfNormalAttack() {
-            int iSwing = Math.Max((int)m_cPotencial.GetCategoryValue(ePOTENCIAL_CATEGORY.ATTACK_FREQUENTLY), CDebugParam.Instance.FakeBigSwing);
+            int iSwing = Math.Max((int)m_cPotencial.GetCategoryValue(ePOTENCIAL_CATEGORY.BIG_SWING), CDebugParam.Instance.FakeBigSwing);
             // Values below 2 mean a single swing.
             if(iSwing < 2) { return 1; }
             return iSwing;
@@ -1161,7 +1161,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
                 // directly.
                 fHP = CMath.ToRoundUp(fHP * m_cParentParty.m_cHandicap.HPPer);
             }
-            fHP += m_cPotencial.GetCategoryValue(ePOTENCIAL_CATEGORY.INCREASE_HP);
+            fHP += m_cPotencial.GetCategoryValue(ePOTENCIAL_CATEGORY.MAX_HP_UP);
             fHP *= CGameParam.Instance.Battle.MaxHPFactor;
             fHP += CGameParam.Instance.Battle.MaxHPAddition;
             // Max HP is at least 1.
@@ -1314,7 +1314,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
         }
 
         public override double GetResistPierce() {
-            return base.GetResistPierce() + m_cPotencial.GetCategoryValue(ePOTENCIAL_CATEGORY.PIERCE_RESIST);
+            return base.GetResistPierce() + m_cPotencial.GetCategoryValue(ePOTENCIAL_CATEGORY.SKILL_GUARD_PIERCE);
         }
 
         private bool IsUseSkill() {
@@ -1348,7 +1348,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
         }
 
         public override double GetGuardPierce() {
-            return Mathd.Max(0.0, base.GetGuardPierce() + m_cPotencial.GetCategoryValue(ePOTENCIAL_CATEGORY.ATTACK_PIERCE));
+            return Mathd.Max(0.0, base.GetGuardPierce() + m_cPotencial.GetCategoryValue(ePOTENCIAL_CATEGORY.GUARD_PIERCE));
         }
 
         public double GetSpeedOfs() {

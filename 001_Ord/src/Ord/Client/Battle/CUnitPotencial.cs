@@ -221,7 +221,7 @@ namespace Ord.Client.Battle
 
 				switch (_category)
 				{
-				case ePOTENCIAL_CATEGORY.OWN_STATUS:
+				case ePOTENCIAL_CATEGORY.NONE:
 					for (int _i = (int)eUNIT_STATUS.FIRST_STAB; _i < (int)eUNIT_STATUS.NUM; _i++)
 					{
 						if (((int)_status & (1 << (_i - 1))) != 0)
@@ -230,7 +230,7 @@ namespace Ord.Client.Battle
 						}
 					}
 					break;
-				case ePOTENCIAL_CATEGORY.IN_PARTY_FIGHTING:
+				case ePOTENCIAL_CATEGORY.PAETY_POTENCIAL:
 					for (int _i = (int)eUNIT_STATUS.FIRST_STAB; _i < (int)eUNIT_STATUS.NUM; _i++)
 					{
 						if (((int)_status & (1 << (_i - 1))) != 0)
@@ -239,7 +239,7 @@ namespace Ord.Client.Battle
 						}
 					}
 					break;
-				case ePOTENCIAL_CATEGORY.SOLO_FIGHTING:
+				case ePOTENCIAL_CATEGORY.SOLO_POTENCIAL:
 					for (int _i = (int)eUNIT_STATUS.FIRST_STAB; _i < (int)eUNIT_STATUS.NUM; _i++)
 					{
 						if (((int)_status & (1 << (_i - 1))) != 0)
@@ -248,7 +248,7 @@ namespace Ord.Client.Battle
 						}
 					}
 					break;
-				case ePOTENCIAL_CATEGORY.DECK_ORGANIZE:
+				case ePOTENCIAL_CATEGORY.ORGANIZE_POTENC:
 					for (int _i = (int)eUNIT_STATUS.FIRST_STAB; _i < (int)eUNIT_STATUS.NUM; _i++)
 					{
 						if (((int)_status & (1 << (_i - 1))) != 0)
@@ -257,7 +257,7 @@ namespace Ord.Client.Battle
 						}
 					}
 					break;
-				case ePOTENCIAL_CATEGORY.REGISTRATION:
+				case ePOTENCIAL_CATEGORY.REGISTRATION_POTENCIAL:
 					for (int _i = (int)eUNIT_STATUS.FIRST_STAB; _i < (int)eUNIT_STATUS.NUM; _i++)
 					{
 						if (((int)_status & (1 << (_i - 1))) != 0)
@@ -266,7 +266,7 @@ namespace Ord.Client.Battle
 						}
 					}
 					break;
-				case ePOTENCIAL_CATEGORY.SYMPATHY:
+				case ePOTENCIAL_CATEGORY.SYMPATHY_POTENCIAL:
 					// Only the first entry with a given ID is kept. Later duplicates still raise
 					// the category total but change no stat.
 					if (!m_dtSympathy.ContainsKey(_id))
@@ -284,14 +284,14 @@ namespace Ord.Client.Battle
 					}
 					break;
 
-				case ePOTENCIAL_CATEGORY.SAME_RACE_ATTACK:
+				case ePOTENCIAL_CATEGORY.SAME_RACE:
 					// The race bit is 1 << (race - 1), so race 1 maps to flag value 1.
 					// HaveSameRaceAttack tests this mask, not the amounts.
 					m_bfSameRaceAtk				|= (eRACE_B)(1 << ((int)_race - 1));
 					m_pfSameRaceAtk[(int)_race]	+= _num_ability;
 					break;
 
-				case ePOTENCIAL_CATEGORY.RACE_KILLER:
+				case ePOTENCIAL_CATEGORY.KILLER:
 					// The killer kinds are checked in order: type, then race, then cost, then
 					// status. An entry with a type set never feeds the race, cost or status
 					// killer.
@@ -328,17 +328,17 @@ namespace Ord.Client.Battle
 					}
 					break;
 
-				case ePOTENCIAL_CATEGORY.PRIORITY_BATTLECHIP:
+				case ePOTENCIAL_CATEGORY.POSITION:
 					// Amounts are truncated to int before summing. For example, 1.5 and 1.5 give
 					// 2, not 3.
 					m_iAttackPosition					+= (int)_num_ability;
 					break;
 
-				case ePOTENCIAL_CATEGORY.NETWORK_REGISTRATION:
+				case ePOTENCIAL_CATEGORY.ARRIVAL:
 					m_iDeckArrival						+= (int)_num_ability;
 					break;
 
-				case ePOTENCIAL_CATEGORY.PRIORITY_ATTACK:
+				case ePOTENCIAL_CATEGORY.PRIORITY:
 					if (_type != eUNIT_TYPE.NONE)
 					{
 						// The last entry with a type set wins. Entries without a type leave the
@@ -350,7 +350,7 @@ namespace Ord.Client.Battle
 				case ePOTENCIAL_CATEGORY.TWO_ATTACK:
 					break;
 
-				case ePOTENCIAL_CATEGORY.ON_GIMMICK:
+				case ePOTENCIAL_CATEGORY.EFFECT_ON_THE_GIMMICK:
 					for (int _i = (int)eUNIT_STATUS.FIRST_STAB; _i < (int)eUNIT_STATUS.NUM; _i++)
 					{
 						if (((int)_status & (1 << (_i - 1))) != 0)
@@ -360,7 +360,7 @@ namespace Ord.Client.Battle
 					}
 					break;
 
-				case ePOTENCIAL_CATEGORY.WHILE_ATTACK:
+				case ePOTENCIAL_CATEGORY.EFFECT_WHILE_ATTACK:
 					if (!m_dtWhileAttack.ContainsKey(_id))
 					{
 						CPoteAccumulate _attack			= new CPoteAccumulate();
@@ -379,7 +379,7 @@ namespace Ord.Client.Battle
 					}
 					break;
 
-				case ePOTENCIAL_CATEGORY.WHILE_DAMAGED:
+				case ePOTENCIAL_CATEGORY.EFFECT_WHILE_DAMAGED:
 					if (!m_dtWhileDamaged.ContainsKey(_id))
 					{
 						CPoteAccumulate _damaged			= new CPoteAccumulate();
@@ -396,7 +396,7 @@ namespace Ord.Client.Battle
 					}
 					break;
 
-				case ePOTENCIAL_CATEGORY.RETREAT_DONTLOOK:
+				case ePOTENCIAL_CATEGORY.RETREAT_CALL:
 					if (_race != eRACE.NONE)
 					{
 						m_bfRaceRetreatDraw				|= (eRACE_B)(1 << ((int)_race - 1));
@@ -407,36 +407,36 @@ namespace Ord.Client.Battle
 					}
 					break;
 
-				case ePOTENCIAL_CATEGORY.IN_RANGE_PARTY_COST:
+				case ePOTENCIAL_CATEGORY.COST_PARTY_EXACTLY:
 					// The array grows by one for each entry, so every in-range entry of this kind
 					// is kept and tested on its own.
 					Array.Resize(ref m_pcPartyCost, m_pcPartyCost.Length + 1);
 					m_pcPartyCost[m_pcPartyCost.Length - 1]			= new CPoteInRange(_targe_max, _targe_min, _status, _num_ability);
 					break;
 
-				case ePOTENCIAL_CATEGORY.IN_RANGE_TOTAL_MANA:
+				case ePOTENCIAL_CATEGORY.MANA_STRENGTHEN:
 					Array.Resize(ref m_pcTotalMana, m_pcTotalMana.Length + 1);
 					m_pcTotalMana[m_pcTotalMana.Length - 1]			= new CPoteInRange(_targe_max, _targe_min, _status, _num_ability);
 					break;
 
-				case ePOTENCIAL_CATEGORY.IN_RANGE_BATTLE_TIME:
+				case ePOTENCIAL_CATEGORY.TIME_REINFORCE:
 					Array.Resize(ref m_pcBattleTime, m_pcBattleTime.Length + 1);
 					m_pcBattleTime[m_pcBattleTime.Length - 1]		= new CPoteInRange(_targe_max, _targe_min, _status, _num_ability);
 					break;
 
-				case ePOTENCIAL_CATEGORY.IN_RANGE_ORGANIZE_RACE_COUNT:
+				case ePOTENCIAL_CATEGORY.ORGANIZE_COUNT:
 					// Each race holds one range. A later entry for the same race replaces it,
 					// because Set allocates a fresh array rather than adding.
 					m_pcOrganizeRace[(int)_race].Set(_targe_max, _targe_min, _status, _num_ability);
 					break;
 
-				case ePOTENCIAL_CATEGORY.SKILL_OVER_WRITE:
+				case ePOTENCIAL_CATEGORY.SKILL_OVERWRITE:
 					// The last entry wins, truncated to int. SetSkillOverWrite can replace it
 					// later.
 					m_iSkillOverWrite				= (int)_num_ability;
 					break;
 
-				case ePOTENCIAL_CATEGORY.ABOVE_STAT_CHANGE:
+				case ePOTENCIAL_CATEGORY.CONDITIONS_REINFORCE:
 					// This is keyed by target status flags. Only the first entry per key is kept.
 					if (!m_dtMyStatChange.ContainsKey(_targe_status))
 					{
@@ -452,7 +452,7 @@ namespace Ord.Client.Battle
 					}
 					break;
 
-				case ePOTENCIAL_CATEGORY.SKILL_EFFECTIVE_RACE:
+				case ePOTENCIAL_CATEGORY.EFFECTIVE_RACE_POTENCIAL:
 					CPoteAllStats _skill;
 					if (!m_dtSkillEffectiveRace.ContainsKey(_race))
 					{
@@ -474,7 +474,7 @@ namespace Ord.Client.Battle
 					}
 					break;
 
-				case ePOTENCIAL_CATEGORY.SORTIE_RACE:
+				case ePOTENCIAL_CATEGORY.BUILD_RACE_POTENCIAL:
 					CPoteAllStats _sortie;
 					// Entries for the same race are summed into one record.
 					if (!m_dtSortieRace.ContainsKey(_race))
@@ -533,7 +533,7 @@ namespace Ord.Client.Battle
 					{
 						switch ((ePOTENCIAL_CATEGORY)CDebugParam.Instance.FakePotencialCategory)
 						{
-						case ePOTENCIAL_CATEGORY.OWN_STATUS:
+						case ePOTENCIAL_CATEGORY.NONE:
 							m_pfOwnerStat[_i]		+= _num_ability;
 							break;
 						}
@@ -628,14 +628,14 @@ namespace Ord.Client.Battle
 				CMapMan.AddLog("-");
 			}
 
-			if (HaveCategory(ePOTENCIAL_CATEGORY.PRIORITY_BATTLECHIP))
+			if (HaveCategory(ePOTENCIAL_CATEGORY.POSITION))
 			{
-				CMapMan.AddLog(string.Format("{0}", GetCategoryValue(ePOTENCIAL_CATEGORY.PRIORITY_BATTLECHIP)));
+				CMapMan.AddLog(string.Format("{0}", GetCategoryValue(ePOTENCIAL_CATEGORY.POSITION)));
 			}
 
-			if (HaveCategory(ePOTENCIAL_CATEGORY.NETWORK_REGISTRATION))
+			if (HaveCategory(ePOTENCIAL_CATEGORY.ARRIVAL))
 			{
-				CMapMan.AddLog(string.Format("{0}", GetCategoryValue(ePOTENCIAL_CATEGORY.NETWORK_REGISTRATION)));
+				CMapMan.AddLog(string.Format("{0}", GetCategoryValue(ePOTENCIAL_CATEGORY.ARRIVAL)));
 			}
 
 			if (HaveCategory(ePOTENCIAL_CATEGORY.FIGHTING_TIMEOVER_JUDGMENT))
@@ -671,17 +671,17 @@ namespace Ord.Client.Battle
 		{
 			switch (eCategory)
 			{
-			case ePOTENCIAL_CATEGORY.OWN_STATUS:
+			case ePOTENCIAL_CATEGORY.NONE:
 				return m_pfOwnerStat[(int)eStatus];
-			case ePOTENCIAL_CATEGORY.IN_PARTY_FIGHTING:
+			case ePOTENCIAL_CATEGORY.PAETY_POTENCIAL:
 				return m_pfInPartyFighting[(int)eStatus];
-			case ePOTENCIAL_CATEGORY.SOLO_FIGHTING:
+			case ePOTENCIAL_CATEGORY.SOLO_POTENCIAL:
 				return m_pfSoloFighting[(int)eStatus];
-			case ePOTENCIAL_CATEGORY.DECK_ORGANIZE:
+			case ePOTENCIAL_CATEGORY.ORGANIZE_POTENC:
 				return m_pfDeckOrganize[(int)eStatus];
-			case ePOTENCIAL_CATEGORY.REGISTRATION:
+			case ePOTENCIAL_CATEGORY.REGISTRATION_POTENCIAL:
 				return m_pfRegistration[(int)eStatus];
-			case ePOTENCIAL_CATEGORY.ON_GIMMICK:
+			case ePOTENCIAL_CATEGORY.EFFECT_ON_THE_GIMMICK:
 				return m_pfOnGimmick[(int)eStatus];
 			default:
 				return 0.0d;
@@ -799,7 +799,7 @@ namespace Ord.Client.Battle
 					continue;
 				}
 
-				_sum					+= _anotherUnit.m_cPotencial.GetCategoryChange(ePOTENCIAL_CATEGORY.IN_PARTY_FIGHTING, eStatus);
+				_sum					+= _anotherUnit.m_cPotencial.GetCategoryChange(ePOTENCIAL_CATEGORY.PAETY_POTENCIAL, eStatus);
 			}
 			return _sum;
 		}
@@ -809,7 +809,7 @@ namespace Ord.Client.Battle
 			// The solo bonus applies only while exactly one unit is counted as fighting.
 			if (cUnit.IsFighting() && cUnit.ParentParty().GetFightingUnits(true) == 1)
 			{
-				return cUnit.m_cPotencial.GetCategoryChange(ePOTENCIAL_CATEGORY.SOLO_FIGHTING, eStatus);
+				return cUnit.m_cPotencial.GetCategoryChange(ePOTENCIAL_CATEGORY.SOLO_POTENCIAL, eStatus);
 			} else
 			{
 				return 0.0d;
@@ -820,7 +820,7 @@ namespace Ord.Client.Battle
 		{
 			if (cUnit.IsFighting() && cUnit.ParentParty().IsOnGimmick())
 			{
-				return cUnit.m_cPotencial.GetCategoryChange(ePOTENCIAL_CATEGORY.ON_GIMMICK, eStatus);
+				return cUnit.m_cPotencial.GetCategoryChange(ePOTENCIAL_CATEGORY.EFFECT_ON_THE_GIMMICK, eStatus);
 			} else
 			{
 				return 0.0d;
@@ -1003,13 +1003,13 @@ namespace Ord.Client.Battle
 		{
 			switch (eCategory)
 			{
-			case ePOTENCIAL_CATEGORY.IN_RANGE_PARTY_COST:
+			case ePOTENCIAL_CATEGORY.COST_PARTY_EXACTLY:
 				return m_pcPartyCost;
-			case ePOTENCIAL_CATEGORY.IN_RANGE_TOTAL_MANA:
+			case ePOTENCIAL_CATEGORY.MANA_STRENGTHEN:
 				return m_pcTotalMana;
-			case ePOTENCIAL_CATEGORY.IN_RANGE_BATTLE_TIME:
+			case ePOTENCIAL_CATEGORY.TIME_REINFORCE:
 				return m_pcBattleTime;
-			case ePOTENCIAL_CATEGORY.IN_RANGE_ORGANIZE_RACE_COUNT:
+			case ePOTENCIAL_CATEGORY.ORGANIZE_COUNT:
 				return m_pcOrganizeRace;
 			default:
 				// Any other category returns null, so callers must check the result before using
