@@ -27,6 +27,10 @@ namespace Ord.Common.Enum
 		SKILL,
 		FRAME,
 		PACK,
+		CURRENCY,
+		KEYITEM,
+		eREWARD_ACHIEVEMENT,
+		eREWARD_SYNCHRONIZE_RATE_UP,
 		MAX
 	}
 }

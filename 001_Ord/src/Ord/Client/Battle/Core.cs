@@ -1089,7 +1089,7 @@ namespace Ord.Client.Battle
                 || CurSkillFactor(iFactorIdx).m_eSpecialPromise == eSPECIAL_SKILL_EFFECT.TIME_DOWN
                 || CurSkillFactor(iFactorIdx).m_eSpecialPromise == eSPECIAL_SKILL_EFFECT.ATTACK_DRAIN
                 || CurSkillFactor(iFactorIdx).m_eSpecialPromise == eSPECIAL_SKILL_EFFECT.HAVE_SPECIAL
-                || 0 != (eUNIT_STATUS_B.SELECTION_GUARD & CurSkillFactor(iFactorIdx).m_bfChangeStatus))
+                || 0 != (eUNIT_STATUS_B.IGNOR_SKILL_EFFECT_UP & CurSkillFactor(iFactorIdx).m_bfChangeStatus))
             {
                 return true;
             }

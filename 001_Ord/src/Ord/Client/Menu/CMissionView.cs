@@ -335,7 +335,7 @@ namespace Ord.Client.Menu
             {
                 switch (rewardData.Categoly)
                 {
-                    case (int)Ord.Common.Enum.eREWARD_CATEGORY.eREWARD_ITEM:
+                    case (int)Ord.Common.Enum.eREWARD_CATEGORY.USEABLE_ITEM:
                         {
 
                             MItemMasterData itemData;
@@ -402,12 +402,12 @@ namespace Ord.Client.Menu
                         }
                     case (int)Ord.Common.Enum.eREWARD_CATEGORY.eREWARD_ACHIEVEMENT:
                         break;
-                    case (int)Ord.Common.Enum.eREWARD_CATEGORY.eREWARD_CHECK_OUT:
+                    case (int)Ord.Common.Enum.eREWARD_CATEGORY.UNIT_AURA:
                         rewardText += TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 558);
                         break;
                     case (int)Ord.Common.Enum.eREWARD_CATEGORY.eREWARD_SYNCHRONIZE_RATE_UP:
                         break;
-                    case (int)Ord.Common.Enum.eREWARD_CATEGORY.eREWARD_PLAYER_TITLE:
+                    case (int)Ord.Common.Enum.eREWARD_CATEGORY.SUB_TITLE:
                         {
                             int playerTitleID = rewardData.Name_reward;
                             MPlayerTitleMasterData masterTitle;
@@ -423,7 +423,7 @@ namespace Ord.Client.Menu
                             }
                             break;
                         }
-                    case (int)Ord.Common.Enum.eREWARD_CATEGORY.eREWARD_GP:
+                    case (int)Ord.Common.Enum.eREWARD_CATEGORY.GOD_POWER:
                         transform.FindChild("Reward/Icons/GP").gameObject.SetActive(true);
                         transform.FindChild("Reward/Icons/GP/Label").GetComponent<UILabel>().text = "×" + rewardData.Num_rewards;
                         break;

@@ -1,7 +1,7 @@
 namespace Ord.Common.Enum
 {
 	/// <summary>
-	/// Refer IDs of the app-launch counts (eREFER_CATEGORY.ACT_LANCH).
+	/// Refer IDs of the app-launch counts (eREFER_CATEGORY.COUNT_ALL_SUM).
 	/// </summary>
 	public enum COUNT_ACTLAUNCH
 	{

@@ -183,27 +183,27 @@ namespace Ord.Client.Render.UI.MenuParts
 			switch (rewardTableData.Categoly)
 			{
 			case (int)Ord.Common.Enum.eREWARD_CATEGORY.CURRENCY:
-			case (int)Ord.Common.Enum.eREWARD_CATEGORY.ITEM:
+			case (int)Ord.Common.Enum.eREWARD_CATEGORY.USEABLE_ITEM:
 				iconIcon.gameObject.SetActive(true);
 				detailLabel.text = CRenderDef.GetItemNo2ItemName(rewardTableData.Name_reward) + " x " + rewardTableData.Num_rewards.ToString();
 				iconIcon.spriteName = CRenderDef.GetItemNo2Name(rewardTableData.Name_reward);
 				break;
-			case (int)Ord.Common.Enum.eREWARD_CATEGORY.MEDAL:
+			case (int)Ord.Common.Enum.eREWARD_CATEGORY.ARC_BELLY:
 				iconIcon.gameObject.SetActive(true);
 				detailLabel.text = TextManager.Instance.GetText(eTEXT.ITEM_NAME, 325) + " x " + rewardTableData.Num_rewards.ToString();
 				iconIcon.spriteName = "ArcBerry";
 				break;
-			case (int)Ord.Common.Enum.eREWARD_CATEGORY.DRAGON_STONE:
+			case (int)Ord.Common.Enum.eREWARD_CATEGORY.SUMMON_STONE:
 				iconIcon.gameObject.SetActive(true);
 				detailLabel.text = TextManager.Instance.GetText(eTEXT.ITEM_NAME, 539) + " x " + rewardTableData.Num_rewards.ToString();
 				iconIcon.spriteName = "Summon_Stone_001";
 				break;
-			case (int)Ord.Common.Enum.eREWARD_CATEGORY.ARENA_TOKEN:
+			case (int)Ord.Common.Enum.eREWARD_CATEGORY.EVENT_TOKEN:
 				iconIcon.gameObject.SetActive(true);
 				detailLabel.text = TextManager.Instance.GetText(eTEXT.ITEM_NAME, 487) + " x " + rewardTableData.Num_rewards.ToString();
 				iconIcon.spriteName = "Token_Icon";
 				break;
-			case (int)Ord.Common.Enum.eREWARD_CATEGORY.TITLE:
+			case (int)Ord.Common.Enum.eREWARD_CATEGORY.SUB_TITLE:
 				MPlayerTitleMasterData data;
 				MPlayerTitleMaster.Instance.TryGetMasterData(rewardTableData.Name_reward, out data);
 				detailLabel.text = TextManager.Instance.GetText(eTEXT.ITEM_NAME, 100) + TextManager.Instance.GetText(eTEXT.PLAYER_NAME_TITLE, data.ID);
@@ -211,7 +211,7 @@ namespace Ord.Client.Render.UI.MenuParts
 				iconIcon.gameObject.SetActive(true);
 				iconIcon.spriteName = "NickName_Icon";
 				break;
-			case (int)Ord.Common.Enum.eREWARD_CATEGORY.UNIT:
+			case (int)Ord.Common.Enum.eREWARD_CATEGORY.CARD:
 				detailLabel.text = TextManager.Instance.GetText(eTEXT.UNIT_NAME, rewardTableData.Name_reward);
 				iconUnit.gameObject.SetActive(true);
 				iconUnit.GetComponent<CUIUnitDisp>().SetUnitInfo(rewardTableData.Name_reward, CUIUnitDetails.eDETAILSTYPE.ALLUNIT, null);

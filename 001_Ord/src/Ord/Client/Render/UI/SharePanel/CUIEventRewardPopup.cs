@@ -581,22 +581,22 @@ namespace Ord.Client.Render.UI.SharePanel
                     labelItem.text = CRenderDef.GetItemNo2ItemName(data.Name_reward) + " x " + data.Num_rewards.ToString();
                     spRewardIcon.spriteName = CRenderDef.GetItemNo2Name(data.Name_reward);
                     break;
-                case Ord.Common.Enum.eREWARD_CATEGORY.SUPPORTPOINT:
+                case Ord.Common.Enum.eREWARD_CATEGORY.ARC_BELLY:
                     spRewardIcon.gameObject.SetActive(true);
                     labelItem.text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 325) + " x " + data.Num_rewards.ToString();
                     spRewardIcon.spriteName = "ArcBerry";
                     break;
-                case Ord.Common.Enum.eREWARD_CATEGORY.SUMMONJEWEL:
+                case Ord.Common.Enum.eREWARD_CATEGORY.SUMMON_STONE:
                     spRewardIcon.gameObject.SetActive(true);
                     labelItem.text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 539) + " x " + data.Num_rewards.ToString();
                     spRewardIcon.spriteName = "Summon_Stone_001";
                     break;
-                case Ord.Common.Enum.eREWARD_CATEGORY.OT_COIN:
+                case Ord.Common.Enum.eREWARD_CATEGORY.EVENT_TOKEN:
                     spRewardIcon.gameObject.SetActive(true);
                     labelItem.text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 487) + " x " + data.Num_rewards.ToString();
                     spRewardIcon.spriteName = "Token_Icon";
                     break;
-                case Ord.Common.Enum.eREWARD_CATEGORY.PERSONALCALL:
+                case Ord.Common.Enum.eREWARD_CATEGORY.SUB_TITLE:
                     {
                         MPlayerTitleMasterData titleData;
                         MPlayerTitleMaster.Instance.TryGetMasterData(data.Name_reward, out titleData);
