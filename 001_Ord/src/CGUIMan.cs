@@ -1264,7 +1264,7 @@ public class CGUIMan : CFixBehaviour
 							{
 								if (!pUnit.IsSkillGaugeFull()) {
 									CRenderManager.SetCautionMessage(TextManager.Instance.GetText(eTEXT.NOTE, 6));
-								} else if (pUnit.GetSkillTrigger() != eACTIVE.OPEN) {
+								} else if (pUnit.GetSkillTrigger() != eACTIVE.TOUCH) {
 									CRenderManager.SetCautionMessage(TextManager.Instance.GetText(eTEXT.NOTE, 5));
 								} else {
 									CRenderManager.SetCautionMessage(TextManager.Instance.GetText(eTEXT.NOTE, 8));
@@ -1274,14 +1274,14 @@ public class CGUIMan : CFixBehaviour
 							eACTIVE eSkillType = pUnit.GetSkillTrigger();
 							switch (eSkillType)
 							{
-							case eACTIVE.OPEN:
+							case eACTIVE.TOUCH:
 								pUnit.RequestSkill();
 								// For one second after a skill request IsPerform is true, and
 								// Update hides the skill-range preview during that time.
 								pSlot.m_fPerformTime = Time.time + 1.0f;
 								break;
 							}
-							if (eSkillType != eACTIVE.OPEN)
+							if (eSkillType != eACTIVE.TOUCH)
 							{
 								CRenderManager.SetCautionMessage(TextManager.Instance.GetText(eTEXT.NOTE, 5));
 							}
@@ -1303,7 +1303,7 @@ public class CGUIMan : CFixBehaviour
 					
 					if (pUnit.IsSkillJustRequest())
 					{
-						CRenderManager.InvocationSkillReady(pSlot.m_iSeat, pUnit.GetSkillTrigger() != eACTIVE.OPEN);
+						CRenderManager.InvocationSkillReady(pSlot.m_iSeat, pUnit.GetSkillTrigger() != eACTIVE.TOUCH);
 						pUnit.SayVoice(eVOICE_CONDITION.COMPENSATION);
 						StartCoroutine(Co_SkillPerformanceMode(pUnit));
 					}

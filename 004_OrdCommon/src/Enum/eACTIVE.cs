@@ -84,6 +84,7 @@ namespace Ord.Common.Enum
 		/// <summary>
 		/// One past the last trigger; here MAX = 29.
 		/// </summary>
+		CHAOS,
 		MAX,
 	}
 }

@@ -8,6 +8,7 @@ namespace Ord.Common.Enum
 		CIRCLE,
 		SQUARE,
 		ELLIPSE,
+		VECTOR_CIRCLE,
 		MAX
 	}
 }

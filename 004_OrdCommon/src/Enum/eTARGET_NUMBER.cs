@@ -10,6 +10,7 @@ namespace Ord.Common.Enum
 		EXCEPT_OWN_UNIT,
 		TARGET_COUNTER_UNIT,
 		TARGET_COUNTER_PARTY,
+		CONFORM_ALL_MECH,
 		MAX
 	}
 }

@@ -166,7 +166,7 @@ namespace Ord.Client.Battle
 			}
 
 			return m_cSkillTotal.AddEffective( cAttacker, this, Mathd.Abs(fValue), fDuration,
-				 eTARGET_B.BODY, eTARGET_NUMBER.MD_RANGE, bfFactorStatus, eRACE_B.TARGET, sEffectSet );
+				 eTARGET_B.BODY, eTARGET_NUMBER.TARGET_UNIT, bfFactorStatus, eRACE_B.TARGET, sEffectSet );
 		}
 
 		public override Vector3d SkillWorldPos()

@@ -339,10 +339,10 @@ namespace Ord.Client.Battle
             {
                 // Only factors that change HP directly and can resolve to a single or self target
                 // may land on the creature itself.
-                if ((eNum == eTARGET_NUMBER.SELF) ||
-                    (eNum == eTARGET_NUMBER.RANDOM_ONE) ||
-                    (eNum == eTARGET_NUMBER.IN_RANGE_SELF) ||
-                    (eNum == eTARGET_NUMBER.MOST_DISTANCE_BODY))
+                if ((eNum == eTARGET_NUMBER.OWN_UNIT) ||
+                    (eNum == eTARGET_NUMBER.TARGET_UNIT) ||
+                    (eNum == eTARGET_NUMBER.OWN_UNIT) ||
+                    (eNum == eTARGET_NUMBER.TARGET_UNIT))
                 {
                     if (cFactor.IsDirectHP())
                     {

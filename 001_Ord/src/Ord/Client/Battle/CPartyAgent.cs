@@ -2884,7 +2884,7 @@ namespace Ord.Client.Battle
 					if (m_pUnits[i].IsFighting()) {
 						CRenderManager.SetAttackEffectAngle(m_pUnits[i].m_iRenderUnitNo, (float)CMath.VecDiffDeg(m_pUnits[i].m_tTransform.rotation.eulerAngles.y,
 																											  m_pUnits[i].m_vPositiond, m_cTargetEnemy.GetRandOne().m_vPositiond));
-						if (m_pUnits[i].GetSkillTrigger() == eACTIVE.DIRECT_ATTACK) {					// スキルが直接攻撃の場合
+						if (m_pUnits[i].GetSkillTrigger() == eACTIVE.SUCCESS_ATTACK) {					// スキルが直接攻撃の場合
 							m_pUnits[i].RequestSkill();													// そのタイミングでスキルを使う
 						}
 					}

@@ -81,10 +81,10 @@ namespace Ord.Client.Battle
 				m_eShapeKind = (eSHAPE)m_cMD.Target_shape;
 				switch (m_eShapeKind)
 				{
-					case eSHAPE.ARROW:
-					case eSHAPE.BONE:
-					case eSHAPE.SECTOR:
-					case eSHAPE.CONE:
+					case eSHAPE.SQUARE:
+					case eSHAPE.ELLIPSE:
+					case eSHAPE.FRONT_OUGI:
+					case eSHAPE.BACK_OUGI:
 						{
 							m_fShapeValue1 = m_cMD.Shape_value1;
 							m_fShapeValue2 = m_cMD.Shape_value2;
@@ -119,7 +119,7 @@ namespace Ord.Client.Battle
 		{
 			for (int f = 0; f < m_psFactor.Length; ++f)
 			{
-				if (m_psFactor[f].m_eSpecialPromise == eSPECIAL_SKILL_EFFECT.TIGE_LINK)
+				if (m_psFactor[f].m_eSpecialPromise == eSPECIAL_SKILL_EFFECT.RAND_SKILL_PAIR)
 				{
 					return true;
 				}
@@ -131,7 +131,7 @@ namespace Ord.Client.Battle
 		{
 			for (int f = 0; f < m_psFactor.Length; ++f)
 			{
-				if (m_psFactor[f].m_eSpecialPromise == eSPECIAL_SKILL_EFFECT.TIGE_LINK)
+				if (m_psFactor[f].m_eSpecialPromise == eSPECIAL_SKILL_EFFECT.RAND_SKILL_PAIR)
 				{
 					// For a link factor, the minimum value holds the paired skill id, cut to an
 					// int.

@@ -597,7 +597,7 @@ public class CSkillStick {
       }
     }
     // コンディション対応.
-    if (cTarget != null && m_eSpecialPromise == eSPECIAL_SKILL_EFFECT.TRAP)
+    if (cTarget != null && m_eSpecialPromise == eSPECIAL_SKILL_EFFECT.STATIONARY_SKILL)
     {
         // The position is copied into a new vector at install time, so the trap end effect plays
         // where the trap was set even if the party moves.
@@ -620,7 +620,7 @@ public class CSkillStick {
       return;
     }
 
-    if(m_eSpecialPromise == eSPECIAL_SKILL_EFFECT.STOP)
+    if(m_eSpecialPromise == eSPECIAL_SKILL_EFFECT.SKILL_AFFECT_WHILE_MOVING)
     {
       CUnitBase cu = m_cTarget as CUnitBase;
       if(cu != null)
@@ -662,7 +662,7 @@ public class CSkillStick {
         }
       }
 
-      if (m_eSpecialPromise == eSPECIAL_SKILL_EFFECT.CHARGE)
+      if (m_eSpecialPromise == eSPECIAL_SKILL_EFFECT.APPEAR_SKILL_EFFECT_EVERY_1_SEC)
       {
         if (m_cAttacker != null)
         {
@@ -815,11 +815,11 @@ public class CSkillStick {
       {
         CUnitBase u = m_cTarget as CUnitBase;
         // ここで、次のスキルを割り当ててやる
-        if (m_eSpecialPromise == eSPECIAL_SKILL_EFFECT.CHANGE_SET)
+        if (m_eSpecialPromise == eSPECIAL_SKILL_EFFECT.CHANGE_NEXT_SKILL_ID)
         {
           u.ChangeSkillID((int)m_fFactorValue);
         }
-        if (m_eSpecialPromise == eSPECIAL_SKILL_EFFECT.SLEEP)
+        if (m_eSpecialPromise == eSPECIAL_SKILL_EFFECT.SKILL_RECHARGE_X_SEC)
         {
           if (u.ReduceSkillGauge_XSecond(m_fFactorValue))
           {
@@ -842,7 +842,7 @@ public class CSkillStick {
         }
 
         // マナコスト増減
-        if ((m_bfTargetKind & eTARGET_B.SKLRISE) != 0 )
+        if ((m_bfTargetKind & eTARGET_B.MANA) != 0 )
         {
           u.ParentParty().AddCost(Mathd.Abs(m_fFactorValue), false, eMANA_UP_ACTION.SKILL);
           if (u.IsLocalPlayer())
@@ -868,7 +868,7 @@ public class CSkillStick {
                                                   (byte)m_eContidionIcon,
                                                   (short)m_fFactorValue));
     }
-    if(m_eSpecialPromise == eSPECIAL_SKILL_EFFECT.TRAP)
+    if(m_eSpecialPromise == eSPECIAL_SKILL_EFFECT.STATIONARY_SKILL)
     {
       //コンディション対応.罠を破棄.
       m_cTarget.UninstallTrap();

@@ -268,7 +268,7 @@ namespace Ord.Client.Battle
 		{
 			m_lsStick.Remove(cStick);
 			cStick.Dispose();
-			if (cStick.m_eSpecialPromise == eSPECIAL_SKILL_EFFECT.TRAP && cStick.m_cTarget != null)
+			if (cStick.m_eSpecialPromise == eSPECIAL_SKILL_EFFECT.STATIONARY_SKILL && cStick.m_cTarget != null)
 			{
 				cStick.m_cTarget.UninstallTrap();
 			}
@@ -328,7 +328,7 @@ namespace Ord.Client.Battle
 		/// </summary>
 		public CSkillStick GetInstalledTrap()
 		{
-			return m_lsStick.Find(_stick => _stick.m_eSpecialPromise == eSPECIAL_SKILL_EFFECT.TRAP);
+			return m_lsStick.Find(_stick => _stick.m_eSpecialPromise == eSPECIAL_SKILL_EFFECT.STATIONARY_SKILL);
 		}
 	}
 }

@@ -259,7 +259,7 @@ namespace Ord.Client.Battle {
         public override bool IsSkillFactorConform(CBaseCaster cAttacker, int iFactor) {
             CSkillFactor cFactor = cAttacker.CurSkillFactor(iFactor);  
             // Multi-target factors that exclude the caster never match the caster itself.
-            if(cFactor.m_eTargetNum == eTARGET_NUMBER.MULT_NO_SELF && cAttacker == this) {
+            if(cFactor.m_eTargetNum == eTARGET_NUMBER.EXCEPT_OWN_UNIT && cAttacker == this) {
                 // 自分がターゲット
                 return false;
             }
@@ -575,7 +575,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
             // アタック位置が無効かスキルゲージを満たしていなければreturn
             if(!IsFighting() || m_cSkillTargetActorProvisional == null) { return false; }
             // An installed trap may fire with a target before the gauge is full.
-            if(m_cSkillTotal.GetInstalledTrap() != null && GetSkillTrigger() == eACTIVE.SKILL_GAUGE_MAX_WITH_TARGET) {
+            if(m_cSkillTotal.GetInstalledTrap() != null && GetSkillTrigger() == eACTIVE.STATIONARY_SKILL_AUTO) {
                 return true;
             }
             return IsSkillGaugeFull();
@@ -589,13 +589,13 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
             // One bit per candidate, 33 in all. Target kinds not allowed by the factor add their
             // ignore masks.
             BitArray cMask = new BitArray(33, false);
-            if((bfTarget & eTARGET_B.MINE_ALARMAREA) == 0) {
+            if((bfTarget & eTARGET_B.SELF) == 0) {
                 cMask = cMask.Or(m_cParentParty.m_cIgnoreMine);
             }
-            if((bfTarget & eTARGET_B.FRIENDS_BATTLEFIELD) == 0) {
+            if((bfTarget & eTARGET_B.ALLY) == 0) {
                 cMask = cMask.Or(m_cParentParty.m_cIgnoreFriends);
             }
-            if((bfTarget & eTARGET_B.ENEMYS_BATTLEFIELD) == 0) {
+            if((bfTarget & eTARGET_B.ENEMY) == 0) {
                 cMask = cMask.Or(m_cParentParty.m_cIgnoreEnemies);
             }
 
@@ -723,8 +723,8 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
                     // Enemy ranges are drawn only for multi-target factors that reach the enemy
                     // battlefield. Own ranges are drawn only with the debug flag.
                     if(CPartyAgent.GetLocalPlayer().m_eTeam != m_eTeam) {
-                        if((CurSkillFactor(0).m_bfTargetKind & eTARGET_B.ENEMYS_BATTLEFIELD) != 0 && (CurSkillFactor(0).m_eTargetNum == eTARGET_NUMBER.MULT_NO_SELF || CurSkillFactor(0).m_eTargetNum == eTARGET_NUMBER.MULT_INCLUD_SELF) ||
-                        (CurSkillFactor(1).m_bfTargetKind & eTARGET_B.ENEMYS_BATTLEFIELD) != 0 && (CurSkillFactor(1).m_eTargetNum == eTARGET_NUMBER.MULT_NO_SELF || CurSkillFactor(1).m_eTargetNum == eTARGET_NUMBER.MULT_INCLUD_SELF)) {
+                        if((CurSkillFactor(0).m_bfTargetKind & eTARGET_B.ENEMY) != 0 && (CurSkillFactor(0).m_eTargetNum == eTARGET_NUMBER.EXCEPT_OWN_UNIT || CurSkillFactor(0).m_eTargetNum == eTARGET_NUMBER.ALL_UNIT) ||
+                        (CurSkillFactor(1).m_bfTargetKind & eTARGET_B.ENEMY) != 0 && (CurSkillFactor(1).m_eTargetNum == eTARGET_NUMBER.EXCEPT_OWN_UNIT || CurSkillFactor(1).m_eTargetNum == eTARGET_NUMBER.ALL_UNIT)) {
                             bIsDrawSkillRange = true;
                         }
                     } else if(CDebugParam.Instance.DrawSkillRangeMesh && IsLocalPlayer()) {
@@ -751,7 +751,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
         protected override int FindSkillTargetParties(int iFact, eTARGET_B bfTarget) {
             // Mine-area factors target only the own party; range checks are skipped for them.
             m_iSKNum = 0;
-            if(bfTarget == eTARGET_B.MINE_ALARMAREA) {
+            if(bfTarget == eTARGET_B.SELF) {
                 m_pcSKAgents[m_iSKNum++] = m_cParentParty;
             } else {
                 InRangeSkillBB(iFact);
@@ -786,14 +786,14 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
         public void UpdateSkillAutoCast() {
             if(!IsSkillAvailable()) { return; }
             switch(GetSkillTrigger()) {
-            case eACTIVE.AUTO_CHARGE:
+            case eACTIVE.SKILL_EFFECT_AUTO:
                 RequestSkill();
                 break;
             case eACTIVE.CHAOS:
                 if(!m_cParentParty.IsNPC() || CDebugParam.Instance.NPCNoSkill) { break; }
                 NPCSkillDesision();
                 break;
-            case eACTIVE.SKILL_GAUGE_MAX_WITH_TARGET:
+            case eACTIVE.STATIONARY_SKILL_AUTO:
                 // トラップは置いた瞬間に使えるのでIsSkillReadyにしてはいけない
                 if(m_cSkillTotal.GetInstalledTrap() != null && m_cSkillTargetActorProvisional != null) {
                     AddPoolSkill(1);
@@ -815,14 +815,14 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
                 bFire = true;
                 break;
             case eSKILLCATEGORY.HPRECOVER:
-                if(CurSkillFactor(0).m_eTargetNum == eTARGET_NUMBER.SINGLE_WITH_SELF) {
+                if(CurSkillFactor(0).m_eTargetNum == eTARGET_NUMBER.OWN_UNIT) {
                     // 自分HPを見る
                     if(GetHPPercent() < 0.7f) { bFire = true; }
                 } else {
                     // Partyの平均を見る
                     if(m_cParentParty.GetAvarageHPPercent() < 0.7f) {
                         bFire = true;
-                    } else if(CurSkillFactor(0).m_eTargetNum == eTARGET_NUMBER.MULT_NO_SELF || CurSkillFactor(0).m_eTargetNum == eTARGET_NUMBER.MULT_INCLUD_SELF) {
+                    } else if(CurSkillFactor(0).m_eTargetNum == eTARGET_NUMBER.EXCEPT_OWN_UNIT || CurSkillFactor(0).m_eTargetNum == eTARGET_NUMBER.ALL_UNIT) {
                         // The fallback fires a multi-target heal when any targeted unit's party
                         // averages below 70% but above zero.
                         if(IsSkillGaugeFull() && DecideSkillTarget() > 0) {
@@ -914,7 +914,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
                     TargetBlock cBlock = new TargetBlock((byte)cTargetUnit.m_iRenderUnitNo, (short)GetSkillFactorValue(cTargetUnit, cSkillTarget.m_iFactorIdx));
                     // A trap unit sticking onto itself is left out of the log, and the
                     // special-promise and player-data steps below are skipped.
-                    if(cTargetUnit == cMyFactor.m_cParentCaster && cTargetUnit.GetSkillTrigger() == eACTIVE.SKILL_GAUGE_MAX_WITH_TARGET) {
+                    if(cTargetUnit == cMyFactor.m_cParentCaster && cTargetUnit.GetSkillTrigger() == eACTIVE.STATIONARY_SKILL_AUTO) {
                         // トラップは何もしない
                         return bRes;
                     } else {
@@ -1005,7 +1005,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
                 for(int iScan = 0; iScan < m_cParentParty.m_pUnits.Length; iScan++) {
                     CUnitBase cCheck = m_cParentParty.m_pUnits[iScan];
                     if(cCheck == null) { continue; }
-                    cCheck.m_cSkillTotal.RemoveStatus_HaveSpecialPromise(eSPECIAL_SKILL_EFFECT.ONCE_BUFF_KILL);
+                    cCheck.m_cSkillTotal.RemoveStatus_HaveSpecialPromise(eSPECIAL_SKILL_EFFECT.CLEAR_IF_PARTY_UNIT_USE_SKILL);
                 }
             }
             return iCount;
@@ -1083,7 +1083,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
         public override bool IsCounterSkill(CBaseCaster cAttackerCaster) {
             if(!cAttackerCaster.IsUnit()) { return false; }
             CUnitBase cAttacker = cAttackerCaster as CUnitBase;
-            if(GetSkillTrigger() == eACTIVE.DEATH_STRUCK || GetSkillTrigger() == eACTIVE.ASSAULT_START) {
+            if(GetSkillTrigger() == eACTIVE.COUNTER || GetSkillTrigger() == eACTIVE.REACTION_TAGET_SKILL) {
                 if(CurSkillSet.m_eEffectType != eUNIT_TYPE.ALL_TYPE && (int)CurSkillSet.m_eEffectType != cAttacker.m_cUnitMasterData.Type) { return false; }
                 if(CurSkillSet.m_eEffectSkillElement != eELEMENT.ALL_ELEMENTS && CurSkillSet.m_eEffectSkillElement != cAttacker.CurSkillSet.m_eAttribute) { return false; }
                 if(((int)CurSkillSet.m_bEffectRace != 0x08000) && ((int)CurSkillSet.m_bEffectRace & cAttacker.m_cUnitMasterData.Tribe) == (long)0) { return false; }
@@ -1235,14 +1235,14 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
             switch(CurSkillFactor(iFactorIdx).m_eSpecialPromise) {
             default:
                 break;
-            case eSPECIAL_SKILL_EFFECT.VALUE_DIFFUSION:
+            case eSPECIAL_SKILL_EFFECT.MULTIPLE_RACE_COUNT:
                 fRate *= m_iPoolSkillRaces;
                 break;
-            case eSPECIAL_SKILL_EFFECT.DMG_REWARD:
+            case eSPECIAL_SKILL_EFFECT.MULTIPLE_TANK_COUNT:
                 // With no fighting strikers this makes the value zero.
                 fRate *= m_cParentParty.GetFightingUnitsType(eUNIT_TYPE.ATTACKER);
                 break;
-            case eSPECIAL_SKILL_EFFECT.RACE_BASE:
+            case eSPECIAL_SKILL_EFFECT.MULTIPLE_DRAGON_COUNT:
                 // RACE_BASE adds to the rate instead of multiplying, so 2 such units give 3 times
                 // the value.
                 fRate += m_cParentParty.GetRaceUnits(eRACE_B.RACE_7, null);
@@ -1594,14 +1594,14 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
                             if(cParti == null || cParti == this) { continue; }
                             // Every other AFFECT unit of the party requests its skill when one
                             // unit dies.
-                            if(cParti.GetSkillTrigger() == eACTIVE.AFFECT) {
+                            if(cParti.GetSkillTrigger() == eACTIVE.DEFEAT_SQUAD_UNIT) {
                                 // 1匹死んだら全員使う事
                                 cParti.RequestSkill();
                             }
                         }
                         // A parting-shot unit fires before dying; the coroutine ends in the normal
                         // death.
-                        if(GetSkillTrigger() == eACTIVE.UNIT_DEAD_WITH_TARGET && IsSkillAvailable()) {
+                        if(GetSkillTrigger() == eACTIVE.DEFEAT_SELF && IsSkillAvailable()) {
                             // 特攻スキル瞬間発動
                             StartCoroutine("Co_PartingShot_Think");
                         } else {

@@ -394,10 +394,10 @@ namespace Ord.Client.Battle
             UnityEngine.Color cShapeColor = new UnityEngine.Color(1f, 0.5f, 0.5f, 0.6f);
             switch (CurSkillSet.m_eShapeKind)
             {
-                case eSHAPE.BCSWORD:
-                case eSHAPE.BCSCYTHE:
+                case eSHAPE.FRONT_OUGI:
+                case eSHAPE.BACK_OUGI:
                     {
-                        bool bIsArc = (CurSkillSet.m_eShapeKind == eSHAPE.BCSWORD) ? false : true;
+                        bool bIsArc = (CurSkillSet.m_eShapeKind == eSHAPE.FRONT_OUGI) ? false : true;
 
                         // A guide line from the caster to the hit origin is drawn only when the
                         // origin is pushed off along Z.
@@ -444,7 +444,7 @@ namespace Ord.Client.Battle
 
                         break;
                     }
-                case eSHAPE.BCSSPHERE:
+                case eSHAPE.CIRCLE:
                     if (CurSkillSet.ShapeValue3 > 0)
                     {
                         CurSkillMarker.Line.Set(CurSkillDisplay, UnityEngine.Color.white, Vector3d.zero, SkillHitOrigin());
@@ -452,7 +452,7 @@ namespace Ord.Client.Battle
 
                     CurSkillMarker.Circle.Set(CurSkillDisplay, UnityEngine.Color.white, SkillHitOrigin(), Vector3d.up, CurSkillSet.ShapeValue1);
                     break;
-                case eSHAPE.BCSRECT:
+                case eSHAPE.SQUARE:
                     if (Mathd.Abs(CurSkillSet.ShapeValue3) > 0)
                     {
                         CurSkillMarker.Line.Set(CurSkillDisplay, UnityEngine.Color.white, Vector3d.zero, SkillHitOrigin());
@@ -463,7 +463,7 @@ namespace Ord.Client.Battle
                     CurSkillMarker.Circle.Set(CurSkillDisplay, cShapeColor, SkillHitOrigin(), Vector3d.up, (new Vector2d(CurSkillSet.ShapeValue2, CurSkillSet.ShapeValue1)).magnitude * 0.5);
                     CurSkillMarker.Rectangle.Set(CurSkillDisplay, UnityEngine.Color.white, SkillHitOrigin(), CurSkillSet.ShapeValue2, CurSkillSet.ShapeValue1);
                     break;
-                case eSHAPE.BCSELLIPSE:
+                case eSHAPE.ELLIPSE:
                     if (Mathd.Abs(CurSkillSet.ShapeValue3) > 0)
                     {
                         CurSkillMarker.Line.Set(CurSkillDisplay, UnityEngine.Color.white, Vector3d.zero, SkillHitOrigin());
@@ -523,28 +523,28 @@ namespace Ord.Client.Battle
                 {
                     switch (CurSkillSet.m_eShapeKind)
                     {
-                        case eSHAPE.BCSWORD:
-                        case eSHAPE.BCSCYTHE:
+                        case eSHAPE.FRONT_OUGI:
+                        case eSHAPE.BACK_OUGI:
                             if (CurSkillMarker.Fan.IsPointIntersectXZ(m_pcBCAgents[i].m_vPositiond))
                             {
                                 m_pcSKAgents[m_iSKNum++] = m_pcBCAgents[i];
                             }
 
                             break;
-                        case eSHAPE.BCSSPHERE:
+                        case eSHAPE.CIRCLE:
                         // A sphere, or any unlisted shape, needs no test beyond the broad-phase
                         // circle.
                         default:
                             m_pcSKAgents[m_iSKNum++] = m_pcBCAgents[i];
                             break;
-                        case eSHAPE.BCSRECT:
+                        case eSHAPE.SQUARE:
                             if (CurSkillMarker.Rectangle.IsPointIntersectXZ(m_pcBCAgents[i].m_vPositiond))
                             {
                                 m_pcSKAgents[m_iSKNum++] = m_pcBCAgents[i];
                             }
 
                             break;
-                        case eSHAPE.BCSELLIPSE:
+                        case eSHAPE.ELLIPSE:
                             if (CurSkillMarker.Ellipse.IsPointIntersectXZ(m_pcBCAgents[i].m_vPositiond))
                             {
                                 m_pcSKAgents[m_iSKNum++] = m_pcBCAgents[i];
@@ -649,7 +649,7 @@ namespace Ord.Client.Battle
             {
                 cBitMask = cBitMask.Or(this.m_cIgnoreMine);
             }
-            if ((bfTargetKind & eTARGET_B.MY_SIDE) == 0)
+            if ((bfTargetKind & eTARGET_B.ALLY) == 0)
             {
                 cBitMask = cBitMask.Or(this.m_cIgnoreFriends);
             }
@@ -680,7 +680,7 @@ namespace Ord.Client.Battle
                 // A temporary target on the effective factor re-filters bodies already pooled by
                 // earlier factors and appends them again under this factor index. So the effective
                 // factor is expected to come after the factor that filled the pool.
-                if (i == (int)eSKINDEX.EFFECTIVE && (bfTargetKind & eTARGET_B.TEMPORARY_TARGET) != 0)
+                if (i == (int)eSKINDEX.EFFECTIVE && (bfTargetKind & eTARGET_B.SAME_TARGET_AS_TARGET1) != 0)
                 {
                     m_iPoolTempTargets = 0;
 
@@ -701,8 +701,8 @@ namespace Ord.Client.Battle
                         m_pcPoolSkillTargets[m_iPoolSkillTargets++].Set(m_pcPoolTempTargets[k].m_cTargetBody, m_pcPoolTempTargets[k].m_iFactorIdx);
                     }
                 }
-                else if (CurSkillSet.m_psFactor[i].m_eTargetNum == eTARGET_NUMBER.COMMANDER ||
-                         CurSkillSet.m_psFactor[i].m_eTargetNum == eTARGET_NUMBER.WHOLESALE )
+                else if (CurSkillSet.m_psFactor[i].m_eTargetNum == eTARGET_NUMBER.TARGET_PARTY ||
+                         CurSkillSet.m_psFactor[i].m_eTargetNum == eTARGET_NUMBER.ALL_UNIT )
                 {
                     // 対象は全て固定
                     if (null != m_cCounterCaster )
@@ -711,7 +711,7 @@ namespace Ord.Client.Battle
 
                         if (null != cUnit)
                         {
-                            if (CurSkillSet.m_psFactor[i].m_eTargetNum == eTARGET_NUMBER.COMMANDER)
+                            if (CurSkillSet.m_psFactor[i].m_eTargetNum == eTARGET_NUMBER.TARGET_PARTY)
                             {
                                 if (cUnit.IsFighting())
                                 {
@@ -775,11 +775,11 @@ namespace Ord.Client.Battle
                             {
                                 switch (CurSkillSet.m_psFactor[i].m_eTargetNum)
                                 {
-                                    case eTARGET_NUMBER.ME:
+                                    case eTARGET_NUMBER.OWN_UNIT:
                                         m_pcPoolSkillTargets[m_iPoolSkillTargets++].Set(this as CBody, i);
                                         ++iBlessed;
                                         break;
-                                    case eTARGET_NUMBER.CONFORM_ALL:
+                                    case eTARGET_NUMBER.TARGET_UNIT:
                                         m_iPoolTempTargets = 0;
 
                                         // add filtered units in the pool
@@ -813,7 +813,7 @@ namespace Ord.Client.Battle
 
                                         ++iBlessed;
                                         break;
-                                    case eTARGET_NUMBER.CONFORM_PARTY_ALL:
+                                    case eTARGET_NUMBER.TARGET_PARTY:
 
                                         // Here m_iPersons caps the number of parties, not units.
                                         // Every conforming unit in a chosen party is pooled.
@@ -837,7 +837,7 @@ namespace Ord.Client.Battle
                                             }
                                         }
                                         break;
-                                    case eTARGET_NUMBER.CONFORM_ALL_BODY:
+                                    case eTARGET_NUMBER.ALL_UNIT:
                                     case eTARGET_NUMBER.CONFORM_ALL_MECH:
 
                                         for (int j = 0; j < m_iSKNum; j++)
@@ -923,13 +923,13 @@ namespace Ord.Client.Battle
             bool bIsCounterSkill = false;
 
             //封印の罠が仕掛けられていたら取り除く
-            if (this.CurSkillFactor(cSkillTarget.m_iFactorIdx).m_eSpecialPromise == eSPECIAL_SKILL_EFFECT.HAVE_SPECIAL)
+            if (this.CurSkillFactor(cSkillTarget.m_iFactorIdx).m_eSpecialPromise == eSPECIAL_SKILL_EFFECT.SKILL_EFFECT_MAKER)
             {
                 CSkillStick trap = cTargetBody.m_cSkillTotal.GetInstalledTrap();
 
                 if (null != trap)
                 {
-                    cTargetBody.m_cSkillTotal.RemoveStatus_HaveSpecialPromise(eSPECIAL_SKILL_EFFECT.HAVE_SPECIAL);
+                    cTargetBody.m_cSkillTotal.RemoveStatus_HaveSpecialPromise(eSPECIAL_SKILL_EFFECT.SKILL_EFFECT_MAKER);
                 }
             }
 
@@ -981,7 +981,7 @@ namespace Ord.Client.Battle
                             // A counter skill with trigger A_COUNTER0 also evades, but only if a
                             // charge has not already evaded the hit, so the evade effect plays
                             // once.
-                            if (cTargetBody.GetSkillTrigger() == eACTIVE.A_COUNTER0 && !bIsEvade)
+                            if (cTargetBody.GetSkillTrigger() == eACTIVE.COUNTER_TAGET_SKILL && !bIsEvade)
                             {
                                 CUnitEffect.Birth(Ord.Client.Render.CRenderManager.GetSkillEffectSet("efc_set_0009"), eEFFECTSET.HIT, this, cTargetBody.Vehicle(), Vector3d.zero);
 
@@ -1088,7 +1088,7 @@ namespace Ord.Client.Battle
                 CurSkillFactor(iFactorIdx).m_eSpecialPromise == eSPECIAL_SKILL_EFFECT.LIFE_HURT
                 || CurSkillFactor(iFactorIdx).m_eSpecialPromise == eSPECIAL_SKILL_EFFECT.TIME_DOWN
                 || CurSkillFactor(iFactorIdx).m_eSpecialPromise == eSPECIAL_SKILL_EFFECT.ATTACK_DRAIN
-                || CurSkillFactor(iFactorIdx).m_eSpecialPromise == eSPECIAL_SKILL_EFFECT.HAVE_SPECIAL
+                || CurSkillFactor(iFactorIdx).m_eSpecialPromise == eSPECIAL_SKILL_EFFECT.SKILL_EFFECT_MAKER
                 || 0 != (eUNIT_STATUS_B.IGNOR_SKILL_EFFECT_UP & CurSkillFactor(iFactorIdx).m_bfChangeStatus))
             {
                 return true;

@@ -27,20 +27,20 @@ namespace Ord.Client.Render
                     DrawSquareMesh(param1, param2);
                     break;
 
-                case eSHAPE.TRIANGLE:
-                // Triangle is drawn with the circle sprite; the triangle draw methods are not
+                case eSHAPE.ELLIPSE:
+                // The ellipse is drawn with the circle sprite; the triangle draw methods are not
                 // called from here.
-                case eSHAPE.CENTER:
+                case eSHAPE.CIRCLE:
                     DrawCircleMesh(param1, param2);
                     break;
 
-                case eSHAPE.FAN:
+                case eSHAPE.FRONT_OUGI:
                     DrawFanMesh(param1, param2);
                     break;
 
                 // Turns the fan sprite 180 degrees on Y, keeping its X tilt; no other case resets
                 // this rotation, so a later shape on the same object stays turned.
-                case eSHAPE.REVERSE_FAN:
+                case eSHAPE.BACK_OUGI:
                     DrawFanMesh(param1, param2);
                     m_Sprite.transform.localRotation = Quaternion.Euler(new Vector3(m_Sprite.transform.localRotation.eulerAngles.x, 180, 0));
                     break;

@@ -181,13 +181,13 @@ namespace Ord.Client.Render
                     DrawSquareMesh(param1, param2);
                     break;
 
-                case eSHAPE.TRIANGLE:
+                case eSHAPE.FRONT_OUGI:
                     // Both triangle kinds are drawn as fans; the reverse one is the same fan
                     // turned 180 degrees about Y.
                     DrawFanMesh(param1, param2);
                     break;
 
-                case eSHAPE.REVERSE_TRIANGLE:
+                case eSHAPE.BACK_OUGI:
                     DrawFanMesh(param1, param2);
                     transform.localRotation = Quaternion.Euler(new Vector3(0f,180f,0f));
                     break;
