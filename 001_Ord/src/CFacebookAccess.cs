@@ -182,13 +182,13 @@ public class CFacebookAccess : UnityEngine.MonoBehaviour
 			case "ru_RU":
 			case "uk_UA":
 				CWebAPIAccess.Instance.ChangeAPIRu();
-				m_eUserKpi = eKpiRegion.ru;
+				m_eUserKpi = eKpiRegion.RU;
 				break;
 			//ブラジル・ポルトガル圏（ポルトガル語）
 			case "pt_BR":
 			case "pt_PT":
 				CWebAPIAccess.Instance.ChangeAPIPt();
-				m_eUserKpi = eKpiRegion.pt;
+				m_eUserKpi = eKpiRegion.PT;
 				break;
 			//スペイン最小圏（スペイン語）
 			case "ca_ES":
@@ -199,47 +199,47 @@ public class CFacebookAccess : UnityEngine.MonoBehaviour
 			case "es_MX":
 			case "es_VE":
 				CWebAPIAccess.Instance.ChangeAPIEs();
-				m_eUserKpi = eKpiRegion.es;
+				m_eUserKpi = eKpiRegion.ES;
 				break;
 			//タイ(タイ語）
 			case "th_TH":
 				CWebAPIAccess.Instance.ChangeAPITh();
-				m_eUserKpi = eKpiRegion.th;
+				m_eUserKpi = eKpiRegion.TH;
 				break;
 			//韓国語
 			case "ko_KR":
 				CWebAPIAccess.Instance.ChangeAPIKr();
-				m_eUserKpi = eKpiRegion.ko;
+				m_eUserKpi = eKpiRegion.KR;
 				break;
 			//ドイツ語
 			case "sk_SK":
 			case "de_DE":
 				CWebAPIAccess.Instance.ChangeAPIDe();
-				m_eUserKpi = eKpiRegion.de;
+				m_eUserKpi = eKpiRegion.DE;
 				break;
 			//フランス圏（フランス語）
 			case "af_ZA":
 			case "fr_CA":
 			case "fr_FR":
 				CWebAPIAccess.Instance.ChangeAPIFr();
-				m_eUserKpi = eKpiRegion.fr;
+				m_eUserKpi = eKpiRegion.FR;
 				break;
 			//日本
 			case "ja_JP":
 			case "ja_KS":
 				CWebAPIAccess.Instance.ChangeAPIJa();
-				m_eUserKpi = eKpiRegion.ja;
+				m_eUserKpi = eKpiRegion.JA;
 				break;
 			//台湾
 			case "zh_TW":
 			case "zh_HK":
 			case "zh_CN":
 				CWebAPIAccess.Instance.ChangeAPITw();
-				m_eUserKpi = eKpiRegion.tw;
+				m_eUserKpi = eKpiRegion.TW;
 				break;
 			default:
 				CWebAPIAccess.Instance.ChangeAPIEn();
-				m_eUserKpi = eKpiRegion.na;
+				m_eUserKpi = eKpiRegion.EN;
 				break;
 		}
 		m_bOperation = false;		

@@ -8,26 +8,31 @@ namespace Ord.Common
         /// <summary>
         /// 関係なし
         /// </summary>
-        eRs_NONE,
+        NONE,
 
         /// <summary>
         /// 相手からフォローされている
         /// </summary>
-        eRs_FOLLOW,
+        FOLLOW,
 
         /// <summary>
         /// 相手からブロックされている
         /// </summary>
-        eRs_BLACK,
+        BLACK,
 
         /// <summary>
         /// 相手をフォローしている
         /// </summary>
-        eRs_FOLLOWER,
+        FOLLOWER,
 
         /// <summary>
         /// 相互フォロー
         /// </summary>
-        eRs_MUTUALLY,
+        MUTUALLY,
+
+        /// <summary>
+        /// 非公開フォロー
+        /// </summary>
+        REGIST_BLIND_FOLLOW,
     }
 }

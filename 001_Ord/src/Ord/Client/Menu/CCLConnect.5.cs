@@ -537,7 +537,7 @@ namespace Ord.Client.Menu
                 , (eERROR_CATEGORY cate, eERROR_ISSUE_B issue) => { ErrorDisplay_HomeTown(cate, issue); }
                 , (eERROR_CATEGORY cate, eERROR_ISSUE_B issue) => { ErrorDisplay_HomeTown(cate, issue); }
                 , new[] {
-                    new RequestAction(()=>{ return Listener.RequestRivalUpdate(id,eRivalStatus.NORMAL);},null)
+                    new RequestAction(()=>{ return Listener.RequestRivalUpdate(id,eRivalStatus.NONE);},null)
                 }));
         }
 
@@ -553,7 +553,7 @@ namespace Ord.Client.Menu
 
         public void UnFollowRequest_Simple( int id )
         {
-            RivalUpdate_Simple(id, eRivalStatus.NORMAL);
+            RivalUpdate_Simple(id, eRivalStatus.NONE);
         }
 
         /// <summary>
@@ -562,7 +562,7 @@ namespace Ord.Client.Menu
         /// </summary>
         public void WhiteRequest(int id)
         {
-            RivalUpdate_Simple(id, eRivalStatus.NORMAL);
+            RivalUpdate_Simple(id, eRivalStatus.NONE);
         }
 
         /// <summary>

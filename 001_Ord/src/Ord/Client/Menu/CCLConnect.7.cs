@@ -381,17 +381,17 @@ namespace Ord.Client.Menu
 
 		private static PacketCode Request_RivalAddList ()
 		{
-			return Listener.RequestRivalList ( eRivalStatus.ADD_LIST, 0);
+			return Listener.RequestRivalList ( eRivalStatus.FOLLOW, 0);
 		}
 
 		private static PacketCode Request_RivalFollowList ()
 		{
-			return Listener.RequestRivalList(eRivalStatus.FOLLOWER_LIST, 0);
+			return Listener.RequestRivalList(eRivalStatus.FOLLOWER, 0);
 		}
 
 		private static PacketCode Request_RivalBlockList ()
 		{
-			return Listener.RequestRivalList(eRivalStatus.BLOCKE_LIST, 0);
+			return Listener.RequestRivalList(eRivalStatus.BLACK, 0);
 		}
 
 

@@ -188,32 +188,32 @@ namespace Ord.Client.Menu
 			string url = string.Empty;
 			switch( (eKpiRegion)CLocalSaveData.GetRegion() )
 			{
-			case eKpiRegion.GER:
+			case eKpiRegion.DE:
 				url			= INFOMATIONURL_DE;
 				break;
 			case eKpiRegion.EN:
 				url			= INFOMATIONURL_EN;
 				break;
 			// ITA shares the ES notice page.
-			case eKpiRegion.ITA:		//ESと同じ
+			case eKpiRegion.ES:		//ESと同じ
 				url 		= INFOMATIONURL_ES;
 				break;
-			case eKpiRegion.FRA:
+			case eKpiRegion.FR:
 				url			= INFOMATIONURL_FR;
 				break;
 			case eKpiRegion.JA:
 				url			= INFOMATIONURL;
 				break;
-			case eKpiRegion.KOR:
+			case eKpiRegion.KR:
 				url			= INFOMATIONURL_KR;
 				break;
-			case eKpiRegion.POR:
+			case eKpiRegion.PT:
 				url			= INFOMATIONURL_PT;
 				break;
 			case eKpiRegion.RU:
 				url			= INFOMATIONURL_RU;
 				break;
-			case eKpiRegion.THA:
+			case eKpiRegion.TH:
 				url 		= INFOMATIONURL_TH;
 				break;
 			case eKpiRegion.TW:

@@ -955,22 +955,22 @@ namespace Ord.Client.Menu
 					switch (s_rivalData.Relation)
 					{
 						//フォロー
-						case eRivalStatus.REGIST_FOLLOW:
+						case eRivalStatus.FOLLOW:
 							bFollow = true;
 							bFollowed = false;
 							break;
 						//フォロワー
-						case eRivalStatus.REGIST_FOLLOWED:
+						case eRivalStatus.FOLLOWER:
 							bFollow = false;
 							bFollowed = true;
 							break;
 						//相互フォロー
-						case eRivalStatus.REGIST_FOLLOW_AFTERWARD:
+						case eRivalStatus.MUTUALLY:
 							bFollow = true;
 							bFollowed = true;
 							break;
 						//通常
-						case eRivalStatus.UNREGIST:
+						case eRivalStatus.NONE:
 							bFollow = false;
 							bFollowed = false;
 							break;

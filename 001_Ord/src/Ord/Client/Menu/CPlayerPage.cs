@@ -199,7 +199,7 @@ namespace Ord.Client.Menu
 		void OnLoadRivalData() {
 			// A player who is already blocked is never shown as a popup: a tip is opened and the
 			// page closes. In page mode nothing is displayed for that player.
-			if ( CCLConnect.Instance.RivalData.Relation == eRivalStatus.BLOCK ) {	// ブロック状態である
+			if ( CCLConnect.Instance.RivalData.Relation == eRivalStatus.BLACK ) {	// ブロック状態である
 				if ( m_bPopupMode ) {
 					string strMessage				= TextManager.Instance.GetText( eTEXT.WARRING_MESSAGE, 25 );		// テキスト.
 					CUIYesNoOkWindow.Instance.OpenOk( strMessage );											// 開く.
@@ -418,11 +418,11 @@ namespace Ord.Client.Menu
 			
 			// 刷新
 			switch( RivalData.Relation ) {
-			case eRivalStatus.FAVORITE:		// お気に入り、フォロー
+			case eRivalStatus.FOLLOW:		// お気に入り、フォロー
 				m_bFollow 					= true;
 				m_bFollowed 				= false;
 				break;
-			case eRivalStatus.FOLLOWED:		// 自分がフォローされている
+			case eRivalStatus.FOLLOWER:		// 自分がフォローされている
 				m_bFollow 					= false;
 				m_bFollowed 				= true;
 				break;
@@ -434,7 +434,7 @@ namespace Ord.Client.Menu
 				m_bFollow 					= false;
 				m_bFollowed 				= false;
 				break;
-			case eRivalStatus.BLOCK:		// ブロック中
+			case eRivalStatus.BLACK:		// ブロック中
 				break;
 			default:
 				break;

@@ -257,7 +257,7 @@ namespace Ord.Client.Menu
                         // selectedView would throw on the lines below.
                         switch (CCLConnect.Instance.RivalData.Relation)
                         {
-                            case eRivalStatus.FOLLOWED:
+                            case eRivalStatus.FOLLOWER:
                                 selectedView.GetComponent<CRivalFollower>().SetFollow(false);
                                 selectedView.GetComponent<CRivalFollower>().SetFollowed(true);
                                 break;

@@ -476,12 +476,12 @@ namespace Ord.Client.Menu
                     bFollowed = false;
                     break;
 
-                case eRivalStatus.FOLLOWED:
+                case eRivalStatus.FOLLOWER:
                     bFollow = false;
                     bFollowed = true;
                     break;
 
-                case eRivalStatus.FOLLOW_FOLLOWED:
+                case eRivalStatus.MUTUALLY:
                     bFollow = true;
                     bFollowed = true;
                     break;

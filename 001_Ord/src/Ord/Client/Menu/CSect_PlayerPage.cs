@@ -128,7 +128,7 @@ namespace Ord.Client.Menu
 					{
 						// A rival who has blocked the player is never shown: the section jumps
 						// back and shows an error dialog instead.
-						if ( CCLConnect.Instance.RivalData.Relation == eRivalStatus.Black )
+						if ( CCLConnect.Instance.RivalData.Relation == eRivalStatus.BLACK )
 						{
 
 							// Return here so OnLoadRivalData is not run after leaving the section.

@@ -361,7 +361,7 @@ namespace Ord.Client.PlayerData
 			Relation					= (eRivalStatus)packet.relation;
 			// For a blocked player nothing after the relation is updated, so troop, counts and
 			// scores keep earlier values or stay empty.
-			if (Relation == eRivalStatus.black)
+			if (Relation == eRivalStatus.BLACK)
 				return;
 
 			FollowCount					= packet.cnt_follow;
