@@ -4,12 +4,16 @@ namespace Ord.Common.Enum
 {
 	public enum eMAP_GIMMICK
 	{
-		D = 1,
+		NORMAL = 1,
 		CREATURE,
 		WEAPON,
 		SUPPLY,
 		TOWER,
 		ORB,
+		PROXY_ULTIMATE,
+		PRIORITY_TARGET,
+		PORTAL,
+		BLACKBOARD,
 		MAX
 	}
 }

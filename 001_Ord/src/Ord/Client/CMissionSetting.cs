@@ -261,7 +261,7 @@ namespace Ord.Client
 
 			// 領域を占拠
 			this.m_bInsideGimmick			= false;
-			this.m_iInsideGimmickKind		= (int)eMAP_GIMMICK.NONE;
+			this.m_iInsideGimmickKind		= (int)eMAP_GIMMICK.NORMAL;
 			this.m_iInsideGimmickCurrentTeam = (int)eTEAMID.FRIEND;
 			this.m_iInsideGimmickDefaultTeam = (int)eTEAMID.FRIEND;
 			this.m_bInsideGimmickAll		= false;

@@ -31,7 +31,7 @@ namespace Ord.Client.Battle
         private int m_iTmpBBNum;
         private eTEAMID m_eLastDefeatedTeam;
         public eOBJECT_NAME m_eObjectName = eOBJECT_NAME.EaglePanBase;
-        public eMAP_GIMMICK m_eGimmick = eMAP_GIMMICK.WAR_CAMP;
+        public eMAP_GIMMICK m_eGimmick = eMAP_GIMMICK.CREATURE;
         public eTEAMID m_eDefaultTeam = eTEAMID.NEUTRAL;
         /// <summary>
         /// HP pools indexed by team. The FRIEND pool is reduced by ENEMY damage and the ENEMY pool
@@ -290,7 +290,7 @@ namespace Ord.Client.Battle
         }
         public override bool IsGimmick(eMAP_GIMMICK eGimmick)
         {
-            if (eGimmick == eMAP_GIMMICK.WAR_CAMP) return true;
+            if (eGimmick == eMAP_GIMMICK.CREATURE) return true;
             return false;
         }
         public override bool IsSkillOwner()

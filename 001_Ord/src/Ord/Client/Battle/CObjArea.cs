@@ -30,15 +30,15 @@ namespace Ord.Client.Battle
             // ends the monopoly in the same frame.
             s_eAllOccupaidTeam = eTEAMID.UNKNOWN;
             // With no areas on the map no team can hold them all, so the streak below resets.
-            if (s_piGimmickNum[(int)eMAP_GIMMICK.Area] > 0)
+            if (s_piGimmickNum[(int)eMAP_GIMMICK.TOWER] > 0)
             {
-                if (s_ppiGimmickOccupiedNum[(int)eTEAMID.TEAM_B, (int)eMAP_GIMMICK.Area] == s_piGimmickNum[(int)eMAP_GIMMICK.Area])
+                if (s_ppiGimmickOccupiedNum[(int)eTEAMID.TEAM_B, (int)eMAP_GIMMICK.TOWER] == s_piGimmickNum[(int)eMAP_GIMMICK.TOWER])
                 {
                     s_eAllOccupaidTeam = eTEAMID.TEAM_B;
                 }
                 // TEAM_A is checked second, so it takes precedence if both counts ever match the
                 // total.
-                if (s_ppiGimmickOccupiedNum[(int)eTEAMID.TEAM_A, (int)eMAP_GIMMICK.Area] == s_piGimmickNum[(int)eMAP_GIMMICK.Area])
+                if (s_ppiGimmickOccupiedNum[(int)eTEAMID.TEAM_A, (int)eMAP_GIMMICK.TOWER] == s_piGimmickNum[(int)eMAP_GIMMICK.TOWER])
                 {
                     s_eAllOccupaidTeam = eTEAMID.TEAM_A;
                 }
@@ -65,7 +65,7 @@ namespace Ord.Client.Battle
         public override void Reset()
         {
             base.Reset();
-            this.m_eGimmick = eMAP_GIMMICK.Area;
+            this.m_eGimmick = eMAP_GIMMICK.TOWER;
             this.m_eObjectName = eOBJECT_NAME.AREA;
             this.m_bIsMiniArea = false;
             for (int i = 0; i < 10; i++)
@@ -321,7 +321,7 @@ namespace Ord.Client.Battle
             m_iNextOccupationReviveTime = CFixTime.FtoI(m_fOccupationReviveTime);
 
             if (iOldTeam != (int)eTEAMID.UNKNOWN
-                && s_ppiGimmickOccupiedNum[iOldTeam, (int)eMAP_GIMMICK.Area] == (s_piGimmickNum[(int)eMAP_GIMMICK.Area] - 1))
+                && s_ppiGimmickOccupiedNum[iOldTeam, (int)eMAP_GIMMICK.TOWER] == (s_piGimmickNum[(int)eMAP_GIMMICK.TOWER] - 1))
             {
                 bOldFullCapture = true;
             }
@@ -338,7 +338,7 @@ namespace Ord.Client.Battle
             }
             base.OccupationDamage(eNewTeam);
 
-            if (s_ppiGimmickOccupiedNum[iNewTeam, (int)eMAP_GIMMICK.Area] == s_piGimmickNum[(int)eMAP_GIMMICK.Area])
+            if (s_ppiGimmickOccupiedNum[iNewTeam, (int)eMAP_GIMMICK.TOWER] == s_piGimmickNum[(int)eMAP_GIMMICK.TOWER])
             {
                 eBELONGPARTY eBelong = CPartyAgent.GetLocalBelong(eNewTeam);
                 if (eBelong != eBELONGPARTY.UNKNOWN)

@@ -24,7 +24,7 @@ namespace Ord.Client.Battle
         public override void Reset()
         {
             base.Reset();
-            this.m_eGimmick = eMAP_GIMMICK.Orb;
+            this.m_eGimmick = eMAP_GIMMICK.ORB;
             this.m_eObjectName = eOBJECT_NAME.ORB;
         }
 

@@ -23,7 +23,7 @@ namespace Ord.Client.Battle
         public override void Reset()
         {
             base.Reset();
-            m_eGimmick = eMAP_GIMMICK.CRYSTAL;
+            m_eGimmick = eMAP_GIMMICK.SUPPLY;
             m_eObjectName = eOBJECT_NAME.SUPPLY;
             for (int i = 0; i < MANAUPCOUNTMAX; i++)
             {
@@ -317,7 +317,7 @@ namespace Ord.Client.Battle
                     if (player != null && player.m_iTeam == iNewTeam)
                     {
                         // タワーの種類
-                        if (IsGimmick(eMAP_GIMMICK.CRYSTAL))
+                        if (IsGimmick(eMAP_GIMMICK.SUPPLY))
                         {
                             // 味方のみ
                             if (player.m_eTeam == m_eDefaultTeam)

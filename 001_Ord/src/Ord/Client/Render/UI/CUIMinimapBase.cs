@@ -441,10 +441,10 @@ namespace Ord.Client.Render.UI
 
                     switch (data.m_eGimmickType)
 					{
-						case eMAP_GIMMICK.AREA	: info.m_spGimmick.spriteName = "MinimapGimmickIcon_Tower" ; break;
+						case eMAP_GIMMICK.TOWER	: info.m_spGimmick.spriteName = "MinimapGimmickIcon_Tower" ; break;
 						case eMAP_GIMMICK.WEAPON: info.m_spGimmick.spriteName = "MinimapGimmickIcon_Weapon"; break;
-						case eMAP_GIMMICK.ITEM	: info.m_spGimmick.spriteName = "MinimapGimmickIcon_Supply"; break;
-						case eMAP_GIMMICK.BOSS	: info.m_spGimmick.spriteName = "MinimapGimmickIcon_Creature"; break;
+						case eMAP_GIMMICK.SUPPLY	: info.m_spGimmick.spriteName = "MinimapGimmickIcon_Supply"; break;
+						case eMAP_GIMMICK.CREATURE	: info.m_spGimmick.spriteName = "MinimapGimmickIcon_Creature"; break;
 						case eMAP_GIMMICK.ORB	: info.m_spGimmick.spriteName = "MinimapGimmickIcon_Orb"; break;
 						// Gimmick types not listed get an empty sprite name.
 						default:
@@ -495,7 +495,7 @@ namespace Ord.Client.Render.UI
                     }
                 }
 
-				if(data.m_eGimmickType == eMAP_GIMMICK.ITEM)
+				if(data.m_eGimmickType == eMAP_GIMMICK.SUPPLY)
 				{
 					// An occupied item is greyed. The flash starts only on the frame it becomes
 					// occupied.
@@ -549,7 +549,7 @@ namespace Ord.Client.Render.UI
 					}
 
 					// AREAのとき、シーリング中はアイコンを変更する
-					if(data.m_eGimmickType == eMAP_GIMMICK.AREA)
+					if(data.m_eGimmickType == eMAP_GIMMICK.TOWER)
 					{
 						// A sealed area swaps to the sealed icon with the half-bright team colour.
 						// Other teams keep the colour set above.
@@ -576,7 +576,7 @@ namespace Ord.Client.Render.UI
 					}
 
 					// クリエイチャー封印中の表示
-					if(data.m_eGimmickType == eMAP_GIMMICK.BOSS 
+					if(data.m_eGimmickType == eMAP_GIMMICK.CREATURE 
 						&& data.m_bSealding)
 					{
 						// Grey is applied only when no team is holding it. The capture glow is

@@ -214,7 +214,7 @@ namespace Ord.Client.Render.Data.RenderClass
             base.Init();
             // -1 marks a gimmick that has no slot yet; SetObjectData replaces it.
             m_No = -1;
-            m_eGimmickType = eMAP_GIMMICK.OCCUPATION;
+            m_eGimmickType = eMAP_GIMMICK.TOWER;
             m_HoldingTeam = eTEAMID.MAX;
             m_OccupationCount = 0;
             m_Occupied = false;
