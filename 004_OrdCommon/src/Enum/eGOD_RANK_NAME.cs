@@ -30,6 +30,6 @@ namespace Ord.Common.Enum
 		MITHRIL_3,
 		MITHRIL_2,
 		MITHRIL_1,
-		MAX
+		MAX_VALUE
 	}
 }

@@ -4,7 +4,7 @@ namespace Ord.Common.Enum
 {
 	public enum eMODE_NAME
 	{
-		D = 1,
+		NULL = 1,
 		BATTLE_MODE,
 		GOD_GAME,
 		HEADER_STORY_MODE,

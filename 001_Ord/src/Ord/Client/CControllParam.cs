@@ -201,6 +201,6 @@ namespace Ord.Client
 	public class CBattleGuide
 	{
 		public bool GuideOn = true;
-		public int GuideDispRank = (int)Ord.Common.Enum.eGOD_RANK_NAME.DEVIL;
+		public int GuideDispRank = (int)Ord.Common.Enum.eGOD_RANK_NAME.BRONZE_1;
 	}
 }

@@ -49,7 +49,7 @@ namespace Ord.Client
 
         public CNPCHandicap()
         {
-            this.Rank = eGOD_RANK_NAME.BRONZE;
+            this.Rank = eGOD_RANK_NAME.BRONZE_5;
             this.HPPer = 1.0f;
             this.AtkPer = 1.0f;
             this.UseSkill = false;
@@ -137,10 +137,10 @@ namespace Ord.Client
         /// Sparse settings, one entry per rank where values change, in ascending Rank order. ReCalc
         /// expands them into a table with one entry per rank.
         /// </summary>
-        public CNPCHandicap[] NPCHandicapSetting_World = { new CNPCHandicap(eGOD_RANK_NAME.BRONZE, 0.4f, 0.4f, false),
-                                                           new CNPCHandicap(eGOD_RANK_NAME.GOLD, 0.6f, 0.6f, false)};
+        public CNPCHandicap[] NPCHandicapSetting_World = { new CNPCHandicap(eGOD_RANK_NAME.BRONZE_5, 0.4f, 0.4f, false),
+                                                           new CNPCHandicap(eGOD_RANK_NAME.GOLD_5, 0.6f, 0.6f, false)};
 
-        public CNPCHandicap[] NPCHandicapSetting_Event = { new CNPCHandicap(eGOD_RANK_NAME.BRONZE)};
+        public CNPCHandicap[] NPCHandicapSetting_Event = { new CNPCHandicap(eGOD_RANK_NAME.BRONZE_5)};
 
         public CNPCHandicap[] NPCHandicapTable_World;
         public CNPCHandicap[] NPCHandicapTable_Event;

@@ -158,15 +158,15 @@ namespace HutongGames.PlayMaker.Actions
 		/// </summary>
 		static CActSupportShortcut() {
 			System.Collections.Generic.Dictionary<eFunction, CCutOne> dtOne = new System.Collections.Generic.Dictionary<eFunction, CCutOne>();
-			dtOne.Add (eFunction.BATTLE_FUNC,			new CCutOne {m_sSectionName = "CSect_BattleMode",			m_eLabel = eMODE_NAME.eMODE_BATTLE_TOP});			// バトル
-			dtOne.Add (eFunction.CAPSULE_FUNC,			new CCutOne {m_sSectionName = "CSect_GachaSelect",			m_eLabel = eMODE_NAME.eMODE_SHOP_GACHA_SELECT});	// カプセル
-			dtOne.Add (eFunction.COLLECTION_FUNC,		new CCutOne {m_sSectionName = "CSect_CollectionMenu",		m_eLabel = eMODE_NAME.eMODE_COLLECTION_MENU});		// 図鑑
-			dtOne.Add (eFunction.CONSUMER_ITEM_FUNC,	new CCutOne {m_sSectionName = "CSect_PurchaseItemStore",	m_eLabel = eMODE_NAME.eMODE_SHOP});					// ラボアイテム購入
-			dtOne.Add (eFunction.FOUNTIAN_OF_WISDOM,	new CCutOne {m_sSectionName = "CSect_FountainWisdom",		m_eLabel = eMODE_NAME.eMODE_FOUNTAIN_WISDOM});		// 知恵の泉
-			dtOne.Add (eFunction.TANK,					new CCutOne {m_sSectionName = "CSect_Tank",					m_eLabel = eMODE_NAME.eMODE_TANK});					// タンク
-			dtOne.Add (eFunction.FORMATION_FUNC,		new CCutOne {m_sSectionName = "CSect_DeckOrganize",			m_eLabel = eMODE_NAME.eMODE_DECK_ORGANIZE});		// 編成
-			dtOne.Add (eFunction.UNIT_CRAFT_FUNC,		new CCutOne {m_sSectionName = "CSect_CraftSelect",			m_eLabel = eMODE_NAME.eMODE_CRAFT_SELECT});			// ユニットツリー
-			dtOne.Add (eFunction.REWARD_FUNC,			new CCutOne {m_sSectionName = "CSect_CollectionMission",	m_eLabel = eMODE_NAME.eMODE_REWARD});				// 達成報酬
+			dtOne.Add (eFunction.GATE,			new CCutOne {m_sSectionName = "CSect_BattleMode",			m_eLabel = eMODE_NAME.HEADER_BATTLE_MODE});			// バトル
+			dtOne.Add (eFunction.GACHA,			new CCutOne {m_sSectionName = "CSect_GachaSelect",			m_eLabel = eMODE_NAME.HEADER_GACHA_CHOISE});	// カプセル
+			dtOne.Add (eFunction.LIB,		new CCutOne {m_sSectionName = "CSect_CollectionMenu",		m_eLabel = eMODE_NAME.HEADER_COLLECTION_MENU});		// 図鑑
+			dtOne.Add (eFunction.SHOP,	new CCutOne {m_sSectionName = "CSect_PurchaseItemStore",	m_eLabel = eMODE_NAME.HEADER_ITEM_SHOP});					// ラボアイテム購入
+			dtOne.Add (eFunction.IZUMI,	new CCutOne {m_sSectionName = "CSect_FountainWisdom",		m_eLabel = eMODE_NAME.FORUM_MODE});		// 知恵の泉
+			dtOne.Add (eFunction.ETANK,					new CCutOne {m_sSectionName = "CSect_Tank",					m_eLabel = eMODE_NAME.HEADER_TANK});					// タンク
+			dtOne.Add (eFunction.DECK,		new CCutOne {m_sSectionName = "CSect_DeckOrganize",			m_eLabel = eMODE_NAME.HEADER_EDIT_MODE});		// 編成
+			dtOne.Add (eFunction.ALTAR_CRAFT,		new CCutOne {m_sSectionName = "CSect_CraftSelect",			m_eLabel = eMODE_NAME.HEADER_CRAFTANDGROW_MODE});			// ユニットツリー
+			dtOne.Add (eFunction.SCORE,			new CCutOne {m_sSectionName = "CSect_CollectionMission",	m_eLabel = eMODE_NAME.HEADER_BATTLE_MISSION});				// 達成報酬
 			s_dtDest	= dtOne;
 		}
 
@@ -174,7 +174,7 @@ namespace HutongGames.PlayMaker.Actions
 		public override void Reset()
 		{
 			m_bDisplay		= false;
-			m_eDestination	= eFunction.BATTLE_FUNC;
+			m_eDestination	= eFunction.GATE;
 		}
 
 		public override void OnEnter()

@@ -220,10 +220,10 @@ namespace Ord.Client.Battle
                     eBELONGPARTY eBelong = CPartyAgent.GetLocalBelong(m_eTeam);
                     if (eBelong != eBELONGPARTY.UNKNOWN)
                     {
-                        eNARRATION_CONDITION eCondition = eNARRATION_CONDITION.TOWER_KEEP_SUCCESS_ALLY;
+                        eNARRATION_CONDITION eCondition = eNARRATION_CONDITION.ALLY_AREA_HOLD_GET;
                         if (eBelong == eBELONGPARTY.ENEMY)
                         {
-                            eCondition = eNARRATION_CONDITION.TOWER_KEEP_SUCCESS_ENEMY;
+                            eCondition = eNARRATION_CONDITION.ENEMY_AREA_HOLD_GET;
                         }
                         MBattlepointMasterData oBG;
                         MBattlepointMaster.Instance.TryGetMasterData((int)eBATTLEPOINT_NAME.CAPTURE_KEEP, out oBG);
@@ -343,10 +343,10 @@ namespace Ord.Client.Battle
                 eBELONGPARTY eBelong = CPartyAgent.GetLocalBelong(eNewTeam);
                 if (eBelong != eBELONGPARTY.UNKNOWN)
                 {
-                    eNARRATION_CONDITION eCondition = eNARRATION_CONDITION.AREA_FULL_CAPTURE_ALLY;
+                    eNARRATION_CONDITION eCondition = eNARRATION_CONDITION.ALLY_CAPTURE_ALL_AREA;
                     if (eBelong == eBELONGPARTY.ENEMY)
                     {
-                        eCondition = eNARRATION_CONDITION.AREA_FULL_CAPTURE_ENEMY;
+                        eCondition = eNARRATION_CONDITION.ENEMY_CAPTURE_ALL_AREA;
                     }
                 }
             }

@@ -96,11 +96,11 @@ namespace Ord.Client.Battle
                 if (CPartyAgent.GetLocalPlayer() != null &&
                     CPartyAgent.GetLocalPlayer().m_eTeam != m_eDefaultTeam)
                 {
-                    eNarrationCondition = eNARRATION_CONDITION.OCCUPIED_ENEMY;
+                    eNarrationCondition = eNARRATION_CONDITION.ENEMY_OBJ_GAIN;
                 }
                 else
                 {
-                    eNarrationCondition = eNARRATION_CONDITION.OCCUPIED_ENEMY_ENEMY;
+                    eNarrationCondition = eNARRATION_CONDITION.ENEMY_SEAL_ALLY_MAP_OBJ;
                 }
             }
             else
@@ -108,11 +108,11 @@ namespace Ord.Client.Battle
                 if (CPartyAgent.GetLocalPlayer() != null &&
                     CPartyAgent.GetLocalPlayer().m_eTeam == m_eDefaultTeam)
                 {
-                    eNarrationCondition = eNARRATION_CONDITION.OCCUPIED_FRIEND;
+                    eNarrationCondition = eNARRATION_CONDITION.ALLY_OBJ_GAIN;
                 }
                 else
                 {
-                    eNarrationCondition = eNARRATION_CONDITION.OCCUPIED_FRIEND_ENEMY;
+                    eNarrationCondition = eNARRATION_CONDITION.ALLY_SEAL_ENEMY_MAP_OBJ;
                 }
             }
 
@@ -121,8 +121,8 @@ namespace Ord.Client.Battle
             switch(eNarrationCondition)
             {
                 // 再占領した人
-                case eNARRATION_CONDITION.OCCUPIED_ENEMY:
-                case eNARRATION_CONDITION.OCCUPIED_FRIEND:
+                case eNARRATION_CONDITION.ENEMY_OBJ_GAIN:
+                case eNARRATION_CONDITION.ALLY_OBJ_GAIN:
                 // An unexpected condition falls back to the retake narration.
                 default:
                     {
@@ -138,8 +138,8 @@ namespace Ord.Client.Battle
                         break;
                     }
                 // 再開放した人
-                case eNARRATION_CONDITION.OCCUPIED_ENEMY_ENEMY:
-                case eNARRATION_CONDITION.OCCUPIED_FRIEND_ENEMY:
+                case eNARRATION_CONDITION.ENEMY_SEAL_ALLY_MAP_OBJ:
+                case eNARRATION_CONDITION.ALLY_SEAL_ENEMY_MAP_OBJ:
                     {
                         MBattlepointMaster.Instance.TryGetMasterData((int)eBATTLEPOINT_NAME.MANA_SEAL, out kData);
                         // Divide first, then multiply back, so the total matches the per-head

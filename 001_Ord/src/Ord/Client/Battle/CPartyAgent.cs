@@ -849,7 +849,7 @@ namespace Ord.Client.Battle
 			m_iPartyID = -1;
 			m_iTLControllNo = -1;
 			m_ePartyCategory = ePARTYCATEGORY.UNKNOWN;
-			m_eGodRank = eGOD_RANK_NAME.BIRTH;
+			m_eGodRank = eGOD_RANK_NAME.IRON_1;
 			m_oGauge = null;
 			m_cGaugeMarker = null;
 			m_cGaugeSlider = null;
@@ -893,7 +893,7 @@ namespace Ord.Client.Battle
 
 			m_sPartyID = sPartyID;
 			m_iPartyID = CDef.PartyID_StoI(m_sPartyID);
-			m_eGodRank = eGOD_RANK_NAME.BIRTH;
+			m_eGodRank = eGOD_RANK_NAME.IRON_1;
 
 			// With bQuestWrite false, m_cQuestSet keeps whatever it held before, such as the
 			// settings from an earlier life on ReBirth. The quest entry is cloned so changes made
@@ -1037,7 +1037,7 @@ namespace Ord.Client.Battle
 																		CCLConnect.Listener.BattleMember[m_sUserID].playerName,
 																		CCLConnect.Listener.BattleMember[m_sUserID].nickName,
 																		CCLConnect.Listener.BattleMember[m_sUserID].playerIconUnitNo,
-																		(int)eGOD_RANK_NAME.GOD);
+																		(int)eGOD_RANK_NAME.MITHRIL_1);
 				} else if (CCLConnect.Listener.BattleMember.ContainsKey(m_sUserID) == true){
 					// リザルト(battleMemberに入っている/メモリー無い)
 					CCLConnect.Instance.BattleDataMan.SetPlayer(m_sPartyID, CCLConnect.Listener.BattleMember[m_sUserID]);
@@ -1054,9 +1054,9 @@ namespace Ord.Client.Battle
 					// which requires bQuestWrite to have been true at some point.
 					if (m_cQuestSet.m_bUseMasterDataDeck == false) {
 						CCLConnect.Instance.BattleDataMan.SetSpecifyParty(m_sPartyID, m_cQuestSet.m_peUnitID, "NPC-" + m_sPartyID,
-																		0, 0, (int)eGOD_RANK_NAME.GOD);
+																		0, 0, (int)eGOD_RANK_NAME.MITHRIL_1);
 					} else {
-						CCLConnect.Instance.BattleDataMan.SetNPC(m_sPartyID, m_cQuestSet.m_iRefMasterDataDeck, (int)eGOD_RANK_NAME.GOD);
+						CCLConnect.Instance.BattleDataMan.SetNPC(m_sPartyID, m_cQuestSet.m_iRefMasterDataDeck, (int)eGOD_RANK_NAME.MITHRIL_1);
 					}
 				} else if (CMenuMan.Instance.BattleMode == eBATTLEMODE.TRAINING) {
 					// The training NPC level sets both the master deck ID and the rank. For

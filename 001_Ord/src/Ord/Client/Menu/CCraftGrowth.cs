@@ -21,7 +21,7 @@ namespace Ord.Client.Menu
 		/// Unlock ranks build on each other: level 3 one rank above RANK_CN0_B, level 4 two ranks
 		/// higher, level 5 three more.
 		/// </summary>
-		private static readonly eGOD_RANK_NAME ReleaseLv3Rank = eGOD_RANK_NAME.RANK_CN0_B + 1;
+		private static readonly eGOD_RANK_NAME ReleaseLv3Rank = eGOD_RANK_NAME.BRONZE_1 + 1;
 
 		private static readonly eGOD_RANK_NAME ReleaseLv4Rank = CCraftGrowth.ReleaseLv3Rank + 2;
 

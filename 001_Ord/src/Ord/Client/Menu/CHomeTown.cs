@@ -163,7 +163,7 @@ namespace Ord.Client.Menu
         private Color m_RankingDownColor;
 
         [SerializeField]
-        private eGOD_RANK_NAME m_RankingOutGodRank = eGOD_RANK_NAME.EGR4;
+        private eGOD_RANK_NAME m_RankingOutGodRank = eGOD_RANK_NAME.GOLD_4;
 
         private UILabel m_lUserName;
 

@@ -288,7 +288,7 @@ namespace Ord.Client.Menu
 					{
 						// A HOKAN_MAX_NEW result shows the same limit message that
 						// OnClickFollowButton shows before sending a request.
-						if (CCLConnect.Listener2.RivalResult == eRESULT_RIVAL.HOKAN_MAX_NEW)
+						if (CCLConnect.Listener2.RivalResult == eRESULT_RIVAL.LIMIT_FOLLOW)
 						{
 							string msg = TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 27);
 							CUIYesNoOkWindow.Instance.OpenOk(msg);

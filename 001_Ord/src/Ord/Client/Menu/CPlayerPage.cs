@@ -144,7 +144,7 @@ namespace Ord.Client.Menu
 						FollowIconReflesh();
 					} else {
 						// 総合力足りない.
-						if ( CCLConnect.Listener2.RivalResult == eRESULT_RIVAL.LACK_SCORE ) {	// Listener2.RivalResult
+						if ( CCLConnect.Listener2.RivalResult == eRESULT_RIVAL.LIMIT_FOLLOW ) {	// Listener2.RivalResult
 							string strMessage		= TextManager.Instance.GetText( eTEXT.WARRING_MESSAGE, 27 );
 							CUIYesNoOkWindow.Instance.OpenOk( strMessage );
 							SetFollowState( false );

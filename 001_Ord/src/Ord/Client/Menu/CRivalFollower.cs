@@ -131,7 +131,7 @@ namespace Ord.Client.Menu
                     if (CCLConnect.Instance.IsOnline == false)
                     {
                         //エラーハンドリング
-                        if (CCLConnect.Listener.RivalResult == eRESULT_RIVAL.FOLLOW_UPPER_LIMIT)
+                        if (CCLConnect.Listener.RivalResult == eRESULT_RIVAL.LIMIT_FOLLOW)
                         {
                             string str = TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 27);
                             CUIYesNoOkWindow.Instance.OpenOk(str);

@@ -151,19 +151,19 @@ namespace Ord.Client.Menu
 			string s = string.Empty;
 			switch( result )
 			{
-			case eRESULT_RIVAL.NONEXISTENT: 
+			case eRESULT_RIVAL.NOT_FOUND: 
 				s = TextManager.Instance.GetText( eTEXT.WARRING_MESSAGE, 24 );	
 				break;
-			case eRESULT_RIVAL.TUTORIAL: 
-			case eRESULT_RIVAL.LEVEL_LOCK: 
+			case eRESULT_RIVAL.BLOCK: 
+			case eRESULT_RIVAL.BLOCKED: 
 				s = TextManager.Instance.GetText( eTEXT.WARRING_MESSAGE, 25 ); 
 				break;
-			case eRESULT_RIVAL.MY_LUCKY:  
-			case eRESULT_RIVAL.MY_ARMY:        
-			case eRESULT_RIVAL.MY_PLAYER:        
+			case eRESULT_RIVAL.LIMIT_FOLLOW:  
+			case eRESULT_RIVAL.LIMIT_FOLLOWER:        
+			case eRESULT_RIVAL.LIMIT_BLACKLIST:        
 				s = TextManager.Instance.GetText( eTEXT.WARRING_MESSAGE, 27 );  
 				break;
-			case eRESULT_RIVAL.RivalTypeZero:
+			case eRESULT_RIVAL.INVALID_PLAYER_ID:
 				s = TextManager.Instance.GetText( eTEXT.WARRING_MESSAGE, 24 );
 				break;
 			// Unlisted results show the enum name as the message text.
