@@ -728,7 +728,7 @@ public class CGUIMan : CFixBehaviour
 				CRenderManager.PlaySkillWindowAnimation();
 				if (pUnit.IsSummoned())
 				{
-					pUnit.SayVoice(eVOICE_CONDITION.GET);
+					pUnit.SayVoice(eVOICE_CONDITION.CHA_VOICE_SELECTED);
 				}
 				
 				bEmpty = false;
@@ -1219,7 +1219,7 @@ public class CGUIMan : CFixBehaviour
 						if (pUnit.IsSummonJustRequest())
 						{
 							CRenderManager.PlaySortieReadyAnimation(pSlot.m_iSeat);
-							pUnit.SayVoice(eVOICE_CONDITION.SYUTSUGEKI);
+							pUnit.SayVoice(eVOICE_CONDITION.CHA_VOICE_SUMMON);
 						}
 					} else if (!pUnit.IsEnoughCost()) {
 						CRenderManager.SetCautionMessage(TextManager.Instance.GetText(eTEXT.NOTE, 4));
@@ -1304,7 +1304,7 @@ public class CGUIMan : CFixBehaviour
 					if (pUnit.IsSkillJustRequest())
 					{
 						CRenderManager.InvocationSkillReady(pSlot.m_iSeat, pUnit.GetSkillTrigger() != eACTIVE.TOUCH);
-						pUnit.SayVoice(eVOICE_CONDITION.COMPENSATION);
+						pUnit.SayVoice(eVOICE_CONDITION.CHA_VOICE_SKILL);
 						StartCoroutine(Co_SkillPerformanceMode(pUnit));
 					}
 					
@@ -1318,7 +1318,7 @@ public class CGUIMan : CFixBehaviour
 
 			// 死んだ処理
 			pSlot.AddWiggle(20, 40, 150, 200);
-			pUnit.SayVoice(eVOICE_CONDITION.LOST);
+			pUnit.SayVoice(eVOICE_CONDITION.CHA_VOICE_KILLED);
 
 			eELEMENT eBlow = eELEMENT.BLOW;
 			// The death animation uses the element of the last hit; with no damage record it falls

@@ -177,7 +177,7 @@ public class CRenderTestUIProcess : MonoBehaviour
         }
 		if (Input.GetKeyDown(KeyCode.B))
 		{
-			CRenderManager.MinimapStampInform ( CommonPos, eSTAMP_NAME.LOWER );
+			CRenderManager.MinimapStampInform ( CommonPos, eSTAMP_NAME.ARROR_CHAR );
 		}
         if (Input.GetKeyDown(KeyCode.N))
         {

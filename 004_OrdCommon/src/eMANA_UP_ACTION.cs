@@ -8,16 +8,16 @@ namespace Ord.Common
         /// <summary>
         /// ギミックによるマナ増加
         /// </summary>
-        Gimmick,
+        GIMMICK,
         
         /// <summary>
         /// スキルによるマナ増加
         /// </summary>
-        Skill,
+        SKILL,
 
         /// <summary>
         /// 自爆による増加
         /// </summary>
-        SelfDefeat,
+        UNIT_SELF_DEFEAT,
     }
 }

@@ -2,7 +2,8 @@ namespace Ord.Common.Enum
 {
 	public enum eUNIT_NAME
 	{
-		D = 1,
+		NO = 0,
+		UNIT_0001 = 1,
 		GNOME_TATEMOCHI,
 		GOBLIN_TANK_PROTO,
 		GOBLIN_RAID,
@@ -127,6 +128,8 @@ namespace Ord.Common.Enum
 		UNIT_INFO123,
 		UNIT_INFO124,
 		UNIT_INFO125,
+		BEFORE,
+		HERO,
 		MAX
 	}
 }

@@ -2,7 +2,7 @@ namespace Ord.Common.Enum
 {
 	public enum eVICTORY_CONDITION
 	{
-		D = 1,
+		NONE = 1,
 		RULE_TOWER_CAPTURE,
 		RULE_AREA_ALL_CAPTURE,
 		RULE_ALL_ENEMY_DEFEAT,

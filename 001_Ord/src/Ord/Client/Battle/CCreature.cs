@@ -30,7 +30,7 @@ namespace Ord.Client.Battle
         public CSkillSelects m_cAttackSkills;
         private int m_iTmpBBNum;
         private eTEAMID m_eLastDefeatedTeam;
-        public eOBJECT_NAME m_eObjectName = eOBJECT_NAME.EaglePanBase;
+        public eOBJECT_NAME m_eObjectName = eOBJECT_NAME.CREATURE_LARGE_ATK;
         public eMAP_GIMMICK m_eGimmick = eMAP_GIMMICK.CREATURE;
         public eTEAMID m_eDefaultTeam = eTEAMID.NEUTRAL;
         /// <summary>

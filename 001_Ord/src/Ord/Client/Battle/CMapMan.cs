@@ -48,8 +48,8 @@ namespace Ord.Client.Battle
     private bool m_bCameraMoveFlag_Battle = true;
     private CriAtomExPlayback m_cBGMPlayback = new CriAtomExPlayback(0u);
     private CriAtomExPlayback m_cAmbPlayback = new CriAtomExPlayback(0u);
-    private eSTAMP_NAME[] m_eStampName = new eSTAMP_NAME[3] { eSTAMP_NAME.STAMP_1, eSTAMP_NAME.STAMP_2, eSTAMP_NAME.STAMP_3 };
-    private eEMOTION[] m_eEmotionName = new eEMOTION[4] { eEMOTION.EMOTION_1, eEMOTION.EMOTION_2, eEMOTION.EMOTION_3, eEMOTION.EMOTION_1 };
+    private eSTAMP_NAME[] m_eStampName = new eSTAMP_NAME[3] { eSTAMP_NAME.EXCLAMATION_MARK, eSTAMP_NAME.QUESTION_MARK, eSTAMP_NAME.GOD_GAMES_MARK };
+    private eEMOTION[] m_eEmotionName = new eEMOTION[4] { eEMOTION.OK, eEMOTION.GOOD, eEMOTION.GG, eEMOTION.OK };
     private static CMapMan s_instance;
     private static StringBuilder s_cLogAll;
     private static StringBuilder s_cLogOne;
@@ -1490,7 +1490,7 @@ namespace Ord.Client.Battle
         this.m_eEmotionName[0] = (eEMOTION) cProfileDetail.Emotion1;
         this.m_eEmotionName[1] = (eEMOTION) cProfileDetail.Emotion2;
         this.m_eEmotionName[2] = (eEMOTION) cProfileDetail.Emotion3;
-        this.m_eEmotionName[3] = eEMOTION.EMOTION_1;
+        this.m_eEmotionName[3] = eEMOTION.OK;
       }
       CRenderManager.SetEmotionIconList(this.m_eEmotionName);
     }

@@ -66,7 +66,7 @@ namespace Ord.Client.Battle
         {
             base.Reset();
             this.m_eGimmick = eMAP_GIMMICK.TOWER;
-            this.m_eObjectName = eOBJECT_NAME.AREA;
+            this.m_eObjectName = eOBJECT_NAME.TEAM_AREA;
             this.m_bIsMiniArea = false;
             for (int i = 0; i < 10; i++)
             {

@@ -24,7 +24,7 @@ namespace Ord.Client.Battle
         {
             base.Reset();
             m_eGimmick = eMAP_GIMMICK.SUPPLY;
-            m_eObjectName = eOBJECT_NAME.SUPPLY;
+            m_eObjectName = eOBJECT_NAME.MANACRISTAL_MINI;
             for (int i = 0; i < MANAUPCOUNTMAX; i++)
             {
                 // Every occupation count starts at 1 mana until the table is overwritten.

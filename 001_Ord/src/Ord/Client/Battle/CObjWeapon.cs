@@ -38,7 +38,7 @@ namespace Ord.Client.Battle
 		{
 			base.Reset();
 			m_eGimmick = eMAP_GIMMICK.WEAPON;
-			m_eObjectName = eOBJECT_NAME.GIMMICK_WEAPON;
+			m_eObjectName = eOBJECT_NAME.CATAPULT;
 		}
 		public override void OnEnable()
 		{

@@ -719,11 +719,11 @@ namespace Ord.Client.Battle
 		//**************************************************
 		// コスト加算（端数はゲージに加算）
 		//**************************************************
-		public void AddCost (double fValue, bool bByTime=false, eMANA_UP_ACTION eAction=eMANA_UP_ACTION.NONE)
+		public void AddCost (double fValue, bool bByTime=false, eMANA_UP_ACTION eAction=eMANA_UP_ACTION.GIMMICK)
 		{
 			// In a quest that disables crystal mana, only timed income and action-based income are
 			// accepted.
-			if (bByTime == false && eAction == eMANA_UP_ACTION.NONE && m_cQuestSet != null && m_cQuestSet.m_bManaCrystalAdd == false) {
+			if (bByTime == false && eAction == eMANA_UP_ACTION.GIMMICK && m_cQuestSet != null && m_cQuestSet.m_bManaCrystalAdd == false) {
 				return;
 			}
 			// The whole part is added at once and the fraction goes into the gauge. For example,

@@ -103,7 +103,7 @@ namespace Ord.Client.Battle					// 名前空間宣言.
 			if ((m_eMatchUnitType == eUNIT_TYPE.ALL_TYPE)
 			 && (m_eMatchSkillElement == eELEMENT.NONE)
 			 && ((m_bfMatchRace & (eRACE_B.ALL)) == eRACE_B.ALL)
-			 && ((m_bfMatchUnitProperty & (eUNIT_PROPERTY_B.ALL)) == eUNIT_PROPERTY_B.ALL)
+			 && ((m_bfMatchUnitProperty & (eUNIT_PROPERTY_B.ALL_PROPERTY)) == eUNIT_PROPERTY_B.ALL_PROPERTY)
 			 && (m_bfMatchStatus == 0)
 			 && (m_uiMatchCost == 0)
 			 && (m_iMatchPotencial <= 1)

@@ -97,7 +97,7 @@ namespace Ord.Client.Battle
 			public CPoteAllStats()
 			{
 				m_pfChangeStats	= new double[(int)eUNIT_STATUS.NUM];
-				m_eEnemyAlly	= eENEMY_ALLY.EVERYONE;
+				m_eEnemyAlly	= eENEMY_ALLY.ALL;
 			}
 		};
 
@@ -1096,7 +1096,7 @@ namespace Ord.Client.Battle
 						{
 							// MUTUAL entries are skipped when the target is on the caller's own
 							// team.
-							if (m_dtSkillEffectiveRace[_target.m_peRace[_i]].m_eEnemyAlly == eENEMY_ALLY.MUTUAL && cUnit.m_eTeam == _target.m_eTeam)
+							if (m_dtSkillEffectiveRace[_target.m_peRace[_i]].m_eEnemyAlly == eENEMY_ALLY.ALLY && cUnit.m_eTeam == _target.m_eTeam)
 							{
 								continue;
 							}

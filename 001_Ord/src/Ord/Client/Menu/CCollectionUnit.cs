@@ -42,7 +42,7 @@ namespace Ord.Client.Menu
 		/// One step before PAST_DAWN; ChangeAgeNext wraps back to TREE_TIME when it reaches
 		/// PAST_DAWN.
 		/// </summary>
-		eAGE m_eSelectAge = eAGE.PAST_DAWN - 1; //初期時代は生命の時代
+		eAGE m_eSelectAge = eAGE.MAX - 1; //初期時代は生命の時代
 		int BaseUnitNum;
 		public List<int> BaseUnitIDList;  //全ユニットIDリスト
         public List<int> BaseUnitIDList_Get;  //取得済みユニットIDリスト
@@ -458,9 +458,9 @@ namespace Ord.Client.Menu
 		void ChangeAgeNext()
 		{
 			m_eSelectAge++;
-			if (m_eSelectAge == eAGE.PAST_DAWN)
+			if (m_eSelectAge == eAGE.MAX)
 			{
-				m_eSelectAge = eAGE.TREE_TIME;
+				m_eSelectAge = eAGE.ANCIENT;
 			}
 			sectCollectionUnit.EraButton.SetText(TextManager.Instance.GetText(eTEXT.TIME, (int)m_eSelectAge));
 			EraLocationCheck();

@@ -402,20 +402,20 @@ namespace Ord.Client.Menu
 
 			//生成結果が正常でない場合
 			eRESULT_CRAFT_UNIT result = CCLConnect.Listener.ResultOfCraftUnit.craft_result;
-			if (result != eRESULT_CRAFT_UNIT.SUUCESSED)
+			if (result != eRESULT_CRAFT_UNIT.SUCCEEDED)
 			{
 				Debug.Log(result);
 				switch (result)
 				{
 					//ゴッドパワー不足の場合
-					case eRESULT_CRAFT_UNIT.CRAFT_ERROR_NOT_ENOUGH_GP:
+					case eRESULT_CRAFT_UNIT.FAILED_LACK_OF_MATERIAL_AND_GP:
 						CUIYesNoOkWindow.Instance.transform.localPosition = new Vector3(0, 0, -600);
 						CUIYesNoOkWindow.Instance.gameObject.GetComponent<UIPanel>().sortingOrder = 2;
 						CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 47), null);
 						CSoundMan.Play("SE_b_0082");
 						break;
 					//素材不足の場合
-					case eRESULT_CRAFT_UNIT.CRAFT_ERROR_SHORTAGE_MATERIAL:
+					case eRESULT_CRAFT_UNIT.FAILED_POSSESSION_LIMIT:
 						CUIYesNoOkWindow.Instance.transform.localPosition = new Vector3(0, 0, -600);
 						CUIYesNoOkWindow.Instance.gameObject.GetComponent<UIPanel>().sortingOrder = 2;
 						CUIYesNoOkWindow.Instance.OpenYesNo(TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 22), UnitBoxYesNo);

@@ -197,7 +197,7 @@ namespace Ord.Client.Menu
                         }
                         // Any result other than NONE stops the whole walk at once, leaving the
                         // remaining units uncrafted.
-                        if (CCLConnect.Listener.ResultOfCraftUnit.craft_result != eRESULT_CRAFT_UNIT.NONE)
+                        if (CCLConnect.Listener.ResultOfCraftUnit.craft_result != eRESULT_CRAFT_UNIT.SUCCEEDED)
                         {
                             CLogMan.Log("素材足りないか枠たりないかで終わった？");
                             yield break;
@@ -244,7 +244,7 @@ namespace Ord.Client.Menu
                 {
                     yield return 0;
                 }
-                if (CCLConnect.Listener.ResultOfCraftUnit.craft_result != eRESULT_CRAFT_UNIT.NONE)
+                if (CCLConnect.Listener.ResultOfCraftUnit.craft_result != eRESULT_CRAFT_UNIT.SUCCEEDED)
                 {
                     CLogMan.Log("素材足りないか枠たりないか作れる状態ではないかで終わった？");
                     break;

@@ -762,16 +762,16 @@ namespace Ord.Client.Menu
             }
 
             eRESULT_DESTROY_UNIT result = CCLConnect.Listener.ResultOfDestroyUnit.destroy_result;
-            if (result != eRESULT_DESTROY_UNIT.SUCCESS)
+            if (result != eRESULT_DESTROY_UNIT.SUCCEEDED)
             {
                 Debug.Log(result);
                 switch (result)
                 {
-                    case eRESULT_DESTROY_UNIT.ERROR_UNIT_TROOPS:
+                    case eRESULT_DESTROY_UNIT.FAILED_UNIT_IN_TROOP:
                         CUIYesNoOkWindow.Instance.OpenOk("部隊編成にいますDDD");
                         CSoundMan.Play("SE_b_0082");
                         break;
-                    case eRESULT_DESTROY_UNIT.ERROR_UNIT_MAINTROOP:
+                    case eRESULT_DESTROY_UNIT.FAILED_SPECIAL_UNIT:
                         CUIYesNoOkWindow.Instance.OpenOk("特別なユニットですDDD");
                         CSoundMan.Play("SE_b_0082");
                         break;

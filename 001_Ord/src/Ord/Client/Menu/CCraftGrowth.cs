@@ -484,12 +484,12 @@ namespace Ord.Client.Menu
 			}
 			if (CCLConnect.Instance.m_bConnectError)
 			{
-				OnConnectErrAct(true, eRESULT_GROW_UNIT.ConnectErr);
+				OnConnectErrAct(true, eRESULT_GROW_UNIT.FAILED);
 			}
 			else
 			{
 				eRESULT_GROW_UNIT grow_result = CCLConnect.Listener.ResultOfGrowUnit.grow_result;
-				if (grow_result != eRESULT_GROW_UNIT.Success)
+				if (grow_result != eRESULT_GROW_UNIT.SUCCEEDED)
 				{
 					CLogMan.Log<eRESULT_GROW_UNIT>(grow_result);
 					OnConnectErrAct(false, grow_result);
@@ -511,7 +511,7 @@ namespace Ord.Client.Menu
 			else
 			{
 				eRESULT_GROW_UNIT eRESULT_GROW_UNIT = result;
-				if (eRESULT_GROW_UNIT == eRESULT_GROW_UNIT.MaterialShort)
+				if (eRESULT_GROW_UNIT == eRESULT_GROW_UNIT.FAILED_LACK_OF_MATERIAL)
 				{
 					CUIYesNoOkWindow.Instance.OpenOk("素材が足りませんDDD", null, string.Empty);
 					CSoundMan.Play(CCraftGrowth.ConnectErrorSEName);

@@ -647,11 +647,11 @@ public class CHomeTown_Prize : MonoBehaviour {
 		m_cUIRoot.GachaButtonOne.ViewFingerTap(false);
 		if (bSuccess) {
 			switch (CCLConnect.Instance.ResultOfNormalGacha.result) {
-				case eRESULT_GACHA.NO_PRICE:
+				case eRESULT_GACHA.FAILED_LACK_OF_TICKET:
 					CUIYesNoOkWindow.Instance.OpenOk("No ArcBerry");
 					OnFailedGetGachaResult();
 					break;
-				case eRESULT_GACHA.SOLD_OUT:
+				case eRESULT_GACHA.FAILED_OUT_OF_STOCK:
 					CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE,48));
 					// Sold-out applies only to the draw type that was requested. It stays set
 					// until OnGachaSelectSect clears it.
@@ -663,7 +663,7 @@ public class CHomeTown_Prize : MonoBehaviour {
 					}
 					OnFailedGetGachaResult();
 					break;
-				case eRESULT_GACHA.OUT_OF_PERIOD:
+				case eRESULT_GACHA.FAILED_OUT_OF_TERM:
 					CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE,49),BackToGachaSelect);
 					// Marks the screen as out of period so GachaButtonEnableCheck disables every
 					// draw button. Confirming the dialog reloads the selection section with a
@@ -672,7 +672,7 @@ public class CHomeTown_Prize : MonoBehaviour {
 					m_cUIRoot.SetChildLabel(m_sLabel_Lineup_Timer_Name, string.Empty);
 					OnFailedGetGachaResult();
 					break;
-				case eRESULT_GACHA.OK:
+				case eRESULT_GACHA.SUCCEEDED:
 					CLobiRecController.Instance.Meta.AddScene(eLobiCategory.GACHA);
 					//ガチャタイプ追加
 					string gachaName = TextManager.Instance.GetText(eTEXT.GACHA_NAME, m_cUIRoot.GachaSelect.SelectedGachaID);

@@ -186,7 +186,7 @@ namespace Ord.Client.Menu
 
                 // Favorite-members missions show the level in the title; the text gets
                 // nowMissionLevel + 1.
-                if (missiongroupData.GetNowMissionData().type == eACHIEVEMENT.eACHIEVEMENT_FAVORITE_MEMBERS)
+                if (missiongroupData.GetNowMissionData().type == eACHIEVEMENT.UNIT_EXP)
                 {
                     int nowLevel = missiongroupData.nowMissionLevel;
                     transform.FindChild("Title/Label").GetComponent<UILabel>().text = string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 554), nowLevel + 1);
@@ -195,7 +195,7 @@ namespace Ord.Client.Menu
             else
             {
                 // At the last level the title is given a fixed 4, and the unit aura is restarted.
-                if (missiongroupData.GetNowMissionData().type == eACHIEVEMENT.eACHIEVEMENT_FAVORITE_MEMBERS)
+                if (missiongroupData.GetNowMissionData().type == eACHIEVEMENT.UNIT_EXP)
                 {
                     transform.FindChild("Title/Label").GetComponent<UILabel>().text = string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 554), 4);
                     Transform tAura = transform.FindChild("UI_UnitStone_Template/Unit_Illust/UnitAura");

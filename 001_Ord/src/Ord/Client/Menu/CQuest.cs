@@ -148,7 +148,7 @@ namespace Ord.Client.Menu
 			m_oHitChapter = null;
 			m_oHitStory = null;
 			m_bFade = true;
-			m_eSelectAge = eAGE.TODAY;
+			m_eSelectAge = eAGE.ORDER;
 			m_sSelectAge = TextManager.Instance.GetText(eTEXT.TIME,(int)m_eSelectAge);
 		
 			Transform tf = transform;
@@ -963,7 +963,7 @@ namespace Ord.Client.Menu
 				storyNo = mQuestData.Sub_title_id - STORYHARD;
 				titleID = mQuestData.ID;
 				break;
-			case eDIFFICULTY.CHANLLENGE:
+			case eDIFFICULTY.NIGHTMARE:
 				break;
 			}
 			m_lStoryDetailsMaterialTitle.text = TextManager.Instance.GetText( eTEXT.QUEST_TITLE, titleID );
@@ -1660,7 +1660,7 @@ namespace Ord.Client.Menu
 		/// </summary>
 		public void FadeComp()
 		{
-			m_eSelectAge = eAGE.TODAY;
+			m_eSelectAge = eAGE.ORDER;
 		//カメラの位置戻し
 			m_cCameraCore.SetCameraDistance(m_cCameraCore.GetCameraDistanceMax());
 			m_cCameraCore.SetCameraCv(Vector3.zero);

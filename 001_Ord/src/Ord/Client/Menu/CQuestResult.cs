@@ -340,7 +340,7 @@ namespace Ord.Client.Menu
                     storyNo = questData.ID;
                     break;
 
-                case Common.Enum.eDIFFICULTY.VERYHARD:
+                case Common.Enum.eDIFFICULTY.NIGHTMARE:
                     break;
 
                 default:

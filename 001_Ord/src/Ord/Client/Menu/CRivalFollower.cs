@@ -417,7 +417,7 @@ namespace Ord.Client.Menu
             SetID(rivalData.PlayerID);
             switch (rivalData.PlayerOnlineState)
             {
-                case ePLAYER_ONLINE_STATE.BATTLE:
+                case ePLAYER_ONLINE_STATE.IN_BATTLE:
                     SetOnline(true);
                     SetBattleState(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 105));
                     break;

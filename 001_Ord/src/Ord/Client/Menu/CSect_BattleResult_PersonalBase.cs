@@ -182,7 +182,7 @@ namespace Ord.Client.Menu {
 			// 達成チェック（ミッション）
 			foreach( int checkId in CCLConnect.Instance.AchivementData.UpdateList ) {
 				// Material achievements are left out of the completion list.
-				if( CCollectionMission.GetMissionData( checkId ) != null && CCollectionMission.GetMissionData( checkId ).type != eACHIEVEMENT.MATERIAL ) {
+				if( CCollectionMission.GetMissionData( checkId ) != null && CCollectionMission.GetMissionData( checkId ).type != eACHIEVEMENT.SEND_ITEMBOX ) {
 					CBattleResultManager.Instance.AddMissionData( CCollectionMission.GetMissionData( checkId ).name, true, checkId );
 				}
 			}

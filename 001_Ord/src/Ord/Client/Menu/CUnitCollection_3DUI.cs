@@ -37,7 +37,7 @@ namespace Ord.Client.Menu
 
             // Goes over every eCOUNTRY value from USA to JAPAN inclusive, so those two must bound
             // the enum range. Each marker's child name must match the enum name.
-            for (int i = (int)Ord.Common.Enum.eCOUNTRY.eCOUNTRY_USA; i < (int)Ord.Common.Enum.eCOUNTRY.eCOUNTRY_JAPAN+1; ++i)
+            for (int i = (int)Ord.Common.Enum.eCOUNTRY.THE_ETAL; i < (int)Ord.Common.Enum.eCOUNTRY.YAMATOJIMA+1; ++i)
             {
                 string lacationName = ((Ord.Common.Enum.eCOUNTRY)i).ToString();
                 Transform tLocation = m_gLocations.transform.FindChild(lacationName);
@@ -68,7 +68,7 @@ namespace Ord.Client.Menu
                 m_gLocations = transform.FindChild("Locations").gameObject;
             }
 
-            for (int i = (int)Ord.Common.Enum.eCOUNTRY.eCOUNTRY_USA; i < (int)Ord.Common.Enum.eCOUNTRY.eCOUNTRY_JAPAN + 1; ++i)
+            for (int i = (int)Ord.Common.Enum.eCOUNTRY.THE_ETAL; i < (int)Ord.Common.Enum.eCOUNTRY.YAMATOJIMA + 1; ++i)
             {
                 string lacationName = ((Ord.Common.Enum.eCOUNTRY)i).ToString();
                 // Only markers whose Age matches the era stay active.
@@ -92,7 +92,7 @@ namespace Ord.Client.Menu
                 m_gLocations = transform.FindChild("Locations").gameObject;
             }
 
-            for (int i = (int)Ord.Common.Enum.eCOUNTRY.eCOUNTRY_USA; i < (int)Ord.Common.Enum.eCOUNTRY.eCOUNTRY_JAPAN + 1; ++i)
+            for (int i = (int)Ord.Common.Enum.eCOUNTRY.THE_ETAL; i < (int)Ord.Common.Enum.eCOUNTRY.YAMATOJIMA + 1; ++i)
             {
                 string lacationName = ((Ord.Common.Enum.eCOUNTRY)i).ToString();
                 Transform tLocation = m_gLocations.transform.FindChild(lacationName);

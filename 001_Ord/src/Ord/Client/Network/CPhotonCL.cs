@@ -681,68 +681,68 @@ namespace Ord.Client.Network
 				// On Android and iOS, Master and Ios auth types map directly. Any other auth type
 				// falls back to the platform default: Android on Android and Google on iOS.
 				case RuntimePlatform.Android:
-					packet.platform = ePLATFORM.EPLATFORM_ANDROID;
+					packet.platform = ePLATFORM.ANDROID;
 
 					//マスタアカウント用
 					if(CGarnorexIDAuthentication.Instance.m_cAuth.authType == com.garnorex.auth.AuthenticationType.Master)
 					{
-						packet.auth_type = Ord.Common.eAUTH_TYPE.EAUTH_TYPE_MASTER;
+						packet.auth_type = Ord.Common.eAUTH_TYPE.GARNOREX_ACCOUNT_AND;
 					}
 					else if (CGarnorexIDAuthentication.Instance.m_cAuth.authType == com.garnorex.auth.AuthenticationType.Ios)
 					{
-						packet.auth_type = Ord.Common.eAUTH_TYPE.EAUTH_TYPE_APPLE;
+						packet.auth_type = Ord.Common.eAUTH_TYPE.GARNOREX_IOS;
 					}
 					else
 					{
-						packet.auth_type = Ord.Common.eAUTH_TYPE.EAUTH_TYPE_ANDROID;
+						packet.auth_type = Ord.Common.eAUTH_TYPE.GARNOREX_AND;
 					}
 
 					break;
 				case RuntimePlatform.IPhonePlayer:
-					packet.platform = ePLATFORM.EPLATFORM_IOS;
+					packet.platform = ePLATFORM.IOS;
 
 					//マスタアカウント用
 					if(CGarnorexIDAuthentication.Instance.m_cAuth.authType == com.garnorex.auth.AuthenticationType.Master)
 					{
-						packet.auth_type = Ord.Common.eAUTH_TYPE.EAUTH_TYPE_MASTER;
+						packet.auth_type = Ord.Common.eAUTH_TYPE.GARNOREX_ACCOUNT_AND;
 					}
 					else if (CGarnorexIDAuthentication.Instance.m_cAuth.authType == com.garnorex.auth.AuthenticationType.Ios)
 					{
-						packet.auth_type = Ord.Common.eAUTH_TYPE.EAUTH_TYPE_IOS;
+						packet.auth_type = Ord.Common.eAUTH_TYPE.GARNOREX_IOS;
 					}
 					else
 					{
-						packet.auth_type = Ord.Common.eAUTH_TYPE.EAUTH_TYPE_GOOGLE;
+						packet.auth_type = Ord.Common.eAUTH_TYPE.GARNOREX_AND;
 					}
 
 					break;
 				case RuntimePlatform.OSXWebPlayer:
 				case RuntimePlatform.WindowsWebPlayer:
 				case RuntimePlatform.WebGLPlayer:
-					packet.platform = ePLATFORM.EPLATFORM_PC;
-					packet.auth_type = eAUTH_TYPE.EAUTH_TYPE_GUEST; //default
+					packet.platform = ePLATFORM.FACEBOOK;
+					packet.auth_type = eAUTH_TYPE.UNKNOWN; //default
 
 					//FaceBook用
 					if(CStartUp.Instance != null && CStartUp.Instance.m_bFaceBookLogin)
 					{
-						packet.auth_type = eAUTH_TYPE.EAUTH_TYPE_FACEBOOK;
+						packet.auth_type = eAUTH_TYPE.FACEBOOK;
 					}
 					
 					//マスタアカウント用
 					if(CGarnorexIDAuthentication.Instance.m_cAuth.authType == com.garnorex.auth.AuthenticationType.Android)
 					{
-						packet.auth_type = eAUTH_TYPE.EAUTH_TYPE_ANDROID;
+						packet.auth_type = eAUTH_TYPE.GARNOREX_AND;
 					}
 					else if (CGarnorexIDAuthentication.Instance.m_cAuth.authType == com.garnorex.auth.AuthenticationType.Ios)
 					{
-						packet.auth_type = eAUTH_TYPE.EAUTH_TYPE_IOS;
+						packet.auth_type = eAUTH_TYPE.GARNOREX_IOS;
 					}
 					
 					break;
 				// Any platform not listed is reported as web with guest auth.
 				default:
-					packet.platform = ePLATFORM.EPLATFORM_WEB;
-					packet.auth_type = eAUTH_TYPE.EAUTH_TYPE_GUEST;
+					packet.platform = ePLATFORM.UNKNOWN;
+					packet.auth_type = eAUTH_TYPE.UNKNOWN;
 					break;
 			}
 			

@@ -122,7 +122,7 @@ namespace Ord.Client.PlayerData {
 		public bool ExistsNew() {
 			foreach (var item in m_dictAchievement) {
 				MMissionMasterData mastar;
-				if (item.Value == 1 && MMissionMaster.Instance.TryGetMasterData(item.Key, out mastar) && mastar.Type != (int)Ord.Common.Enum.eACHIEVEMENT.QUEST) {
+				if (item.Value == 1 && MMissionMaster.Instance.TryGetMasterData(item.Key, out mastar) && mastar.Type != (int)Ord.Common.Enum.eACHIEVEMENT.MISSION) {
 					return true;
 				}
 			}
