@@ -927,7 +927,7 @@ namespace Ord.Client.Battle
       return this.m_lsSendNotify;
     }
 
-    public void AddPlayerData(eREFER_CATEGORY eCategory, int iID, int iValue)
+    public void AddPlayerData(eREFER_CATEGORY eCategory, int iID, int iValue = 1)
     {
       int referStatusId = MasterDataUtility.GetReferStatusID(eCategory, iID);
       if (referStatusId <= 0)

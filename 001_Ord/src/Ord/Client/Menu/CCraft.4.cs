@@ -48,7 +48,7 @@ namespace Ord.Client.Menu
 			{
 				CUIYesNoOkWindow.Instance.transform.localPosition = new Vector3(0, 0, -600);
 				CUIYesNoOkWindow.Instance.gameObject.GetComponent<UIPanel>().sortingOrder = 2;
-				CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 46), null);
+				CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 46));
 			}
 		}
 
@@ -341,7 +341,7 @@ namespace Ord.Client.Menu
 					CSoundMan.Play("SE_b_0082");
 					CUIYesNoOkWindow.Instance.transform.localPosition = new Vector3(0, 0, -600);
 					CUIYesNoOkWindow.Instance.gameObject.GetComponent<UIPanel>().sortingOrder = 2;
-					CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 47), null);
+					CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 47));
 					m_iAfterGodPower = m_cProfile.GodPower - needGp;
 				}
 				else
@@ -349,7 +349,7 @@ namespace Ord.Client.Menu
 					CSoundMan.Play("SE_b_0082");
 					CUIYesNoOkWindow.Instance.transform.localPosition = new Vector3(0, 0, -600);
 					CUIYesNoOkWindow.Instance.gameObject.GetComponent<UIPanel>().sortingOrder = 2;
-					CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 47), null);
+					CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 47));
 				}
 			}
 			else
@@ -411,7 +411,7 @@ namespace Ord.Client.Menu
 					case eRESULT_CRAFT_UNIT.FAILED_LACK_OF_MATERIAL_AND_GP:
 						CUIYesNoOkWindow.Instance.transform.localPosition = new Vector3(0, 0, -600);
 						CUIYesNoOkWindow.Instance.gameObject.GetComponent<UIPanel>().sortingOrder = 2;
-						CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 47), null);
+						CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 47));
 						CSoundMan.Play("SE_b_0082");
 						break;
 					//素材不足の場合

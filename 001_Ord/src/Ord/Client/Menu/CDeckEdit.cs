@@ -3237,7 +3237,7 @@ namespace Ord.Client.Menu
         public void SaveError()
         {
             Ord.Client.Sound.CSoundMan.Play("SE_c_0002");
-            CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 2), null);
+            CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 2));
         }
 
         /// <summary>
