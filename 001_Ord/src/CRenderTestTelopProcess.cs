@@ -59,7 +59,7 @@ public class CRenderTestTelopProcess : MonoBehaviour
 	public bool PlayNarration = false;
 	public string NarrationMessage = "ナレーション";
 	public string NarrationIcon = "crd2_00001";
-	public eTEAMID NarrationTeam = eTEAMID.RED;
+	public eTEAMID NarrationTeam = eTEAMID.EAST_TEAM;
 	public string NarrationKilledIcon = "crd1_000001";
 	public string NarrationKilledMessage = "スラシュ";
 
@@ -75,7 +75,7 @@ public class CRenderTestTelopProcess : MonoBehaviour
 	public bool RenderRespawn = false;
 	public string RespawnMessage = "ナレーション";
 	public string RespawnIcon = "crd2_00001";
-	public eTEAMID RespawnTeam = eTEAMID.RED;
+	public eTEAMID RespawnTeam = eTEAMID.EAST_TEAM;
 	public string RespawnKilledIcon = "crd1_000001";
 	public string RespawnKilledMessage = "スラシュ";
 
@@ -86,7 +86,7 @@ public class CRenderTestTelopProcess : MonoBehaviour
 
 	[Header("BP突破テロップ")]
 	public bool PlayOverBPTelop = false;
-	public eTEAMID OverTelopTeam = eTEAMID.RED;
+	public eTEAMID OverTelopTeam = eTEAMID.EAST_TEAM;
 	public int OverCount = 100;
 
 	[Header("デスパーティテロップ")]

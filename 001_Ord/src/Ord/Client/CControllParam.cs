@@ -139,7 +139,7 @@ namespace Ord.Client
 
             ForceEndTime = -1;
             // TEAMID_MAX is the constructor's default.
-            ForceEndWinTeam = Ord.Common.eTEAMID.TEAMID_MAX;
+            ForceEndWinTeam = Ord.Common.eTEAMID.MAX;
 
             bRunning = false;
             BotName = "CoDebugBot_RepeatWorldBattle";

@@ -262,13 +262,13 @@ namespace Ord.Client
 			// 領域を占拠
 			this.m_bInsideGimmick			= false;
 			this.m_iInsideGimmickKind		= (int)eMAP_GIMMICK.NONE;
-			this.m_iInsideGimmickCurrentTeam = (int)eTEAMID.FRIEND;
-			this.m_iInsideGimmickDefaultTeam = (int)eTEAMID.FRIEND;
+			this.m_iInsideGimmickCurrentTeam = (int)eTEAMID.WEST_TEAM;
+			this.m_iInsideGimmickDefaultTeam = (int)eTEAMID.WEST_TEAM;
 			this.m_bInsideGimmickAll		= false;
 
 			// 総合撃破数
 			this.m_bTeam					= false;
-			this.m_iTeam					= (int)eTEAMID._ENEMY_ALL;
+			this.m_iTeam					= (int)eTEAMID.NEUTRAL;
 			this.m_iPartyNumDefeated		= 0;
 
 			// 軍撃破数
@@ -294,7 +294,7 @@ namespace Ord.Client
 			// と塔
 			this.m_bTower					= false;
 			this.m_oTargetTower				= null;
-			this.m_iOccupaidTeam			= (int)eTEAMID.FRIEND;
+			this.m_iOccupaidTeam			= (int)eTEAMID.WEST_TEAM;
 
 			// ゲーム判定
 			this.m_bGame					= false;
@@ -332,7 +332,7 @@ namespace Ord.Client
 			this.m_bGimmickOccupaid			= false;
 			this.m_iGimmickOccupaidNum		= 1;
 			this.m_poTargetGimmickOccupaid	= new UnityEngine.Object[11];
-			this.m_iGimmickOccupaidTeam		= (int)eTEAMID.FRIEND;
+			this.m_iGimmickOccupaidTeam		= (int)eTEAMID.WEST_TEAM;
 			this.m_bGimmickOccupaidAll		= true;
 
 			// 文章状態
@@ -492,27 +492,27 @@ namespace Ord.Client
 				switch( (eTEAMID)(byte)this.m_iTeam )
 				{
 				// Any team value not listed falls through to the summed count of both teams.
-				case eTEAMID._ENEMY_ALL:
+				case eTEAMID.NEUTRAL:
 				default:
 					// 撃破数判定
-					if( CPartyAgent.GetDefeatedParties(eTEAMID.ENEMY_A) +
-						CPartyAgent.GetDefeatedParties(eTEAMID.FRIEND) >= this.m_iPartyNumDefeated)
+					if( CPartyAgent.GetDefeatedParties(eTEAMID.EAST_TEAM) +
+						CPartyAgent.GetDefeatedParties(eTEAMID.WEST_TEAM) >= this.m_iPartyNumDefeated)
 					{
 						bIsClear = true;
 					}
 					break;
 					
-				case eTEAMID.ENEMY_A:
+				case eTEAMID.EAST_TEAM:
 					// 撃破数判定
-					if( CPartyAgent.GetDefeatedParties(eTEAMID.ENEMY_A) >= this.m_iPartyNumDefeated)
+					if( CPartyAgent.GetDefeatedParties(eTEAMID.EAST_TEAM) >= this.m_iPartyNumDefeated)
 					{
 						bIsClear = true;
 					}
 					break;
 
-				case eTEAMID.FRIEND:
+				case eTEAMID.WEST_TEAM:
 					// 撃破数判定
-					if( CPartyAgent.GetDefeatedParties(eTEAMID.FRIEND) >= this.m_iPartyNumDefeated)
+					if( CPartyAgent.GetDefeatedParties(eTEAMID.WEST_TEAM) >= this.m_iPartyNumDefeated)
 					{
 						bIsClear = true;
 					}
@@ -713,7 +713,7 @@ namespace Ord.Client
 				case eINRANGEPARTYTYPE.ENEMY:
 					foreach (CPartyAgent cParty in Ord.Client.Battle.CPartyAgent.s_dtAgentsAll.Values)
 					{
-						if (cParty != null && ((cParty.m_eTeam == eTEAMID.FRIEND && this.m_eInRangePartyEnemy == eINRANGEPARTYTYPE.FRIEND) || (cParty.m_eTeam == eTEAMID.ENEMY_A && this.m_eInRangePartyEnemy == eINRANGEPARTYTYPE.ENEMY)))
+						if (cParty != null && ((cParty.m_eTeam == eTEAMID.WEST_TEAM && this.m_eInRangePartyEnemy == eINRANGEPARTYTYPE.FRIEND) || (cParty.m_eTeam == eTEAMID.EAST_TEAM && this.m_eInRangePartyEnemy == eINRANGEPARTYTYPE.ENEMY)))
 						{
 							if (this.MatchInRangeParty(cParty))
 							{
@@ -898,7 +898,7 @@ namespace Ord.Client
 			if ( this.IsOrganized() )
 			{
 				// 獲得BPを味方側に反映する
-				CMapMan.Instance.FightGaugeDamage(eTEAMID.FRIEND, this.m_iGetBP, false);
+				CMapMan.Instance.FightGaugeDamage(eTEAMID.WEST_TEAM, this.m_iGetBP, false);
 
 				// 勝利条件判定済印をつける
 				this.m_bIsAchieved = true;

@@ -218,9 +218,9 @@ namespace Ord.Client
 				}
 			}
 			
-			if( CMapMan.Instance.GetFightGauge( eTEAMID.TEAM_0 ) >= CMapMan.Instance.OverScorePoint || CMapMan.Instance.GetFightGauge( eTEAMID.TEAM_1 ) >= CMapMan.Instance.OverScorePoint ){
+			if( CMapMan.Instance.GetFightGauge( eTEAMID.EAST_TEAM ) >= CMapMan.Instance.OverScorePoint || CMapMan.Instance.GetFightGauge( eTEAMID.WEST_TEAM ) >= CMapMan.Instance.OverScorePoint ){
 				// Ties go to the local side. TEAM_1 is treated as the local team here.
-				if( CMapMan.Instance.GetFightGauge( eTEAMID.TEAM_1 ) >= CMapMan.Instance.GetFightGauge( eTEAMID.TEAM_0 ) ){
+				if( CMapMan.Instance.GetFightGauge( eTEAMID.WEST_TEAM ) >= CMapMan.Instance.GetFightGauge( eTEAMID.EAST_TEAM ) ){
 					bWinLocalTeam = true;
 				}else{
 					bWinLocalTeam = false;
@@ -232,7 +232,7 @@ namespace Ord.Client
 			if( CFixTime.AbsTime*0.03333299979567528 >= CMapMan.Instance.OneGameTime() || CFixTime.AbsTime >= 9000 ){
 				//制限時間、9000Fを超えているなら結論をだす
 				if( !CDebugParam.Instance.NoTimeOver ){
-					if( CMapMan.Instance.GetFightGauge( eTEAMID.TEAM_1 ) >= CMapMan.Instance.GetFightGauge( eTEAMID.TEAM_0 ) ){
+					if( CMapMan.Instance.GetFightGauge( eTEAMID.WEST_TEAM ) >= CMapMan.Instance.GetFightGauge( eTEAMID.EAST_TEAM ) ){
 						bWinLocalTeam = true;
 					}else{
 						bWinLocalTeam = false;

@@ -33,12 +33,12 @@ namespace Ord.Client
 			// CTestMapDraw.
 			if ( m_iPartyID < 15 )
 			{
-				m_eTeam		= eTEAMID.FRIEND;
+				m_eTeam		= eTEAMID.WEST_TEAM;
 				m_eBelong	= eBELONGPARTY.FRIEND;
 			}
 			else
 			{
-				m_eTeam		= eTEAMID.ENEMY;
+				m_eTeam		= eTEAMID.EAST_TEAM;
 				m_eBelong	= eBELONGPARTY.ENEMY;
 			}
 		}

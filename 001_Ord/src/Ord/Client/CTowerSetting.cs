@@ -12,12 +12,12 @@ namespace Ord.Client
     [Serializable]
 	public class CTowerSetting {
 		public Int32 m_iIndex = 0;
-		public eTEAMID m_eTeam = eTEAMID.NO;
+		public eTEAMID m_eTeam = eTEAMID.NULL_TEAM;
 		public Single m_fTowerGaugeHP = 500;
 
 		public CTowerSetting() {
 			m_iIndex			= 0;
-			m_eTeam				= eTEAMID.NO;
+			m_eTeam				= eTEAMID.NULL_TEAM;
 			m_fTowerGaugeHP		= 500;
 		}
 		/// <summary>

@@ -215,7 +215,7 @@ namespace HutongGames.PlayMaker.Actions
 			// タワー
 			m_bTower = false;
 			m_oTargetTower = null;
-			m_iOccupaidTeam = (int)eTEAMID.ALLY;
+			m_iOccupaidTeam = (int)eTEAMID.WEST_TEAM;
 			// 対戦終了
 			m_bGame = false;
 			m_bWinGameNormal = false;
@@ -244,7 +244,7 @@ namespace HutongGames.PlayMaker.Actions
 			m_bGimmickOccupaid = false;
 			m_iGimmickOccupaidNum = 1;
 			m_poTargetGimmickOccupaid = new Object[11];
-			m_iGimmickOccupaidTeam = (int)eTEAMID.ALLY;
+			m_iGimmickOccupaidTeam = (int)eTEAMID.WEST_TEAM;
 			m_bGimmickOccupaidAll = true;
 
 			m_finishEvent = null;
@@ -375,19 +375,19 @@ namespace HutongGames.PlayMaker.Actions
 				switch((eTEAMID)(byte)m_iTeam)
 				{
 				default:
-					if(CPartyAgent.GetDefeatedParties(eTEAMID.ALLY)		// 全滅したチーム
-									+ CPartyAgent.GetDefeatedParties(eTEAMID.ENEMY)
+					if(CPartyAgent.GetDefeatedParties(eTEAMID.WEST_TEAM)		// 全滅したチーム
+									+ CPartyAgent.GetDefeatedParties(eTEAMID.EAST_TEAM)
 									>= m_iPartyNumDefeated){
 						bEventThrow = true;
 					}
 					break;
-				case eTEAMID.ALLY:
-					if(CPartyAgent.GetDefeatedParties(eTEAMID.ALLY) >= m_iPartyNumDefeated){
+				case eTEAMID.WEST_TEAM:
+					if(CPartyAgent.GetDefeatedParties(eTEAMID.WEST_TEAM) >= m_iPartyNumDefeated){
 						bEventThrow = true;
 					}
 					break;
-				case eTEAMID.ENEMY:
-					if(CPartyAgent.GetDefeatedParties(eTEAMID.ENEMY) >= m_iPartyNumDefeated){
+				case eTEAMID.EAST_TEAM:
+					if(CPartyAgent.GetDefeatedParties(eTEAMID.EAST_TEAM) >= m_iPartyNumDefeated){
 						bEventThrow = true;
 					}
 					break;
@@ -455,8 +455,8 @@ namespace HutongGames.PlayMaker.Actions
 						if(agent != null)
 						{
 							if(
-									(agent.m_eTeam == eTEAMID.ALLY && m_eInRangePartyEnemy == eINRANGEPARTYTYPE.FRIEND)
-								||	(agent.m_eTeam == eTEAMID.ENEMY && m_eInRangePartyEnemy == eINRANGEPARTYTYPE.ENEMY)	)
+									(agent.m_eTeam == eTEAMID.WEST_TEAM && m_eInRangePartyEnemy == eINRANGEPARTYTYPE.FRIEND)
+								||	(agent.m_eTeam == eTEAMID.EAST_TEAM && m_eInRangePartyEnemy == eINRANGEPARTYTYPE.ENEMY)	)
 							{
 								if(MatchInRangeParty(agent))	// 対象部隊が指定陣地にいるか
 								{

@@ -151,7 +151,7 @@ namespace Ord.Client.Battle
             base.FirstStep();
             m_cAttackSkills.MakeBitMaskAll(this);
             m_cNormalSkills.MakeBitMaskAll(this);
-            m_pfHP[(int)eTEAMID.ENEMY] = m_pfHP[(int)eTEAMID.NEUTRAL] = m_pfHP[(int)eTEAMID.FRIEND] = 0.0;
+            m_pfHP[(int)eTEAMID.EAST_TEAM] = m_pfHP[(int)eTEAMID.NEUTRAL] = m_pfHP[(int)eTEAMID.WEST_TEAM] = 0.0;
             m_iNextMoveAT = CFixTime.AbsTime + CFixTime.FtoI(m_fAppearTime);
             m_eMode = eCREATUREMODE.INITIAL;
             m_eTeam = m_eDefaultTeam;
@@ -172,13 +172,13 @@ namespace Ord.Client.Battle
             // The FRIEND pool is checked first, so if both pools drop to zero on the same tick,
             // ENEMY is recorded as the winner. Despite the name, m_eLastDefeatedTeam holds the
             // side that won.
-            if (m_pfHP[(int)eTEAMID.FRIEND] <= 0.0)
+            if (m_pfHP[(int)eTEAMID.WEST_TEAM] <= 0.0)
             {
-                m_eLastDefeatedTeam = eTEAMID.ENEMY;
+                m_eLastDefeatedTeam = eTEAMID.EAST_TEAM;
             }
             else
             {
-                m_eLastDefeatedTeam = eTEAMID.FRIEND;
+                m_eLastDefeatedTeam = eTEAMID.WEST_TEAM;
             }
             CBaseActor cTarget = null;
             if (GetOwner() == null)
@@ -247,7 +247,7 @@ namespace Ord.Client.Battle
         public void ReviveEnd()
         {
             // All three pools are refilled to max HP; this is the only place they are restored.
-            m_pfHP[(int)eTEAMID.FRIEND] = m_pfHP[(int)eTEAMID.NEUTRAL] = m_pfHP[(int)eTEAMID.ENEMY] = GetMaxHP();
+            m_pfHP[(int)eTEAMID.WEST_TEAM] = m_pfHP[(int)eTEAMID.NEUTRAL] = m_pfHP[(int)eTEAMID.EAST_TEAM] = GetMaxHP();
             m_fAttackCount = 0.0;
             m_eMode = eCREATUREMODE.SEARCH;
         }
@@ -269,7 +269,7 @@ namespace Ord.Client.Battle
         {
             // Resets the two capture pools for the possession phase. The NEUTRAL pool is left
             // unchanged.
-            m_pfHP[(int)eTEAMID.ENEMY] = m_pfHP[(int)eTEAMID.FRIEND] = 0.0;
+            m_pfHP[(int)eTEAMID.EAST_TEAM] = m_pfHP[(int)eTEAMID.WEST_TEAM] = 0.0;
             m_fAttackCount = 0.0;
             m_eMode = eCREATUREMODE.POSSESSION;
             m_iNextMoveAT = CFixTime.AbsTime + CFixTime.FtoI(m_fPossessionTime);
@@ -479,13 +479,13 @@ namespace Ord.Client.Battle
             {
                 if (m_eTeam == eTEAMID.NEUTRAL)
                 {
-                    if (m_pfAttackSum[(int)eTEAMID.ENEMY] > m_pfAttackSum[(int)eTEAMID.FRIEND])
+                    if (m_pfAttackSum[(int)eTEAMID.EAST_TEAM] > m_pfAttackSum[(int)eTEAMID.WEST_TEAM])
                     {
-                        eTargetTeam = eTEAMID.ENEMY;
+                        eTargetTeam = eTEAMID.EAST_TEAM;
                     }
                     else
                     {
-                        eTargetTeam = eTEAMID.FRIEND;
+                        eTargetTeam = eTEAMID.WEST_TEAM;
                     }
                 }
                 else
@@ -530,7 +530,7 @@ namespace Ord.Client.Battle
             // face.
             if ((m_eMode == eCREATUREMODE.SEARCH) && CurSkillSet.m_bEnable)
             {
-                m_pfAttackSum[(int)eTEAMID.ENEMY] = m_pfAttackSum[(int)eTEAMID.FRIEND] = 0;
+                m_pfAttackSum[(int)eTEAMID.EAST_TEAM] = m_pfAttackSum[(int)eTEAMID.WEST_TEAM] = 0;
                 m_cSkillTargetActorProvisional = null;
                 m_iBCNum = CMapMan.FindInnerCircle(m_vPositiond, m_fSearchRange, m_cIgnoreMineFriends, ref m_pcBCAgents, ref m_pfBCDists);
                 if (m_iBCNum > 0)
@@ -596,8 +596,8 @@ namespace Ord.Client.Battle
 
             // Damage is summed per attacking team over this tick's injuries; entries with no
             // attacker are ignored.
-            s_pfTmpDamage[(int)eTEAMID.FRIEND] = 0;
-            s_pfTmpDamage[(int)eTEAMID.ENEMY] = 0;
+            s_pfTmpDamage[(int)eTEAMID.WEST_TEAM] = 0;
+            s_pfTmpDamage[(int)eTEAMID.EAST_TEAM] = 0;
             if (m_lsInjured.Count > 0)
             {
                 if (IsValidTarget())
@@ -617,12 +617,12 @@ namespace Ord.Client.Battle
                     // Cross-subtraction: enemy damage drains the FRIEND pool. For example, with
                     // max 100, enemy hits of 60 and 50 leave FRIEND at -10, Swoon runs, and ENEMY
                     // wins the creature.
-                    m_pfHP[(int)eTEAMID.FRIEND] -= s_pfTmpDamage[(int)eTEAMID.ENEMY];
-                    m_pfHP[(int)eTEAMID.ENEMY] -= s_pfTmpDamage[(int)eTEAMID.FRIEND];
+                    m_pfHP[(int)eTEAMID.WEST_TEAM] -= s_pfTmpDamage[(int)eTEAMID.EAST_TEAM];
+                    m_pfHP[(int)eTEAMID.EAST_TEAM] -= s_pfTmpDamage[(int)eTEAMID.WEST_TEAM];
 
                     // HPが0を下回ったらDEAD
-                    CRenderManager.FieldObject.CreateDamageValueLabel(m_tTransform.position, (int)(s_pfTmpDamage[(int)eTEAMID.FRIEND] + s_pfTmpDamage[(int)eTEAMID.ENEMY]), (bIsSkill) ? eATTACK_CATEGORY.SKILLDAMAGE : eATTACK_CATEGORY.DAMAGE, bIsSkill);  // ダメージ表示
-                    if ((m_pfHP[(int)eTEAMID.FRIEND] <= 0.0) || (m_pfHP[(int)eTEAMID.ENEMY] <= 0.0))
+                    CRenderManager.FieldObject.CreateDamageValueLabel(m_tTransform.position, (int)(s_pfTmpDamage[(int)eTEAMID.WEST_TEAM] + s_pfTmpDamage[(int)eTEAMID.EAST_TEAM]), (bIsSkill) ? eATTACK_CATEGORY.SKILLDAMAGE : eATTACK_CATEGORY.DAMAGE, bIsSkill);  // ダメージ表示
+                    if ((m_pfHP[(int)eTEAMID.WEST_TEAM] <= 0.0) || (m_pfHP[(int)eTEAMID.EAST_TEAM] <= 0.0))
                     {
                         Swoon();
                     }
@@ -766,7 +766,7 @@ namespace Ord.Client.Battle
             CRenderManager.MapGimmick.UpdateGimmick(ControlID(), Vector3d.ToF(TargetPos()), m_eTeam, m_eTeam, (m_cOwner != null) ? true : false, IsSealedIn());
             // Each pool ratio is halved so that the two team gauges together fill at most one full
             // bar.
-            CRenderManager.FieldObject.UpdateGimmickGuage(ControlID(), (float)m_fSearchRange, IsValidTarget(), (float)(m_pfHP[(int)eTEAMID.ENEMY] / GetMaxHP() * 0.5), (float)(m_pfHP[(int)eTEAMID.FRIEND] / GetMaxHP() * 0.5));
+            CRenderManager.FieldObject.UpdateGimmickGuage(ControlID(), (float)m_fSearchRange, IsValidTarget(), (float)(m_pfHP[(int)eTEAMID.EAST_TEAM] / GetMaxHP() * 0.5), (float)(m_pfHP[(int)eTEAMID.WEST_TEAM] / GetMaxHP() * 0.5));
         }
 
         public override void FixedUpdate()

@@ -188,7 +188,7 @@ namespace Ord.Client.Battle
 
      public static void CalcKDTree()
     {
-      if (CPartyAgent.GetPartyNumber(eTEAMID.TEAM_NULL) <= 0)
+      if (CPartyAgent.GetPartyNumber(eTEAMID.NULL_TEAM) <= 0)
         return;
       int index1 = 0;
       foreach (KeyValuePair<string, CPartyAgent> s_dtAgents in CPartyAgent.s_dtAgentsAll)
@@ -996,7 +996,7 @@ namespace Ord.Client.Battle
       this.m_piLastAddFightGaugeAT[2] = 9000;
       this.m_piReachFightGauge[3] = CGameParam.Instance.Narration.ReachBP;
       this.m_piReachFightGauge[2] = CGameParam.Instance.Narration.ReachBP;
-      this.m_eVictoryTeam = eTEAMID.TEAM_NULL;
+      this.m_eVictoryTeam = eTEAMID.NULL_TEAM;
       CObjTower.AllReset();
     }
 

@@ -9,7 +9,7 @@ namespace Ord.Client.Battle
     public class CObjArea : CObjTower
     {
         /// <summary>チームカラー</summary>
-        public static eTEAMID s_eAllOccupaidTeam = eTEAMID.UNKNOWN;
+        public static eTEAMID s_eAllOccupaidTeam = eTEAMID.NULL_TEAM;
         /// <summary>連続して独占の加点条件を満たした時間（秒）</summary>
         public static int s_iAllOccupaidCount = 0;
 
@@ -28,22 +28,22 @@ namespace Ord.Client.Battle
         {
             // This is recomputed from the current occupied counts on every call, so a lost area
             // ends the monopoly in the same frame.
-            s_eAllOccupaidTeam = eTEAMID.UNKNOWN;
+            s_eAllOccupaidTeam = eTEAMID.NULL_TEAM;
             // With no areas on the map no team can hold them all, so the streak below resets.
             if (s_piGimmickNum[(int)eMAP_GIMMICK.Area] > 0)
             {
-                if (s_ppiGimmickOccupiedNum[(int)eTEAMID.TEAM_B, (int)eMAP_GIMMICK.Area] == s_piGimmickNum[(int)eMAP_GIMMICK.Area])
+                if (s_ppiGimmickOccupiedNum[(int)eTEAMID.EAST_TEAM, (int)eMAP_GIMMICK.Area] == s_piGimmickNum[(int)eMAP_GIMMICK.Area])
                 {
-                    s_eAllOccupaidTeam = eTEAMID.TEAM_B;
+                    s_eAllOccupaidTeam = eTEAMID.EAST_TEAM;
                 }
                 // TEAM_A is checked second, so it takes precedence if both counts ever match the
                 // total.
-                if (s_ppiGimmickOccupiedNum[(int)eTEAMID.TEAM_A, (int)eMAP_GIMMICK.Area] == s_piGimmickNum[(int)eMAP_GIMMICK.Area])
+                if (s_ppiGimmickOccupiedNum[(int)eTEAMID.WEST_TEAM, (int)eMAP_GIMMICK.Area] == s_piGimmickNum[(int)eMAP_GIMMICK.Area])
                 {
-                    s_eAllOccupaidTeam = eTEAMID.TEAM_A;
+                    s_eAllOccupaidTeam = eTEAMID.WEST_TEAM;
                 }
             }
-            if (s_eAllOccupaidTeam != eTEAMID.UNKNOWN)
+            if (s_eAllOccupaidTeam != eTEAMID.NULL_TEAM)
             {
                 // The streak wraps instead of stopping: with a need time of 10 the count runs
                 // 1..10, and 11 becomes 1 again.
@@ -153,11 +153,11 @@ namespace Ord.Client.Battle
                 case 0:
                     break;
                 case 1:
-                    if (this.m_eTeam == eTEAMID.TEAM_B && m_fLastOccupationPower < 0)
+                    if (this.m_eTeam == eTEAMID.EAST_TEAM && m_fLastOccupationPower < 0)
                     {
                         bTowerEffectiveOK = false;
                     }
-                    if (this.m_eTeam == eTEAMID.TEAM_A && m_fLastOccupationPower > 0)
+                    if (this.m_eTeam == eTEAMID.WEST_TEAM && m_fLastOccupationPower > 0)
                     {
                         bTowerEffectiveOK = false;
                     }
@@ -169,11 +169,11 @@ namespace Ord.Client.Battle
                     }
                     break;
                 case 3:
-                    if (this.m_eTeam == eTEAMID.TEAM_B && m_fOccupationGauge < 0)
+                    if (this.m_eTeam == eTEAMID.EAST_TEAM && m_fOccupationGauge < 0)
                     {
                         bTowerEffectiveOK = false;
                     }
-                    if (this.m_eTeam == eTEAMID.TEAM_A && m_fOccupationGauge > 0)
+                    if (this.m_eTeam == eTEAMID.WEST_TEAM && m_fOccupationGauge > 0)
                     {
                         bTowerEffectiveOK = false;
                     }
@@ -282,11 +282,11 @@ namespace Ord.Client.Battle
 
                 m_fContinueOccupationTime = 0;
 
-                if (m_eDefaultTeam == eTEAMID.TEAM_B)
+                if (m_eDefaultTeam == eTEAMID.EAST_TEAM)
                 {
                     m_fOccupationGauge = 1;
                 }
-                else if(m_eDefaultTeam == eTEAMID.TEAM_A)
+                else if(m_eDefaultTeam == eTEAMID.WEST_TEAM)
                 {
                     m_fOccupationGauge = -1;
                 }
@@ -320,7 +320,7 @@ namespace Ord.Client.Battle
             m_iNextTowerKeepTime = NeedTowerKeepTime();
             m_iNextOccupationReviveTime = CFixTime.FtoI(m_fOccupationReviveTime);
 
-            if (iOldTeam != (int)eTEAMID.UNKNOWN
+            if (iOldTeam != (int)eTEAMID.NULL_TEAM
                 && s_ppiGimmickOccupiedNum[iOldTeam, (int)eMAP_GIMMICK.Area] == (s_piGimmickNum[(int)eMAP_GIMMICK.Area] - 1))
             {
                 bOldFullCapture = true;
@@ -387,7 +387,7 @@ namespace Ord.Client.Battle
         public override eTEAMID GetBelongTeam()
         {
             //復活すれば、本来のチーム。
-            if (m_fOccupationReviveTime > 0 && m_eDefaultTeam != eTEAMID.UNKNOWN) //設定あり。
+            if (m_fOccupationReviveTime > 0 && m_eDefaultTeam != eTEAMID.NULL_TEAM) //設定あり。
             {
                 return m_eDefaultTeam;
             }

@@ -107,7 +107,7 @@ namespace Ord.Client.Battle
         protected override bool CanOccupation(eTEAMID eTeam)
         {
             // The orb can only be captured when it has no team and is awake.
-            if (m_eTeam != eTEAMID.UNKNOWN || m_iAwakeAT >0)
+            if (m_eTeam != eTEAMID.NULL_TEAM || m_iAwakeAT >0)
             {
                 return false;
             }
@@ -129,22 +129,22 @@ namespace Ord.Client.Battle
         /// <summary>状態変化。</summary>
         protected override void ChangeColor(double fLastOccupationGauge, bool bCanNeutral = false)
         {
-            if (m_eTeam == eTEAMID.UNKNOWN) //まだ占有されていない。
+            if (m_eTeam == eTEAMID.NULL_TEAM) //まだ占有されていない。
             {
                 //ゲージによって色を変える。
-                eTEAMID eNewOccupationTeam = eTEAMID.UNKNOWN;
+                eTEAMID eNewOccupationTeam = eTEAMID.NULL_TEAM;
 #region // 占拠状態の変更 // ======================
                 // A team captures only on the frame the gauge crosses its threshold: -1 going down
                 // gives TEAM_A, +1 going up gives TEAM_B.
                 if (fLastOccupationGauge > -1 && m_fOccupationGauge <= -1)
                 {//チーム A を占拠
-                    eNewOccupationTeam = eTEAMID.TEAM_A;
+                    eNewOccupationTeam = eTEAMID.WEST_TEAM;
                 }
                 if (fLastOccupationGauge < 1 && m_fOccupationGauge >= 1)
                 {//チームBを占拠
-                    eNewOccupationTeam = eTEAMID.TEAM_B;
+                    eNewOccupationTeam = eTEAMID.EAST_TEAM;
                 }
-                if (eNewOccupationTeam != eTEAMID.UNKNOWN)
+                if (eNewOccupationTeam != eTEAMID.NULL_TEAM)
                 {
                     OccupationDamage(eNewOccupationTeam);
                 }
@@ -215,7 +215,7 @@ namespace Ord.Client.Battle
             }
             //---------バフ---------//
 
-            if (m_eTeam != eTEAMID.UNKNOWN)
+            if (m_eTeam != eTEAMID.NULL_TEAM)
             {
                 // A buff fires only while the orb is carried, has skills set, has a positive
                 // interval and the interval is due; e.g. an interval of 5 fires every 5 seconds.

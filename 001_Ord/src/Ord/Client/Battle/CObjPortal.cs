@@ -219,7 +219,7 @@ namespace Ord.Client.Battle
         public void SetDisplay(bool bDisplay)
         {
             //モデルを表示する方法
-            if (this.m_eTeam == eTEAMID.TEAM_A)
+            if (this.m_eTeam == eTEAMID.WEST_TEAM)
             {
                 CRenderManager.SetRenderBluePortal(bDisplay);
             }

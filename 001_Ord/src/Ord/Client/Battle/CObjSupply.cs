@@ -163,7 +163,7 @@ namespace Ord.Client.Battle
         {
             // The team argument is ignored. While neutral, no team can capture; otherwise any team
             // can.
-            if (m_eTeam == eTEAMID.NONE)
+            if (m_eTeam == eTEAMID.NULL_TEAM)
             {
                 return false;
             }
@@ -195,24 +195,24 @@ namespace Ord.Client.Battle
         protected override void ChangeColor(double fLastOccupationGauge, bool bCanNeutral = false)
         {
             // 中立以外
-            if (m_eTeam != eTEAMID.NONE)
+            if (m_eTeam != eTEAMID.NULL_TEAM)
             {
-                eTEAMID eNewTeam = eTEAMID.NONE;
+                eTEAMID eNewTeam = eTEAMID.NULL_TEAM;
 
                 // 赤になった
                 if (fLastOccupationGauge > -1d
                     && m_fOccupationGauge <= -1d)
                 {
-                    eNewTeam = eTEAMID.RED;
+                    eNewTeam = eTEAMID.WEST_TEAM;
                 }
                 // 青になった
                 if (fLastOccupationGauge < 1d
                     && m_fOccupationGauge >= 1d)
                 {
-                    eNewTeam = eTEAMID.ATK;
+                    eNewTeam = eTEAMID.EAST_TEAM;
                 }
                 // チームが変わった
-                if (eNewTeam != eTEAMID.NONE)
+                if (eNewTeam != eTEAMID.NULL_TEAM)
                 {
                     // チーム別占領数を減らす
                     s_piNowOccupiedNum[(int)m_eTeam]--;
@@ -222,7 +222,7 @@ namespace Ord.Client.Battle
             } 
             // A neutral tower leaves the neutral count and reverts to its owner whatever the gauge
             // says.
-            s_piNowOccupiedNum[(int)eTEAMID.NONE]--;
+            s_piNowOccupiedNum[(int)eTEAMID.NULL_TEAM]--;
             m_eTeam = m_eDefaultTeam;
         }
 
@@ -232,7 +232,7 @@ namespace Ord.Client.Battle
         public override void ApplyEffective()
         {
             // 中立のとき
-            if (m_eTeam == eTEAMID.NONE)
+            if (m_eTeam == eTEAMID.NULL_TEAM)
             {
                 // 占領維持秒数
                 m_fContinueOccupationTime += 0.033333f;
@@ -241,11 +241,11 @@ namespace Ord.Client.Battle
             if (m_fOccupationReviveTime > 0
                 && m_fContinueOccupationTime > m_fOccupationReviveTime)
             {
-                if (m_eDefaultTeam == eTEAMID.ATK)
+                if (m_eDefaultTeam == eTEAMID.EAST_TEAM)
                 {
                     m_fOccupationGauge = 1d;
                 }
-                else if (m_eDefaultTeam == eTEAMID.RED)
+                else if (m_eDefaultTeam == eTEAMID.WEST_TEAM)
                 {
                     m_fOccupationGauge = -1d;
                 }
@@ -273,7 +273,7 @@ namespace Ord.Client.Battle
             int iNewTeam = (int)eNewTeam;
 
             // 変更前のチーム
-            m_eTeam = eTEAMID.NONE;
+            m_eTeam = eTEAMID.NULL_TEAM;
 
             // 占領している人
             double fAddMana = m_pfOccupationMana[Mathd.Min(m_iOccupationCountAlly, MANAUPCOUNTMAX - 1)];
@@ -375,7 +375,7 @@ namespace Ord.Client.Battle
             // カラー演出有り
             bool bKickEnable = m_fKickGaugeTime > Time.realtimeSinceStartup ? true : false;
             // カラー演出値
-            eTEAMID eTeam = eTEAMID.NONE;
+            eTEAMID eTeam = eTEAMID.NULL_TEAM;
             // カラー演出発動
             if (bKickEnable)
             {

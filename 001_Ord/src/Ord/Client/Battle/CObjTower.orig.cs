@@ -124,7 +124,7 @@ public class CObjTower : CBaseCaster, System.IComparable
 	public bool m_bOverrideSetting;						//クエストや外部から設定を上書きする場合
 	public eOBJECT_NAME m_eObjectName = eOBJECT_NAME.TOWER;
 	public eMAP_GIMMICK m_eGimmick = eMAP_GIMMICK.NORMAL;
-	public eTEAMID m_eDefaultTeam = eTEAMID.UNKNOWN;
+	public eTEAMID m_eDefaultTeam = eTEAMID.NULL_TEAM;
 	public double m_fOverrideOccupationRange = 30.0;
 	public double m_fOverrideTowerHP = 500.0;
 
@@ -190,8 +190,8 @@ public class CObjTower : CBaseCaster, System.IComparable
 		{
 			CObjTower cWork = s_pcTowerAll[i];
 
-			if(cWork.CanOccupation(eTEAMID.TEAM1)==true) 	s_piTeamQualifyNum[(int)eTEAMID.TEAM1]++;
-			if(cWork.CanOccupation(eTEAMID.TEAM2)==true) 	s_piTeamQualifyNum[(int)eTEAMID.TEAM2]++;
+			if(cWork.CanOccupation(eTEAMID.EAST_TEAM)==true) 	s_piTeamQualifyNum[(int)eTEAMID.EAST_TEAM]++;
+			if(cWork.CanOccupation(eTEAMID.WEST_TEAM)==true) 	s_piTeamQualifyNum[(int)eTEAMID.WEST_TEAM]++;
 		}
 
 		CObjArea.ApplyMonopoly();
@@ -340,7 +340,7 @@ public class CObjTower : CBaseCaster, System.IComparable
 	//インスタンス化時（シーン切り替え時）
 	public override void Reset()
 	{
-		m_eDefaultTeam = eTEAMID.UNKNOWN;
+		m_eDefaultTeam = eTEAMID.NULL_TEAM;
 		m_eGimmick = eMAP_GIMMICK.NORMAL;
 		m_bOverrideSetting = false;
 		m_fOverrideTowerHP = 500.0;
@@ -363,12 +363,12 @@ public class CObjTower : CBaseCaster, System.IComparable
 		m_fCollectOccupationTime = 0;
 		m_fContinueOccupationTime = 0;
 		m_fKickGaugeTime = 0;
-		m_eLastKickTeam = eTEAMID.UNKNOWN;
+		m_eLastKickTeam = eTEAMID.NULL_TEAM;
 		m_fLastOccupationPower = 0;
-		m_piTargetParties[(int)eTEAMID.TEAM1] = 0;
-		m_piTargetParties[(int)eTEAMID.TEAM2] = 0;
-		m_plsOccupation[(int)eTEAMID.TEAM1].Clear();
-		m_plsOccupation[(int)eTEAMID.TEAM2].Clear();
+		m_piTargetParties[(int)eTEAMID.EAST_TEAM] = 0;
+		m_piTargetParties[(int)eTEAMID.WEST_TEAM] = 0;
+		m_plsOccupation[(int)eTEAMID.EAST_TEAM].Clear();
+		m_plsOccupation[(int)eTEAMID.WEST_TEAM].Clear();
 		m_iLastOccupationByLocalPlayerAT = (int.MinValue);
 		m_dtLastOccupaid.Clear();
 	}
@@ -501,7 +501,7 @@ public class CObjTower : CBaseCaster, System.IComparable
 	//------------------------------------------------------------------------
 	public double GetOccupationSlider()
 	{
-		eBELONGPARTY eP = CPartyAgent.GetLocalBelong(eTEAMID.TEAM1);
+		eBELONGPARTY eP = CPartyAgent.GetLocalBelong(eTEAMID.EAST_TEAM);
 		if(eP==eBELONGPARTY.UNKNOWN)
 		{
 			return 0.5;
@@ -538,21 +538,21 @@ public class CObjTower : CBaseCaster, System.IComparable
 	}
 
 	//自分に何パーセント相当するか
-	public double GetRating(eTEAMID eTeam=eTEAMID.UNKNOWN)
+	public double GetRating(eTEAMID eTeam=eTEAMID.NULL_TEAM)
 	{
 		// Returns this point's share for eTeam in 0..1: 0.5 when neutral, 0 to 1 toward full
 		// ownership of an owned point, and 0.25 to 0.5 while the point belongs to the other team.
 		// e.g. TEAM1 owns the point with gauge 0: 0.5 for TEAM1, 0.25 for TEAM2.
-		if(eTeam==eTEAMID.UNKNOWN)
+		if(eTeam==eTEAMID.NULL_TEAM)
 		{
 			return 1;
 		}
 		double fRate = m_fOccupationGauge;
-		if(eTeam==eTEAMID.TEAM2)
+		if(eTeam==eTEAMID.WEST_TEAM)
 		{
 			fRate = -fRate;
 		}
-		if(m_eTeam==eTEAMID.UNKNOWN)
+		if(m_eTeam==eTEAMID.NULL_TEAM)
 		{
 			fRate = 0.50d;
 		}else if(m_eTeam==eTeam)
@@ -593,9 +593,9 @@ public class CObjTower : CBaseCaster, System.IComparable
 	{
 		switch(m_eTeam)
 		{
-		case eTEAMID.TEAM1:
+		case eTEAMID.EAST_TEAM:
 			return 1.0;
-		case eTEAMID.TEAM2:
+		case eTEAMID.WEST_TEAM:
 			return -1.0;
 		default:
 			break;
@@ -654,7 +654,7 @@ public class CObjTower : CBaseCaster, System.IComparable
 
 		//最後に攻撃していたチーム以外から攻撃されているか
 		if(m_fKickGaugeTime > Time.realtimeSinceStartup) 	bKickGauge = true;
-		eTEAMID eKickTeam = eTEAMID.UNKNOWN;
+		eTEAMID eKickTeam = eTEAMID.NULL_TEAM;
 		if(bKickGauge==true)
 		{
 			eKickTeam = m_eLastKickTeam;
@@ -734,19 +734,19 @@ public class CObjTower : CBaseCaster, System.IComparable
 	{
 		double fTotalOccu = 0;
 		double fTotalOccuDirect = 0;
-		m_pfTeamOccupationTotal[(int)eTEAMID.TEAM1] = 0;
-		m_pfTeamOccupationTotal[(int)eTEAMID.TEAM2] = 0;
+		m_pfTeamOccupationTotal[(int)eTEAMID.EAST_TEAM] = 0;
+		m_pfTeamOccupationTotal[(int)eTEAMID.WEST_TEAM] = 0;
 
-		m_piTargetParties[(int)eTEAMID.TEAM1] = 0;
-		m_piTargetParties[(int)eTEAMID.TEAM2] = 0;
+		m_piTargetParties[(int)eTEAMID.EAST_TEAM] = 0;
+		m_piTargetParties[(int)eTEAMID.WEST_TEAM] = 0;
 
 		bool bReverse=false;
 
-		for(int i=(int)eTEAMID.TEAM1;i<(int)eTEAMID.MAX2;i++)
+		for(int i=(int)eTEAMID.EAST_TEAM;i<(int)eTEAMID.SPECTATOR;i++)
 		{
 			// The gauge is signed: TEAM1 pushes it toward +1 and TEAM2 toward -1, so TEAM2 power
 			// is negated here.
-			double fOccuMag = (i==(int)eTEAMID.TEAM1) ? 1.0 : -1.0;
+			double fOccuMag = (i==(int)eTEAMID.EAST_TEAM) ? 1.0 : -1.0;
 
 			if(bReverse==true)
 				fOccuMag = -1.0;
@@ -783,7 +783,7 @@ public class CObjTower : CBaseCaster, System.IComparable
 		}
 
 		//通常拠点に適用する際には国力補正値を駆ける
-		fTotalOccu = (m_pfTeamOccupationTotal[(int)eTEAMID.TEAM1] * OccupationTeamFactor(eTEAMID.TEAM1))+(m_pfTeamOccupationTotal[(int)eTEAMID.TEAM2] * OccupationTeamFactor(eTEAMID.TEAM2));
+		fTotalOccu = (m_pfTeamOccupationTotal[(int)eTEAMID.EAST_TEAM] * OccupationTeamFactor(eTEAMID.EAST_TEAM))+(m_pfTeamOccupationTotal[(int)eTEAMID.WEST_TEAM] * OccupationTeamFactor(eTEAMID.WEST_TEAM));
 		fTotalOccu += fTotalOccuDirect;
 
 		//拠点で、一度に動ける制圧値分を越えていなければ適用する
@@ -811,13 +811,13 @@ public class CObjTower : CBaseCaster, System.IComparable
 			{
 				if(!this.IsOccupationMax()) //制圧最大まで行ったときはKICK ERROR・・・は出さない
 				{
-					eBELONGPARTY eP = CPartyAgent.GetLocalBelong(eTEAMID.TEAM1);
+					eBELONGPARTY eP = CPartyAgent.GetLocalBelong(eTEAMID.EAST_TEAM);
 					if(m_fCollectOccupationPower>0)		//TEAM1に対する効果はプラス
 					{
-						m_eLastKickTeam = eTEAMID.TEAM1;
+						m_eLastKickTeam = eTEAMID.EAST_TEAM;
 
 					}else{
-						m_eLastKickTeam = eTEAMID.TEAM2;
+						m_eLastKickTeam = eTEAMID.WEST_TEAM;
 					}
 
 					int iLastKickTeamIdx = (int)m_eLastKickTeam;
@@ -891,7 +891,7 @@ public class CObjTower : CBaseCaster, System.IComparable
 		}
 
 		//今フレームの制圧力をクリアする
-		for(int i=(int)eTEAMID.TEAM1;i<(int)eTEAMID.MAX2;i++)
+		for(int i=(int)eTEAMID.EAST_TEAM;i<(int)eTEAMID.SPECTATOR;i++)
 		{
 			m_plsOccupation[i].Clear();
 		}
@@ -900,7 +900,7 @@ public class CObjTower : CBaseCaster, System.IComparable
 	//Party処理外でのタワーの処理（制圧値継続戦場ポイントの加算）
 	public virtual void ApplyEffective()
 	{
-		if(m_eTeam!=eTEAMID.UNKNOWN) //制圧されている状態
+		if(m_eTeam!=eTEAMID.NULL_TEAM) //制圧されている状態
 		{
 			m_fContinueOccupationTime += 0.033333f;
 		}
@@ -913,47 +913,47 @@ public class CObjTower : CBaseCaster, System.IComparable
 		// Each branch fires only on the step the gauge crosses a limit (last value inside, new
 		// value at or past it), so the owner changes once per crossing and not every step at the
 		// limit.
-		if(m_eTeam == eTEAMID.UNKNOWN && fLastOccupationGauge < 1.0 && m_fOccupationGauge >= 1.0)
+		if(m_eTeam == eTEAMID.NULL_TEAM && fLastOccupationGauge < 1.0 && m_fOccupationGauge >= 1.0)
 		{
-			OccupationDamage(eTEAMID.TEAM1);
+			OccupationDamage(eTEAMID.EAST_TEAM);
 			return;
 		}
-		if(m_eTeam == eTEAMID.UNKNOWN && fLastOccupationGauge >-1.0 && m_fOccupationGauge <=-1.0 )
+		if(m_eTeam == eTEAMID.NULL_TEAM && fLastOccupationGauge >-1.0 && m_fOccupationGauge <=-1.0 )
 		{
-			OccupationDamage(eTEAMID.TEAM2);
+			OccupationDamage(eTEAMID.WEST_TEAM);
 			return;
 		}
-		if(m_eTeam == eTEAMID.TEAM1 && fLastOccupationGauge >-1.0 && m_fOccupationGauge <=-1.0 )
+		if(m_eTeam == eTEAMID.EAST_TEAM && fLastOccupationGauge >-1.0 && m_fOccupationGauge <=-1.0 )
 		{
 			// The losing team's counts go down before OccupationDamage raises the new team's
 			// counts, so s_piNowOccupiedNum stays a per-team count of owned points.
 			s_piNowOccupiedNum[(int)m_eTeam]--;
 			s_ppiGimmickOccupiedNum[(int)m_eTeam,(int)m_eGimmick]--;
 			//奪われるとき。初期TEAMと一致しているものは元に戻る（HUD）
-			if(m_eDefaultTeam == eTEAMID.TEAM1)
+			if(m_eDefaultTeam == eTEAMID.EAST_TEAM)
 			{
 				s_piTeamOccupiedNum[(int)m_eTeam]++;
 			}
-			OccupationDamage(eTEAMID.TEAM2);
+			OccupationDamage(eTEAMID.WEST_TEAM);
 			return;
 		}
-		if(m_eTeam == eTEAMID.TEAM2&& fLastOccupationGauge <1.0  && m_fOccupationGauge >= 1.0 )
+		if(m_eTeam == eTEAMID.WEST_TEAM&& fLastOccupationGauge <1.0  && m_fOccupationGauge >= 1.0 )
 		{
 			s_piNowOccupiedNum[(int)m_eTeam]--;
 			s_ppiGimmickOccupiedNum[(int)m_eTeam,(int)m_eGimmick]--;
 			//奪われるとき。初期TEAMと一致しているものは元に戻る（HUD）
-			if(m_eDefaultTeam == eTEAMID.TEAM2)
+			if(m_eDefaultTeam == eTEAMID.WEST_TEAM)
 			{
 				s_piTeamOccupiedNum[(int)m_eTeam]++;
 			}
-			OccupationDamage(eTEAMID.TEAM1);
+			OccupationDamage(eTEAMID.EAST_TEAM);
 			return;
 		}
 		if(bCanNeutral == true && CMath.IsInfiniteZero(fLastOccupationGauge))				//飛行機能になるタイプの拠点ではここでチームを変える
 		{
 			s_piNowOccupiedNum[(int)m_eTeam]--;
 			s_ppiGimmickOccupiedNum[(int)m_eTeam,(int)m_eGimmick]--;
-			OccupationDamage(eTEAMID.UNKNOWN);
+			OccupationDamage(eTEAMID.NULL_TEAM);
 			return;
 		}
 	}
@@ -1053,7 +1053,7 @@ public class CObjTower : CBaseCaster, System.IComparable
 			// value actually changed.
 			int iVal = m_iOccupationLevel;
 			m_iOccupationCountAll++;
-			if(m_eDefaultTeam==eTEAMID.UNKNOWN)	//声明にニュートラル属性あり
+			if(m_eDefaultTeam==eTEAMID.NULL_TEAM)	//声明にニュートラル属性あり
 			{
 				m_iOccupationLevel++;
 			}else
@@ -1112,15 +1112,15 @@ public class CObjTower : CBaseCaster, System.IComparable
 			//デバッグ表示
 
 			Color cCol = Color.white;
-			if(m_eDefaultTeam==eTEAMID.UNKNOWN)
+			if(m_eDefaultTeam==eTEAMID.NULL_TEAM)
 			{
-				if(m_eTeam == eTEAMID.TEAM2)
+				if(m_eTeam == eTEAMID.WEST_TEAM)
 				{
 					cCol = new Color(0.4f,0.4f,1,1);
 				}else{
 					cCol = new Color(1,0.6f,0.6f,1);
 				}
-			}else if(m_eDefaultTeam == eTEAMID.TEAM2)
+			}else if(m_eDefaultTeam == eTEAMID.WEST_TEAM)
 			{
 				cCol = new Color(0.4f,0.4f,1,1);
 			}else{
@@ -1196,7 +1196,7 @@ public class CObjTower : CBaseCaster, System.IComparable
 		{
 			m_iLastOccupationByLocalPlayerAT = CFixTime.AbsTime;
 		}
-		if(m_eTeam != eTEAMID.UNKNOWN && m_eTeam!=cParty.m_eTeam)
+		if(m_eTeam != eTEAMID.NULL_TEAM && m_eTeam!=cParty.m_eTeam)
 		{
 			//Party最終交戦時間
 			cParty.m_iOccupationEnemyLastTime = CFixTime.AbsTime;
@@ -1219,11 +1219,11 @@ public class CObjTower : CBaseCaster, System.IComparable
 
 		double fLastOccupationGauge = m_fOccupationGauge;
 
-		if(eTeam==eTEAMID.TEAM1)
+		if(eTeam==eTEAMID.EAST_TEAM)
 		{
 			m_fOccupationGauge = 1.0;
 		}else
-		if(eTeam==eTEAMID.TEAM2)
+		if(eTeam==eTEAMID.WEST_TEAM)
 		{
 			m_fOccupationGauge = -1.0;
 		}else{

@@ -174,7 +174,7 @@ namespace Ord.Client.Battle
 		{
 			m_eTeam = eNewTeam;
 			m_fContinueOccupationTime = 0;
-			if (eNewTeam == eTEAMID.NO) { m_eMode = eWEAPONMODE.WAITING; return; }
+			if (eNewTeam == eTEAMID.NULL_TEAM) { m_eMode = eWEAPONMODE.WAITING; return; }
 			else
 			{
 				Int32 iTeam = (Int32)eNewTeam;

@@ -244,7 +244,7 @@ namespace Ord.Client.Battle
 			m_sLastAttackerMessage = string.Empty;
 			m_iLastAttackerIconNo = 2;
 			m_sLastAttackerIconNo = string.Empty;
-			m_eLastAttackerTeam = eTEAMID.NONE;
+			m_eLastAttackerTeam = eTEAMID.NULL_TEAM;
 			m_sKillerUnitMessage = string.Empty;
 			m_sKillerUnitIcon = string.Empty;
 			m_sKillerUnitName = string.Empty;
@@ -351,7 +351,7 @@ namespace Ord.Client.Battle
 		//**************************************************
 		// パーティ数取得
 		//**************************************************
-		static public int GetPartyNumber (eTEAMID eTeam=eTEAMID.NONE)
+		static public int GetPartyNumber (eTEAMID eTeam=eTEAMID.NULL_TEAM)
 		{
 			// Counts for NONE or any other team value fall back to the total number of registered
 			// parties.
@@ -554,7 +554,7 @@ namespace Ord.Client.Battle
 			if (CFixTime.AbsTime * CFixTime.SPAN < CGameParam.Instance.Party.AceTime ||
 				CMenuMan.Instance.IsQuest() == true && CMenuMan.Instance.QuestSetting.m_bNoDrawAceCrown == true)
 			{
-				CRenderManager.FieldObject.SetAceCrownRender(false, false, eTEAMID.NONE);
+				CRenderManager.FieldObject.SetAceCrownRender(false, false, eTEAMID.NULL_TEAM);
 				return;
 			}
 
@@ -615,7 +615,7 @@ namespace Ord.Client.Battle
 				CRenderManager.FieldObject.SetAceCrownRender(bIsBlueAce, bIsRedAce, CPartyAgent.GetLocalPlayer().m_eTeam);
 				CRenderManager.FieldObject.UpdateAceCrownParty(iBluePartyIconNo, iRedPartyIconNo);
 			} else {
-				CRenderManager.FieldObject.SetAceCrownRender(false, false, eTEAMID.NONE);
+				CRenderManager.FieldObject.SetAceCrownRender(false, false, eTEAMID.NULL_TEAM);
 			}
 		}
 
@@ -2174,10 +2174,10 @@ namespace Ord.Client.Battle
 			int iMatched = 0;
 			// UNKNOWN means "don't check". With both teams UNKNOWN, the result is always false.
 			// With bInsideGimmickAll, every team that is checked must match.
-			if (eInsideGimmickCurrentTeam != eTEAMID.UNKNOWN) {
+			if (eInsideGimmickCurrentTeam != eTEAMID.NULL_TEAM) {
 				iConditions++;
 			}
-			if (eInsideGimmickDefaultTeam != eTEAMID.UNKNOWN) {
+			if (eInsideGimmickDefaultTeam != eTEAMID.NULL_TEAM) {
 				iConditions++;
 			}
 			if (iConditions == 0) {
@@ -3751,7 +3751,7 @@ namespace Ord.Client.Battle
 		//**************************************************
 		private void ApplyTopographicEffect (CTopographicEffect cT)
 		{
-			if (cT.IsEffective() == false || cT.m_eTeam != eTEAMID.NONE && cT.m_eTeam != m_eTeam) {
+			if (cT.IsEffective() == false || cT.m_eTeam != eTEAMID.NULL_TEAM && cT.m_eTeam != m_eTeam) {
 				return;
 			}
 
@@ -3866,7 +3866,7 @@ namespace Ord.Client.Battle
 			m_iFindAgents = 0;
 
 			// 敵を探して処理するかどうか
-			if (IsEnableSearchEnemy() && GetPartyNumber(eTEAMID.NONE) > 0) {
+			if (IsEnableSearchEnemy() && GetPartyNumber(eTEAMID.NULL_TEAM) > 0) {
 				// 軽くパーティの数を探しにいく
 				m_iFindAgents = CMapMan.FindInnerCircle(m_vPositiond, GetAttackSearch_Dist(), m_cIgnoreMineFriends, ref m_pcFindAgents, ref m_pfFindDistsSq);				// 自分はいらない
 

@@ -248,11 +248,11 @@ public class CQuestRuleSetting : CQuestComponent
 		// BP設定
 		if(m_bAllyBPGaugeInitialSet){
 			// The current gauge and the last gauge both get the same starting value.
-			CMapMan.Instance.m_pfFightGauge[(int)eTEAMID.ALLY] = CMapMan.Instance.m_pfLastFightGauge[(int)eTEAMID.ALLY] = m_iAllyBPGaugeInitialValue;
+			CMapMan.Instance.m_pfFightGauge[(int)eTEAMID.WEST_TEAM] = CMapMan.Instance.m_pfLastFightGauge[(int)eTEAMID.WEST_TEAM] = m_iAllyBPGaugeInitialValue;
 			CMenuMan.Instance.QuestSetting.m_bAllyBPGaugeNoAdd = m_bAllyBPGaugeNoAdd;
 		}
 		if(m_bBPGaugeInitialSet){
-			CMapMan.Instance.m_pfFightGauge[(int)eTEAMID.ENEMY] = CMapMan.Instance.m_pfLastFightGauge[(int)eTEAMID.ENEMY] = m_iBPGaugeInitialValue;
+			CMapMan.Instance.m_pfFightGauge[(int)eTEAMID.EAST_TEAM] = CMapMan.Instance.m_pfLastFightGauge[(int)eTEAMID.EAST_TEAM] = m_iBPGaugeInitialValue;
 			CMenuMan.Instance.QuestSetting.m_bBPGaugeNoAdd = m_bBPGaugeNoAdd;
 		}
 

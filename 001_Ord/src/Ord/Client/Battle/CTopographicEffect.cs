@@ -37,7 +37,7 @@ namespace Ord.Client.Battle
 		public double m_fFirstAwakeTime = 0.0;	// 初めて発動するまでの時間
 		public double m_fEveryAwakeTime = 180.0;	// 2回目以降発動するための時間
 		public double m_fOneTriggerTime = 180.0;	// 1回の〝発動〟で何秒間〝有効〟になるか
-		public Ord.Common.eTEAMID m_eTeam = eTEAMID.NONE;		// 固有ギミックの属性
+		public Ord.Common.eTEAMID m_eTeam = eTEAMID.NULL_TEAM;		// 固有ギミックの属性
 
 		private bool m_bTriggerNow = false;		// 経過時間がギミック発生時間になった(発動した、までで巻き戻しがない)
 		private bool m_bEffectiveNow = false;	// 時間経過で実際に効果がある状態か……

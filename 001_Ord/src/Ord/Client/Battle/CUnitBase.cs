@@ -1575,7 +1575,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
                     if(CDebugParam.Instance.DispDebugBattle) {
                         COneShotText.Birth(
                             string.Format("{0}", (int)m_fAccumDamage),
-                            m_eTeam == eTEAMID.PLAYER ? Color.green : Color.yellow,
+                            m_eTeam == eTEAMID.WEST_TEAM ? Color.green : Color.yellow,
                             2.0f, m_tTransform.position, m_tTransform.position + CMenuMan.Instance.GameCamera.transform.up * 2.0f, 1.0f);
                     }
                 }

@@ -380,7 +380,7 @@ namespace Ord.Client.Bradelin
 
 			var result = new GAME_RESULT();
 			// The result is read back from Listener.GameResult after the EnterResult event.
-			result.VictoryTeam = eTEAMID.ENEMY;
+			result.VictoryTeam = eTEAMID.EAST_TEAM;
 
 			yield return StartCoroutine( CoRequest(
 				global::Ord.Common.Packet.PacketCode.PC_RESULT_SUBMIT,

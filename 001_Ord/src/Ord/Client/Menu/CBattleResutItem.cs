@@ -393,14 +393,14 @@ namespace Ord.Client.Menu
 			// "Frame_5".
 			switch(scoreData.m_eTeam)
 			{
-			case eTEAMID.Blue1:
+			case eTEAMID.WEST_TEAM:
 				m_cScoreBoard.m_DefaultData.sNamePlate.spriteName		= "Frame_5";
 				break;
-			case eTEAMID.Red1:
+			case eTEAMID.EAST_TEAM:
 				m_cScoreBoard.m_DefaultData.sNamePlate.spriteName		= "Frame_4";
 				break;
-			case eTEAMID.NONE:// ここには来ないが
-			case eTEAMID.YELLOW1:// ここには来ないが
+			case eTEAMID.NULL_TEAM:// ここには来ないが
+			case eTEAMID.NEUTRAL:// ここには来ないが
 			default:
 				m_cScoreBoard.m_DefaultData.sNamePlate.spriteName		= "Frame_5";
 				break;

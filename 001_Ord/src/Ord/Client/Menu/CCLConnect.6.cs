@@ -589,8 +589,8 @@ namespace Ord.Client.Menu
                 {
                     // Each gauge becomes a 0–100 percentage of the map's gauge HP before the byte
                     // cast. For example, 750 of 1000 gives 75.
-                    double num = Mathd.Clamp01((double) (CMapMan.Instance.GetFightGauge(eTEAMID.TEAM_ATTACK) / CMenuMan.Instance.MapSetting.GetFightGaugeHP())) * 100.0;
-                    double num2 = Mathd.Clamp01((double) (CMapMan.Instance.GetFightGauge(eTEAMID.TEAM_DEFENSE) / CMenuMan.Instance.MapSetting.GetFightGaugeHP())) * 100.0;
+                    double num = Mathd.Clamp01((double) (CMapMan.Instance.GetFightGauge(eTEAMID.WEST_TEAM) / CMenuMan.Instance.MapSetting.GetFightGaugeHP())) * 100.0;
+                    double num2 = Mathd.Clamp01((double) (CMapMan.Instance.GetFightGauge(eTEAMID.EAST_TEAM) / CMenuMan.Instance.MapSetting.GetFightGaugeHP())) * 100.0;
                     Listener.RequestFightGauge((short) CFixTime.CLFC, (byte) num, (byte) num2);
                 }
             }

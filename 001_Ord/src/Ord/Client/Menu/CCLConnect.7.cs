@@ -174,8 +174,8 @@ namespace Ord.Client.Menu
 			CLoadingScreen.Instance.SetUpdateScreen (true);
 			CLoadingScreen.Instance.SetProgressBarState (0, "0.0％");
 			CMenuMan.Instance.SetMapMesh ( false );
-			CRenderManager.InitPortalData (CObjPortal.GetPortal (eTEAMID.TEAM_1).GetDisplayModel (),
-										   CObjPortal.GetPortal (eTEAMID.TEAM_2).GetDisplayModel ());
+			CRenderManager.InitPortalData (CObjPortal.GetPortal (eTEAMID.WEST_TEAM).GetDisplayModel (),
+										   CObjPortal.GetPortal (eTEAMID.EAST_TEAM).GetDisplayModel ());
 			CRenderSetting.Instance.CC_NoPortalRender (true);
 			CRenderSetting.Instance.CC_NoGimmickRender (true);
 
@@ -243,7 +243,7 @@ namespace Ord.Client.Menu
 
 			// MyTeamの場合はポータル位置にカメラを戻す
 			while (true) {
-				if (Listener.JoinTeamID == eTEAMID.TEAM_1 || Listener.JoinTeamID == eTEAMID.TEAM_2 ||
+				if (Listener.JoinTeamID == eTEAMID.WEST_TEAM || Listener.JoinTeamID == eTEAMID.EAST_TEAM ||
 					m_bInGame == false || IsForceEnd () || bStopProgress ) {
 					break;
 				}
@@ -251,7 +251,7 @@ namespace Ord.Client.Menu
 				yield return new WaitForFixedUpdate ();
 			}
 
-			if (Listener.JoinTeamID == eTEAMID.TEAM_1 || Listener.JoinTeamID == eTEAMID.TEAM_2) {
+			if (Listener.JoinTeamID == eTEAMID.WEST_TEAM || Listener.JoinTeamID == eTEAMID.EAST_TEAM) {
 				CMenuMan.Instance.ViewController.SetCameraCv (Vector3d.ToF( CObjPortal.GetPortal (Listener.JoinTeamID).CenterPos () ));
 				for (int i = 0; i < 30; ++i) {
 					yield return new WaitForFixedUpdate ();
@@ -261,7 +261,7 @@ namespace Ord.Client.Menu
 			CLoadingScreen.Instance.SetUpdateScreen (false);
 
 			// ローディング解除後、アニメ安定待ち
-			if (Listener.JoinTeamID == eTEAMID.TEAM_1 || Listener.JoinTeamID == eTEAMID.TEAM_2) {
+			if (Listener.JoinTeamID == eTEAMID.WEST_TEAM || Listener.JoinTeamID == eTEAMID.EAST_TEAM) {
 				for (int i = 0; i < 10; ++i) {
 					yield return new WaitForFixedUpdate ();
 				}

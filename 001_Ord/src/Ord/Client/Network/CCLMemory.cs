@@ -227,7 +227,7 @@ namespace Ord.Client.Network
             m_timeUntilStart = 0;            /*!< DroolsTestMatch_power.n_second */
 
             
-            m_joinTeamID = eTEAMID.Blue;       /*!< join_power.e_teamID */
+            m_joinTeamID = eTEAMID.WEST_TEAM;       /*!< join_power.e_teamID */
             m_joinPartyID = -1;   /*!< join_power.n_no */
             m_fieldRandomSeed = 0;      /*!< DroolsTestMatch_PowerMap.random_seed */
             m_isInJoinPlayer = false;      /*!< a_listInJoinPlayer内にあるか */

@@ -116,7 +116,7 @@ namespace Ord.Client.Render
                                 materials[j] = setting.MatSetAry[j].m_EastColorMaterial;
                                 break;
 
-                            case eTEAMID.Team_Neutral:
+                            case eTEAMID.NEUTRAL:
                                 materials[j] = setting.MatSetAry[j].m_NeutralColorMaterial;
                                 break;
                         }
@@ -189,7 +189,7 @@ namespace Ord.Client.Render
             {
                 this.PlayRefleshWait();
             }
-            this.SetGimmickObjectMaterial(eTEAMID.Team_Neutral);
+            this.SetGimmickObjectMaterial(eTEAMID.NEUTRAL);
             // Caches the current transform so UpdatePosition does not report movement on the first
             // frame after reset.
             this.m_DegAngleChache = base.transform.localEulerAngles.y;

@@ -168,7 +168,7 @@ namespace Ord.Client.Render
             Material padestalMate = null;
             switch (team)
             {
-                case eTEAMID.Team_Neutral:
+                case eTEAMID.NEUTRAL:
                 default:
                     material[0] = this.m_NeutralColorMaterial;
                     material[1] = this.m_NeutralShineColorMaterial;

@@ -51,7 +51,7 @@ namespace Ord.Client.Render
         /// Starts as ENEMY so the first call with BLUE, RED or NONE applies colours; a first call
         /// with ENEMY leaves the inspector colours.
         /// </summary>
-        private eTEAMID m_eOccupationTeam = eTEAMID.ENEMY;
+        private eTEAMID m_eOccupationTeam = eTEAMID.MAX;
         void Awake() {
             m_TimeLabel = this.transform.FindChild("TimeLabel").GetComponent<UILabel>();
             m_spStrength = this.transform.FindChild("StrengthIcon").GetComponent<UISprite>();
@@ -101,13 +101,13 @@ namespace Ord.Client.Render
         /// </summary>
         private void SetBPTelopLabelColor(eTEAMID team) {
 
-            if (team == eTEAMID.BLUE) {
+            if (team == eTEAMID.WEST_TEAM) {
                 this.m_PointTitleLabel.effectColor = m_BlueLabelColor;
                 this.m_PointLabel.effectColor = m_BlueLabelColor;
-            } else if (team == eTEAMID.RED) {
+            } else if (team == eTEAMID.EAST_TEAM) {
                 this.m_PointTitleLabel.effectColor = m_RedLabelColor;
                 this.m_PointLabel.effectColor = m_RedLabelColor;
-            } else if (team == eTEAMID.NONE) {
+            } else if (team == eTEAMID.NULL_TEAM) {
                 m_PointTitleLabel.effectColor = Color.black;
                 m_PointLabel.effectColor = Color.black;
             }
@@ -121,15 +121,15 @@ namespace Ord.Client.Render
             if (this.m_eOccupationTeam != team) {
                 this.m_eOccupationTeam = team;
 
-                if (this.m_eOccupationTeam == eTEAMID.BLUE) {
+                if (this.m_eOccupationTeam == eTEAMID.WEST_TEAM) {
                     this.m_TimeLabel.effectColor = m_BlueLabelColor;
                     this.m_spStrength.color = this.m_BlueStrengthColor;
 
-                } else if (this.m_eOccupationTeam == eTEAMID.RED) {
+                } else if (this.m_eOccupationTeam == eTEAMID.EAST_TEAM) {
                     this.m_TimeLabel.effectColor = m_RedLabelColor;
                     this.m_spStrength.color = this.m_RedStrengthColor;
 
-                } else if (this.m_eOccupationTeam == eTEAMID.NONE) {
+                } else if (this.m_eOccupationTeam == eTEAMID.NULL_TEAM) {
                     this.m_TimeLabel.effectColor = Color.black;
                     this.m_spStrength.color = Color.white;
                 }

@@ -92,7 +92,7 @@ namespace Ord.Client.Render
         /// A number already present in the shared data is ignored, so the first registration wins.
         /// The GameObject must carry a CMapGimmickObjectColorChange.
         /// </summary>
-        public void SetGimmickData(int no, eMAP_GIMMICK eGimmick, GameObject go, [Optional, DefaultParameterValue(eTEAMID.Team_Neutral)] eTEAMID teamId)
+        public void SetGimmickData(int no, eMAP_GIMMICK eGimmick, GameObject go, [Optional, DefaultParameterValue(eTEAMID.NEUTRAL)] eTEAMID teamId)
         {
             if (!CRenderData.MapGimmickData.ContainsKey(no))
             {

@@ -12,17 +12,17 @@ namespace Ord.Client.Render
 	{
 		//リセットデータ
 
-		protected eTEAMID			m_eBelongTeam = eTEAMID.TEAMID_NULL;			// 所属
+		protected eTEAMID			m_eBelongTeam = eTEAMID.NULL_TEAM;			// 所属
 		/// <summary>
 		/// Holding team as last read from the shared match state; compared each frame so effects
 		/// only change on a transition.
 		/// </summary>
-		protected eTEAMID			m_eHoldingTeam = eTEAMID.TEAMID_NULL;			// 占領
+		protected eTEAMID			m_eHoldingTeam = eTEAMID.NULL_TEAM;			// 占領
 		/// <summary>
 		/// Only ever set to TEAMID_1 or TEAMID_2, so it keeps the last real holder after the
 		/// holding team returns to null.
 		/// </summary>
-		protected eTEAMID 			m_LastHoldingTeam = eTEAMID.TEAMID_NULL;
+		protected eTEAMID 			m_LastHoldingTeam = eTEAMID.NULL_TEAM;
 
 		protected bool				m_isRender = true;
 		protected bool				m_isHolding = false;
@@ -58,9 +58,9 @@ namespace Ord.Client.Render
 		/// </summary>
 		public virtual void	ResetData()
 		{
-			m_eBelongTeam = eTEAMID.TEAMID_NULL;
-			m_eHoldingTeam = eTEAMID.TEAMID_NULL;
-			m_LastHoldingTeam = eTEAMID.TEAMID_NULL;
+			m_eBelongTeam = eTEAMID.NULL_TEAM;
+			m_eHoldingTeam = eTEAMID.NULL_TEAM;
+			m_LastHoldingTeam = eTEAMID.NULL_TEAM;
 
 			// Goes through the property, so an object hidden before the reset is made active
 			// again.
@@ -104,7 +104,7 @@ namespace Ord.Client.Render
 
 			// A neutral or null team is ignored here, so m_LastHoldingTeam is not cleared by a
 			// release.
-			if (team == eTEAMID.TEAMID_1 || team == eTEAMID.TEAMID_2) {
+			if (team == eTEAMID.WEST_TEAM || team == eTEAMID.EAST_TEAM) {
 				m_LastHoldingTeam = team;
 			}
 

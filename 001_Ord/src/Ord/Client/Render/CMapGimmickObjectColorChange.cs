@@ -48,7 +48,7 @@ namespace Ord.Client.Render
 		/// </summary>
 		protected virtual void SetGimmickObjectMaterial(eTEAMID team)
 		{
-			Material cMaterial = team == eTEAMID.TEAMID_1 ? m_WestColorMaterial : team == eTEAMID.TEAMID_2 ? m_EastColorMaterial : m_NeutralColorMaterial;
+			Material cMaterial = team == eTEAMID.WEST_TEAM ? m_WestColorMaterial : team == eTEAMID.EAST_TEAM ? m_EastColorMaterial : m_NeutralColorMaterial;
 			Renderer cRenderer = GetComponentInChildren<Renderer>();
 			if (cMaterial != null && cRenderer != null)
 			{
@@ -65,7 +65,7 @@ namespace Ord.Client.Render
 			{
 				return;
 			}
-			Color color = team == eTEAMID.TEAMID_1 ? m_WestColor : team == eTEAMID.TEAMID_2 ? m_EastColor : m_NeutralColor;
+			Color color = team == eTEAMID.WEST_TEAM ? m_WestColor : team == eTEAMID.EAST_TEAM ? m_EastColor : m_NeutralColor;
 			foreach (Renderer cRenderer in m_goGettingEffect.GetComponentsInChildren<Renderer>(true))
 			{
 				cRenderer.material.color = color;
@@ -78,9 +78,9 @@ namespace Ord.Client.Render
 		protected override void SetHoldingTeamEffect(eTEAMID team)
 		{
 			base.SetHoldingTeamEffect(team);
-			m_isHolding = team == eTEAMID.TEAMID_1 || team == eTEAMID.TEAMID_2;
-			SetActive(m_goWestHoldingEffect, team == eTEAMID.TEAMID_1);
-			SetActive(m_goEastHoldingEffect, team == eTEAMID.TEAMID_2);
+			m_isHolding = team == eTEAMID.WEST_TEAM || team == eTEAMID.EAST_TEAM;
+			SetActive(m_goWestHoldingEffect, team == eTEAMID.WEST_TEAM);
+			SetActive(m_goEastHoldingEffect, team == eTEAMID.EAST_TEAM);
 		}
 
 		/// <summary>
@@ -88,8 +88,8 @@ namespace Ord.Client.Render
 		/// </summary>
 		protected void SetSealedTeamEffect(eTEAMID team)
 		{
-			SetActive(m_goWestSealedEffect, m_isSealed && team == eTEAMID.TEAMID_1);
-			SetActive(m_goEastSealedEffect, m_isSealed && team == eTEAMID.TEAMID_2);
+			SetActive(m_goWestSealedEffect, m_isSealed && team == eTEAMID.WEST_TEAM);
+			SetActive(m_goEastSealedEffect, m_isSealed && team == eTEAMID.EAST_TEAM);
 		}
 
 		#region 演出 (kinds override)

@@ -60,14 +60,14 @@ namespace Ord.Client.Render
             
             switch (team)
 	        {
-            case eTEAMID.Red:
+            case eTEAMID.EAST_TEAM:
                 m_GateMesh.material = m_RedGateMaterial;
 
                 m_goPortalArea_Enemy.SetActive(true);
                 m_goPortalArea_Friend.SetActive(false);
                 break;
 
-            case eTEAMID.Blue:
+            case eTEAMID.WEST_TEAM:
             // Any team other than Red, including unknown values, gets the blue gate and the friend
             // area.
             default:

@@ -1117,8 +1117,8 @@ public class CRenderManager
 		CRenderData.PortalData.m_RedPosition  = redPortalObject.transform.position;
 
 		//色変更
-		CRenderData.PortalData.m_BluePortalController.ChangeColor( eTEAMID.TEAMCOLOR_BLUE );
-		CRenderData.PortalData.m_RedPortalController.ChangeColor( eTEAMID.TEAMCOLOR_RED );
+		CRenderData.PortalData.m_BluePortalController.ChangeColor( eTEAMID.WEST_TEAM );
+		CRenderData.PortalData.m_RedPortalController.ChangeColor( eTEAMID.EAST_TEAM );
 	}
 	
 	//ポータルエフェクトの描画制御
@@ -1201,7 +1201,7 @@ public class CRenderManager
 		FieldObject.UpdateAceCrownParty( westNo, eastNo );
 		// Both crowns are drawn with the purple team color here, whatever the teams' own colors
 		// are.
-		FieldObject.SetAceCrownRender( westRender, eastRender, eTEAMID.TEAMCOLOR_PURPLE );
+		FieldObject.SetAceCrownRender( westRender, eastRender, eTEAMID.NEUTRAL );
 		//スコアボードに設定する
 		UIBattlePanelManager.ScoreBoard.UpdateAceParty( westNo, eastNo, westRender, eastRender );
 	}

@@ -90,7 +90,7 @@ namespace Ord.Client.Render
 
 			// Clearing the last holder on refill keeps a previous round's holder from carrying
 			// over.
-			m_LastHoldingTeam = eTEAMID.TEAMID_NULL;
+			m_LastHoldingTeam = eTEAMID.NULL_TEAM;
 
 			m_SupplyObject.PlayRefleshAction (m_No);
 

@@ -41,7 +41,7 @@ namespace Ord.Client.Render
                 SetHoldingTeamEffect(m_eHoldingTeam);
                 // Any team other than the two real ones counts as a release and plays the release
                 // sound.
-                if (m_eHoldingTeam == eTEAMID.TEAMID_1 || m_eHoldingTeam == eTEAMID.TEAMID_2)
+                if (m_eHoldingTeam == eTEAMID.WEST_TEAM || m_eHoldingTeam == eTEAMID.EAST_TEAM)
                 {
                     HoldingAction(true);
                 }

@@ -118,7 +118,7 @@ namespace Ord.Client.Render
                     // 3 s clip with 5 s gives 5 s.
                     result += (m_AttackStartEffectTime - result);
                 }
-                if (m_eBelongTeam == eTEAMID.TEAMID_1)
+                if (m_eBelongTeam == eTEAMID.WEST_TEAM)
                 {
                     if (m_goWestAttackStartEffect != null)
                     {
@@ -128,7 +128,7 @@ namespace Ord.Client.Render
                         StartCoroutine(PlayAllartEffect(m_goWestAttackStartEffect, result - 5.0f));
                     }
                 }
-                else if (m_eBelongTeam == eTEAMID.TEAMID_2)
+                else if (m_eBelongTeam == eTEAMID.EAST_TEAM)
                 {
                     if (m_goEastAttackStartEffect != null)
                     {

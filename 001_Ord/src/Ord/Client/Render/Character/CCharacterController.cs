@@ -20,7 +20,7 @@ public class CCharacterController : MonoBehaviour
 	private CSpriteData				m_SpriteData;
 	private eBELONGPARTY			m_eBelongParty			= eBELONGPARTY.UNKNOWN;
 	private eBELONGPARTY			m_eNextBelongParty		= eBELONGPARTY.UNKNOWN;
-	private Ord.Common.eTEAMID		m_eBelongTeam			= Ord.Common.eTEAMID.TEAM_NONE;
+	private Ord.Common.eTEAMID		m_eBelongTeam			= Ord.Common.eTEAMID.NULL_TEAM;
     private bool                    m_isPlayer;
 	private float					m_NowAngle;
 	private bool					m_SpriteFlipX;

@@ -150,7 +150,7 @@ namespace Ord.Client.Render.Character
             CPartyData cPartyData;
             Color PartyFloorColor = CRenderDef.UnitSpriteDefaultColor;
             eBELONGPARTY eBelongParty = eBELONGPARTY.NONE;
-            eTEAMID eTeam = eTEAMID.NONE;
+            eTEAMID eTeam = eTEAMID.NULL_TEAM;
             float PartyAlpha = 1.0f;
             bool isLockOn = false;
             bool isSelect = false;

@@ -198,12 +198,12 @@ namespace Ord.Client.Render.Character
                 // TEAM2; other teams keep the previous colour.
                 switch (data.m_eBelongTeam)
                 {
-                case eTEAMID.TEAM3:		// 味方
+                case eTEAMID.WEST_TEAM:		// 味方
                     // 戦場モード同チーム
                     this.m_spPartyPoint.color = this.m_FriendAreaColor;
                     break;
 
-                case eTEAMID.TEAM2:		// 敵
+                case eTEAMID.EAST_TEAM:		// 敵
                     // 戦場モード違うチーム
                     this.m_spPartyPoint.color = this.m_EnemyAreaColor;
                     break;

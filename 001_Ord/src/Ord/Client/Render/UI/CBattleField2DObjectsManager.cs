@@ -103,7 +103,7 @@ namespace Ord.Client.Render.UI {
                 l_cPartyHpBar.isRender = false;
                 l_cPartyHpBar.hpValue = 0.0f;
                 l_cPartyHpBar.belongParty = eBELONGPARTY.NONE;
-                l_cPartyHpBar.teamID = eTEAMID.NONE;
+                l_cPartyHpBar.teamID = eTEAMID.NULL_TEAM;
                 l_cPartyHpBar.isBoss = false;
                 m_cPartyHpBar[i] = l_cPartyHpBar;
             }
@@ -240,7 +240,7 @@ namespace Ord.Client.Render.UI {
                 m_tBossPositionIcon.gameObject.SetActive( false );
             }
 
-            SetAceCrownRender( false, false, eTEAMID.NONE );
+            SetAceCrownRender( false, false, eTEAMID.NULL_TEAM );
 
             SetAttackTargetArrow( false );
 
@@ -477,7 +477,7 @@ namespace Ord.Client.Render.UI {
 
         }
 
-        public void PlayGimmickBPTelop( int gimmickNo, eBATTLEPOINT_CATEGORY eIcon, int point,string title, eTEAMID team = eTEAMID.NONE ) {
+        public void PlayGimmickBPTelop( int gimmickNo, eBATTLEPOINT_CATEGORY eIcon, int point,string title, eTEAMID team = eTEAMID.NULL_TEAM ) {
             if( !m_isRender || CRenderSetting.Instance.NoCaptureGuage ) { return; }
             if( !m_dicGimmickGuage.ContainsKey( gimmickNo ) || !CRenderData.MapGimmickData.ContainsKey( gimmickNo ) ) { return; }
 
@@ -544,7 +544,7 @@ namespace Ord.Client.Render.UI {
             m_EastAceCrownTrans.localPosition = CRenderData.PartyData[eastCrownPartyNo].m_WorldPosition;
         }
 
-        public void SetAceCrownRender( bool isWestView, bool isEastView, eTEAMID playerTeam = eTEAMID.NONE ) {
+        public void SetAceCrownRender( bool isWestView, bool isEastView, eTEAMID playerTeam = eTEAMID.NULL_TEAM ) {
             if( !m_isRender || CRenderSetting.Instance.NoAceCrown ) { return; }
             // With both flags off the crowns are hidden directly, without the team swap and
             // without touching the score board flag.

@@ -181,7 +181,7 @@ namespace Ord.Client.Render.UI
         /// <param name="isWestView"></param>
         /// <param name="isEastView"></param>
         /// <param name="playerTeam"></param>
-        public void SetAceCrownRender(bool isWestView, bool isEastView, eTEAMID playerTeam= eTEAMID.NONE) {
+        public void SetAceCrownRender(bool isWestView, bool isEastView, eTEAMID playerTeam= eTEAMID.NULL_TEAM) {
             m_2DFieldObjectMan.SetAceCrownRender(isWestView, isEastView, playerTeam);
         }
 

@@ -168,10 +168,10 @@ namespace Ord.Client.Render.UI
                 {
                     switch(team)
                     {
-                        case eTEAMID.TEAM3:
+                        case eTEAMID.WEST_TEAM:
                             partyColor = "blue";
                             break;
-                        case eTEAMID.TEAM2:
+                        case eTEAMID.EAST_TEAM:
                             partyColor = "red";
                             break;
                         default:
@@ -207,12 +207,12 @@ namespace Ord.Client.Render.UI
                     height = this.m_PlayerHpBarHeight;
                     switch(team)
                     {
-                        case eTEAMID.TEAM3:
+                        case eTEAMID.WEST_TEAM:
                             // Only the background names get the team suffix, e.g.
                             // "HP_base_green_blue01".
                             spriteName += "_blue";
                             break;
-                        case eTEAMID.TEAM2:
+                        case eTEAMID.EAST_TEAM:
                             spriteName += "_red";
                             break;
                     }

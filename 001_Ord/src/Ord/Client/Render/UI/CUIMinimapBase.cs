@@ -485,8 +485,8 @@ namespace Ord.Client.Render.UI
                         // neither.
                         switch (m_listGimmickUIInfo[count].m_eOccupationInTeam)
                         {
-                            case eTEAMID.TEAM_02: m_listGimmickUIInfo[count].m_oOccupationInEffectRed.SetActive(true); break;
-                            case eTEAMID.TEAM_03: m_listGimmickUIInfo[count].m_oOccupationInEffectBlue.SetActive(true); break;
+                            case eTEAMID.EAST_TEAM: m_listGimmickUIInfo[count].m_oOccupationInEffectRed.SetActive(true); break;
+                            case eTEAMID.WEST_TEAM: m_listGimmickUIInfo[count].m_oOccupationInEffectBlue.SetActive(true); break;
                         }
                     }
                     else
@@ -513,8 +513,8 @@ namespace Ord.Client.Render.UI
 					{
 						switch (data.m_eBelongTeam)
 						{
-							case eTEAMID.TEAM_02: m_listGimmickUIInfo[count].m_spGimmick.color = m_EastColor; break;
-							case eTEAMID.TEAM_03: m_listGimmickUIInfo[count].m_spGimmick.color = m_WestColor; break;
+							case eTEAMID.EAST_TEAM: m_listGimmickUIInfo[count].m_spGimmick.color = m_EastColor; break;
+							case eTEAMID.WEST_TEAM: m_listGimmickUIInfo[count].m_spGimmick.color = m_WestColor; break;
 						}
 					}
 					m_listGimmickUIInfo[count].m_bOccupiedOld = data.m_Occupied;
@@ -524,8 +524,8 @@ namespace Ord.Client.Render.UI
 					// Orbs are hidden while either team owns them, and shown in white otherwise.
 					switch (data.m_eBelongTeam)
 					{
-						case eTEAMID.TEAM_02: 
-						case eTEAMID.TEAM_03:
+						case eTEAMID.EAST_TEAM: 
+						case eTEAMID.WEST_TEAM:
 							m_listGimmickUIInfo[count].m_oGimmick.SetActive(false); break;
 						default:
 							m_listGimmickUIInfo[count].m_oGimmick.SetActive(true);
@@ -537,10 +537,10 @@ namespace Ord.Client.Render.UI
 				{
 					switch (data.m_eBelongTeam)
 					{
-						case eTEAMID.TEAM_02:
+						case eTEAMID.EAST_TEAM:
 							m_listGimmickUIInfo[count].m_spGimmick.color = m_EastColor;
 							break;
-						case eTEAMID.TEAM_03:
+						case eTEAMID.WEST_TEAM:
 							m_listGimmickUIInfo[count].m_spGimmick.color = m_WestColor;
 							break;
 						default:
@@ -558,10 +558,10 @@ namespace Ord.Client.Render.UI
 							// 封印中
 							switch (data.m_eBelongTeam)
 							{
-								case eTEAMID.TEAM_02:
+								case eTEAMID.EAST_TEAM:
 									m_listGimmickUIInfo[count].m_spGimmick.color = m_EastColorHalf;
 									break;
-								case eTEAMID.TEAM_03:
+								case eTEAMID.WEST_TEAM:
 									m_listGimmickUIInfo[count].m_spGimmick.color = m_WestColorHalf;
 									break;
 							}
@@ -581,7 +581,7 @@ namespace Ord.Client.Render.UI
 					{
 						// Grey is applied only when no team is holding it. The capture glow is
 						// always suppressed while the boss is sealed.
-						if(data.m_HoldingTeam == eTEAMID.NONE)	// ゴーストの時のみグレー
+						if(data.m_HoldingTeam == eTEAMID.NULL_TEAM)	// ゴーストの時のみグレー
 						{
 							m_listGimmickUIInfo[count].m_spGimmick.color = Color.gray;
 						}

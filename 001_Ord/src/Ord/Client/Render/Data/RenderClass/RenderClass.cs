@@ -424,7 +424,7 @@ namespace Ord.Client.Render.Data.RenderClass
 
             m_eBelongParty = eBELONGPARTY.UNKNOWN;
             // Defaults to team ONE, unlike other data that use eTEAMID.MAX for "no team".
-            m_eTeam = eTEAMID.ONE;
+            m_eTeam = eTEAMID.NULL_TEAM;
             m_ePartyCategory = ePARTYCATEGORY.NONE;
         }
 
