@@ -66,6 +66,21 @@ namespace Ord.Common
         /// <summary>
         /// 国外IP
         /// </summary>
-        ERROR_FOREIGN_IP
+        ERROR_FOREIGN_IP,
+
+        /// <summary>
+        /// Codes the client maps to its own error issues (no response, DB errors, tank boost limits).
+        /// </summary>
+        eRETURN_NO_RESPONSE,
+
+        eRETURN_DB_REGISTER,
+
+        eRETURN_DB_UNEXPECTED,
+
+        eRETURN_DS_INSUFFICIENT_MATERIALS,
+
+        eRETURN_DS_PASS_TANK_BOOST_FULL,
+
+        eRETURN_DS_PASS_TANK_BOOST_FIX
     }
 }

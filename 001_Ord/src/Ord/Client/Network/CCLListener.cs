@@ -1036,7 +1036,7 @@ namespace Ord.Client.Network
 
 			// packet.Result comes from the SetValue(recieved, returnCode) call made by the
 			// dispatcher.
-			if (packet.Result == (short)eRETURN_CODE.eRETURN_OK)
+			if (packet.Result == (short)eRETURN_CODE.OK)
 			{
 				requestState = RequestState.Success;
 				// On success the issue is reset to 0, so a stale error from an earlier attempt at
@@ -1059,7 +1059,7 @@ namespace Ord.Client.Network
 				, packet.Result)
 				);
 
-			if (packet.Result == (short)eRETURN_CODE.eRETURN_OK)
+			if (packet.Result == (short)eRETURN_CODE.OK)
 			{
 				m_cMemory.RequestState[packet.Code] = RequestState.Success;
                 m_cMemory.ErrorIssue[packet.Code] = 0;
@@ -1083,7 +1083,7 @@ namespace Ord.Client.Network
 				, packet.Result)
 				);
 
-			if (packet.Result == (short)eRETURN_CODE.eRETURN_OK)
+			if (packet.Result == (short)eRETURN_CODE.OK)
 			{
 				m_cMemory.RequestState[packet.Code] = RequestState.Success;
                 m_cMemory.ErrorIssue[packet.Code] = 0;
@@ -1114,7 +1114,7 @@ namespace Ord.Client.Network
 				, returnCode)
 				);
 
-			if (returnCode == (short)eRETURN_CODE.eRETURN_OK)
+			if (returnCode == (short)eRETURN_CODE.OK)
 			{
 				m_cMemory.RequestState[packet.Code] = RequestState.Success;
                 m_cMemory.ErrorIssue[packet.Code] = 0;
@@ -1147,7 +1147,7 @@ namespace Ord.Client.Network
 
 			RequestState requestState = RequestState.Failed;
 
-			if (returnCode == (short)eRETURN_CODE.eRETURN_OK)
+			if (returnCode == (short)eRETURN_CODE.OK)
 			{
 				requestState = RequestState.Success;
 			}
@@ -1171,13 +1171,13 @@ namespace Ord.Client.Network
 			switch ((eRETURN_CODE)returnCode)
 			{
 				// サーバーエラー
-				case eRETURN_CODE.eRETURN_SERVER_UNDER_MAINTENANCE:			// メンテナンス中
+				case eRETURN_CODE.ERROR_MAINTENANCE:			// メンテナンス中
                 	issueType |= eERROR_ISSUE_B.SERVER_ERROR_MAINTENANCE;
 					break;
                 case eRETURN_CODE.eRETURN_NO_RESPONSE:			            // 応答なし
                 	issueType |= eERROR_ISSUE_B.TRANSLATE_NETWORK_120;
                     break;
-                case eRETURN_CODE.SESSION_INVALID:			                // セッションエラー
+                case eRETURN_CODE.ERROR_SESSION_KEY_DIFFERENT:			                // セッションエラー
                 	issueType |= eERROR_ISSUE_B.SESSION_INVALID;
                     break;
 				case eRETURN_CODE.eRETURN_DB_REGISTER:			            // DB通信エラー
@@ -1186,7 +1186,7 @@ namespace Ord.Client.Network
 					break;
 
                 // アプリケーションエラー
-                case eRETURN_CODE.eRETURN_APP_GOOGLE_PLAY_VERSION:          // アプリバージョンが更新されていない
+                case eRETURN_CODE.ERROR_VERSION:          // アプリバージョンが更新されていない
                     issueType |= eERROR_ISSUE_B.APP_VERSION_DIFFERENT;
 					break;
 
@@ -1573,7 +1573,7 @@ namespace Ord.Client.Network
 		/// </summary>
 		public void RetryGetPlayerData(byte code, short returnCode)
         {
-            if (returnCode == (short)eRETURN_CODE.eRETURN_RETRY)
+            if (returnCode == (short)eRETURN_CODE.ERROR_PLAYERDATA_NOT_LOADING)
             {
 				// max_retry is never assigned in this class, so it holds the int default of 0.
 				// With that value, one resend is made per code; on the next RETRY the count (1)
