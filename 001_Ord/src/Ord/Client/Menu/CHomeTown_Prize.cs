@@ -968,7 +968,7 @@ public class CHomeTown_Prize : MonoBehaviour {
 						name="No MasterData";
 						return;
 					}
-					name=OrdInformationMessage.Instance.ExternalText.GetText(OrdInformationMessage.ExternalText.eText.GROWTH_MATERIAL, itemMasterData.ID);
+					name=CRenderDef.GetItemNo2ItemName(itemMasterData.ID);
 					spriteName=itemMasterData.Matz_sprite_id;
 
 					item_outline=itemMasterData.Item_info;
@@ -985,7 +985,7 @@ public class CHomeTown_Prize : MonoBehaviour {
 						name="No MasterData";
 						return;
 					}
-					name=OrdInformationMessage.Instance.ExternalText.GetText(OrdInformationMessage.ExternalText.eText.UNIT, unitListMasterData.ID);
+					name=TextManager.Instance.GetText(eTEXT.UNIT_NAME, unitListMasterData.ID);
 					spriteName=unitListMasterData.Id_card;
 
 					item_outline=0;
@@ -1268,7 +1268,7 @@ public class CHomeTown_Prize : MonoBehaviour {
 	}
 
 	private void RequestBerryCallBack (CWebAPIAccess.ePURCHASERESULT result) {
-		if (result==CWebAPIAccess.ePURCHASERESULT.OK) {
+		if (result==CWebAPIAccess.ePURCHASERESULT.SUCCESS) {
 			OnBuyArcBerrySucceeded();
 		}
 		else {
@@ -1468,7 +1468,7 @@ public class CHomeTown_Prize : MonoBehaviour {
 	private void RequestPremiumGachaCallBack (CWebAPIAccess.ePURCHASERESULT result) {
 		CMenuMan.Header.RootObj.SetActive(true);
 
-		if (result==CWebAPIAccess.ePURCHASERESULT.OK) {
+		if (result==CWebAPIAccess.ePURCHASERESULT.SUCCESS) {
 			OnBuyGachaSucceeded();
 		}
 		else {
