@@ -48,7 +48,7 @@ public class CRenderTestTelopProcess : MonoBehaviour
 
 	[Header("バトルアワード")]
 	public bool PlayBattleAward = false;
-	public eBATTLEPOINT_CATEGORY AwardIcon = eBATTLEPOINT_CATEGORY.PLAYER_KILL;
+	public eBATTLEPOINT_CATEGORY AwardIcon = eBATTLEPOINT_CATEGORY.BATTLE_POINT;
 	public int AwardPoint;
 	public string AwardMessage = "プレイヤー撃破";
 	public string AwardKillName = "テストネーム";
@@ -93,9 +93,9 @@ public class CRenderTestTelopProcess : MonoBehaviour
 	public bool PlayDeathPartyTelop = false;
 	public string partyName = "TestParty";
 	public string unitIllust = "crd1_000001";
-	public eUNIT_TYPE eUnitType = eUNIT_TYPE.MAGIC;
+	public eUNIT_TYPE eUnitType = eUNIT_TYPE.RANGE;
 	public eRARITY rarity = eRARITY.SUPER_RARE;
-	public eELEMENT deathPatern = eELEMENT.WIND;
+	public eELEMENT deathPatern = eELEMENT.BREATH;
 
 	bool isStart = false;
 

@@ -161,7 +161,7 @@ namespace Ord.Client
 	public class CTutorialFlow
 	{
         public bool TutorialOn;
-		public Ord.Common.Enum.eFIRST_LANCH_FLAG TutorialNo = Ord.Common.Enum.eFIRST_LANCH_FLAG.NEW_FOLDER1;
+		public Ord.Common.Enum.eFIRST_LANCH_FLAG TutorialNo = Ord.Common.Enum.eFIRST_LANCH_FLAG.FIRST_LANCH;
     }
 
 	// === note ================================================================
@@ -201,6 +201,6 @@ namespace Ord.Client
 	public class CBattleGuide
 	{
 		public bool GuideOn = true;
-		public Ord.Common.Enum.eGOD_RANK_NAME GuideDispRank = Ord.Common.Enum.eGOD_RANK_NAME.DEVIL;
+		public int GuideDispRank = (int)Ord.Common.Enum.eGOD_RANK_NAME.BRONZE_1;
 	}
 }

@@ -214,7 +214,7 @@ namespace Ord.Client
 			this.m_bTotalBPNumOver			= false;
 			this.m_iTotalBPUnitNumOver		= 0;
 			this.m_bOneBPCntOver			= false;
-			this.m_eOneBP					= eBATTLEPOINT_NAME.MELEE;
+			this.m_eOneBP					= eBATTLEPOINT_NAME.ENEMY_UNIT_DEFEAT;
 			this.m_iOneBPCntOver			= 0;
 			this.m_bBPCategoryNumOver		= false;
 			this.m_eBPCategory				= eBATTLEPOINT_CATEGORY.NONE;
@@ -261,7 +261,7 @@ namespace Ord.Client
 
 			// 領域を占拠
 			this.m_bInsideGimmick			= false;
-			this.m_iInsideGimmickKind		= (int)eMAP_GIMMICK.NONE;
+			this.m_iInsideGimmickKind		= (int)eMAP_GIMMICK.NORMAL;
 			this.m_iInsideGimmickCurrentTeam = (int)eTEAMID.WEST_TEAM;
 			this.m_iInsideGimmickDefaultTeam = (int)eTEAMID.WEST_TEAM;
 			this.m_bInsideGimmickAll		= false;

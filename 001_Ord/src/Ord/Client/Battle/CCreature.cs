@@ -30,8 +30,8 @@ namespace Ord.Client.Battle
         public CSkillSelects m_cAttackSkills;
         private int m_iTmpBBNum;
         private eTEAMID m_eLastDefeatedTeam;
-        public eOBJECT_NAME m_eObjectName = eOBJECT_NAME.EaglePanBase;
-        public eMAP_GIMMICK m_eGimmick = eMAP_GIMMICK.WAR_CAMP;
+        public eOBJECT_NAME m_eObjectName = eOBJECT_NAME.CREATURE_LARGE_ATK;
+        public eMAP_GIMMICK m_eGimmick = eMAP_GIMMICK.CREATURE;
         public eTEAMID m_eDefaultTeam = eTEAMID.NEUTRAL;
         /// <summary>
         /// HP pools indexed by team. The FRIEND pool is reduced by ENEMY damage and the ENEMY pool
@@ -213,7 +213,7 @@ namespace Ord.Client.Battle
                 CPartyAgent cParty = cTarget as CPartyAgent;
                 if (cParty != null)
                 {
-                    cParty.AddBP(eBATTLEPOINT_NAME.GIMMICK_CORRECTION, this);
+                    cParty.AddBP(eBATTLEPOINT_NAME.MONSTER_ATTACK_ENEMY, this);
                 }
                 ReversalStart();
             }
@@ -290,7 +290,7 @@ namespace Ord.Client.Battle
         }
         public override bool IsGimmick(eMAP_GIMMICK eGimmick)
         {
-            if (eGimmick == eMAP_GIMMICK.WAR_CAMP) return true;
+            if (eGimmick == eMAP_GIMMICK.CREATURE) return true;
             return false;
         }
         public override bool IsSkillOwner()
@@ -339,10 +339,10 @@ namespace Ord.Client.Battle
             {
                 // Only factors that change HP directly and can resolve to a single or self target
                 // may land on the creature itself.
-                if ((eNum == eTARGET_NUMBER.SELF) ||
-                    (eNum == eTARGET_NUMBER.RANDOM_ONE) ||
-                    (eNum == eTARGET_NUMBER.IN_RANGE_SELF) ||
-                    (eNum == eTARGET_NUMBER.MOST_DISTANCE_BODY))
+                if ((eNum == eTARGET_NUMBER.OWN_UNIT) ||
+                    (eNum == eTARGET_NUMBER.TARGET_UNIT) ||
+                    (eNum == eTARGET_NUMBER.OWN_UNIT) ||
+                    (eNum == eTARGET_NUMBER.TARGET_UNIT))
                 {
                     if (cFactor.IsDirectHP())
                     {
@@ -372,7 +372,7 @@ namespace Ord.Client.Battle
                     // Factors flagged HP_CREATURE_OFF skip the defence reduction. All others lose
                     // the target's flat normal defence, clamped at zero. For example, 30 minus
                     // defence 45 gives 0.
-                    if ((bfStatus & eUNIT_STATUS_B.HP_CREATURE_OFF) == 0)
+                    if ((bfStatus & eUNIT_STATUS_B.SKILL_AMOR_PENETRATION) == 0)
                     {   // 直接HP以外は防御値差し引き
                         fVal -= cUnitTarget.GetNormalDefence();      // ここでStatus補正しない
                         if (fVal < 0) fVal = 0;

@@ -48,8 +48,8 @@ namespace Ord.Client.Battle
     private bool m_bCameraMoveFlag_Battle = true;
     private CriAtomExPlayback m_cBGMPlayback = new CriAtomExPlayback(0u);
     private CriAtomExPlayback m_cAmbPlayback = new CriAtomExPlayback(0u);
-    private eSTAMP_NAME[] m_eStampName = new eSTAMP_NAME[3] { eSTAMP_NAME.STAMP_1, eSTAMP_NAME.STAMP_2, eSTAMP_NAME.STAMP_3 };
-    private eEMOTION[] m_eEmotionName = new eEMOTION[4] { eEMOTION.EMOTION_1, eEMOTION.EMOTION_2, eEMOTION.EMOTION_3, eEMOTION.EMOTION_1 };
+    private eSTAMP_NAME[] m_eStampName = new eSTAMP_NAME[3] { eSTAMP_NAME.EXCLAMATION_MARK, eSTAMP_NAME.QUESTION_MARK, eSTAMP_NAME.GOD_GAMES_MARK };
+    private eEMOTION[] m_eEmotionName = new eEMOTION[4] { eEMOTION.OK, eEMOTION.GOOD, eEMOTION.GG, eEMOTION.OK };
     private static CMapMan s_instance;
     private static StringBuilder s_cLogAll;
     private static StringBuilder s_cLogOne;
@@ -701,27 +701,27 @@ namespace Ord.Client.Battle
           {
             if (this.m_eVictoryTeam == CCLConnect.Listener.JoinTeamID)
             {
-              this.AddPlayerData(eREFER_CATEGORY.TOTAL, 14, 1);
+              this.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, 14, 1);
               if (CMenuMan.Instance.BattleMode == eBATTLEMODE.EVENT)
-                this.AddPlayerData(eREFER_CATEGORY.TOTAL, 45, 1);
+                this.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, 45, 1);
               if (this.GetVictoryType() == eVICTORY_TYPE.PERFECT)
               {
-                this.AddPlayerData(eREFER_CATEGORY.TOTAL, 15, 1);
+                this.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, 15, 1);
                 if (CMenuMan.Instance.BattleMode == eBATTLEMODE.EVENT)
-                  this.AddPlayerData(eREFER_CATEGORY.TOTAL, 46, 1);
+                  this.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, 46, 1);
               }
             }
             else
             {
-              this.AddPlayerData(eREFER_CATEGORY.TOTAL, 68, 1);
+              this.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, 68, 1);
             }
             switch (CMenuMan.Instance.BattleMode)
             {
               case eBATTLEMODE.WORLD:
-                this.AddPlayerData(eREFER_CATEGORY.TOTAL, 27, (int) (CFixTime.AbsTime * 0.033332999795675278));
+                this.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, 27, (int) (CFixTime.AbsTime * 0.033332999795675278));
                 break;
               case eBATTLEMODE.EVENT:
-                this.AddPlayerData(eREFER_CATEGORY.TOTAL, 44, (int) (CFixTime.AbsTime * 0.033332999795675278));
+                this.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, 44, (int) (CFixTime.AbsTime * 0.033332999795675278));
                 break;
             }
             if ((UnityEngine.Object) CPartyAgent.GetLocalPlayer() != (UnityEngine.Object) null)
@@ -732,7 +732,7 @@ namespace Ord.Client.Battle
               {
                 MBattlepointMasterData battlepointMasterData;
                 MBattlepointMaster.Instance.TryGetMasterData(bpIndex, out battlepointMasterData);
-                CBattleResultManager.Instance.BattlePointDetails[bpIndex].SetBPData((eBATTLEPOINT_CATEGORY) battlepointMasterData.Pt_group, TextManager.Instance.GetText(eTEXT.BATTLEPOINT_NAME, bpIndex), CPartyAgent.GetLocalPlayer().m_piBPIncrementCount[bpIndex], CPartyAgent.GetLocalPlayer().BattlePoint.GetPoint((eBATTLEPOINT_NAME) bpIndex), TextManager.Instance.GetText(eTEXT.BATTLEPOINT_EXPLAIN, bpIndex));
+                CBattleResultManager.Instance.BattlePointDetails[bpIndex].SetBPData((eBATTLEPOINT_CATEGORY) battlepointMasterData.Pt_group, TextManager.Instance.GetText(eTEXT.BP_NAME, bpIndex), CPartyAgent.GetLocalPlayer().m_piBPIncrementCount[bpIndex], CPartyAgent.GetLocalPlayer().BattlePoint.GetPoint((eBATTLEPOINT_NAME) bpIndex), TextManager.Instance.GetText(eTEXT.BATTLEPOINT_EXPLAIN, bpIndex));
               }
               CBattleResultManager.Instance.MyKillDetailData.LastKillCount = CPartyAgent.GetLocalPlayer().m_piBPIncrementCount[9];
               CBattleResultManager.Instance.MyKillDetailData.UnitDefeatCount = CPartyAgent.GetLocalPlayer().m_piBPIncrementCount[7];
@@ -1341,7 +1341,7 @@ namespace Ord.Client.Battle
     {
       CSoundMan.Stop(this.m_cBGMPlayback, false);
       if (!CMenuMan.Instance.IsQuest())
-        CRenderManager.Telop.SetJudgeWaitingTelop(true, TextManager.Instance.GetText(eTEXT.TELOP, 63));
+        CRenderManager.Telop.SetJudgeWaitingTelop(true, TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 63));
       if (!CFixTime.IsDrawSkip())
         yield return (object) new WaitForSeconds(2f);
       if (!CMenuMan.Instance.IsQuest())
@@ -1442,7 +1442,7 @@ namespace Ord.Client.Battle
       {
         if (this.m_fStampTime < (double) CGameParam.Instance.Stamp.IntervalTime)
         {
-          CRenderManager.SetCautionMessage(TextManager.Instance.GetText(eTEXT.COMMONUI, 7));
+          CRenderManager.SetCautionMessage(TextManager.Instance.GetText(eTEXT.NOTE, 7));
         }
         else
         {
@@ -1468,7 +1468,7 @@ namespace Ord.Client.Battle
         return;
       CRenderManager.Stamp.CreateStampObject(this.m_eStampName[num], hitInfo.point);
       CCLConnect.Listener.RequestStamp((int) this.m_eStampName[num], hitInfo.point.x, hitInfo.point.y, hitInfo.point.z);
-      this.AddPlayerData(eREFER_CATEGORY.ETC, (int) this.m_eStampName[num], 1);
+      this.AddPlayerData(eREFER_CATEGORY.COUNT_USE_STAMP, (int) this.m_eStampName[num], 1);
       this.m_fStampTime = 0.0;
     }
 
@@ -1490,7 +1490,7 @@ namespace Ord.Client.Battle
         this.m_eEmotionName[0] = (eEMOTION) cProfileDetail.Emotion1;
         this.m_eEmotionName[1] = (eEMOTION) cProfileDetail.Emotion2;
         this.m_eEmotionName[2] = (eEMOTION) cProfileDetail.Emotion3;
-        this.m_eEmotionName[3] = eEMOTION.EMOTION_1;
+        this.m_eEmotionName[3] = eEMOTION.OK;
       }
       CRenderManager.SetEmotionIconList(this.m_eEmotionName);
     }
@@ -1511,13 +1511,13 @@ namespace Ord.Client.Battle
         return;
       if (this.m_fEmotionTime < (double) CGameParam.Instance.Emotion.IntervalTime)
       {
-        CRenderManager.SetCautionMessage(TextManager.Instance.GetText(eTEXT.COMMONUI, 11));
+        CRenderManager.SetCautionMessage(TextManager.Instance.GetText(eTEXT.NOTE, 11));
       }
       else
       {
         CRenderManager.FieldObject.CreateEmotionIcon(CPartyAgent.GetLocalPlayer().m_iPartyID, this.m_eEmotionName[this.m_iEmotionNo], true);
         CCLConnect.Listener.RequestEmotion((int) this.m_eEmotionName[this.m_iEmotionNo]);
-        this.AddPlayerData(eREFER_CATEGORY.TOTAL, 85, 1);
+        this.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, 85, 1);
         this.m_fEmotionTime = 0.0;
       }
     }

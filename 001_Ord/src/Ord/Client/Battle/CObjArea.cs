@@ -30,15 +30,15 @@ namespace Ord.Client.Battle
             // ends the monopoly in the same frame.
             s_eAllOccupaidTeam = eTEAMID.NULL_TEAM;
             // With no areas on the map no team can hold them all, so the streak below resets.
-            if (s_piGimmickNum[(int)eMAP_GIMMICK.Area] > 0)
+            if (s_piGimmickNum[(int)eMAP_GIMMICK.TOWER] > 0)
             {
-                if (s_ppiGimmickOccupiedNum[(int)eTEAMID.EAST_TEAM, (int)eMAP_GIMMICK.Area] == s_piGimmickNum[(int)eMAP_GIMMICK.Area])
+                if (s_ppiGimmickOccupiedNum[(int)eTEAMID.EAST_TEAM, (int)eMAP_GIMMICK.TOWER] == s_piGimmickNum[(int)eMAP_GIMMICK.TOWER])
                 {
                     s_eAllOccupaidTeam = eTEAMID.EAST_TEAM;
                 }
                 // TEAM_A is checked second, so it takes precedence if both counts ever match the
                 // total.
-                if (s_ppiGimmickOccupiedNum[(int)eTEAMID.WEST_TEAM, (int)eMAP_GIMMICK.Area] == s_piGimmickNum[(int)eMAP_GIMMICK.Area])
+                if (s_ppiGimmickOccupiedNum[(int)eTEAMID.WEST_TEAM, (int)eMAP_GIMMICK.TOWER] == s_piGimmickNum[(int)eMAP_GIMMICK.TOWER])
                 {
                     s_eAllOccupaidTeam = eTEAMID.WEST_TEAM;
                 }
@@ -65,8 +65,8 @@ namespace Ord.Client.Battle
         public override void Reset()
         {
             base.Reset();
-            this.m_eGimmick = eMAP_GIMMICK.Area;
-            this.m_eObjectName = eOBJECT_NAME.AREA;
+            this.m_eGimmick = eMAP_GIMMICK.TOWER;
+            this.m_eObjectName = eOBJECT_NAME.TEAM_AREA;
             this.m_bIsMiniArea = false;
             for (int i = 0; i < 10; i++)
             {
@@ -138,7 +138,7 @@ namespace Ord.Client.Battle
             }
             // The absolute value makes the points positive whichever sign the gauge has; TEAM_B's
             // side is positive and TEAM_A's side is negative.
-            cParty.AddBP(eBATTLEPOINT_NAME.TOWER_OCCUPATION, this, Mathd.Abs(fOccupationOneParty));
+            cParty.AddBP(eBATTLEPOINT_NAME.CAPTURE_POINT_PER_SEC, this, Mathd.Abs(fOccupationOneParty));
         }
 
         public override void ApplyEffective()
@@ -211,7 +211,7 @@ namespace Ord.Client.Battle
                     {
                         if (cParty != null && cParty.m_eTeam == this.m_eTeam)
                         {
-                            cParty.AddBP(eBATTLEPOINT_NAME.TOWER_KEEP, cParty);
+                            cParty.AddBP(eBATTLEPOINT_NAME.CAPTURE_KEEP, cParty);
                             iDone++;
                         }
                     }
@@ -220,16 +220,16 @@ namespace Ord.Client.Battle
                     eBELONGPARTY eBelong = CPartyAgent.GetLocalBelong(m_eTeam);
                     if (eBelong != eBELONGPARTY.UNKNOWN)
                     {
-                        eNARRATION_CONDITION eCondition = eNARRATION_CONDITION.TOWER_KEEP_SUCCESS_ALLY;
+                        eNARRATION_CONDITION eCondition = eNARRATION_CONDITION.ALLY_AREA_HOLD_GET;
                         if (eBelong == eBELONGPARTY.ENEMY)
                         {
-                            eCondition = eNARRATION_CONDITION.TOWER_KEEP_SUCCESS_ENEMY;
+                            eCondition = eNARRATION_CONDITION.ENEMY_AREA_HOLD_GET;
                         }
                         MBattlepointMasterData oBG;
-                        MBattlepointMaster.Instance.TryGetMasterData((int)eBATTLEPOINT_NAME.TOWER_KEEP, out oBG);
+                        MBattlepointMaster.Instance.TryGetMasterData((int)eBATTLEPOINT_NAME.CAPTURE_KEEP, out oBG);
                         // The telop shows the combined award, iDone times the master point value;
                         // e.g. 4 parties × 50 shows 200.
-                        CRenderManager.FieldObject.Field2DObjectMan.PlayGimmickBPTelop(ControlID(), eBATTLEPOINT_CATEGORY.MAP, iDone * oBG.Point, TextManager.Instance.GetText(eTEXT.BP, (int)eBATTLEPOINT_NAME.TOWER_KEEP), m_eTeam);
+                        CRenderManager.FieldObject.Field2DObjectMan.PlayGimmickBPTelop(ControlID(), eBATTLEPOINT_CATEGORY.CAPTURE_POINT, iDone * oBG.Point, TextManager.Instance.GetText(eTEXT.BP_NAME, (int)eBATTLEPOINT_NAME.CAPTURE_KEEP), m_eTeam);
                     }
 
                     m_iOccupationLevel += 1;
@@ -321,7 +321,7 @@ namespace Ord.Client.Battle
             m_iNextOccupationReviveTime = CFixTime.FtoI(m_fOccupationReviveTime);
 
             if (iOldTeam != (int)eTEAMID.NULL_TEAM
-                && s_ppiGimmickOccupiedNum[iOldTeam, (int)eMAP_GIMMICK.Area] == (s_piGimmickNum[(int)eMAP_GIMMICK.Area] - 1))
+                && s_ppiGimmickOccupiedNum[iOldTeam, (int)eMAP_GIMMICK.TOWER] == (s_piGimmickNum[(int)eMAP_GIMMICK.TOWER] - 1))
             {
                 bOldFullCapture = true;
             }
@@ -338,15 +338,15 @@ namespace Ord.Client.Battle
             }
             base.OccupationDamage(eNewTeam);
 
-            if (s_ppiGimmickOccupiedNum[iNewTeam, (int)eMAP_GIMMICK.Area] == s_piGimmickNum[(int)eMAP_GIMMICK.Area])
+            if (s_ppiGimmickOccupiedNum[iNewTeam, (int)eMAP_GIMMICK.TOWER] == s_piGimmickNum[(int)eMAP_GIMMICK.TOWER])
             {
                 eBELONGPARTY eBelong = CPartyAgent.GetLocalBelong(eNewTeam);
                 if (eBelong != eBELONGPARTY.UNKNOWN)
                 {
-                    eNARRATION_CONDITION eCondition = eNARRATION_CONDITION.AREA_FULL_CAPTURE_ALLY;
+                    eNARRATION_CONDITION eCondition = eNARRATION_CONDITION.ALLY_CAPTURE_ALL_AREA;
                     if (eBelong == eBELONGPARTY.ENEMY)
                     {
-                        eCondition = eNARRATION_CONDITION.AREA_FULL_CAPTURE_ENEMY;
+                        eCondition = eNARRATION_CONDITION.ENEMY_CAPTURE_ALL_AREA;
                     }
                 }
             }
@@ -356,9 +356,9 @@ namespace Ord.Client.Battle
         {
             if (m_bIsMiniArea)
             {
-                return eBATTLEPOINT_NAME.MINIAREA;
+                return eBATTLEPOINT_NAME.CAPTURE_SUCCESS;
             }
-            return eBATTLEPOINT_NAME.TOWER;
+            return eBATTLEPOINT_NAME.CAPTURE_SUCCESS;
         }
 
         protected override bool CanOccupation(eTEAMID eTeam)

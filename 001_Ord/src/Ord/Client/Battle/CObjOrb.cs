@@ -24,7 +24,7 @@ namespace Ord.Client.Battle
         public override void Reset()
         {
             base.Reset();
-            this.m_eGimmick = eMAP_GIMMICK.Orb;
+            this.m_eGimmick = eMAP_GIMMICK.ORB;
             this.m_eObjectName = eOBJECT_NAME.ORB;
         }
 
@@ -301,7 +301,7 @@ namespace Ord.Client.Battle
         /// <summary>加算するポイントの指定。</summary>
         protected override eBATTLEPOINT_NAME CapturedBattlePointName()
         {
-            return eBATTLEPOINT_NAME.ORB;
+            return eBATTLEPOINT_NAME.ORB_GET;
         }
 
         /// <summary>表示変化。</summary>

@@ -23,8 +23,8 @@ namespace Ord.Client.Battle
         public override void Reset()
         {
             base.Reset();
-            m_eGimmick = eMAP_GIMMICK.CRYSTAL;
-            m_eObjectName = eOBJECT_NAME.SUPPLY;
+            m_eGimmick = eMAP_GIMMICK.SUPPLY;
+            m_eObjectName = eOBJECT_NAME.MANACRISTAL_MINI;
             for (int i = 0; i < MANAUPCOUNTMAX; i++)
             {
                 // Every occupation count starts at 1 mana until the table is overwritten.
@@ -96,11 +96,11 @@ namespace Ord.Client.Battle
                 if (CPartyAgent.GetLocalPlayer() != null &&
                     CPartyAgent.GetLocalPlayer().m_eTeam != m_eDefaultTeam)
                 {
-                    eNarrationCondition = eNARRATION_CONDITION.OCCUPIED_ENEMY;
+                    eNarrationCondition = eNARRATION_CONDITION.ENEMY_OBJ_GAIN;
                 }
                 else
                 {
-                    eNarrationCondition = eNARRATION_CONDITION.OCCUPIED_ENEMY_ENEMY;
+                    eNarrationCondition = eNARRATION_CONDITION.ENEMY_SEAL_ALLY_MAP_OBJ;
                 }
             }
             else
@@ -108,11 +108,11 @@ namespace Ord.Client.Battle
                 if (CPartyAgent.GetLocalPlayer() != null &&
                     CPartyAgent.GetLocalPlayer().m_eTeam == m_eDefaultTeam)
                 {
-                    eNarrationCondition = eNARRATION_CONDITION.OCCUPIED_FRIEND;
+                    eNarrationCondition = eNARRATION_CONDITION.ALLY_OBJ_GAIN;
                 }
                 else
                 {
-                    eNarrationCondition = eNARRATION_CONDITION.OCCUPIED_FRIEND_ENEMY;
+                    eNarrationCondition = eNARRATION_CONDITION.ALLY_SEAL_ENEMY_MAP_OBJ;
                 }
             }
 
@@ -121,32 +121,32 @@ namespace Ord.Client.Battle
             switch(eNarrationCondition)
             {
                 // 再占領した人
-                case eNARRATION_CONDITION.OCCUPIED_ENEMY:
-                case eNARRATION_CONDITION.OCCUPIED_FRIEND:
+                case eNARRATION_CONDITION.ENEMY_OBJ_GAIN:
+                case eNARRATION_CONDITION.ALLY_OBJ_GAIN:
                 // An unexpected condition falls back to the retake narration.
                 default:
                     {
-                        MBattlepointMaster.Instance.TryGetMasterData((int)eBATTLEPOINT_NAME.WO_GET_POINT, out kData);
+                        MBattlepointMaster.Instance.TryGetMasterData((int)eBATTLEPOINT_NAME.MANA_LIBERATION, out kData);
                         // The owning side's retakers each get the full master point, so the total
                         // scales with head count. For example, 50 points and 4 occupiers gives
                         // 200.
                         iAddTotalBp = kData.Point * m_plsOccupation[(byte)eNewTeam].Count;
 
                         // 再占領した人に表示するナレーション
-                        szText = TextManager.Instance.GetText(eTEXT.GIMMICK, kData.Bp_name) + "\n" +
-                                 string.Format(TextManager.Instance.GetText(eTEXT.TOWER_OCCUPY, 563), (int)m_pfOccupationMana[Mathd.Min(m_iOccupationCountAlly, MANAUPCOUNTMAX - 1)]);
+                        szText = TextManager.Instance.GetText(eTEXT.BP_NAME, kData.Bp_name) + "\n" +
+                                 string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 563), (int)m_pfOccupationMana[Mathd.Min(m_iOccupationCountAlly, MANAUPCOUNTMAX - 1)]);
                         break;
                     }
                 // 再開放した人
-                case eNARRATION_CONDITION.OCCUPIED_ENEMY_ENEMY:
-                case eNARRATION_CONDITION.OCCUPIED_FRIEND_ENEMY:
+                case eNARRATION_CONDITION.ENEMY_SEAL_ALLY_MAP_OBJ:
+                case eNARRATION_CONDITION.ALLY_SEAL_ENEMY_MAP_OBJ:
                     {
-                        MBattlepointMaster.Instance.TryGetMasterData((int)eBATTLEPOINT_NAME.WO_GET_POINT_ENEMY, out kData);
+                        MBattlepointMaster.Instance.TryGetMasterData((int)eBATTLEPOINT_NAME.MANA_SEAL, out kData);
                         // Divide first, then multiply back, so the total matches the per-head
                         // share handed out in OccupationDamage and drops the remainder. For
                         // example, 100 points and 3 occupiers gives 33 * 3 = 99.
                         iAddTotalBp = (kData.Point / m_plsOccupation[(byte)eNewTeam].Count) * m_plsOccupation[(byte)eNewTeam].Count;
-                        szText = TextManager.Instance.GetText(eTEXT.GIMMICK, kData.Bp_name);
+                        szText = TextManager.Instance.GetText(eTEXT.BP_NAME, kData.Bp_name);
                         break;
                     }
             }
@@ -284,7 +284,7 @@ namespace Ord.Client.Battle
             {
                 // 追加BP取得
                 MBattlepointMasterData kBpData;
-                MBattlepointMaster.Instance.TryGetMasterData((int)eBATTLEPOINT_NAME.WO_GET_POINT_ENEMY, out kBpData);
+                MBattlepointMaster.Instance.TryGetMasterData((int)eBATTLEPOINT_NAME.MANA_SEAL, out kBpData);
                 iAddBpValue = kBpData.Point / m_plsOccupation[iNewTeam].Count;
             }
             // 各人員
@@ -300,13 +300,13 @@ namespace Ord.Client.Battle
                     {
                         // 再度攻略した人間BP
                         // WO奪還
-                        kParty.AddBP(eBATTLEPOINT_NAME.WO_GET_POINT, this);
+                        kParty.AddBP(eBATTLEPOINT_NAME.MANA_LIBERATION, this);
                     }
                     else
                     {
                         // 再度攻略した人間以外BP
                         // WO攻略
-                        kParty.AddBP(eBATTLEPOINT_NAME.WO_GET_POINT_ENEMY, this, iAddBpValue);
+                        kParty.AddBP(eBATTLEPOINT_NAME.MANA_SEAL, this, iAddBpValue);
                     }
                 }
             }
@@ -317,7 +317,7 @@ namespace Ord.Client.Battle
                     if (player != null && player.m_iTeam == iNewTeam)
                     {
                         // タワーの種類
-                        if (IsGimmick(eMAP_GIMMICK.CRYSTAL))
+                        if (IsGimmick(eMAP_GIMMICK.SUPPLY))
                         {
                             // 味方のみ
                             if (player.m_eTeam == m_eDefaultTeam)
@@ -327,7 +327,7 @@ namespace Ord.Client.Battle
                                 if (player.IsLocalPlayer())
                                 {
                                     // マナを加算する
-                                    CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.LOGDATA, (int)eMANAUP_LOGDATA.MANAUP_WO, 1);
+                                    CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eMANAUP_LOGDATA.MANAUP_WO, 1);
                                 }
                             }
                         }

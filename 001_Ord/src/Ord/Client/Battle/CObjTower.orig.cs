@@ -967,7 +967,7 @@ public class CObjTower : CBaseCaster, System.IComparable
 		iAddTotalBp = cBpMd.Point*m_plsOccupation[(int)eNewTeam].Count;
 		eBpName = (eBATTLEPOINT_NAME)cBpMd.Bp_name;
 
-		return TextManager.Instance.GetText(eTEXT.KEYSTEERINGWHELLCARE,(int)eBpName);
+		return TextManager.Instance.GetText(eTEXT.BP_NAME,(int)eBpName);
 	}
 
 
@@ -1013,9 +1013,9 @@ public class CObjTower : CBaseCaster, System.IComparable
 
 			//テロップ出力
 			CRenderManager.FieldObject.Field2DObjectMan.PlayGimmickBPTelop(ControlID(),
-			                                                               eBATTLEPOINT_CATEGORY.GIMMICK_CAPTURE,
+			                                                               eBATTLEPOINT_CATEGORY.CAPTURE_POINT,
 			                                                               iAddTotalBp,
-			                                                               TextManager.Instance.GetText(eTEXT.KEYSTEERINGWHELLCARE,(int)eBpName),
+			                                                               TextManager.Instance.GetText(eTEXT.BP_NAME,(int)eBpName),
 			                                                               eNewTeam);
 		}
 
@@ -1036,12 +1036,12 @@ public class CObjTower : CBaseCaster, System.IComparable
 					//奪取した陣営が初期陣営じゃない
 					if(IsGimmick(eMAP_GIMMICK.BLACKBOARD)==true && m_eDefaultTeam!=eNewTeam)
 					{
-						CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.BLACKBOARD_TAKE,(int)m_eGimmick);
+						CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ENEMY_GIMMICK_CAPTURE,(int)m_eGimmick);
 					}else{
-						CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.GIMMICK,(int)m_eGimmick);
+						CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_GIMMICK_CAPTURE,(int)m_eGimmick);
 					}
 								
-					CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.GIMMICK_TYPE,63);
+					CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM,63);
 				}
 			}
 		}
@@ -1142,7 +1142,7 @@ public class CObjTower : CBaseCaster, System.IComparable
 
 	protected virtual eBATTLEPOINT_NAME CapturedBattlePointName()
 	{
-		return eBATTLEPOINT_NAME.KEYSTEERINGWHELL;
+		return eBATTLEPOINT_NAME.IMPORTANT_CAPTURE_SUCCESS;
 	}
 
 	// 1チームなることができる最大人数を返す（制圧中でも可能な人数を返す）

@@ -52,7 +52,7 @@ namespace Ord.Client.Battle {
         private double[] m_pfPoolLog = new double[35];
         private double m_fPoolHealValue;
         private int m_iLastPoolHealAT;
-        private eELEMENT m_eLastPoolElement = eELEMENT.BIRD;
+        private eELEMENT m_eLastPoolElement = eELEMENT.NONE;
         private Quaternion m_qOnSkillCache = Quaternion.identity;
 
         public CUnitBase() {
@@ -259,13 +259,13 @@ namespace Ord.Client.Battle {
         public override bool IsSkillFactorConform(CBaseCaster cAttacker, int iFactor) {
             CSkillFactor cFactor = cAttacker.CurSkillFactor(iFactor);  
             // Multi-target factors that exclude the caster never match the caster itself.
-            if(cFactor.m_eTargetNum == eTARGET_NUMBER.MULT_NO_SELF && cAttacker == this) {
+            if(cFactor.m_eTargetNum == eTARGET_NUMBER.EXCEPT_OWN_UNIT && cAttacker == this) {
                 // 自分がターゲット
                 return false;
             }
             if(cFactor.m_bGeneric) { return true; }
 
-            if(cFactor.m_eMatchSkillElement != eELEMENT.ALL_STATE && cFactor.m_eMatchSkillElement != CurSkillSet.m_eAttribute) { return false; }
+            if(cFactor.m_eMatchSkillElement != eELEMENT.ALL_ELEMENTS && cFactor.m_eMatchSkillElement != CurSkillSet.m_eAttribute) { return false; }
             if(cFactor.m_eMatchUnitType != eUNIT_TYPE.ALL_TYPE && (int)cFactor.m_eMatchUnitType != m_cUnitMasterData.Type) { return false; }
             // Bit 0x8000 in the race mask means any race. Otherwise one shared tribe bit is
             // needed.
@@ -273,11 +273,11 @@ namespace Ord.Client.Battle {
             // Bit 0x04 means any ride property.
             if(((int)cFactor.m_bfMatchUnitProperty & 0x04) != 0x04 && ((int)cFactor.m_bfMatchUnitProperty & m_cUnitMasterData.Ride_type) == (long)0) { return false; }
             if((int)cFactor.m_bfMatchStatus > 0) {
-                if(((int)cFactor.m_bfMatchStatus & (int)eUNIT_STATUS_B.B_BUFF) != 0) {
+                if(((int)cFactor.m_bfMatchStatus & (int)eUNIT_STATUS_B.POSITIVE) != 0) {
                    if(!m_cSkillTotal.GetStatusBuff(cFactor.m_bfMatchStatus)) { return false; }
-                } else if(((int)cFactor.m_bfMatchStatus & (int)eUNIT_STATUS_B.B_DEBUFF) != 0) {
+                } else if(((int)cFactor.m_bfMatchStatus & (int)eUNIT_STATUS_B.NEGATIVE) != 0) {
                    if(!m_cSkillTotal.GetStatusDebuff(cFactor.m_bfMatchStatus)) { return false; }
-                } else if(((int)cFactor.m_bfMatchStatus & (int)eUNIT_STATUS_B.SEALED) != 0) {
+                } else if(((int)cFactor.m_bfMatchStatus & (int)eUNIT_STATUS_B.SEAL) != 0) {
                    if(!m_cSkillTotal.GetStatusSealed(cFactor.m_bfMatchStatus)) { return false; }
                 }
             }
@@ -313,7 +313,7 @@ namespace Ord.Client.Battle {
         }
 
         private bool IsNormalAttackCritical() {
-            int iCritical = Math.Max((int)m_cPotencial.GetCategoryValue(ePOTENCIAL_CATEGORY.ATTACK_CRITICAL), CDebugParam.Instance.FakeCritical);
+            int iCritical = Math.Max((int)m_cPotencial.GetCategoryValue(ePOTENCIAL_CATEGORY.CRITICAL_POTENCIAL), CDebugParam.Instance.FakeCritical);
             if(iCritical < 2) { return false; }
             // Every Nth normal attack is critical, counting the attack about to land. With N=3 the
             // 3rd, 6th and so on are critical. Values below 2 disable it.
@@ -322,7 +322,7 @@ namespace Ord.Client.Battle {
         }
 
         public int NumberOfNormalAttack() {
-            int iSwing = Math.Max((int)m_cPotencial.GetCategoryValue(ePOTENCIAL_CATEGORY.ATTACK_FREQUENTLY), CDebugParam.Instance.FakeBigSwing);
+            int iSwing = Math.Max((int)m_cPotencial.GetCategoryValue(ePOTENCIAL_CATEGORY.BIG_SWING), CDebugParam.Instance.FakeBigSwing);
             // Values below 2 mean a single swing.
             if(iSwing < 2) { return 1; }
             return iSwing;
@@ -374,7 +374,7 @@ namespace Ord.Client.Battle {
             if(!IsSummonReady(CGameParam.Instance.Unit.PermitSortieAttacking)) {
                 if(IsLocalPlayer()) {
                     // 出撃許可フラグが無いので撃てないぞっと
-                    CRenderManager.SetCautionMessage(TextManager.Instance.GetText(eTEXT.UI_CAUTION, 3));
+                    CRenderManager.SetCautionMessage(TextManager.Instance.GetText(eTEXT.NOTE, 3));
                     CRenderManager.PlaySortieFailedAnimation(m_iUnitSeat);
                     { if(CGameParam.Instance.Unit.AutoRetrySummon && IsAlive() && !IsSummoned() && IsEnoughCost()) { RequestSummon(); } }
                 }
@@ -383,7 +383,7 @@ namespace Ord.Client.Battle {
             if(!IsEnoughCost()) {
                 if(IsLocalPlayer()) {
                     // MANA不足で撃てないぞっと
-                    CRenderManager.SetCautionMessage(TextManager.Instance.GetText(eTEXT.UI_CAUTION, 4));
+                    CRenderManager.SetCautionMessage(TextManager.Instance.GetText(eTEXT.NOTE, 4));
                     CRenderManager.PlaySortieFailedAnimation(m_iUnitSeat);
                 }
                 return false;
@@ -488,7 +488,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
             // The refund rounds up. For example, cost 5 with factor 0.5 gives 3.
             m_cParentParty.AddCost(CMath.ToRoundUp(GetRawCost() * CGameParam.Instance.Unit.SelfDefeatManaFactor), false, eMANA_UP_ACTION.UNIT_SELF_DEFEAT);
             if(IsLocalPlayer()) {
-                CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.OTHER, 60, (int)1);
+                CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, 60, (int)1);
             }
             m_bSelfDefeated = true;
             m_iSelfDefeatCount++;
@@ -500,7 +500,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
                 // Initial charge and the gauge potential are percents turned into a fraction. For
                 // example, 50 and 20 start the gauge at 0.7. The total is clamped to 0..1. Only
                 // the first skill phase gets the initial charge; later phases start empty.
-                m_fSkill = (CurSkillMD.Init_charge * 0.01f) + (m_cPotencial.GetOwnChange(eUNIT_STATUS.SKILLGAUGE) * 0.01f);
+                m_fSkill = (CurSkillMD.Init_charge * 0.01f) + (m_cPotencial.GetOwnChange(eUNIT_STATUS.SKILL_CHARGE_SPEED) * 0.01f);
                 if(m_cParentParty.m_cQuestSet != null) {
                     m_fSkill += m_cParentParty.m_cQuestSet.GetUnitSkillGauge(this);
                 }
@@ -575,7 +575,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
             // アタック位置が無効かスキルゲージを満たしていなければreturn
             if(!IsFighting() || m_cSkillTargetActorProvisional == null) { return false; }
             // An installed trap may fire with a target before the gauge is full.
-            if(m_cSkillTotal.GetInstalledTrap() != null && GetSkillTrigger() == eACTIVE.SKILL_GAUGE_MAX_WITH_TARGET) {
+            if(m_cSkillTotal.GetInstalledTrap() != null && GetSkillTrigger() == eACTIVE.STATIONARY_SKILL_AUTO) {
                 return true;
             }
             return IsSkillGaugeFull();
@@ -589,13 +589,13 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
             // One bit per candidate, 33 in all. Target kinds not allowed by the factor add their
             // ignore masks.
             BitArray cMask = new BitArray(33, false);
-            if((bfTarget & eTARGET_B.MINE_ALARMAREA) == 0) {
+            if((bfTarget & eTARGET_B.SELF) == 0) {
                 cMask = cMask.Or(m_cParentParty.m_cIgnoreMine);
             }
-            if((bfTarget & eTARGET_B.FRIENDS_BATTLEFIELD) == 0) {
+            if((bfTarget & eTARGET_B.ALLY) == 0) {
                 cMask = cMask.Or(m_cParentParty.m_cIgnoreFriends);
             }
-            if((bfTarget & eTARGET_B.ENEMYS_BATTLEFIELD) == 0) {
+            if((bfTarget & eTARGET_B.ENEMY) == 0) {
                 cMask = cMask.Or(m_cParentParty.m_cIgnoreEnemies);
             }
 
@@ -618,7 +618,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
         }
 
         public double GetSkillChargeTime() {
-            return ((CMenuMan.Instance.IsQuest() ? m_cParentParty.m_cQuestSet.GetUnitSkillChargeTime(this) : CurSkillMD.Charge_coefficient) + m_cSkillTotal.GetStatusFactor(eUNIT_STATUS.OWN_CHARGEFUNCTION) + m_cPotencial.GetOwnChange(eUNIT_STATUS.OWN_CHARGEFUNCTION));
+            return ((CMenuMan.Instance.IsQuest() ? m_cParentParty.m_cQuestSet.GetUnitSkillChargeTime(this) : CurSkillMD.Charge_coefficient) + m_cSkillTotal.GetStatusFactor(eUNIT_STATUS.SKILL_CHARGE_SPEED) + m_cPotencial.GetOwnChange(eUNIT_STATUS.SKILL_CHARGE_SPEED));
         }
 
         public void UpdateSkillGauge() {
@@ -712,8 +712,8 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
                 StickSkillTarget();
                 m_cParentParty.OnBeginSkill(this);
                 if(IsLocalPlayer()) {
-                    CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.OTHER, 21, (int)1);
-                    CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.USESKILL, (int)GetSkillTrigger(), (int)1);                    
+                    CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, 21, (int)1);
+                    CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_SKILL_ACTIVE_TYPE, (int)GetSkillTrigger(), (int)1);                    
                 }
                 // The gauge drops to zero only when targets were stuck; a failed attempt keeps the
                 // full gauge.
@@ -723,8 +723,8 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
                     // Enemy ranges are drawn only for multi-target factors that reach the enemy
                     // battlefield. Own ranges are drawn only with the debug flag.
                     if(CPartyAgent.GetLocalPlayer().m_eTeam != m_eTeam) {
-                        if((CurSkillFactor(0).m_bfTargetKind & eTARGET_B.ENEMYS_BATTLEFIELD) != 0 && (CurSkillFactor(0).m_eTargetNum == eTARGET_NUMBER.MULT_NO_SELF || CurSkillFactor(0).m_eTargetNum == eTARGET_NUMBER.MULT_INCLUD_SELF) ||
-                        (CurSkillFactor(1).m_bfTargetKind & eTARGET_B.ENEMYS_BATTLEFIELD) != 0 && (CurSkillFactor(1).m_eTargetNum == eTARGET_NUMBER.MULT_NO_SELF || CurSkillFactor(1).m_eTargetNum == eTARGET_NUMBER.MULT_INCLUD_SELF)) {
+                        if((CurSkillFactor(0).m_bfTargetKind & eTARGET_B.ENEMY) != 0 && (CurSkillFactor(0).m_eTargetNum == eTARGET_NUMBER.EXCEPT_OWN_UNIT || CurSkillFactor(0).m_eTargetNum == eTARGET_NUMBER.ALL_UNIT) ||
+                        (CurSkillFactor(1).m_bfTargetKind & eTARGET_B.ENEMY) != 0 && (CurSkillFactor(1).m_eTargetNum == eTARGET_NUMBER.EXCEPT_OWN_UNIT || CurSkillFactor(1).m_eTargetNum == eTARGET_NUMBER.ALL_UNIT)) {
                             bIsDrawSkillRange = true;
                         }
                     } else if(CDebugParam.Instance.DrawSkillRangeMesh && IsLocalPlayer()) {
@@ -751,7 +751,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
         protected override int FindSkillTargetParties(int iFact, eTARGET_B bfTarget) {
             // Mine-area factors target only the own party; range checks are skipped for them.
             m_iSKNum = 0;
-            if(bfTarget == eTARGET_B.MINE_ALARMAREA) {
+            if(bfTarget == eTARGET_B.SELF) {
                 m_pcSKAgents[m_iSKNum++] = m_cParentParty;
             } else {
                 InRangeSkillBB(iFact);
@@ -786,14 +786,14 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
         public void UpdateSkillAutoCast() {
             if(!IsSkillAvailable()) { return; }
             switch(GetSkillTrigger()) {
-            case eACTIVE.AUTO_CHARGE:
+            case eACTIVE.SKILL_EFFECT_AUTO:
                 RequestSkill();
                 break;
             case eACTIVE.CHAOS:
                 if(!m_cParentParty.IsNPC() || CDebugParam.Instance.NPCNoSkill) { break; }
                 NPCSkillDesision();
                 break;
-            case eACTIVE.SKILL_GAUGE_MAX_WITH_TARGET:
+            case eACTIVE.STATIONARY_SKILL_AUTO:
                 // トラップは置いた瞬間に使えるのでIsSkillReadyにしてはいけない
                 if(m_cSkillTotal.GetInstalledTrap() != null && m_cSkillTargetActorProvisional != null) {
                     AddPoolSkill(1);
@@ -815,14 +815,14 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
                 bFire = true;
                 break;
             case eSKILLCATEGORY.HPRECOVER:
-                if(CurSkillFactor(0).m_eTargetNum == eTARGET_NUMBER.SINGLE_WITH_SELF) {
+                if(CurSkillFactor(0).m_eTargetNum == eTARGET_NUMBER.OWN_UNIT) {
                     // 自分HPを見る
                     if(GetHPPercent() < 0.7f) { bFire = true; }
                 } else {
                     // Partyの平均を見る
                     if(m_cParentParty.GetAvarageHPPercent() < 0.7f) {
                         bFire = true;
-                    } else if(CurSkillFactor(0).m_eTargetNum == eTARGET_NUMBER.MULT_NO_SELF || CurSkillFactor(0).m_eTargetNum == eTARGET_NUMBER.MULT_INCLUD_SELF) {
+                    } else if(CurSkillFactor(0).m_eTargetNum == eTARGET_NUMBER.EXCEPT_OWN_UNIT || CurSkillFactor(0).m_eTargetNum == eTARGET_NUMBER.ALL_UNIT) {
                         // The fallback fires a multi-target heal when any targeted unit's party
                         // averages below 70% but above zero.
                         if(IsSkillGaugeFull() && DecideSkillTarget() > 0) {
@@ -914,7 +914,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
                     TargetBlock cBlock = new TargetBlock((byte)cTargetUnit.m_iRenderUnitNo, (short)GetSkillFactorValue(cTargetUnit, cSkillTarget.m_iFactorIdx));
                     // A trap unit sticking onto itself is left out of the log, and the
                     // special-promise and player-data steps below are skipped.
-                    if(cTargetUnit == cMyFactor.m_cParentCaster && cTargetUnit.GetSkillTrigger() == eACTIVE.SKILL_GAUGE_MAX_WITH_TARGET) {
+                    if(cTargetUnit == cMyFactor.m_cParentCaster && cTargetUnit.GetSkillTrigger() == eACTIVE.STATIONARY_SKILL_AUTO) {
                         // トラップは何もしない
                         return bRes;
                     } else {
@@ -936,7 +936,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
                         default:
                             break;
                         case eSPECIAL_SKILL_EFFECT.SELF_ASSAULT:
-                            CountBattleLog(eB_LOG_TEXT.USE_SKILL_CLERMONT, 1.0);
+                            CountBattleLog(eB_LOG_TEXT.EFFECT_WHILE_MOVING, 1.0);
                             break;
                         case eSPECIAL_SKILL_EFFECT.MANA_SEAL:
                             CountBattleLog((eUNIT_STATUS_B)1280); // マナ封
@@ -996,7 +996,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
                             iBuffCount++;
                         }
                         if(iBuffCount >= 2) {
-                            CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.OTHER, 66, (int)1);
+                            CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, 66, (int)1);
                         }
                     }
                 }
@@ -1005,7 +1005,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
                 for(int iScan = 0; iScan < m_cParentParty.m_pUnits.Length; iScan++) {
                     CUnitBase cCheck = m_cParentParty.m_pUnits[iScan];
                     if(cCheck == null) { continue; }
-                    cCheck.m_cSkillTotal.RemoveStatus_HaveSpecialPromise(eSPECIAL_SKILL_EFFECT.ONCE_BUFF_KILL);
+                    cCheck.m_cSkillTotal.RemoveStatus_HaveSpecialPromise(eSPECIAL_SKILL_EFFECT.CLEAR_IF_PARTY_UNIT_USE_SKILL);
                 }
             }
             return iCount;
@@ -1016,7 +1016,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
             for(int iClear = 0; iClear < 35; iClear++) {
                 m_pfPoolLog[iClear] = 0.0;
             }
-            m_eLastPoolElement = eELEMENT.BIRD;
+            m_eLastPoolElement = eELEMENT.NONE;
             m_fPoolHealValue = 0.0;
             m_iLastPoolHealAT = 0;
         }
@@ -1049,7 +1049,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
             // Heals are summed and written as one log entry once more than 3 ticks pass without a
             // new heal.
             if(m_fPoolHealValue > 0.0 && m_iLastPoolHealAT > 0 && (CFixTime.AbsTime - m_iLastPoolHealAT > 3)) {
-                CountBattleLog(eB_LOG_TEXT.EVENT_OCCUR, m_fPoolHealValue);
+                CountBattleLog(eB_LOG_TEXT.HP_HEAL, m_fPoolHealValue);
                 m_fPoolHealValue = 0.0;
                 m_iLastPoolHealAT = 0;
             }
@@ -1071,7 +1071,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
                             eB_LOG_TEXT eLogText = (eB_LOG_TEXT)iLogIdx;
                             if(eLogText != eB_LOG_TEXT.CURE_POST_STUN)
                             {
-                                CRenderManager.UIBattlePanelManager.BattleLog.AddBattleLog(new Ord.Client.Render.UI.CUIBattleLog.LogInfo((eCONDITION_ICON)cLogData.Condition_icon_b, (Ord.Client.Render.UI.CUIBattleLog.eLogColor)cLogData.Color_id, (iLogIdx == (int)eB_LOG_TEXT.EVENT_OCCUR) ? string.Format(TextManager.Instance.GetText(eTEXT.BATTLELOG_LOG, iLogIdx), (int)m_pfPoolLog[iLogIdx]) : TextManager.Instance.GetText(eTEXT.BATTLELOG_LOG, iLogIdx)));
+                                CRenderManager.UIBattlePanelManager.BattleLog.AddBattleLog(new Ord.Client.Render.UI.CUIBattleLog.LogInfo((eCONDITION_ICON)cLogData.Condition_icon_b, (Ord.Client.Render.UI.CUIBattleLog.eLogColor)cLogData.Color_id, (iLogIdx == (int)eB_LOG_TEXT.HP_HEAL) ? string.Format(TextManager.Instance.GetText(eTEXT.BATTLE_LOG, iLogIdx), (int)m_pfPoolLog[iLogIdx]) : TextManager.Instance.GetText(eTEXT.BATTLE_LOG, iLogIdx)));
                             }
                         }
                     }
@@ -1083,9 +1083,9 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
         public override bool IsCounterSkill(CBaseCaster cAttackerCaster) {
             if(!cAttackerCaster.IsUnit()) { return false; }
             CUnitBase cAttacker = cAttackerCaster as CUnitBase;
-            if(GetSkillTrigger() == eACTIVE.DEATH_STRUCK || GetSkillTrigger() == eACTIVE.ASSAULT_START) {
+            if(GetSkillTrigger() == eACTIVE.COUNTER || GetSkillTrigger() == eACTIVE.REACTION_TAGET_SKILL) {
                 if(CurSkillSet.m_eEffectType != eUNIT_TYPE.ALL_TYPE && (int)CurSkillSet.m_eEffectType != cAttacker.m_cUnitMasterData.Type) { return false; }
-                if(CurSkillSet.m_eEffectSkillElement != eELEMENT.ALL_STATE && CurSkillSet.m_eEffectSkillElement != cAttacker.CurSkillSet.m_eAttribute) { return false; }
+                if(CurSkillSet.m_eEffectSkillElement != eELEMENT.ALL_ELEMENTS && CurSkillSet.m_eEffectSkillElement != cAttacker.CurSkillSet.m_eAttribute) { return false; }
                 if(((int)CurSkillSet.m_bEffectRace != 0x08000) && ((int)CurSkillSet.m_bEffectRace & cAttacker.m_cUnitMasterData.Tribe) == (long)0) { return false; }
                 return true;
             }
@@ -1146,7 +1146,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
                 CPartyAgent cKiller = (cCaster as CUnitBase).ParentParty();
                 if(cKiller.m_iPartyID != ParentParty().m_iPartyID) {
                     // 味方回復
-                    cKiller.AddBP(eBATTLEPOINT_NAME.HEAL_OTHERTERR_HP, cCaster.IsLocalPlayer() ? (cCaster as CUnitBase).GetSkillRangeCenter() : Vector3d.zero, fDelta);
+                    cKiller.AddBP(eBATTLEPOINT_NAME.HEAL_ASSIST, cCaster.IsLocalPlayer() ? (cCaster as CUnitBase).GetSkillRangeCenter() : Vector3d.zero, fDelta);
                 }
             }
             return fDelta;
@@ -1161,7 +1161,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
                 // directly.
                 fHP = CMath.ToRoundUp(fHP * m_cParentParty.m_cHandicap.HPPer);
             }
-            fHP += m_cPotencial.GetCategoryValue(ePOTENCIAL_CATEGORY.INCREASE_HP);
+            fHP += m_cPotencial.GetCategoryValue(ePOTENCIAL_CATEGORY.MAX_HP_UP);
             fHP *= CGameParam.Instance.Battle.MaxHPFactor;
             fHP += CGameParam.Instance.Battle.MaxHPAddition;
             // Max HP is at least 1.
@@ -1219,7 +1219,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
         public double GetStrength(CBaseActor cTarget = null) {
             // The target is passed on so killer bonuses can apply. Without a target those bonuses
             // are zero.
-            double d = GetRawStrength() + m_cSkillTotal.GetStatusFactor(eUNIT_STATUS.UNIT_ATK) + m_cPotencial.GetTotalSum(this, eUNIT_STATUS.UNIT_ATK, cTarget) + GetSameRaceStrength() + GetKillerStrength(cTarget);
+            double d = GetRawStrength() + m_cSkillTotal.GetStatusFactor(eUNIT_STATUS.ATTACK_POWER) + m_cPotencial.GetTotalSum(this, eUNIT_STATUS.ATTACK_POWER, cTarget) + GetSameRaceStrength() + GetKillerStrength(cTarget);
             d *= CGameParam.Instance.Battle.AttackPowerFactor;
             d += CGameParam.Instance.Battle.AttackPowerAddition;
             // Strength is kept at least 1 before the critical factor multiplies it.
@@ -1235,14 +1235,14 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
             switch(CurSkillFactor(iFactorIdx).m_eSpecialPromise) {
             default:
                 break;
-            case eSPECIAL_SKILL_EFFECT.VALUE_DIFFUSION:
+            case eSPECIAL_SKILL_EFFECT.MULTIPLE_RACE_COUNT:
                 fRate *= m_iPoolSkillRaces;
                 break;
-            case eSPECIAL_SKILL_EFFECT.DMG_REWARD:
+            case eSPECIAL_SKILL_EFFECT.MULTIPLE_TANK_COUNT:
                 // With no fighting strikers this makes the value zero.
-                fRate *= m_cParentParty.GetFightingUnitsType(eUNIT_TYPE.STRIKER);
+                fRate *= m_cParentParty.GetFightingUnitsType(eUNIT_TYPE.ATTACKER);
                 break;
-            case eSPECIAL_SKILL_EFFECT.RACE_BASE:
+            case eSPECIAL_SKILL_EFFECT.MULTIPLE_DRAGON_COUNT:
                 // RACE_BASE adds to the rate instead of multiplying, so 2 such units give 3 times
                 // the value.
                 fRate += m_cParentParty.GetRaceUnits(eRACE_B.RACE_7, null);
@@ -1286,7 +1286,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
                         break;
                     }
                 }
-                d += m_cPotencial.GetTotalSum(this, eUNIT_STATUS.OWN_EFFECTVALUE, cTarget);
+                d += m_cPotencial.GetTotalSum(this, eUNIT_STATUS.SKILL_POWER, cTarget);
                 d += dPlus;
                 // The multiplier is applied after the additions. For VALUE_DIFFUSION with 3 pooled
                 // races, a value of 10 with plus 2 becomes 36.
@@ -1298,7 +1298,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
         public override double GetSkillDurationValue(int iFactorIdx) {
             double d = base.GetSkillDurationValue(iFactorIdx);
             if(d > 0.0) {
-                d += m_cSkillTotal.GetStatusFactor(eUNIT_STATUS.OWN_EFFECTTIME) + m_cPotencial.GetTotalSum(this, eUNIT_STATUS.OWN_EFFECTTIME, null);
+                d += m_cSkillTotal.GetStatusFactor(eUNIT_STATUS.SKILL_EFFECT_TIME) + m_cPotencial.GetTotalSum(this, eUNIT_STATUS.SKILL_EFFECT_TIME, null);
             }
             return Mathd.Max(0.0, d);
         }
@@ -1310,11 +1310,11 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
             } else {
                 fRes = 0;
             }
-            return Mathd.Max(0.0, fRes + base.GetSkillFactorDefence() + m_cSkillTotal.GetStatusFactor(eUNIT_STATUS.UNIT_ANTI_FUNC) + m_cPotencial.GetTotalSum(this, eUNIT_STATUS.UNIT_ANTI_FUNC, null));
+            return Mathd.Max(0.0, fRes + base.GetSkillFactorDefence() + m_cSkillTotal.GetStatusFactor(eUNIT_STATUS.SKILL_DAMAGE_RESIST) + m_cPotencial.GetTotalSum(this, eUNIT_STATUS.SKILL_DAMAGE_RESIST, null));
         }
 
         public override double GetResistPierce() {
-            return base.GetResistPierce() + m_cPotencial.GetCategoryValue(ePOTENCIAL_CATEGORY.PIERCE_RESIST);
+            return base.GetResistPierce() + m_cPotencial.GetCategoryValue(ePOTENCIAL_CATEGORY.SKILL_GUARD_PIERCE);
         }
 
         private bool IsUseSkill() {
@@ -1344,38 +1344,38 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
             } else {
                 fRes = 0;
             }
-            return Mathd.Max(0.0, fRes + base.GetNormalDefence() + m_cPotencial.GetTotalSum(this, eUNIT_STATUS.UNIT_DEF, null));
+            return Mathd.Max(0.0, fRes + base.GetNormalDefence() + m_cPotencial.GetTotalSum(this, eUNIT_STATUS.DEFENCE_POWER, null));
         }
 
         public override double GetGuardPierce() {
-            return Mathd.Max(0.0, base.GetGuardPierce() + m_cPotencial.GetCategoryValue(ePOTENCIAL_CATEGORY.ATTACK_PIERCE));
+            return Mathd.Max(0.0, base.GetGuardPierce() + m_cPotencial.GetCategoryValue(ePOTENCIAL_CATEGORY.GUARD_PIERCE));
         }
 
         public double GetSpeedOfs() {
-            return (CMenuMan.Instance.IsQuest() ? m_cParentParty.m_cQuestSet.GetUnitSpeedOfs(this) : m_cUnitMasterData.Speed) + m_cSkillTotal.GetStatusFactor(eUNIT_STATUS.UNIT_DEC) + m_cPotencial.GetTotalSum(this, eUNIT_STATUS.UNIT_DEC, null);
+            return (CMenuMan.Instance.IsQuest() ? m_cParentParty.m_cQuestSet.GetUnitSpeedOfs(this) : m_cUnitMasterData.Speed) + m_cSkillTotal.GetStatusFactor(eUNIT_STATUS.MOVE_SPEED) + m_cPotencial.GetTotalSum(this, eUNIT_STATUS.MOVE_SPEED, null);
         }
 
         public double GetLightIntensity() {
             if(!IsFighting()) { return 0.0; }
-            return Mathd.Max(0.0, (CMenuMan.Instance.IsQuest() ? m_cParentParty.m_cQuestSet.GetUnitLightIntensity(this) : m_cUnitMasterData.Visual_field) + m_cSkillTotal.GetStatusFactor(eUNIT_STATUS.UNIT_CONSUME) + m_cPotencial.GetTotalSum(this, eUNIT_STATUS.UNIT_CONSUME, null));
+            return Mathd.Max(0.0, (CMenuMan.Instance.IsQuest() ? m_cParentParty.m_cQuestSet.GetUnitLightIntensity(this) : m_cUnitMasterData.Visual_field) + m_cSkillTotal.GetStatusFactor(eUNIT_STATUS.VIEW_RANGE) + m_cPotencial.GetTotalSum(this, eUNIT_STATUS.VIEW_RANGE, null));
         }
 
         public double GetOccupationPower() {
-            return Mathd.Max(0.0, (CMenuMan.Instance.IsQuest() ? m_cParentParty.m_cQuestSet.GetUnitOccupationPower(this) : m_cUnitMasterData.Hold) + m_cSkillTotal.GetStatusFactor(eUNIT_STATUS.UNIT_OCUUPATION) + m_cPotencial.GetTotalSum(this, eUNIT_STATUS.UNIT_OCUUPATION, null));
+            return Mathd.Max(0.0, (CMenuMan.Instance.IsQuest() ? m_cParentParty.m_cQuestSet.GetUnitOccupationPower(this) : m_cUnitMasterData.Hold) + m_cSkillTotal.GetStatusFactor(eUNIT_STATUS.CAPTURE_ABILITY) + m_cPotencial.GetTotalSum(this, eUNIT_STATUS.CAPTURE_ABILITY, null));
         }
 
         public double GetStatusParam(eUNIT_STATUS_B bfStatus) {
             if((bfStatus & eUNIT_STATUS_B.HP) != 0) {
                 return GetHP();
-            } else if((bfStatus & eUNIT_STATUS_B.ATK) != 0) {
+            } else if((bfStatus & eUNIT_STATUS_B.ATTACK_POWER) != 0) {
                 return GetStrength();
-            } else if((bfStatus & eUNIT_STATUS_B.DEF) != 0) {
+            } else if((bfStatus & eUNIT_STATUS_B.DEFENCE_POWER) != 0) {
                 return GetNormalDefence();
-            } else if((bfStatus & eUNIT_STATUS_B.DEC) != 0) {
+            } else if((bfStatus & eUNIT_STATUS_B.MOVE_SPEED) != 0) {
                 return GetSpeedOfs();
-            } else if((bfStatus & eUNIT_STATUS_B.CONSUME) != 0) {
+            } else if((bfStatus & eUNIT_STATUS_B.VIEW_RANGE) != 0) {
                 return GetLightIntensity();
-            } else if((bfStatus & eUNIT_STATUS_B.OCUUPATION) != 0) {
+            } else if((bfStatus & eUNIT_STATUS_B.CAPTURE_ABILITY) != 0) {
                 return GetOccupationPower();
             }
             return 0.0;
@@ -1383,87 +1383,87 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
 
         private void AddUnitSummonedScore() {
             if(!IsLocalPlayer()) { return; }
-            CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.UNITTYPE, m_cUnitMasterData.Type, (int)1);
+            CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_SUMMON_TYPE, m_cUnitMasterData.Type, (int)1);
             // Costs above 11 share the bucket for 11.
-            CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.OTHER_D, CMath.Min<int>(GetRawCost(), 11), (int)1);
+            CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_SUMMON_COST_SOLO, CMath.Min<int>(GetRawCost(), 11), (int)1);
             switch(GetRawCost()) {
             case 1:
             case 2:
             case 3:
-                CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.DEPLOY, 2, (int)1);
+                CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, 2, (int)1);
                 break;
             case 4:
             case 5:
             case 6:
-                CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.DEPLOY, 3, (int)1);
+                CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, 3, (int)1);
                 break;
             case 7:
             case 8:
             case 9:
-                CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.DEPLOY, 4, (int)1);
+                CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, 4, (int)1);
                 break;
             default:
-                CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.DEPLOY, 5, (int)1);
+                CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, 5, (int)1);
                 break;
             }
-            CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.OTHER, 20, GetRawCost());
+            CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, 20, GetRawCost());
             if(!m_cParentParty.IsOutMyTerritory()) {
-                CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.DEPLOY_PL, 6, (int)1);
+                CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, 6, (int)1);
             } else {
-                CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.DEPLOY_PL, 7, (int)1);
+                CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, 7, (int)1);
             }
             for(int iIdx = 0; iIdx < 2; iIdx++) {
                 if(m_peRace[iIdx] != eRACE.NONE) {
-                    CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.UNITTRIBE, (int)m_peRace[iIdx], 1);
+                    CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_SUMMON_RACE, (int)m_peRace[iIdx], 1);
                 }
             }
-            CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.UNITRARITY, m_cUnitMasterData.Rarity, (int)1);
-            CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.UNITLV, m_cUnitData.Level, (int)1);
-            CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.OTHER, 17, 1);
+            CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_SUMMON_RARITY, m_cUnitMasterData.Rarity, (int)1);
+            CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_SUMMON_GROWTH, m_cUnitData.Level, (int)1);
+            CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, 17, 1);
             CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.UNITSKIN, m_cUnitSkinData.ID, (int)1);
         }
 
         private void AddUnitDefeatedScore(CUnitBase cTargetUnit, bool bIsSkill) {
             // どの攻撃でも被撃破ボーナス
-            m_cParentParty.AddBP(eBATTLEPOINT_NAME.DEAD_ENEMY, cTargetUnit.ParentParty(), 0.0);
+            m_cParentParty.AddBP(eBATTLEPOINT_NAME.ENEMY_UNIT_DEFEAT, cTargetUnit.ParentParty(), 0.0);
             // Extra points go when the victim's party took a tower within the last 20 ticks.
             if(cTargetUnit.ParentParty().m_iOccupationEnemyLastTime + 20 >= CFixTime.AbsTime) {
-                m_cParentParty.AddBP(eBATTLEPOINT_NAME.OCCUPATION_ENEMY_FEE, cTargetUnit.ParentParty().m_cLastOccupationTower, 0.0);
+                m_cParentParty.AddBP(eBATTLEPOINT_NAME.CAPTURE_COUNTER, cTargetUnit.ParentParty().m_cLastOccupationTower, 0.0);
             }
             if(cTargetUnit.IsLocalPlayer()) {
-                CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.OTHER, 48, (int)1); // N体撃破
+                CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, 48, (int)1); // N体撃破
                 if(bIsSkill) {
-                    CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.OTHER, 61, (int)1); // スキルで被撃破されました
-                    CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.ATTRIBUTE, (int)AttackElement(true), (int)1);
+                    CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, 61, (int)1); // スキルで被撃破されました
+                    CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_DEFEAT_SELF_ATTACK_BY_ELEMENT, (int)AttackElement(true), (int)1);
                 } else {
-                    CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.OTHER, 62, (int)1); // 通常攻撃で被撃破されました
-                    CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.ATTRIBUTE, (int)AttackElement(false), (int)1);
+                    CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, 62, (int)1); // 通常攻撃で被撃破されました
+                    CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_DEFEAT_SELF_ATTACK_BY_ELEMENT, (int)AttackElement(false), (int)1);
                 }
             }
             // ユニット撃破
             if(!IsLocalPlayer()) { return; }
-            CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.OTHER, 16, (int)1);
+            CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, 16, (int)1);
             if(cTargetUnit.ParentParty().IsPlayer()) {
-                CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.OTHER, 91, (int)1);
+                CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, 91, (int)1);
             }
             if(cTargetUnit.ParentParty().IsNPC()) {
-                CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.OTHER, 50, (int)1);
+                CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, 50, (int)1);
             }
-            CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.KILLEDUNITTYPE, cTargetUnit.m_cUnitMasterData.Type, (int)1);
+            CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_DEFEAT_TYPE, cTargetUnit.m_cUnitMasterData.Type, (int)1);
             for(int iIdx = 0; iIdx < 2; iIdx++) {
                 if(cTargetUnit.m_peRace[iIdx] != eRACE.NONE) {
-                    CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.KILLINGUNITTRIBE, (int)cTargetUnit.m_peRace[iIdx], (int)1);
+                    CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_DEFEAT_RACE, (int)cTargetUnit.m_peRace[iIdx], (int)1);
                 }
             }
             if(bIsSkill) {
-                CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.HOW_KILL, 9, (int)1);
+                CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, 9, (int)1);
             } else {
-                CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.HOW_KILL, 10, (int)1);
-                CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.KILLING_ATTRIBUTE, (int)AttackElement(false), (int)1);
+                CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, 10, (int)1);
+                CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_DEFEAT_ATTACK_ELEMENT, (int)AttackElement(false), (int)1);
             }
-            CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.KILLEDUNITCOST, CMath.Min<int>(cTargetUnit.GetRawCost(), 11), (int)1);
-            CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.KILLEDUNITRARITY, cTargetUnit.m_cUnitMasterData.Rarity, (int)1);
-            CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.KILLEDUNITLV, cTargetUnit.m_cUnitData.Level, (int)1);
+            CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_DEFEAT_COST_SOLO, CMath.Min<int>(cTargetUnit.GetRawCost(), 11), (int)1);
+            CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_DEFEAT_RARITY, cTargetUnit.m_cUnitMasterData.Rarity, (int)1);
+            CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_DEFEAT_GROWTH, cTargetUnit.m_cUnitData.Level, (int)1);
         }
 
         public void UpdateLifeTime() {
@@ -1507,7 +1507,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
             // 通常攻撃のカウンター計算
             if(m_iLastNormalAttackCount < m_iNormalAttackCount) {
                 double dDelta = m_iNormalAttackCount - m_iLastNormalAttackCount;
-                double dNAHP = m_cPotencial.IsWhileAttack(this, eUNIT_STATUS.OWN_HP, true) * dDelta;
+                double dNAHP = m_cPotencial.IsWhileAttack(this, eUNIT_STATUS.HP, true) * dDelta;
                 if(!CMath.IsInfiniteZero(dNAHP)) {
                     if(dNAHP < 0.0) {
                         Vehicle().m_cDamageInfo.ReserveHPDamage(this, this, Mathd.Abs(dNAHP), true, false);
@@ -1515,7 +1515,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
                         RecoverHP(dNAHP, this);
                     }
                 }
-                double dNASkillGauge = m_cPotencial.IsWhileAttack(this, eUNIT_STATUS.SKILLGAUGE, true) * dDelta;
+                double dNASkillGauge = m_cPotencial.IsWhileAttack(this, eUNIT_STATUS.SKILL_CHARGE_SPEED, true) * dDelta;
                 if(!CMath.IsInfiniteZero(dNASkillGauge)) {
                     // The magnitude is taken, so a negative gauge value still fills the gauge.
                     RecoverSkillGauge(Mathd.Abs(dNASkillGauge * 0.01));
@@ -1524,7 +1524,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
             }
             if(m_iLastNormalDamagedCount < m_iNormalDamagedCount) {
                 double dDelta = m_iNormalDamagedCount - m_iLastNormalDamagedCount;
-                double dNDHP = m_cPotencial.IsWhileDamaged(this, eUNIT_STATUS.OWN_HP, true) * dDelta;
+                double dNDHP = m_cPotencial.IsWhileDamaged(this, eUNIT_STATUS.HP, true) * dDelta;
                 if(!CMath.IsInfiniteZero(dNDHP)) {
                     if(dNDHP < 0.0) {
                         Vehicle().m_cDamageInfo.ReserveHPDamage(this, this, Mathd.Abs(dNDHP), true, false);
@@ -1532,7 +1532,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
                         RecoverHP(dNDHP, this);
                     }
                 }
-                double dNDSkillGauge = m_cPotencial.IsWhileDamaged(this, eUNIT_STATUS.SKILLGAUGE, true) * dDelta;
+                double dNDSkillGauge = m_cPotencial.IsWhileDamaged(this, eUNIT_STATUS.SKILL_CHARGE_SPEED, true) * dDelta;
                 if(!CMath.IsInfiniteZero(dNDSkillGauge)) {
                     RecoverSkillGauge(Mathd.Abs(dNDSkillGauge * 0.01));
                 }
@@ -1594,14 +1594,14 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
                             if(cParti == null || cParti == this) { continue; }
                             // Every other AFFECT unit of the party requests its skill when one
                             // unit dies.
-                            if(cParti.GetSkillTrigger() == eACTIVE.AFFECT) {
+                            if(cParti.GetSkillTrigger() == eACTIVE.DEFEAT_SQUAD_UNIT) {
                                 // 1匹死んだら全員使う事
                                 cParti.RequestSkill();
                             }
                         }
                         // A parting-shot unit fires before dying; the coroutine ends in the normal
                         // death.
-                        if(GetSkillTrigger() == eACTIVE.UNIT_DEAD_WITH_TARGET && IsSkillAvailable()) {
+                        if(GetSkillTrigger() == eACTIVE.DEFEAT_SELF && IsSkillAvailable()) {
                             // 特攻スキル瞬間発動
                             StartCoroutine("Co_PartingShot_Think");
                         } else {
@@ -1677,7 +1677,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
                 // 自分を殺した部隊は減算無し
                 if(LastAttackerUnit() != null && LastAttackerUnit().m_cParentParty == cAlly) { continue; }
                 if(cAlly == m_cParentParty) { continue; }
-                cAlly.AddBP(eBATTLEPOINT_NAME.ANNIHILATION_ADD_FRIEND_NOTHIG_LOSS, ParentParty(), 0.0);
+                cAlly.AddBP(eBATTLEPOINT_NAME.DECOY_RETREAT, ParentParty(), 0.0);
             }
 
             // Defeat scores are only given across parties. LastDamage must be set whenever an
@@ -1773,9 +1773,9 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
                 DeleteStatusIcon();
                 return;
             }
-            for(int iCheck = (int)eCONDITION_ICON.BEAST; iCheck < 29; iCheck++) {
+            for(int iCheck = (int)eCONDITION_ICON.BUFF_ICON_CONDITION; iCheck < 29; iCheck++) {
                 // The AQ icon is hidden while a scroll panel is shown.
-                if(iCheck == (int)eCONDITION_ICON.AQ && m_cSkillTotal.GetConditionFactor(eCONDITION_ICON.SCROLL_PANEL) > 0.0) { continue; }
+                if(iCheck == (int)eCONDITION_ICON.DAMAGE_OVER_TIME_ICON_CONDITION && m_cSkillTotal.GetConditionFactor(eCONDITION_ICON.SEAL_NORMAL_ATTACK) > 0.0) { continue; }
                 if(m_cSkillTotal.GetConditionFactor((eCONDITION_ICON)iCheck) > 0.0) {
                     CRenderManager.FieldObject.AddStatusIcon(m_iRenderUnitNo, (eCONDITION_ICON)iCheck);
                     bClearIcon = true;

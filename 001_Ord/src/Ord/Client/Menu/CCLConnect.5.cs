@@ -47,19 +47,19 @@ namespace Ord.Client.Menu
             // happen locally at once, before the server confirms the step.
             switch ((eFIRST_LANCH_FLAG)m_iTutorialState)
             {
-                case eFIRST_LANCH_FLAG.TUTO_PRIZE_BOX_FIRST_DONE:
-                case eFIRST_LANCH_FLAG.TUTO_PRIZE_END:
+                case eFIRST_LANCH_FLAG.GET_FIRST_GACHA:
+                case eFIRST_LANCH_FLAG.OPEKO_16_FINISH:
                 {
                     GameObject goHometown = CMenuMan.Instance.GetGUIParts("MenuPanel/HomeTown");
                     CHomeTown   comp = goHometown.GetComponent<CHomeTown>();
                     comp.SetCompHometown();
                     break;
                 }
-                case eFIRST_LANCH_FLAG.TUTO_BATTLEMODE:
-                case eFIRST_LANCH_FLAG.TUTO_BATTLEMODE_END:
+                case eFIRST_LANCH_FLAG.DISPLAY_BATTLE_MODE:
+                case eFIRST_LANCH_FLAG.DISPLAY_BATTLE_MODE_INFO:
                     CTutorial.Instance.CheckIconBattleModeInfo();
                     break;
-                case eFIRST_LANCH_FLAG.TUTO_PRIZE_BOX_RETURN:
+                case eFIRST_LANCH_FLAG.OPEKO_15_FINISH:
                     CTutorial.Instance.CheckIconPrize();
                     break;
             }
@@ -80,7 +80,7 @@ namespace Ord.Client.Menu
                 // The error popup needs the menu manager, so it is skipped when there is none, but
                 // the error flag and the disconnect still apply.
                 if (CMenuMan.Instance != null)
-                    ErrorDisplay(eERROR_CATEGORY.NETWORK, issue, eERROR_PROCESS_B.PLAYERDATASERVER);
+                    ErrorDisplay(eERROR_CATEGORY.ERROR_CONNECTION, issue, eERROR_PROCESS_B.RESTART);
 
                 uiCoWait = StartFixedCoroutine(CoDisconnectServer());
                 while (IsWaitCoroutine(uiCoWait)) yield return new WaitForFixedUpdate();
@@ -108,7 +108,7 @@ namespace Ord.Client.Menu
 
             if (!Listener.Connected)
             {
-                m_eErrorIssue = eERROR_ISSUE_B.CONNECTION_SERVERERROR;
+                m_eErrorIssue = eERROR_ISSUE_B.CONECTION_ERROR;
                 m_bConnectError = true;
                 ConsoleInput.AddText("Connect Failed!");
             }
@@ -181,7 +181,7 @@ namespace Ord.Client.Menu
             {
                 ConsoleInput.AddText("Connect Failed!");
                 m_bConnectError = true;
-                ErrorDisplay(eERROR_CATEGORY.HOMETOWN_BASE, eERROR_ISSUE_B.CONNECTION_SERVERERROR, eERROR_PROCESS_B.BASE_SUPPLIER);
+                ErrorDisplay(eERROR_CATEGORY.ERROR_HOME_TOWN, eERROR_ISSUE_B.CONECTION_ERROR, eERROR_PROCESS_B.RETURN_HOME_TOWN);
                 goto Through;
             }
 
@@ -243,7 +243,7 @@ namespace Ord.Client.Menu
             {
                 if (aryIssue[i] != eERROR_ISSUE_B.NONE)
                 {
-                    ErrorDisplay(eERROR_CATEGORY.HOMETOWN_BASE, aryIssue[i], eERROR_PROCESS_B.BASE_SUPPLIER);
+                    ErrorDisplay(eERROR_CATEGORY.ERROR_HOME_TOWN, aryIssue[i], eERROR_PROCESS_B.RETURN_HOME_TOWN);
                     m_bConnectError = true;
 
                     uiCoWait = StartFixedCoroutine(CoDisconnectServer());
@@ -254,7 +254,7 @@ namespace Ord.Client.Menu
 
             // The login count from the player data is copied into the local score data before any
             // later stage runs.
-            ScoreData.SetScore(eREFER_CATEGORY.GENERAL, (int)eGENERAL_META.LOGIN_COUNT, Listener.PlayerData.cnt_login.Value);
+            ScoreData.SetScore(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eGENERAL_META.LOGIN_COUNT, Listener.PlayerData.cnt_login.Value);
 
             // エラーが発生した場合は通信を終了して戻る
             if (Listener.PlayerData != null && m_bConnectError)
@@ -270,7 +270,7 @@ namespace Ord.Client.Menu
             // passing through Through.
             if (CWebAPIAccess.Instance.m_bError)
             {
-                ErrorDisplay(eERROR_CATEGORY.HOMETOWN_BASE, eERROR_ISSUE_B.WEBAPI_NONEDATA, eERROR_PROCESS_B.PLAYERDATASERVER);
+                ErrorDisplay(eERROR_CATEGORY.ERROR_HOME_TOWN, eERROR_ISSUE_B.PLAYER_DATA_ERROR, eERROR_PROCESS_B.RESTART);
                 yield break;
             }
 
@@ -293,7 +293,7 @@ namespace Ord.Client.Menu
                 while (IsWaitCoroutine(uiCoWait)) yield return new WaitForFixedUpdate();
                 m_bConnectError = true;
 
-                ErrorDisplay(eERROR_CATEGORY.HOMETOWN_BASE, issue, eERROR_PROCESS_B.PLAYERDATASERVER);
+                ErrorDisplay(eERROR_CATEGORY.ERROR_HOME_TOWN, issue, eERROR_PROCESS_B.RESTART);
             }
             else
             {
@@ -307,7 +307,7 @@ namespace Ord.Client.Menu
                 if (!Listener.Connected)
                 {
                     CLogMan.Log<string>("Connect Failed!");
-                    ErrorDisplay(eERROR_CATEGORY.HOMETOWN_BASE, eERROR_ISSUE_B.CONNECTION_SERVERERROR, eERROR_PROCESS_B.PLAYERDATASERVER);
+                    ErrorDisplay(eERROR_CATEGORY.ERROR_HOME_TOWN, eERROR_ISSUE_B.CONECTION_ERROR, eERROR_PROCESS_B.RESTART);
 
                 }
                 else
@@ -326,7 +326,7 @@ namespace Ord.Client.Menu
                         while (IsWaitCoroutine(uiCoWait)) yield return new WaitForFixedUpdate();
                         m_bConnectError = true;
 
-                        ErrorDisplay(eERROR_CATEGORY.HOMETOWN_BASE, issue, eERROR_PROCESS_B.PLAYERDATASERVER);
+                        ErrorDisplay(eERROR_CATEGORY.ERROR_HOME_TOWN, issue, eERROR_PROCESS_B.RESTART);
                     }
                     else
                     {
@@ -371,7 +371,7 @@ namespace Ord.Client.Menu
                 }
                 catch
                 {
-                    ErrorDisplay(eERROR_CATEGORY.FOLLOW_INFO, eERROR_ISSUE_B.INVALID_ERROR, eERROR_PROCESS_B.FOLLOW_GET);
+                    ErrorDisplay(eERROR_CATEGORY.ERROR_RIVAL, eERROR_ISSUE_B.UNKNOWN_ERROR, eERROR_PROCESS_B.DELETE_WINDOW);
                 }
             };
 
@@ -400,7 +400,7 @@ namespace Ord.Client.Menu
             StartCoroutine(CoConnectAndRequest(
                 Listener.FriendServerAddress, Listener.FriendServerName,
                 successAction
-                  , eERROR_CATEGORY.FOLLOW_INFO
+                  , eERROR_CATEGORY.ERROR_RIVAL
                   , ErrorDisplay_HomeTown, ErrorDisplay_HomeTown
                   , actionRequests));
         }
@@ -480,17 +480,17 @@ namespace Ord.Client.Menu
                         // server count when that count is higher, and never lowered. For example a
                         // stored 10 and a follow count of 12 gives 12; a follow count of 8 keeps
                         // 10.
-                        if (ScoreData.GetScore(eREFER_CATEGORY.GENERAL, (int)eGENERAL_META.LIMIT_PARTY) < Listener.FollowCount)
+                        if (ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eGENERAL_META.LIMIT_PARTY) < Listener.FollowCount)
                         {
-                            ScoreData.SetScore(eREFER_CATEGORY.GENERAL, (int)eGENERAL_META.LIMIT_PARTY, Listener.FollowCount);
+                            ScoreData.SetScore(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eGENERAL_META.LIMIT_PARTY, Listener.FollowCount);
                         }
-                        if (ScoreData.GetScore(eREFER_CATEGORY.GENERAL, (int)eGENERAL_META.LIMIT_FIND_PARTY) < Listener.FollowerCount)
+                        if (ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eGENERAL_META.LIMIT_FIND_PARTY) < Listener.FollowerCount)
                         {
-                            ScoreData.SetScore(eREFER_CATEGORY.GENERAL, (int)eGENERAL_META.LIMIT_FIND_PARTY, Listener.FollowerCount);
+                            ScoreData.SetScore(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eGENERAL_META.LIMIT_FIND_PARTY, Listener.FollowerCount);
                         }
 
                     }
-                , eERROR_CATEGORY.FOLLOW_INFO
+                , eERROR_CATEGORY.ERROR_RIVAL
                 , ErrorDisplay_HomeTown, ErrorDisplay_HomeTown
                 , actionRequests));
         }
@@ -510,7 +510,7 @@ namespace Ord.Client.Menu
                     CMenuMan.Instance.GetGUIParts("MenuPanel/HomeTown/UI_RivalIcon").GetComponent<CRivalIcon>().AddFollowNum(1);
                     CMenuMan.Instance.GetGUIParts("MenuPanel/Rival_FollowList").GetComponent<CRivalFollowList>().AddFollowNum(1);
                 }
-                , eERROR_CATEGORY.FOLLOW_INFO
+                , eERROR_CATEGORY.ERROR_RIVAL
                 , (eERROR_CATEGORY cate, eERROR_ISSUE_B issue) => { ErrorDisplay_HomeTown(cate, issue); }
                 , (eERROR_CATEGORY cate, eERROR_ISSUE_B issue) => { ErrorDisplay_HomeTown(cate, issue); }
                 , new[] {
@@ -533,11 +533,11 @@ namespace Ord.Client.Menu
                     CMenuMan.Instance.GetGUIParts("MenuPanel/HomeTown/UI_RivalIcon").GetComponent<CRivalIcon>().AddFollowNum(-1);
                     CMenuMan.Instance.GetGUIParts("MenuPanel/Rival_FollowList").GetComponent<CRivalFollowList>().AddFollowNum(-1);
                 }
-                , eERROR_CATEGORY.FOLLOW_INFO
+                , eERROR_CATEGORY.ERROR_RIVAL
                 , (eERROR_CATEGORY cate, eERROR_ISSUE_B issue) => { ErrorDisplay_HomeTown(cate, issue); }
                 , (eERROR_CATEGORY cate, eERROR_ISSUE_B issue) => { ErrorDisplay_HomeTown(cate, issue); }
                 , new[] {
-                    new RequestAction(()=>{ return Listener.RequestRivalUpdate(id,eRivalStatus.NORMAL);},null)
+                    new RequestAction(()=>{ return Listener.RequestRivalUpdate(id,eRivalStatus.NONE);},null)
                 }));
         }
 
@@ -553,7 +553,7 @@ namespace Ord.Client.Menu
 
         public void UnFollowRequest_Simple( int id )
         {
-            RivalUpdate_Simple(id, eRivalStatus.NORMAL);
+            RivalUpdate_Simple(id, eRivalStatus.NONE);
         }
 
         /// <summary>
@@ -562,7 +562,7 @@ namespace Ord.Client.Menu
         /// </summary>
         public void WhiteRequest(int id)
         {
-            RivalUpdate_Simple(id, eRivalStatus.NORMAL);
+            RivalUpdate_Simple(id, eRivalStatus.NONE);
         }
 
         /// <summary>
@@ -575,7 +575,7 @@ namespace Ord.Client.Menu
             StartCoroutine(CoConnectAndRequest2(
                 Listener.FriendServerAddress, Listener.FriendServerName,
                 null
-                , eERROR_CATEGORY.FOLLOW_INFO
+                , eERROR_CATEGORY.ERROR_RIVAL
                 , (eERROR_CATEGORY cate, eERROR_ISSUE_B issue) => { ErrorDisplay_HomeTown(cate, issue); }
                 , (eERROR_CATEGORY cate, eERROR_ISSUE_B issue) => { ErrorDisplay_HomeTown(cate, issue); }
                 , new[] {
@@ -596,7 +596,7 @@ namespace Ord.Client.Menu
                     this.m_NormalGachaInfo = Listener.NormalGachaInfo;
                     CHomeTown_Prize.s_instance.CallBack_GetNormalGashaInfo(true);
                 }
-                , eERROR_CATEGORY.CAPSULE
+                , eERROR_CATEGORY.ERROR_PRIZE
                 , (eERROR_CATEGORY cate, eERROR_ISSUE_B issue) => { 
                     this.m_NormalGachaInfo = null; 
                     CHomeTown_Prize.s_instance.CallBack_GetNormalGashaInfo(false); 
@@ -641,7 +641,7 @@ namespace Ord.Client.Menu
                     this.m_ResultOfNormalGacha = Listener.ResultOfNormalGacha;
                     CHomeTown_Prize.s_instance.CallBack_Result_Gacha(true);
                 }
-                , eERROR_CATEGORY.CAPSULE
+                , eERROR_CATEGORY.ERROR_PRIZE
                 , (eERROR_CATEGORY cate, eERROR_ISSUE_B issue) => { CHomeTown_Prize.s_instance.CallBack_Result_Gacha(false); ErrorDisplay_HomeTown(cate, issue); }
                 , (eERROR_CATEGORY cate, eERROR_ISSUE_B issue) => { CHomeTown_Prize.s_instance.CallBack_Result_Gacha(false); ErrorDisplay_HomeTown(cate, issue); }
                 , new[] {
@@ -663,12 +663,12 @@ namespace Ord.Client.Menu
                     this.m_ResultOfNormalGacha = Listener.ResultOfNormalGacha;
                     CHomeTown_Prize.s_instance.CallBack_Result_Gacha(true);
                 }
-                , eERROR_CATEGORY.CAPSULE
+                , eERROR_CATEGORY.ERROR_PRIZE
                 , (eERROR_CATEGORY cate, eERROR_ISSUE_B issue) => { CHomeTown_Prize.s_instance.CallBack_Result_Gacha(false); ErrorDisplay_HomeTown(cate, issue); }
                 , (eERROR_CATEGORY cate, eERROR_ISSUE_B issue) => { CHomeTown_Prize.s_instance.CallBack_Result_Gacha(false); ErrorDisplay_HomeTown(cate, issue); }
                 , new[] {
                     new RequestAction(()=>{ return Listener.RequestNormalGacha(count, gachaID);},null),
-                    new RequestAction(CoTutorialProgressUpdate((int)eFIRST_LANCH_FLAG.TUTO_PRIZE_BOX_FIRST_DONE), true)
+                    new RequestAction(CoTutorialProgressUpdate((int)eFIRST_LANCH_FLAG.GET_FIRST_GACHA), true)
                 }));
         }
 

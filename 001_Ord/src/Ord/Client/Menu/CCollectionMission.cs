@@ -182,15 +182,15 @@ namespace Ord.Client.Menu
             m_g_AchievementLabel.GetComponent<UILabel>().text = m_iAchievementCleardNum.ToString() + "/" + m_iAchievementNum.ToString();
             m_tUIRoot.FindChild("Whole/AchievementLabel").GetComponent<UILabel>().text = (m_iBattleMissionCleardNum + m_iAchievementCleardNum).ToString() + "/" + (m_iBattleMissionNum + m_iAchievementNum).ToString();
 
-            int oldCount = CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.ACHIEVEMENT, 30);
+            int oldCount = CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 30);
             if (m_iBattleMissionCleardNum > oldCount)
             {
-                CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.ACHIEVEMENT, 30, m_iBattleMissionCleardNum);
+                CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 30, m_iBattleMissionCleardNum);
             }
-            int oldCount2 = CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.ACHIEVEMENT, 31);
+            int oldCount2 = CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 31);
             if (m_iAchievementCleardNum > oldCount2)
             {
-                CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.ACHIEVEMENT, 31, m_iAchievementCleardNum);
+                CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 31, m_iAchievementCleardNum);
             }
         }
 
@@ -352,7 +352,7 @@ namespace Ord.Client.Menu
 
             {
                 MissionData md = GetMissionData(s_iWaitMissionID);
-                eREWARD_CATEGORY reward_category = eREWARD_CATEGORY.POINT;
+                eREWARD_CATEGORY reward_category = eREWARD_CATEGORY.EX_POINT;
                 string title = string.Empty;
                 int iron = 0;
                 int wood = 0;
@@ -363,24 +363,24 @@ namespace Ord.Client.Menu
                 // item id shows zero.
                 foreach (var m in md.rewardList)
                 {
-                    if (m.Categoly == (int)eREWARD_CATEGORY.TITLE)
+                    if (m.Categoly == (int)eREWARD_CATEGORY.SUB_TITLE)
                     {
                         //称号獲得
-                        reward_category = eREWARD_CATEGORY.TITLE;
+                        reward_category = eREWARD_CATEGORY.SUB_TITLE;
                         int id = m.Name_reward;
 
                         MPlayerTitleMasterData md2;
                         MPlayerTitleMaster.Instance.TryGetMasterData(id, out md2);
                         if (md2 != null)
                         {
-                            title = TextManager.Instance.GetText(eTEXT.TITLE_NAME, md2.ID);
+                            title = TextManager.Instance.GetText(eTEXT.PLAYER_NAME_TITLE, md2.ID);
                         }
                     }
 
-                    if (m.Categoly == (int)eREWARD_CATEGORY.ITEM)
+                    if (m.Categoly == (int)eREWARD_CATEGORY.USEABLE_ITEM)
                     {
                         //アイテム獲得
-                        reward_category = eREWARD_CATEGORY.ITEM;
+                        reward_category = eREWARD_CATEGORY.USEABLE_ITEM;
 
                         MItemMasterData md2;
                         MItemMaster.Instance.TryGetMasterData(m.Name_reward, out md2);
@@ -408,10 +408,10 @@ namespace Ord.Client.Menu
                 {
                     switch (reward_category)
                     {
-                        case eREWARD_CATEGORY.TITLE:
+                        case eREWARD_CATEGORY.SUB_TITLE:
                             CMissionRewardGetWindow.Instance.OpenGetAnotherName(title);
                             break;
-                        case eREWARD_CATEGORY.ITEM:
+                        case eREWARD_CATEGORY.USEABLE_ITEM:
                             CMissionRewardGetWindow.Instance.OpenGetMaterial(iron, wood, stone);
                             break;
                     }
@@ -424,15 +424,15 @@ namespace Ord.Client.Menu
                 switch (m_eViewMode)
                 {
                     case ViewMode.CHALLENGE:
-                        int oldCount = CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.ACHIEVEMENT, 30);
+                        int oldCount = CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 30);
                         m_iBattleMissionCleardNum++;
-                        CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.ACHIEVEMENT, 30, oldCount + 1);
+                        CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 30, oldCount + 1);
                         break;
 
                     case ViewMode.ACHIEVEMENT:
-                        int oldCount2 = CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.ACHIEVEMENT, 31);
+                        int oldCount2 = CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 31);
                         m_iAchievementCleardNum++;
-                        CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.ACHIEVEMENT, 31, oldCount2 + 1);
+                        CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 31, oldCount2 + 1);
                         break;
                 }
 
@@ -504,7 +504,7 @@ namespace Ord.Client.Menu
 
                 //　ミッショ名
 
-                mission.name = Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.MISSION_NAME, id);
+                mission.name = Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.BMISSION_JISEKI, id);
                 mission.objectivePoint = md.Achievement_number;
 
                 //報酬えアイテム、称号ＩＤのリストを作る
@@ -941,8 +941,8 @@ namespace Ord.Client.Menu
                 // mission.
                 nowPoint = CCLConnect.Instance.ScoreData.GetScore(GetNowMissionData().referstatus);
 
-                TitleText = Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.MISSION_NAME, GetNowMissionData().missionID);
-                ObjectiveText = Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.MISSION_GOAL, GetNowMissionData().missionID);
+                TitleText = Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.BMISSION_JISEKI, GetNowMissionData().missionID);
+                ObjectiveText = Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.BMISSION_JISEKI_INFO, GetNowMissionData().missionID);
                 MMissionMaster m = MMissionMaster.Instance;
                 MMissionMasterData md;
                 m.TryGetMasterData(GetNowMissionData().missionID, out md);
@@ -1014,7 +1014,7 @@ namespace Ord.Client.Menu
                         rewardData.Add(md.Reward_id, new List<int>());
                     }
 
-                    if (md.Categoly == (int)eREWARD_CATEGORY.POINT)
+                    if (md.Categoly == (int)eREWARD_CATEGORY.EX_POINT)
                     {
                         continue;
                     }

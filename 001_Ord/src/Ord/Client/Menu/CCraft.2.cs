@@ -77,7 +77,7 @@ namespace Ord.Client.Menu
 				m_tDisassembly.FindChild("Parts2").GetComponent<UISprite>().color = Color.white;
 				m_tDisassembly.FindChild("NotOpenLabel").gameObject.SetActive(false);
 				// The New badge shows while score entry 94 in the NEW category is still 0.
-				if (CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.NEW, 94) == 0)
+				if (CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 94) == 0)
 				{
 					m_tDisassembly.FindChild("New").gameObject.SetActive(true);
 				}
@@ -90,7 +90,7 @@ namespace Ord.Client.Menu
 				if (CCLConnect.Listener.ChallengeInfo.ex_potential_point_rate != 1f)
 				{
 					m_tDisassembly.FindChild("CampaignLabel").gameObject.SetActive(true);
-					m_tDisassembly.FindChild("CampaignLabel/Label").GetComponent<UILabel>().text = string.Format(TextManager.Instance.GetText(eTEXT.CAMPAIGN, 591), CCLConnect.Listener.ChallengeInfo.ex_potential_point_rate);
+					m_tDisassembly.FindChild("CampaignLabel/Label").GetComponent<UILabel>().text = string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 591), CCLConnect.Listener.ChallengeInfo.ex_potential_point_rate);
 				}
 				else
 				{
@@ -144,7 +144,7 @@ namespace Ord.Client.Menu
 				}
 				m_tGrowth.FindChild("NotOpenLabel").gameObject.SetActive(false);
 				// The New badge shows while score entry 90 in the NEW category is still 0.
-				if (CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.NEW, 90) == 0)
+				if (CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 90) == 0)
 				{
 					m_tGrowth.FindChild("New").gameObject.SetActive(true);
 				}
@@ -366,8 +366,8 @@ namespace Ord.Client.Menu
 			}
 			switch ((eFIRST_LANCH_FLAG)CCLConnect.Instance.m_iTutorialState)
 			{
-			case eFIRST_LANCH_FLAG.CRAFT_FIRST:
-			case eFIRST_LANCH_FLAG.CRAFT_FAST:
+			case eFIRST_LANCH_FLAG.DISPLAY_UNIT_TREE:
+			case eFIRST_LANCH_FLAG.DISPLAY_EPIC_MODE:
 				StartCoroutine(WaitTutorial());
 				break;
 			default:
@@ -460,7 +460,7 @@ namespace Ord.Client.Menu
 				m_TreeScrollView = m_tTreeParent.GetComponent<UIScrollView>();
 				m_TreeScrollBar = m_oTreeObj.transform.FindChild("ScrollBarHeight_Base").GetComponent<UIScrollBar>();
 				m_lPossessionUnit = m_oCraft_Header.transform.FindChild("UnitNum/Num").GetComponent<UILabel>();
-				CUICraftMaterial.Instance.Set(m_cItemData.GetItemNumber(eITEM.FRAGMENT), m_cItemData.GetItemNumber(eITEM.STONE), m_cItemData.GetItemNumber(eITEM.ENERGY));
+				CUICraftMaterial.Instance.Set(m_cItemData.GetItemNumber(eITEM.CRAFT_MATERIAL_FIRE), m_cItemData.GetItemNumber(eITEM.CRAFT_MATERIAL_WATER), m_cItemData.GetItemNumber(eITEM.CRAFT_MATERIAL_WIND));
 				m_iPossessionUnitNum = m_cTroopsData.UnitNumber;
 				m_iPossessionUnitMaxNum = m_cProfile.MaxUnitCount;
 				m_lPossessionUnit.text = m_iPossessionUnitNum + " / " + m_iPossessionUnitMaxNum;
@@ -506,7 +506,7 @@ namespace Ord.Client.Menu
 		public string GetTreeTitleText(int pageNo)
 		{
 			// Tree text entries are offset by 2, so page 0 reads entry 2 and page 3 reads entry 5.
-			return TextManager.Instance.GetText(eTEXT.COOPERATION_NAME, pageNo + 2);
+			return TextManager.Instance.GetText(eTEXT.CRAFT_TREE_NAME, pageNo + 2);
 		}
 
 		public string GetTreeTitleText(string objName)
@@ -519,7 +519,7 @@ namespace Ord.Client.Menu
 		public string GetTreeDescriptionText(int pageNo)
 		{
 			// This uses the same offset of 2 as the title text, applied to the little-help table.
-			return TextManager.Instance.GetText(eTEXT.COOPERATION_LITTLE_HELP, pageNo + 2);
+			return TextManager.Instance.GetText(eTEXT.CRAFT_TREE_INFO, pageNo + 2);
 		}
 
 		public void InitUnitTree()
@@ -533,7 +533,7 @@ namespace Ord.Client.Menu
 				s_sCraftHederName = GetTreeTitleText(UIButton.current.name);
 				CMenuMan.Header.Caption = s_sCraftHederName;
 				InitUnitTreeSelect(num);
-				CUICraftMaterial.Instance.Open(m_cItemData.GetItemNumber(eITEM.FRAGMENT), m_cItemData.GetItemNumber(eITEM.STONE), m_cItemData.GetItemNumber(eITEM.ENERGY));
+				CUICraftMaterial.Instance.Open(m_cItemData.GetItemNumber(eITEM.CRAFT_MATERIAL_FIRE), m_cItemData.GetItemNumber(eITEM.CRAFT_MATERIAL_WATER), m_cItemData.GetItemNumber(eITEM.CRAFT_MATERIAL_WIND));
 			}
 		}
 	}

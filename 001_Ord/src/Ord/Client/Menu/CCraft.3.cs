@@ -27,7 +27,7 @@ namespace Ord.Client.Menu {
             // victories have been recorded. It is also unlocked when the tutorial flag is off and
             // the access point is not debug. Master data is looked up with pageNo + 2, so page 0
             // reads entry 2.
-            if ((craftTreeMasterData.Unlock_unit_num <= this.m_cCollectionData.GetCreatedUnitList().Length) || (!CDebugParam.Instance.Tutorial.TutorialOn && (CDebugParam.Instance.AccessPoint != eACCESSPOINT.LOCAL)) || (craftTreeMasterData.Unlock_victory_count_num <= CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.PVE, IAN_NO))) {
+            if ((craftTreeMasterData.Unlock_unit_num <= this.m_cCollectionData.GetCreatedUnitList().Length) || (!CDebugParam.Instance.Tutorial.TutorialOn && (CDebugParam.Instance.AccessPoint != eACCESSPOINT.LOCAL)) || (craftTreeMasterData.Unlock_victory_count_num <= CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, IAN_NO))) {
                 this.m_bCraftOK = true;
             }
             else {
@@ -609,9 +609,9 @@ namespace Ord.Client.Menu {
             CBuyOptionEnergyBottle.Instance.transform.localPosition = new Vector3(0f, 0f, -600f);
             // The order S, M, L is the one the buy-option window receives.
             int[] material = new int[3];
-            material[0] = this.m_cItemData.GetItemNumber(eITEM.ENERGY_BOTTLE_S);
-            material[1] = this.m_cItemData.GetItemNumber(eITEM.ENERGY_BOTTLE_M);
-            material[2] = this.m_cItemData.GetItemNumber(eITEM.ENERGY_BOTTLE_L);
+            material[0] = this.m_cItemData.GetItemNumber(eITEM.NORMAL_ENERGY_BOTTLE);
+            material[1] = this.m_cItemData.GetItemNumber(eITEM.HIGH_ENERGY_BOTTLE);
+            material[2] = this.m_cItemData.GetItemNumber(eITEM.GOD_ENERGY_BOTTLE);
             CBuyOptionEnergyBottle.Instance.Open(new Action<bool>(this.EnergyBottleBuyResult), material);
         }
 
@@ -645,7 +645,7 @@ namespace Ord.Client.Menu {
             CUIYesNoOkWindow.Instance.gameObject.GetComponent<UIPanel>().sortingOrder = 2;
             // The price shown is the S-bottle unit price times the amount, and the purchase below
             // also uses the S product ID.
-            CUIYesNoOkWindow.Instance.OpenSpendResourceYesNo(TextManager.Instance.GetText(eTEXT.MENU, 479), string.Format(TextManager.Instance.GetText(eTEXT.MENU, 474), TextManager.Instance.GetText(eTEXT.MENU, 481), amount), CWebAPIAccess.Instance.m_SingleItem.energyBottleSPrice * amount, new Action<bool>(this.OnClickEnergyBottleYesNo), TextManager.Instance.GetText(eTEXT.MENU, 0x1b1), string.Empty);
+            CUIYesNoOkWindow.Instance.OpenSpendResourceYesNo(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 479), string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 474), TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 481), amount), CWebAPIAccess.Instance.m_SingleItem.energyBottleSPrice * amount, new Action<bool>(this.OnClickEnergyBottleYesNo), TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 0x1b1), string.Empty);
         }
 
         public void OnClickEnergyBottleYesNo(bool bYes) {
@@ -667,11 +667,11 @@ namespace Ord.Client.Menu {
             CUIYesNoOkWindow.Instance.gameObject.GetComponent<UIPanel>().sortingOrder = 2;
             switch (result) {
                 case CWebAPIAccess.ePURCHASERESULT.SUCCESS:
-                    CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.MENU, 479), string.Format(TextManager.Instance.GetText(eTEXT.MENU, 420), TextManager.Instance.GetText(eTEXT.MENU, 481)), new Action<bool>(this.OnClcikClosePurchaseResultEnergyBottle), string.Empty);
+                    CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 479), string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 420), TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 481)), new Action<bool>(this.OnClcikClosePurchaseResultEnergyBottle), string.Empty);
                     break;
 
                 case CWebAPIAccess.ePURCHASERESULT.OVER_LIMIT:
-                    CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.MENU, 479), TextManager.Instance.GetText(eTEXT.MENU, 0x1ac), new Action<bool>(this.OnClickClosePurchaseResultFailure), string.Empty);
+                    CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 479), TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 0x1ac), new Action<bool>(this.OnClickClosePurchaseResultFailure), string.Empty);
                     break;
 
                 case CWebAPIAccess.ePURCHASERESULT.NOT_ENOUGH_MONEY:
@@ -679,7 +679,7 @@ namespace Ord.Client.Menu {
                     break;
 
                 default:
-                    CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.MENU, 479), TextManager.Instance.GetText(eTEXT.MENU, 0x1ac), new Action<bool>(this.OnClickClosePurchaseResultFailure), string.Empty);
+                    CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 479), TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 0x1ac), new Action<bool>(this.OnClickClosePurchaseResultFailure), string.Empty);
                     break;
             }
         }
@@ -693,7 +693,7 @@ namespace Ord.Client.Menu {
             // When the server reports that the items went to the storebox, an extra notice is
             // shown before the result screen.
             if (CCLConnect.Listener.UpdateStorebox.b_itembox) {
-                CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.MENU, 479), TextManager.Instance.GetText(eTEXT.MENU, 0x1a5), new Action<bool>(this.ClosePaurchaseResultEnergyBottle), string.Empty);
+                CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 479), TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 0x1a5), new Action<bool>(this.ClosePaurchaseResultEnergyBottle), string.Empty);
             }
             else {
                 this.ClosePaurchaseResultEnergyBottle(true);
@@ -710,9 +710,9 @@ namespace Ord.Client.Menu {
             // Counts from before the sync are captured so the material window can show what
             // changed.
             int[] beforemate = new int[3];
-            beforemate[0] = this.m_cItemData.GetItemNumber(eITEM.ENERGY_BOTTLE_S);
-            beforemate[1] = this.m_cItemData.GetItemNumber(eITEM.ENERGY_BOTTLE_M);
-            beforemate[2] = this.m_cItemData.GetItemNumber(eITEM.ENERGY_BOTTLE_L);
+            beforemate[0] = this.m_cItemData.GetItemNumber(eITEM.NORMAL_ENERGY_BOTTLE);
+            beforemate[1] = this.m_cItemData.GetItemNumber(eITEM.HIGH_ENERGY_BOTTLE);
+            beforemate[2] = this.m_cItemData.GetItemNumber(eITEM.GOD_ENERGY_BOTTLE);
             CCLConnect.Instance.ConnectCraftUnit();
             // This waits for the craft-unit sync to finish before item data is read back.
             while (CCLConnect.Instance.IsOnline) {
@@ -721,7 +721,7 @@ namespace Ord.Client.Menu {
             this.m_cItemData.SetPacket(CCLConnect.Listener.ItemData);
             CUIMaterialGetWindow.Instance.transform.localPosition = new Vector3(0f, 0f, -600f);
             CUIMaterialGetWindow.Instance.Open(beforemate, CCLConnect.Listener.UpdateStorebox.result_energybottle, true);
-            CUICraftMaterial.Instance.Set(this.m_cItemData.GetItemNumber(eITEM.ENERGY_BOTTLE_S), this.m_cItemData.GetItemNumber(eITEM.ENERGY_BOTTLE_M), this.m_cItemData.GetItemNumber(eITEM.ENERGY_BOTTLE_L));
+            CUICraftMaterial.Instance.Set(this.m_cItemData.GetItemNumber(eITEM.NORMAL_ENERGY_BOTTLE), this.m_cItemData.GetItemNumber(eITEM.HIGH_ENERGY_BOTTLE), this.m_cItemData.GetItemNumber(eITEM.GOD_ENERGY_BOTTLE));
             CUIScreenCoverCollider.Instance.Enable = true;
             // A screen cover blocks taps for 1.2 seconds, so the result window is not dismissed by
             // the same tap that closed the dialog.

@@ -18,7 +18,7 @@ namespace Ord.Client.Menu
 			default:
 				// Pulled forward on z so the failure dialog draws in front of the craft UI.
 				CUIYesNoOkWindow.Instance.transform.localPosition = new UnityEngine.Vector3(0f, 0f, -600f);
-				CUIYesNoOkWindow.Instance.OpenOk(Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.COMMON_MESSAGE, 599), Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.COMMON_MESSAGE, 428), new System.Action<bool>(this.OnClickClosePurchaseResultFailure), string.Empty);
+				CUIYesNoOkWindow.Instance.OpenOk(Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.COMMON_WINDOW, 599), Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.COMMON_WINDOW, 428), new System.Action<bool>(this.OnClickClosePurchaseResultFailure), string.Empty);
 				this.m_bConnect = false;
 				break;
 			}
@@ -65,7 +65,7 @@ namespace Ord.Client.Menu
 			this.m_eCraftState = Ord.Client.Menu.CCraft.eCRAFTSTATE.GROWTHPERFORMANCE;
 			// The score is recorded only after the server reports success, before the performance
 			// runs.
-			Ord.Client.Menu.CCLConnect.Instance.ScoreData.AddScore(Ord.Common.Enum.eREFER_CATEGORY.CHALLENGE_MOBAGE_FORCE, 118, 1);
+			Ord.Client.Menu.CCLConnect.Instance.ScoreData.AddScore(Ord.Common.Enum.eREFER_CATEGORY.COUNT_ALL_SUM, 118, 1);
 			base.StartCoroutine(this.m_cCraftGrowth.GrowthPerformance(Ord.Client.Menu.CCraftUnit.GetSelectUnitDic(), delegate(CriAtomExPlayback atomPlayback)
 			{
 				this.m_cPlaybackPerform2 = atomPlayback;

@@ -58,7 +58,7 @@ namespace Ord.Client.Menu
                 // within the first canSkipTime seconds of the loop.
                 canFirstSkipCnt -= Time.deltaTime;
                 waitCnt -= Time.deltaTime;
-                if (CInputMan.Instance.IsJustPush(EBUTTONID.UP))
+                if (CInputMan.Instance.IsJustPush(0))
                 {
                     // 演出スキップ可能時間内であればスキップ
                     if (0 < canFirstSkipCnt)
@@ -80,7 +80,7 @@ namespace Ord.Client.Menu
                     }
                     
                 }
-                // The loop yields once a frame, so the UP key is checked on every frame.
+                // The loop yields once a frame, so the tap is checked on every frame.
                 yield return null;
             }
 
@@ -300,12 +300,12 @@ namespace Ord.Client.Menu
             {
                 m_cPlaybackPerform3 = CSoundMan.Play(voiceName);    // 同期ボイスの再生
                 CLogMan.Log("ボイス再生開始");
-                // This waits until the cue is removed. Stopping it on UP lets the status reach
+                // This waits until the cue is removed. Stopping it on a tap lets the status reach
                 // Removed, which ends the loop.
                 while (m_cPlaybackPerform3.GetStatus() != CriAtomExPlayback.Status.Removed)
                 {             // ボイス再生終了まで待つ
                     //FastChallengeUp
-                    if (CInputMan.Instance.IsJustPush(EBUTTONID.UP))
+                    if (CInputMan.Instance.IsJustPush(0))
                     {
                         CLogMan.Log("ボイス再生スキップ");
                         CSoundMan.Stop(m_cPlaybackPerform3, false);
@@ -349,7 +349,7 @@ namespace Ord.Client.Menu
                 waitCnt -= Time.deltaTime;
 
                 // 演出途中でのスキップ
-                if (CInputMan.Instance.IsJustPush(EBUTTONID.UP))
+                if (CInputMan.Instance.IsJustPush(0))
                 {
                     CLogMan.Log("Skip EX");
                     // skipAct is called without a null check, so the caller must always pass one.
@@ -708,7 +708,7 @@ namespace Ord.Client.Menu
             m_eCraftState = eCRAFTSTATE.DESTRUCTIONCONFIRMATION;
 
             CSoundMan.Play("SE_c_0002");
-            CUIYesNoOkWindow.Instance.OpenYesNo(TextManager.Instance.GetText(eTEXT.WINDOW_FRIEND, 20), DisassemblyYesNo);
+            CUIYesNoOkWindow.Instance.OpenYesNo(TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 20), DisassemblyYesNo);
         }
 
         public void ConnectDisassemblyUnit()
@@ -762,16 +762,16 @@ namespace Ord.Client.Menu
             }
 
             eRESULT_DESTROY_UNIT result = CCLConnect.Listener.ResultOfDestroyUnit.destroy_result;
-            if (result != eRESULT_DESTROY_UNIT.SUCCESS)
+            if (result != eRESULT_DESTROY_UNIT.SUCCEEDED)
             {
                 Debug.Log(result);
                 switch (result)
                 {
-                    case eRESULT_DESTROY_UNIT.ERROR_UNIT_TROOPS:
+                    case eRESULT_DESTROY_UNIT.FAILED_UNIT_IN_TROOP:
                         CUIYesNoOkWindow.Instance.OpenOk("部隊編成にいますDDD");
                         CSoundMan.Play("SE_b_0082");
                         break;
-                    case eRESULT_DESTROY_UNIT.ERROR_UNIT_MAINTROOP:
+                    case eRESULT_DESTROY_UNIT.FAILED_SPECIAL_UNIT:
                         CUIYesNoOkWindow.Instance.OpenOk("特別なユニットですDDD");
                         CSoundMan.Play("SE_b_0082");
                         break;
@@ -783,7 +783,7 @@ namespace Ord.Client.Menu
             // One tutorial score step is added for each unit scrapped.
             for (int i = 0; i < CCraftUnit.s_dicSelect.Count; i++)
             {
-                CCLConnect.Instance.ScoreData.AddScore(eREFER_CATEGORY.TUTORIAL, 119, 1);
+                CCLConnect.Instance.ScoreData.AddScore(eREFER_CATEGORY.COUNT_ALL_SUM, 119, 1);
             }
 
             StartCoroutine("coDestructionPerformance");
@@ -818,30 +818,30 @@ namespace Ord.Client.Menu
             }
             MItemMasterData mItem;
             // The platinum item's inventory cap is used as the limit for all three materials.
-            MItemMaster.Instance.TryGetMasterData((int)eITEM.PLATINA, out mItem);
+            MItemMaster.Instance.TryGetMasterData((int)eITEM.CRAFT_MATERIAL_FIRE, out mItem);
 
             //1
-            cnt = m_cItemData.GetItemNumber(eITEM.PLATINA) + m_iAfterMaterial1;
+            cnt = m_cItemData.GetItemNumber(eITEM.CRAFT_MATERIAL_FIRE) + m_iAfterMaterial1;
             if (cnt >= mItem.Max_item_inv)
             {
                 cnt = mItem.Max_item_inv;
             }
-            m_cItemData.SetItemNumber(eITEM.PLATINA, cnt);
+            m_cItemData.SetItemNumber(eITEM.CRAFT_MATERIAL_FIRE, cnt);
 
             //2
-            cnt = m_cItemData.GetItemNumber(eITEM.HOLMIUM) + m_iAfterMaterial2;
+            cnt = m_cItemData.GetItemNumber(eITEM.CRAFT_MATERIAL_WATER) + m_iAfterMaterial2;
             if (cnt >= mItem.Max_item_inv)
             {
                 cnt = mItem.Max_item_inv;
             }
-            m_cItemData.SetItemNumber(eITEM.HOLMIUM, cnt);
+            m_cItemData.SetItemNumber(eITEM.CRAFT_MATERIAL_WATER, cnt);
             //3
-            cnt = m_cItemData.GetItemNumber(eITEM.PALLADIUM) + m_iAfterMaterial3;
+            cnt = m_cItemData.GetItemNumber(eITEM.CRAFT_MATERIAL_WIND) + m_iAfterMaterial3;
             if (cnt >= mItem.Max_item_inv)
             {
                 cnt = mItem.Max_item_inv;
             }
-            m_cItemData.SetItemNumber(eITEM.PALLADIUM, cnt);
+            m_cItemData.SetItemNumber(eITEM.CRAFT_MATERIAL_WIND, cnt);
 
             // The ex potential points go up by the same amount as material 1.
             m_cProfile.SetExPotentialPoint(m_cProfile.ExPotentialPoint + m_iAfterMaterial1);
@@ -962,7 +962,7 @@ namespace Ord.Client.Menu
             // The dialog is moved forward in z so it draws over the growth UI. It is put back when
             // the answer comes in.
             CUIYesNoOkWindow.Instance.transform.localPosition = new Vector3(0f, 0f, -600f);
-            CUIYesNoOkWindow.Instance.OpenSpendResourceYesNo(TextManager.Instance.GetText(eTEXT.UI_TEXT, 599), TextManager.Instance.GetText(eTEXT.UI_TEXT, 601), m_cCraftGrowth.GrowthPotentialDetail.GrowthItemInfo.Price, OnClickGrowthChangeItemYesNo, TextManager.Instance.GetText(eTEXT.UI_TEXT, 600));
+            CUIYesNoOkWindow.Instance.OpenSpendResourceYesNo(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 599), TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 601), m_cCraftGrowth.GrowthPotentialDetail.GrowthItemInfo.Price, OnClickGrowthChangeItemYesNo, TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 600));
         }
         public void OnClickGrowthChangeItemYesNo(bool bYes)
         {

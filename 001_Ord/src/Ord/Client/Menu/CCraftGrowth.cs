@@ -21,7 +21,7 @@ namespace Ord.Client.Menu
 		/// Unlock ranks build on each other: level 3 one rank above RANK_CN0_B, level 4 two ranks
 		/// higher, level 5 three more.
 		/// </summary>
-		private static readonly eGOD_RANK_NAME ReleaseLv3Rank = eGOD_RANK_NAME.RANK_CN0_B + 1;
+		private static readonly eGOD_RANK_NAME ReleaseLv3Rank = eGOD_RANK_NAME.BRONZE_1 + 1;
 
 		private static readonly eGOD_RANK_NAME ReleaseLv4Rank = CCraftGrowth.ReleaseLv3Rank + 2;
 
@@ -127,22 +127,22 @@ namespace Ord.Client.Menu
 		{
 			UnityEngine.Transform transform = root.FindChild("UI_UnitGrowth");
 			UnityEngine.Transform transform2 = transform.FindChild("UI_sort_mode");
-			transform2.FindChild("Acquisition_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.Grow, 18);
-			transform2.FindChild("Type_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.Grow, 19);
-			transform2.FindChild("Upbringing_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.Grow, 20);
-			transform2.FindChild("Rare_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.Grow, 21);
-			transform2.FindChild("High_cost_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.Grow, 22);
-			transform2.FindChild("Low_cost_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.Grow, 23);
-			transform2.FindChild("Attack_point_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.Grow, 24);
-			transform2.FindChild("HP_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.Grow, 25);
-			transform2.FindChild("Return_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.Grow, 29);
-			transform.FindChild("PotentialChoose/Title/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.Grow, 94);
+			transform2.FindChild("Acquisition_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 18);
+			transform2.FindChild("Type_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 19);
+			transform2.FindChild("Upbringing_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 20);
+			transform2.FindChild("Rare_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 21);
+			transform2.FindChild("High_cost_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 22);
+			transform2.FindChild("Low_cost_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 23);
+			transform2.FindChild("Attack_point_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 24);
+			transform2.FindChild("HP_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 25);
+			transform2.FindChild("Return_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 29);
+			transform.FindChild("PotentialChoose/Title/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 94);
 			UnityEngine.Transform transform3 = transform.FindChild("PotentialChoose/PotentialChange");
-			transform3.FindChild("Cancel/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.Grow, 66);
-			transform3.FindChild("Dismantling/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.Grow, 600);
+			transform3.FindChild("Cancel/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 66);
+			transform3.FindChild("Dismantling/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 600);
 			transform3 = transform.FindChild("PotentialChoose/PotentialDetail");
-			transform3.FindChild("Cancel/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.Grow, 66);
-			transform3.FindChild("Dismantling/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.Grow, 95);
+			transform3.FindChild("Cancel/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 66);
+			transform3.FindChild("Dismantling/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 95);
 		}
 
 		public CCraftGrowth()
@@ -209,7 +209,7 @@ namespace Ord.Client.Menu
 		/// </summary>
 		public static int GetReleaseLevel(eFIRST_LANCH_FLAG eFirstLanchFlag)
 		{
-			int score = CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.godrank, 41);
+			int score = CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 41);
 			CLogMan.Log<string>(string.Format("最高到達ランク:{0}", (eGOD_RANK_NAME)score));
 			// Checked from the highest threshold down, so the first match is the highest unlocked
 			// level.
@@ -484,12 +484,12 @@ namespace Ord.Client.Menu
 			}
 			if (CCLConnect.Instance.m_bConnectError)
 			{
-				OnConnectErrAct(true, eRESULT_GROW_UNIT.ConnectErr);
+				OnConnectErrAct(true, eRESULT_GROW_UNIT.FAILED);
 			}
 			else
 			{
 				eRESULT_GROW_UNIT grow_result = CCLConnect.Listener.ResultOfGrowUnit.grow_result;
-				if (grow_result != eRESULT_GROW_UNIT.Success)
+				if (grow_result != eRESULT_GROW_UNIT.SUCCEEDED)
 				{
 					CLogMan.Log<eRESULT_GROW_UNIT>(grow_result);
 					OnConnectErrAct(false, grow_result);
@@ -511,7 +511,7 @@ namespace Ord.Client.Menu
 			else
 			{
 				eRESULT_GROW_UNIT eRESULT_GROW_UNIT = result;
-				if (eRESULT_GROW_UNIT == eRESULT_GROW_UNIT.MaterialShort)
+				if (eRESULT_GROW_UNIT == eRESULT_GROW_UNIT.FAILED_LACK_OF_MATERIAL)
 				{
 					CUIYesNoOkWindow.Instance.OpenOk("素材が足りませんDDD", null, string.Empty);
 					CSoundMan.Play(CCraftGrowth.ConnectErrorSEName);
@@ -535,7 +535,7 @@ namespace Ord.Client.Menu
 			this.m_cGrowthPotentialDetail.Show(false, false, false);
 			MPotentialMasterData potentialData;
 			MPotentialMaster.Instance.TryGetMasterData(this.m_cGrowthPotentialDetail.SelectPotentialID, out potentialData);
-			string _poteName = string.Format(TextManager.Instance.GetText(eTEXT.unitstatus, potentialData.Potential_name), potentialData.Potential_number_ability, potentialData.Targe_numeric_value_max_p, potentialData.Targe_numeric_value_min_p);
+			string _poteName = string.Format(TextManager.Instance.GetText(eTEXT.POTE, potentialData.Potential_name), potentialData.Potential_number_ability, potentialData.Targe_numeric_value_max_p, potentialData.Targe_numeric_value_min_p);
 			IEnumerator perf = this.PlayPerformance(_poteName, CCraftGrowthPotentialModeSelect.DispMode.Growth, retCriAtomPlayBack);
 			while (perf.MoveNext())
 			{
@@ -657,10 +657,10 @@ namespace Ord.Client.Menu
 			{
 				int growthMat2 = CCraftGrowth.GetGrowthMat(j + 1, growMaterialData);
 				int growthMatNum2 = CCraftGrowth.GetGrowthMatNum(j + 1, growMaterialData);
-				CCLConnect.Instance.ScoreData.AddScore(eREFER_CATEGORY.item, (int)((eITEM)growthMat2), growthMatNum2);
+				CCLConnect.Instance.ScoreData.AddScore(eREFER_CATEGORY.COUNT_SPEND_ITEMS, (int)((eITEM)growthMat2), growthMatNum2);
 				num3 += growthMatNum2;
 			}
-			CCLConnect.Instance.ScoreData.AddScore(eREFER_CATEGORY.mission, 88, num3);
+			CCLConnect.Instance.ScoreData.AddScore(eREFER_CATEGORY.COUNT_ALL_SUM, 88, num3);
 			PlayerData.COneUnitDataEx unit = troopData.GetUnit(this.m_iSelectUnitUID);
 			CCraftUnit craftUnitData = CCraftUnit.FindUnit(this.m_iSelectUnitUID, selectDic);
 			// If the unit is already past this index, the server call was a change, so the stored
@@ -721,7 +721,7 @@ namespace Ord.Client.Menu
 
 		public void InitFirstGrowth()
 		{
-			this.m_iFirstGrowth = CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.tutorial, 90);
+			this.m_iFirstGrowth = CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 90);
 		}
 
 		public void DoGrowthOperation()
@@ -1485,16 +1485,16 @@ namespace Ord.Client.Menu
 			{
 				this.m_iSelectPotentialID = mPoteData.ID;
 				this.m_iSelectPotentialLevel = selNo;
-				this.m_GrowthlPotentialName.text = string.Format(TextManager.Instance.GetText(eTEXT.unitstatus, mPoteData.Potential_name), mPoteData.Potential_number_ability, mPoteData.Targe_numeric_value_max_p, mPoteData.Targe_numeric_value_min_p);
-				this.m_lGrowthPotentialExplanation.text = string.Format(TextManager.Instance.GetText(eTEXT.potentialinfo, mPoteData.Potential_info), mPoteData.Potential_number_ability, mPoteData.Targe_numeric_value_max_p, mPoteData.Targe_numeric_value_min_p);
-				this.m_ChangelPotentialName.text = string.Format(TextManager.Instance.GetText(eTEXT.unitstatus, mPoteData.Potential_name), mPoteData.Potential_number_ability, mPoteData.Targe_numeric_value_max_p, mPoteData.Targe_numeric_value_min_p);
-				this.m_lChangePotentialExplanation.text = string.Format(TextManager.Instance.GetText(eTEXT.potentialinfo, mPoteData.Potential_info), mPoteData.Potential_number_ability, mPoteData.Targe_numeric_value_max_p, mPoteData.Targe_numeric_value_min_p);
+				this.m_GrowthlPotentialName.text = string.Format(TextManager.Instance.GetText(eTEXT.POTE, mPoteData.Potential_name), mPoteData.Potential_number_ability, mPoteData.Targe_numeric_value_max_p, mPoteData.Targe_numeric_value_min_p);
+				this.m_lGrowthPotentialExplanation.text = string.Format(TextManager.Instance.GetText(eTEXT.POTE_EFFECT, mPoteData.Potential_info), mPoteData.Potential_number_ability, mPoteData.Targe_numeric_value_max_p, mPoteData.Targe_numeric_value_min_p);
+				this.m_ChangelPotentialName.text = string.Format(TextManager.Instance.GetText(eTEXT.POTE, mPoteData.Potential_name), mPoteData.Potential_number_ability, mPoteData.Targe_numeric_value_max_p, mPoteData.Targe_numeric_value_min_p);
+				this.m_lChangePotentialExplanation.text = string.Format(TextManager.Instance.GetText(eTEXT.POTE_EFFECT, mPoteData.Potential_info), mPoteData.Potential_number_ability, mPoteData.Targe_numeric_value_max_p, mPoteData.Targe_numeric_value_min_p);
 				// The item info is looked up by the one-based level. When there is none, the
 				// button label is left empty.
 				this.m_GrowthItemInfo = CWebAPIAccess.Instance.m_SingleItem.growthChangeItem.GetGrowthItemInfo(selNo + 1);
 				if (this.m_GrowthItemInfo != null)
 				{
-					this.m_lChangeItem.text = string.Format(TextManager.Instance.GetText(eTEXT.Grow, 598), this.m_GrowthItemInfo.Price);
+					this.m_lChangeItem.text = string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 598), this.m_GrowthItemInfo.Price);
 				}
 				else
 				{

@@ -163,7 +163,7 @@ namespace Ord.Client.Menu
         private Color m_RankingDownColor;
 
         [SerializeField]
-        private eGOD_RANK_NAME m_RankingOutGodRank = eGOD_RANK_NAME.EGR4;
+        private eGOD_RANK_NAME m_RankingOutGodRank = eGOD_RANK_NAME.GOLD_4;
 
         private UILabel m_lUserName;
 
@@ -526,7 +526,7 @@ namespace Ord.Client.Menu
             // This fills the name label in the quest theater from the profile data already held.
             // Update sets the header labels after the fetch.
             m_lUserName.text = cProfileDetail.PlayerName;
-            m_lMiddleName.text = TextManager.Instance.GetText(eTEXT.v18470, cProfileDetail.NickName);
+            m_lMiddleName.text = TextManager.Instance.GetText(eTEXT.PLAYER_NAME_TITLE, cProfileDetail.NickName);
             m_ColliderIcon.enabled = true;
 
             CMenuMan.Instance.SetMapRoot(false);
@@ -588,7 +588,7 @@ namespace Ord.Client.Menu
 
         public void SetAnotherName(int no)
         {
-            m_lMiddleName.text = TextManager.Instance.GetText(eTEXT.v18470, no);
+            m_lMiddleName.text = TextManager.Instance.GetText(eTEXT.PLAYER_NAME_TITLE, no);
         }
 
         public void Update()
@@ -664,7 +664,7 @@ namespace Ord.Client.Menu
                     CProfileDetail profile = new CProfileDetail();
                     profile.SetPacket(CCLConnect.Listener.PlayerData);
                     m_lPlayerName.text = profile.PlayerName;
-                    m_lMiddleName.text = TextManager.Instance.GetText(eTEXT.v18470, profile.NickName);
+                    m_lMiddleName.text = TextManager.Instance.GetText(eTEXT.PLAYER_NAME_TITLE, profile.NickName);
                     int godLevel = profile.GodLevel;
                     // A god level of 0 is shown as the level 1 icon.
                     if (godLevel == 0)
@@ -862,12 +862,12 @@ namespace Ord.Client.Menu
                             {
                                 case "UI_NamePlate_Spring":
                                     m_bClickCommunity = true;
-                                    CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.EVENT_ENTER, 102, 1);
+                                    CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 102, 1);
                                     facilityName = "Hometown_Spring";
                                     break;
                                 case "UI_NamePlate_Castle":
                                     m_bClickCastle = true;
-                                    CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.EVENT_ENTER, 101, 1);
+                                    CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 101, 1);
                                     facilityName = "Hometown_Castle";
                                     break;
                                 case "UI_NamePlate_Facility":
@@ -880,7 +880,7 @@ namespace Ord.Client.Menu
                                     break;
                                 case "UI_NamePlate_Library":
                                     m_bClickCollection = true;
-                                    CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.EVENT_ENTER, 100, 1);
+                                    CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 100, 1);
                                     facilityName = "Hometown_Library";
                                     break;
                                 case "UI_NamePlate_Tank":
@@ -889,7 +889,7 @@ namespace Ord.Client.Menu
                                     break;
                                 case "UI_NamePlate_Temple":
                                     m_bClickCraft = true;
-                                    CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.EVENT_ENTER, 103, 1);
+                                    CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 103, 1);
                                     facilityName = "Hometown_Temple";
                                     break;
                                 case "UI_NamePlate_Prize":
@@ -1191,18 +1191,18 @@ namespace Ord.Client.Menu
             // them.
             switch ((eFIRST_LANCH_FLAG)CCLConnect.Instance.m_iTutorialState)
             {
-                case eFIRST_LANCH_FLAG._45:
-                case eFIRST_LANCH_FLAG._46:
-                case eFIRST_LANCH_FLAG._47:
+                case eFIRST_LANCH_FLAG.GODRANKUP1:
+                case eFIRST_LANCH_FLAG.GODGAME_HOME:
+                case eFIRST_LANCH_FLAG.OPEKO_6_START:
                     CTutorial.Instance.StartPlaymakerFSMTutorial("GodRankUpHelp", null);
                     CCLConnect.Instance.ConnectTutorialProgressUpdate(47);
                     break;
-                case eFIRST_LANCH_FLAG._51:
-                case eFIRST_LANCH_FLAG._52:
+                case eFIRST_LANCH_FLAG.OPEKO_7_START:
+                case eFIRST_LANCH_FLAG.OPEKO_7_FINISH:
                     CCLConnect.Instance.m_iTutorialState = 50;
                     break;
-                case eFIRST_LANCH_FLAG._86:
-                case eFIRST_LANCH_FLAG._87:
+                case eFIRST_LANCH_FLAG.GET_FIRST_GACHA:
+                case eFIRST_LANCH_FLAG.OPEKO_16_START:
                     CCLConnect.Instance.m_iTutorialState = 88;
                     break;
             }
@@ -1240,15 +1240,15 @@ namespace Ord.Client.Menu
             // Each god-level unlock is shown only once. The FACILITY_OPEN score 110 or 111 is set
             // to 1 as soon as the unlock is queued. For example, with g_lvl_achive_1 = 10, a
             // player who reaches level 10 queues level 1 one time and never again.
-            if (profile.GodLevel >= g_lvl_achive_1 && CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.FACILITY_OPEN, 110) == 0)
+            if (profile.GodLevel >= g_lvl_achive_1 && CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 110) == 0)
             {
                 listOpenAct.Add(1);
-                CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.FACILITY_OPEN, 110, 1);
+                CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 110, 1);
             }
-            if (profile.GodLevel >= g_lvl_achive_2 && CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.FACILITY_OPEN, 111) == 0)
+            if (profile.GodLevel >= g_lvl_achive_2 && CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 111) == 0)
             {
                 listOpenAct.Add(2);
-                CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.FACILITY_OPEN, 111, 1);
+                CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 111, 1);
             }
 
             yield return new WaitForSeconds(FADETIME);
@@ -1262,7 +1262,7 @@ namespace Ord.Client.Menu
                     case 1:
                         break;
                     case 2:
-                        yield return StartCoroutine(CoFacilityOpenAction(TextManager.Instance.GetText(eTEXT.v16470, 265)));
+                        yield return StartCoroutine(CoFacilityOpenAction(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 265)));
                         break;
                 }
                 while (m_bFacilityOpenAct)
@@ -1276,46 +1276,46 @@ namespace Ord.Client.Menu
             // For example, a 51 set back to 50 matches none of these cases.
             switch ((eFIRST_LANCH_FLAG)CCLConnect.Instance.m_iTutorialState)
             {
-                case eFIRST_LANCH_FLAG._35:
-                case eFIRST_LANCH_FLAG._36:
-                    yield return StartCoroutine(CoFacilityOpenAction(TextManager.Instance.GetText(eTEXT.v17970, 2)));
+                case eFIRST_LANCH_FLAG.OPEKO_3_START:
+                case eFIRST_LANCH_FLAG.OPEKO_3_FINISH:
+                    yield return StartCoroutine(CoFacilityOpenAction(TextManager.Instance.GetText(eTEXT.MODE_NAME, 2)));
                     CCLConnect.Instance.ConnectTutorialProgressUpdate(37);
                     break;
-                case eFIRST_LANCH_FLAG._47:
-                case eFIRST_LANCH_FLAG._48:
-                    yield return StartCoroutine(CoFacilityOpenAction(TextManager.Instance.GetText(eTEXT.v17970, 8)));
+                case eFIRST_LANCH_FLAG.OPEKO_6_START:
+                case eFIRST_LANCH_FLAG.OPEKO_6_FINISH:
+                    yield return StartCoroutine(CoFacilityOpenAction(TextManager.Instance.GetText(eTEXT.MODE_NAME, 8)));
                     CCLConnect.Instance.ConnectTutorialProgressUpdate(49);
                     break;
-                case eFIRST_LANCH_FLAG._54:
-                case eFIRST_LANCH_FLAG._55:
-                    yield return StartCoroutine(CoFacilityOpenAction(TextManager.Instance.GetText(eTEXT.v17970, 10)));
+                case eFIRST_LANCH_FLAG.OPEKO_8_START:
+                case eFIRST_LANCH_FLAG.OPEKO_8_FINISH:
+                    yield return StartCoroutine(CoFacilityOpenAction(TextManager.Instance.GetText(eTEXT.MODE_NAME, 10)));
                     CCLConnect.Instance.ConnectTutorialProgressUpdate(56);
                     break;
-                case eFIRST_LANCH_FLAG._64:
-                    yield return StartCoroutine(CoFacilityOpenAction(TextManager.Instance.GetText(eTEXT.v17970, 6)));
+                case eFIRST_LANCH_FLAG.OPEKO_10_FINISH:
+                    yield return StartCoroutine(CoFacilityOpenAction(TextManager.Instance.GetText(eTEXT.MODE_NAME, 6)));
                     CCLConnect.Instance.ConnectTutorialProgressUpdate(65);
                     break;
-                case eFIRST_LANCH_FLAG._70:
+                case eFIRST_LANCH_FLAG.OPEKO_12_FINISH:
                     CCLConnect.Instance.ConnectTutorialProgressUpdate(71);
                     break;
-                case eFIRST_LANCH_FLAG._79:
-                    yield return StartCoroutine(CoFacilityOpenAction(TextManager.Instance.GetText(eTEXT.v17970, 41)));
+                case eFIRST_LANCH_FLAG.BERRY3_COMPLATE:
+                    yield return StartCoroutine(CoFacilityOpenAction(TextManager.Instance.GetText(eTEXT.MODE_NAME, 41)));
                     CCLConnect.Instance.ConnectTutorialProgressUpdate(80);
                     break;
-                case eFIRST_LANCH_FLAG._88:
-                    yield return StartCoroutine(CoFacilityOpenAction(TextManager.Instance.GetText(eTEXT.v16470, 244)));
+                case eFIRST_LANCH_FLAG.OPEKO_16_FINISH:
+                    yield return StartCoroutine(CoFacilityOpenAction(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 244)));
                     CCLConnect.Instance.ConnectTutorialProgressUpdate(89);
                     break;
-                case eFIRST_LANCH_FLAG._94:
-                case eFIRST_LANCH_FLAG._95:
-                case eFIRST_LANCH_FLAG._96:
+                case eFIRST_LANCH_FLAG.GROWTH_FIRST_UNIT:
+                case eFIRST_LANCH_FLAG.OPEKO_19_START:
+                case eFIRST_LANCH_FLAG.OPEKO_19_FINISH:
                     // States 94 to 96 show five banners in a row, one after another, and then move
                     // the progress to 97.
-                    yield return StartCoroutine(CoFacilityOpenAction(TextManager.Instance.GetText(eTEXT.v17970, 12)));
-                    yield return StartCoroutine(CoFacilityOpenAction(TextManager.Instance.GetText(eTEXT.v17970, 9)));
-                    yield return StartCoroutine(CoFacilityOpenAction(TextManager.Instance.GetText(eTEXT.v16470, 239)));
-                    yield return StartCoroutine(CoFacilityOpenAction(TextManager.Instance.GetText(eTEXT.v16470, 235)));
-                    yield return StartCoroutine(CoFacilityOpenAction(TextManager.Instance.GetText(eTEXT.v16470, 233)));
+                    yield return StartCoroutine(CoFacilityOpenAction(TextManager.Instance.GetText(eTEXT.MODE_NAME, 12)));
+                    yield return StartCoroutine(CoFacilityOpenAction(TextManager.Instance.GetText(eTEXT.MODE_NAME, 9)));
+                    yield return StartCoroutine(CoFacilityOpenAction(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 239)));
+                    yield return StartCoroutine(CoFacilityOpenAction(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 235)));
+                    yield return StartCoroutine(CoFacilityOpenAction(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 233)));
                     CCLConnect.Instance.ConnectTutorialProgressUpdate(97);
                     break;
             }
@@ -1434,7 +1434,7 @@ namespace Ord.Client.Menu
         private IEnumerator CoCheckReview()
         {
             m_bReviewWindow = false;
-            if (!(CMenuMan.Instance.LastSect == "CSect_ErrorDisplay") && CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.GOD_PHASE,112) == 0)
+            if (!(CMenuMan.Instance.LastSect == "CSect_ErrorDisplay") && CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM,112) == 0)
             {
                 CProfileDetail profile = new CProfileDetail();
                 profile.SetPacket(CCLConnect.Listener.PlayerData);
@@ -1458,7 +1458,7 @@ namespace Ord.Client.Menu
 
         public void OnClickReviewYES()
         {
-            CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.GOD_PHASE,112, 1);
+            CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.COUNT_ALL_SUM,112, 1);
             Application.OpenURL("https://play.google.com/store/apps/details?id=com.garnorex.godgames");
             m_bReviewWindow = false;
             m_oReviewWindow.SetActive(false);
@@ -1481,7 +1481,7 @@ namespace Ord.Client.Menu
             {
                 m_cPlaybackFacilityOpen = CSoundMan.Play("SE_m_0017");
                 m_bFacilityOpenAct = true;
-                ((Component)m_oFacilityOpen.transform.FindChild("FacilityOpen/Label")).GetComponent<UILabel>().text = string.Format(TextManager.Instance.GetText(eTEXT.v16470 , 262 ) , facilityName);
+                ((Component)m_oFacilityOpen.transform.FindChild("FacilityOpen/Label")).GetComponent<UILabel>().text = string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW , 262 ) , facilityName);
                 UITweener[] tween = m_oFacilityOpen.GetComponentsInChildren<UITweener>(true);
                 // Turning the banner off, waiting 0.1 s and turning it on again restarts its
                 // animations. The off/on pairs below do the same for the hikari and kiraB effects.
@@ -1550,38 +1550,38 @@ namespace Ord.Client.Menu
         {
             switch ((eFIRST_LANCH_FLAG)CCLConnect.Instance.m_iTutorialState)
             {
-                case eFIRST_LANCH_FLAG._37:
-                case eFIRST_LANCH_FLAG._38:
+                case eFIRST_LANCH_FLAG.DISPLAY_HOMETOWN_1:
+                case eFIRST_LANCH_FLAG.OPEKO_4_START:
                     CTutorial.Instance.StartPlaymakerFSMTutorial("Tutorial03", new Action(CBTutorialEnd));
                     CCLConnect.Instance.ConnectTutorialProgressUpdate(38);
                     break;
-                case eFIRST_LANCH_FLAG._56:
-                case eFIRST_LANCH_FLAG._57:
+                case eFIRST_LANCH_FLAG.DISPLAY_HOMETOWN_3:
+                case eFIRST_LANCH_FLAG.OPEKO_9_START:
                     CTutorial.Instance.StartPlaymakerFSMTutorial("GoCraftIanHelp", new Action(CBTutorialEnd));
                     CCLConnect.Instance.ConnectTutorialProgressUpdate(57);
                     break;
-                case eFIRST_LANCH_FLAG._65:
-                case eFIRST_LANCH_FLAG._66:
+                case eFIRST_LANCH_FLAG.DISPLAY_HOMETOWN_4:
+                case eFIRST_LANCH_FLAG.OPEKO_11_START:
                     CTutorial.Instance.StartPlaymakerFSMTutorial("GoIanDeckHelp", new Action(CBTutorialEnd));
                     CCLConnect.Instance.ConnectTutorialProgressUpdate(66);
                     break;
-                case eFIRST_LANCH_FLAG._71:
-                case eFIRST_LANCH_FLAG._72:
+                case eFIRST_LANCH_FLAG.DISPLAY_HOMETOWN_5:
+                case eFIRST_LANCH_FLAG.OPEKO_13_START:
                     CTutorial.Instance.StartPlaymakerFSMTutorial("GODGAME3WinHelp", new Action(CBTutorialEnd));
                     CCLConnect.Instance.ConnectTutorialProgressUpdate(72);
                     break;
-                case eFIRST_LANCH_FLAG._80:
-                case eFIRST_LANCH_FLAG._81:
+                case eFIRST_LANCH_FLAG.DISPLAY_HOMETOWN_6:
+                case eFIRST_LANCH_FLAG.OPEKO_14_START:
                     CTutorial.Instance.StartPlaymakerFSMTutorial("B_Tutorial01", new Action(CBTutorialEnd));
                     CCLConnect.Instance.ConnectTutorialProgressUpdate(81);
                     break;
-                case eFIRST_LANCH_FLAG._89:
-                case eFIRST_LANCH_FLAG._90:
+                case eFIRST_LANCH_FLAG.DISPLAY_HOMETOWN_7:
+                case eFIRST_LANCH_FLAG.OPEKO_17_START:
                     CTutorial.Instance.StartPlaymakerFSMTutorial("B_Tutorial03", new Action(CBTutorialEnd));
                     CCLConnect.Instance.ConnectTutorialProgressUpdate(90);
                     break;
-                case eFIRST_LANCH_FLAG._97:
-                case eFIRST_LANCH_FLAG._98:
+                case eFIRST_LANCH_FLAG.DISPLAY_HOMETOWN_8:
+                case eFIRST_LANCH_FLAG.OPEKO_20_START:
                     CTutorial.Instance.StartPlaymakerFSMTutorial("B_Tutorial04", new Action(CBTutorialEnd));
                     CCLConnect.Instance.ConnectTutorialProgressUpdate(98);
                     break;
@@ -1600,7 +1600,7 @@ namespace Ord.Client.Menu
         public void SetCompHometown()
         {
             Transform transform = CMenuMan.Instance.HomeTown.transform;
-            if( !m_bClickSup && CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.EVENT_ENTER, 96) == 0 )
+            if( !m_bClickSup && CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 96) == 0 )
             {
                 CMenuMan.Instance.GetGUIParts("MenuPanel/HomeTown/UI_SupportIcon/New").gameObject.SetActive(true);
             }
@@ -1610,14 +1610,14 @@ namespace Ord.Client.Menu
             }
             m_oUI_HomeTown = ((Component)GameObject.Find("Hometown Root").transform.FindChild("3DUI_Hometown")).gameObject;
             Transform transform2 = m_oUI_HomeTown.transform;
-            ((Component)transform2.FindChild("UI_NamePlate_Castle/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.v17970, 9 );
-            ((Component)transform2.FindChild("UI_NamePlate_Facility/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.v17970, 6 );
-            ((Component)transform2.FindChild("UI_NamePlate_Library/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.v17970, 12 );
-            ((Component)transform2.FindChild("UI_NamePlate_Tank/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.v17970, 8 );
-            ((Component)transform2.FindChild("UI_NamePlate_Spring/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.v17970, 11 );
-            ((Component)transform2.FindChild("UI_NamePlate_Temple/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.v17970, 10 );
-            ((Component)transform2.FindChild("UI_NamePlate_Gate/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.v17970, 2 );
-            ((Component)transform2.FindChild("UI_NamePlate_Prize/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.v17970, 41 );
+            ((Component)transform2.FindChild("UI_NamePlate_Castle/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 9 );
+            ((Component)transform2.FindChild("UI_NamePlate_Facility/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 6 );
+            ((Component)transform2.FindChild("UI_NamePlate_Library/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 12 );
+            ((Component)transform2.FindChild("UI_NamePlate_Tank/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 8 );
+            ((Component)transform2.FindChild("UI_NamePlate_Spring/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 11 );
+            ((Component)transform2.FindChild("UI_NamePlate_Temple/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 10 );
+            ((Component)transform2.FindChild("UI_NamePlate_Gate/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 2 );
+            ((Component)transform2.FindChild("UI_NamePlate_Prize/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 41 );
             if (CDebugParam.Instance.Tutorial.TutorialOn)
             {
                 GameObject oSetMesh = ((Component)transform.FindChild("Hometown_Temple")).gameObject;
@@ -1664,7 +1664,7 @@ namespace Ord.Client.Menu
                     {
                         eplateType = eFACILITYPLATETYPE.NAME;
                         flag = true;
-                        if (!m_bClickTroops && CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.EVENT_ENTER, 95) == 0)
+                        if (!m_bClickTroops && CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 95) == 0)
                         {
                             flag2 = true;
                         }
@@ -1731,7 +1731,7 @@ namespace Ord.Client.Menu
                     {
                         eplateType = eFACILITYPLATETYPE.NAME;
                         flag = true;
-                        if (!m_bClickCollection && CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.EVENT_ENTER, 100) == 0)
+                        if (!m_bClickCollection && CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 100) == 0)
                         {
                             flag2 = true;
                         }
@@ -1799,7 +1799,7 @@ namespace Ord.Client.Menu
                 else
                 {
                     eplateType = eFACILITYPLATETYPE.NAME;
-                    if (!m_bClickCommunity && CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.EVENT_ENTER, 102) == 0)
+                    if (!m_bClickCommunity && CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 102) == 0)
                     {
                         flag2 = true;
                     }
@@ -1828,7 +1828,7 @@ namespace Ord.Client.Menu
                     else
                     {
                         eplateType = eFACILITYPLATETYPE.NAME;
-                        if (!m_bClickPrize && CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.EVENT_ENTER, 97) == 0)
+                        if (!m_bClickPrize && CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 97) == 0)
                         {
                             flag2 = true;
                         }
@@ -1893,7 +1893,7 @@ namespace Ord.Client.Menu
                 {
                     eplateType = eFACILITYPLATETYPE.NAME;
                     flag = true;
-                    if (!m_bClickTank && CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.EVENT_ENTER, 98) == 0)
+                    if (!m_bClickTank && CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 98) == 0)
                     {
                         flag2 = true;
                     }
@@ -2179,7 +2179,7 @@ namespace Ord.Client.Menu
                 m_RankingDifferenceValueOld = m_RankingDifferenceValue;
                 m_RankingDifferenceValue = nowRank;
                 ((Component)((Component)m_lRankingNow).transform.parent).gameObject.SetActive(true);
-                m_lRankingNow.text = string.Format(TextManager.Instance.GetText(eTEXT.v16470, 231), m_RankingDifferenceValue);
+                m_lRankingNow.text = string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 231), m_RankingDifferenceValue);
                 int num = m_RankingDifferenceValue - m_RankingDifferenceValueOld;
                 m_lRankingDifference.text = Mathf.Abs(num).ToString();
                 CLogMan.Log("--RankingDiff:" + num.ToString() + ":--RankingDiffOld:" + m_RankingDifferenceValueOld.ToString(), eLOGCOLOR.g);
@@ -2215,7 +2215,7 @@ namespace Ord.Client.Menu
         {
             if (!CCLConnect.Instance.m_bConnectError)
             {
-                CMenuMan.Instance.InformationText = TextManager.Instance.GetText(eTEXT.v17970, 44);
+                CMenuMan.Instance.InformationText = TextManager.Instance.GetText(eTEXT.MODE_NAME, 44);
                 m_bRankingMode = true;
                 DispHomeTownUI(false);
 
@@ -2244,7 +2244,7 @@ namespace Ord.Client.Menu
                     data.SetRank(nowRank, lastRank);
                 }
                 data.SetPacket(CCLConnect.Listener.EventRanking);
-                CHomeRanking.RankingOpen(data, FieldMode.LOCAL);
+                CHomeRanking.RankingOpen(data, FieldMode.LOCAL, true);
                 CMenuMan.Header.RootObj.SetActive(true);
                 // SetButtonEvent adds a delegate only if it is not already there, so opening again
                 // does not double the header back and help actions. The Return methods remove
@@ -2295,7 +2295,7 @@ namespace Ord.Client.Menu
                 m_cGodRankRanking.cRankingButton.OldRank = m_cGodRankRanking.cRankingButton.NowRank;
                 m_cGodRankRanking.cRankingButton.NowRank = nowRank;
                 ((Component)((Component)m_cGodRankRanking.cRankingButton.lRankingNow).transform.parent).gameObject.SetActive(true);
-                m_cGodRankRanking.cRankingButton.lRankingNow.text = string.Format(TextManager.Instance.GetText(eTEXT.v16470, 231), m_cGodRankRanking.cRankingButton.NowRank);
+                m_cGodRankRanking.cRankingButton.lRankingNow.text = string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 231), m_cGodRankRanking.cRankingButton.NowRank);
                 int num = m_cGodRankRanking.cRankingButton.NowRank - m_cGodRankRanking.cRankingButton.OldRank;
                 m_cGodRankRanking.cRankingButton.lRankingDifference.text = Mathf.Abs(num).ToString();
                 CLogMan.Log("--GodRankingDiff:" + num.ToString() + ":--GodRankingDiffOld:" + m_cGodRankRanking.cRankingButton.OldRank.ToString(), eLOGCOLOR.g);
@@ -2329,7 +2329,7 @@ namespace Ord.Client.Menu
         {
             if (!CCLConnect.Instance.m_bConnectError)
             {
-                CMenuMan.Instance.InformationText = TextManager.Instance.GetText(eTEXT.v17970, 56);
+                CMenuMan.Instance.InformationText = TextManager.Instance.GetText(eTEXT.MODE_NAME, 56);
                 m_bGodRankingMode = true;
                 DispHomeTownUI(false);
                 CUIGodRankRanking.ArgData data;
@@ -2525,7 +2525,7 @@ namespace Ord.Client.Menu
                     m_NoSelectCastle = !bSelect;
                     if (!bSelect)
                     {
-                        ((Component)transform.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.v17970, 23 );
+                        ((Component)transform.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 23 );
                     }
                     break;
                 case "Hometown_Facility":
@@ -2533,7 +2533,7 @@ namespace Ord.Client.Menu
                     m_NoSelectTroops = !bSelect;
                     if (!bSelect)
                     {
-                        ((Component)transform.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.v17970, 23 ); ;
+                        ((Component)transform.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 23 ); ;
                     }
                     break;
                 case "Hometown_Library":
@@ -2541,7 +2541,7 @@ namespace Ord.Client.Menu
                     m_NoSelectCollection = !bSelect;
                     if (!bSelect)
                     {
-                        ((Component)transform.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.v17970, 23 ); ;
+                        ((Component)transform.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 23 ); ;
                     }
                     break;
                 case "Hometown_Tank":
@@ -2549,7 +2549,7 @@ namespace Ord.Client.Menu
                     m_NoSelectTank = !bSelect;
                     if (!bSelect)
                     {
-                        ((Component)transform.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.v16470, 289).Replace("\n", string.Empty);
+                        ((Component)transform.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 289).Replace("\n", string.Empty);
                     }
                     break;
                 case "Hometown_Spring":
@@ -2557,7 +2557,7 @@ namespace Ord.Client.Menu
                     m_NoSelectCommunity = !bSelect;
                     if (!bSelect)
                     {
-                        ((Component)transform.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.v17970, 23 ); ;
+                        ((Component)transform.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 23 ); ;
                     }
                     break;
                 case "Hometown_Temple":
@@ -2565,7 +2565,7 @@ namespace Ord.Client.Menu
                     m_NoSelectCraft = !bSelect;
                     if (!bSelect)
                     {
-                        ((Component)transform.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.v17970, 23 ); ;
+                        ((Component)transform.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 23 ); ;
                     }
                     break;
                 case "Hometown_Gate":
@@ -2573,7 +2573,7 @@ namespace Ord.Client.Menu
                     m_NoSelectBattle = !bSelect;
                     if (!bSelect)
                     {
-                        ((Component)transform.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.v17970, 23 ); ;
+                        ((Component)transform.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 23 ); ;
                     }
                     break;
                 case "Hometown_Prize":
@@ -2581,7 +2581,7 @@ namespace Ord.Client.Menu
                     m_NoSelectPrize = !bSelect;
                     if (!bSelect)
                     {
-                        ((Component)transform.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.v16470, 336);
+                        ((Component)transform.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 336);
                     }
                     break;
                 default:
@@ -2615,7 +2615,7 @@ namespace Ord.Client.Menu
                     ((Component)transform).gameObject.SetActive(true);
                     ((Component)transform.FindChild("OpenConditionSprite")).gameObject.SetActive(false);
                     ((Component)transform.FindChild("Sprite")).gameObject.SetActive(false);
-                    ((Component)transform.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.v17970, 23 );
+                    ((Component)transform.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 23 );
                     break;
             }
             ((Component)transform.FindChild("Info")).gameObject.SetActive(bSelect);

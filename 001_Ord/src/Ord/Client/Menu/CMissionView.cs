@@ -186,18 +186,18 @@ namespace Ord.Client.Menu
 
                 // Favorite-members missions show the level in the title; the text gets
                 // nowMissionLevel + 1.
-                if (missiongroupData.GetNowMissionData().type == eACHIEVEMENT.eACHIEVEMENT_FAVORITE_MEMBERS)
+                if (missiongroupData.GetNowMissionData().type == eACHIEVEMENT.UNIT_EXP)
                 {
                     int nowLevel = missiongroupData.nowMissionLevel;
-                    transform.FindChild("Title/Label").GetComponent<UILabel>().text = string.Format(TextManager.Instance.GetText(eTEXT.eTEXT_16470, 554), nowLevel + 1);
+                    transform.FindChild("Title/Label").GetComponent<UILabel>().text = string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 554), nowLevel + 1);
                 }
             }
             else
             {
                 // At the last level the title is given a fixed 4, and the unit aura is restarted.
-                if (missiongroupData.GetNowMissionData().type == eACHIEVEMENT.eACHIEVEMENT_FAVORITE_MEMBERS)
+                if (missiongroupData.GetNowMissionData().type == eACHIEVEMENT.UNIT_EXP)
                 {
-                    transform.FindChild("Title/Label").GetComponent<UILabel>().text = string.Format(TextManager.Instance.GetText(eTEXT.eTEXT_16470, 554), 4);
+                    transform.FindChild("Title/Label").GetComponent<UILabel>().text = string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 554), 4);
                     Transform tAura = transform.FindChild("UI_UnitStone_Template/Unit_Illust/UnitAura");
                     if (tAura != null)
                     {
@@ -234,7 +234,7 @@ namespace Ord.Client.Menu
         {
             m_bWaitGetReward = false;
             transform.FindChild("Title").GetComponent<CLabelSprite>().SetText(missionData.name);
-            string infoText = TextManager.Instance.GetText(eTEXT.eTEXT_13150, missionData.missionID);
+            string infoText = TextManager.Instance.GetText(eTEXT.BMISSION_JISEKI_INFO, missionData.missionID);
 
             //マスターデータから達成数の情報を取り出す
             int key = missionData.missionID;
@@ -335,7 +335,7 @@ namespace Ord.Client.Menu
             {
                 switch (rewardData.Categoly)
                 {
-                    case (int)Ord.Common.Enum.eREWARDTABLE_CATEGORY.eREWARD_ITEM:
+                    case (int)Ord.Common.Enum.eREWARD_CATEGORY.USEABLE_ITEM:
                         {
 
                             MItemMasterData itemData;
@@ -351,41 +351,41 @@ namespace Ord.Client.Menu
                                 {
                                     switch (itemData.ID)
                                     {
-                                        case (int)eITEM.eITEM_SCRAP:
+                                        case (int)eITEM.CRAFT_MATERIAL_FIRE:
                                             transform.FindChild("Reward/Icons/Mat1").gameObject.SetActive(true);
                                             transform.FindChild("Reward/Icons/Mat1/Label").GetComponent<UILabel>().text = "×" + rewardData.Num_rewards;
                                             break;
-                                        case (int)eITEM.eITEM_SPIRITPIECE:
+                                        case (int)eITEM.CRAFT_MATERIAL_WATER:
                                             transform.FindChild("Reward/Icons/Mat2").gameObject.SetActive(true);
                                             transform.FindChild("Reward/Icons/Mat2/Label").GetComponent<UILabel>().text = "×" + rewardData.Num_rewards;
                                             break;
-                                        case (int)eITEM.eITEM_HEART:
+                                        case (int)eITEM.CRAFT_MATERIAL_WIND:
                                             transform.FindChild("Reward/Icons/Mat3").gameObject.SetActive(true);
                                             transform.FindChild("Reward/Icons/Mat3/Label").GetComponent<UILabel>().text = "×" + rewardData.Num_rewards;
                                             break;
-                                        case (int)eITEM.eITEM_ASSIST_R:
+                                        case (int)eITEM.GROW_MATZ_ASSIST_R:
                                             transform.FindChild("Reward/Icons/AssistR").gameObject.SetActive(true);
                                             transform.FindChild("Reward/Icons/AssistR/Label").GetComponent<UILabel>().text = "×" + rewardData.Num_rewards;
                                             break;
-                                        case (int)eITEM.eITEM_ASSIST_SR:
+                                        case (int)eITEM.GROW_MATZ_ASSIST_SR:
                                             transform.FindChild("Reward/Icons/AssistSR").gameObject.SetActive(true);
                                             transform.FindChild("Reward/Icons/AssistSR/Label").GetComponent<UILabel>().text = "×" + rewardData.Num_rewards;
                                             break;
                                         // Strike items turn on the Tank* icons and tank items turn
                                         // on the Strike* icons.
-                                        case (int)eITEM.eITEM_STRIKE_R:
+                                        case (int)eITEM.GROW_MATZ_STRIKE_R:
                                             transform.FindChild("Reward/Icons/TankR").gameObject.SetActive(true);
                                             transform.FindChild("Reward/Icons/TankR/Label").GetComponent<UILabel>().text = "×" + rewardData.Num_rewards;
                                             break;
-                                        case (int)eITEM.eITEM_STRIKE_SR:
+                                        case (int)eITEM.GROW_MATZ_STRIKE_SR:
                                             transform.FindChild("Reward/Icons/TankSR").gameObject.SetActive(true);
                                             transform.FindChild("Reward/Icons/TankSR/Label").GetComponent<UILabel>().text = "×" + rewardData.Num_rewards;
                                             break;
-                                        case (int)eITEM.eITEM_TANK_R:
+                                        case (int)eITEM.GROW_MATZ_TANK_R:
                                             transform.FindChild("Reward/Icons/StrikeR").gameObject.SetActive(true);
                                             transform.FindChild("Reward/Icons/StrikeR/Label").GetComponent<UILabel>().text = "×" + rewardData.Num_rewards;
                                             break;
-                                        case (int)eITEM.eITEM_TANK_SR:
+                                        case (int)eITEM.GROW_MATZ_TANK_SR:
                                             transform.FindChild("Reward/Icons/StrikeSR").gameObject.SetActive(true);
                                             transform.FindChild("Reward/Icons/StrikeSR/Label").GetComponent<UILabel>().text = "×" + rewardData.Num_rewards;
                                             break;
@@ -400,14 +400,14 @@ namespace Ord.Client.Menu
                             }
                             break;
                         }
-                    case (int)Ord.Common.Enum.eREWARDTABLE_CATEGORY.eREWARD_ACHIEVEMENT:
+                    case (int)Ord.Common.Enum.eREWARD_CATEGORY.eREWARD_ACHIEVEMENT:
                         break;
-                    case (int)Ord.Common.Enum.eREWARDTABLE_CATEGORY.eREWARD_CHECK_OUT:
-                        rewardText += TextManager.Instance.GetText(eTEXT.eTEXT_16470, 558);
+                    case (int)Ord.Common.Enum.eREWARD_CATEGORY.UNIT_AURA:
+                        rewardText += TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 558);
                         break;
-                    case (int)Ord.Common.Enum.eREWARDTABLE_CATEGORY.eREWARD_SYNCHRONIZE_RATE_UP:
+                    case (int)Ord.Common.Enum.eREWARD_CATEGORY.eREWARD_SYNCHRONIZE_RATE_UP:
                         break;
-                    case (int)Ord.Common.Enum.eREWARDTABLE_CATEGORY.eREWARD_PLAYER_TITLE:
+                    case (int)Ord.Common.Enum.eREWARD_CATEGORY.SUB_TITLE:
                         {
                             int playerTitleID = rewardData.Name_reward;
                             MPlayerTitleMasterData masterTitle;
@@ -418,12 +418,12 @@ namespace Ord.Client.Menu
                             }
                             else
                             {
-                                rewardText += TextManager.Instance.GetText(eTEXT.eTEXT_16470, 100) +
-                                    TextManager.Instance.GetText(eTEXT.eTEXT_18470, masterTitle.ID);
+                                rewardText += TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 100) +
+                                    TextManager.Instance.GetText(eTEXT.PLAYER_NAME_TITLE, masterTitle.ID);
                             }
                             break;
                         }
-                    case (int)Ord.Common.Enum.eREWARDTABLE_CATEGORY.eREWARD_GP:
+                    case (int)Ord.Common.Enum.eREWARD_CATEGORY.GOD_POWER:
                         transform.FindChild("Reward/Icons/GP").gameObject.SetActive(true);
                         transform.FindChild("Reward/Icons/GP/Label").GetComponent<UILabel>().text = "×" + rewardData.Num_rewards;
                         break;

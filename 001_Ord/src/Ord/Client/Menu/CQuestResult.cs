@@ -72,7 +72,7 @@ namespace Ord.Client.Menu
             {
                 m_oMission.SetActive(true);
 
-                m_lName.text = Common.TextManager.Instance.GetText(Common.eTEXT.MISSIONNAME, iMissionNameID);
+                m_lName.text = Common.TextManager.Instance.GetText(Common.eTEXT.QUEST_MISSION_NAME, iMissionNameID);
                 m_bClear = bClear;
                 m_bDisp = true;
 
@@ -340,7 +340,7 @@ namespace Ord.Client.Menu
                     storyNo = questData.ID;
                     break;
 
-                case Common.Enum.eDIFFICULTY.VERYHARD:
+                case Common.Enum.eDIFFICULTY.NIGHTMARE:
                     break;
 
                 default:
@@ -348,8 +348,8 @@ namespace Ord.Client.Menu
             }
 
 
-            m_lStoryNo.text = String.Format(Common.TextManager.Instance.GetText(Common.eTEXT.UI, 40), episodeNo.ToString());
-            m_lStoryTitle.text = Common.TextManager.Instance.GetText(Common.eTEXT.QUEST_NAME, storyNo);
+            m_lStoryNo.text = String.Format(Common.TextManager.Instance.GetText(Common.eTEXT.COMMON_WINDOW, 40), episodeNo.ToString());
+            m_lStoryTitle.text = Common.TextManager.Instance.GetText(Common.eTEXT.QUEST_TITLE, storyNo);
 
             if (s_bWin)
             {
@@ -873,28 +873,28 @@ namespace Ord.Client.Menu
                 {
                     switch ((Common.Enum.eREWARD_CATEGORY)iCategory)
                     {
-                        case Common.Enum.eREWARD_CATEGORY.RESOURCE:
+                        case Common.Enum.eREWARD_CATEGORY.USEABLE_ITEM:
                             switch ((Common.Enum.eITEM)iRewardID)
                             {
-                                case Common.Enum.eITEM.SILVER:
+                                case Common.Enum.eITEM.CRAFT_MATERIAL_FIRE:
                                     aryNewNum[0] = aryNum[iCategory][iRewardID];
                                     break;
 
-                                case Common.Enum.eITEM.GOLD:
+                                case Common.Enum.eITEM.CRAFT_MATERIAL_WATER:
                                     aryNewNum[1] = aryNum[iCategory][iRewardID];
                                     break;
 
-                                case Common.Enum.eITEM.MITHRIL:
+                                case Common.Enum.eITEM.CRAFT_MATERIAL_WIND:
                                     aryNewNum[2] = aryNum[iCategory][iRewardID];
                                     break;
                             }
 
                             break;
 
-                        case Common.Enum.eREWARD_CATEGORY.MATERIAL:
+                        case Common.Enum.eREWARD_CATEGORY.EN_GACHA_MATZ:
                             break;
 
-                        case Common.Enum.eREWARD_CATEGORY.UNIT:
+                        case Common.Enum.eREWARD_CATEGORY.CARD:
 
                             Common.MUnitListMasterData ulData;
                             Common.MUnitListMaster.Instance.TryGetMasterData(iRewardID, out ulData);
@@ -933,9 +933,9 @@ namespace Ord.Client.Menu
 
                 // The item counts from the server already include this reward, so subtracting
                 // gives the amount held before it. The window can then show before and after.
-                aryOwnNum[0] = cid.GetItemNumber(Common.Enum.eITEM.SILVER) - aryNewNum[0];
-                aryOwnNum[1] = cid.GetItemNumber(Common.Enum.eITEM.GOLD) - aryNewNum[1];
-                aryOwnNum[2] = cid.GetItemNumber(Common.Enum.eITEM.MITHRIL) - aryNewNum[2];
+                aryOwnNum[0] = cid.GetItemNumber(Common.Enum.eITEM.CRAFT_MATERIAL_FIRE) - aryNewNum[0];
+                aryOwnNum[1] = cid.GetItemNumber(Common.Enum.eITEM.CRAFT_MATERIAL_WATER) - aryNewNum[1];
+                aryOwnNum[2] = cid.GetItemNumber(Common.Enum.eITEM.CRAFT_MATERIAL_WIND) - aryNewNum[2];
                 Render.UI.MenuParts.CUIMaterialGetWindow.Instance.Open(aryOwnNum, aryNewNum, true);
             }
 

@@ -94,7 +94,7 @@ namespace Ord.Client.Menu
 
         public override string Caption ()
         {
-            var str = TextManager.Instance.GetText( eTEXT.eMENU_TEXT, 13 );
+            var str = TextManager.Instance.GetText( eTEXT.HOMETOWN, 13 );
             return CTrs.T( str );
         }
 
@@ -212,7 +212,7 @@ namespace Ord.Client.Menu
                 //通信終わり
                 if (m_bQuestConnect && !CCLConnect.Instance.IsOnline)
                 {
-                    CCLConnect.Instance.ScoreData.SetScore( Ord.Common.Enum.eREFER_CATEGORY.FLAG, 99, 1);
+                    CCLConnect.Instance.ScoreData.SetScore( Ord.Common.Enum.eREFER_CATEGORY.COUNT_ALL_SUM, 99, 1);
                     m_bQuestConnect = false;
                     OnClickJumpAct("CSect_BattleQuest");
                     return;
@@ -231,7 +231,7 @@ namespace Ord.Client.Menu
                 {
                     m_cBattelMode.m_bLobiApprovalGroup = false;
 
-                    CCLConnect.Instance.ScoreData.SetScore(Ord.Common.Enum.eREFER_CATEGORY.FLAG, 109, 1);
+                    CCLConnect.Instance.ScoreData.SetScore(Ord.Common.Enum.eREFER_CATEGORY.COUNT_ALL_SUM, 109, 1);
                     m_isGroupPlayMode = true;
                     m_bGoSect = true;
 
@@ -491,7 +491,7 @@ namespace Ord.Client.Menu
             if (m_bGoSect)
                 return;
 
-            if ( CDebugParam.Instance.Tutorial.TutorialOn && CCLConnect.Instance.ScoreData.GetScore(Ord.Common.Enum.eREFER_CATEGORY.TUTORIAL, 26) == 0 && !m_bOnceWorldBattle)
+            if ( CDebugParam.Instance.Tutorial.TutorialOn && CCLConnect.Instance.ScoreData.GetScore(Ord.Common.Enum.eREFER_CATEGORY.COUNT_ALL_SUM, 26) == 0 && !m_bOnceWorldBattle)
             {
                 m_cBattelMode.OpenCommentary(false);
                 m_bOnceWorldBattle = true;
@@ -540,7 +540,7 @@ namespace Ord.Client.Menu
             if (m_bQuestConnect || m_bGoSect)
                 return;
 
-            if (CDebugParam.Instance.Tutorial.TutorialOn && CCLConnect.Instance.ScoreData.GetScore(Ord.Common.Enum.eREFER_CATEGORY.FLAG, 99) == 0 && !m_bOnceQuest)
+            if (CDebugParam.Instance.Tutorial.TutorialOn && CCLConnect.Instance.ScoreData.GetScore(Ord.Common.Enum.eREFER_CATEGORY.COUNT_ALL_SUM, 99) == 0 && !m_bOnceQuest)
             {
                 m_cBattelMode.OpenCommentary(true);
                 m_bOnceQuest = true;
@@ -640,8 +640,8 @@ namespace Ord.Client.Menu
             MetapsAnalyticsScript.TrackEvent("ArcberryChallenge", "Open");
 
             CUIYesNoOkWindow.Instance.OpenSpendResourceYesNo(
-                TextManager.Instance.GetText(eTEXT.eSYSTEM_TEXT, 434),     //タイトル
-                TextManager.Instance.GetText(eTEXT.eSYSTEM_TEXT, 435),                //描写文
+                TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 434),     //タイトル
+                TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 435),                //描写文
                 CWebAPIAccess.Instance.m_SingleItem.arkBerryBoostPrice,
                 (bool isYes) =>
                 {
@@ -651,7 +651,7 @@ namespace Ord.Client.Menu
 
                     }
                 },
-                 TextManager.Instance.GetText(eTEXT.eSYSTEM_TEXT, 433),          //耐弾のこり
+                 TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 433),          //耐弾のこり
                 string.Empty
                 );
         }
@@ -667,8 +667,8 @@ namespace Ord.Client.Menu
             {
                 case CWebAPIAccess.ePURCHASERESULT.SUCCESS:
                     CUIYesNoOkWindow.Instance.OpenOk(
-                            TextManager.Instance.GetText(eTEXT.eSYSTEM_TEXT, 434),     //タイトル
-                            TextManager.Instance.GetText(eTEXT.eSYSTEM_TEXT, 438), //描写文
+                            TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 434),     //タイトル
+                            TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 438), //描写文
                             (bool isYes) =>
                             {
                                 m_cBattelMode.PlayBonusRewardStart();
@@ -683,8 +683,8 @@ namespace Ord.Client.Menu
                 case CWebAPIAccess.ePURCHASERESULT.OVER_LIMIT:
                 default:
                     CUIYesNoOkWindow.Instance.OpenOk(
-                            TextManager.Instance.GetText(eTEXT.eSYSTEM_TEXT, 434),     //タイトル
-                            TextManager.Instance.GetText(eTEXT.eSYSTEM_TEXT, 428), //描写文
+                            TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 434),     //タイトル
+                            TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 428), //描写文
                             null,
                             string.Empty);
                     break;
@@ -697,8 +697,8 @@ namespace Ord.Client.Menu
             Ord.Common.MBoostItemMaster.Instance.TryGetMasterData(data[2],out boostItem);
 
             CUIYesNoOkWindow.Instance.OpenSpendResourceYesNo(
-                Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.eSYSTEM_TEXT, 589),
-                string.Format( Ord.Common.TextManager.Instance.GetText( Ord.Common.eTEXT.eSYSTEM_TEXT, 586), (int)boostItem.Boost_item_multiple ),
+                Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.COMMON_WINDOW, 589),
+                string.Format( Ord.Common.TextManager.Instance.GetText( Ord.Common.eTEXT.COMMON_WINDOW, 586), (int)boostItem.Boost_item_multiple ),
                 data[0],
                 (bool isYes) =>
                 {
@@ -708,7 +708,7 @@ namespace Ord.Client.Menu
 
                     }
                 },
-                 TextManager.Instance.GetText(eTEXT.eSYSTEM_TEXT, 433),          //耐弾のこり
+                 TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 433),          //耐弾のこり
                 string.Empty
                 );
 
@@ -723,8 +723,8 @@ namespace Ord.Client.Menu
             {
                 case CWebAPIAccess.ePURCHASERESULT.SUCCESS:
                     CUIYesNoOkWindow.Instance.OpenOk(
-                            TextManager.Instance.GetText(eTEXT.eSYSTEM_TEXT, 589),     //タイトル
-                            TextManager.Instance.GetText(eTEXT.eSYSTEM_TEXT, 594), //描写文
+                            TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 589),     //タイトル
+                            TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 594), //描写文
                             (bool isYes) =>
                             {
                                 Ord.Client.Render.UI.SharePanel.CUIEventRewardPopup.Instance.OnPurchaseBoostBuyComplete();
@@ -740,8 +740,8 @@ namespace Ord.Client.Menu
                 case CWebAPIAccess.ePURCHASERESULT.OVER_LIMIT:
                 default:
                     CUIYesNoOkWindow.Instance.OpenOk(
-                            TextManager.Instance.GetText(eTEXT.eSYSTEM_TEXT, 589),     //タイトル
-                            TextManager.Instance.GetText(eTEXT.eSYSTEM_TEXT, 428), //描写文
+                            TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 589),     //タイトル
+                            TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 428), //描写文
                             null,
                             string.Empty);
                     break;

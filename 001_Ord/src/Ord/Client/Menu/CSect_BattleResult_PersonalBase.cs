@@ -182,7 +182,7 @@ namespace Ord.Client.Menu {
 			// 達成チェック（ミッション）
 			foreach( int checkId in CCLConnect.Instance.AchivementData.UpdateList ) {
 				// Material achievements are left out of the completion list.
-				if( CCollectionMission.GetMissionData( checkId ) != null && CCollectionMission.GetMissionData( checkId ).type != eACHIEVEMENT.MATERIAL ) {
+				if( CCollectionMission.GetMissionData( checkId ) != null && CCollectionMission.GetMissionData( checkId ).type != eACHIEVEMENT.SEND_ITEMBOX ) {
 					CBattleResultManager.Instance.AddMissionData( CCollectionMission.GetMissionData( checkId ).name, true, checkId );
 				}
 			}
@@ -204,7 +204,7 @@ namespace Ord.Client.Menu {
 		/// 次のレベルの経験値をサーバーにセット
 		/// </summary>
 		public void SetNextExpRefer( int nextExp ) {
-			CCLConnect.Instance.ScoreData.SetScore( eREFER_CATEGORY.RANKING, 89, nextExp );
+			CCLConnect.Instance.ScoreData.SetScore( eREFER_CATEGORY.COUNT_ALL_SUM, 89, nextExp );
 		}
 
 		/// <summary>

@@ -142,7 +142,7 @@ namespace Ord.Client.Menu
           continue;
         }
         
-        int unitType = (int)eUNIT_TYPE.eUT_NONE;
+        int unitType = (int)eUNIT_TYPE.NONE;
         MUnitMasterData unitData;
         MUnitMaster.Instance.TryGetMasterData( unitListData.Id_from_unit_status , out unitData );
         if(unitData == null)
@@ -156,13 +156,13 @@ namespace Ord.Client.Menu
         // row. Any other type is logged and dropped.
         switch( unitType )
         {
-        case (int)eUNIT_TYPE.eUT_TANK:
+        case (int)eUNIT_TYPE.RANGE:
           list_Tank.Add(unit_id);
           break;
-        case (int)eUNIT_TYPE.eUT_SUPPORT:
+        case (int)eUNIT_TYPE.SUPPORT:
           list_Assist.Add(unit_id);
           break;
-        case (int)eUNIT_TYPE.eUT_STRIKE:
+        case (int)eUNIT_TYPE.ATTACKER:
           list_Strike.Add(unit_id);
           break;
         default:
@@ -355,7 +355,7 @@ namespace Ord.Client.Menu
         m_unitID = unitID;
         
         // ユニットの名前
-        unitName = TextManager.Instance.GetText( eTEXT.UnitName , unitID );
+        unitName = TextManager.Instance.GetText( eTEXT.UNIT_NAME , unitID );
         
         // マスターユニットリストから作成
         MUnitListMasterData unitListData;
@@ -386,11 +386,11 @@ namespace Ord.Client.Menu
         if(GetMissionGroup().bCompleted)
         {
           // 完了してたら4を固定で
-          title = string.Format( TextManager.Instance.GetText(eTEXT.OrderScene,554) , 4 );
+          title = string.Format( TextManager.Instance.GetText(eTEXT.COMMON_WINDOW,554) , 4 );
         }
         else
         {
-          title = string.Format( TextManager.Instance.GetText(eTEXT.OrderScene,554) , GetMissionGroup().nowMissionLevel + 1 );
+          title = string.Format( TextManager.Instance.GetText(eTEXT.COMMON_WINDOW,554) , GetMissionGroup().nowMissionLevel + 1 );
         }
         return title;
       }

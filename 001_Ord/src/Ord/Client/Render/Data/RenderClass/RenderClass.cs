@@ -96,7 +96,7 @@ namespace Ord.Client.Render.Data.RenderClass
             m_ePlayAnimation = eUNITANIMATION.UNKNOWN;
             m_PlayAnimationSpeed = 1.0f;
             m_RareUnit = false;
-            m_eUnitType = eUNIT_TYPE.WARRIOR;
+            m_eUnitType = eUNIT_TYPE.ATTACKER;
             m_AttackAngle = 0f;
             // Uses the text "None", not an empty string, as the unset effect name.
             m_AttackEffectSetName = "None";
@@ -147,7 +147,7 @@ namespace Ord.Client.Render.Data.RenderClass
             m_isRender = true;
             m_isSortie = false;
             m_isSortieReady = false;
-            m_UnitType = eUNIT_TYPE.WARRIOR;
+            m_UnitType = eUNIT_TYPE.ATTACKER;
             m_SkillName = string.Empty;
             m_UnitHP = 0;
             m_UnitAtk = 0;
@@ -214,7 +214,7 @@ namespace Ord.Client.Render.Data.RenderClass
             base.Init();
             // -1 marks a gimmick that has no slot yet; SetObjectData replaces it.
             m_No = -1;
-            m_eGimmickType = eMAP_GIMMICK.OCCUPATION;
+            m_eGimmickType = eMAP_GIMMICK.TOWER;
             m_HoldingTeam = eTEAMID.MAX;
             m_OccupationCount = 0;
             m_Occupied = false;
