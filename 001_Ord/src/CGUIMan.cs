@@ -125,7 +125,7 @@ public class CGUIMan : CFixBehaviour
 			
 			m_cStoneMarker = null;
 			
-			CRenderManager.UpdateUnitStoneData(m_iSeat, eUNIT_TYPE.INIT, eRARITY.INIT,
+			CRenderManager.UpdateUnitStoneData(m_iSeat, eUNIT_TYPE.NONE, eRARITY.INIT,
 											   0, 0,
 											   string.Empty, 0, 0, 0, 0,
 											   false, false, false, false, false, 10.90f, string.Empty);
@@ -199,7 +199,7 @@ public class CGUIMan : CFixBehaviour
 			}
 			
 			if (m_pUnit == null) {
-				CRenderManager.UpdateUnitStoneData(m_iSeat, eUNIT_TYPE.INIT, eRARITY.INIT,
+				CRenderManager.UpdateUnitStoneData(m_iSeat, eUNIT_TYPE.NONE, eRARITY.INIT,
 												   0, 0,
 												   string.Empty, 0, 0, 0, 0,
 												   false, false, false, false, false, 10.90f, string.Empty);
@@ -228,15 +228,15 @@ public class CGUIMan : CFixBehaviour
 												   BitChk(eUIStat.SELECTED_UNIT),
 												   m_pUnit.IsSummoned(),
 												   (m_pUnit.IsSummonReady(false) && !m_pUnit.IsSummonRequestNow()) ? true : false,
-												   true, fSkillTime, TextManager.Instance.GetText(eTEXT.UNIT_SKILLNAME_CAPTION, m_pUnit.CurSkillSet.m_iID)
+												   true, fSkillTime, TextManager.Instance.GetText(eTEXT.SKILL_NAME, m_pUnit.CurSkillSet.m_iID)
 												   );
 				
 				// 状態異常表示
 				for (int i = 2; i < 29; i++)
 				{
-					if (i == (int)eCONDITION_ICON.ANTIEFFECT_DAMAGE)
+					if (i == (int)eCONDITION_ICON.DAMAGE_OVER_TIME_ICON_CONDITION)
 					{
-						if (m_pUnit.m_cSkillTotal.GetConditionFactor(eCONDITION_ICON.ANTIEFFECT_SUICIDE) > 0)
+						if (m_pUnit.m_cSkillTotal.GetConditionFactor(eCONDITION_ICON.SEAL_NORMAL_ATTACK) > 0)
 						{
 							// 自爆アクションの時は表示しない
 							continue;
@@ -254,7 +254,7 @@ public class CGUIMan : CFixBehaviour
 					
 					s_Info.Length = 0;
 					s_Info.Append(m_pUnit.m_cUnitSkinData.Unit_name + "\n" + m_pUnit.m_cUnitSkinData.Id_card + "\n");
-					s_Info.Append(TextManager.Instance.GetText(eTEXT.UNIT_SKILLNAME_CAPTION, m_pUnit.CurSkillSet.m_iID) + string.Format("({0}:{1:0.0})", m_pUnit.CurSkillSet.m_iID, m_pUnit.GetSkillPercent()) + "\n");
+					s_Info.Append(TextManager.Instance.GetText(eTEXT.SKILL_NAME, m_pUnit.CurSkillSet.m_iID) + string.Format("({0}:{1:0.0})", m_pUnit.CurSkillSet.m_iID, m_pUnit.GetSkillPercent()) + "\n");
 					s_Info.Append(string.Format("レベル {0}\n", m_pUnit.m_cUnitData.Level));
 					if (BitChk(eUIStat.ENABLE)) {
 						s_Info.Append("ENABLE\n");
@@ -332,7 +332,7 @@ public class CGUIMan : CFixBehaviour
 							CGUIMan.Instance.m_iNowPressingUnit = -1;
 							CGUIMan.Instance.m_fPressingUnitTime = 0;
 					
-							CRenderManager.SetCautionMessage (Ord.Common.TextManager.Instance.GetText (eTEXT.PARTY_CAUTION_MESSAGE, 10));
+							CRenderManager.SetCautionMessage (Ord.Common.TextManager.Instance.GetText (eTEXT.NOTE, 10));
 						} else {
 							float fSD = (float)CMath.RemapValClamped (CGUIMan.Instance.m_fPressingUnitTime, CGameParam.Instance.Unit.SelfDefeatCountStart, CGameParam.Instance.Unit.SelfDefeatCountStart + CGameParam.Instance.Unit.SelfDefeatCountTime, 1, 0);
 						
@@ -719,16 +719,16 @@ public class CGUIMan : CFixBehaviour
 			CUnitBase pUnit = CGUIMan.Instance.m_pLocalPlayer.m_pUnits[m_iCurUnit];
 			if(pUnit != null)
 			{
-				string sText = TextManager.Instance.GetText(eTEXT.UNIT_SKILLNAME_CAPTION, pUnit.CurSkillMD.ID);
-				string sName = TextManager.Instance.GetText(eTEXT.TUTORIAL_CAPTION, (int)pUnit.CurSkillMD.Effect_trigger);
-				string sExplain = string.Format(TextManager.Instance.GetText(eTEXT.UNIT_SKILL_EXPLANATION, pUnit.CurSkillMD.ID), 
+				string sText = TextManager.Instance.GetText(eTEXT.SKILL_NAME, pUnit.CurSkillMD.ID);
+				string sName = TextManager.Instance.GetText(eTEXT.ACTIVE_1, (int)pUnit.CurSkillMD.Effect_trigger);
+				string sExplain = string.Format(TextManager.Instance.GetText(eTEXT.SKILL_INFO, pUnit.CurSkillMD.ID), 
 					pUnit.CurSkillMD.Ef1_max, pUnit.CurSkillMD.Ef2_max, pUnit.CurSkillMD.Ef1_max + pUnit.CurSkillMD.Ef2_max);
 				
 				CRenderManager.UpdateSkillExplanationData(sText, sName, sExplain, pUnit.CurSkillMD.Skill_icon, true);
 				CRenderManager.PlaySkillWindowAnimation();
 				if (pUnit.IsSummoned())
 				{
-					pUnit.SayVoice(eVOICE_CONDITION.GET);
+					pUnit.SayVoice(eVOICE_CONDITION.CHA_VOICE_SELECTED);
 				}
 				
 				bEmpty = false;
@@ -1219,13 +1219,13 @@ public class CGUIMan : CFixBehaviour
 						if (pUnit.IsSummonJustRequest())
 						{
 							CRenderManager.PlaySortieReadyAnimation(pSlot.m_iSeat);
-							pUnit.SayVoice(eVOICE_CONDITION.SYUTSUGEKI);
+							pUnit.SayVoice(eVOICE_CONDITION.CHA_VOICE_SUMMON);
 						}
 					} else if (!pUnit.IsEnoughCost()) {
-						CRenderManager.SetCautionMessage(TextManager.Instance.GetText(eTEXT.PARTY_CAUTION_MESSAGE, 4));
+						CRenderManager.SetCautionMessage(TextManager.Instance.GetText(eTEXT.NOTE, 4));
 					} else {
 						// サモン条件未満
-						CRenderManager.SetCautionMessage(TextManager.Instance.GetText(eTEXT.PARTY_CAUTION_MESSAGE, 3));
+						CRenderManager.SetCautionMessage(TextManager.Instance.GetText(eTEXT.NOTE, 3));
 					}
 				}
 
@@ -1263,27 +1263,27 @@ public class CGUIMan : CFixBehaviour
 							if (pUnit.IsSummoned())
 							{
 								if (!pUnit.IsSkillGaugeFull()) {
-									CRenderManager.SetCautionMessage(TextManager.Instance.GetText(eTEXT.PARTY_CAUTION_MESSAGE, 6));
-								} else if (pUnit.GetSkillTrigger() != eACTIVE.OPEN) {
-									CRenderManager.SetCautionMessage(TextManager.Instance.GetText(eTEXT.PARTY_CAUTION_MESSAGE, 5));
+									CRenderManager.SetCautionMessage(TextManager.Instance.GetText(eTEXT.NOTE, 6));
+								} else if (pUnit.GetSkillTrigger() != eACTIVE.TOUCH) {
+									CRenderManager.SetCautionMessage(TextManager.Instance.GetText(eTEXT.NOTE, 5));
 								} else {
-									CRenderManager.SetCautionMessage(TextManager.Instance.GetText(eTEXT.PARTY_CAUTION_MESSAGE, 8));
+									CRenderManager.SetCautionMessage(TextManager.Instance.GetText(eTEXT.NOTE, 8));
 								}
 							}
 						} else {
 							eACTIVE eSkillType = pUnit.GetSkillTrigger();
 							switch (eSkillType)
 							{
-							case eACTIVE.OPEN:
+							case eACTIVE.TOUCH:
 								pUnit.RequestSkill();
 								// For one second after a skill request IsPerform is true, and
 								// Update hides the skill-range preview during that time.
 								pSlot.m_fPerformTime = Time.time + 1.0f;
 								break;
 							}
-							if (eSkillType != eACTIVE.OPEN)
+							if (eSkillType != eACTIVE.TOUCH)
 							{
-								CRenderManager.SetCautionMessage(TextManager.Instance.GetText(eTEXT.PARTY_CAUTION_MESSAGE, 5));
+								CRenderManager.SetCautionMessage(TextManager.Instance.GetText(eTEXT.NOTE, 5));
 							}
 						}
 					}
@@ -1303,8 +1303,8 @@ public class CGUIMan : CFixBehaviour
 					
 					if (pUnit.IsSkillJustRequest())
 					{
-						CRenderManager.InvocationSkillReady(pSlot.m_iSeat, pUnit.GetSkillTrigger() != eACTIVE.OPEN);
-						pUnit.SayVoice(eVOICE_CONDITION.COMPENSATION);
+						CRenderManager.InvocationSkillReady(pSlot.m_iSeat, pUnit.GetSkillTrigger() != eACTIVE.TOUCH);
+						pUnit.SayVoice(eVOICE_CONDITION.CHA_VOICE_SKILL);
 						StartCoroutine(Co_SkillPerformanceMode(pUnit));
 					}
 					
@@ -1318,9 +1318,9 @@ public class CGUIMan : CFixBehaviour
 
 			// 死んだ処理
 			pSlot.AddWiggle(20, 40, 150, 200);
-			pUnit.SayVoice(eVOICE_CONDITION.LOST);
+			pUnit.SayVoice(eVOICE_CONDITION.CHA_VOICE_KILLED);
 
-			eELEMENT eBlow = eELEMENT.FORCE;
+			eELEMENT eBlow = eELEMENT.BLOW;
 			// The death animation uses the element of the last hit; with no damage record it falls
 			// back to FORCE.
 			CBodyDamage pDamage = pSlot.m_pUnit.LastDamage();

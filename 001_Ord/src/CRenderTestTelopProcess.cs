@@ -48,7 +48,7 @@ public class CRenderTestTelopProcess : MonoBehaviour
 
 	[Header("バトルアワード")]
 	public bool PlayBattleAward = false;
-	public eBATTLEPOINT_CATEGORY AwardIcon = eBATTLEPOINT_CATEGORY.PLAYER_KILL;
+	public eBATTLEPOINT_CATEGORY AwardIcon = eBATTLEPOINT_CATEGORY.BATTLE_POINT;
 	public int AwardPoint;
 	public string AwardMessage = "プレイヤー撃破";
 	public string AwardKillName = "テストネーム";
@@ -59,7 +59,7 @@ public class CRenderTestTelopProcess : MonoBehaviour
 	public bool PlayNarration = false;
 	public string NarrationMessage = "ナレーション";
 	public string NarrationIcon = "crd2_00001";
-	public eTEAMID NarrationTeam = eTEAMID.RED;
+	public eTEAMID NarrationTeam = eTEAMID.EAST_TEAM;
 	public string NarrationKilledIcon = "crd1_000001";
 	public string NarrationKilledMessage = "スラシュ";
 
@@ -75,7 +75,7 @@ public class CRenderTestTelopProcess : MonoBehaviour
 	public bool RenderRespawn = false;
 	public string RespawnMessage = "ナレーション";
 	public string RespawnIcon = "crd2_00001";
-	public eTEAMID RespawnTeam = eTEAMID.RED;
+	public eTEAMID RespawnTeam = eTEAMID.EAST_TEAM;
 	public string RespawnKilledIcon = "crd1_000001";
 	public string RespawnKilledMessage = "スラシュ";
 
@@ -86,16 +86,16 @@ public class CRenderTestTelopProcess : MonoBehaviour
 
 	[Header("BP突破テロップ")]
 	public bool PlayOverBPTelop = false;
-	public eTEAMID OverTelopTeam = eTEAMID.RED;
+	public eTEAMID OverTelopTeam = eTEAMID.EAST_TEAM;
 	public int OverCount = 100;
 
 	[Header("デスパーティテロップ")]
 	public bool PlayDeathPartyTelop = false;
 	public string partyName = "TestParty";
 	public string unitIllust = "crd1_000001";
-	public eUNIT_TYPE eUnitType = eUNIT_TYPE.MAGIC;
+	public eUNIT_TYPE eUnitType = eUNIT_TYPE.RANGE;
 	public eRARITY rarity = eRARITY.SUPER_RARE;
-	public eELEMENT deathPatern = eELEMENT.WIND;
+	public eELEMENT deathPatern = eELEMENT.BREATH;
 
 	bool isStart = false;
 

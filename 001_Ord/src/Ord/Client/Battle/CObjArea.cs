@@ -9,7 +9,7 @@ namespace Ord.Client.Battle
     public class CObjArea : CObjTower
     {
         /// <summary>チームカラー</summary>
-        public static eTEAMID s_eAllOccupaidTeam = eTEAMID.UNKNOWN;
+        public static eTEAMID s_eAllOccupaidTeam = eTEAMID.NULL_TEAM;
         /// <summary>連続して独占の加点条件を満たした時間（秒）</summary>
         public static int s_iAllOccupaidCount = 0;
 
@@ -28,22 +28,22 @@ namespace Ord.Client.Battle
         {
             // This is recomputed from the current occupied counts on every call, so a lost area
             // ends the monopoly in the same frame.
-            s_eAllOccupaidTeam = eTEAMID.UNKNOWN;
+            s_eAllOccupaidTeam = eTEAMID.NULL_TEAM;
             // With no areas on the map no team can hold them all, so the streak below resets.
-            if (s_piGimmickNum[(int)eMAP_GIMMICK.Area] > 0)
+            if (s_piGimmickNum[(int)eMAP_GIMMICK.TOWER] > 0)
             {
-                if (s_ppiGimmickOccupiedNum[(int)eTEAMID.TEAM_B, (int)eMAP_GIMMICK.Area] == s_piGimmickNum[(int)eMAP_GIMMICK.Area])
+                if (s_ppiGimmickOccupiedNum[(int)eTEAMID.EAST_TEAM, (int)eMAP_GIMMICK.TOWER] == s_piGimmickNum[(int)eMAP_GIMMICK.TOWER])
                 {
-                    s_eAllOccupaidTeam = eTEAMID.TEAM_B;
+                    s_eAllOccupaidTeam = eTEAMID.EAST_TEAM;
                 }
                 // TEAM_A is checked second, so it takes precedence if both counts ever match the
                 // total.
-                if (s_ppiGimmickOccupiedNum[(int)eTEAMID.TEAM_A, (int)eMAP_GIMMICK.Area] == s_piGimmickNum[(int)eMAP_GIMMICK.Area])
+                if (s_ppiGimmickOccupiedNum[(int)eTEAMID.WEST_TEAM, (int)eMAP_GIMMICK.TOWER] == s_piGimmickNum[(int)eMAP_GIMMICK.TOWER])
                 {
-                    s_eAllOccupaidTeam = eTEAMID.TEAM_A;
+                    s_eAllOccupaidTeam = eTEAMID.WEST_TEAM;
                 }
             }
-            if (s_eAllOccupaidTeam != eTEAMID.UNKNOWN)
+            if (s_eAllOccupaidTeam != eTEAMID.NULL_TEAM)
             {
                 // The streak wraps instead of stopping: with a need time of 10 the count runs
                 // 1..10, and 11 becomes 1 again.
@@ -65,8 +65,8 @@ namespace Ord.Client.Battle
         public override void Reset()
         {
             base.Reset();
-            this.m_eGimmick = eMAP_GIMMICK.Area;
-            this.m_eObjectName = eOBJECT_NAME.AREA;
+            this.m_eGimmick = eMAP_GIMMICK.TOWER;
+            this.m_eObjectName = eOBJECT_NAME.TEAM_AREA;
             this.m_bIsMiniArea = false;
             for (int i = 0; i < 10; i++)
             {
@@ -138,7 +138,7 @@ namespace Ord.Client.Battle
             }
             // The absolute value makes the points positive whichever sign the gauge has; TEAM_B's
             // side is positive and TEAM_A's side is negative.
-            cParty.AddBP(eBATTLEPOINT_NAME.TOWER_OCCUPATION, this, Mathd.Abs(fOccupationOneParty));
+            cParty.AddBP(eBATTLEPOINT_NAME.CAPTURE_POINT_PER_SEC, this, Mathd.Abs(fOccupationOneParty));
         }
 
         public override void ApplyEffective()
@@ -153,11 +153,11 @@ namespace Ord.Client.Battle
                 case 0:
                     break;
                 case 1:
-                    if (this.m_eTeam == eTEAMID.TEAM_B && m_fLastOccupationPower < 0)
+                    if (this.m_eTeam == eTEAMID.EAST_TEAM && m_fLastOccupationPower < 0)
                     {
                         bTowerEffectiveOK = false;
                     }
-                    if (this.m_eTeam == eTEAMID.TEAM_A && m_fLastOccupationPower > 0)
+                    if (this.m_eTeam == eTEAMID.WEST_TEAM && m_fLastOccupationPower > 0)
                     {
                         bTowerEffectiveOK = false;
                     }
@@ -169,11 +169,11 @@ namespace Ord.Client.Battle
                     }
                     break;
                 case 3:
-                    if (this.m_eTeam == eTEAMID.TEAM_B && m_fOccupationGauge < 0)
+                    if (this.m_eTeam == eTEAMID.EAST_TEAM && m_fOccupationGauge < 0)
                     {
                         bTowerEffectiveOK = false;
                     }
-                    if (this.m_eTeam == eTEAMID.TEAM_A && m_fOccupationGauge > 0)
+                    if (this.m_eTeam == eTEAMID.WEST_TEAM && m_fOccupationGauge > 0)
                     {
                         bTowerEffectiveOK = false;
                     }
@@ -211,7 +211,7 @@ namespace Ord.Client.Battle
                     {
                         if (cParty != null && cParty.m_eTeam == this.m_eTeam)
                         {
-                            cParty.AddBP(eBATTLEPOINT_NAME.TOWER_KEEP, cParty);
+                            cParty.AddBP(eBATTLEPOINT_NAME.CAPTURE_KEEP, cParty);
                             iDone++;
                         }
                     }
@@ -220,16 +220,16 @@ namespace Ord.Client.Battle
                     eBELONGPARTY eBelong = CPartyAgent.GetLocalBelong(m_eTeam);
                     if (eBelong != eBELONGPARTY.UNKNOWN)
                     {
-                        eNARRATION_CONDITION eCondition = eNARRATION_CONDITION.TOWER_KEEP_SUCCESS_ALLY;
+                        eNARRATION_CONDITION eCondition = eNARRATION_CONDITION.ALLY_AREA_HOLD_GET;
                         if (eBelong == eBELONGPARTY.ENEMY)
                         {
-                            eCondition = eNARRATION_CONDITION.TOWER_KEEP_SUCCESS_ENEMY;
+                            eCondition = eNARRATION_CONDITION.ENEMY_AREA_HOLD_GET;
                         }
                         MBattlepointMasterData oBG;
-                        MBattlepointMaster.Instance.TryGetMasterData((int)eBATTLEPOINT_NAME.TOWER_KEEP, out oBG);
+                        MBattlepointMaster.Instance.TryGetMasterData((int)eBATTLEPOINT_NAME.CAPTURE_KEEP, out oBG);
                         // The telop shows the combined award, iDone times the master point value;
                         // e.g. 4 parties × 50 shows 200.
-                        CRenderManager.FieldObject.Field2DObjectMan.PlayGimmickBPTelop(ControlID(), eBATTLEPOINT_CATEGORY.MAP, iDone * oBG.Point, TextManager.Instance.GetText(eTEXT.BP, (int)eBATTLEPOINT_NAME.TOWER_KEEP), m_eTeam);
+                        CRenderManager.FieldObject.Field2DObjectMan.PlayGimmickBPTelop(ControlID(), eBATTLEPOINT_CATEGORY.CAPTURE_POINT, iDone * oBG.Point, TextManager.Instance.GetText(eTEXT.BP_NAME, (int)eBATTLEPOINT_NAME.CAPTURE_KEEP), m_eTeam);
                     }
 
                     m_iOccupationLevel += 1;
@@ -282,11 +282,11 @@ namespace Ord.Client.Battle
 
                 m_fContinueOccupationTime = 0;
 
-                if (m_eDefaultTeam == eTEAMID.TEAM_B)
+                if (m_eDefaultTeam == eTEAMID.EAST_TEAM)
                 {
                     m_fOccupationGauge = 1;
                 }
-                else if(m_eDefaultTeam == eTEAMID.TEAM_A)
+                else if(m_eDefaultTeam == eTEAMID.WEST_TEAM)
                 {
                     m_fOccupationGauge = -1;
                 }
@@ -320,8 +320,8 @@ namespace Ord.Client.Battle
             m_iNextTowerKeepTime = NeedTowerKeepTime();
             m_iNextOccupationReviveTime = CFixTime.FtoI(m_fOccupationReviveTime);
 
-            if (iOldTeam != (int)eTEAMID.UNKNOWN
-                && s_ppiGimmickOccupiedNum[iOldTeam, (int)eMAP_GIMMICK.Area] == (s_piGimmickNum[(int)eMAP_GIMMICK.Area] - 1))
+            if (iOldTeam != (int)eTEAMID.NULL_TEAM
+                && s_ppiGimmickOccupiedNum[iOldTeam, (int)eMAP_GIMMICK.TOWER] == (s_piGimmickNum[(int)eMAP_GIMMICK.TOWER] - 1))
             {
                 bOldFullCapture = true;
             }
@@ -338,15 +338,15 @@ namespace Ord.Client.Battle
             }
             base.OccupationDamage(eNewTeam);
 
-            if (s_ppiGimmickOccupiedNum[iNewTeam, (int)eMAP_GIMMICK.Area] == s_piGimmickNum[(int)eMAP_GIMMICK.Area])
+            if (s_ppiGimmickOccupiedNum[iNewTeam, (int)eMAP_GIMMICK.TOWER] == s_piGimmickNum[(int)eMAP_GIMMICK.TOWER])
             {
                 eBELONGPARTY eBelong = CPartyAgent.GetLocalBelong(eNewTeam);
                 if (eBelong != eBELONGPARTY.UNKNOWN)
                 {
-                    eNARRATION_CONDITION eCondition = eNARRATION_CONDITION.AREA_FULL_CAPTURE_ALLY;
+                    eNARRATION_CONDITION eCondition = eNARRATION_CONDITION.ALLY_CAPTURE_ALL_AREA;
                     if (eBelong == eBELONGPARTY.ENEMY)
                     {
-                        eCondition = eNARRATION_CONDITION.AREA_FULL_CAPTURE_ENEMY;
+                        eCondition = eNARRATION_CONDITION.ENEMY_CAPTURE_ALL_AREA;
                     }
                 }
             }
@@ -356,9 +356,9 @@ namespace Ord.Client.Battle
         {
             if (m_bIsMiniArea)
             {
-                return eBATTLEPOINT_NAME.MINIAREA;
+                return eBATTLEPOINT_NAME.CAPTURE_SUCCESS;
             }
-            return eBATTLEPOINT_NAME.TOWER;
+            return eBATTLEPOINT_NAME.CAPTURE_SUCCESS;
         }
 
         protected override bool CanOccupation(eTEAMID eTeam)
@@ -387,7 +387,7 @@ namespace Ord.Client.Battle
         public override eTEAMID GetBelongTeam()
         {
             //復活すれば、本来のチーム。
-            if (m_fOccupationReviveTime > 0 && m_eDefaultTeam != eTEAMID.UNKNOWN) //設定あり。
+            if (m_fOccupationReviveTime > 0 && m_eDefaultTeam != eTEAMID.NULL_TEAM) //設定あり。
             {
                 return m_eDefaultTeam;
             }

@@ -38,7 +38,7 @@ namespace Ord.Client.Battle
 		{
 			base.Reset();
 			m_eGimmick = eMAP_GIMMICK.WEAPON;
-			m_eObjectName = eOBJECT_NAME.GIMMICK_WEAPON;
+			m_eObjectName = eOBJECT_NAME.CATAPULT;
 		}
 		public override void OnEnable()
 		{
@@ -113,7 +113,7 @@ namespace Ord.Client.Battle
 			{
 				DecideSkillTarget(false);
 				// Battle points go only to occupiers whose key equals "partyID userID".
-				if (StickSkillTarget(false) > 0) foreach(var cit2 in m_dtLastOccupaid) if (cit2.Key == (cit2.Value.m_sPartyID + " " + cit2.Value.m_sUserID)) cit2.Value.AddBP(eBATTLEPOINT_NAME.TOWER_SUPPORT, this, 0);
+				if (StickSkillTarget(false) > 0) foreach(var cit2 in m_dtLastOccupaid) if (cit2.Key == (cit2.Value.m_sPartyID + " " + cit2.Value.m_sUserID)) cit2.Value.AddBP(eBATTLEPOINT_NAME.WEAPON_EFFECT, this, 0);
 			}
 			CRenderManager.MapGimmick.PlayAttackDamageEffect(ControlID(), 0);
 			m_eMode = eWEAPONMODE.COOLDOWN;
@@ -168,13 +168,13 @@ namespace Ord.Client.Battle
 		protected override void AddCapturePoint_PerSec(CPartyAgent cParty, Double fOccupationOneParty)
 		{
 			if (cParty == null) return;
-			cParty.AddBP(eBATTLEPOINT_NAME.WEAPON_CAPTURE, this, Mathd.Abs(fOccupationOneParty));
+			cParty.AddBP(eBATTLEPOINT_NAME.CAPTURE_POINT_PER_SEC, this, Mathd.Abs(fOccupationOneParty));
 		}
 		protected override void OccupationDamage(eTEAMID eNewTeam)
 		{
 			m_eTeam = eNewTeam;
 			m_fContinueOccupationTime = 0;
-			if (eNewTeam == eTEAMID.NO) { m_eMode = eWEAPONMODE.WAITING; return; }
+			if (eNewTeam == eTEAMID.NULL_TEAM) { m_eMode = eWEAPONMODE.WAITING; return; }
 			else
 			{
 				Int32 iTeam = (Int32)eNewTeam;
@@ -222,7 +222,7 @@ namespace Ord.Client.Battle
 		}
 		protected override eBATTLEPOINT_NAME CapturedBattlePointName()
 		{
-			return eBATTLEPOINT_NAME.WEAPON_CAPTURED;
+			return eBATTLEPOINT_NAME.CAPTURE_SUCCESS;
 		}
 		public override void Update()
 		{

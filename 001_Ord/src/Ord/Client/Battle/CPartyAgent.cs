@@ -244,7 +244,7 @@ namespace Ord.Client.Battle
 			m_sLastAttackerMessage = string.Empty;
 			m_iLastAttackerIconNo = 2;
 			m_sLastAttackerIconNo = string.Empty;
-			m_eLastAttackerTeam = eTEAMID.NONE;
+			m_eLastAttackerTeam = eTEAMID.NULL_TEAM;
 			m_sKillerUnitMessage = string.Empty;
 			m_sKillerUnitIcon = string.Empty;
 			m_sKillerUnitName = string.Empty;
@@ -351,7 +351,7 @@ namespace Ord.Client.Battle
 		//**************************************************
 		// パーティ数取得
 		//**************************************************
-		static public int GetPartyNumber (eTEAMID eTeam=eTEAMID.NONE)
+		static public int GetPartyNumber (eTEAMID eTeam=eTEAMID.NULL_TEAM)
 		{
 			// Counts for NONE or any other team value fall back to the total number of registered
 			// parties.
@@ -554,7 +554,7 @@ namespace Ord.Client.Battle
 			if (CFixTime.AbsTime * CFixTime.SPAN < CGameParam.Instance.Party.AceTime ||
 				CMenuMan.Instance.IsQuest() == true && CMenuMan.Instance.QuestSetting.m_bNoDrawAceCrown == true)
 			{
-				CRenderManager.FieldObject.SetAceCrownRender(false, false, eTEAMID.NONE);
+				CRenderManager.FieldObject.SetAceCrownRender(false, false, eTEAMID.NULL_TEAM);
 				return;
 			}
 
@@ -615,7 +615,7 @@ namespace Ord.Client.Battle
 				CRenderManager.FieldObject.SetAceCrownRender(bIsBlueAce, bIsRedAce, CPartyAgent.GetLocalPlayer().m_eTeam);
 				CRenderManager.FieldObject.UpdateAceCrownParty(iBluePartyIconNo, iRedPartyIconNo);
 			} else {
-				CRenderManager.FieldObject.SetAceCrownRender(false, false, eTEAMID.NONE);
+				CRenderManager.FieldObject.SetAceCrownRender(false, false, eTEAMID.NULL_TEAM);
 			}
 		}
 
@@ -719,11 +719,11 @@ namespace Ord.Client.Battle
 		//**************************************************
 		// コスト加算（端数はゲージに加算）
 		//**************************************************
-		public void AddCost (double fValue, bool bByTime=false, eMANA_UP_ACTION eAction=eMANA_UP_ACTION.NONE)
+		public void AddCost (double fValue, bool bByTime=false, eMANA_UP_ACTION eAction=eMANA_UP_ACTION.GIMMICK)
 		{
 			// In a quest that disables crystal mana, only timed income and action-based income are
 			// accepted.
-			if (bByTime == false && eAction == eMANA_UP_ACTION.NONE && m_cQuestSet != null && m_cQuestSet.m_bManaCrystalAdd == false) {
+			if (bByTime == false && eAction == eMANA_UP_ACTION.GIMMICK && m_cQuestSet != null && m_cQuestSet.m_bManaCrystalAdd == false) {
 				return;
 			}
 			// The whole part is added at once and the fraction goes into the gauge. For example,
@@ -745,7 +745,7 @@ namespace Ord.Client.Battle
 				CCLConnect.BattleLog.AddEvent(new EBManaUp((byte)m_iPartyID, (byte)dInteger, eAction));
 			}
 			if (IsLocalPlayer() == true) {
-				CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.AVG, (int)eREFER.COST_ADD, (int)dInteger);
+				CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER.COST_ADD, (int)dInteger);
 				// The pop-up animation plays only for granted cost of one or more, and never for
 				// timed income.
 				if (bByTime == false && fValue >= 1.0) {
@@ -849,7 +849,7 @@ namespace Ord.Client.Battle
 			m_iPartyID = -1;
 			m_iTLControllNo = -1;
 			m_ePartyCategory = ePARTYCATEGORY.UNKNOWN;
-			m_eGodRank = eGOD_RANK_NAME.BIRTH;
+			m_eGodRank = eGOD_RANK_NAME.IRON_1;
 			m_oGauge = null;
 			m_cGaugeMarker = null;
 			m_cGaugeSlider = null;
@@ -893,7 +893,7 @@ namespace Ord.Client.Battle
 
 			m_sPartyID = sPartyID;
 			m_iPartyID = CDef.PartyID_StoI(m_sPartyID);
-			m_eGodRank = eGOD_RANK_NAME.BIRTH;
+			m_eGodRank = eGOD_RANK_NAME.IRON_1;
 
 			// With bQuestWrite false, m_cQuestSet keeps whatever it held before, such as the
 			// settings from an earlier life on ReBirth. The quest entry is cloned so changes made
@@ -1037,14 +1037,14 @@ namespace Ord.Client.Battle
 																		CCLConnect.Listener.BattleMember[m_sUserID].playerName,
 																		CCLConnect.Listener.BattleMember[m_sUserID].nickName,
 																		CCLConnect.Listener.BattleMember[m_sUserID].playerIconUnitNo,
-																		(int)eGOD_RANK_NAME.GOD);
+																		(int)eGOD_RANK_NAME.MITHRIL_1);
 				} else if (CCLConnect.Listener.BattleMember.ContainsKey(m_sUserID) == true){
 					// リザルト(battleMemberに入っている/メモリー無い)
 					CCLConnect.Instance.BattleDataMan.SetPlayer(m_sPartyID, CCLConnect.Listener.BattleMember[m_sUserID]);
 					CCLConnect.Instance.DumpBattleData(m_sPartyID, "Player[" + m_sPartyID + "]Birth:");
 				} else {
 					ConsoleInput.AddText("BattleMember " + m_sPartyID + " not found!");
-					CCLConnect.Instance.ErrorReport(eERROR_CATEGORY.Field, eERROR_ISSUE_B.ASSERT_FAIL, eERROR_PROCESS_B.BATTLE_PLAYER);
+					CCLConnect.Instance.ErrorReport(eERROR_CATEGORY.ERROR_WORLD_BATTLE, eERROR_ISSUE_B.CRASH_ERROR, eERROR_PROCESS_B.RESTART);
 					CCLConnect.Instance.SetNetworkError();
 				}
 			} else {
@@ -1054,9 +1054,9 @@ namespace Ord.Client.Battle
 					// which requires bQuestWrite to have been true at some point.
 					if (m_cQuestSet.m_bUseMasterDataDeck == false) {
 						CCLConnect.Instance.BattleDataMan.SetSpecifyParty(m_sPartyID, m_cQuestSet.m_peUnitID, "NPC-" + m_sPartyID,
-																		0, 0, (int)eGOD_RANK_NAME.GOD);
+																		0, 0, (int)eGOD_RANK_NAME.MITHRIL_1);
 					} else {
-						CCLConnect.Instance.BattleDataMan.SetNPC(m_sPartyID, m_cQuestSet.m_iRefMasterDataDeck, (int)eGOD_RANK_NAME.GOD);
+						CCLConnect.Instance.BattleDataMan.SetNPC(m_sPartyID, m_cQuestSet.m_iRefMasterDataDeck, (int)eGOD_RANK_NAME.MITHRIL_1);
 					}
 				} else if (CMenuMan.Instance.BattleMode == eBATTLEMODE.TRAINING) {
 					// The training NPC level sets both the master deck ID and the rank. For
@@ -1242,7 +1242,7 @@ namespace Ord.Client.Battle
 				if (IsLocalPlayer() == true) {
 					// The walking distance is recorded before the nav path is cleared, because it
 					// is read from m_cPathMove.
-					CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.AVG, (int)eREFER.WALKING_DIST, (int)GetWalkingDistGGM());
+					CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER.WALKING_DIST, (int)GetWalkingDistGGM());
 				}
 				CPrefabLoader.Instance.Despawn(m_oNaviControl.transform);
 				m_oNaviControl = null;
@@ -1326,19 +1326,19 @@ namespace Ord.Client.Battle
 			m_piBPIncrementCount[(int)eBpName]++;
 			m_piBPCategoryCount[(int)cData.Pt_group]++;
 			if (IsLocalPlayer() == true) {
-				CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.BP_INC, (int)eBpName, 1);
-				if (cData.Pt_group == (int)eBATTLEPOINT_CATEGORY.GOOD) {
-					CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.AVG, (int)eREFER.BP_GOOD_NUM, 1);
+				CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_BATTLE_POINT, (int)eBpName, 1);
+				if (cData.Pt_group == (int)eBATTLEPOINT_CATEGORY.SUPPORT_POINT) {
+					CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER.BP_GOOD_NUM, 1);
 				}
-				if (eBpName == eBATTLEPOINT_NAME.BP_019_19) {
-					CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.AVG, (int)eREFER.DEFEAT_COUNTER5, 1);
+				if (eBpName == eBATTLEPOINT_NAME.PLURAL_BLOW) {
+					CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER.DEFEAT_COUNTER5, 1);
 				}
 			}
 
 			// 加算する
 			if (iNextValue > 0) {
 				if (IsLocalPlayer() == true) {
-					CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.AVG, (int)eREFER.BP_NUM, iNextValue);
+					CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER.BP_NUM, iNextValue);
 				}
 				m_cBattlePoint.AddPoint(eBpName, iNextValue);
 
@@ -1364,21 +1364,21 @@ namespace Ord.Client.Battle
 					Vector3d vEffectPos;
 					switch((eBATTLEPOINT_POSITION)cData.Position) {
 						case eBATTLEPOINT_POSITION.target_unit:
-						case eBATTLEPOINT_POSITION.target_unit_2:
-						case eBATTLEPOINT_POSITION.target_unit_3:
-						case eBATTLEPOINT_POSITION.target_unit_4:
+						case eBATTLEPOINT_POSITION.POSITION_PLAYER:
+						case eBATTLEPOINT_POSITION.POSITION_ENEMY:
+						case eBATTLEPOINT_POSITION.POSITION_SKILL:
 						default:
 							// Every position except feedpoint puts the effect on the target actor,
 							// so cTargetActor must not be null for those kinds.
 							vEffectPos = cTargetActor.m_vPositiond;
 							break;
-						case eBATTLEPOINT_POSITION.feedpoint:
+						case eBATTLEPOINT_POSITION.POSITION_GIMMICK:
 							vEffectPos = vTargetPos;
 							break;
 					}
 					CRenderManager.Telop.PlayGetBPTelop(Vector3d.ToF(vEffectPos), (eBATTLEPOINT_CATEGORY)cData.Pt_group, iNextValue);
 					CRenderManager.UIBattlePanelManager.BattleLog.AddBattleLog(new Render.UI.CUIBattleLog.LogInfo((eBATTLEPOINT_CATEGORY)cData.Pt_group, Render.UI.CUIBattleLog.eLogColor.BP, 
-					                                                                                              string.Format("{0} +{1}pt", TextManager.Instance.GetText(eTEXT.C15250, (int)eBpName), iNextValue)));
+					                                                                                              string.Format("{0} +{1}pt", TextManager.Instance.GetText(eTEXT.BP_NAME, (int)eBpName), iNextValue)));
 				}
 			}
 			return iNextValue;
@@ -1401,12 +1401,12 @@ namespace Ord.Client.Battle
 				
 				// The null check above covers only the battle data. A failed face icon lookup
 				// leaves cMd at its default.
-				CRenderManager.UpdatePartyStatusData(m_iPartyID, m_iUserID, cBattleData.Profile.PlayerName, TextManager.Instance.GetText(eTEXT.C18470, cBattleData.Profile.NickName),
+				CRenderManager.UpdatePartyStatusData(m_iPartyID, m_iUserID, cBattleData.Profile.PlayerName, TextManager.Instance.GetText(eTEXT.PLAYER_NAME_TITLE, cBattleData.Profile.NickName),
 				                                     cMd.Id_card, cBattleData.Profile.GodLevel,
-				                                     cBattleData.BattlePoint.GetPoint(eBATTLEPOINT_CATEGORY.KILL),
-				                                     cBattleData.BattlePoint.GetPoint(eBATTLEPOINT_CATEGORY.FEED),
-				                                     cBattleData.BattlePoint.GetPoint(eBATTLEPOINT_CATEGORY.GOOD),
-				                                     cBattleData.BattlePoint.GetPoint(eBATTLEPOINT_CATEGORY.BAD),
+				                                     cBattleData.BattlePoint.GetPoint(eBATTLEPOINT_CATEGORY.BATTLE_POINT),
+				                                     cBattleData.BattlePoint.GetPoint(eBATTLEPOINT_CATEGORY.CAPTURE_POINT),
+				                                     cBattleData.BattlePoint.GetPoint(eBATTLEPOINT_CATEGORY.SUPPORT_POINT),
+				                                     cBattleData.BattlePoint.GetPoint(eBATTLEPOINT_CATEGORY.ETC_POINT),
 				                                     m_iAddLastBPTime,
 				                                     GetBelongParty(),
 				                                     m_eTeam,
@@ -1414,10 +1414,10 @@ namespace Ord.Client.Battle
 				                                     cBattleData.Profile.Aura);
 			} else {
 				// バトルポイントの反映
-				CRenderManager.UpdatePlayerScorePointData(cBattleData.BattlePoint.GetPoint(eBATTLEPOINT_CATEGORY.KILL),
-														  cBattleData.BattlePoint.GetPoint(eBATTLEPOINT_CATEGORY.FEED),
-														  cBattleData.BattlePoint.GetPoint(eBATTLEPOINT_CATEGORY.GOOD),
-														  cBattleData.BattlePoint.GetPoint(eBATTLEPOINT_CATEGORY.BAD));
+				CRenderManager.UpdatePlayerScorePointData(cBattleData.BattlePoint.GetPoint(eBATTLEPOINT_CATEGORY.BATTLE_POINT),
+														  cBattleData.BattlePoint.GetPoint(eBATTLEPOINT_CATEGORY.CAPTURE_POINT),
+														  cBattleData.BattlePoint.GetPoint(eBATTLEPOINT_CATEGORY.SUPPORT_POINT),
+														  cBattleData.BattlePoint.GetPoint(eBATTLEPOINT_CATEGORY.ETC_POINT));
 			}
 		}
 
@@ -1504,12 +1504,12 @@ namespace Ord.Client.Battle
 			
 			if (IsLocalPlayer() == true) {
 				cTargetParty.StartEffectSetOne("efc_set_death_Troops", eEFFECTSET.TRIGGER, this, cTargetParty);
-				CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.AVG, (int)eREFER.TACTICS_KO, 1);
+				CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER.TACTICS_KO, 1);
 				if( cTargetParty.IsPlayer() )
-					CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.AVG, (int)eREFER.KILL_USER_NUM, 1);
+					CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER.KILL_USER_NUM, 1);
 
 				if( cTargetParty.IsNPC() )
-					CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.AVG, (int)eREFER.KILL_NPC_NUM, 1);
+					CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER.KILL_NPC_NUM, 1);
 
 				if (cTargetParty.IsPlayer() == true || cTargetParty.IsGhost() == true || CMenuMan.Instance.BattleMode == eBATTLEMODE.TRAINING ||
 					CDebugParam.Instance.DispDeathTelop == true) {
@@ -1533,16 +1533,16 @@ namespace Ord.Client.Battle
 			}
 			// The base kill points. This also drives the kill streak, elite and ace bonuses in
 			// AddBP.
-			AddBP(eBATTLEPOINT_NAME.BP_009_9, cTargetParty);
+			AddBP(eBATTLEPOINT_NAME.ENEMY_PARTY_DESTROY, cTargetParty);
 
 			// ゴール防衛（Set）
 			if (cTargetParty.m_iOccupationEnemyLastTime + 20 >= CFixTime.AbsTime) {
-				AddBP(eBATTLEPOINT_NAME.BP_017_17, cTargetParty.m_cLastOccupationTower);
+				AddBP(eBATTLEPOINT_NAME.TOWER_GUARD, cTargetParty.m_cLastOccupationTower);
 			}
 
 			// ポイント獲得
 			if (cTargetParty.GetFollower() != null && cTargetParty.GetFollower().IsGimmick(eMAP_GIMMICK.PRIORITY_TARGET)) {
-				AddBP(eBATTLEPOINT_NAME.BP_033_33, cTargetParty);
+				AddBP(eBATTLEPOINT_NAME.ORB_BUSTER, cTargetParty);
 			}
 
 			// 複数パーティ撃破
@@ -1554,7 +1554,7 @@ namespace Ord.Client.Battle
 				if (cEnemyParty == this) {								// 同じ
 					continue;
 				} else {
-					cEnemyParty.AddBP(eBATTLEPOINT_NAME.BP_008_8, cEnemyParty);
+					cEnemyParty.AddBP(eBATTLEPOINT_NAME.ENEMY_DEFEAT_ASSIST, cEnemyParty);
 				}
 			}
 			cTargetParty.m_dtDefeated.Clear();
@@ -1588,7 +1588,7 @@ namespace Ord.Client.Battle
 
 				// ユニットが倒された
 				if (IsLocalPlayer() == true) {
-					CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.AVG, (int)eREFER.DEFEAT_COUNTER, 1);
+					CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER.DEFEAT_COUNTER, 1);
 				}
 
 				// Self-inflicted or same-party deaths give no kill credit.
@@ -1648,11 +1648,11 @@ namespace Ord.Client.Battle
 
 								m_eLastAttackerTeam = cEnemyParty.m_eTeam;
 								if (cBodyMaxDamage.m_bIsSkill == true) {
-									m_sKillerUnitMessage = TextManager.Instance.GetText(eTEXT.C05770, cAttackingUnit.CurSkillMD.ID);
+									m_sKillerUnitMessage = TextManager.Instance.GetText(eTEXT.SKILL_NAME, cAttackingUnit.CurSkillMD.ID);
 								} else {
-									m_sKillerUnitMessage = string.Format(TextManager.Instance.GetText(eTEXT.C16470, 532), TextManager.Instance.GetText(eTEXT.C09150, (int)cBodyMaxDamage.m_eElement));
+									m_sKillerUnitMessage = string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 532), TextManager.Instance.GetText(eTEXT.ELEMENT_S, (int)cBodyMaxDamage.m_eElement));
 								}
-								m_sLastAttackerMessage = string.Format(TextManager.Instance.GetText(eTEXT.C20770, 13), m_sLastAttackerPartyName);
+								m_sLastAttackerMessage = string.Format(TextManager.Instance.GetText(eTEXT.NARRATION, 13), m_sLastAttackerPartyName);
 								m_sLastAttackerIconNo = cMd.Id_card;
 							} else {
 								// Clearing the name switches Co_BackToPortal to the generic
@@ -1788,7 +1788,7 @@ namespace Ord.Client.Battle
 
 			int iSealed = 0;
 			for (int i=0; i<m_pUnits.Length; i++) {
-				if (m_pUnits[i].IsStatusSealed(eUNIT_STATUS.STANBY)) {
+				if (m_pUnits[i].IsStatusSealed(eUNIT_STATUS.MOVE_SPEED)) {
 					iSealed++;
 				}
 			}
@@ -1823,7 +1823,7 @@ namespace Ord.Client.Battle
 		public bool CanNormalAttackUnits ()
 		{
 			for (int i=0; i<m_pUnits.Length; i++) {
-				if (m_pUnits[i].IsFighting() && !m_pUnits[i].IsStatusSealed(eUNIT_STATUS.ATTACK)) {
+				if (m_pUnits[i].IsFighting() && !m_pUnits[i].IsStatusSealed(eUNIT_STATUS.ATTACK_POWER)) {
 					return true;
 				}
 			}
@@ -2174,10 +2174,10 @@ namespace Ord.Client.Battle
 			int iMatched = 0;
 			// UNKNOWN means "don't check". With both teams UNKNOWN, the result is always false.
 			// With bInsideGimmickAll, every team that is checked must match.
-			if (eInsideGimmickCurrentTeam != eTEAMID.UNKNOWN) {
+			if (eInsideGimmickCurrentTeam != eTEAMID.NULL_TEAM) {
 				iConditions++;
 			}
-			if (eInsideGimmickDefaultTeam != eTEAMID.UNKNOWN) {
+			if (eInsideGimmickDefaultTeam != eTEAMID.NULL_TEAM) {
 				iConditions++;
 			}
 			if (iConditions == 0) {
@@ -2341,9 +2341,9 @@ namespace Ord.Client.Battle
 			// multi-kill in the player data. This can happen at most once per second.
 			if (IsLocalPlayer() == true) {
 				switch(eName) {
-					case eBATTLEPOINT_NAME.BP_007_7:
+					case eBATTLEPOINT_NAME.ENEMY_UNIT_DEFEAT:
 						if (m_iNextMultiUnitAT < CFixTime.AbsTime && m_iLastUnitDefeatAT + CFixTime.FtoI(CGameParam.Instance.Party.RememberDefeatUnitTime) >= CFixTime.AbsTime) {
-							CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.AVG, (int)eREFER.DEFEAT_COUNTER2, 1);
+							CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER.DEFEAT_COUNTER2, 1);
 							m_iNextMultiUnitAT = CFixTime.AbsTime + CFixTime.FtoI(1);
 						}
 						m_iLastUnitDefeatAT = CFixTime.AbsTime;
@@ -2357,7 +2357,7 @@ namespace Ord.Client.Battle
 					AddBattlePoint(eName, cTargetActor, vTargetPos);
 					break;
 
-				case eBATTLEPOINT_NAME.BP_024_24:
+				case eBATTLEPOINT_NAME.MANA_SEAL:
 					// For this kind, fAdd is the amount of points, truncated to an int.
 					AddBattlePoint(eName, cTargetActor, vTargetPos, (int)fAdd);
 					break;
@@ -2366,7 +2366,7 @@ namespace Ord.Client.Battle
 				// the pool reaches its threshold, keeping the remainder. For example, a threshold
 				// of 100 with 250 collected gives one award now and 150 left. Only one award is
 				// given per call, even when the pool holds several thresholds.
-				case eBATTLEPOINT_NAME.BP_002_2:			// エリア占領評価値加算
+				case eBATTLEPOINT_NAME.CAPTURE_POINT_PER_SEC:			// エリア占領評価値加算
 					m_fPoolOccupiedPower_Area += fAdd;
 					// Area capture progress is cashed in only while the party holds a tower.
 					if (m_cOccupationTower != null && m_fPoolOccupiedPower_Area >= CGameParam.Instance.BP.NeedCapturePer) {
@@ -2376,7 +2376,7 @@ namespace Ord.Client.Battle
 					}
 					break;
 
-				case eBATTLEPOINT_NAME.BP_031_31:			// エリア占領評価値加算（所属ユニットでの攻撃）
+				case eBATTLEPOINT_NAME.WEAPON_PREPARATION:			// エリア占領評価値加算（所属ユニットでの攻撃）
 					m_fPoolOccupiedPower_Weapon += fAdd;
 					if (m_cOccupationTower != null && m_fPoolOccupiedPower_Weapon >= CGameParam.Instance.BP.NeedCaptureWeapon) {
 						m_fUsedOccupiedPower_Weapon += CGameParam.Instance.BP.NeedCaptureWeapon;
@@ -2385,13 +2385,13 @@ namespace Ord.Client.Battle
 					}
 					break;
 
-				case eBATTLEPOINT_NAME.BP_009_9: {
+				case eBATTLEPOINT_NAME.ENEMY_PARTY_DESTROY: {
 						AddBattlePoint(eName, cTargetActor, vTargetPos);
 						m_iEnemyDefeatContinuity++;
 						m_iMaxEnemyDefeatContinuity = Mathd.Max(m_iEnemyDefeatContinuity, m_iMaxEnemyDefeatContinuity);
 						// Kill streaks of two or more earn a streak bonus.
 						if (m_iEnemyDefeatContinuity >= 2) {
-							AddBattlePoint(eBATTLEPOINT_NAME.BP_010_10, cTargetActor, vTargetPos);
+							AddBattlePoint(eBATTLEPOINT_NAME.ENEMY_DEFEAT_MULTIPLE, cTargetActor, vTargetPos);
 						}
 						int iArmedAgents = 0;
 						for (int i=0; i<m_piPartyDefeatBySkillAT.Length; i++) {
@@ -2402,44 +2402,44 @@ namespace Ord.Client.Battle
 						// Two or more parties wiped with skills within RememberDefeatPartyTime
 						// earn a bonus.
 						if (iArmedAgents >= 2) {
-							AddBattlePoint(eBATTLEPOINT_NAME.BP_019_19, cTargetActor, vTargetPos);
+							AddBattlePoint(eBATTLEPOINT_NAME.PLURAL_BLOW, cTargetActor, vTargetPos);
 						}
 						if (cTargetActor != null && cTargetActor.IsParty() == true) {
 							CPartyAgent cTargetParty = cTargetActor as CPartyAgent;
 							if (cTargetParty.IsPlayer() == true) {									// プレイヤー会心する
-								AddBattlePoint(eBATTLEPOINT_NAME.BP_018_18, cTargetActor, vTargetPos);
+								AddBattlePoint(eBATTLEPOINT_NAME.PLAYER_KILL, cTargetActor, vTargetPos);
 							}
 							if (cTargetParty.IsElite() == true) {
-								AddBattlePoint(eBATTLEPOINT_NAME.BP_011_11, cTargetActor, vTargetPos);
+								AddBattlePoint(eBATTLEPOINT_NAME.ELITE_BUSTER, cTargetActor, vTargetPos);
 								if (IsLocalPlayer() == true) {
-									CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.AVG, (int)eREFER.ELITE_ACE0, 1);
+									CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER.ELITE_ACE0, 1);
 									if (cTargetParty.IsPlayer() == true) {
-										CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.AVG, (int)eREFER.ELITE_ACE1, 1);
+										CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER.ELITE_ACE1, 1);
 									} else {
-										CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.AVG, (int)eREFER.ELITE_ACE2, 1);
+										CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER.ELITE_ACE2, 1);
 									}
 								}
 							}
 							if (cTargetParty.IsAce() == true) {
-								AddBattlePoint(eBATTLEPOINT_NAME.BP_012_12, cTargetActor, vTargetPos);
+								AddBattlePoint(eBATTLEPOINT_NAME.ACE_BUSTER, cTargetActor, vTargetPos);
 								if (IsLocalPlayer() == true) {
-									CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.AVG, (int)eREFER.ACE_KILLER0, 1);
+									CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER.ACE_KILLER0, 1);
 									if (cTargetParty.IsPlayer() == true) {
-										CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.AVG, (int)eREFER.ACE_KILLER1, 1);
+										CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER.ACE_KILLER1, 1);
 									} else {
-										CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.AVG, (int)eREFER.ACE_KILLER2, 1);
+										CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER.ACE_KILLER2, 1);
 									}
 								}
 							}
 							if (cTargetParty.GetTargetingNum() >= 3) {
 								// A victim that three or more parties were targeting gives the
 								// bonus to the victim itself.
-								cTargetParty.AddBattlePoint(eBATTLEPOINT_NAME.BP_020_20, cTargetActor, vTargetPos);
+								cTargetParty.AddBattlePoint(eBATTLEPOINT_NAME.DECOY_RETREAT, cTargetActor, vTargetPos);
 							}
 						}
 						break;
 					}
-				case eBATTLEPOINT_NAME.BP_013_13:			// 強化支援
+				case eBATTLEPOINT_NAME.BUFF_ASSIST:			// 強化支援
 					m_iPoolBuffedUnits += (int)fAdd;
 					if (m_iPoolBuffedUnits >= CGameParam.Instance.BP.NeedBuffAssist) {
 						m_iUsedBuffedUnits += CGameParam.Instance.BP.NeedBuffAssist;
@@ -2448,7 +2448,7 @@ namespace Ord.Client.Battle
 					}
 					break;
 
-				case eBATTLEPOINT_NAME.BP_014_14:			// 弱化支援
+				case eBATTLEPOINT_NAME.DEBUFF_ASSIST:			// 弱化支援
 					m_iPoolDebuffedUnits += (int)fAdd;
 					if (m_iPoolDebuffedUnits >= CGameParam.Instance.BP.NeedDebuffAssist) {
 						m_iUsedDebuffedUnits += CGameParam.Instance.BP.NeedDebuffAssist;
@@ -2457,10 +2457,10 @@ namespace Ord.Client.Battle
 					}
 					break;
 
-				case eBATTLEPOINT_NAME.BP_015_15:			// 回復支援（メモリー集計用 enableAddBP 参照。）
+				case eBATTLEPOINT_NAME.HEAL_ASSIST:			// 回復支援（メモリー集計用 enableAddBP 参照。）
 					m_fPoolHealHP += fAdd;
 					if (IsLocalPlayer() == true) {
-						CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.AVG, (int)eREFER.HELPER, (int)fAdd);
+						CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER.HELPER, (int)fAdd);
 					}
 					if (m_fPoolHealHP >= CGameParam.Instance.BP.NeedHealAssist) {
 						m_fUsedHealHP += CGameParam.Instance.BP.NeedHealAssist;
@@ -2469,7 +2469,7 @@ namespace Ord.Client.Battle
 					}
 					break;
 
-				case eBATTLEPOINT_NAME.BP_021_21:			// スキル命中貯蓄量
+				case eBATTLEPOINT_NAME.SKILL_STORAGE:			// スキル命中貯蓄量
 					m_fPoolSkillStorage += fAdd;
 					if (m_fPoolSkillStorage >= CGameParam.Instance.BP.NeedSkillStorage) {
 						m_fUsedSkillStorage += CGameParam.Instance.BP.NeedSkillStorage;
@@ -2478,7 +2478,7 @@ namespace Ord.Client.Battle
 					}
 					break;
 
-				case eBATTLEPOINT_NAME.BP_034_34:			// クリーチャーゴールドへのダメージ量
+				case eBATTLEPOINT_NAME.MONSTER_KILL_POINT:			// クリーチャーゴールドへのダメージ量
 					m_fPoolHPDamage_Creature += fAdd;
 					if (m_fPoolHPDamage_Creature >= CGameParam.Instance.BP.NeedHPDamageCreature) {
 						m_fUsedHPDamage_Creature += CGameParam.Instance.BP.NeedHPDamageCreature;
@@ -2496,7 +2496,7 @@ namespace Ord.Client.Battle
 		{
 			// Player data records only the party's first time as ace.
 			if (m_iAceTime == 0 && IsLocalPlayer() == true) {
-				CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.AVG, (int)eREFER.ACE_NONBP, 1);
+				CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER.ACE_NONBP, 1);
 			}
 			m_iAceTime++;
 		}
@@ -2510,7 +2510,7 @@ namespace Ord.Client.Battle
 				return;
 			}
 			if (m_iEliteTime == 0 && IsLocalPlayer() == true) {
-				CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.AVG, (int)eREFER.ELITE_NONBP, 1);
+				CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER.ELITE_NONBP, 1);
 			}
 			m_iEliteTime++;
 		}
@@ -2654,7 +2654,7 @@ namespace Ord.Client.Battle
 						m_fCostGauge -= ManaPerSecond();
 						AddCost(1.0f, true);
 						if (IsLocalPlayer() == true) {
-							CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.AVG, (int)eREFER.COST, 1);
+							CMapMan.Instance.AddPlayerData(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER.COST, 1);
 						}
 
 						// ログ書いておく
@@ -2884,7 +2884,7 @@ namespace Ord.Client.Battle
 					if (m_pUnits[i].IsFighting()) {
 						CRenderManager.SetAttackEffectAngle(m_pUnits[i].m_iRenderUnitNo, (float)CMath.VecDiffDeg(m_pUnits[i].m_tTransform.rotation.eulerAngles.y,
 																											  m_pUnits[i].m_vPositiond, m_cTargetEnemy.GetRandOne().m_vPositiond));
-						if (m_pUnits[i].GetSkillTrigger() == eACTIVE.DIRECT_ATTACK) {					// スキルが直接攻撃の場合
+						if (m_pUnits[i].GetSkillTrigger() == eACTIVE.SUCCESS_ATTACK) {					// スキルが直接攻撃の場合
 							m_pUnits[i].RequestSkill();													// そのタイミングでスキルを使う
 						}
 					}
@@ -3373,7 +3373,7 @@ namespace Ord.Client.Battle
 			double dOfsTotal = 0;
 			int iUnits = 0;
 			for (int i=0; i<m_pUnits.Length; i++) {
-				if (m_pUnits[i].IsStatusSealed(eUNIT_STATUS.STANBY)) {
+				if (m_pUnits[i].IsStatusSealed(eUNIT_STATUS.MOVE_SPEED)) {
 					// A single unit in standby holds the whole party still.
 					return 0;																			// スタンバイ状態の時は移動不可能
 				}
@@ -3751,7 +3751,7 @@ namespace Ord.Client.Battle
 		//**************************************************
 		private void ApplyTopographicEffect (CTopographicEffect cT)
 		{
-			if (cT.IsEffective() == false || cT.m_eTeam != eTEAMID.NONE && cT.m_eTeam != m_eTeam) {
+			if (cT.IsEffective() == false || cT.m_eTeam != eTEAMID.NULL_TEAM && cT.m_eTeam != m_eTeam) {
 				return;
 			}
 
@@ -3866,7 +3866,7 @@ namespace Ord.Client.Battle
 			m_iFindAgents = 0;
 
 			// 敵を探して処理するかどうか
-			if (IsEnableSearchEnemy() && GetPartyNumber(eTEAMID.NONE) > 0) {
+			if (IsEnableSearchEnemy() && GetPartyNumber(eTEAMID.NULL_TEAM) > 0) {
 				// 軽くパーティの数を探しにいく
 				m_iFindAgents = CMapMan.FindInnerCircle(m_vPositiond, GetAttackSearch_Dist(), m_cIgnoreMineFriends, ref m_pcFindAgents, ref m_pfFindDistsSq);				// 自分はいらない
 
@@ -4140,7 +4140,7 @@ namespace Ord.Client.Battle
 				}
 			}
 			if (bIsOk == false) {
-				CRenderManager.SetCautionMessage(TextManager.Instance.GetText(eTEXT.C15150, 2));
+				CRenderManager.SetCautionMessage(TextManager.Instance.GetText(eTEXT.NOTE, 2));
 			} else {
 				m_vFlagPos = m_vTargetPos = vNaviPos;
 				m_bChangeFlag = true;
@@ -4224,7 +4224,7 @@ namespace Ord.Client.Battle
 			// A new tap is ignored until SetMoveDestination_Player has used the one before it.
 			if (SealInputFlag == false && CInputMan.Instance.IsTap(3) == true && m_bTapped == false) {
 				if (IsLocalPlayer() == true && GetFightingUnits() == 0) {
-					CRenderManager.SetCautionMessage(TextManager.Instance.GetText(eTEXT.C15150, 9));
+					CRenderManager.SetCautionMessage(TextManager.Instance.GetText(eTEXT.NOTE, 9));
 				}
 				SetFlag(new Vector3d(CInputMan.Instance.CursorPosition()));
 			}

@@ -150,7 +150,7 @@ namespace Ord.Client.Menu
                 this.SetEventToken();
 
                 // 選択したアイテムを交換しました
-                CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.CUI_EXTRA_MODE_MENU, 494), OnClickExchangeComplete, string.Empty);
+                CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 494), OnClickExchangeComplete, string.Empty);
             }
             else 
             {
@@ -376,7 +376,7 @@ namespace Ord.Client.Menu
             oParent.FindChild("ScrollView/Window/ItemLabel").GetComponent<UILabel>().text = strName;
 
             // 必要トークン数を表示する
-            oParent.FindChild("ScrollView/Window/Label").GetComponent<UILabel>().text = string.Format(TextManager.Instance.GetText(eTEXT.CUI_EXTRA_MODE_MENU, 493), mTokenShopData.Token_price);
+            oParent.FindChild("ScrollView/Window/Label").GetComponent<UILabel>().text = string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 493), mTokenShopData.Token_price);
 
             // 交換可能の場合は交換ボタンを差し込む
             m_oExchangeButtons.SetActive(true);
@@ -428,14 +428,14 @@ namespace Ord.Client.Menu
             // name.
             switch ((eREWARD_CATEGORY)mTokenShopData.T_shop_item_category)
             {
-                case eREWARD_CATEGORY.ITEM:
+                case eREWARD_CATEGORY.USEABLE_ITEM:
                     MItemMasterData mItemData;
                     MItemMaster.Instance.TryGetMasterData((int)mTokenShopData.T_shop_item_id, out mItemData);
 
-                    strMessage += TextManager.Instance.GetText(eTEXT.ITG, (int)mItemData.Item_info);
+                    strMessage += TextManager.Instance.GetText(eTEXT.ITEM_INFO, (int)mItemData.Item_info);
                     break;
-                case eREWARD_CATEGORY.ARCBERRY:
-                    strMessage += TextManager.Instance.GetText(eTEXT.CUI_EXTRA_MODE_MENU, 447);
+                case eREWARD_CATEGORY.ARC_BELLY:
+                    strMessage += TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 447);
                     break;
             }
 
@@ -483,10 +483,10 @@ namespace Ord.Client.Menu
 
             switch ((eREWARD_CATEGORY)mTokenShopData.T_shop_item_category)
             {
-                case eREWARD_CATEGORY.UNIT:     // ユニット
+                case eREWARD_CATEGORY.CARD:     // ユニット
                     // For a unit, the display name comes from the unit text table, while the icon
                     // variant depends on the unit type in the unit master.
-                    sItemName = TextManager.Instance.GetText(eTEXT.UNIT, (int)mTokenShopData.T_shop_item_id);
+                    sItemName = TextManager.Instance.GetText(eTEXT.UNIT_NAME, (int)mTokenShopData.T_shop_item_id);
 
                     MUnitListMasterData mUnitListData;                  // ユニットリスト
                     MUnitListMaster.Instance.TryGetMasterData((int)mTokenShopData.T_shop_item_id, out mUnitListData);
@@ -497,30 +497,30 @@ namespace Ord.Client.Menu
 
                     switch ((eUNIT_TYPE)mUnitData.Type)
                     {
-                        case eUNIT_TYPE.ATK:   // アタッカー
+                        case eUNIT_TYPE.ATTACKER:   // アタッカー
                             parent.FindChild("TokenItem/UI_DeckEdit_Attack_Unit").gameObject.SetActive(true);
                             parent.FindChild("TokenItem/UI_DeckEdit_Attack_Unit").GetComponent<CUIUnitDisp>().SetUnitInfo(mTokenShopData.T_shop_item_id, CUIUnitDetails.eDETAILSTYPE.TOKEN_SHOP);
                             break;
-                        case eUNIT_TYPE.RNG:   // レンジャー
+                        case eUNIT_TYPE.RANGE:   // レンジャー
                             parent.FindChild("TokenItem/UI_DeckEdit_Range_Unit").gameObject.SetActive(true);
                             parent.FindChild("TokenItem/UI_DeckEdit_Range_Unit").GetComponent<CUIUnitDisp>().SetUnitInfo(mTokenShopData.T_shop_item_id, CUIUnitDetails.eDETAILSTYPE.TOKEN_SHOP);
                             break;
-                        case eUNIT_TYPE.SUP:   // サポーター
+                        case eUNIT_TYPE.SUPPORT:   // サポーター
                             parent.FindChild("TokenItem/UI_DeckEdit_Support_Unit").gameObject.SetActive(true);
                             parent.FindChild("TokenItem/UI_DeckEdit_Support_Unit").GetComponent<CUIUnitDisp>().SetUnitInfo(mTokenShopData.T_shop_item_id, CUIUnitDetails.eDETAILSTYPE.TOKEN_SHOP);
                             break;
                     }
                     break;
 
-                case eREWARD_CATEGORY.GP:       // ゴールドポイント
-                    sItemName = TextManager.Instance.GetText(eTEXT.CUI_EXTRA_MODE_MENU, 282);  // "GP";
+                case eREWARD_CATEGORY.GOD_POWER:       // ゴールドポイント
+                    sItemName = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 282);  // "GP";
                     parent.FindChild("TokenItem/IconAtlas").gameObject.SetActive(true);
                     parent.FindChild("TokenItem/IconAtlas").GetComponent<UISprite>().spriteName = "Status_GP";
                     break;
-                case eREWARD_CATEGORY.ITEM:     // アイテム
+                case eREWARD_CATEGORY.USEABLE_ITEM:     // アイテム
                     MItemMasterData mItemData;
                     MItemMaster.Instance.TryGetMasterData((int)mTokenShopData.T_shop_item_id, out mItemData);
-                    sItemName = TextManager.Instance.GetText(eTEXT.NAME_ITEM, (int)mTokenShopData.T_shop_item_id);
+                    sItemName = TextManager.Instance.GetText(eTEXT.ITEM_NAME, (int)mTokenShopData.T_shop_item_id);
                     // The item id is compared against eITEM values. Only the listed ids use the
                     // atlas sprite. Every other item uses the downloadable texture.
                     switch ((eITEM)mTokenShopData.T_shop_item_id)
@@ -539,8 +539,8 @@ namespace Ord.Client.Menu
                             break;
                     }
                     break;
-                case eREWARD_CATEGORY.SPICE:    // オオバナ
-                    sItemName = TextManager.Instance.GetText(eTEXT.CUI_EXTRA_MODE_MENU, 325);        // "オオバナである"
+                case eREWARD_CATEGORY.ARC_BELLY:    // オオバナ
+                    sItemName = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 325);        // "オオバナである"
                     parent.FindChild("TokenItem/IconAtlas").gameObject.SetActive(true);
                     parent.FindChild("TokenItem/IconAtlas").GetComponent<UISprite>().spriteName = "ArcBerry";
                     break;

@@ -72,13 +72,13 @@ namespace Ord.Client.Menu
             // テキスト設定
             //グループバトル
             _tChild = obj.FindChild("GroupBattle_Sprite/CMText");
-            _tChild.GetComponent<UILabel>().text = Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.UI_MESSAGE, 23); //現在開催中のイベントはありません。
+            _tChild.GetComponent<UILabel>().text = Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.WARRING_MESSAGE, 23); //現在開催中のイベントはありません。
             //クエスト
             _tChild = obj.FindChild("Quest_Sprite/CMText");
-            _tChild.GetComponent<UILabel>().text = Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.UI_MESSAGE, 23); //現在開催中のイベントはありません。
+            _tChild.GetComponent<UILabel>().text = Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.WARRING_MESSAGE, 23); //現在開催中のイベントはありません。
             //ワールドバトル
             _tChild = obj.FindChild("WorldBattle_Sprite/CMText");
-            _tChild.GetComponent<UILabel>().text = Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.UI_MESSAGE, 23); //現在開催中のイベントはありません。
+            _tChild.GetComponent<UILabel>().text = Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.WARRING_MESSAGE, 23); //現在開催中のイベントはありません。
 		}
 
         /// <summary>
@@ -168,9 +168,9 @@ namespace Ord.Client.Menu
 
 				//解説
 				t2 = _tChild.FindChild("CommentaryTitle");
-				t2.GetComponent<UILabel>().text = Ord.Common.TextManager.Instance.GetText( Ord.Common.eTEXT.UI_Climb, 299 );
+				t2.GetComponent<UILabel>().text = Ord.Common.TextManager.Instance.GetText( Ord.Common.eTEXT.COMMON_WINDOW, 299 );
 				t2 = _tChild.FindChild("CommentaryText");
-				t2.GetComponent<UILabel>().text = Ord.Common.TextManager.Instance.GetText( Ord.Common.eTEXT.UI_Climb, 300 );
+				t2.GetComponent<UILabel>().text = Ord.Common.TextManager.Instance.GetText( Ord.Common.eTEXT.COMMON_WINDOW, 300 );
 			}
 			else
 			{
@@ -181,9 +181,9 @@ namespace Ord.Client.Menu
 
 				//解説
 				t2 = _tChild.FindChild("CommentaryTitle");
-				t2.GetComponent<UILabel>().text = Ord.Common.TextManager.Instance.GetText( Ord.Common.eTEXT.UI_Climb, 297 );
+				t2.GetComponent<UILabel>().text = Ord.Common.TextManager.Instance.GetText( Ord.Common.eTEXT.COMMON_WINDOW, 297 );
 				t2 = _tChild.FindChild("CommentaryText");
-				t2.GetComponent<UILabel>().text = Ord.Common.TextManager.Instance.GetText( Ord.Common.eTEXT.UI_Climb, 298 );
+				t2.GetComponent<UILabel>().text = Ord.Common.TextManager.Instance.GetText( Ord.Common.eTEXT.COMMON_WINDOW, 298 );
 			}
 
 			// _tChild is reassigned from the window root to its CloseButton child, so lookups
@@ -270,14 +270,14 @@ namespace Ord.Client.Menu
                 CCLConnect.Instance.m_iTutorialState < 97)
             {
                 Transform _tChild = m_tEventButton.FindChild("Event_Sprite/CMText");
-                _tChild.GetComponent<UILabel>().text = Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.UI_MESSAGE, 23); //現在開催中のイベントはありません。
+                _tChild.GetComponent<UILabel>().text = Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.WARRING_MESSAGE, 23); //現在開催中のイベントはありません。
                 _tChild.gameObject.SetActive(true);
             }
             else
             {
                 Transform _tChild = m_tEventButton.FindChild("Event_Sprite/CMText");
 
-                _tChild.GetComponent<UILabel>().text = Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.UI_MESSAGE, 23); //現在開催中のイベントはありません。
+                _tChild.GetComponent<UILabel>().text = Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.WARRING_MESSAGE, 23); //現在開催中のイベントはありません。
 
                 _tChild.gameObject.SetActive(!bDisp);
             }
@@ -293,7 +293,7 @@ namespace Ord.Client.Menu
 
                 // The New badge shows while score BONUS_EVENT 37 is 0. The group battle and world
                 // battle use their own score keys in the same way.
-                if (CCLConnect.Instance.ScoreData.GetScore(Ord.Common.Enum.eREFER_CATEGORY.BONUS_EVENT, 37) == 0)
+                if (CCLConnect.Instance.ScoreData.GetScore(Ord.Common.Enum.eREFER_CATEGORY.COUNT_ALL_SUM, 37) == 0)
                 {
                     m_tEventButton.FindChild("New").gameObject.SetActive(true);
                 }
@@ -348,7 +348,7 @@ namespace Ord.Client.Menu
                 m_tGroupBattle.FindChild("ModeName").gameObject.SetActive(true);
                 m_tGroupBattle.FindChild("Framelight/light").gameObject.SetActive(true);
 
-                if (CCLConnect.Instance.ScoreData.GetScore(Ord.Common.Enum.eREFER_CATEGORY.FUNCTION_OPEN, 109) == 0)
+                if (CCLConnect.Instance.ScoreData.GetScore(Ord.Common.Enum.eREFER_CATEGORY.COUNT_ALL_SUM, 109) == 0)
                 {
                     m_tGroupBattle.FindChild("New").gameObject.SetActive(true);
                 }
@@ -436,7 +436,7 @@ namespace Ord.Client.Menu
 				m_tWorldBattle.FindChild("Framelight/light").gameObject.SetActive(true);
 				m_tWorldBattle.FindChild("CMText").gameObject.SetActive(false);
 
-                if (CCLConnect.Instance.ScoreData.GetScore(Ord.Common.Enum.eREFER_CATEGORY.BONUS_EVENT, 26) == 0)
+                if (CCLConnect.Instance.ScoreData.GetScore(Ord.Common.Enum.eREFER_CATEGORY.COUNT_ALL_SUM, 26) == 0)
                 {
                     m_tWorldBattle.FindChild("New").gameObject.SetActive(true);
                 }
@@ -467,7 +467,7 @@ namespace Ord.Client.Menu
 
             // The New badge shows while score FUNCTION_OPEN 99 is 0. If the mode is locked, the
             // badge is hidden again below.
-            if (CCLConnect.Instance.ScoreData.GetScore(Ord.Common.Enum.eREFER_CATEGORY.FUNCTION_OPEN, 99) == 0)
+            if (CCLConnect.Instance.ScoreData.GetScore(Ord.Common.Enum.eREFER_CATEGORY.COUNT_ALL_SUM, 99) == 0)
             {
                 _tChild.FindChild("New").gameObject.SetActive(true);
             }

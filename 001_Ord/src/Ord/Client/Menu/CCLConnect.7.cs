@@ -174,8 +174,8 @@ namespace Ord.Client.Menu
 			CLoadingScreen.Instance.SetUpdateScreen (true);
 			CLoadingScreen.Instance.SetProgressBarState (0, "0.0％");
 			CMenuMan.Instance.SetMapMesh ( false );
-			CRenderManager.InitPortalData (CObjPortal.GetPortal (eTEAMID.TEAM_1).GetDisplayModel (),
-										   CObjPortal.GetPortal (eTEAMID.TEAM_2).GetDisplayModel ());
+			CRenderManager.InitPortalData (CObjPortal.GetPortal (eTEAMID.WEST_TEAM).GetDisplayModel (),
+										   CObjPortal.GetPortal (eTEAMID.EAST_TEAM).GetDisplayModel ());
 			CRenderSetting.Instance.CC_NoPortalRender (true);
 			CRenderSetting.Instance.CC_NoGimmickRender (true);
 
@@ -203,7 +203,7 @@ namespace Ord.Client.Menu
 					iStopProgress++;
 					if (iStopProgress > 150 && CDebugParam.Instance.NoRapidTimeOut == false) {
 						ConsoleInput.AddText ("ProgressBar TimeOut in FastForwarding. iStoProgress=" + iStopProgress);
-						ErrorReport (eERROR_CATEGORY.CL_GAME, eERROR_ISSUE_B.FASTFORWARD, eERROR_PROCESS_B.GAME);
+						ErrorReport (eERROR_CATEGORY.ERROR_WORLD_BATTLE, eERROR_ISSUE_B.FASTFORWARD, eERROR_PROCESS_B.RESTART);
 						s_bRecvNetworkError = true;
 						bStopProgress = true;
 						break;
@@ -233,7 +233,7 @@ namespace Ord.Client.Menu
 			// リプレイ矛盾
 			if ( IsForceEnd() == false && bStopProgress==false )
 			{
-				CMapMan.Instance.AddPlayerData ( eREFER_CATEGORY.MISS_RESULT , 42 , 1 );
+				CMapMan.Instance.AddPlayerData ( eREFER_CATEGORY.COUNT_ALL_SUM , 42 , 1 );
 				for( int i=0;i<30;++i ){
 					yield return new WaitForFixedUpdate();
 				}
@@ -243,7 +243,7 @@ namespace Ord.Client.Menu
 
 			// MyTeamの場合はポータル位置にカメラを戻す
 			while (true) {
-				if (Listener.JoinTeamID == eTEAMID.TEAM_1 || Listener.JoinTeamID == eTEAMID.TEAM_2 ||
+				if (Listener.JoinTeamID == eTEAMID.WEST_TEAM || Listener.JoinTeamID == eTEAMID.EAST_TEAM ||
 					m_bInGame == false || IsForceEnd () || bStopProgress ) {
 					break;
 				}
@@ -251,7 +251,7 @@ namespace Ord.Client.Menu
 				yield return new WaitForFixedUpdate ();
 			}
 
-			if (Listener.JoinTeamID == eTEAMID.TEAM_1 || Listener.JoinTeamID == eTEAMID.TEAM_2) {
+			if (Listener.JoinTeamID == eTEAMID.WEST_TEAM || Listener.JoinTeamID == eTEAMID.EAST_TEAM) {
 				CMenuMan.Instance.ViewController.SetCameraCv (Vector3d.ToF( CObjPortal.GetPortal (Listener.JoinTeamID).CenterPos () ));
 				for (int i = 0; i < 30; ++i) {
 					yield return new WaitForFixedUpdate ();
@@ -261,7 +261,7 @@ namespace Ord.Client.Menu
 			CLoadingScreen.Instance.SetUpdateScreen (false);
 
 			// ローディング解除後、アニメ安定待ち
-			if (Listener.JoinTeamID == eTEAMID.TEAM_1 || Listener.JoinTeamID == eTEAMID.TEAM_2) {
+			if (Listener.JoinTeamID == eTEAMID.WEST_TEAM || Listener.JoinTeamID == eTEAMID.EAST_TEAM) {
 				for (int i = 0; i < 10; ++i) {
 					yield return new WaitForFixedUpdate ();
 				}
@@ -381,17 +381,17 @@ namespace Ord.Client.Menu
 
 		private static PacketCode Request_RivalAddList ()
 		{
-			return Listener.RequestRivalList ( eRivalStatus.ADD_LIST, 0);
+			return Listener.RequestRivalList ( eRivalStatus.FOLLOW, 0);
 		}
 
 		private static PacketCode Request_RivalFollowList ()
 		{
-			return Listener.RequestRivalList(eRivalStatus.FOLLOWER_LIST, 0);
+			return Listener.RequestRivalList(eRivalStatus.FOLLOWER, 0);
 		}
 
 		private static PacketCode Request_RivalBlockList ()
 		{
-			return Listener.RequestRivalList(eRivalStatus.BLOCKE_LIST, 0);
+			return Listener.RequestRivalList(eRivalStatus.BLACK, 0);
 		}
 
 
@@ -510,7 +510,7 @@ namespace Ord.Client.Menu
 			IsOnline = true;
 			Listener.SetOnline ( true );
 
-			eERROR_ISSUE_B eei = eERROR_ISSUE_B.NOERR;
+			eERROR_ISSUE_B eei = eERROR_ISSUE_B.NONE;
 			m_bConnectError = false;
 			// Every request in this login shares this callback, so eei holds the outcome of
 			// whichever request ran last; each check must follow its own request directly.
@@ -551,7 +551,7 @@ namespace Ord.Client.Menu
 				// The control server only hands out the player-data server address; on success it
 				// is disconnected before connecting to Listener.PlayerDataServerAddress, so only
 				// one connection is open at a time.
-				if (eei != eERROR_ISSUE_B.NOERR) {
+				if (eei != eERROR_ISSUE_B.NONE) {
 					m_bConnectError = true;
 					m_eErrorIssue = eei;
 					Debug.Log ("issue = " + eei);
@@ -588,13 +588,13 @@ namespace Ord.Client.Menu
 							// Cleared on each pass because Callback_FromServer only overwrites eei
 							// when called, and a stale error from the previous try would otherwise
 							// count again.
-							eei = eERROR_ISSUE_B.NOERR;
+							eei = eERROR_ISSUE_B.NONE;
 							uint uiCo7 = StartFixedCoroutine (CoSendRequest (Listener.RequestPlayerData, Callback_FromServer));
 							while (IsWaitCoroutine (uiCo7)) {
 								yield return new WaitForFixedUpdate ();
 							}
 
-							if (eei != eERROR_ISSUE_B.NOERR) {
+							if (eei != eERROR_ISSUE_B.NONE) {
 								errCnt++;
 								if (errCnt >= 15) {
 									m_eErrorIssue = eei;
@@ -622,7 +622,7 @@ namespace Ord.Client.Menu
 				while (IsWaitCoroutine (uiCo10)) {
 					yield return new WaitForFixedUpdate ();
 				}
-				if (eei != eERROR_ISSUE_B.NOERR) {
+				if (eei != eERROR_ISSUE_B.NONE) {
 					m_eErrorIssue = eei;
 					m_bConnectError = true;
 					bLoginSucceeded = false;
@@ -637,7 +637,7 @@ namespace Ord.Client.Menu
 					while (IsWaitCoroutine (uiCo12)) {
 						yield return new WaitForFixedUpdate ();
 					}
-					if (eei != eERROR_ISSUE_B.NOERR) {
+					if (eei != eERROR_ISSUE_B.NONE) {
 						m_eErrorIssue = eei;
 						m_bConnectError = true;
 						bLoginSucceeded = false;
@@ -653,7 +653,7 @@ namespace Ord.Client.Menu
 							while (IsWaitCoroutine (uiCo14)) {
 								yield return new WaitForFixedUpdate ();
 							}
-							if (eei != eERROR_ISSUE_B.NOERR) {
+							if (eei != eERROR_ISSUE_B.NONE) {
 								m_eErrorIssue = eei;
 								m_bConnectError = true;
 								bLoginSucceeded = false;

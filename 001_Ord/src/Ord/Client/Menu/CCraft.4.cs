@@ -42,13 +42,13 @@ namespace Ord.Client.Menu
 				// every path that closes it must reset both to zero and 0.
 				CUIYesNoOkWindow.Instance.transform.localPosition = new Vector3(0, 0, -600);
 				CUIYesNoOkWindow.Instance.gameObject.GetComponent<UIPanel>().sortingOrder = 2;
-				CUIYesNoOkWindow.Instance.OpenYesNo(TextManager.Instance.GetText(eTEXT.text60127, 22), UnitBoxYesNo);
+				CUIYesNoOkWindow.Instance.OpenYesNo(TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 22), UnitBoxYesNo);
 			}
 			else
 			{
 				CUIYesNoOkWindow.Instance.transform.localPosition = new Vector3(0, 0, -600);
 				CUIYesNoOkWindow.Instance.gameObject.GetComponent<UIPanel>().sortingOrder = 2;
-				CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.text60127, 46), null);
+				CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 46));
 			}
 		}
 
@@ -57,11 +57,11 @@ namespace Ord.Client.Menu
 			if(bYes)
 			{
 				CUIYesNoOkWindow.Instance.OpenSpendResourceYesNo(
-					TextManager.Instance.GetText(eTEXT.text60143, 416),
-					TextManager.Instance.GetText(eTEXT.text60143, 422),
+					TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 416),
+					TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 422),
 					CWebAPIAccess.Instance.m_SingleItem.inventoryPrice,
 					OnClickExtensionInventoryYesNo, 
-					TextManager.Instance.GetText(eTEXT.text60143, 433));
+					TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 433));
 			}
 			else
 			{
@@ -101,8 +101,8 @@ namespace Ord.Client.Menu
 				case CWebAPIAccess.ePURCHASERESULT.SUCCESS:
 					// Shows old and new maximum while CoAfterPurchase refreshes the real value
 					// from the server.
-					CUIYesNoOkWindow.Instance.OpenValueUpOk(TextManager.Instance.GetText(eTEXT.text60143, 416),
-						TextManager.Instance.GetText(eTEXT.text60143, 423), m_iPossessionUnitMaxNum, m_iPossessionUnitMaxNum + CWebAPIAccess.Instance.m_SingleItem.inventoryStack, OnClcikClosePurchaseResult);
+					CUIYesNoOkWindow.Instance.OpenValueUpOk(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 416),
+						TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 423), m_iPossessionUnitMaxNum, m_iPossessionUnitMaxNum + CWebAPIAccess.Instance.m_SingleItem.inventoryStack, OnClcikClosePurchaseResult);
 					StartCoroutine(CoAfterPurchase());
 					break;
 				case CWebAPIAccess.ePURCHASERESULT.NOT_ENOUGH_MONEY:
@@ -110,8 +110,8 @@ namespace Ord.Client.Menu
 					break;
 				case CWebAPIAccess.ePURCHASERESULT.OVER_LIMIT:
 				default:
-					CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.text60143, 416),
-						TextManager.Instance.GetText(eTEXT.text60143, 428), OnClcikClosePurchaseResult);
+					CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 416),
+						TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 428), OnClcikClosePurchaseResult);
 					break;
 			}
 		}
@@ -341,7 +341,7 @@ namespace Ord.Client.Menu
 					CSoundMan.Play("SE_b_0082");
 					CUIYesNoOkWindow.Instance.transform.localPosition = new Vector3(0, 0, -600);
 					CUIYesNoOkWindow.Instance.gameObject.GetComponent<UIPanel>().sortingOrder = 2;
-					CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.text60127, 47), null);
+					CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 47));
 					m_iAfterGodPower = m_cProfile.GodPower - needGp;
 				}
 				else
@@ -349,7 +349,7 @@ namespace Ord.Client.Menu
 					CSoundMan.Play("SE_b_0082");
 					CUIYesNoOkWindow.Instance.transform.localPosition = new Vector3(0, 0, -600);
 					CUIYesNoOkWindow.Instance.gameObject.GetComponent<UIPanel>().sortingOrder = 2;
-					CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.text60127, 47), null);
+					CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 47));
 				}
 			}
 			else
@@ -402,23 +402,23 @@ namespace Ord.Client.Menu
 
 			//生成結果が正常でない場合
 			eRESULT_CRAFT_UNIT result = CCLConnect.Listener.ResultOfCraftUnit.craft_result;
-			if (result != eRESULT_CRAFT_UNIT.SUUCESSED)
+			if (result != eRESULT_CRAFT_UNIT.SUCCEEDED)
 			{
 				Debug.Log(result);
 				switch (result)
 				{
 					//ゴッドパワー不足の場合
-					case eRESULT_CRAFT_UNIT.CRAFT_ERROR_NOT_ENOUGH_GP:
+					case eRESULT_CRAFT_UNIT.FAILED_LACK_OF_MATERIAL_AND_GP:
 						CUIYesNoOkWindow.Instance.transform.localPosition = new Vector3(0, 0, -600);
 						CUIYesNoOkWindow.Instance.gameObject.GetComponent<UIPanel>().sortingOrder = 2;
-						CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.text60127, 47), null);
+						CUIYesNoOkWindow.Instance.OpenOk(TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 47));
 						CSoundMan.Play("SE_b_0082");
 						break;
 					//素材不足の場合
-					case eRESULT_CRAFT_UNIT.CRAFT_ERROR_SHORTAGE_MATERIAL:
+					case eRESULT_CRAFT_UNIT.FAILED_POSSESSION_LIMIT:
 						CUIYesNoOkWindow.Instance.transform.localPosition = new Vector3(0, 0, -600);
 						CUIYesNoOkWindow.Instance.gameObject.GetComponent<UIPanel>().sortingOrder = 2;
-						CUIYesNoOkWindow.Instance.OpenYesNo(TextManager.Instance.GetText(eTEXT.text60127, 22), UnitBoxYesNo);
+						CUIYesNoOkWindow.Instance.OpenYesNo(TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 22), UnitBoxYesNo);
 						CSoundMan.Play("SE_b_0082");
 						break;
 				}
@@ -444,13 +444,13 @@ namespace Ord.Client.Menu
 
 			// Statistics use the amounts computed in MakeUnit, so when crafting came through
 			// GPMaterialYesNo they hold whatever that call set last.
-			CCLConnect.Instance.ScoreData.AddScore(eREFER_CATEGORY.eCATE_CRAFT, (int)eREFER_CRAFT.EXEC_COUNT, 1);	// 実行回数をインクリメントする
-			CCLConnect.Instance.ScoreData.AddScore(eREFER_CATEGORY.eCATE_CRAFT, (int)eREFER_CRAFT.USE_ITEM_COUNT, m_iUseMaterial1 + m_iUseMaterial2 + m_iUseMaterial3);// 使用個数
+			CCLConnect.Instance.ScoreData.AddScore(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER_CRAFT.EXEC_COUNT, 1);	// 実行回数をインクリメントする
+			CCLConnect.Instance.ScoreData.AddScore(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER_CRAFT.USE_ITEM_COUNT, m_iUseMaterial1 + m_iUseMaterial2 + m_iUseMaterial3);// 使用個数
 
 			// 使用個数
-            CCLConnect.Instance.ScoreData.AddScore(eREFER_CATEGORY.eCATE_ITEM, (int)eREFER_ITEM.CRFT_1, m_iUseMaterial1);// 翠玉核　使用個数をインクリメントする
-            CCLConnect.Instance.ScoreData.AddScore(eREFER_CATEGORY.eCATE_ITEM, (int)eREFER_ITEM.CRFT_2, m_iUseMaterial2);// 水晶体　使用個数をインクリメントする
-			CCLConnect.Instance.ScoreData.AddScore(eREFER_CATEGORY.eCATE_ITEM, (int)eREFER_ITEM.CRFT_3, m_iUseMaterial3);// 金剛核　使用個数をインクリメントする
+            CCLConnect.Instance.ScoreData.AddScore(eREFER_CATEGORY.COUNT_SPEND_ITEMS, (int)eREFER_ITEM.CRFT_1, m_iUseMaterial1);// 翠玉核　使用個数をインクリメントする
+            CCLConnect.Instance.ScoreData.AddScore(eREFER_CATEGORY.COUNT_SPEND_ITEMS, (int)eREFER_ITEM.CRFT_2, m_iUseMaterial2);// 水晶体　使用個数をインクリメントする
+			CCLConnect.Instance.ScoreData.AddScore(eREFER_CATEGORY.COUNT_SPEND_ITEMS, (int)eREFER_ITEM.CRFT_3, m_iUseMaterial3);// 金剛核　使用個数をインクリメントする
 
 			// ユニット新規作成
 			if (m_bNewUnit)
@@ -476,7 +476,7 @@ namespace Ord.Client.Menu
 				{
 					SetCnt = aryCreatedUnit.Length - SPArtNum+1;
 				}
-				CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.eCATE_CRAFT, (int)eREFER_CRAFT.CRAFTED_COMPLETE_2, SetCnt);// ユニット作製完了数を更新( 分岐装飾品を除く )
+				CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER_CRAFT.CRAFTED_COMPLETE_2, SetCnt);// ユニット作製完了数を更新( 分岐装飾品を除く )
 
 				//制作レシピ発見数更新　一つでも作った回数があったらOK
 				int iReleaceCnt = 0;
@@ -502,7 +502,7 @@ namespace Ord.Client.Menu
 					}
 				}
 
-				CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.eCATE_CRAFT, (int)eREFER_CRAFT.CRAFT_DISCORED_COUNT, iReleaceCnt);// ユニット作製完了数を更新する
+				CCLConnect.Instance.ScoreData.SetScore(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER_CRAFT.CRAFT_DISCORED_COUNT, iReleaceCnt);// ユニット作製完了数を更新する
 			}
 
 			//素材受け取り削除
@@ -562,7 +562,7 @@ namespace Ord.Client.Menu
 						// 一度でも起用が発動していたら名前を設定しておく
 						if(m_sGetEXPotential == string.Empty)
 						{
-							m_sGetEXPotential = string.Format(TextManager.Instance.GetText(eTEXT.text61620, poteMasData.Potential_name), poteMasData.Potential_number_ability, poteMasData.Targe_numeric_value_max_p, poteMasData.Targe_numeric_value_min_p);
+							m_sGetEXPotential = string.Format(TextManager.Instance.GetText(eTEXT.POTE, poteMasData.Potential_name), poteMasData.Potential_number_ability, poteMasData.Targe_numeric_value_max_p, poteMasData.Targe_numeric_value_min_p);
 						}
 
 						++enablePoteNum;
@@ -582,7 +582,7 @@ namespace Ord.Client.Menu
 			// ability.
 			if(m_bExPotential)
 			{
-				CCLConnect.Instance.ScoreData.AddScore(eREFER_CATEGORY.eCATE_CRAFT, (int)eREFER_CRAFT.USE_EX_ITEM_COUNT, 1);// 使用個数をインクリメントする
+				CCLConnect.Instance.ScoreData.AddScore(eREFER_CATEGORY.COUNT_ALL_SUM, (int)eREFER_CRAFT.USE_EX_ITEM_COUNT, 1);// 使用個数をインクリメントする
 			}
 
 			SetExMakeUnitPerformanceEffect(m_oCraftPerformance, m_bExPotential, enablePoteNum, makeUnitExPerformanceRateAry);
@@ -785,7 +785,7 @@ namespace Ord.Client.Menu
 			// ﾕﾆｯﾄ属性では攻撃ﾕﾆｯﾄを変更
 			switch(type)
 			{
-			case eUNIT_TYPE.ATTACK:
+			case eUNIT_TYPE.ATTACKER:
 				tDetailAttack.gameObject.SetActive(true);
 				tDetailSpt.gameObject.SetActive(false);
 				tDetailRange.gameObject.SetActive(false);

@@ -197,7 +197,7 @@ namespace Ord.Client.Menu
                         }
                         // Any result other than NONE stops the whole walk at once, leaving the
                         // remaining units uncrafted.
-                        if (CCLConnect.Listener.ResultOfCraftUnit.craft_result != eRESULT_CRAFT_UNIT.NONE)
+                        if (CCLConnect.Listener.ResultOfCraftUnit.craft_result != eRESULT_CRAFT_UNIT.SUCCEEDED)
                         {
                             CLogMan.Log("素材足りないか枠たりないかで終わった？");
                             yield break;
@@ -244,7 +244,7 @@ namespace Ord.Client.Menu
                 {
                     yield return 0;
                 }
-                if (CCLConnect.Listener.ResultOfCraftUnit.craft_result != eRESULT_CRAFT_UNIT.NONE)
+                if (CCLConnect.Listener.ResultOfCraftUnit.craft_result != eRESULT_CRAFT_UNIT.SUCCEEDED)
                 {
                     CLogMan.Log("素材足りないか枠たりないか作れる状態ではないかで終わった？");
                     break;
@@ -414,26 +414,26 @@ namespace Ord.Client.Menu
             Transform t2 = t.FindChild("UI_Unit_details2");
 
 
-            t2.FindChild("Details/Potential/Potential_Title").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MENU, 90);
-            t2.FindChild("Material/Dismantling/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MENU, 67);
+            t2.FindChild("Details/Potential/Potential_Title").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 90);
+            t2.FindChild("Material/Dismantling/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 67);
 
             //解体用
             t = transform.FindChild("UI_UnitDisassembly");
             t2 = t.FindChild("UI_sort_mode");
 
-            t2.FindChild("Acquisition_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MENU, 18);
-            t2.FindChild("Type_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MENU, 19);
-            t2.FindChild("Upbringing_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MENU, 20);
-            t2.FindChild("Rare_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MENU, 21);
-            t2.FindChild("High_cost_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MENU, 22);
-            t2.FindChild("Low_cost_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MENU, 23);
-            t2.FindChild("Attack_point_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MENU, 24);
-            t2.FindChild("HP_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MENU, 25);
-            t2.FindChild("Return_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MENU, 29);
+            t2.FindChild("Acquisition_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 18);
+            t2.FindChild("Type_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 19);
+            t2.FindChild("Upbringing_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 20);
+            t2.FindChild("Rare_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 21);
+            t2.FindChild("High_cost_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 22);
+            t2.FindChild("Low_cost_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 23);
+            t2.FindChild("Attack_point_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 24);
+            t2.FindChild("HP_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 25);
+            t2.FindChild("Return_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 29);
 
 
             t2 = t.FindChild("UI_Edit");
-            t2.FindChild("Material/Dismantling/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MENU, 96);
+            t2.FindChild("Material/Dismantling/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 96);
 
             CCraftGrowth.SetLabelText(transform);
         }
@@ -514,7 +514,7 @@ namespace Ord.Client.Menu
 
                         CConnectionErrorScreen.s_bError = true;
                         CFadeManager.FadeOut();
-                        CCLConnect.Instance.ErrorDisplay_NoSection(eERROR_CATEGORY.NET_LOGIN, eERROR_ISSUE_B.PLAYER_DATA_UPDATING);
+                        CCLConnect.Instance.ErrorDisplay_NoSection(eERROR_CATEGORY.ERROR_CONNECTION, eERROR_ISSUE_B.PLAYER_DATA_ERROR);
                         return;
                     }
                     break;
@@ -675,15 +675,15 @@ namespace Ord.Client.Menu
             m_cUnitStoneMain.SetMaterial();
             m_cCollectionData.SetPacket(CCLConnect.Listener.CollectionData);
             CraftTreeUnitOpen();
-            m_cItemData.SetItemNumber(eITEM.GRATITTUDE, m_iAfterMaterial1);
-            m_cItemData.SetItemNumber(eITEM.SPECIALGRATITTUDE, m_iAfterMaterial2);
-            m_cItemData.SetItemNumber(eITEM.GREATGRATITTUDE, m_iAfterMaterial3);
+            m_cItemData.SetItemNumber(eITEM.CRAFT_MATERIAL_FIRE, m_iAfterMaterial1);
+            m_cItemData.SetItemNumber(eITEM.CRAFT_MATERIAL_WATER, m_iAfterMaterial2);
+            m_cItemData.SetItemNumber(eITEM.CRAFT_MATERIAL_WIND, m_iAfterMaterial3);
             m_cProfile.SetGodPower(m_iAfterGodPower);
 
             CUICraftMaterial.Instance.Open(
-                m_cItemData.GetItemNumber(eITEM.GRATITTUDE),
-                m_cItemData.GetItemNumber(eITEM.SPECIALGRATITTUDE),
-                m_cItemData.GetItemNumber(eITEM.GREATGRATITTUDE)
+                m_cItemData.GetItemNumber(eITEM.CRAFT_MATERIAL_FIRE),
+                m_cItemData.GetItemNumber(eITEM.CRAFT_MATERIAL_WATER),
+                m_cItemData.GetItemNumber(eITEM.CRAFT_MATERIAL_WIND)
             );
 
             // One unit was just made, so the held count goes up by one; the label turns to the max
@@ -782,7 +782,7 @@ namespace Ord.Client.Menu
 
         public void ModeDisp()
         {
-            m_cCraftGrowth.FirstGrowth = CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.TUTORIAL, 90);
+            m_cCraftGrowth.FirstGrowth = CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 90);
             m_oCraftMode.SetActive(true);
         }
 

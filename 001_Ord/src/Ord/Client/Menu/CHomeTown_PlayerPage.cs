@@ -288,9 +288,9 @@ namespace Ord.Client.Menu
 					{
 						// A HOKAN_MAX_NEW result shows the same limit message that
 						// OnClickFollowButton shows before sending a request.
-						if (CCLConnect.Listener2.RivalResult == eRESULT_RIVAL.HOKAN_MAX_NEW)
+						if (CCLConnect.Listener2.RivalResult == eRESULT_RIVAL.LIMIT_FOLLOW)
 						{
-							string msg = TextManager.Instance.GetText(eTEXT.UI_16270, 27);
+							string msg = TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 27);
 							CUIYesNoOkWindow.Instance.OpenOk(msg);
 						}
 
@@ -687,7 +687,7 @@ namespace Ord.Client.Menu
 			// 使用不可文字使用時のメッセージ
 			if (isWordOK == true)
 			{
-				string msg = TextManager.Instance.GetText(eTEXT.UI_16270, 11);
+				string msg = TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 11);
 				CUIYesNoOkWindow.Instance.OpenOk(msg);
 				return;
 			}
@@ -859,7 +859,7 @@ namespace Ord.Client.Menu
 				if (m_bFromAnotherName == false)
 				{
 					//二つ名を取得する
-					string name = TextManager.Instance.GetText(eTEXT.UI_18470, cPlayerData.NickName);
+					string name = TextManager.Instance.GetText(eTEXT.PLAYER_NAME_TITLE, cPlayerData.NickName);
 
 					//呼び名IDを取得
 					CMenuMan.Instance.GetGUIParts( "MenuPanel/AnotherName" ).GetComponent<CCollectionAnotherName>().nowNameID = cPlayerData.NickName;
@@ -878,7 +878,7 @@ namespace Ord.Client.Menu
 
 				// 攻撃力
 				m_tUIRoot.FindChild("MainPage/Profile/Average/BP").GetComponent<UILabel>().text =
-					CCLConnect.Instance.ScoreData.GetScore( eREFER_CATEGORY.USER_TOTAL, (int) eREFERCONST_USER.POWER ).ToString();
+					CCLConnect.Instance.ScoreData.GetScore( eREFER_CATEGORY.COUNT_ALL_SUM, (int) eREFERCONST_USER.POWER ).ToString();
 
 
 				// ---------------------------- 階級/ランクアイコンの設定 ---------------------------
@@ -891,7 +891,7 @@ namespace Ord.Client.Menu
 				m_tUIRoot.FindChild("MainPage/Profile/RankIcon/Icon").GetComponent<UISprite>().spriteName = cGodLevelData.God_level_icon;
 				// This overwrites the numeric GodLevel written to the same label a few lines above
 				// with the text for the level ID.
-				m_tUIRoot.FindChild("MainPage/Profile/RankIcon/Rank").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.UI_20670, cGodLevelData.ID);
+				m_tUIRoot.FindChild("MainPage/Profile/RankIcon/Rank").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.GOD_LEVEL, cGodLevelData.ID);
 
 				// 表示更新したため、ランクもそれにそって更新する
 				script.UpdateGodRankIcon(cGodLevelData.ID);
@@ -935,7 +935,7 @@ namespace Ord.Client.Menu
 						SimpleClose();
 
 						//メッセージを表示する
-						string msg = TextManager.Instance.GetText(eTEXT.UI_16270, 25);
+						string msg = TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 25);
 						CUIYesNoOkWindow.Instance.OpenOk(msg);
 						return;
 					}
@@ -955,22 +955,22 @@ namespace Ord.Client.Menu
 					switch (s_rivalData.Relation)
 					{
 						//フォロー
-						case eRivalStatus.REGIST_FOLLOW:
+						case eRivalStatus.FOLLOW:
 							bFollow = true;
 							bFollowed = false;
 							break;
 						//フォロワー
-						case eRivalStatus.REGIST_FOLLOWED:
+						case eRivalStatus.FOLLOWER:
 							bFollow = false;
 							bFollowed = true;
 							break;
 						//相互フォロー
-						case eRivalStatus.REGIST_FOLLOW_AFTERWARD:
+						case eRivalStatus.MUTUALLY:
 							bFollow = true;
 							bFollowed = true;
 							break;
 						//通常
-						case eRivalStatus.UNREGIST:
+						case eRivalStatus.NONE:
 							bFollow = false;
 							bFollowed = false;
 							break;
@@ -1002,59 +1002,59 @@ namespace Ord.Client.Menu
 				//---------------- CH&BOSS　クリア-------------------
 				m_tUIRoot.FindChild("BattleRecord/Profile/MiddleName/Count")
 					.GetComponent<UILabel>().text = CCLConnect.Instance.ScoreData.GetScore(
-						Ord.Common.Enum.eREFER_CATEGORY.USER,
+						Ord.Common.Enum.eREFER_CATEGORY.COUNT_ALL_SUM,
 						(int)Ord.Common.Enum.eREFERCONST_USER.BATTLE_STATUS_CH_CLEAR).ToString();
 
 
 				//---------------- 陣 クリア-------------------
 				m_tUIRoot.FindChild("BattleRecord/Profile/MiddleName 2/Count")
 					.GetComponent<UILabel>().text = CCLConnect.Instance.ScoreData.GetScore(
-						Ord.Common.Enum.eREFER_CATEGORY.USER,
+						Ord.Common.Enum.eREFER_CATEGORY.COUNT_ALL_SUM,
 						(int)Ord.Common.Enum.eREFERCONST_USER.IKUSA).ToString();
 				//---------------------　演習場-------------------
 				m_tUIRoot.FindChild("BattleRecord/Profile/MiddleName 3/Count")
 					.GetComponent<UILabel>().text = CCLConnect.Instance.ScoreData.GetScore(
-						Ord.Common.Enum.eREFER_CATEGORY.ENSHUJO,
+						Ord.Common.Enum.eREFER_CATEGORY.COUNT_ALL_SUM,
 						(int)Ord.Common.Enum.eREFERCONST_ENSHUJO.CLEAR).ToString();
 
 
 				//----------------------武勲獲得数------------------
 				m_tUIRoot.FindChild("BattleRecord/Profile/MiddleName 4/Count").GetComponent<UILabel>().text =
 					CCLConnect.Instance.ScoreData.GetScore(
-						Ord.Common.Enum.eREFER_CATEGORY.USER_TOTAL, (int)Ord.Common.Enum.eREFERCONST_USER.EXCHANGE_ABILITY).ToString();
+						Ord.Common.Enum.eREFER_CATEGORY.COUNT_ALL_SUM, (int)Ord.Common.Enum.eREFERCONST_USER.EXCHANGE_ABILITY).ToString();
 
 
 				//------------収容所 クリア-------------------
 				m_tUIRoot.FindChild("BattleRecord/Profile/MiddleName 5/Count").GetComponent<UILabel>().text =
 					CCLConnect.Instance.ScoreData.GetScore(
-						Ord.Common.Enum.eREFER_CATEGORY.CHRONICLE, (int)Ord.Common.Enum.eREFERCONST_CHRONICLE.TOWER_CLEAR).ToString();
+						Ord.Common.Enum.eREFER_CATEGORY.COUNT_ALL_SUM, (int)Ord.Common.Enum.eREFERCONST_CHRONICLE.TOWER_CLEAR).ToString();
 
 
 				//------------- 地獄の報酬 クリア-------------------
 				m_tUIRoot.FindChild("BattleRecord/Profile/MiddleName 6/Count")
 					.GetComponent<UILabel>().text = CCLConnect.Instance.ScoreData.GetScore(
-						Ord.Common.Enum.eREFER_CATEGORY.USER,
+						Ord.Common.Enum.eREFER_CATEGORY.COUNT_ALL_SUM,
 						(int)Ord.Common.Enum.eREFERCONST_USER.MISSION_CLEAR).ToString();
 
 
 				//--------------武侠レース 獲得数----------------------
 				m_tUIRoot.FindChild("BattleRecord/Profile/MiddleName 7/Count")
 					.GetComponent<UILabel>().text = CCLConnect.Instance.ScoreData.GetScore(
-					Ord.Common.Enum.eREFER_CATEGORY.USER,
+					Ord.Common.Enum.eREFER_CATEGORY.COUNT_ALL_SUM,
 					(int)Ord.Common.Enum.eREFERCONST_USER.ANGEL_RACE).ToString();
 
 
 				//飛竜飯店 獲得数
 				m_tUIRoot.FindChild("BattleRecord/Profile/MiddleName 8/Count")
 					.GetComponent<UILabel>().text = CCLConnect.Instance.ScoreData.GetScore(
-					Ord.Common.Enum.eREFER_CATEGORY.USER_TOTAL,
+					Ord.Common.Enum.eREFER_CATEGORY.COUNT_ALL_SUM,
 					(int)Ord.Common.Enum.eREFERCONST_USER.UNICORN_LINE_ATTACK_WIN).ToString();
 
 
 				//フォワードライン獲得数
 				m_tUIRoot.FindChild("BattleRecord/Profile/MiddleName 9/Count")
 					.GetComponent<UILabel>().text = CCLConnect.Instance.ScoreData.GetScore(
-						Ord.Common.Enum.eREFER_CATEGORY.USER,
+						Ord.Common.Enum.eREFER_CATEGORY.COUNT_ALL_SUM,
 						(int)Ord.Common.Enum.eREFERCONST_USER.UNICORN_LINE_DEFENCE_WIN).ToString();
 
 			}
@@ -1170,7 +1170,7 @@ namespace Ord.Client.Menu
 				// with a limit of 30, 30 follows blocks the request.
 				if (followNum >= maxHokan)
 				{
-					string msg = TextManager.Instance.GetText(eTEXT.UI_16270, 27);
+					string msg = TextManager.Instance.GetText(eTEXT.WARRING_MESSAGE, 27);
 					CUIYesNoOkWindow.Instance.OpenOk(msg);
 				}
 				else

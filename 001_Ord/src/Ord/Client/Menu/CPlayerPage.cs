@@ -144,8 +144,8 @@ namespace Ord.Client.Menu
 						FollowIconReflesh();
 					} else {
 						// 総合力足りない.
-						if ( CCLConnect.Listener2.RivalResult == eRESULT_RIVAL.LACK_SCORE ) {	// Listener2.RivalResult
-							string strMessage		= TextManager.Instance.GetText( eTEXT.ID_TIP, 27 );
+						if ( CCLConnect.Listener2.RivalResult == eRESULT_RIVAL.LIMIT_FOLLOW ) {	// Listener2.RivalResult
+							string strMessage		= TextManager.Instance.GetText( eTEXT.WARRING_MESSAGE, 27 );
 							CUIYesNoOkWindow.Instance.OpenOk( strMessage );
 							SetFollowState( false );
 							FollowIconReflesh();
@@ -199,9 +199,9 @@ namespace Ord.Client.Menu
 		void OnLoadRivalData() {
 			// A player who is already blocked is never shown as a popup: a tip is opened and the
 			// page closes. In page mode nothing is displayed for that player.
-			if ( CCLConnect.Instance.RivalData.Relation == eRivalStatus.BLOCK ) {	// ブロック状態である
+			if ( CCLConnect.Instance.RivalData.Relation == eRivalStatus.BLACK ) {	// ブロック状態である
 				if ( m_bPopupMode ) {
-					string strMessage				= TextManager.Instance.GetText( eTEXT.ID_TIP, 25 );		// テキスト.
+					string strMessage				= TextManager.Instance.GetText( eTEXT.WARRING_MESSAGE, 25 );		// テキスト.
 					CUIYesNoOkWindow.Instance.OpenOk( strMessage );											// 開く.
 					Close();																				// 自身を閉じる.
 				}
@@ -418,11 +418,11 @@ namespace Ord.Client.Menu
 			
 			// 刷新
 			switch( RivalData.Relation ) {
-			case eRivalStatus.FAVORITE:		// お気に入り、フォロー
+			case eRivalStatus.FOLLOW:		// お気に入り、フォロー
 				m_bFollow 					= true;
 				m_bFollowed 				= false;
 				break;
-			case eRivalStatus.FOLLOWED:		// 自分がフォローされている
+			case eRivalStatus.FOLLOWER:		// 自分がフォローされている
 				m_bFollow 					= false;
 				m_bFollowed 				= true;
 				break;
@@ -434,7 +434,7 @@ namespace Ord.Client.Menu
 				m_bFollow 					= false;
 				m_bFollowed 				= false;
 				break;
-			case eRivalStatus.BLOCK:		// ブロック中
+			case eRivalStatus.BLACK:		// ブロック中
 				break;
 			default:
 				break;
@@ -442,10 +442,10 @@ namespace Ord.Client.Menu
 			FollowIconReflesh();
 			
 			// プロフィール情報.
-			m_cLabel_AnotherName.text		= TextManager.Instance.GetText( eTEXT.ID_RIVALPAGE_NICKNAME, RivalData.NickName );		// リンクテキスト
+			m_cLabel_AnotherName.text		= TextManager.Instance.GetText( eTEXT.PLAYER_NAME_TITLE, RivalData.NickName );		// リンクテキスト
 			m_cLabel_PlayerName.text		= RivalData.PlayerName;							// メイン名称テキスト
 			m_cLabel_GodLevel.text			= RivalData.GodLevel.ToString();				// 神位テキスト
-			m_cLabel_BattlePoint.text		= RivalData.GetScore( eREFER_CATEGORY.CUR_PLAYERSTATUS, 65 ).ToString();			// 総合戦力テキスト
+			m_cLabel_BattlePoint.text		= RivalData.GetScore( eREFER_CATEGORY.COUNT_ALL_SUM, 65 ).ToString();			// 総合戦力テキスト
 			m_cLabel_FollowNum.text			= RivalData.FollowCount.ToString();				// フォロー数.
 			m_cLabel_FollowerNum.text		= RivalData.FollowerCount.ToString();			// フォロワー数.
 			m_cLabel_ID.text				= "ID:" + RivalData.PlayerID;					// Player(UniqueID).
@@ -457,7 +457,7 @@ namespace Ord.Client.Menu
 			MGodLevelMaster.Instance.TryGetMasterData( RivalData.GodLevel, out data );
 			
 			m_cSprite_GodLevel.spriteName	= data.God_level_icon;
-			m_cLabel_GodLevel.text			= TextManager.Instance.GetText( eTEXT.ID_GOD_LEVEL, data.ID );
+			m_cLabel_GodLevel.text			= TextManager.Instance.GetText( eTEXT.GOD_LEVEL, data.ID );
 			UpdateGodRankIcon( data.ID );
 			
 			// 顔画像.
@@ -466,15 +466,15 @@ namespace Ord.Client.Menu
 			
 			
 			// 対戦成績.
-			m_cLabel_CountTotalWorldBattle.text	= RivalData.GetScore( eREFER_CATEGORY.BATTLE_RECORD,	26 ).ToString();		// 世界に仕様変更。(既存のCountryPlayer対応)
-			m_cLabel_CountVictory.text			= RivalData.GetScore( eREFER_CATEGORY.BATTLE_RECORD,	14 ).ToString();		// 対戦回数(勝)
-			m_cLabel_CurrentVictory.text		= RivalData.GetScore( eREFER_CATEGORY.CUR_CHALLENGE_INFO,	8 ).ToString();		// 連勝数(現在)
-			m_cLabel_MaxVictory.text			= RivalData.GetScore( eREFER_CATEGORY.CUR_PLAYERSTATUS,		35 ).ToString();		// 連勝数(最高)
-			m_cLabel_CountFirstPlace.text		= RivalData.GetScore( eREFER_CATEGORY.BATTLE_RANKING,	11 ).ToString();		// BattleRanking1位獲得数
-			m_cLabel_CountEventBattle.text		= RivalData.GetScore( eREFER_CATEGORY.BATTLE_RECORD,	37 ).ToString();		// イベント戦回数
-			m_cLabel_CountEventBattleWin.text	= RivalData.GetScore( eREFER_CATEGORY.BATTLE_RECORD,	38 ).ToString();		// イベント戦勝利数
-			m_cLabel_MaxDailyRanking.text		= RivalData.GetScore( eREFER_CATEGORY.CUR_PLAYERSTATUS,		39 ).ToString();	// イベント戦日間最高ランク！！
-			m_cLabel_CountDailyRankingWin.text	= RivalData.GetScore( eREFER_CATEGORY.BATTLE_RECORD,	40 ).ToString();	// イベント戦1位獲得数
+			m_cLabel_CountTotalWorldBattle.text	= RivalData.GetScore( eREFER_CATEGORY.COUNT_ALL_SUM,	26 ).ToString();		// 世界に仕様変更。(既存のCountryPlayer対応)
+			m_cLabel_CountVictory.text			= RivalData.GetScore( eREFER_CATEGORY.COUNT_ALL_SUM,	14 ).ToString();		// 対戦回数(勝)
+			m_cLabel_CurrentVictory.text		= RivalData.GetScore( eREFER_CATEGORY.COUNT_ALL_SUM,	8 ).ToString();		// 連勝数(現在)
+			m_cLabel_MaxVictory.text			= RivalData.GetScore( eREFER_CATEGORY.COUNT_ALL_SUM,		35 ).ToString();		// 連勝数(最高)
+			m_cLabel_CountFirstPlace.text		= RivalData.GetScore( eREFER_CATEGORY.COUNT_ALL_SUM,	11 ).ToString();		// BattleRanking1位獲得数
+			m_cLabel_CountEventBattle.text		= RivalData.GetScore( eREFER_CATEGORY.COUNT_ALL_SUM,	37 ).ToString();		// イベント戦回数
+			m_cLabel_CountEventBattleWin.text	= RivalData.GetScore( eREFER_CATEGORY.COUNT_ALL_SUM,	38 ).ToString();		// イベント戦勝利数
+			m_cLabel_MaxDailyRanking.text		= RivalData.GetScore( eREFER_CATEGORY.COUNT_ALL_SUM,		39 ).ToString();	// イベント戦日間最高ランク！！
+			m_cLabel_CountDailyRankingWin.text	= RivalData.GetScore( eREFER_CATEGORY.COUNT_ALL_SUM,	40 ).ToString();	// イベント戦1位獲得数
 			
 			// 部隊.
 			COneUnitData[]	troop							= new COneUnitData[RivalData.Troop.UnitNumber];
@@ -550,7 +550,7 @@ namespace Ord.Client.Menu
 						
 						SetBlockContinuityTouch();
 					} else {
-						string										strMessage		= TextManager.Instance.GetText( eTEXT.ID_TIP, 27 );
+						string										strMessage		= TextManager.Instance.GetText( eTEXT.WARRING_MESSAGE, 27 );
 						CUIYesNoOkWindow.Instance.OpenOk( strMessage );
 					}
 				}
@@ -573,7 +573,7 @@ namespace Ord.Client.Menu
 						
 						SetBlockContinuityTouch();
 					} else {
-						string										strMessage		= TextManager.Instance.GetText( eTEXT.ID_TIP, 27 );
+						string										strMessage		= TextManager.Instance.GetText( eTEXT.WARRING_MESSAGE, 27 );
 						CUIYesNoOkWindow.Instance.OpenOk( strMessage );
 					}
 				}

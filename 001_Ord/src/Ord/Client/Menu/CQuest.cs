@@ -148,8 +148,8 @@ namespace Ord.Client.Menu
 			m_oHitChapter = null;
 			m_oHitStory = null;
 			m_bFade = true;
-			m_eSelectAge = eAGE.TODAY;
-			m_sSelectAge = TextManager.Instance.GetText(eTEXT.ERA,(int)m_eSelectAge);
+			m_eSelectAge = eAGE.ORDER;
+			m_sSelectAge = TextManager.Instance.GetText(eTEXT.TIME,(int)m_eSelectAge);
 		
 			Transform tf = transform;
 		
@@ -197,7 +197,7 @@ namespace Ord.Client.Menu
 				// one-based episode number (episode 0 shows as 1). Add throws if two masters share
 				// an ID, so quest IDs must be unique.
 				if( mQuestData.Sub_title_id == 1 && mQuestData.Difficulty == (int)eDIFFICULTY.EASY )
-					s_dicQuestFirstStory.Add(mQuestData.ID, TextManager.Instance.GetText( eTEXT.STORYS_FORMAT, mQuestData.Episode_id + 1 ) );	
+					s_dicQuestFirstStory.Add(mQuestData.ID, TextManager.Instance.GetText( eTEXT.QUEST_SUBTILTE, mQuestData.Episode_id + 1 ) );	
 			}
 			
 			// A second pass is needed because every hard quest must already be grouped by episode
@@ -227,7 +227,7 @@ namespace Ord.Client.Menu
 				MRewardTableMasterData mRewardData;
 				MRewardTableMaster.Instance.TryGetMasterData( tableID, out mRewardData );
 				//通常素材
-				if( mRewardData.Categoly == (int)eREWARD_CATEGORY.MATERIAL )
+				if( mRewardData.Categoly == (int)eREWARD_CATEGORY.EN_GACHA_MATZ )
 				{
 					// If one reward table ID lists the same material more than once, the last row
 					// seen wins.
@@ -241,7 +241,7 @@ namespace Ord.Client.Menu
 					}
 				}
 				//ユニット素材
-				else if( mRewardData.Categoly == (int)eREWARD_CATEGORY.UNIT_MATERIAL && !unitReward.ContainsKey( mRewardData.Reward_id ) )
+				else if( mRewardData.Categoly == (int)eREWARD_CATEGORY.CARD && !unitReward.ContainsKey( mRewardData.Reward_id ) )
 				{
 					tagRewardUnit rewardUnit;
 					rewardUnit.unitNo = mRewardData.Name_reward;
@@ -485,7 +485,7 @@ namespace Ord.Client.Menu
 			
 			// The god rank score with category ID 41 gates which chapters are listed while the
 			// tutorial is on.
-			int i_iLocalScore = CCLConnect.Instance.ScoreData.GetScore( eREFER_CATEGORY.GOD_RANK, 41 );
+			int i_iLocalScore = CCLConnect.Instance.ScoreData.GetScore( eREFER_CATEGORY.COUNT_ALL_SUM, 41 );
 			
 			foreach(int chapterID in MQuestChapterMaster.Instance.GetIDs() )
 			{
@@ -521,7 +521,7 @@ namespace Ord.Client.Menu
 							// The object name is the chapter number. OnClickChapter parses it back
 							// to find the chapter, so it must stay a plain integer.
 							obj.name = mQuestChapterData.Chapter_no.ToString();
-							tf.FindChild("KindLabel").GetComponent<UILabel>().text = TextManager.Instance.GetText( eTEXT.QUESTCHOICE, mQuestChapterData.Chapter_kind );
+							tf.FindChild("KindLabel").GetComponent<UILabel>().text = TextManager.Instance.GetText( eTEXT.QUEST_CHAPTER_KIND, mQuestChapterData.Chapter_kind );
 							UISprite SpriteBg = tf.FindChild("KindLabel/BG").GetComponent<UISprite>();
 							switch( (eQUEST_KIND)mQuestChapterData.Chapter_kind )
 							{
@@ -538,8 +538,8 @@ namespace Ord.Client.Menu
 								SpriteBg.color = m_cQuestChoiceColor.TutorialColor;
 								break;
 							}
-							tf.FindChild("TitleLabel").GetComponent<UILabel>().text = TextManager.Instance.GetText( eTEXT.STORYS_FORMAT, mQuestChapterData.Chapter_no +1);
-							tf.FindChild("Story").GetComponent<UILabel>().text = TextManager.Instance.GetText( eTEXT.CHAPTER_INTRODUCTION, mQuestChapterData.ID);
+							tf.FindChild("TitleLabel").GetComponent<UILabel>().text = TextManager.Instance.GetText( eTEXT.QUEST_SUBTILTE, mQuestChapterData.Chapter_no +1);
+							tf.FindChild("Story").GetComponent<UILabel>().text = TextManager.Instance.GetText( eTEXT.QUEST_CHAPTER_INFO, mQuestChapterData.ID);
 							objChildTf = tf.FindChild("Difficulty/Star");
 							for ( int i = 0 ; i < objChildTf.childCount; i++ )
 							{
@@ -673,7 +673,7 @@ namespace Ord.Client.Menu
 			
 				m_cCameraCore.SetCameraCanMoveFlag(false);
 				//UI設定
-				CUIEraButton.Instance.Open( s_sSelectChapter, string.Format( TextManager.Instance.GetText( eTEXT.UI, 195 ), SumQuestScore().ToString()));
+				CUIEraButton.Instance.Open( s_sSelectChapter, string.Format( TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 195 ), SumQuestScore().ToString()));
 				break;
 			
 			case eQUESTSTATE.CHAPTERFROMSTORY:
@@ -732,7 +732,7 @@ namespace Ord.Client.Menu
 				if (s_cQuestData.IsClear( s_ChallengeQuestID ) == false)
 					++ clearQuestCount;
 			
-				CCLConnect.Instance.ScoreData.SetScore( eREFER_CATEGORY.QUEST, (int)eCLEAR_CATEGORY.QUEST, clearQuestCount);
+				CCLConnect.Instance.ScoreData.SetScore( eREFER_CATEGORY.COUNT_ALL_SUM, (int)eCLEAR_CATEGORY.QUEST, clearQuestCount);
 				break;
 			}
 		}
@@ -759,7 +759,7 @@ namespace Ord.Client.Menu
 			// A short delay lets the chapter list close before the camera starts moving.
 			yield return new WaitForSeconds(0.3f);
 			// Chapter IDs are zero-based, and the displayed chapter number is ID + 1.
-			s_sSelectChapter = TextManager.Instance.GetText( eTEXT.STORYS_FORMAT, m_cQuestMap.m_HitChapterInfo.ID + 1);
+			s_sSelectChapter = TextManager.Instance.GetText( eTEXT.QUEST_SUBTILTE, m_cQuestMap.m_HitChapterInfo.ID + 1);
 			int cnt = 0;
 			Vector3 cameraCv;
 			m_cCameraCore.GetCameraCv(out cameraCv);
@@ -963,11 +963,11 @@ namespace Ord.Client.Menu
 				storyNo = mQuestData.Sub_title_id - STORYHARD;
 				titleID = mQuestData.ID;
 				break;
-			case eDIFFICULTY.CHANLLENGE:
+			case eDIFFICULTY.NIGHTMARE:
 				break;
 			}
 			m_lStoryDetailsMaterialTitle.text = TextManager.Instance.GetText( eTEXT.QUEST_TITLE, titleID );
-			m_lStoryDetailsMaterialStoryNo.text = string.Format( TextManager.Instance.GetText( eTEXT.UI, 40 ), storyNo.ToString() );
+			m_lStoryDetailsMaterialStoryNo.text = string.Format( TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 40 ), storyNo.ToString() );
 
 			if( s_cQuestData.IsClear( s_ChallengeQuestID ) )
 			{
@@ -1007,15 +1007,15 @@ namespace Ord.Client.Menu
 				}
 				m_oStoryDetailsMaterialRewardClear.SetActive( true );
 				m_spStoryDetailsMaterialRank.spriteName = sprRankName;
-				m_lStoryDetailsMaterialScore.text = string.Format ( TextManager.Instance.GetText( eTEXT.UI, 196 ), score.ToString() );
+				m_lStoryDetailsMaterialScore.text = string.Format ( TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 196 ), score.ToString() );
 				m_oStoryDetailsUnitRewardClear.SetActive( true );
 				m_spStoryDetailsUnitRank.spriteName = sprRankName;
-				m_lStoryDetailsUnitScore.text = string.Format ( TextManager.Instance.GetText( eTEXT.UI, 196 ), score.ToString() );
+				m_lStoryDetailsUnitScore.text = string.Format ( TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 196 ), score.ToString() );
 			}else{
-				m_lStoryDetailsMaterialScore.text = TextManager.Instance.GetText( eTEXT.UI, 197 );
+				m_lStoryDetailsMaterialScore.text = TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 197 );
 				m_spStoryDetailsMaterialRank.spriteName = string.Empty;
 				m_oStoryDetailsMaterialRewardClear.SetActive( false );
-				m_lStoryDetailsUnitScore.text = TextManager.Instance.GetText( eTEXT.UI, 197 );
+				m_lStoryDetailsUnitScore.text = TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 197 );
 				m_spStoryDetailsUnitRank.spriteName = string.Empty;
 				m_oStoryDetailsUnitRewardClear.SetActive( false );
 			}
@@ -1164,8 +1164,8 @@ namespace Ord.Client.Menu
 				yield break;
 			}
 			
-			CUIYesNoOkWindow.Instance.OpenOk(	TextManager.Instance.GetText( eTEXT.UI, 607 ),
-												string.Format( TextManager.Instance.GetText( eTEXT.UI, 420 ), TextManager.Instance.GetText( eTEXT.UI, 609 ) )
+			CUIYesNoOkWindow.Instance.OpenOk(	TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 607 ),
+												string.Format( TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 420 ), TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 609 ) )
 												,
 												null,
 												string.Empty
@@ -1181,8 +1181,8 @@ namespace Ord.Client.Menu
 		{
 			// Throws KeyNotFoundException if no open-quest item is listed for the current quest;
 			// the premium currency button is only shown when one exists.
-			CUIYesNoOkWindow.Instance.OpenSpendResourceYesNo(	TextManager.Instance.GetText( eTEXT.UI, 607 ),
-				TextManager.Instance.GetText( eTEXT.UI, 608 ),
+			CUIYesNoOkWindow.Instance.OpenSpendResourceYesNo(	TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 607 ),
+				TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 608 ),
 				CWebAPIAccess.Instance.m_SingleItem.openQuestItem.m_dicOpenQuestItem[s_ChallengeQuestID].price,
 				OnClickOpenQuestItemYesNo,
 				string.Empty,
@@ -1202,8 +1202,8 @@ namespace Ord.Client.Menu
 			switch ( result )
 			{
 			case CWebAPIAccess.ePURCHASERESULT.SUCCESS:
-				CUIYesNoOkWindow.Instance.OpenOk(	TextManager.Instance.GetText( eTEXT.UI, 607 ),
-					string.Format( TextManager.Instance.GetText( eTEXT.UI, 420 ), TextManager.Instance.GetText( eTEXT.UI, 609 ) )
+				CUIYesNoOkWindow.Instance.OpenOk(	TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 607 ),
+					string.Format( TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 420 ), TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 609 ) )
 					,
 					null,
 					string.Empty
@@ -1215,8 +1215,8 @@ namespace Ord.Client.Menu
 				CUIPurchaseGodPowerWindow.Instance.OpenShortageGP();
 				break;
 			default:
-				CUIYesNoOkWindow.Instance.OpenOk(	TextManager.Instance.GetText( eTEXT.UI, 607 ),
-					TextManager.Instance.GetText( eTEXT.UI, 428 ),
+				CUIYesNoOkWindow.Instance.OpenOk(	TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 607 ),
+					TextManager.Instance.GetText( eTEXT.COMMON_WINDOW, 428 ),
 					null,
 					string.Empty
 					);
@@ -1281,11 +1281,11 @@ namespace Ord.Client.Menu
 					}
 					CTroopsUnitDisp.Instance.SetUnitData( troopUnitData ,true );
 				
-					CTroopsUnitDisp.Instance.DisplayWithTitle( true, TextManager.Instance.GetText ( eTEXT.UI, 362 ) );
+					CTroopsUnitDisp.Instance.DisplayWithTitle( true, TextManager.Instance.GetText ( eTEXT.COMMON_WINDOW, 362 ) );
 				}else{
 					CTroopsUnitDisp.Instance.SetUnitData( GetTroopsInfo(mQuestData),true );
 				
-					CTroopsUnitDisp.Instance.DisplayWithTitle( true, TextManager.Instance.GetText ( eTEXT.UI, 362 ) );
+					CTroopsUnitDisp.Instance.DisplayWithTitle( true, TextManager.Instance.GetText ( eTEXT.COMMON_WINDOW, 362 ) );
 				}
 			}
 		}
@@ -1439,7 +1439,7 @@ namespace Ord.Client.Menu
 			m_eQuestState = eQUESTSTATE.QUESTBATTLE;
 		
 			// Adds one to the quest-count score with category ID 115.
-			CCLConnect.Instance.ScoreData.AddScore( eREFER_CATEGORY.QUEST, 115, 1);
+			CCLConnect.Instance.ScoreData.AddScore( eREFER_CATEGORY.COUNT_ALL_SUM, 115, 1);
 			StartCoroutine( CoWaitLoadingUnit() );
 		}
 		[System.NonSerialized]public bool m_bLoadQuestMapComp = false;
@@ -1499,7 +1499,7 @@ namespace Ord.Client.Menu
 				// asset読込に失敗したらプレイ画面には遷移できないので、ここで処理を止める
 				CCLConnect.Instance.m_bConnectError = true;
 				CLoadingScreen.Instance.SetOpekoAdvice(false);
-				CCLConnect.Instance.ErrorDisplay( eERROR_CATEGORY.ASSET, eERROR_ISSUE_B.NOT_EXIST, eERROR_PROCESS_B.IN_GAME );
+				CCLConnect.Instance.ErrorDisplay( eERROR_CATEGORY.ERROR_CLIENT, eERROR_ISSUE_B.ASSET_BUNDLE_NONE, eERROR_PROCESS_B.RETURN_HOME_TOWN );
 			}
 		}
 		public IEnumerator CoClearAction()
@@ -1660,7 +1660,7 @@ namespace Ord.Client.Menu
 		/// </summary>
 		public void FadeComp()
 		{
-			m_eSelectAge = eAGE.TODAY;
+			m_eSelectAge = eAGE.ORDER;
 		//カメラの位置戻し
 			m_cCameraCore.SetCameraDistance(m_cCameraCore.GetCameraDistanceMax());
 			m_cCameraCore.SetCameraCv(Vector3.zero);
@@ -1693,7 +1693,7 @@ namespace Ord.Client.Menu
 				sum += s_cQuestData.GetScore(quest);
 			// The quest score total is the sum of best scores over every open quest; unopened
 			// quests count as 0.
-			CCLConnect.Instance.ScoreData.SetScore( eREFER_CATEGORY.QUEST, (int)eQUEST_SCORE.ALL, sum );
+			CCLConnect.Instance.ScoreData.SetScore( eREFER_CATEGORY.COUNT_ALL_SUM, (int)eQUEST_SCORE.ALL, sum );
 			return sum;
 		}
 		//難しいクエストをクリアしているか
@@ -1746,7 +1746,7 @@ namespace Ord.Client.Menu
 		{
 			switch( type )
 			{
-			case eUNIT_TYPE.ATTACK:
+			case eUNIT_TYPE.ATTACKER:
 				return "IllustMask_Attack";
 			case eUNIT_TYPE.RANGE:
 				return "IllustMask_Range";

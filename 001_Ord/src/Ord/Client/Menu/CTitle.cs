@@ -150,7 +150,7 @@ namespace Ord.Client.Menu
 
 			//	ポーズ解除
 			if( CStartUp.Instance != null ) {
-				CCLConnect.Instance.ConnectTutorialProgressUpdate( (int)eFIRST_LANCH_FLAG.PAUSE_TITLE_PLAY );
+				CCLConnect.Instance.ConnectTutorialProgressUpdate( (int)eFIRST_LANCH_FLAG.DISPLAY_TITLE );
 			}
 			CheckAccountStateUI();
 		}
@@ -305,7 +305,7 @@ namespace Ord.Client.Menu
 					CCLConnect.Instance.m_bConnectError = false;
 					m_eTitleState = eTITLESTATE.ERRORTAP;
 					m_bError		= true;
-					CCLConnect.Instance.ErrorDisplay(eERROR_CATEGORY.CONNECT, eERROR_ISSUE_B.SERVER_LOGIN, eERROR_PROCESS_B.TITLE_TAP_RECONNECT );
+					CCLConnect.Instance.ErrorDisplay(eERROR_CATEGORY.ERROR_CONNECTION, eERROR_ISSUE_B.USER_ACCOUNT_ERROR, eERROR_PROCESS_B.RESTART );
 				}
 				break;
 				
@@ -316,9 +316,9 @@ namespace Ord.Client.Menu
 					if( CWebAPIAccess.Instance.m_bError ){
 						m_bError		= true;
 						if(CWebAPIAccess.Instance.m_eErrorType == CWebAPIAccess.eWEBAPIRESULT.MAINTENANCE){
-							CCLConnect.Instance.ErrorDisplay(eERROR_CATEGORY.CONNECT, eERROR_ISSUE_B.SERVER_MANTENANCE, eERROR_PROCESS_B.TITLE_TAP_RECONNECT );
+							CCLConnect.Instance.ErrorDisplay(eERROR_CATEGORY.ERROR_CONNECTION, eERROR_ISSUE_B.MAINTENACE_ERROR, eERROR_PROCESS_B.RESTART );
 						}else{
-							CCLConnect.Instance.ErrorDisplay(eERROR_CATEGORY.CONNECT, eERROR_ISSUE_B.SERVER_LOGIN, eERROR_PROCESS_B.TITLE_TAP_RECONNECT );
+							CCLConnect.Instance.ErrorDisplay(eERROR_CATEGORY.ERROR_CONNECTION, eERROR_ISSUE_B.USER_ACCOUNT_ERROR, eERROR_PROCESS_B.RESTART );
 						}
 					}else{
 		                int nRegion		= CLocalSaveData.GetRegion();
@@ -340,7 +340,7 @@ namespace Ord.Client.Menu
 					if( CCLConnect.Instance.m_bConnectError == true ) {
 						CCLConnect.Instance.m_bConnectError = false;
 						m_bError		= true;
-						CCLConnect.Instance.ErrorDisplay(eERROR_CATEGORY.CONNECT, eERROR_ISSUE_B.SERVER_LOGIN, eERROR_PROCESS_B.TITLE_TAP_RECONNECT );
+						CCLConnect.Instance.ErrorDisplay(eERROR_CATEGORY.ERROR_CONNECTION, eERROR_ISSUE_B.USER_ACCOUNT_ERROR, eERROR_PROCESS_B.RESTART );
 						m_eTitleState = eTITLESTATE.ERRORTAP;
 					}else{
 						m_eTitleState = eTITLESTATE.SERVERCONNECT;
@@ -353,7 +353,7 @@ namespace Ord.Client.Menu
 				// CHECKVERSION branch of TapAct.
 				if( !CWebAPIAccess.Instance.bConnecting ){
 					if( CWebAPIAccess.Instance.m_bError ){
-						CCLConnect.Instance.ErrorDisplay(eERROR_CATEGORY.CONNECT, eERROR_ISSUE_B.SERVER_LOGIN, eERROR_PROCESS_B.TITLE_TAP_RECONNECT );
+						CCLConnect.Instance.ErrorDisplay(eERROR_CATEGORY.ERROR_CONNECTION, eERROR_ISSUE_B.USER_ACCOUNT_ERROR, eERROR_PROCESS_B.RESTART );
 						m_eTitleState = eTITLESTATE.ERRORTAP;
 				
 					}else{
@@ -369,17 +369,17 @@ namespace Ord.Client.Menu
 					if( CCLConnect.Instance.m_bConnectError == true ) {
 						CCLConnect.Instance.m_bConnectError = false;
 						m_bError		= true;
-						if(CCLConnect.Instance.m_eErrorIssue == eERROR_ISSUE_B.SERVER_MANTENANCE){
-							CCLConnect.Instance.ErrorDisplay(eERROR_CATEGORY.CONNECT, eERROR_ISSUE_B.SERVER_MANTENANCE, eERROR_PROCESS_B.TITLE_TAP_RECONNECT );
+						if(CCLConnect.Instance.m_eErrorIssue == eERROR_ISSUE_B.MAINTENACE_ERROR){
+							CCLConnect.Instance.ErrorDisplay(eERROR_CATEGORY.ERROR_CONNECTION, eERROR_ISSUE_B.MAINTENACE_ERROR, eERROR_PROCESS_B.RESTART );
 						}else{
-							CCLConnect.Instance.ErrorDisplay(eERROR_CATEGORY.CONNECT, eERROR_ISSUE_B.SERVER_LOGIN, eERROR_PROCESS_B.TITLE_TAP_RECONNECT );
+							CCLConnect.Instance.ErrorDisplay(eERROR_CATEGORY.ERROR_CONNECTION, eERROR_ISSUE_B.USER_ACCOUNT_ERROR, eERROR_PROCESS_B.RESTART );
 						}
 						m_eTitleState = eTITLESTATE.ERRORTAP;
 					}
 					else {
 						// A debug tutorial number above LAUNCH_END overrides the progress value
 						// the server reported.
-						if( CDebugParam.Instance.Tutorial.TutorialNo > eFIRST_LANCH_FLAG.LAUNCH_END ) {
+						if( CDebugParam.Instance.Tutorial.TutorialNo > eFIRST_LANCH_FLAG.ASSET_MAP_FINISH_ ) {
 							CCLConnect.Instance.m_iTutorialState = (int)CDebugParam.Instance.Tutorial.TutorialNo;
 						}
 
@@ -417,7 +417,7 @@ namespace Ord.Client.Menu
 								CTutorial.Instance.StartPlaymakerFSM("Tutorial01", null, true, true );
 								m_IsTutorial = true;
 								m_eTitleState = eTITLESTATE.TUTORIALTALK1;
-								CCLConnect.Instance.ConnectTutorialProgressUpdate( (int)eFIRST_LANCH_FLAG.TUTORIAL_TITLE_PLAY );
+								CCLConnect.Instance.ConnectTutorialProgressUpdate( (int)eFIRST_LANCH_FLAG.OPEKO_1_START );
 							}					
 						}
 						else {
@@ -426,16 +426,16 @@ namespace Ord.Client.Menu
 							// TIPS_PLAY or above open the information web view first, and anything
 							// in between waits for a tap.
 							switch( (eFIRST_LANCH_FLAG)CCLConnect.Instance.m_iTutorialState ) {
-							case eFIRST_LANCH_FLAG.ADDITIONAL_TITLE_PLAY:
-							case eFIRST_LANCH_FLAG.REGIST_NAME:
+							case eFIRST_LANCH_FLAG.DISPLAY_NAME_ENTRY_:
+							case eFIRST_LANCH_FLAG.FINISH_NAME_ENTRY_:
 								PlayNewTutorial02();
 								break;
 							default:
 								// チュートリアル終了
-								if( CCLConnect.Instance.m_iTutorialState < (int)eFIRST_LANCH_FLAG.OPENING_PLAY ) {
+								if( CCLConnect.Instance.m_iTutorialState < (int)eFIRST_LANCH_FLAG.FINISH_NAME_ENTRY_ ) {
 									m_eTitleState = eTITLESTATE.NAMEAFTER;
 								}
-								else if( CCLConnect.Instance.m_iTutorialState >= (int)eFIRST_LANCH_FLAG.TIPS_PLAY ) {
+								else if( CCLConnect.Instance.m_iTutorialState >= (int)eFIRST_LANCH_FLAG.BATTLE_TUTORIAL_FINISH ) {
 									// The account menu is closed before the web view opens, so the
 									// two never overlap. WebViewClose then moves the state to
 									// INFOWAIT.
@@ -638,7 +638,7 @@ namespace Ord.Client.Menu
 			//	処理をキャンセルした時
 			CCLConnect.Instance.m_bConnectError = true;
 			CLoadingScreen.Instance.SetOpekoAdvice (false,true);
-			CCLConnect.Instance.ErrorDisplay( eERROR_CATEGORY.CONNECT, eERROR_ISSUE_B.MISSING_MASTER, eERROR_PROCESS_B.RETRY_OR_DELETE_DATA );
+			CCLConnect.Instance.ErrorDisplay( eERROR_CATEGORY.ERROR_CONNECTION, eERROR_ISSUE_B.DATA_READ_ERROR, eERROR_PROCESS_B.RESTART );
 		}
 	
 		/// <summary>
@@ -713,7 +713,7 @@ namespace Ord.Client.Menu
 					}
 					// エラー発生
 					else if( CStartUp_AssetBundle.s_bVersionInfoFalse ) {
-						CCLConnect.Instance.ErrorDisplay_NoSection( eERROR_CATEGORY.CONNECT, eERROR_ISSUE_B.SERVER_LOGIN );
+						CCLConnect.Instance.ErrorDisplay_NoSection( eERROR_CATEGORY.ERROR_CONNECTION, eERROR_ISSUE_B.USER_ACCOUNT_ERROR );
 						m_eTitleState = eTITLESTATE.ERRORTAP;
 					}
 					break;
@@ -728,7 +728,7 @@ namespace Ord.Client.Menu
 			if( CStartUp.s_bFirstTitle == true ) {
 				// With no network, the error screen is shown before any request is made.
 				if( Application.internetReachability == NetworkReachability.NotReachable ) {
-					CCLConnect.Instance.ErrorDisplay(eERROR_CATEGORY.CONNECT, eERROR_ISSUE_B.SERVER_LOGIN, eERROR_PROCESS_B.TITLE_TAP_RECONNECT);
+					CCLConnect.Instance.ErrorDisplay(eERROR_CATEGORY.ERROR_CONNECTION, eERROR_ISSUE_B.USER_ACCOUNT_ERROR, eERROR_PROCESS_B.RESTART);
 					m_eTitleState = eTITLESTATE.ERRORTAP;
 				}
 				else {
@@ -739,7 +739,7 @@ namespace Ord.Client.Menu
 					}else{
 						//	ポーズ解除( チュートリアル開始前 )
 						m_eTitleState = eTITLESTATE.TUTORIALTITLE;
-						CCLConnect.Instance.ConnectTutorialProgressUpdate( (int)eFIRST_LANCH_FLAG.PAUSE_TUTORIAL_TITLE_PLAY );
+						CCLConnect.Instance.ConnectTutorialProgressUpdate( (int)eFIRST_LANCH_FLAG.TOUCH_TITLE );
 					}
 				}
 			}
@@ -812,7 +812,7 @@ namespace Ord.Client.Menu
 
 				// A player returning to the title after name registration goes straight back into
 				// the second tutorial, skipping the version check.
-				if(m_bNameRegistration == true && CCLConnect.Instance.m_iTutorialState >= (int)eFIRST_LANCH_FLAG.ADDITIONAL_TITLE_PLAY)
+				if(m_bNameRegistration == true && CCLConnect.Instance.m_iTutorialState >= (int)eFIRST_LANCH_FLAG.DISPLAY_NAME_ENTRY_)
 				{
 					PlayNewTutorial02();
 					return;
@@ -866,7 +866,7 @@ namespace Ord.Client.Menu
 			}
 			
 			CTutorial.Instance.StartPlaymakerFSM("NewTutorial02", null, true, true );
-			CCLConnect.Instance.ConnectTutorialProgressUpdate( (int)eFIRST_LANCH_FLAG.REGIST_NAME );
+			CCLConnect.Instance.ConnectTutorialProgressUpdate( (int)eFIRST_LANCH_FLAG.FINISH_NAME_ENTRY_ );
 			m_eTitleState = eTITLESTATE.NAMEAFTER;
 		}
 

@@ -441,10 +441,10 @@ namespace Ord.Client.Render.UI
 
                     switch (data.m_eGimmickType)
 					{
-						case eMAP_GIMMICK.AREA	: info.m_spGimmick.spriteName = "MinimapGimmickIcon_Tower" ; break;
+						case eMAP_GIMMICK.TOWER	: info.m_spGimmick.spriteName = "MinimapGimmickIcon_Tower" ; break;
 						case eMAP_GIMMICK.WEAPON: info.m_spGimmick.spriteName = "MinimapGimmickIcon_Weapon"; break;
-						case eMAP_GIMMICK.ITEM	: info.m_spGimmick.spriteName = "MinimapGimmickIcon_Supply"; break;
-						case eMAP_GIMMICK.BOSS	: info.m_spGimmick.spriteName = "MinimapGimmickIcon_Creature"; break;
+						case eMAP_GIMMICK.SUPPLY	: info.m_spGimmick.spriteName = "MinimapGimmickIcon_Supply"; break;
+						case eMAP_GIMMICK.CREATURE	: info.m_spGimmick.spriteName = "MinimapGimmickIcon_Creature"; break;
 						case eMAP_GIMMICK.ORB	: info.m_spGimmick.spriteName = "MinimapGimmickIcon_Orb"; break;
 						// Gimmick types not listed get an empty sprite name.
 						default:
@@ -485,8 +485,8 @@ namespace Ord.Client.Render.UI
                         // neither.
                         switch (m_listGimmickUIInfo[count].m_eOccupationInTeam)
                         {
-                            case eTEAMID.TEAM_02: m_listGimmickUIInfo[count].m_oOccupationInEffectRed.SetActive(true); break;
-                            case eTEAMID.TEAM_03: m_listGimmickUIInfo[count].m_oOccupationInEffectBlue.SetActive(true); break;
+                            case eTEAMID.EAST_TEAM: m_listGimmickUIInfo[count].m_oOccupationInEffectRed.SetActive(true); break;
+                            case eTEAMID.WEST_TEAM: m_listGimmickUIInfo[count].m_oOccupationInEffectBlue.SetActive(true); break;
                         }
                     }
                     else
@@ -495,7 +495,7 @@ namespace Ord.Client.Render.UI
                     }
                 }
 
-				if(data.m_eGimmickType == eMAP_GIMMICK.ITEM)
+				if(data.m_eGimmickType == eMAP_GIMMICK.SUPPLY)
 				{
 					// An occupied item is greyed. The flash starts only on the frame it becomes
 					// occupied.
@@ -513,8 +513,8 @@ namespace Ord.Client.Render.UI
 					{
 						switch (data.m_eBelongTeam)
 						{
-							case eTEAMID.TEAM_02: m_listGimmickUIInfo[count].m_spGimmick.color = m_EastColor; break;
-							case eTEAMID.TEAM_03: m_listGimmickUIInfo[count].m_spGimmick.color = m_WestColor; break;
+							case eTEAMID.EAST_TEAM: m_listGimmickUIInfo[count].m_spGimmick.color = m_EastColor; break;
+							case eTEAMID.WEST_TEAM: m_listGimmickUIInfo[count].m_spGimmick.color = m_WestColor; break;
 						}
 					}
 					m_listGimmickUIInfo[count].m_bOccupiedOld = data.m_Occupied;
@@ -524,8 +524,8 @@ namespace Ord.Client.Render.UI
 					// Orbs are hidden while either team owns them, and shown in white otherwise.
 					switch (data.m_eBelongTeam)
 					{
-						case eTEAMID.TEAM_02: 
-						case eTEAMID.TEAM_03:
+						case eTEAMID.EAST_TEAM: 
+						case eTEAMID.WEST_TEAM:
 							m_listGimmickUIInfo[count].m_oGimmick.SetActive(false); break;
 						default:
 							m_listGimmickUIInfo[count].m_oGimmick.SetActive(true);
@@ -537,10 +537,10 @@ namespace Ord.Client.Render.UI
 				{
 					switch (data.m_eBelongTeam)
 					{
-						case eTEAMID.TEAM_02:
+						case eTEAMID.EAST_TEAM:
 							m_listGimmickUIInfo[count].m_spGimmick.color = m_EastColor;
 							break;
-						case eTEAMID.TEAM_03:
+						case eTEAMID.WEST_TEAM:
 							m_listGimmickUIInfo[count].m_spGimmick.color = m_WestColor;
 							break;
 						default:
@@ -549,7 +549,7 @@ namespace Ord.Client.Render.UI
 					}
 
 					// AREAのとき、シーリング中はアイコンを変更する
-					if(data.m_eGimmickType == eMAP_GIMMICK.AREA)
+					if(data.m_eGimmickType == eMAP_GIMMICK.TOWER)
 					{
 						// A sealed area swaps to the sealed icon with the half-bright team colour.
 						// Other teams keep the colour set above.
@@ -558,10 +558,10 @@ namespace Ord.Client.Render.UI
 							// 封印中
 							switch (data.m_eBelongTeam)
 							{
-								case eTEAMID.TEAM_02:
+								case eTEAMID.EAST_TEAM:
 									m_listGimmickUIInfo[count].m_spGimmick.color = m_EastColorHalf;
 									break;
-								case eTEAMID.TEAM_03:
+								case eTEAMID.WEST_TEAM:
 									m_listGimmickUIInfo[count].m_spGimmick.color = m_WestColorHalf;
 									break;
 							}
@@ -576,12 +576,12 @@ namespace Ord.Client.Render.UI
 					}
 
 					// クリエイチャー封印中の表示
-					if(data.m_eGimmickType == eMAP_GIMMICK.BOSS 
+					if(data.m_eGimmickType == eMAP_GIMMICK.CREATURE 
 						&& data.m_bSealding)
 					{
 						// Grey is applied only when no team is holding it. The capture glow is
 						// always suppressed while the boss is sealed.
-						if(data.m_HoldingTeam == eTEAMID.NONE)	// ゴーストの時のみグレー
+						if(data.m_HoldingTeam == eTEAMID.NULL_TEAM)	// ゴーストの時のみグレー
 						{
 							m_listGimmickUIInfo[count].m_spGimmick.color = Color.gray;
 						}
