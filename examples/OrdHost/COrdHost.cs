@@ -52,8 +52,11 @@ namespace OrdHost
 			Make( oStartUI, "WebView/WebViewController", typeof( CWebViewController ) );
 			Activate( oStartUI );
 
-			// The singletons that live through every scene.
-			Activate( Make( null, "CCLConnect", typeof( CCLConnect ) ) );
+			// The debug settings: the network is polled only while they exist (CCLConnect.FixedUpdate).
+			Activate( Make( null, "DebugParam", typeof( CDebugParam ) ) );
+
+			// The singletons that live through every scene (the connection on the start's object, which
+			// the start keeps).
 			GameObject oAuth = Make( null, "GarnorexIDAuthentication" );
 			Make( oAuth, "PluginController", typeof( PluginController ) );
 			Make( oAuth, "GarnorexAuth", typeof( com.garnorex.auth.GarnorexAuth ) );
@@ -71,6 +74,7 @@ namespace OrdHost
 			cStartUp.m_eAccessPoint_AssetBundle = CStartUp.eACCESSPOINT_AB.RELEASE;
 			CStartUp_AssetBundle cAssetBundle = oRoot.AddComponent<CStartUp_AssetBundle>();
 			cAssetBundle.DownloadAssetBundleName = new string[0];
+			oRoot.AddComponent<CCLConnect>();
 			Activate( oRoot );
 		}
 
@@ -86,7 +90,7 @@ namespace OrdHost
 
 			// Roots found by name.
 			GameObject oTitle = Make( null, "Title Root" );
-			GameObject oTitleCamera = Make( oTitle, "TitleCamera", typeof( Camera ), typeof( UnityStandardAssets.ImageEffects.BloomOptimized ), typeof( UnityStandardAssets.ImageEffects.MotionBlur ) );
+			GameObject oTitleCamera = Make( oTitle, "TitleCamera", typeof( Camera ), typeof( UnityStandardAssets.ImageEffects.BloomOptimized ), typeof( MotionBlur ) );
 			Make( oTitle, "Title/Hometown_catsle1" );
 			GameObject oUITitle = Make( oTitle, "UI Root_Title/Camera/UI_Title" );
 			Make( oUITitle, "FacebookIcon", typeof( UIButton ) );
@@ -94,6 +98,7 @@ namespace OrdHost
 			Make( oUITitle, "Version", typeof( UILabel ) );
 			Make( oUITitle, "BackTouch", typeof( UIButton ) );
 			Make( oUITitle, "Title_TAPTOSTART" );
+			Activate( oTitle );
 			GameObject oHomeTown = Make( null, "Hometown Root" );
 			Make( oHomeTown, "HometownFacility" );
 			Make( oHomeTown, "TownCamera", typeof( Camera ), typeof( CViewerCameraCore ) );
@@ -101,7 +106,15 @@ namespace OrdHost
 			Activate( Make( null, "WorldMap Root" ) );
 			Activate( Make( null, "WorldMapCamera", typeof( Camera ) ) );
 			Activate( Make( null, "RootGUI3DText" ) );
-			Activate( Make( null, "RenderManager" ) );
+			GameObject oPools = Make( null, "PoolObjects" );
+			Make( oPools, "CommonPool", typeof( PathologicalGames.SpawnPool ) );
+			Make( oPools, "EffectPool", typeof( PathologicalGames.SpawnPool ) );
+			Activate( oPools );
+			Activate( Make( null, "EffectPoolObjects" ) );
+			Activate( Make( null, "PrefabLoader", typeof( CPrefabLoader ) ) );
+			GameObject oRender = Make( null, "RenderManager" );
+			Make( oRender, "RM_Effect", typeof( Ord.Client.Render.Effect.CFieldEffectManager ), typeof( Ord.Client.Render.Effect.CSkillEffectManager ) );
+			Activate( oRender );
 
 			// The menu's GUI: the title panel, the header, the theater and the loading screen.
 			GameObject oGUI = Make( null, "UI Root" );
@@ -128,9 +141,21 @@ namespace OrdHost
 			Make( oUILoading, "Illust/Texture", typeof( UITexture ) );
 			Make( oUILoading, "Illust/Label", typeof( UILabel ) );
 			oLoading.AddComponent<CLoadingScreen>();
+			Make( oGUI, "SystemPanel/FadeManager/UI_FadeManager/FadeSprite", typeof( UISprite ), typeof( TweenAlpha ) );
+			oGUI.transform.Find( "SystemPanel/FadeManager" ).gameObject.AddComponent<CUIFadeManager>();
+			GameObject oRec = Make( oGUI, "SharePartsPanel/LobiRec/UI_Rec", typeof( LobiRecButton ) );
+			foreach( string sButton in new string[]{ "AllRec/Off", "AllRec/On", "BattleRec/Off", "BattleRec/On", "Cast/Off", "Cast/On", "yes", "No", "TestButton", "TestButton2" } )
+			{
+				Make( oRec, "Options/Back/" + sButton, typeof( UIButton ) );
+			}
+			Make( oRec, "Rec_Button/Timer", typeof( UILabel ) );
+			Make( oRec, "Rec_Button/Rec_On", typeof( UIButton ) );
+			Make( oRec, "Rec_Button/Rec_Off", typeof( UIButton ) );
 			Activate( oGUI );
 
 			// The managers, in the order their Awakes read each other.
+			Activate( Make( null, "LobiRecController", typeof( CLobiRecController ) ) );
+			Resources.Add( "FingerGestures/Prefabs/Finger Gestures Initializer", Make( null, "Finger Gestures Initializer" ) );
 			Activate( Make( null, "DebugParam", typeof( CDebugParam ) ) );
 			Activate( Make( null, "RenderSetting", typeof( Ord.Client.Render.CRenderSetting ) ) );
 			Activate( Make( null, "InputMan", typeof( CInputMan ) ) );
@@ -142,6 +167,7 @@ namespace OrdHost
 			Activate( oTutorial );
 			Activate( Make( null, "QuestMan", typeof( CQuestMan ) ) );
 			Activate( Make( null, "BattleResultManager", typeof( CBattleResultManager ) ) );
+			Activate( Make( null, "CriAtom", typeof( CriAtom ) ) );
 			GameObject oStartUpLoad = Make( null, "StartUpLoad" );
 			CStartUpLoad cStartUpLoad = oStartUpLoad.AddComponent<CStartUpLoad>();
 			cStartUpLoad.HomeTownPrefabName = new string[0];

@@ -1,14 +1,19 @@
-// Stands in for Unity's asset loading (Resources, AssetBundle, Caching, TextAsset, AudioClip): no assets
-// are built into the player and the cache holds nothing; a bundle holds the text files WWW found for it.
+// Stands in for Unity's asset loading (Resources, AssetBundle, Caching, TextAsset, AudioClip): the player
+// holds the assets the start adds, the cache holds nothing; a bundle holds the text files WWW found for it.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	/// <summary>Assets built into the player: none exist.</summary>
+	/// <summary>Assets built into the player: those the start added, else none.</summary>
 	public static class Resources
 	{
-		public static Object Load(string path) { return null; }
-		public static Object Load(string path, Type systemTypeInstance) { return null; }
+		static readonly Dictionary<string, Object> s_dAssets = new Dictionary<string, Object>();
+
+		/// <summary>For the start: the player holds the asset at that path, as a build puts it there.</summary>
+		public static void Add(string path, Object asset) { s_dAssets[path] = asset; }
+		public static Object Load(string path) { return s_dAssets.TryGetValue(path, out Object o) ? o : null; }
+		public static Object Load(string path, Type systemTypeInstance) { Object o = Load(path); return systemTypeInstance.IsInstanceOfType(o) ? o : null; }
 		public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
 		public static T GetBuiltinResource<T>(string path) where T : Object { return null; }
 		public static void UnloadAsset(Object assetToUnload) { }

@@ -1,4 +1,4 @@
-// Stands in for Unity's UnityEngine.WWW and WWWForm: real HTTP through System.Net.Http (file:// reads the file).
+// Stands in for Unity's UnityEngine.WWW and WWWForm: real HTTP through System.Net.Http (file:// reads the file at once).
 // A coroutine yielding a WWW waits until it is done. A bundle is empty, but one whose file:// URL names a
 // folder holds each file of it as a TextAsset named after the file (Unity's asset name: no extension).
 using System;
@@ -29,23 +29,30 @@ namespace UnityEngine
 
 		void Begin(string sUrl, HttpContent oPost)
 		{
+			// A file of this machine is read at once, so a run of file:// data goes the same way every time.
+			if (Uri.TryCreate(sUrl, UriKind.Absolute, out Uri oFile) && oFile.IsFile)
+			{
+				try
+				{
+					if (Directory.Exists(oFile.LocalPath)) m_sFolder = oFile.LocalPath;
+					else m_aBytes = File.ReadAllBytes(oFile.LocalPath);
+				}
+				catch (Exception e) { m_sError = e.Message; }
+				m_bDone = true;
+				return;
+			}
 			Task.Run(async () =>
 			{
 				try
 				{
 					var oUri = new Uri(sUrl);
-					if (oUri.IsFile && Directory.Exists(oUri.LocalPath)) m_sFolder = oUri.LocalPath;
-					else if (oUri.IsFile) m_aBytes = await File.ReadAllBytesAsync(oUri.LocalPath);
-					else
+					using (HttpResponseMessage oRes = oPost == null ? await s_oClient.GetAsync(oUri) : await s_oClient.PostAsync(oUri, oPost))
 					{
-						using (HttpResponseMessage oRes = oPost == null ? await s_oClient.GetAsync(oUri) : await s_oClient.PostAsync(oUri, oPost))
-						{
-							m_aBytes = await oRes.Content.ReadAsByteArrayAsync();
-							m_dHeaders["STATUS"] = "HTTP/" + oRes.Version + " " + (int)oRes.StatusCode + " " + oRes.ReasonPhrase;
-							foreach (var kv in oRes.Headers) m_dHeaders[kv.Key] = string.Join(", ", kv.Value);
-							foreach (var kv in oRes.Content.Headers) m_dHeaders[kv.Key] = string.Join(", ", kv.Value);
-							if (!oRes.IsSuccessStatusCode) m_sError = (int)oRes.StatusCode + " " + oRes.ReasonPhrase;
-						}
+						m_aBytes = await oRes.Content.ReadAsByteArrayAsync();
+						m_dHeaders["STATUS"] = "HTTP/" + oRes.Version + " " + (int)oRes.StatusCode + " " + oRes.ReasonPhrase;
+						foreach (var kv in oRes.Headers) m_dHeaders[kv.Key] = string.Join(", ", kv.Value);
+						foreach (var kv in oRes.Content.Headers) m_dHeaders[kv.Key] = string.Join(", ", kv.Value);
+						if (!oRes.IsSuccessStatusCode) m_sError = (int)oRes.StatusCode + " " + oRes.ReasonPhrase;
 					}
 				}
 				catch (Exception e) { m_sError = e.Message; }

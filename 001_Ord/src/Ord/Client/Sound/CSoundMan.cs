@@ -135,6 +135,7 @@ public static class CSoundMan {
 	/// </summary>
 	public static void SetVolume( float fBGMVolume, float fSEVolume, float fVoiceVolume ) {
 		if( CDebugParam.Instance.NoSound ) return;
+		if( s_dtACB == null ) Read();
 		foreach( KeyValuePair<string,COneAtomPlayer>each in s_dtACB ) {
 			string sPrefix = each.Key.Substring(0, 4);
 			if( sPrefix=="BGM_" || sPrefix=="Jin_" ) {
