@@ -1,0 +1,42 @@
+using System.IO;
+using Xunit;
+
+namespace Ord.Tests
+{
+	/// <summary>
+	/// The settings the client keeps on the device (BinaryFormatter files in the save folder).
+	/// </summary>
+	public class ClientLocalSaveTests
+	{
+		[Fact]
+		public void OptionsAreSavedAndReadBack()
+		{
+			CLocalSaveData.m_SaveData.Option.BGMVolume = 0.25f;
+			CLocalSaveData.m_SaveData.Option.FirstStart = false;
+			CLocalSaveData.Save(CLocalSaveData.eDATATYPE.OPTION);
+			Assert.True(File.Exists(ClientScene.SaveFolder + "/Option"));
+
+			CLocalSaveData.m_SaveData.Option.BGMVolume = 0.75f;
+			CLocalSaveData.Load(CLocalSaveData.eDATATYPE.OPTION);
+			Assert.Equal(0.25f, CLocalSaveData.m_SaveData.Option.BGMVolume);
+			Assert.False(CLocalSaveData.m_SaveData.Option.FirstStart);
+		}
+
+		/// <summary>
+		/// A file that holds something else (here another section's data) gives the section its
+		/// defaults instead of failing the start.
+		/// </summary>
+		[Fact]
+		public void UnreadableOptionsFileGivesTheDefaults()
+		{
+			CLocalSaveData.m_SaveData.Option.BGMVolume = 0.25f;
+			CLocalSaveData.Save(CLocalSaveData.eDATATYPE.OPTION);
+			CLocalSaveData.Save(CLocalSaveData.eDATATYPE.OTHER);
+			File.Copy(ClientScene.SaveFolder + "/Other", ClientScene.SaveFolder + "/Option", true);
+
+			CLocalSaveData.Load(CLocalSaveData.eDATATYPE.OPTION);
+			Assert.Equal(1.0f, CLocalSaveData.m_SaveData.Option.BGMVolume);
+			Assert.True(CLocalSaveData.m_SaveData.Option.FirstStart);
+		}
+	}
+}

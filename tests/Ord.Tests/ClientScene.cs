@@ -1,0 +1,85 @@
+using System;
+using System.IO;
+using System.Runtime.CompilerServices;
+using Ord.Client;
+using Ord.Client.Menu;
+using UnityEngine;
+
+namespace Ord.Tests
+{
+	/// <summary>
+	/// The few objects a client test needs, made as a scene makes them: inactive, components added and
+	/// set, then activated so that their Awake sees the set fields.
+	/// </summary>
+	public static class ClientScene
+	{
+		/// <summary>
+		/// The save folder of this test run.
+		/// </summary>
+		public static readonly string SaveFolder = Path.Combine(Path.GetTempPath(), "OrdTests", Environment.ProcessId.ToString());
+
+		/// <summary>
+		/// Sets the save folder before any test runs; the local save data keeps the folder it is first
+		/// made with, so it is made here.
+		/// </summary>
+		[ModuleInitializer]
+		internal static void SetSaveFolder()
+		{
+			Application.persistentDataPath = SaveFolder;
+			AppDomain.CurrentDomain.ProcessExit += (o, e) => { try { Directory.Delete(SaveFolder, true); } catch (IOException) { } };
+			RuntimeHelpers.RunClassConstructor(typeof(CLocalSaveData).TypeHandle);
+		}
+
+		/// <summary>
+		/// Destroys what the last test made; the next singletons that guard against a second copy may wake.
+		/// </summary>
+		public static void Reset()
+		{
+			FrameLoop.Reset();
+			CCLConnect.m_bSemaphore = false;
+			CInAppPurchaseing.m_bSemaphore = false;
+		}
+
+		public static T Make<T>(Action<T> setup = null, GameObject parent = null) where T : UnityEngine.Component
+		{
+			var obj = new GameObject(typeof(T).Name);
+			obj.SetActive(false);
+			T comp = obj.AddComponent<T>();
+			setup?.Invoke(comp);
+			if (parent != null)
+				obj.transform.parent = parent.transform;
+			obj.SetActive(true);
+			return comp;
+		}
+
+		/// <summary>
+		/// The debug settings (addresses at this machine, no sound read) and the started connection
+		/// (its listeners are made in Start).
+		/// </summary>
+		public static CCLConnect Connection()
+		{
+			Make<CDebugParam>(d => { d.AccessPoint = eACCESSPOINT.LOCAL; d.NoSound = true; });
+			CCLConnect connect = Make<CCLConnect>();
+			FrameLoop.Step();
+			return connect;
+		}
+
+		/// <summary>
+		/// The menu manager without its start (no first section is booted), in the given battle mode.
+		/// </summary>
+		public static CMenuMan Menu(eBATTLEMODE mode)
+		{
+			return Make<CMenuMan>(m => { m.enabled = false; m.BattleMode = mode; });
+		}
+
+		/// <summary>
+		/// Runs frames until the condition holds; false if it never did.
+		/// </summary>
+		public static bool RunUntil(Func<bool> done, int maxFrames = 1000)
+		{
+			for (int i = 0; i < maxFrames && !done(); i++)
+				FrameLoop.Step();
+			return done();
+		}
+	}
+}
