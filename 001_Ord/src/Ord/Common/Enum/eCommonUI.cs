@@ -5,6 +5,6 @@ namespace Ord.Common.Enum
 	/// </summary>
 	public enum eCommonUI
 	{
-		PresentName = 1,
+		PresentName = (int)eCOMMON_WINDOW.BUTTON_REWARD,
 	}
 }
