@@ -5,6 +5,6 @@ namespace Ord.Common.Enum
 	/// </summary>
 	public enum COUNT_ACTLAUNCH
 	{
-		LIVING = 1,
+		LIVING = (int)eREFER_STATUS.COUNT_TOTAL_PLAY_HOUR,
 	}
 }

@@ -5,6 +5,6 @@ namespace Ord.Common.Enum
 	/// </summary>
 	public enum eCLEAR_CATEGORY
 	{
-		QUEST = 1,
+		QUEST = (int)eREFER_STATUS.INFO_UNLOCKED_QUEST,
 	}
 }

@@ -5,6 +5,6 @@ namespace Ord.Common.Enum
 	/// </summary>
 	public enum eCUMULATIVE_SCORE
 	{
-		TUTORIAL_TANK = 1,
+		TUTORIAL_TANK = (int)eREFER_STATUS.GET_ETANK_AT_FIRST_TIME,
 	}
 }

@@ -5,6 +5,6 @@ namespace Ord.Common.Enum
 	/// </summary>
 	public enum eQUEST_SCORE
 	{
-		ALL = 1,
+		ALL = (int)eREFER_STATUS.COUNT_TOTAL_QUEST_POINT,
 	}
 }

@@ -5,8 +5,8 @@ namespace Ord.Common.Enum
 	/// </summary>
 	public enum eREFERCONST_USER
 	{
-		POWER = 1,
-		BATTLE_STATUS_CH_CLEAR,
+		POWER = (int)eREFER_STATUS.COUNT_MAX_BATTLE_POINT,
+		BATTLE_STATUS_CH_CLEAR = 2,
 		IKUSA,
 		EXCHANGE_ABILITY,
 		MISSION_CLEAR,

@@ -5,7 +5,7 @@ namespace Ord.Common.Enum
 	/// </summary>
 	public enum eREFER_FOLLOW
 	{
-		FOLLOW_COUNT = 1,
-		FOLLOWER_COUNT,
+		FOLLOW_COUNT = (int)eREFER_STATUS.COUNT_MAX_FOLLOW,
+		FOLLOWER_COUNT = (int)eREFER_STATUS.COUNT_MAX_FOLLOWER,
 	}
 }

@@ -5,6 +5,6 @@ namespace Ord.Common.Enum
 	/// </summary>
 	public enum eREFER_MAPSCORE
 	{
-		SCENE_RESULT = 1,
+		SCENE_RESULT = (int)eREFER_STATUS.COUNT_TOTAL_WHITE_POINT,
 	}
 }
