@@ -5,6 +5,6 @@ namespace Ord.Common.Enum
 	/// </summary>
 	public enum eMANAUP_LOGDATA
 	{
-		MANAUP_WO = 1,
+		MANAUP_WO = (int)eREFER_STATUS.COUNT_UNLOCK__MANA,
 	}
 }

@@ -5,6 +5,6 @@ namespace Ord.Common.Enum
 	/// </summary>
 	public enum eSKILL_KEY
 	{
-		MANA_HEAL = 1,
+		MANA_HEAL = (int)eREFER_STATUS.COUNT_SKILL__MANA,
 	}
 }
