@@ -5,8 +5,8 @@ namespace Ord.Common.Enum
 	/// </summary>
 	public enum eMATERIAL_LIST
 	{
-		JEWEL = 1,
-		CRYSTAL,
-		HARDNESS,
+		JEWEL = (int)eITEM.CRAFT_MATERIAL_FIRE,
+		CRYSTAL = (int)eITEM.CRAFT_MATERIAL_WATER,
+		HARDNESS = (int)eITEM.CRAFT_MATERIAL_WIND,
 	}
 }

@@ -5,8 +5,8 @@ namespace Ord.Common.Enum
 	/// </summary>
 	public enum eREFER_ITEM
 	{
-		CRFT_1 = 1,
-		CRFT_2,
-		CRFT_3,
+		CRFT_1 = (int)eITEM.CRAFT_MATERIAL_FIRE,
+		CRFT_2 = (int)eITEM.CRAFT_MATERIAL_WATER,
+		CRFT_3 = (int)eITEM.CRAFT_MATERIAL_WIND,
 	}
 }
