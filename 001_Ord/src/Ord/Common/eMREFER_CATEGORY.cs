@@ -5,6 +5,6 @@ namespace Ord.Common
 	/// </summary>
 	public enum eMREFER_CATEGORY
 	{
-		EMRC_UNIT = 1,
+		EMRC_UNIT = (int)Enum.eREFER_CATEGORY.COUNT_UNIT_EXP,
 	}
 }
