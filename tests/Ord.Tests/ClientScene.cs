@@ -40,14 +40,12 @@ namespace Ord.Tests
 			CInAppPurchaseing.m_bSemaphore = false;
 		}
 
-		public static T Make<T>(Action<T> setup = null, GameObject parent = null) where T : UnityEngine.Component
+		public static T Make<T>(Action<T> setup = null) where T : UnityEngine.Component
 		{
 			var obj = new GameObject(typeof(T).Name);
 			obj.SetActive(false);
 			T comp = obj.AddComponent<T>();
 			setup?.Invoke(comp);
-			if (parent != null)
-				obj.transform.parent = parent.transform;
 			obj.SetActive(true);
 			return comp;
 		}
