@@ -31,6 +31,7 @@ namespace OrdHost
 		public static void Start( string sData, string sSave )
 		{
 			Application.persistentDataPath = sSave;
+			FrameLoop.SceneLoaded -= OnSceneLoaded;
 			FrameLoop.SceneLoaded += OnSceneLoaded;
 
 			// Every address the start reads: the version file, and the asset host (the start's own asset-host

@@ -1,0 +1,41 @@
+using System;
+using System.IO;
+using Ord.Client.Menu;
+using OrdHost;
+using UnityEngine;
+using Xunit;
+
+namespace Ord.Tests
+{
+	/// <summary>
+	/// The start as the host runs it: the first scene's objects, the version file and asset host of this
+	/// machine, then the frame loop.
+	/// </summary>
+	public class StartTests
+	{
+		[Fact]
+		public void StartReadsTheVersionFileThenWaitsForSignIn()
+		{
+			ClientScene.Reset();
+			CGarnorexIDAuthentication.m_bSemaphore = false;
+			CFacebookAccess.m_bSemaphore = false;
+			COrdHost.Start(Path.Combine(AppContext.BaseDirectory, "StreamingAssets"), ClientScene.SaveFolder);
+			FrameLoop.RunFrames(120);
+
+			// The version file names the control center, and the start's own asset-host setting the
+			// data folder of this machine.
+			Assert.True(CStartUp_AssetBundle.s_bXMLComp);
+			Assert.Equal("127.0.0.1:4530", CStartUp.sControlCenterAddress);
+			Assert.Equal(new Uri(Path.Combine(AppContext.BaseDirectory, "StreamingAssets", "assets", "android") + Path.DirectorySeparatorChar).AbsoluteUri, CAssetBundleManager.sHOSTURL);
+
+			// Sign-in is never granted here: the start neither logs in nor downloads, and the main scene
+			// is not loaded.
+			Assert.Equal(string.Empty, CGarnorexIDAuthentication.Instance.GetGarnorexID());
+			Assert.False(CCLConnect.Instance.IsOnline);
+			Assert.False(CStartUp.s_bFirstTitle);
+			Assert.False(CStartUp_AssetBundle.s_bLoadVersion);
+			Assert.Null(CMenuMan.Instance);
+			Assert.True(CStartUp.s_bUpdate);
+		}
+	}
+}
