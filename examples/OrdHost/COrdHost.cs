@@ -5,6 +5,7 @@ using System;
 using System.IO;
 using UnityEngine;
 using Ord.Client;
+using Ord.Client.Common;
 using Ord.Client.Menu;
 using Ord.Client.Render.UI.SystemPanel;
 
@@ -40,6 +41,16 @@ namespace OrdHost
 			CStartUp_AssetBundle.ABURL_CDN = sAssetHost;
 			CStartUp_AssetBundle.ABURL_STG = sAssetHost;
 			CStartUp_AssetBundle.ABURL_VPS = sAssetHost;
+			// The web API: a port of this machine where nothing answers.
+			System.Net.Sockets.TcpListener cPort = new System.Net.Sockets.TcpListener( System.Net.IPAddress.Loopback, 0 );
+			cPort.Start();
+			string sWebAPI = "http://127.0.0.1:" + ( (System.Net.IPEndPoint)cPort.LocalEndpoint ).Port + "/";
+			cPort.Stop();
+			for( int i = 0; i < CWebAPIAccess.s_psReleaseDomain.Length; i++ )
+			{
+				CWebAPIAccess.s_psReleaseDomain[i] = sWebAPI;
+				CWebAPIAccess.s_psTestDomain[i] = sWebAPI;
+			}
 
 			// The download screen the start finds by name.
 			GameObject oStartUI = Make( null, "UI Root_Start" );
@@ -91,7 +102,7 @@ namespace OrdHost
 
 			// Roots found by name.
 			GameObject oTitle = Make( null, "Title Root" );
-			GameObject oTitleCamera = Make( oTitle, "TitleCamera", typeof( Camera ), typeof( UnityStandardAssets.ImageEffects.BloomOptimized ), typeof( MotionBlur ) );
+			Make( oTitle, "TitleCamera", typeof( Camera ), typeof( UnityStandardAssets.ImageEffects.BloomOptimized ), typeof( MotionBlur ) );
 			Make( oTitle, "Title/Hometown_catsle1" );
 			GameObject oUITitle = Make( oTitle, "UI Root_Title/Camera/UI_Title" );
 			Make( oUITitle, "FacebookIcon", typeof( UIButton ) );
@@ -168,6 +179,7 @@ namespace OrdHost
 			Activate( oTutorial );
 			Activate( Make( null, "QuestMan", typeof( CQuestMan ) ) );
 			Activate( Make( null, "BattleResultManager", typeof( CBattleResultManager ) ) );
+			Activate( Make( null, "WebAPIAccess", typeof( CWebAPIAccess ) ) );
 			Activate( Make( null, "CriAtom", typeof( CriAtom ) ) );
 			GameObject oStartUpLoad = Make( null, "StartUpLoad" );
 			CStartUpLoad cStartUpLoad = oStartUpLoad.AddComponent<CStartUpLoad>();
