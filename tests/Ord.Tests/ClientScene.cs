@@ -38,6 +38,8 @@ namespace Ord.Tests
 			FrameLoop.Reset();
 			CCLConnect.m_bSemaphore = false;
 			CInAppPurchaseing.m_bSemaphore = false;
+			CGarnorexIDAuthentication.m_bSemaphore = false;
+			CFacebookAccess.m_bSemaphore = false;
 		}
 
 		public static T Make<T>(Action<T> setup = null) where T : UnityEngine.Component

@@ -3,6 +3,7 @@ using System.IO;
 using Ord.Client.Menu;
 using OrdHost;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Ord.Tests
@@ -17,8 +18,6 @@ namespace Ord.Tests
 		public void StartReadsTheVersionFileThenWaitsForSignIn()
 		{
 			ClientScene.Reset();
-			CGarnorexIDAuthentication.m_bSemaphore = false;
-			CFacebookAccess.m_bSemaphore = false;
 			COrdHost.Start(Path.Combine(AppContext.BaseDirectory, "StreamingAssets"), ClientScene.SaveFolder);
 			FrameLoop.RunFrames(120);
 
@@ -36,6 +35,22 @@ namespace Ord.Tests
 			Assert.False(CStartUp_AssetBundle.s_bLoadVersion);
 			Assert.Null(CMenuMan.Instance);
 			Assert.True(CStartUp.s_bUpdate);
+		}
+
+		[Fact]
+		public void MainSceneBindsTheTitleSection()
+		{
+			ClientScene.Reset();
+			COrdHost.Start(Path.Combine(AppContext.BaseDirectory, "StreamingAssets"), ClientScene.SaveFolder);
+			// The main scene, as the start loads it after its download (which needs a game server).
+			SceneManager.LoadSceneAsync(COrdHost.MAINSCENE);
+			FrameLoop.RunFrames(120);
+
+			// The menu boots the section of the highest start priority, and its title takes the start's
+			// settings.
+			Assert.IsType<CSect_GameMain>(CMenuMan.Instance.CurrentSect);
+			Assert.True(CMenuMan.Instance.GetGUIParts("MenuPanel/Title").activeSelf);
+			Assert.True(Ord.Client.CDebugParam.Instance.Tutorial.TutorialOn);
 		}
 	}
 }
