@@ -15,6 +15,7 @@ public class JSONObject
 	public float n;
 
 	List<string> m_lKeys;
+	string m_sText;
 
 	JSONObject() { }
 
@@ -22,8 +23,12 @@ public class JSONObject
 	public JSONObject(string str)
 	{
 		int i = 0;
-		Parse(str ?? "", ref i, this);
+		m_sText = str ?? "";
+		Parse(m_sText, ref i, this);
 	}
+
+	/// <summary>The JSON text it was read from.</summary>
+	public override string ToString() { return m_sText; }
 
 	/// <summary>The value of the object's field, or null.</summary>
 	public JSONObject GetField(string name)
