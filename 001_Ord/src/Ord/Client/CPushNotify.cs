@@ -5,21 +5,15 @@ using UnityEngine;
 namespace Ord.Client
 {
 	/// <summary>
-	/// ローカルプッシュ通知の予約(キーごとに1件。端末の通知は出さず、予約表だけを持つ)
+	/// ローカルプッシュ通知の予約(キーごとに1件。端末の通知は出さず、予約をログに出して予約中のキーだけを持つ)
 	/// </summary>
 	public static class CPushNotify
 	{
-		/// <summary>予約中の通知</summary>
-		private class CNotice
-		{
-			public string	m_sMessage;
-			public DateTime	m_dtFireUtc;
-		}
-
 		/// <summary>日本時間(UTC+9)</summary>
 		private static readonly TimeSpan JST_OFFSET = TimeSpan.FromHours( 9 );
 
-		private static Dictionary<string, CNotice> s_dicNotice = new Dictionary<string, CNotice>();
+		/// <summary>予約中の通知のキー</summary>
+		private static HashSet<string> s_hsKey = new HashSet<string>();
 
 		/// <summary>
 		/// iSecond 秒後に通知を予約する(同じキーは置き換え)
@@ -49,7 +43,7 @@ namespace Ord.Client
 		/// </summary>
 		public static void CancelLocalPush( string sKey )
 		{
-			if( s_dicNotice.Remove( sKey ) )
+			if( s_hsKey.Remove( sKey ) )
 			{
 				Debug.Log( "CPushNotify cancel " + sKey );
 			}
@@ -57,10 +51,7 @@ namespace Ord.Client
 
 		private static void Entry( string sMessage, DateTime dtFireUtc, string sKey )
 		{
-			CNotice cNotice = new CNotice();
-			cNotice.m_sMessage = sMessage;
-			cNotice.m_dtFireUtc = dtFireUtc;
-			s_dicNotice[sKey] = cNotice;
+			s_hsKey.Add( sKey );
 			Debug.Log( string.Format( "CPushNotify {0} at {1:u}: {2}", sKey, dtFireUtc, sMessage ) );
 		}
 	}

@@ -4,8 +4,8 @@ using UnityEngine;
 namespace Ord.Client
 {
 	/// <summary>
-	/// The in-game web view (SharePartsPanel/WebView/WebViewController). It holds the page that is
-	/// open and calls the close callback when it is closed; it draws nothing.
+	/// The in-game web view (SharePartsPanel/WebView/WebViewController). It logs the page it opens and
+	/// calls the close callback when it is closed; it draws nothing (the view is the device's).
 	/// </summary>
 	public class CWebViewController : MonoBehaviour
 	{
@@ -17,9 +17,6 @@ namespace Ord.Client
 		/// <summary>The game's Lobi community page (CUISNS opens it in a browser otherwise); set by the start.</summary>
 		public static string s_sLobiURL = string.Empty;
 
-		/// <summary>The page open, null while closed.</summary>
-		public string m_sURL;
-
 		private Action m_cOnClose;
 
 		private void Awake()
@@ -27,9 +24,11 @@ namespace Ord.Client
 			Instance = this;
 		}
 
+		/// <summary>
+		/// Prepares the device's view; nothing to prepare here.
+		/// </summary>
 		public void InitWebView()
 		{
-			m_sURL = null;
 		}
 
 		/// <summary>
@@ -46,7 +45,6 @@ namespace Ord.Client
 
 		public void Open(string sURL)
 		{
-			m_sURL = sURL;
 			Debug.Log("WebView: " + sURL);
 		}
 
@@ -89,7 +87,6 @@ namespace Ord.Client
 		/// </summary>
 		public void OnClickCloseButton()
 		{
-			m_sURL = null;
 			Action cOnClose = m_cOnClose;
 			m_cOnClose = null;
 			if (cOnClose != null)

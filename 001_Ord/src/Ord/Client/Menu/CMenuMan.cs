@@ -103,7 +103,6 @@ namespace Ord.Client.Menu
 		/// <summary>地形の当たりの一番高いところ</summary>
 		public float CollisionMaxY { get; private set; }
 
-		private string m_sInformationText = string.Empty;
 		private int m_iLoadedMapID = 0;
 		private bool m_bLoadingMap = false;
 
@@ -290,10 +289,8 @@ namespace Ord.Client.Menu
 		/// <summary>画面名(ヘッダーに出す)</summary>
 		public string InformationText
 		{
-			get { return m_sInformationText; }
 			set
 			{
-				m_sInformationText = value;
 				if( m_cHeader != null )
 				{
 					m_cHeader.Caption = value;
@@ -347,7 +344,6 @@ namespace Ord.Client.Menu
 		}
 
 		public GameObject RootGUI { get { return FindRoot( ref m_oRootGUI, NAME_ROOTGUI ); } }
-		public Transform TRootGUI { get { return ( RootGUI != null ) ? RootGUI.transform : null; } }
 		/// <summary>GUIのカメラ</summary>
 		public Camera NGUICamera { get { return FindInChildren<Camera>( RootGUI ); } }
 		public GameObject RootGUI3DText { get { return FindRoot( ref m_oRootGUI3DText, NAME_ROOTGUI3DTEXT ); } }

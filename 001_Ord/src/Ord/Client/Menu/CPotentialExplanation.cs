@@ -4,16 +4,11 @@ using Ord.Common;
 namespace Ord.Client.Menu
 {
 	/// <summary>
-	/// The explanation window of a unit's potentials: it keeps the potentials of the unit shown in the details and is closed when that view changes.
+	/// The explanation window of a unit's potentials: it is closed when the unit shown in the details changes.
 	/// </summary>
 	public class CPotentialExplanation : MonoBehaviour
 	{
 		public static CPotentialExplanation Instance { get; private set; }
-
-		/// <summary>
-		/// The shown unit's potentials in slot order, three base then the extra ones; null for an empty slot.
-		/// </summary>
-		private static MPotentialMasterData[] s_acPotential = new MPotentialMasterData[0];
 
 		void Awake()
 		{
@@ -26,11 +21,10 @@ namespace Ord.Client.Menu
 		}
 
 		/// <summary>
-		/// Takes the potentials of a newly shown unit; an explanation of the previous unit is closed.
+		/// A newly shown unit (its potentials in slot order): an explanation of the previous unit is closed.
 		/// </summary>
 		public static void SetUnitPotential(MPotentialMasterData[] acPotential)
 		{
-			s_acPotential = acPotential;
 			CloseExplanation();
 		}
 

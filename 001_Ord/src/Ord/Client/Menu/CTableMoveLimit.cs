@@ -4,8 +4,7 @@ namespace Ord.Client.Menu
 {
 	/// <summary>
 	/// Limits of the deck edit table (the desk the collection is laid out on): its left-up corner
-	/// (the Obj_TableAreaLeftUp marker), the right-down corner of the cards laid out, its zoom scale,
-	/// and whether it is being moved. Sits on the table; the limits are static for the deck edit code.
+	/// (the Obj_TableAreaLeftUp marker), the right-down corner of the cards laid out, and its zoom scale. Sits on the table; the limits are static for the deck edit code.
 	/// </summary>
 	public class CTableMoveLimit : MonoBehaviour
 	{
@@ -15,9 +14,6 @@ namespace Ord.Client.Menu
 
 		/// <summary>True while a zoom of the table runs; the zoom is over once a rest scale is set.</summary>
 		public static bool s_bDeskZoom = false;
-
-		/// <summary>True while the table is held and may move.</summary>
-		public static bool s_bTableAct = false;
 
 		private static CTableMoveLimit s_cInstance;
 
@@ -65,11 +61,10 @@ namespace Ord.Client.Menu
 		}
 
 		/// <summary>
-		/// Lets the table move while it is held, tinting it meanwhile.
+		/// Tints the table while it is held.
 		/// </summary>
 		public static void SetTableAct(bool bAct)
 		{
-			s_bTableAct = bAct;
 			SetColor(bAct);
 		}
 

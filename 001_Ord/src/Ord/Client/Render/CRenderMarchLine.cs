@@ -9,9 +9,6 @@ namespace Ord.Client.Render
 	/// </summary>
 	public class CRenderMarchLine : MonoBehaviour
 	{
-		public float m_fWidth = 1f;
-		public Color m_Color = Color.white;
-
 		private Vector3[] m_pvPoint = new Vector3[0];
 		private float m_fDoneRate;
 		private bool m_bSubMarchLine;
@@ -40,14 +37,18 @@ namespace Ord.Client.Render
 			Draw();
 		}
 
+		/// <summary>
+		/// The line's width: the LineRenderer here draws nothing and holds no width.
+		/// </summary>
 		public void SetWidth(float fWidth)
 		{
-			m_fWidth = fWidth;
 		}
 
+		/// <summary>
+		/// The line's colour: the LineRenderer here draws nothing and holds no colour.
+		/// </summary>
 		public void SetColor(Color color)
 		{
-			m_Color = color;
 		}
 
 		/// <summary>

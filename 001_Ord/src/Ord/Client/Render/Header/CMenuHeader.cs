@@ -19,8 +19,6 @@ namespace Ord.Client.Render.Header
 		public GameObject	HomeFingerTapObj;
 
 		private UILabel		m_lCaption;
-		private string		m_sCaption = string.Empty;
-		private bool		m_bButtonEnable = true;
 
 		/// <summary>
 		/// ヘッダーのルート(子に BackButton・HelpButton・HomeButton・Caption)から作る
@@ -53,10 +51,8 @@ namespace Ord.Client.Render.Header
 		/// <summary>画面名</summary>
 		public string Caption
 		{
-			get { return m_sCaption; }
 			set
 			{
-				m_sCaption = value;
 				if( m_lCaption != null )
 				{
 					m_lCaption.text = value;
@@ -67,10 +63,8 @@ namespace Ord.Client.Render.Header
 		/// <summary>ヘッダーのボタンを押せるか</summary>
 		public bool ButtonEnable
 		{
-			get { return m_bButtonEnable; }
 			set
 			{
-				m_bButtonEnable = value;
 				if( BackButtonUI != null ) BackButtonUI.isEnabled = value;
 				if( HelpButtonUI != null ) HelpButtonUI.isEnabled = value;
 				if( HomeButtonUI != null ) HomeButtonUI.isEnabled = value;

@@ -86,18 +86,16 @@ namespace Ord.Client.Render.UI
 		}
 
 		/// <summary>
-		/// The ranking to show: the player's rank now and last season, and the ranking reply.
+		/// The ranking to show: the player's rank now and the ranking reply.
 		/// </summary>
 		public class ArgData
 		{
 			public int NowRank;
-			public int LastRank;
 			public ResRsEventRankingRange Ranking;
 
 			public void Init(int iNowRank, int iLastRank, ResRsEventRankingRange cRanking)
 			{
 				NowRank = iNowRank;
-				LastRank = iLastRank;
 				Ranking = cRanking;
 			}
 		}
