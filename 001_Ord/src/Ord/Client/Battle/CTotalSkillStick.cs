@@ -6,8 +6,7 @@ namespace Ord.Client.Battle
 	/// <summary>
 	/// The skill effects (CSkillStick) stuck on one body: starts them, runs them until they time out
 	/// and answers what they add up to. A status (eUNIT_STATUS n) is the flag bit n-1 of
-	/// eUNIT_STATUS_B, as in CSkillStick.IsSealStatus; MINUS or CLAMP_NEGATIVE makes a value count
-	/// negative.
+	/// eUNIT_STATUS_B, as in CSkillStick.IsSealStatus; NEGATIVE makes a value count negative.
 	/// </summary>
 	public class CTotalSkillStick
 	{
@@ -28,7 +27,7 @@ namespace Ord.Client.Battle
 
 		private static double SignedValue(CSkillStick cStick)
 		{
-			bool bNegative = (cStick.m_bfChangeStatus & (eUNIT_STATUS_B.NEGATIVE | eUNIT_STATUS_B.NEGATIVE)) != 0;
+			bool bNegative = (cStick.m_bfChangeStatus & eUNIT_STATUS_B.NEGATIVE) != 0;
 			return bNegative ? -cStick.m_fFactorValue : cStick.m_fFactorValue;
 		}
 

@@ -48,6 +48,7 @@ namespace Ord.Client.Menu
 		private const string PATH_DECKAREA			= "MenuPanel/DeckEdit/DeckArea";
 		private const string PATH_DECKUIEDIT		= "MenuPanel/DeckEdit/UI_DeckEdit";
 		private const string PATH_DETAILPOINT		= "MenuPanel/DeckEdit/UI_DeckEdit/UI_DetailPoint";
+		private const string PATH_BACKBLACK			= "MenuPanel/MenuBackParts/BackBlack";
 
 		private static CMenuMan s_instance = null;
 		public static CMenuMan Instance
@@ -62,8 +63,17 @@ namespace Ord.Client.Menu
 		}
 		public CMenuHeader m_cHeader = null;
 
-		/// <summary>メニューの背景を黒にする</summary>
-		public static bool BackBlack = false;
+		/// <summary>メニューの背景を黒にする(MenuBackParts/BackBlack を出す・消す)</summary>
+		public static bool BackBlack
+		{
+			set
+			{
+				if( s_instance != null )
+				{
+					SetActive( s_instance.GetGUIParts( PATH_BACKBLACK ), value );
+				}
+			}
+		}
 
 		/// <summary>最初のセクションまで起動した</summary>
 		private static bool s_bBootSection = false;
