@@ -1,12 +1,13 @@
 namespace Ord.Common.Enum
 {
 	/// <summary>
-	/// Kind of a quest chapter (MQuestChapter Chapter_kind).
+	/// Kind of a quest chapter (MQuestChapter Chapter_kind): the eCHAPTER_KIND_NAME numbers (EVENT
+	/// chapters take the unit-study colour in CQuest, so they are the unit-study chapters).
 	/// </summary>
 	public enum eQUEST_KIND
 	{
-		TUTORIAL = 1,
-		STORY,
-		EVENT,
+		TUTORIAL = (int)eCHAPTER_KIND_NAME.QUEST_CHAPTER_TUTORIAL,
+		STORY = (int)eCHAPTER_KIND_NAME.QUEST_CHAPTER_STORY,
+		EVENT = (int)eCHAPTER_KIND_NAME.QUEST_CHAPTER_UNIT_STUDY,
 	}
 }

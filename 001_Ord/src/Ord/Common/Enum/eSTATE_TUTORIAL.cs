@@ -1,10 +1,10 @@
 namespace Ord.Common.Enum
 {
 	/// <summary>
-	/// Tutorial states the client checks m_iTutorialState against.
+	/// Tutorial states (eFIRST_LANCH_FLAG numbers) the client checks m_iTutorialState against.
 	/// </summary>
 	public enum eSTATE_TUTORIAL
 	{
-		END = 97,
+		END = (int)eFIRST_LANCH_FLAG.DISPLAY_HOMETOWN_8,
 	}
 }

@@ -1,10 +1,11 @@
 namespace Ord.Common.Enum
 {
 	/// <summary>
-	/// Tutorial progress values sent by the craft.
+	/// Tutorial progress values (eFIRST_LANCH_FLAG numbers) sent by the craft: crafting IAN is the
+	/// CRAFT_UNIT step between the unit tree (61, CCraft.3) and the tree's next step (63, CCraft.2).
 	/// </summary>
 	public enum eTUTORIAL_PROGRESS
 	{
-		ACTIVE_112 = 112,
+		ACTIVE_112 = (int)eFIRST_LANCH_FLAG.CRAFT_UNIT,
 	}
 }
