@@ -30,17 +30,17 @@ namespace Ord.Client.Menu
 		/// </summary>
 		public float m_MaxRadius = 100.0f;
 
-		private float m_Alpha;
+		private float m_fAlpha;
 		/// <summary>
 		/// 前回のデッキの数
 		/// </summary>
-		private int DeckNumOld = 99;
+		private int m_iDeckNumOld = 99;
 
 		void OnEnable()
 		{
-			m_Alpha = 0.0f;
+			m_fAlpha = 0.0f;
 			foreach (var item in m_Label) {
-				item.alpha = m_Alpha;
+				item.alpha = m_fAlpha;
 			}
 			UpdateGraph();
 		}
@@ -55,16 +55,16 @@ namespace Ord.Client.Menu
 				UpdateGraph();
 				s_bGraphSet = false;
 			}
-			if (m_Alpha < 1.0f) {
-				m_Alpha += 0.1f;
+			if (m_fAlpha < 1.0f) {
+				m_fAlpha += 0.1f;
 				foreach (var item in m_Label) {
-					item.alpha = m_Alpha;
+					item.alpha = m_fAlpha;
 				}
 			}
-			if (DeckNumOld != CDeckEditDragDropItem.s_dtInDeck.Count) {
+			if (m_iDeckNumOld != CDeckEditDragDropItem.s_dtInDeck.Count) {
 				UpdateGraph();
 			}
-			DeckNumOld = CDeckEditDragDropItem.s_dtInDeck.Count;
+			m_iDeckNumOld = CDeckEditDragDropItem.s_dtInDeck.Count;
 		}
 
 		private static float[] GetValues(MUnitMasterData data)
