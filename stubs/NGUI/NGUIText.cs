@@ -7,10 +7,6 @@ public static class NGUIText
 	public enum Alignment
 	{
 		Automatic,
-		Left,
-		Center,
-		Right,
-		Justified,
 	}
 
 	static readonly Regex s_cSymbol = new Regex(

@@ -6,9 +6,7 @@ public abstract class UIBasicSprite : UIWidget
 	public enum Flip
 	{
 		Nothing,
-		Horizontally,
-		Vertically,
-		Both,
+		Vertically = 2,
 	}
 
 	public Flip flip = Flip.Nothing;

@@ -1,5 +1,6 @@
-// Stand-in for NGUI's UIButtonColor: the colours a button's widget takes when normal, hovered,
-// pressed or disabled, applied to the widget on its object as the state changes.
+// Stand-in for NGUI's UIButtonColor: the colours a button's widget takes when normal or disabled,
+// applied to the widget on its object as the state changes. The hover and pressed colours are held:
+// no input is read here, so no hover or press comes.
 using UnityEngine;
 
 public class UIButtonColor : MonoBehaviour
@@ -7,9 +8,7 @@ public class UIButtonColor : MonoBehaviour
 	protected enum State
 	{
 		Normal,
-		Hover,
-		Pressed,
-		Disabled,
+		Disabled = 3,
 	}
 
 	public Color hover = new Color(225f / 255f, 200f / 255f, 150f / 255f, 1f);
@@ -52,30 +51,12 @@ public class UIButtonColor : MonoBehaviour
 		m_eState = state;
 		switch (state)
 		{
-			case State.Hover: c = hover; break;
-			case State.Pressed: c = pressed; break;
 			case State.Disabled: c = disabledColor; break;
 		}
 		UIWidget w = GetComponent<UIWidget>();
 		if (w != null)
 		{
 			w.color = c;
-		}
-	}
-
-	protected virtual void OnHover(bool isOver)
-	{
-		if (m_eState != State.Disabled)
-		{
-			SetState(isOver ? State.Hover : State.Normal);
-		}
-	}
-
-	protected virtual void OnPress(bool isPressed)
-	{
-		if (m_eState != State.Disabled)
-		{
-			SetState(isPressed ? State.Pressed : State.Normal);
 		}
 	}
 }

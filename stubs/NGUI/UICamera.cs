@@ -8,8 +8,7 @@ public class UICamera : MonoBehaviour
 {
 	public enum ControlScheme
 	{
-		Mouse,
-		Touch,
+		Touch = 1,
 		Controller,
 	}
 

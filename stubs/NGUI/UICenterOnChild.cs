@@ -1,6 +1,5 @@
-// Stand-in for NGUI's UICenterOnChild: on CenterOn, or when a drag of its scroll view ends (then
-// on the nearest active child), springs the view so the child sits in its middle, keeps it as
-// centeredObject and calls onCenter.
+// Stand-in for NGUI's UICenterOnChild: on CenterOn springs the view so the child sits in its
+// middle, keeps it as centeredObject and calls onCenter.
 using UnityEngine;
 
 public class UICenterOnChild : MonoBehaviour
@@ -20,19 +19,6 @@ public class UICenterOnChild : MonoBehaviour
 	void OnEnable()
 	{
 		m_cScrollView = NGUITools.FindInParents<UIScrollView>(gameObject);
-		if (m_cScrollView != null)
-		{
-			m_cScrollView.onDragFinished -= Recenter;
-			m_cScrollView.onDragFinished += Recenter;
-		}
-	}
-
-	void OnDisable()
-	{
-		if (m_cScrollView != null)
-		{
-			m_cScrollView.onDragFinished -= Recenter;
-		}
 	}
 
 	/// <summary>
@@ -54,30 +40,6 @@ public class UICenterOnChild : MonoBehaviour
 			offset.x = 0f;
 		}
 		return offset;
-	}
-
-	void Recenter()
-	{
-		Transform best = null;
-		float bestDist = float.MaxValue;
-		for (int i = 0; i < transform.childCount; i++)
-		{
-			Transform t = transform.GetChild(i);
-			if (!t.gameObject.activeInHierarchy)
-			{
-				continue;
-			}
-			float d = OffsetFromCenter(t).sqrMagnitude;
-			if (d < bestDist)
-			{
-				bestDist = d;
-				best = t;
-			}
-		}
-		if (best != null)
-		{
-			CenterOn(best);
-		}
 	}
 
 	public void CenterOn(Transform target)

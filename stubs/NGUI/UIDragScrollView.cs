@@ -1,5 +1,5 @@
-// Stand-in for NGUI's UIDragScrollView: passes the presses and drags its object receives to a
-// scroll view (the one above it unless set), while it is enabled.
+// Stand-in for NGUI's UIDragScrollView: holds the scroll view its object's drags would move (the
+// one above it unless set). No input is read here, so no press or drag reaches it.
 using UnityEngine;
 
 public class UIDragScrollView : MonoBehaviour
@@ -11,22 +11,6 @@ public class UIDragScrollView : MonoBehaviour
 		if (scrollView == null)
 		{
 			scrollView = NGUITools.FindInParents<UIScrollView>(gameObject);
-		}
-	}
-
-	void OnPress(bool pressed)
-	{
-		if (enabled && scrollView != null)
-		{
-			scrollView.Press(pressed);
-		}
-	}
-
-	void OnDrag(Vector2 delta)
-	{
-		if (enabled && scrollView != null)
-		{
-			scrollView.Drag(delta);
 		}
 	}
 }

@@ -5,8 +5,6 @@ public class UIDrawCall
 	public enum Clipping
 	{
 		None,
-		TextureMask,
-		SoftClip,
-		ConstrainButDontClip,
+		SoftClip = 2,
 	}
 }

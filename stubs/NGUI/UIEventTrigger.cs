@@ -1,5 +1,6 @@
-// Stand-in for NGUI's UIEventTrigger: runs an EventDelegate list for each UICamera event
-// message its object receives, with UIEventTrigger.current set to itself meanwhile.
+// Stand-in for NGUI's UIEventTrigger: runs its onClick list when its object receives the OnClick
+// message, with UIEventTrigger.current set to itself meanwhile. The other lists are held: no input
+// is read here, so no press or drag message comes.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -36,20 +37,5 @@ public class UIEventTrigger : MonoBehaviour
 	void OnClick()
 	{
 		Run(onClick);
-	}
-
-	void OnPress(bool pressed)
-	{
-		Run(pressed ? onPress : onRelease);
-	}
-
-	void OnDragOver(GameObject go)
-	{
-		Run(onDragOver);
-	}
-
-	void OnDragOut(GameObject go)
-	{
-		Run(onDragOut);
 	}
 }

@@ -10,7 +10,6 @@ public class UIInput : MonoBehaviour
 	{
 		Default,
 		Submit,
-		NewLine,
 	}
 
 	public OnReturnKey onReturnKey = OnReturnKey.Default;

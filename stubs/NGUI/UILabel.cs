@@ -9,24 +9,19 @@ public class UILabel : UIWidget
 	public enum Overflow
 	{
 		ShrinkContent,
-		ClampContent,
-		ResizeFreely,
+		ResizeFreely = 2,
 		ResizeHeight,
 	}
 
 	public enum Effect
 	{
 		None,
-		Shadow,
-		Outline,
-		Outline8,
 	}
 
 	public enum Crispness
 	{
 		Never,
 		OnDesktop,
-		Always,
 	}
 
 	public Font trueTypeFont;

@@ -8,9 +8,7 @@ public class UIProgressBar : MonoBehaviour
 	public enum FillDirection
 	{
 		LeftToRight,
-		RightToLeft,
-		BottomToTop,
-		TopToBottom,
+		TopToBottom = 3,
 	}
 
 	public FillDirection fillDirection = FillDirection.LeftToRight;

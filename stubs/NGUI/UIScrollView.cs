@@ -1,7 +1,7 @@
 // Stand-in for NGUI's UIScrollView: a view (its UIPanel's clip region) over the widgets below
 // it. Moving the view moves the object the other way and its clip offset with it; the drag
-// amount (0 = start, 1 = end) is kept in step with its scroll bars. Drags come through
-// UIDragScrollView. Nothing is drawn.
+// amount (0 = start, 1 = end) is kept in step with its scroll bars. No input is read, so no drag
+// reaches it: it moves when the code scrolls it or sets its bars. Nothing is drawn.
 using UnityEngine;
 
 public class UIScrollView : MonoBehaviour
@@ -10,14 +10,11 @@ public class UIScrollView : MonoBehaviour
 	{
 		Horizontal,
 		Vertical,
-		Unrestricted,
-		Custom,
 	}
 
 	public enum DragEffect
 	{
-		None,
-		Momentum,
+		Momentum = 1,
 		MomentumAndSpring,
 	}
 
@@ -27,20 +24,16 @@ public class UIScrollView : MonoBehaviour
 	public bool smoothDragStart = true;
 	public Vector3 currentMomentum = Vector3.zero;
 
-	/// <summary>
-	/// Run when a drag of the view ends.
-	/// </summary>
-	internal System.Action onDragFinished;
-
 	[SerializeField] UIProgressBar m_cHorizontal;
 	[SerializeField] UIProgressBar m_cVertical;
-	bool m_bPressed;
-	bool m_bDragging;
 	bool m_bSettingBars;
 
+	/// <summary>
+	/// No drag reaches the view here.
+	/// </summary>
 	public bool isDragging
 	{
-		get { return m_bPressed && m_bDragging; }
+		get { return false; }
 	}
 
 	public UIProgressBar horizontalScrollBar
@@ -221,13 +214,13 @@ public class UIScrollView : MonoBehaviour
 		Vector4 cr = viewRegion;
 		Vector2 d = movement == Movement.Horizontal ? new Vector2(-delta * cr.z * 0.25f, 0f) : new Vector2(0f, delta * cr.w * 0.25f);
 		MoveView(d);
-		RestrictWithinBounds(true);
+		RestrictWithinBounds();
 	}
 
 	/// <summary>
-	/// Brings the view back inside the content, at once or by a SpringPanel.
+	/// Brings the view back inside the content at once.
 	/// </summary>
-	void RestrictWithinBounds(bool instant)
+	void RestrictWithinBounds()
 	{
 		Vector2 min, max;
 		if (!GetBounds(out min, out max))
@@ -246,56 +239,7 @@ public class UIScrollView : MonoBehaviour
 			float top = cr.y + cr.w * 0.5f;
 			shift.y = Mathf.Clamp(top, System.Math.Min(max.y, min.y + cr.w), max.y) - top;
 		}
-		if (instant)
-		{
-			MoveView(shift);
-			UpdateScrollbars();
-		}
-		else
-		{
-			SpringPanel.Begin(gameObject, transform.localPosition - new Vector3(shift.x, shift.y, 0f), 13f);
-		}
-	}
-
-	internal void Press(bool pressed)
-	{
-		m_bPressed = pressed;
-		if (pressed)
-		{
-			m_bDragging = false;
-			return;
-		}
-		if (m_bDragging)
-		{
-			if (dragEffect == DragEffect.MomentumAndSpring)
-			{
-				RestrictWithinBounds(false);
-			}
-			UpdateScrollbars();
-			onDragFinished?.Invoke();
-		}
-		m_bDragging = false;
-	}
-
-	/// <summary>
-	/// The content follows the drag along the allowed axes.
-	/// </summary>
-	internal void Drag(Vector2 delta)
-	{
-		if (!m_bPressed)
-		{
-			return;
-		}
-		m_bDragging = true;
-		if (movement == Movement.Horizontal)
-		{
-			delta.y = 0f;
-		}
-		else if (movement == Movement.Vertical)
-		{
-			delta.x = 0f;
-		}
-		MoveView(-delta);
+		MoveView(shift);
 		UpdateScrollbars();
 	}
 }

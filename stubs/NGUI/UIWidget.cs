@@ -6,15 +6,8 @@ public class UIWidget : UIRect
 {
 	public enum Pivot
 	{
-		TopLeft,
-		Top,
-		TopRight,
-		Left,
+		Left = 3,
 		Center,
-		Right,
-		BottomLeft,
-		Bottom,
-		BottomRight,
 	}
 
 	public Color color = Color.white;
