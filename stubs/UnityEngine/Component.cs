@@ -1,6 +1,5 @@
 // Stands in for Unity's UnityEngine.Component: a part of a game object.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -29,14 +28,8 @@ namespace UnityEngine
 		public T GetComponent<T>() { return m_oGameObject.GetComponent<T>(); }
 		public Component GetComponent(string type) { return m_oGameObject.GetComponent(type); }
 		public T[] GetComponents<T>() { return m_oGameObject.GetComponents<T>(); }
-		public void GetComponents<T>(List<T> results) { m_oGameObject.GetComponents(results); }
 		public T GetComponentInChildren<T>() { return m_oGameObject.GetComponentInChildren<T>(false); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return m_oGameObject.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return m_oGameObject.GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_oGameObject.GetComponentsInChildren<T>(includeInactive); }
-
-		public void SendMessage(string methodName, SendMessageOptions options) { m_oGameObject.SendMessage(methodName, null, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { m_oGameObject.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName, object value, SendMessageOptions options) { m_oGameObject.BroadcastMessage(methodName, value, options); }
 	}
 }

@@ -41,8 +41,6 @@ namespace UnityEngine
 
 	public enum FontStyle { Normal }
 
-	public enum HideFlags { None, HideAndDontSave }
-
 	/// <summary>Screen.sleepTimeout values.</summary>
 	public static class SleepTimeout
 	{

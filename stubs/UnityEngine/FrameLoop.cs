@@ -89,16 +89,6 @@ namespace UnityEngine
 			if (s_bQuitRequested && !HasQuit) Quit();
 		}
 
-		/// <summary>Sends OnApplicationPause(paused) to every active script.</summary>
-		public static void Pause(bool paused)
-		{
-			foreach (MonoBehaviour mb in s_lBehaviours.ToArray())
-			{
-				if (mb.m_oMessages.m_miOnApplicationPause != null && !mb.m_bDestroyed && mb.gameObject.m_bActive)
-					Call(mb, mb.m_oMessages.m_miOnApplicationPause, new object[] { paused });
-			}
-		}
-
 		/// <summary>Sends OnApplicationQuit to every active script.</summary>
 		public static void Quit()
 		{
@@ -158,7 +148,7 @@ namespace UnityEngine
 			static readonly Dictionary<Type, CMessages> s_dCache = new Dictionary<Type, CMessages>();
 
 			internal MethodInfo m_miAwake, m_miOnEnable, m_miStart, m_miUpdate, m_miLateUpdate, m_miFixedUpdate;
-			internal MethodInfo m_miOnDisable, m_miOnDestroy, m_miOnApplicationPause, m_miOnApplicationQuit;
+			internal MethodInfo m_miOnDisable, m_miOnDestroy, m_miOnApplicationQuit;
 
 			internal static CMessages Get(Type t)
 			{
@@ -170,7 +160,7 @@ namespace UnityEngine
 						m_miAwake = Find(t, "Awake"), m_miOnEnable = Find(t, "OnEnable"), m_miStart = Find(t, "Start"),
 						m_miUpdate = Find(t, "Update"), m_miLateUpdate = Find(t, "LateUpdate"), m_miFixedUpdate = Find(t, "FixedUpdate"),
 						m_miOnDisable = Find(t, "OnDisable"), m_miOnDestroy = Find(t, "OnDestroy"),
-						m_miOnApplicationPause = Find(t, "OnApplicationPause", typeof(bool)), m_miOnApplicationQuit = Find(t, "OnApplicationQuit"),
+						m_miOnApplicationQuit = Find(t, "OnApplicationQuit"),
 					};
 					s_dCache[t] = m;
 					return m;

@@ -139,14 +139,6 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
-		/// <summary>Calls the named method on every MonoBehaviour of this object and its children.</summary>
-		public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
-		{
-			bool bAny = false;
-			foreach (Transform t in GetComponentsInChildren<Transform>(false)) bAny |= FrameLoop.Send(t.gameObject, methodName, value);
-			if (!bAny && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-		}
-
 		/// <summary>The first active object with that name; a name with '/' is a path (a leading '/' starts at a root).</summary>
 		public static GameObject Find(string name)
 		{

@@ -24,9 +24,7 @@ namespace UnityEngine
 		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
 		/// <summary>Rounds half to even, as Unity does.</summary>
 		public static int RoundToInt(float f) { return (int)Math.Round(f); }
-		public static float Exp(float f) { return (float)Math.Exp(f); }
 		public static float Min(float a, float b) { return a < b ? a : b; }
-		public static int Min(int a, int b) { return a < b ? a : b; }
 		public static float Max(float a, float b) { return a > b ? a : b; }
 		public static int Max(int a, int b) { return a > b ? a : b; }
 		public static float Clamp(float v, float min, float max) { return v < min ? min : (v > max ? max : v); }

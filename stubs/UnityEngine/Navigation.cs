@@ -9,14 +9,12 @@ namespace UnityEngine
 		public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask) { hit = default(NavMeshHit); return false; }
 		public static bool FindClosestEdge(Vector3 sourcePosition, out NavMeshHit hit, int areaMask) { hit = default(NavMeshHit); return false; }
 		/// <summary>No navigation mesh is baked here: the triangulation is empty.</summary>
-		public static NavMeshTriangulation CalculateTriangulation() { return new NavMeshTriangulation { vertices = new Vector3[0], indices = new int[0], areas = new int[0] }; }
+		public static NavMeshTriangulation CalculateTriangulation() { return new NavMeshTriangulation { vertices = new Vector3[0] }; }
 	}
 
 	public struct NavMeshTriangulation
 	{
 		public Vector3[] vertices;
-		public int[] indices;
-		public int[] areas;
 	}
 
 	public struct NavMeshHit

@@ -16,8 +16,6 @@ namespace UnityEngine
 		internal bool m_bDestroyed;
 		string m_sName = "";
 
-		public HideFlags hideFlags;
-
 		public string name
 		{
 			get { return GetName(); }
@@ -167,7 +165,6 @@ namespace UnityEngine
 		/// <summary>Destroys the object at the end of the frame (or t seconds later).</summary>
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float t) { if (obj != null) FrameLoop.QueueDestroy(obj, t); }
-		public static void DestroyImmediate(Object obj) { FrameLoop.DestroyNow(obj); }
 		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { FrameLoop.DestroyNow(obj); }
 
 		/// <summary>Keeps the object's root through scene loads.</summary>

@@ -1,7 +1,5 @@
 // Stands in for Unity's rendering types (renderers, materials, shaders, textures, meshes, GL, render settings):
 // they hold their values and draw nothing.
-using System;
-
 namespace UnityEngine
 {
 	public class Renderer : Component

@@ -101,13 +101,6 @@ namespace UnityEngine
 			return new Vector3(Div(v.x, m_vLocalScale.x), Div(v.y, m_vLocalScale.y), Div(v.z, m_vLocalScale.z));
 		}
 
-		/// <summary>True for the transform itself and anything below it.</summary>
-		public bool IsChildOf(Transform parent)
-		{
-			for (Transform t = this; t != null; t = t.m_cParent) if (t == parent) return true;
-			return false;
-		}
-
 		/// <summary>The matrix of TransformPoint.</summary>
 		public Matrix4x4 localToWorldMatrix
 		{

@@ -1,7 +1,7 @@
 // Stands in for Unity's UnityEngine.SceneManagement: no scene files exist, a load completes next frame and adds no objects.
 namespace UnityEngine.SceneManagement
 {
-	public enum LoadSceneMode { Single, Additive }
+	public enum LoadSceneMode { Additive = 1 }
 
 	/// <summary>A loaded scene (its name only).</summary>
 	public struct Scene
