@@ -15,11 +15,5 @@ namespace HutongGames.PlayMaker
 		public bool Active { get; internal set; }
 
 		public Dictionary<string, string> Transitions { get; } = new Dictionary<string, string>();
-
-		public FsmState(string name, params FsmStateAction[] actions)
-		{
-			Name = name;
-			Actions = actions;
-		}
 	}
 }

@@ -1,14 +1,9 @@
-// Stand-in for Unity IAP (UnityEngine.Purchasing): the callbacks of the store.
+// Stand-in for Unity IAP (UnityEngine.Purchasing): the callback of the store; no store is reached here, so the only
+// one made is the failed initialisation.
 namespace UnityEngine.Purchasing
 {
 	public interface IStoreListener
 	{
-		void OnInitialized(IStoreController controller, IExtensionProvider extensions);
-
 		void OnInitializeFailed(InitializationFailureReason error);
-
-		PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e);
-
-		void OnPurchaseFailed(Product i, PurchaseFailureReason p);
 	}
 }
