@@ -12,6 +12,9 @@ namespace Ord.Client
 		/// <summary>Values closer to zero than this count as zero.</summary>
 		private const double INFINITE_ZERO = 1.0e-6;
 
+		/// <summary>Decimals kept by ToRoundDownXZ (5, as in the BradelinTest1 prototype ToRoundDown1).</summary>
+		private const double ROUND_COEF = 100000.0;
+
 		private static uint s_uiSeed;
 		private static uint s_uiX;
 		private static uint s_uiY;
@@ -48,12 +51,17 @@ namespace Ord.Client
 		}
 
 		/// <summary>
-		/// Converts a Unity position to a Vector3d with X and Z truncated toward zero to 5 decimals
-		/// (CBradelinTest1.ToRoundDown1), so every client gets the same value from the same float.
+		/// Converts a Unity position to a Vector3d with X and Z truncated toward zero to 5 decimals, so
+		/// every client gets the same value from the same float.
 		/// </summary>
 		public static Vector3d ToRoundDownXZ(this Vector3 v)
 		{
-			return new Vector3d(Bradelin.CBradelinTest1.ToRoundDown1(v.x), v.y, Bradelin.CBradelinTest1.ToRoundDown1(v.z));
+			return new Vector3d(RoundDown(v.x), v.y, RoundDown(v.z));
+		}
+
+		private static double RoundDown(double d)
+		{
+			return Math.Truncate(d * ROUND_COEF) / ROUND_COEF;
 		}
 
 		/// <summary>
