@@ -3,6 +3,7 @@ using System.IO;
 using System.Runtime.CompilerServices;
 using Ord.Client;
 using Ord.Client.Menu;
+using Ord.Client.Sound;
 using UnityEngine;
 
 namespace Ord.Tests
@@ -40,6 +41,8 @@ namespace Ord.Tests
 			CInAppPurchaseing.m_bSemaphore = false;
 			CGarnorexIDAuthentication.m_bSemaphore = false;
 			CFacebookAccess.m_bSemaphore = false;
+			// The sound manager reads the cue sheets again on its next use.
+			CSoundMan.s_dtACB = null;
 		}
 
 		public static T Make<T>(Action<T> setup = null) where T : UnityEngine.Component
