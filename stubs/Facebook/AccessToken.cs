@@ -2,14 +2,17 @@
 namespace Facebook.Unity
 {
 	/// <summary>
-	/// No one is ever signed in, so there is no current token.
+	/// The token of the local user while signed in (FB.LogIn*); none otherwise.
 	/// </summary>
 	public class AccessToken
 	{
-		public static AccessToken CurrentAccessToken
+		internal AccessToken(string sTokenString, string sUserId)
 		{
-			get { return null; }
+			TokenString = sTokenString;
+			UserId = sUserId;
 		}
+
+		public static AccessToken CurrentAccessToken { get; internal set; }
 
 		public string TokenString { get; }
 

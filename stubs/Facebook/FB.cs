@@ -1,12 +1,15 @@
 // Stand-in for the Facebook SDK for Unity (Facebook.Unity): the FB entry point.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
 
 namespace Facebook.Unity
 {
 	/// <summary>
-	/// Sign-in stand-in: Init completes, but no sign-in is ever granted and nothing is sent; every
-	/// request answers its callback at once with an error result.
+	/// Sign-in stand-in: Init completes; LogIn* signs in one local user, whose id and token are made on the
+	/// first sign-in and kept in a file of the app's persistent folder, and answers as logged in. Nothing is
+	/// sent: every other request answers its callback at once with an error result.
 	/// </summary>
 	public static class FB
 	{
@@ -21,7 +24,7 @@ namespace Facebook.Unity
 
 		public static bool IsLoggedIn
 		{
-			get { return false; }
+			get { return AccessToken.CurrentAccessToken != null; }
 		}
 
 		public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity = null)
@@ -32,16 +35,32 @@ namespace Facebook.Unity
 
 		public static void LogInWithReadPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
 		{
-			callback?.Invoke(s_cResult);
+			LogIn(callback);
 		}
 
 		public static void LogInWithPublishPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
 		{
-			callback?.Invoke(s_cResult);
+			LogIn(callback);
 		}
 
 		public static void LogOut()
 		{
+			AccessToken.CurrentAccessToken = null;
+		}
+
+		/// <summary>Signs in the kept local user (made and kept on the first sign-in).</summary>
+		private static void LogIn(FacebookDelegate<ILoginResult> callback)
+		{
+			string sFile = Path.Combine(Application.persistentDataPath, "Facebook", "user.txt");
+			string[] asLine = File.Exists(sFile) ? File.ReadAllLines(sFile) : new string[0];
+			if (asLine.Length < 2 || asLine[0] == string.Empty || asLine[1] == string.Empty)
+			{
+				asLine = new string[] { (Math.Abs(Guid.NewGuid().GetHashCode()) % 900000000 + 100000000).ToString(), Guid.NewGuid().ToString("N") };
+				Directory.CreateDirectory(Path.GetDirectoryName(sFile));
+				File.WriteAllLines(sFile, asLine);
+			}
+			AccessToken.CurrentAccessToken = new AccessToken(asLine[1], asLine[0]);
+			callback?.Invoke(new LoginResult(AccessToken.CurrentAccessToken));
 		}
 
 		public static void GetAppLink(FacebookDelegate<IAppLinkResult> callback)

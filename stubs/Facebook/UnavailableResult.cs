@@ -7,7 +7,7 @@ namespace Facebook.Unity
 	/// <summary>
 	/// An error result: Facebook is not reachable here, so no request succeeds.
 	/// </summary>
-	internal class UnavailableResult : ILoginResult, IAppLinkResult, IAppRequestResult, IGraphResult, IShareResult, IPayResult
+	internal class UnavailableResult : IAppLinkResult, IAppRequestResult, IGraphResult, IShareResult, IPayResult
 	{
 		public string Error
 		{
@@ -19,8 +19,6 @@ namespace Facebook.Unity
 		public string RawResult { get; }
 
 		public bool Cancelled { get; }
-
-		public AccessToken AccessToken { get; }
 
 		public string Url { get; }
 

@@ -1,18 +1,31 @@
 // Stand-in for the maker's Android sign-in plug-in binding (GarnorexAuthBinding_Android).
+using System;
+using System.IO;
 using UnityEngine;
 
 /// <summary>
-/// Sign-in stand-in: no account is ever signed in and nothing is sent. The ids and token are
-/// empty; a token check or refresh is answered at once as not valid, through the callback object
-/// named at Initialize, as the plug-in answers.
+/// Sign-in stand-in: signs in one local mobile account and sends nothing anywhere. The account's id and
+/// token are made on the first sign-in and kept in a file under the save path given at Initialize (inside
+/// the app's persistent folder), so the same account comes back on the next run. The plug-in answers through
+/// the callback object named at Initialize, as the plug-in does: OnAuthFinish("SUCCESS") for a mobile
+/// sign-in, OnLoginFinish for a Facebook link, OnCheckToken/OnRefreshToken("true") for the kept token.
 /// </summary>
 public static class GarnorexAuthBinding_Android
 {
+	/// <summary>The file of the account under the save path.</summary>
+	private const string ACCOUNT_FILE = "account.txt";
+
 	private static string s_sCallbackObject;
+	private static string s_sSavePath;
+	private static string s_sGarnorexId = string.Empty;
+	private static string s_sGarnorexToken = string.Empty;
+	/// <summary>The way the account signed in (AuthenticationFrom's name), empty before a sign-in.</summary>
+	private static string s_sAuthenticationState = string.Empty;
 
 	public static void Initialize(string language, string callbackObjectName, string accountUrl, string savePath)
 	{
 		s_sCallbackObject = callbackObjectName;
+		s_sSavePath = Path.Combine(Application.persistentDataPath, savePath);
 	}
 
 	public static void SetOfficialSiteUrl(string url)
@@ -23,20 +36,32 @@ public static class GarnorexAuthBinding_Android
 	{
 	}
 
+	/// <summary>Signs in the local account as a mobile (device) account.</summary>
 	public static void Login()
 	{
+		LoadAccount();
+		s_sAuthenticationState = "Mobile";
+		Answer("OnAuthFinish", "SUCCESS");
 	}
 
+	/// <summary>Links the local account to the Facebook user: the same account, signed in through Facebook.</summary>
 	public static void LoginWithFacebook(string accessToken, string appId)
 	{
+		LoadAccount();
+		s_sAuthenticationState = "Facebook";
+		Answer("OnLoginFinish", null);
 	}
 
 	public static void LogoutWithFacebook()
 	{
+		LogoutByFacebookAccountError();
 	}
 
+	/// <summary>Back to the mobile sign-in of the same account.</summary>
 	public static void LogoutByFacebookAccountError()
 	{
+		s_sAuthenticationState = "Mobile";
+		Answer("OnLoginFinish", null);
 	}
 
 	public static void ShowMenu()
@@ -47,34 +72,53 @@ public static class GarnorexAuthBinding_Android
 	{
 	}
 
+	/// <summary>The kept token is valid while an account is signed in.</summary>
 	public static void CheckToken()
 	{
-		Answer("OnCheckToken", "false");
+		Answer("OnCheckToken", s_sGarnorexToken != string.Empty ? "true" : "false");
 	}
 
 	public static void RefreshToken()
 	{
-		Answer("OnRefreshToken", "false");
+		Answer("OnRefreshToken", s_sGarnorexToken != string.Empty ? "true" : "false");
 	}
 
 	public static string GetGarnorexId()
 	{
-		return string.Empty;
+		return s_sGarnorexId;
 	}
 
 	public static string GetGarnorexToken()
 	{
-		return string.Empty;
+		return s_sGarnorexToken;
 	}
 
 	public static string GetAuthenticationState()
 	{
-		return string.Empty;
+		return s_sAuthenticationState;
 	}
 
+	/// <summary>A device account of this (Android) build.</summary>
 	public static string GetAuthenticationType()
 	{
-		return string.Empty;
+		return s_sGarnorexId != string.Empty ? "android" : string.Empty;
+	}
+
+	/// <summary>Reads the kept account, or makes one and keeps it.</summary>
+	private static void LoadAccount()
+	{
+		string sFile = Path.Combine(s_sSavePath, ACCOUNT_FILE);
+		string[] asLine = File.Exists(sFile) ? File.ReadAllLines(sFile) : new string[0];
+		if (asLine.Length >= 2 && asLine[0] != string.Empty && asLine[1] != string.Empty)
+		{
+			s_sGarnorexId = asLine[0];
+			s_sGarnorexToken = asLine[1];
+			return;
+		}
+		s_sGarnorexId = (Math.Abs(Guid.NewGuid().GetHashCode()) % 900000000 + 100000000).ToString();
+		s_sGarnorexToken = Guid.NewGuid().ToString("N");
+		Directory.CreateDirectory(s_sSavePath);
+		File.WriteAllLines(sFile, new string[] { s_sGarnorexId, s_sGarnorexToken });
 	}
 
 	private static void Answer(string sMethod, string sValue)

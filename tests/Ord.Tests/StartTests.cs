@@ -15,7 +15,7 @@ namespace Ord.Tests
 	public class StartTests
 	{
 		[Fact]
-		public void StartReadsTheVersionFileThenWaitsForSignIn()
+		public void StartReadsTheVersionFileSignsInThenLogsIn()
 		{
 			ClientScene.Reset();
 			COrdHost.Start(Path.Combine(AppContext.BaseDirectory, "StreamingAssets"), ClientScene.SaveFolder);
@@ -27,14 +27,12 @@ namespace Ord.Tests
 			Assert.Equal("127.0.0.1:4530", CStartUp.sControlCenterAddress);
 			Assert.Equal(new Uri(Path.Combine(AppContext.BaseDirectory, "StreamingAssets", "assets", "android") + Path.DirectorySeparatorChar).AbsoluteUri, CAssetBundleManager.sHOSTURL);
 
-			// Sign-in is never granted here: the start neither logs in nor downloads, and the main scene
-			// is not loaded.
-			Assert.Equal(string.Empty, CGarnorexIDAuthentication.Instance.GetGarnorexID());
-			Assert.False(CCLConnect.Instance.IsOnline);
-			Assert.False(CStartUp.s_bFirstTitle);
-			Assert.False(CStartUp_AssetBundle.s_bLoadVersion);
-			Assert.Null(CMenuMan.Instance);
-			Assert.True(CStartUp.s_bUpdate);
+			// The sign-in plug-in signs in a mobile account: the client keeps its id and token and goes on
+			// to log in at the control center.
+			Assert.NotEqual(string.Empty, CGarnorexIDAuthentication.Instance.GetGarnorexID());
+			Assert.Equal(com.garnorex.auth.AuthenticationFrom.Mobile, CGarnorexIDAuthentication.Instance.m_cAuth.authFrom);
+			Assert.False(string.IsNullOrEmpty(CStartUp.sGarnorexToken));
+			Assert.True(CCLConnect.Instance.m_bConnectError);
 		}
 
 		[Fact]
