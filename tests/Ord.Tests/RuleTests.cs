@@ -135,14 +135,15 @@ namespace Ord.Tests
 			tree.m_dicUnitNode.Add(102, new CCraftTreeUnitNode { m_ID = 102, m_AdjacentUnitID = { 101 } });
 			RuleManager.Instance.RdCraft.m_craftTree = tree;
 
+			var owned = new PlayerDataTroopsOrganized();
+			owned.AddUnit(20, 0, 0, 0, 0, 0, default);
 			var pds = new PlayerDataSet
 			{
 				m_player = new PlayerDataPlayer { user_id = 7, cnt_maxunit = 10, pt_ex_potential = 0, set_corps_no = 0 },
-				m_units = new PlayerDataTroopsOrganized(),
+				m_units = new PlayerDataTroopsOrganized(owned.GetPacket()),
 				m_troops = new PlayerDataTroops { aryTroopsUnitID = new[] { new int[3] } },
 			};
-			// As loaded for a player: one unit (20, serial 1), items 1 to 3 held 15, 10 and 5, no unit list collected yet.
-			pds.m_units.AddUnit(20, 0, 0, 0, 0, 0, System.DateTime.Now);
+			// As read for a player (the next serial is 2): one unit (20, serial 1), items 1 to 3 held 15, 10 and 5, no unit list collected yet.
 			pds.m_item.SetData(new PlayerDataItem { ary_mid = new[] { 1, 2, 3 }, ary_value = new[] { 15, 10, 5 } });
 			pds.m_unit_collection.SetData();
 

@@ -89,10 +89,12 @@ namespace Ord.Common.PlayerData
 		}
 
 		/// <summary>
-		/// ユニットを新しいシリアルで末尾に追加する
+		/// ユニットを新しいシリアル（読み込んだ一覧の最大シリアルより後）で末尾に追加する
 		/// </summary>
 		public void AddUnit(short collect_no, byte skin, short ex_potential0, short ex_potential1, short ex_potential2, short ex_potential3, DateTime create_date)
 		{
+			foreach (int serial in this.aryUnitID ?? new int[0])
+				this.MaxSerial = Math.Max(this.MaxSerial, serial);
 			this.MaxSerial++;
 			this.aryUnitID = Append(this.aryUnitID, this.MaxSerial);
 			this.aryCollectNo = Append(this.aryCollectNo, collect_no);
