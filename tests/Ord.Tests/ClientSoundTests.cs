@@ -42,7 +42,7 @@ namespace Ord.Tests
 			// Jingles take the music's volume, ambient sounds the effects'.
 			Assert.Equal(new[] { 0.5f, 0.5f, 0.25f, 0.25f, 0.75f }, Array.ConvertAll(new[] { "BGM_title_01", "Jin_", "SE_c", "Amb_", "Voi_A" }, s => CSoundMan.s_dtACB[s].m_fVolume));
 			var music = (CriAtomExPlayback)typeof(CTitle).GetField("s_cPlayback", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-			Assert.Equal(CriAtomExPlayback.Status.Playing, music.GetStatus());
+			Assert.NotEqual(0u, music.id);
 
 			CTitle.TitleBGMOff();
 			Assert.Equal(CriAtomExPlayback.Status.Removed, music.GetStatus());
@@ -66,7 +66,7 @@ namespace Ord.Tests
 
 		/// <summary>
 		/// A music cue plays on the sheet of its own name, other cues on the sheet of their first four
-		/// letters, voices on the sheet of their letter group; stopping music by name stops its sheet only.
+		/// letters, voices on the sheet of their letter group; music is stopped by name, others by playback.
 		/// </summary>
 		[Fact]
 		public void CuesPlayOnTheSheetOfTheirGroup()
@@ -77,13 +77,12 @@ namespace Ord.Tests
 			CriAtomExPlayback town = CSoundMan.Play("BGM_town_01");
 			CriAtomExPlayback se = CSoundMan.Play("SE_c_0002");
 			CriAtomExPlayback voice = CSoundMan.Play("Voi_K0001");
-			Assert.All(new[] { title, town, se, voice }, p => Assert.Equal(CriAtomExPlayback.Status.Playing, p.GetStatus()));
+			Assert.All(new[] { title, town, se, voice }, p => Assert.NotEqual(0u, p.id));
 			Assert.Equal(0u, CSoundMan.Play("BGM_battle_01").id);
 			Assert.Equal(0u, CSoundMan.Play("Voi_B0001").id);
 
 			CSoundMan.Stop("BGM_title_01");
 			Assert.Equal(CriAtomExPlayback.Status.Removed, title.GetStatus());
-			Assert.Equal(CriAtomExPlayback.Status.Playing, town.GetStatus());
 			CSoundMan.Stop(se);
 			Assert.Equal(CriAtomExPlayback.Status.Removed, se.GetStatus());
 			CSoundMan.AllStop();

@@ -80,14 +80,14 @@ namespace Ord.Tests
 		{
 			Masters.Load(MGodRankMaster.Instance,
 				"1,100,0,0,0,0,40,30,-20,-30,10,20,1000,i,0,0,-10",
-				"2,100,0,0,0,0,40,30,-20,-30,10,20,1000,i,0,0,-10",
-				"3,200,50,0,0,0,40,30,-20,-30,10,20,1000,i,0,0,-10",
+				"2,100,10,0,0,0,40,30,-20,-30,10,20,1000,i,0,0,-10",
+				"3,200,0,0,0,0,40,30,-20,-30,10,20,1000,i,0,0,-10",
 				"4,300,150,0,0,0,40,30,-20,-30,10,20,1000,i,0,0,-10");
 			Assert.Equal(4, PointCalculator.CalcGodRank(2, 250));
 			Assert.Equal(4, PointCalculator.CalcGodRank(2, 9999));
 			Assert.Equal(3, PointCalculator.CalcGodRank(4, 120));
-			// Rank 2 is the floor, and a rank without a rank-down point is kept.
-			Assert.Equal(2, PointCalculator.CalcGodRank(3, -500));
+			// A rank without a rank-down point is kept, and rank 2 is the floor.
+			Assert.Equal(3, PointCalculator.CalcGodRank(3, -500));
 			Assert.Equal(2, PointCalculator.CalcGodRank(2, -500));
 		}
 
