@@ -64,8 +64,11 @@ namespace OrdHost
 			Make( oStartUI, "WebView/WebViewController", typeof( CWebViewController ) );
 			Activate( oStartUI );
 
-			// The debug settings: the network is polled only while they exist (CCLConnect.FixedUpdate).
-			Activate( Make( null, "DebugParam", typeof( CDebugParam ) ) );
+			// The debug settings: the network is polled only while they exist (CCLConnect.FixedUpdate); the
+			// client's packet log goes to the console.
+			GameObject oDebugParam = Make( null, "DebugParam", typeof( CDebugParam ) );
+			oDebugParam.GetComponent<CDebugParam>().ConsolePacketLog = true;
+			Activate( oDebugParam );
 
 			// The singletons that live through every scene (the connection on the start's object, which
 			// the start keeps).
@@ -82,6 +85,8 @@ namespace OrdHost
 			CStartUp cStartUp = oRoot.AddComponent<CStartUp>();
 			cStartUp.m_sVersionAdress = new Uri( Path.Combine( Path.GetFullPath( sData ), "version.xml" ) ).AbsoluteUri;
 			cStartUp.m_sSceneName = MAINSCENE;
+			// A debug start: the client's console output is on.
+			cStartUp.m_bDebug = true;
 			cStartUp.m_bAccessPointCustom = true;
 			cStartUp.m_eAccessPoint_AssetBundle = CStartUp.eACCESSPOINT_AB.RELEASE;
 			CStartUp_AssetBundle cAssetBundle = oRoot.AddComponent<CStartUp_AssetBundle>();

@@ -1,15 +1,22 @@
 // Stand-in for the Photon client library (ExitGames.Client.Photon): the connection to a Photon server.
 using System.Collections.Generic;
+using Ord.Client.Network;
+using Ord.Server;
 
 namespace ExitGames.Client.Photon
 {
 	/// <summary>
-	/// The game server is not rebuilt, so no connect succeeds: the next Service after Connect tells
-	/// the listener ExceptionOnConnect and then Disconnect, as the library does when a connect fails.
+	/// A connect to the servers' stand-in (an address of this machine it serves, with one of its
+	/// applications) opens a connection in this process; the next Service tells the listener Connect, and
+	/// later ones hand over the answers and events. Any other connect fails: the next Service tells the
+	/// listener ExceptionOnConnect and then Disconnect, as the library does when a connect fails.
 	/// </summary>
 	public class PhotonPeer
 	{
 		private readonly IPhotonPeerListener m_cListener;
+
+		/// <summary>The connection to the servers' stand-in, while one is open.</summary>
+		private ICLPeer m_cServer;
 
 		public ConnectionProtocol UsedProtocol { get; }
 
@@ -43,6 +50,7 @@ namespace ExitGames.Client.Photon
 		public bool Connect(string serverAddress, string applicationName)
 		{
 			ServerAddress = serverAddress;
+			m_cServer = COrdServer.Connect(serverAddress, applicationName, m_cListener);
 			PeerState = PeerStateValue.Connecting;
 			return true;
 		}
@@ -51,31 +59,46 @@ namespace ExitGames.Client.Photon
 		{
 			if (PeerState != PeerStateValue.Disconnected)
 			{
+				if (m_cServer != null)
+				{
+					m_cServer.Disconnect();
+					m_cServer = null;
+				}
 				PeerState = PeerStateValue.Disconnected;
 				m_cListener.OnStatusChanged(StatusCode.Disconnect);
 			}
 		}
 
 		/// <summary>
-		/// Reports a pending connect as failed.
+		/// Reports a pending connect, then hands over what the server sent.
 		/// </summary>
 		public void Service()
 		{
 			if (PeerState == PeerStateValue.Connecting)
 			{
-				PeerState = PeerStateValue.Disconnected;
-				m_cListener.DebugReturn(DebugLevel.ERROR, "Connect failed: no server at " + ServerAddress);
-				m_cListener.OnStatusChanged(StatusCode.ExceptionOnConnect);
-				m_cListener.OnStatusChanged(StatusCode.Disconnect);
+				if (m_cServer == null)
+				{
+					PeerState = PeerStateValue.Disconnected;
+					m_cListener.DebugReturn(DebugLevel.ERROR, "Connect failed: no server at " + ServerAddress);
+					m_cListener.OnStatusChanged(StatusCode.ExceptionOnConnect);
+					m_cListener.OnStatusChanged(StatusCode.Disconnect);
+					return;
+				}
+				PeerState = PeerStateValue.Connected;
+				m_cListener.OnStatusChanged(StatusCode.Connect);
+			}
+			else if (PeerState == PeerStateValue.Connected)
+			{
+				m_cServer.Service();
 			}
 		}
 
 		/// <summary>
-		/// Never connected, so nothing can be sent.
+		/// Sends the operation to the server; nothing can be sent while not connected.
 		/// </summary>
 		public bool OpCustom(byte customOpCode, Dictionary<byte, object> customOpParameters, bool sendReliable)
 		{
-			return false;
+			return PeerState == PeerStateValue.Connected && m_cServer.OpCustom(customOpCode, customOpParameters, sendReliable);
 		}
 	}
 }

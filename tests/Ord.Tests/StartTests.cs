@@ -3,7 +3,6 @@ using System.IO;
 using Ord.Client.Menu;
 using OrdHost;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Ord.Tests
@@ -27,25 +26,25 @@ namespace Ord.Tests
 			Assert.Equal("127.0.0.1:4530", CStartUp.sControlCenterAddress);
 			Assert.Equal(new Uri(Path.Combine(AppContext.BaseDirectory, "StreamingAssets", "assets", "android") + Path.DirectorySeparatorChar).AbsoluteUri, CAssetBundleManager.sHOSTURL);
 
-			// The sign-in plug-in signs in a mobile account: the client keeps its id and token and goes on
-			// to log in at the control center.
+			// The sign-in plug-in signs in a mobile account: the client keeps its id and token and logs in
+			// at the control center with them.
 			Assert.NotEqual(string.Empty, CGarnorexIDAuthentication.Instance.GetGarnorexID());
 			Assert.Equal(com.garnorex.auth.AuthenticationFrom.Mobile, CGarnorexIDAuthentication.Instance.m_cAuth.authFrom);
 			Assert.False(string.IsNullOrEmpty(CStartUp.sGarnorexToken));
-			Assert.True(CCLConnect.Instance.m_bConnectError);
+			Assert.True(CStartUp.s_bFirstTitle);
 		}
 
 		[Fact]
-		public void MainSceneBindsTheTitleSection()
+		public void StartLogsInDownloadsAndShowsTheTitle()
 		{
 			ClientScene.Reset();
 			COrdHost.Start(Path.Combine(AppContext.BaseDirectory, "StreamingAssets"), ClientScene.SaveFolder);
-			// The main scene, as the start loads it after its download (which needs a game server).
-			SceneManager.LoadSceneAsync(COrdHost.MAINSCENE);
-			FrameLoop.RunFrames(120);
+			FrameLoop.RunFrames(600);
 
-			// The menu boots the section of the highest start priority, and its title takes the start's
-			// settings.
+			// Logged in with the account's player data (past the tutorial), downloaded, and the main scene's
+			// menu booted the title section, which took the start's settings.
+			Assert.Equal(100, CCLConnect.Listener.PlayerData.st_tutorial_complete);
+			Assert.True(CStartUp_AssetBundle.s_bInitComp);
 			Assert.IsType<CSect_GameMain>(CMenuMan.Instance.CurrentSect);
 			Assert.True(CMenuMan.Instance.GetGUIParts("MenuPanel/Title").activeSelf);
 			Assert.True(Ord.Client.CDebugParam.Instance.Tutorial.TutorialOn);

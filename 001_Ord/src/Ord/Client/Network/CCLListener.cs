@@ -460,6 +460,16 @@ namespace Ord.Client.Network
 
                 // プレイヤー情報更新
                 case (PacketCode.PC_PDATA_PLAYER_NAME_UPDATE):
+                case (PacketCode.PC_PDATA_TUTORIAL_PROGRESS_UPDATE):
+                case (PacketCode.PC_PDATA_FACE_ICON_UPDATE):
+                case (PacketCode.PC_PDATA_MESSAGE_UPDATE):
+                case (PacketCode.PC_PDATA_TROOPS_UPDATE):
+                case (PacketCode.PC_PDATA_QUEST_START):
+                case (PacketCode.PC_DS_SET_UNIT_STATUS):
+                case (PacketCode.PC_DS_CL_OPENQUEST_PURCHASE):
+                case (PacketCode.PC_DS_CL_SNS_POST_LOBI):
+                case (PacketCode.PC_DS_CL_SNS_POST_TWITTER):
+                case (PacketCode.PC_C2_CL_GROUP_TEAM_ENRTRY):
 					{
 						Operation((short)operationCode, returnCode);
 					}

@@ -1,0 +1,95 @@
+// Stand-in for the game's servers as the client reaches them through Photon: one address of this machine
+// holding the control center, the player-data, friend and ranking servers and the game server by name.
+using System;
+using System.Collections.Generic;
+using ExitGames.Client.Photon;
+using Ord.Client.Network;
+
+namespace Ord.Server
+{
+	/// <summary>
+	/// The servers' stand-in, in the client's process. A Photon connect to its address (the control center the
+	/// version file names) with one of its applications' names opens a connection to that application; every
+	/// other address or name finds no server. The game server is the project's own: the client's offline
+	/// server (005's handlers joined by CHandlerManager) answering through CCLPeer_Proxy.
+	/// </summary>
+	public class COrdServer
+	{
+		/// <summary>The address the servers listen at, the one the version file names.</summary>
+		public const string HOST = "127.0.0.1";
+		public const string PORT = "4530";
+
+		public const string CONTROL_CENTER = "Ord.ControlCenter";
+		public const string PLAYER_DATA_SERVER = "Ord.PlayerDataServer";
+		public const string FRIEND_SERVER = "Ord.FriendServer";
+		public const string RANKING_SERVER = "Ord.RankingServer";
+		public const string GAME_SERVER = "Ord.Server";
+
+		private static COrdServer s_cInstance;
+
+		private readonly Dictionary<string, COrdServerApplication> m_dicApplication = new Dictionary<string, COrdServerApplication>();
+
+		/// <summary>The accounts every server reads and updates.</summary>
+		public COrdAccountStore Accounts { get; private set; }
+
+		/// <summary>The game server: 005's field control and handlers, as the client's offline mode makes them.</summary>
+		public COfflineSV GameServer { get; private set; }
+
+		public static COrdServer Instance
+		{
+			get { return s_cInstance ?? (s_cInstance = new COrdServer()); }
+		}
+
+		private COrdServer()
+		{
+			Accounts = new COrdAccountStore();
+			m_dicApplication[CONTROL_CENTER] = new COrdControlCenter(this);
+			m_dicApplication[PLAYER_DATA_SERVER] = new COrdPlayerDataServer(this);
+			m_dicApplication[FRIEND_SERVER] = new COrdFriendServer(this);
+			m_dicApplication[RANKING_SERVER] = new COrdRankingServer(this);
+		}
+
+		/// <summary>
+		/// Opens a connection for the listener to the application at the address, or null when no server of
+		/// this stand-in is there.
+		/// </summary>
+		public static ICLPeer Connect(string sAddress, string sApplication, IPhotonPeerListener cListener)
+		{
+			int iColon = (sAddress == null) ? -1 : sAddress.LastIndexOf(':');
+			if (iColon < 0 || sAddress.Substring(iColon + 1) != PORT)
+			{
+				return null;
+			}
+			string sHost = sAddress.Substring(0, iColon);
+			if (sHost != HOST && sHost != "localhost")
+			{
+				return null;
+			}
+			return Instance.Open(sApplication, cListener);
+		}
+
+		private ICLPeer Open(string sApplication, IPhotonPeerListener cListener)
+		{
+			ICLPeer cPeer;
+			COrdServerApplication cApplication;
+			if (sApplication == GAME_SERVER)
+			{
+				if (GameServer == null)
+				{
+					GameServer = new COfflineSV();
+				}
+				cPeer = new CCLPeer_Proxy(cListener, GameServer.RequestHandler);
+			}
+			else if (m_dicApplication.TryGetValue(sApplication, out cApplication))
+			{
+				cPeer = new COrdServerPeer(cListener, cApplication);
+			}
+			else
+			{
+				return null;
+			}
+			cPeer.Connect(HOST + ":" + PORT, sApplication);
+			return cPeer;
+		}
+	}
+}
