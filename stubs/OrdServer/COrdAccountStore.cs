@@ -73,7 +73,7 @@ namespace Ord.Server
 				cFile = JsonSerializer.Deserialize<COrdAccountData>(cStream);
 			}
 
-			PlayerDataSet cData = new PlayerDataSet();
+			PlayerDataSet cData = new COrdPlayerDataSet();
 			cData.m_GarnorexId = sGarnorexID;
 			cData.m_player = cFile.Player;
 			cData.m_player.user_id = iUserID;

@@ -1,6 +1,8 @@
 // Stand-in for the game's player-data server (Ord.PlayerDataServer): every PC_PDATA_* and PC_DS_* request.
+using System;
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
+using Garnorex.Photon.Packet;
 using Ord.Client.Network;
 using Ord.Common;
 using Ord.Common.Enum;
@@ -10,8 +12,10 @@ using Ord.Common.PlayerData;
 namespace Ord.Server
 {
 	/// <summary>
-	/// The player-data server: reads answer from the account's PlayerDataSet, updates store into it through
-	/// its own update methods (which hold the rules).
+	/// The player-data server. Every request carries the user and its session key. Reads answer from the
+	/// account's PlayerDataSet; updates store into it through its own methods, which hold the rules (craft,
+	/// growth, rewards, limits). Where only the real server decides (gacha, shop, challenges, events,
+	/// material split), the answer is success with no entries; billing stays unpaid.
 	/// </summary>
 	public class COrdPlayerDataServer : COrdServerApplication
 	{
@@ -24,25 +28,194 @@ namespace Ord.Server
 			ReqPlayerData cReq = new ReqPlayerData(cRequest.OperationCode);
 			cReq.SetValue(cRequest.Parameters);
 			eRETURN_CODE eResult;
-			PlayerDataSet cData = m_cServer.Accounts.Get(cReq.user_id, cReq.session_key, out eResult);
+			COrdPlayerDataSet cData = (COrdPlayerDataSet)m_cServer.Accounts.Get(cReq.user_id, cReq.session_key, out eResult);
 			if (cData == null)
 			{
 				return Error(cRequest.OperationCode, eResult);
 			}
+			Dictionary<byte, object> dicParam = cRequest.Parameters;
 			switch ((PacketCode)cRequest.OperationCode)
 			{
+				// Reads.
 				case PacketCode.PC_PDATA_PLAYER:
 					return Answer(cRequest, cData.m_player);
+				case PacketCode.PC_PDATA_TROOPS:
+					return Answer(cRequest, cData.m_troops);
+				case PacketCode.PC_PDATA_TROOPSORGANIZED:
+					return Answer(cRequest, cData.m_units);
+				case PacketCode.PC_PDATA_BATTLEMEMBER:
+					return Answer(cRequest, cData.CreateBattleMemberData(true));
+				case PacketCode.PC_PDATA_QUEST:
+					return Answer(cRequest, cData.m_quest);
 				case PacketCode.PC_PDATA_SCORE:
 					return Answer(cRequest, cData.m_score.GetData());
 				case PacketCode.PC_PDATA_ACHIEVEMENT:
 					return Answer(cRequest, cData.m_achievement.GetData());
+				case PacketCode.PC_PDATA_COLLECTION:
+					return Answer(cRequest, cData.m_unit_collection.GetData());
+				case PacketCode.PC_PDATA_NICKNAME:
+					return Answer(cRequest, cData.m_nickname.GetData());
+				case PacketCode.PC_PDATA_EMOTION:
+					return Answer(cRequest, cData.m_emotion.GetData());
+				case PacketCode.PC_PDATA_ITEM:
+					return Answer(cRequest, cData.m_item.GetData());
+				case PacketCode.PC_PDATA_UNITAURA:
+					return Answer(cRequest, cData.m_unitaura.GetData());
+				case PacketCode.PC_DS_CL_SHOP_INFO:
+					return Answer(cRequest, cData.ShopInfo());
+
+				// Updates of the player.
+				case PacketCode.PC_PDATA_PLAYER_NAME_UPDATE:
+					cData.UpdatePlayerName(new PlayerDataPlayer(cReq.player_data).name);
+					return Answer(cRequest, null);
 				case PacketCode.PC_PDATA_TUTORIAL_PROGRESS_UPDATE:
 					cData.UpdateTutorialProgress((eFIRST_LANCH_FLAG)(new PlayerDataPlayer(cReq.player_data).st_tutorial_complete ?? 0));
 					return Answer(cRequest, null);
+				case PacketCode.PC_PDATA_FACE_ICON_UPDATE:
+					cData.UpdateFaceIcon(new PlayerDataPlayer(cReq.player_data).uid_face ?? 0);
+					return Answer(cRequest, null);
+				case PacketCode.PC_PDATA_MESSAGE_UPDATE:
+					cData.UpdateMessage(new PlayerDataPlayer(cReq.player_data).message);
+					return Answer(cRequest, null);
+				case PacketCode.PC_PDATA_NICKNAME_UPDATE:
+					return cData.UpdatePlayerNickName(new PlayerDataPlayer(cReq.player_data).nickname ?? 0) ? Answer(cRequest, null) : Error(cRequest.OperationCode, eRETURN_CODE.ERROR);
+				case PacketCode.PC_PDATA_EMOTION_UPDATE:
+					{
+						PlayerDataPlayer cPlayer = new PlayerDataPlayer(cReq.player_data);
+						cData.UpdateEmotion(cPlayer.stamp1 ?? 0, cPlayer.stamp2 ?? 0, cPlayer.stamp3 ?? 0);
+						return Answer(cRequest, null);
+					}
+				case PacketCode.PC_PDATA_TROOPS_UPDATE:
+					cData.UpdateTroops(new PlayerDataTroops(cReq.player_data));
+					return Answer(cRequest, null);
+				case PacketCode.PC_PDATA_SCORE_UPDATE:
+					cData.UpdateScore(new PlayerDataScore(cReq.player_data));
+					return Answer(cRequest, null);
+				case PacketCode.PC_PDATA_ACHIEVEMENT_UPDATE:
+					cData.UpdateAchievement(new PlayerDataAchievement(cReq.player_data), true);
+					return Answer(cRequest, null);
+				case PacketCode.PC_DS_CL_SNS_POST_TWITTER:
+					cData.UpdatePostSnsTwitter(DateTime.Now);
+					return Answer(cRequest, null);
+				case PacketCode.PC_DS_CL_SNS_POST_LOBI:
+					cData.UpdatePostSnsLobi(DateTime.Now);
+					return Answer(cRequest, null);
+
+				// Quests.
+				case PacketCode.PC_PDATA_QUEST_UPDATE:
+					{
+						List<int> lReward;
+						string sSql;
+						if (!cData.UpdateQuest(new PlayerDataQuest(cReq.player_data), out lReward, out sSql))
+						{
+							return Error(cRequest.OperationCode, eRETURN_CODE.ERROR);
+						}
+						ResReward cRes = new ResReward(cRequest.OperationCode);
+						cRes.list_reward = (lReward != null) ? lReward.ToArray() : null;
+						return Answer(cRes);
+					}
+				case PacketCode.PC_PDATA_QUEST_START:
+					return Answer(cRequest, null);
+				case PacketCode.PC_DS_CL_OPENQUEST_PURCHASE:
+					return COperationResponseFactory.CreateOperationResponse(cData.OpenQuestPurchase(new ReqDsOpenQuestPurchase(dicParam).quest_id));
+
+				// Units.
+				case PacketCode.PC_DS_CRAFT_UNIT:
+					return COperationResponseFactory.CreateOperationResponse(cData.CraftUnit(new ReqDsCraftUnit(dicParam).skin, 0));
+				case PacketCode.PC_DS_DESTROY_UNIT:
+					return COperationResponseFactory.CreateOperationResponse(cData.DestroyUnit(new ReqDsDestroyUnit(dicParam).list_serial));
+				case PacketCode.PC_DS_GROW_UNIT:
+					{
+						ReqDsGrowUnit cGrow = new ReqDsGrowUnit(dicParam);
+						return COperationResponseFactory.CreateOperationResponse(cData.GrowUnit(cGrow.serial, cGrow.potential, cGrow.level, false));
+					}
+				case PacketCode.PC_DS_ADD_EXTRA_POTENTIAL:
+					{
+						ReqDsAddExtraPotential cAdd = new ReqDsAddExtraPotential(dicParam);
+						return COperationResponseFactory.CreateOperationResponse(cData.AddExtraPotential(cAdd.serial, cAdd.lv));
+					}
+				case PacketCode.PC_DS_SET_UNIT_STATUS:
+					{
+						ReqDsSetUnitStatus cStatus = new ReqDsSetUnitStatus(dicParam);
+						return cData.SetUnitStatus(cStatus.list_serial, cStatus.list_status) ? Answer(cRequest, null) : Error(cRequest.OperationCode, eRETURN_CODE.ERROR);
+					}
+				case PacketCode.PC_DS_UPGRADE_MATERIAL_TANK:
+					return COperationResponseFactory.CreateOperationResponse(cData.UpgradeMaterialTank());
+
+				// The token shop: the price in event tokens and the goods from its master, given as the
+				// item box gives.
+				case PacketCode.PC_DS_CL_TOKEN_SHOP:
+					return TokenShop(cRequest, cData, new ReqDsClTokenShop(dicParam).id);
+
+				// The item box (the base PlayerDataSet never fills it): what it holds, and nothing to take.
+				case PacketCode.PC_DS_CL_ITEMBOX_LIST:
+					{
+						ResDsClItemboxList cRes = NoEntries<ResDsClItemboxList>();
+						cRes.list_serial = cData.m_item_box.list_serial ?? cRes.list_serial;
+						cRes.list_mid_subject = cData.m_item_box.list_subject ?? cRes.list_mid_subject;
+						cRes.list_mid_category = cData.m_item_box.list_category ?? cRes.list_mid_category;
+						cRes.list_mid_item = cData.m_item_box.list_item ?? cRes.list_mid_item;
+						cRes.list_number = cData.m_item_box.list_number ?? cRes.list_number;
+						cRes.list_num_mon = cData.m_item_box.list_num_mon ?? cRes.list_num_mon;
+						cRes.list_num_day = cData.m_item_box.list_num_day ?? cRes.list_num_day;
+						return Answer(cRes);
+					}
+				case PacketCode.PC_DS_CL_ITEMBOX_GET:
+					return Answer(NoEntries<ResDsClItemboxGet>());
+
+				// Decided by the real server only: success with no entries.
+				case PacketCode.PC_PDATA_MATCHING_POINT:
+					return Answer(new PlayerDataMatchingPoint { mkey_point = string.Empty });
+				case PacketCode.PC_C2_CL_OEPN_EVENTLIST:
+					return Answer(NoEntries<ResC2ClOpenEventList>());
+				case PacketCode.PC_DS_CL_NORMAL_GACHA_INFO:
+					return Answer(NoEntries<ResDsNormalGachaInfo>());
+				case PacketCode.PC_DS_CL_NORMAL_GACHA:
+					return Answer(NoEntries<ResDsNormalGacha>());
+				case PacketCode.PC_DS_CL_EXCHANGE_GACHA_TICKET:
+					return Answer(NoEntries<ResDsClExchangeGachaTicket>());
+				case PacketCode.PC_DS_CL_FB_SUPPORT_RECV:
+					return Answer(NoEntries<ResDsClFbSupportRecv>());
+				case PacketCode.PC_DS_TAKE_MATERIAL:
+					return Answer(NoEntries<ResDsTakeMaterial>());
+				case PacketCode.PC_DS_CL_SEASON_INFO:
+					return Answer(new ResDsClSeasonInfo { season_id = cData.m_player.num_game_season ?? 0 });
+				case PacketCode.PC_DS_CL_CHALLENGE_INFO:
+					{
+						ResDsClChallengeInfo cRes = NoEntries<ResDsClChallengeInfo>();
+						cRes.num_login_bonus = cData.m_player.pt_loginbonus_counter ?? 0;
+						cRes.event_boost = cData.m_player.event_boost ?? 0;
+						cRes.event_boost_end_time = cData.m_player.l_event_boost_update_date;
+						cRes.ex_potential_point_rate = cData.ExPotentialPointRate;
+						return Answer(cRes);
+					}
+				// The store box (purchases and promotions): nothing is ever bought.
+				case PacketCode.PC_DS_CL_UPDATE_STOREBOX:
+					{
+						ResDsClUpdateStorebox cRes = NoEntries<ResDsClUpdateStorebox>();
+						cRes.result_tankboost = NoEntries<ResDsTakeMaterial>().GetPacket();
+						return Answer(cRes);
+					}
 				default:
 					return Unknown(cRequest);
 			}
+		}
+
+		/// <summary>
+		/// Exchanges the player's event tokens for the goods of the token shop's entry: refused when the
+		/// entry is unknown, the tokens are short, or the goods do not fit.
+		/// </summary>
+		private static OperationResponse TokenShop(OperationRequest cRequest, PlayerDataSet cData, int iID)
+		{
+			MTokenShopMasterData cShop;
+			int iToken = cData.m_player.pt_event_token ?? 0;
+			if (!MTokenShopMaster.Instance.TryGetMasterData(iID, out cShop) || iToken < cShop.Token_price
+				|| !cData.GiveItemBox(cShop.T_shop_item_category, cShop.T_shop_item_id, cShop.T_shop_num_of_item, false, 0))
+			{
+				return Error(cRequest.OperationCode, eRETURN_CODE.ERROR);
+			}
+			cData.m_player.pt_event_token = iToken - cShop.Token_price;
+			return Answer(new ResDsClTokenShop { token = iToken - cShop.Token_price });
 		}
 	}
 }

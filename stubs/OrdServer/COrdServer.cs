@@ -32,8 +32,13 @@ namespace Ord.Server
 		/// <summary>The accounts every server reads and updates.</summary>
 		public COrdAccountStore Accounts { get; private set; }
 
+		private COfflineSV m_cGameServer;
+
 		/// <summary>The game server: 005's field control and handlers, as the client's offline mode makes them.</summary>
-		public COfflineSV GameServer { get; private set; }
+		public COfflineSV GameServer
+		{
+			get { return m_cGameServer ?? (m_cGameServer = new COfflineSV()); }
+		}
 
 		public static COrdServer Instance
 		{
@@ -74,10 +79,6 @@ namespace Ord.Server
 			COrdServerApplication cApplication;
 			if (sApplication == GAME_SERVER)
 			{
-				if (GameServer == null)
-				{
-					GameServer = new COfflineSV();
-				}
 				cPeer = new CCLPeer_Proxy(cListener, GameServer.RequestHandler);
 			}
 			else if (m_dicApplication.TryGetValue(sApplication, out cApplication))

@@ -1,4 +1,6 @@
 // Stand-in for the game's servers: what the control center, player-data, friend and ranking servers share.
+using System;
+using System.Reflection;
 using ExitGames.Client.Photon;
 using Garnorex.Photon.Packet;
 using Ord.Client.Network;
@@ -33,6 +35,23 @@ namespace Ord.Server
 		public static OperationResponse Answer(OperationRequest cRequest, PacketBase cPacket)
 		{
 			return COperationResponseFactory.CreateOperationResponse(cRequest.OperationCode, cPacket == null ? new System.Collections.Generic.Dictionary<byte, object>() : cPacket.GetPacket());
+		}
+
+		/// <summary>
+		/// A packet with no entries, the answer where only the real server decides the outcome: every list
+		/// it carries is empty, every other value its default.
+		/// </summary>
+		public static T NoEntries<T>() where T : PacketBase, new()
+		{
+			T cPacket = new T();
+			foreach (PropertyInfo cProperty in typeof(T).GetProperties())
+			{
+				if (cProperty.PropertyType.IsArray && cProperty.GetSetMethod() != null && cProperty.GetValue(cPacket) == null)
+				{
+					cProperty.SetValue(cPacket, Array.CreateInstance(cProperty.PropertyType.GetElementType(), 0));
+				}
+			}
+			return cPacket;
 		}
 
 		/// <summary>An error answer with no parameters.</summary>

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Ord.Client;
 using Ord.Client.Menu;
 using OrdHost;
 using UnityEngine;
@@ -48,6 +49,27 @@ namespace Ord.Tests
 			Assert.IsType<CSect_GameMain>(CMenuMan.Instance.CurrentSect);
 			Assert.True(CMenuMan.Instance.GetGUIParts("MenuPanel/Title").activeSelf);
 			Assert.True(Ord.Client.CDebugParam.Instance.Tutorial.TutorialOn);
+		}
+
+		/// <summary>
+		/// A world battle from the title: the control center matches the player into a field of the game
+		/// server (005's), whose anteroom hands back the account's own troops. (The battle map the client
+		/// loads next is scene content, not part of this.)
+		/// </summary>
+		[Fact]
+		public void WorldBattleJoinsTheGameServersFieldWithTheAccountsTroops()
+		{
+			ClientScene.Reset();
+			COrdHost.Start(Path.Combine(AppContext.BaseDirectory, "StreamingAssets"), ClientScene.SaveFolder);
+			FrameLoop.RunFrames(600);
+			CMenuMan.Instance.BattleMode = eBATTLEMODE.WORLD;
+			CCLConnect.Instance.ConnectEntryBattle();
+
+			Assert.True(ClientScene.RunUntil(() => CCLConnect.Listener.BattleTroops != null));
+			Assert.True(CCLConnect.Listener.IsOnLine);
+			Assert.True(CCLConnect.Listener.MatchingComplete);
+			Assert.NotNull(Ord.Component.GameSystem.FieldCtrl.Instance.GetField(CCLConnect.Listener.JoinFieldNo));
+			Assert.Equal(new short[] { 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15, 16 }, CCLConnect.Listener.BattleTroops[0].aryCollectNo);
 		}
 	}
 }
