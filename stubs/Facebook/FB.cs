@@ -55,7 +55,7 @@ namespace Facebook.Unity
 			string[] asLine = File.Exists(sFile) ? File.ReadAllLines(sFile) : new string[0];
 			if (asLine.Length < 2 || asLine[0] == string.Empty || asLine[1] == string.Empty)
 			{
-				asLine = new string[] { (Math.Abs(Guid.NewGuid().GetHashCode()) % 900000000 + 100000000).ToString(), Guid.NewGuid().ToString("N") };
+				asLine = new string[] { new System.Random().Next(100000000, 1000000000).ToString(), Guid.NewGuid().ToString("N") };
 				Directory.CreateDirectory(Path.GetDirectoryName(sFile));
 				File.WriteAllLines(sFile, asLine);
 			}

@@ -115,7 +115,7 @@ public static class GarnorexAuthBinding_Android
 			s_sGarnorexToken = asLine[1];
 			return;
 		}
-		s_sGarnorexId = (Math.Abs(Guid.NewGuid().GetHashCode()) % 900000000 + 100000000).ToString();
+		s_sGarnorexId = new System.Random().Next(100000000, 1000000000).ToString();
 		s_sGarnorexToken = Guid.NewGuid().ToString("N");
 		Directory.CreateDirectory(s_sSavePath);
 		File.WriteAllLines(sFile, new string[] { s_sGarnorexId, s_sGarnorexToken });

@@ -14,7 +14,7 @@ namespace Ord.Server
 	/// The server side of one connection: requests wait for the next Service, which answers each through the
 	/// application and then hands on the events the answers raised, as the client's offline peer does.
 	/// </summary>
-	public class COrdServerPeer : IOrdPeer, ICLPeer
+	public class COrdServerPeer : ICLPeer
 	{
 		private readonly IPhotonPeerListener m_cListener;
 		private readonly COrdServerApplication m_cApplication;
@@ -86,14 +86,10 @@ namespace Ord.Server
 			return true;
 		}
 
-		public void SendEvent(PacketBase packet)
+		/// <summary>Sends the event to the client after the answers of this Service.</summary>
+		public void SendEvent(PacketBase cPacket)
 		{
-			m_lEvent.Add(new EventData() { Code = packet.Code, Parameters = packet.GetPacket() });
-		}
-
-		public void SendEvent(EventCode code)
-		{
-			m_lEvent.Add(new EventData() { Code = (byte)code });
+			m_lEvent.Add(new EventData() { Code = cPacket.Code, Parameters = cPacket.GetPacket() });
 		}
 
 		public string DebugInfo()
