@@ -41,11 +41,8 @@ namespace OrdHost
 			CStartUp_AssetBundle.ABURL_CDN = sAssetHost;
 			CStartUp_AssetBundle.ABURL_STG = sAssetHost;
 			CStartUp_AssetBundle.ABURL_VPS = sAssetHost;
-			// The web API: a port of this machine where nothing answers.
-			System.Net.Sockets.TcpListener cPort = new System.Net.Sockets.TcpListener( System.Net.IPAddress.Loopback, 0 );
-			cPort.Start();
-			string sWebAPI = "http://127.0.0.1:" + ( (System.Net.IPEndPoint)cPort.LocalEndpoint ).Port + "/";
-			cPort.Stop();
+			// The web API: its stand-in, listening on a free port of this machine.
+			string sWebAPI = Ord.WebAPI.CWebAPIServer.Start();
 			for( int i = 0; i < CWebAPIAccess.s_psReleaseDomain.Length; i++ )
 			{
 				CWebAPIAccess.s_psReleaseDomain[i] = sWebAPI;
