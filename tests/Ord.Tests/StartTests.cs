@@ -14,11 +14,24 @@ namespace Ord.Tests
 	/// </summary>
 	public class StartTests
 	{
+		/// <summary>
+		/// The start in a fresh scene, as on a new install: the device's language (the data ships the English
+		/// bundles), and no download running (one an earlier test's start left unfinished has lost its
+		/// coroutines).
+		/// </summary>
+		private static void Start()
+		{
+			ClientScene.Reset();
+			CLocalSaveData.m_SaveData.Other.UseLanguage = eLANGUAGE.SETTING;
+			CLocalSaveData.Save(CLocalSaveData.eDATATYPE.OTHER);
+			CStartUp_AssetBundle.s_bLoadVersion = false;
+			COrdHost.Start(Path.Combine(AppContext.BaseDirectory, "StreamingAssets"), ClientScene.SaveFolder);
+		}
+
 		[Fact]
 		public void StartReadsTheVersionFileSignsInThenLogsIn()
 		{
-			ClientScene.Reset();
-			COrdHost.Start(Path.Combine(AppContext.BaseDirectory, "StreamingAssets"), ClientScene.SaveFolder);
+			Start();
 			FrameLoop.RunFrames(120);
 
 			// The version file names the control center, and the start's own asset-host setting the
@@ -38,8 +51,7 @@ namespace Ord.Tests
 		[Fact]
 		public void StartLogsInDownloadsAndShowsTheTitle()
 		{
-			ClientScene.Reset();
-			COrdHost.Start(Path.Combine(AppContext.BaseDirectory, "StreamingAssets"), ClientScene.SaveFolder);
+			Start();
 			FrameLoop.RunFrames(600);
 
 			// Logged in with the account's player data (past the tutorial), downloaded, and the main scene's
@@ -48,7 +60,7 @@ namespace Ord.Tests
 			Assert.True(CStartUp_AssetBundle.s_bInitComp);
 			Assert.IsType<CSect_GameMain>(CMenuMan.Instance.CurrentSect);
 			Assert.True(CMenuMan.Instance.GetGUIParts("MenuPanel/Title").activeSelf);
-			Assert.True(Ord.Client.CDebugParam.Instance.Tutorial.TutorialOn);
+			Assert.True(CDebugParam.Instance.Tutorial.TutorialOn);
 		}
 
 		/// <summary>
@@ -59,8 +71,7 @@ namespace Ord.Tests
 		[Fact]
 		public void WorldBattleJoinsTheGameServersFieldWithTheAccountsTroops()
 		{
-			ClientScene.Reset();
-			COrdHost.Start(Path.Combine(AppContext.BaseDirectory, "StreamingAssets"), ClientScene.SaveFolder);
+			Start();
 			FrameLoop.RunFrames(600);
 			CMenuMan.Instance.BattleMode = eBATTLEMODE.WORLD;
 			CCLConnect.Instance.ConnectEntryBattle();
