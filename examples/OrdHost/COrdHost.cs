@@ -14,7 +14,7 @@ namespace OrdHost
 	/// <summary>
 	/// The start: the first scene's objects, then the main scene's when the client loads it.
 	/// </summary>
-	public static class COrdHost
+	public static partial class COrdHost
 	{
 		/// <summary>The main scene the start loads after its download.</summary>
 		public const string MAINSCENE = "Main";
@@ -193,6 +193,7 @@ namespace OrdHost
 			cStartUpLoad.m_bDownLoadCompTitle = true;
 			cStartUpLoad.m_sACFFileName = string.Empty;
 			Activate( oStartUpLoad );
+			MakeBattle();
 			Activate( Make( null, "MenuMan", typeof( CMenuMan ) ) );
 		}
 

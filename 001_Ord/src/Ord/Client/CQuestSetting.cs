@@ -283,7 +283,7 @@ namespace Ord.Client
 		public override void OnEnable()
 		{
 			base.OnEnable();
-
+			SetSettings();
 		}
 
 		//----------------------------------------

@@ -492,6 +492,12 @@ namespace Ord.Client
 		private uint[]         m_uiArray_TARGET_B;
 		public  uint[]         Array_TARGET_B { get { return m_uiArray_TARGET_B; } }
 		
+		public override void Awake()
+		{
+			base.Awake();
+			s_instance = this;
+		}
+
 		public override void Start()
 		{
             Reset();

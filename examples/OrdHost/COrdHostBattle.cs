@@ -1,0 +1,582 @@
+// The battle's part of the scenes the start makes: the main scene's battle objects (map manager, game
+// camera and root, battle panel, result screens, quest map) and, when the client loads a battle map, the
+// facility and map scenes it names (blank ground, portals, towers, quest setting).
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Ord.Client;
+using Ord.Client.Battle;
+using Ord.Client.Common;
+using Ord.Client.Menu;
+using Ord.Client.Render;
+using Ord.Client.Render.Character;
+using Ord.Client.Render.UI;
+using Ord.Common;
+using Ord.Common.Enum;
+
+namespace OrdHost
+{
+	public static partial class COrdHost
+	{
+		/// <summary>The battle's prefabs: blank objects kept inactive, as assets are out of the scene.</summary>
+		private static GameObject s_oBattlePrefabs;
+
+		/// <summary>
+		/// The main scene's battle objects; the battle scenes are made as the client loads them.
+		/// </summary>
+		private static void MakeBattle()
+		{
+			FrameLoop.SceneLoaded -= OnBattleSceneLoaded;
+			FrameLoop.SceneLoaded += OnBattleSceneLoaded;
+
+			Activate( Make( null, "AssetBundleManager", typeof( CAssetBundleManager ) ) );
+			Activate( Make( null, "MapInfo", typeof( CMapInfo ) ) );
+			Activate( Make( null, "GameRoot" ) );
+			Activate( Make( null, "RootNavi" ) );
+			GameObject oGameCamera = Make( null, "GameCamera", typeof( Camera ), typeof( CViewerCameraCore ) );
+			oGameCamera.tag = "MainCamera";
+			Activate( oGameCamera );
+			GameObject oGameParam = Make( null, "GameParam" );
+			CGameParam cGameParam = oGameParam.AddComponent<CGameParam>();
+			cGameParam.Time = new CTimeParam();
+			cGameParam.Mana = new CManaParam();
+			cGameParam.Battle = new CBattleParam();
+			cGameParam.Party = new CPartyParam();
+			cGameParam.Unit = new CUnitParam();
+			cGameParam.Tower = new CTowerParam();
+			cGameParam.Gauge = new CGaugeParam();
+			cGameParam.Stamp = new CStampParam();
+			cGameParam.Emotion = new CEmotionParam();
+			cGameParam.Narration = new CNarrationParam();
+			cGameParam.BP = new CBPParam();
+			cGameParam.Hate = new CHateParam();
+			Activate( oGameParam );
+			Activate( Make( null, "MapMan", typeof( CMapMan ) ) );
+			MakeFieldRender();
+			MakeMessageWindow();
+			MakeBattlePanel();
+			MakePools();
+		}
+
+		/// <summary>
+		/// The pools the battle spawns from: the common pool's prefabs (party, unit, path agent, text
+		/// markers) and the field objects' pool.
+		/// </summary>
+		private static void MakePools()
+		{
+			PathologicalGames.SpawnPool cCommon = PathologicalGames.PoolManager.Pools["CommonPool"];
+			// A party: its units stand on its first child.
+			GameObject oParty = Make( s_oBattlePrefabs, "NPC_Party_Frame" );
+			Make( oParty, "UnitCoodinate" );
+			oParty.AddComponent<CPartyAgent>();
+			cCommon.CreatePrefabPool( new PathologicalGames.PrefabPool( oParty.transform ) );
+			cCommon.CreatePrefabPool( new PathologicalGames.PrefabPool( Make( s_oBattlePrefabs, "Unit_Frame", typeof( CUnitBase ) ).transform ) );
+			cCommon.CreatePrefabPool( new PathologicalGames.PrefabPool( Make( s_oBattlePrefabs, "PartyNavi", typeof( NavMeshAgent ) ).transform ) );
+			GameObject oMarker = Make( s_oBattlePrefabs, "TextMarker" );
+			MakeAll( oMarker, "Label: UILabel" );
+			oMarker.AddComponent<CTextMarker>();
+			cCommon.CreatePrefabPool( new PathologicalGames.PrefabPool( oMarker.transform ) );
+			GameObject oText = Make( s_oBattlePrefabs, "OneShotText" );
+			MakeAll( oText, "Label: UILabel" );
+			oText.AddComponent<CTextMarker>();
+			oText.AddComponent<COneShotText>();
+			cCommon.CreatePrefabPool( new PathologicalGames.PrefabPool( oText.transform ) );
+			Make( GameObject.Find( "PoolObjects" ), "FieldObjectPool", typeof( PathologicalGames.SpawnPool ) );
+		}
+
+		/// <summary>
+		/// The battle's UI panel (under the menu's GUI): unit stones, cost, minimap, gauges, telops, score
+		/// board, stamps, emotions, battle log, the pause menu; the battle HUD (CGUIMan) on its objects' root.
+		/// </summary>
+		private static void MakeBattlePanel()
+		{
+			GameObject oPrefabs = s_oBattlePrefabs;
+			GameObject oPanel = Make( GameObject.Find( "UI Root" ), "BattlePanel" );
+			oPanel.SetActive( false );
+			GameObject oUI = Make( oPanel, "BattleUIObjects" );
+			// The unit stones: a stone (cloned into each of the four slots) and its slots.
+			GameObject oStone = Make( oPrefabs, "UnitStone" );
+			MakeAll( oStone,
+				"UnitStoneMain/Unit_Illust: UITexture", "UnitStoneMain/CostNum: UILabel", "UnitStoneMain/Frame: UISprite",
+				"UnitStoneMain/SkillGuage: UISprite", "UnitStoneMain/SkillCoolTime: UILabel", "UnitStoneMain/HP: UILabel",
+				"UnitStoneMain/Atk: UILabel", "UnitStoneMain/Lv: UILabel", "UnitStoneMain/EscapeBar: UISlider",
+				"UnitStoneMain/HPBar/UnitCard_Bar/UnitCard_BarFront: UISprite", "UnitStoneMain/HPBar/UnitCard_Bar/UnitCard_BarBack: UISprite",
+				"UnitStoneMain/HPBar: CUICardHPBarController", "UnitStoneMain/StatusIcon: UISprite TweenAlpha CAbnormalStatusIcon",
+				"UnitStoneMain/StateSelect", "UnitStoneMain/StateSortieReady", "UnitStoneMain/StateSkillShotOK" );
+			MakeOneShotActions( oStone );
+			Serialize( oStone.AddComponent<CUIUnitStone>(),
+				"m_UnitStoneMainObject", "UnitStoneMain", "m_CostNumLabel", "UnitStoneMain/CostNum", "m_HpBarController", "UnitStoneMain/HPBar",
+				"m_StatusIcon", "UnitStoneMain/StatusIcon", "m_UnitIllustTexture", "UnitStoneMain/Unit_Illust", "m_SkillGuageSprite", "UnitStoneMain/SkillGuage",
+				"m_Frame", "UnitStoneMain/Frame", "m_SkillCoolTimeLabel", "UnitStoneMain/SkillCoolTime", "m_HPLabel", "UnitStoneMain/HP",
+				"m_AtkLabel", "UnitStoneMain/Atk", "m_LvLabel", "UnitStoneMain/Lv", "m_EscapeBarSlider", "UnitStoneMain/EscapeBar",
+				"m_StateSelect", "UnitStoneMain/StateSelect", "m_StateSortieReady", "UnitStoneMain/StateSortieReady", "m_StateSkillShotOK", "UnitStoneMain/StateSkillShotOK",
+				"m_ChangeLightFrameSprite", new UISprite[0], "m_AttackMaskMaterial", new Material( Shader.Find( "UnitMask" ) ),
+				"m_RangeMaskMaterial", new Material( Shader.Find( "UnitMask" ) ), "m_SupportMaskMaterial", new Material( Shader.Find( "UnitMask" ) ) );
+			GameObject oSlot = Make( oUI, "Anchor_Bottom/UI_UnitSlot" );
+			MakeAll( oSlot, "UI_UnitStone01", "UI_UnitStone02", "UI_UnitStone03", "UI_UnitStone04", "AttackTotal: UILabel", "HPTotal: UILabel" );
+			CUIUnitSlotManager cSlot = oSlot.AddComponent<CUIUnitSlotManager>();
+			Serialize( cSlot, "m_UnitStonePrefab", oStone, "m_UnitStoneObject", new GameObject[]{ Find( oSlot, "UI_UnitStone01" ), Find( oSlot, "UI_UnitStone02" ), Find( oSlot, "UI_UnitStone03" ), Find( oSlot, "UI_UnitStone04" ) },
+				"m_AttackTotalLabel", "AttackTotal", "m_HPTotalLabel", "HPTotal" );
+			MakeAll( oUI,
+				"Anchor_Bottom/UI_Cost/CostEffectPool: SpawnPool", "Anchor_Bottom/UI_Cost/Cost_Ring: UISprite", "Anchor_Bottom/UI_Cost/Value: TweenScale",
+				"Anchor_Bottom/UI_Cost/Value/One: UISprite TweenColor", "Anchor_Bottom/UI_Cost/Value/Ten: UISprite TweenColor", "Anchor_Bottom/UI_Cost: CUICost" );
+			GameObject oCostEffect = Make( s_oBattlePrefabs, "CostEffect" );
+			MakeAll( oCostEffect, "Anime/PointLabel: UILabel" );
+			Find( oUI, "Anchor_Bottom/UI_Cost/CostEffectPool" ).GetComponent<PathologicalGames.SpawnPool>().CreatePrefabPool( new PathologicalGames.PrefabPool( oCostEffect.transform ) );
+			for( int i = 0; i < 7; i++ )
+			{
+				MakeAll( oUI, string.Format( "Anchor_Center/UI_TowerStatus/Tower_{0:D2}/Tower_BG: UISprite", i ), string.Format( "Anchor_Center/UI_TowerStatus/Tower_{0:D2}: CUITowerStatus", i ) );
+			}
+			MakeAll( oUI, "Anchor_Center/UI_TowerStatus: CUITowerInformation",
+				"Anchor_Left/UI_DetailPoint/BattlePt/Label: UILabel", "Anchor_Left/UI_DetailPoint/CapturePt/Label: UILabel",
+				"Anchor_Left/UI_DetailPoint/SkillPt/Label: UILabel", "Anchor_Left/UI_DetailPoint/EtcPt/Label: UILabel", "Anchor_Left/UI_DetailPoint: CUIPlayerDetailPoint",
+				"Anchor_Left/UI_LockOnUnitInfo/EnemyName: UILabel" );
+			for( int i = 0; i < 4; i++ )
+			{
+				string sUnit = "Anchor_Left/UI_LockOnUnitInfo/Unit_" + i;
+				MakeAll( oUI, sUnit + ": UITexture", sUnit + "/HPBar/UnitCard_Bar/UnitCard_BarFront: UISprite", sUnit + "/HPBar/UnitCard_Bar/UnitCard_BarBack: UISprite", sUnit + "/HPBar: CUICardHPBarController" );
+			}
+			MakeAll( oUI, "Anchor_Left/UI_LockOnUnitInfo: CUILockOnUnitInfo",
+				"Anchor_Left/UI_BattleLog/ItemRoot", "Anchor_Left/UI_BattleLog/DispButton/On: UISprite", "Anchor_Left/UI_BattleLog/DispButton/Off: UISprite",
+				"Anchor_Left/UI_BattleLog/DispButton: UIButton" );
+			GameObject oLog = Find( oUI, "Anchor_Left/UI_BattleLog" );
+			CUIBattleLog.CAttachObject cLogAttach = new CUIBattleLog.CAttachObject();
+			cLogAttach.itemRoot = Find( oLog, "ItemRoot" ).transform;
+			cLogAttach.itemObject = Make( oPrefabs, "BattleLogItem" );
+			cLogAttach.dispButton = Find( oLog, "DispButton" ).GetComponent<UIButton>();
+			cLogAttach.buttonSpriteON = Find( oLog, "DispButton/On" ).GetComponent<UISprite>();
+			cLogAttach.buttonSpriteOFF = Find( oLog, "DispButton/Off" ).GetComponent<UISprite>();
+			CUIBattleLog.CSettingParam cLogSetting = new CUIBattleLog.CSettingParam();
+			cLogSetting.miniIconNames = new string[0];
+			Serialize( oLog.AddComponent<CUIBattleLog>(), "_cAttach", cLogAttach, "_cSettingParam", cLogSetting );
+			for( int i = 0; i < 4; i++ )
+			{
+				MakeAll( oUI, string.Format( "Anchor_Right/UI_EmotionButton/Emotions/Emo_{0:D2}/Icon: UISprite", i ) );
+			}
+			MakeAll( oUI, "Anchor_Right/UI_EmotionButton/Emotions: TweenPosition", "Anchor_Right/UI_EmotionButton: CUIEmotionButton",
+				"Anchor_Right/UI_CameraModeButton/Button/Icon: UISprite", "Anchor_Right/UI_CameraModeButton: CUICameraControllButton" );
+			MakeMinimap( oPrefabs, Make( oUI, "Anchor_Top/UI_Minimap" ) );
+			MakeAll( oUI,
+				"Anchor_Top/UI_VictoryGuage/TeamBattlePoint/BluePoint: UILabel", "Anchor_Top/UI_VictoryGuage/TeamBattlePoint/RedPoint: UILabel",
+				"Anchor_Top/UI_VictoryGuage/TeamBattlePoint/RedTeamLock", "Anchor_Top/UI_VictoryGuage/TeamBattlePoint/StartEffect" );
+			CUITeamBattlePoint cTeamPoint = Find( oUI, "Anchor_Top/UI_VictoryGuage/TeamBattlePoint" ).AddComponent<CUITeamBattlePoint>();
+			Serialize( cTeamPoint, "m_lBluePoint", "BluePoint", "m_lRedPoint", "RedPoint", "m_goRedTeamLock", "RedTeamLock", "m_goStartEffect", "StartEffect" );
+			foreach( string sSide in new string[]{ "Friend", "Enemy" } )
+			{
+				string sGuage = "Anchor_Top/UI_VictoryGuage/ForceGuage/" + sSide + "Guage";
+				MakeAll( oUI, sGuage + ": UISprite", sGuage + "/" + sSide + "Guage_Front: UISprite CUIGuageBarController", sGuage + "/GetTowerEffect", sGuage + "/EndEffect" );
+			}
+			MakeAll( oUI, "Anchor_Top/UI_VictoryGuage/ForceGuage/Frame/centerlight", "Anchor_Top/UI_VictoryGuage/ForceGuage: CUIForceGuage",
+				"Anchor_Top/UI_VictoryGuage/BossGuage/HPGuage_Back/HPGuage_Front: UISprite", "Anchor_Top/UI_VictoryGuage/BossGuage/Frame/GuageFrame/NameFrame/Unit_Illust: UITexture",
+				"Anchor_Top/UI_VictoryGuage/BossGuage: CUIBossGuage", "Anchor_Top/UI_VictoryGuage/SubjugationGuage: CUISubjugationGauge",
+				"Anchor_Top/UI_VictoryGuage/VictoryConditionLabel: UILabel" );
+			// The gauges a battle mode shows are hidden in the scene; the manager wakes them as it starts.
+			foreach( string sGuage in new string[]{ "ForceGuage", "BossGuage", "SubjugationGuage" } )
+			{
+				Find( oUI, "Anchor_Top/UI_VictoryGuage/" + sGuage ).SetActive( false );
+			}
+			MakeAll( oUI, "Anchor_Top/UI_VictoryGuage: CUIVictoryGuageManager" );
+			MakeTelop( oUI );
+			for( int i = 1; i <= 3; i++ )
+			{
+				MakeAll( oUI, string.Format( "UI_Battle_Stamp/base{0:D2}: UISprite", i ), string.Format( "UI_Battle_Stamp/base{0:D2}/Tap: UISprite", i ), string.Format( "UI_Battle_Stamp/base{0:D2}/Image: UISprite", i ) );
+			}
+			MakeAll( oUI, "UI_Battle_Stamp: CUIStampSelect" );
+			MakeScoreBoard( oUI );
+			MakePauseMenu( oUI );
+			oUI.AddComponent<CGUIMan>();
+			// Kept hidden in the scene: the panel wakes its objects as it starts.
+			oUI.SetActive( false );
+			oPanel.AddComponent<UIPanel>();
+			oPanel.AddComponent<CUIBattlePanelManager>();
+			oPanel.SetActive( true );
+		}
+
+		/// <summary>
+		/// The menu's message window (hidden until opened): the ok / yes-no windows, the value-up and the
+		/// resource-spend windows.
+		/// </summary>
+		private static void MakeMessageWindow()
+		{
+			GameObject oWindow = Make( GameObject.Find( "UI Root" ), "SharePartsPanel/MessageWindow" );
+			oWindow.SetActive( false );
+			foreach( string sKind in new string[]{ "SimpleYesNoOk", "SimpleYesNoOkBlack", "ValueUp", "ResourceSpend", "GachaTicketSpend" } )
+			{
+				string sPath = "UI_YesNoOkWindow/" + sKind;
+				MakeAll( oWindow, sPath + "/Window/TextLabel: UILabel", sPath + "/Window/BG: UIButton",
+					sPath + "/Buttons/OK/Label: UILabel", sPath + "/Buttons/OK: UIButton", sPath + "/Buttons/Select_Yes/Label: UILabel", sPath + "/Buttons/Select_Yes: UIButton",
+					sPath + "/Buttons/Select_No/Label: UILabel", sPath + "/Buttons/Select_No: UIButton",
+					sPath + "/Labels/Title: UILabel", sPath + "/Labels/Before: UILabel", sPath + "/Labels/After: UILabel", sPath + "/Labels/Cost: UILabel" );
+			}
+			MakeAll( oWindow, "UI_YesNoOkWindow/SimpleYesNoOk: CUIYesNoSelect", "UI_YesNoOkWindow/SimpleYesNoOkBlack: CUIYesNoSelect",
+				"UI_YesNoOkWindow/ValueUp: CUIValueUpYesNoSelect", "UI_YesNoOkWindow/ResourceSpend: CUIResourceSpendWindow",
+				"UI_YesNoOkWindow/GachaTicketSpend: CUIResourceSpendWindow" );
+			oWindow.AddComponent<CUIYesNoOkWindow>();
+		}
+
+		/// <summary>A unit stone's one-shot actions (sortie, skill and death effects).</summary>
+		private static void MakeOneShotActions( GameObject oParent )
+		{
+			GameObject oActions = Make( oParent, "OneShotActions" );
+			CUIUnitStoneOneShotActions cActions = oActions.AddComponent<CUIUnitStoneOneShotActions>();
+			Blank( cActions, "m_OneShotGoSortieReady", "m_OneShotGoSortieSuccess", "m_OneShotGoSortieFailed", "m_OneShotSkillShotReady",
+				"m_OneShotSkillShotSuccess", "m_OneShotSkillShotFailed", "m_OneShotSkillAutoShot", "m_OneShotSkillShotStoneTween", "m_OneShotDeathSlash",
+				"m_OneShotDeathShot", "m_OneShotDeathStrike", "m_OneShotDeathMagic", "m_OneShotDeathBreath", "m_OneShotReloadUnit",
+				"m_SlashTopSprite", "m_SlashBottomSprite", "m_spReloadUnitFrame", "m_ChangeFrameSprite" );
+			MakeAll( oActions, "SortieAction/Frame: UISprite", "SortieAction/UnitIllust: UITexture" );
+		}
+
+		/// <summary>The minimap: small and big maps with their markers, the destination line, weapon timer.</summary>
+		private static void MakeMinimap( GameObject oPrefabs, GameObject oMap )
+		{
+			MakeAll( oMap,
+				"MarkerUI/WipedOutMarker", "MarkerUI/Stamp", "WeaponTimeLimit/Label: UILabel",
+				"MinimapSmall/Frame/Map: UITexture", "MinimapSmall/Frame/MapRing: UISprite", "MinimapSmall/UI_MinimapCameraFree: UISprite",
+				"MinimapSmall/Time/TimeGuage/LimitArrow", "MinimapSmall/Time/TimeGuage: UISprite", "MinimapSmall/Portal",
+				"MinimapSmall/CameraUI", "MinimapSmall/PlayerUI", "MinimapSmall/GimmickUI", "MinimapSmall/Target_Blue", "MinimapSmall/Target_Red",
+				"MinimapBig/MinimapBigBase/UI_MinimapWeaponRange: UISprite", "MinimapBig/MinimapBigBase: UITexture", "MinimapBig/UI_MinimapCameraFreeBig: UISprite",
+				"MinimapBig/WeaponElectionLight", "MinimapBig/Portal", "MinimapBig/CameraUI", "MinimapBig/PlayerUI", "MinimapBig/GimmickUI",
+				"Destination/DestinationPoint", "Destination/DestinationLine: LineRenderer" );
+			GameObject oSmall = Find( oMap, "MinimapSmall" );
+			oSmall.AddComponent<BoxCollider>();
+			oSmall.AddComponent<UIButton>();
+			CUIMinimapSmall cSmall = oSmall.AddComponent<CUIMinimapSmall>();
+			MinimapMarkers( cSmall, oPrefabs, "Small" );
+			cSmall.m_StampUIPrefab = Make( oPrefabs, "MinimapSmallStamp", typeof( UISprite ), typeof( CTimeAlphaZero ) );
+			cSmall.m_PartyUIPrefab = Make( oPrefabs, "MinimapSmallParty", typeof( UISprite ) );
+			cSmall.m_Target_BluePrefabs = Find( oSmall, "Target_Blue" );
+			cSmall.m_Target_RedPrefabs = Find( oSmall, "Target_Red" );
+			CUIMinimapBig cBig = Find( oMap, "MinimapBig" ).AddComponent<CUIMinimapBig>();
+			MinimapMarkers( cBig, oPrefabs, "Big" );
+			cBig.m_StampUIPrefab = Make( oPrefabs, "MinimapBigStamp", typeof( UISprite ), typeof( CTimeAlphaZero ) );
+			cBig.m_PartyUIPrefab = Make( oPrefabs, "MinimapBigParty", typeof( UISprite ) );
+			cBig.m_WipedOutUIPrefab = Make( oPrefabs, "MinimapWipedOut", typeof( UISprite ) );
+			cBig.m_WipedOutMarkerTrans = Find( oMap, "MarkerUI/WipedOutMarker" ).transform;
+			cBig.m_StampTrans = Find( oMap, "MarkerUI/Stamp" ).transform;
+			CUIMinimapDestLineManager cDest = Find( oMap, "Destination" ).AddComponent<CUIMinimapDestLineManager>();
+			cDest.m_DestinationPointPrefab = Make( Find( oMap, "Destination" ), "DestinationPointUI", typeof( UISprite ) );
+			oMap.AddComponent<CUIMinimapManager>();
+			// The big map is opened by a tap.
+			cBig.gameObject.SetActive( false );
+		}
+
+		/// <summary>The markers a minimap shows: camera, player, gimmicks and portals.</summary>
+		private static void MinimapMarkers( CUIMinimapBase cMap, GameObject oPrefabs, string sName )
+		{
+			cMap.m_CameraUIPrefab = Find( cMap.gameObject, "CameraUI" );
+			cMap.m_PlayerUIPrefab = Find( cMap.gameObject, "PlayerUI" );
+			cMap.m_GimmickUIPrefab = Find( cMap.gameObject, "GimmickUI" );
+			cMap.m_PortalUIPrefab = Make( oPrefabs, "Minimap" + sName + "Portal", typeof( UISprite ) );
+		}
+
+		/// <summary>The battle's telops: time count, results, narrations, awards, missions, warnings.</summary>
+		private static void MakeTelop( GameObject oUI )
+		{
+			GameObject oTelop = Make( oUI, "UI_Telop" );
+			MakeAll( oTelop, "TelopPool: SpawnPool", "Bottom/Attacking", "Left", "Right",
+				"Center/TimeSprite/TimeTen: UISprite TweenScale", "Center/TimeSprite/TimeOne: UISprite TweenScale", "Center/TimeSprite/TimeOneOnly: UISprite TweenScale",
+				"Center/TimeSprite/TimesUp: TweenScale", "Center/TimeSprite/TimeFlash", "Center/TimeSprite: CUITelopTimeCount",
+				"Center/ResultEffect/Victory", "Center/ResultEffect/Defeat", "Center/ResultEffect/Perfect", "Center/ResultEffect/GetTicket", "Center/GameStart",
+				"Center/CautionMessage/Message: UILabel TweenAlpha", "Center/CautionMessage/Background: TweenAlpha",
+				"ScreenEffect/Dying", "ScreenEffect/Pinch", "ScreenEffect/Attack", "Center/RespawnYourUnits/Narration",
+				"Center/Mission/MissionFailure", "Center/Mission/MissionSuccess", "Center/Mission/MissionOccurrence",
+				"Center/BattleAward/UI_BattlePointTicker/Dummy/FameLabel: UILabel", "Center/BattleAward/UI_BattlePointTicker/Dummy/PointLabel: UILabel",
+				"Center/BattleAward/UI_BattlePointTicker/Dummy/Emblem: UISprite", "Center/BattleAward/UI_BattlePointTicker/Dummy/PlayerKillName: UILabel",
+				"Center/BattleAward/UI_BattlePointTicker/Dummy/PlayerKillName/KillLabel: UILabel", "Center/BattleAward/UI_BattlePointTicker/Dummy/Explanation: UILabel",
+				"Center/Narration/Dummy/NarrationLabel: UILabel", "Center/Narration/Dummy/NarrationLabel/UnitIllust: UITexture",
+				"Center/Narration/Dummy/KilledLabel: UILabel", "Center/Narration/Dummy/KilledLabel/UnitIllust: UITexture",
+				"NarrationPop/Left/West", "NarrationPop/Right/East", "Center/Warning", "Center/Aggregate", "Center/Last60Second",
+				"Center/UseSkillAction/Dummy/UnitIllust: UITexture", "Center/UseSkillAction/Dummy/NameLabel: UILabel", "PointGetAnim/UI_BattlePoint",
+				"EnemyCrushing/Object/DeathPartyname: UILabel", "Center/Narration/Dummy/KilledLabel/NameLabel: UILabel",
+				"Center/Narration/Effect/Friendly", "Center/Narration/Effect/Enemy", "Center/Narration/Effect/Other",
+				"Center/PointExceed/Blue/telop_gauge/BPLabel: UILabel", "Center/PointExceed/Red/telop_gauge/BPLabel: UILabel",
+				"NarrationPop/Left/West/Main/Label: UILabel", "NarrationPop/Left/West/Main/GimmickIcon: UISprite",
+				"NarrationPop/Right/East/Main/Label: UILabel", "NarrationPop/Right/East/Main/GimmickIcon: UISprite", "Center/Aggregate/FameLabel: UILabel" );
+			GameObject oIllust = Make( oTelop, "EnemyCrushing/Object/UI_UnitFrameIllust" );
+			MakeAll( oIllust, "Unit_Illust: UITexture", "Frame: UISprite", "SkillGuage: UISprite" );
+			Serialize( oIllust.AddComponent<CUIUnitStoneIllust>(), "m_UnitIllustTexture", "Unit_Illust", "m_Frame", "Frame", "m_SkillGuageSprite", "SkillGuage",
+				"m_AttackMaskMaterial", new Material( Shader.Find( "UnitMask" ) ), "m_RangeMaskMaterial", new Material( Shader.Find( "UnitMask" ) ), "m_SupportMaskMaterial", new Material( Shader.Find( "UnitMask" ) ) );
+			MakeOneShotActions( Find( oTelop, "EnemyCrushing/Object" ) );
+			MakeAll( oTelop, "EnemyCrushing: CUICrushingTelop" );
+			oTelop.AddComponent<CUITelop>();
+		}
+
+		/// <summary>The score board: both teams' rows and its frames.</summary>
+		private static void MakeScoreBoard( GameObject oUI )
+		{
+			GameObject oBoard = Make( oUI, "UI_ScoreBoard" );
+			MakeAll( oBoard, "Anchor_Center/BoardMain/Frame/Frame10", "Anchor_Center/BoardMain/Frame/Frame20", "Anchor_Center/BoardMain/Frame/Frame30", "Anchor_Center/BoardMain/Frame/AceCrown" );
+			for( int i = 0; i < 15; i++ )
+			{
+				foreach( string sTeam in new string[]{ "West", "East" } )
+				{
+					string sItem = string.Format( "Anchor_Center/BoardMain/BoardItemsArea/{0}ItemList/{0}_{1:D2}", sTeam, i );
+					MakeAll( oBoard, sItem + "/Name: UILabel", sItem + "/TotalPt: UILabel", sItem + ": CUIScoreBoardItem" );
+				}
+			}
+			MakeAll( oBoard, "Anchor_Left/ScoreBoardOpen", "Anchor_Left/MyDetailPoint",
+				"Anchor_Center/BoardMain/UI_DetailPoint/BattlePt/Label: UILabel", "Anchor_Center/BoardMain/UI_DetailPoint/CapturePt/Label: UILabel",
+				"Anchor_Center/BoardMain/UI_DetailPoint/SkillPt/Label: UILabel", "Anchor_Center/BoardMain/UI_DetailPoint/EtcPt/Label: UILabel",
+				"Anchor_Center/BoardMain/UI_DetailPoint: CUIPlayerDetailPoint" );
+			oBoard.AddComponent<CUIScoreBoard>();
+		}
+
+		/// <summary>The pause menu: its open button and windows (main, operation, gimmick, mission, retire).</summary>
+		private static void MakePauseMenu( GameObject oUI )
+		{
+			GameObject oMenu = Make( oUI, "UI_PauseMenu" );
+			MakeAll( oMenu, "Anchor_Right/MenuButton: UIEventTrigger", "Anchor_Right/CloseInvisibleButton: UIButton",
+				"Anchor_Center/MenuWindow/MainMenuWindow/Button0: UIButton", "Anchor_Center/MenuWindow/MainMenuWindow/Button1: UIButton",
+				"Anchor_Center/MenuWindow/MainMenuWindow/Button2: UIButton", "Anchor_Center/MenuWindow/MainMenuWindow/Button3: UIButton",
+				"Anchor_Center/MenuWindow/MainMenuWindow/BackButton: UIButton", "Anchor_Center/MenuWindow/OperationWindow",
+				"Anchor_Center/MenuWindow/GimmickWindow", "Anchor_Center/MenuWindow/MissionWindow", "Anchor_Center/MenuWindow/RetireWindow",
+				"Anchor_Center/MenuWindow/CommonParts/BackButton: UIButton", "Anchor_Center/MenuWindow/CommonParts/Title/Label: UILabel" );
+			oMenu.AddComponent<CUIPauseMenu>();
+		}
+
+		/// <summary>The object at sPath under oParent.</summary>
+		private static GameObject Find( GameObject oParent, string sPath )
+		{
+			return oParent.transform.Find( sPath ).gameObject;
+		}
+
+		/// <summary>
+		/// What draws the field: the fog of war, the common field objects (hp bars, names, icons, the
+		/// destination flag, target lines), the parties' and units' sprites, stamps and map gimmicks, each
+		/// cloned from its blank prefab kept under an inactive holder.
+		/// </summary>
+		private static void MakeFieldRender()
+		{
+			GameObject oPrefabs = s_oBattlePrefabs = Make( null, "BattlePrefabs" );
+			GameObject oFog = Make( null, "OrdFogOfWar" );
+			MakeAll( oFog, "FogMain: COrdFogOfWarFogLight", "FogArea: COrdFogOfWarFogArea" );
+			oFog.AddComponent<COrdFogOfWarController>();
+			Activate( oFog );
+
+			Activate( Make( null, "RenderParam", typeof( CRenderParam ) ) );
+			GameObject oRender = GameObject.Find( "RenderManager" );
+			oRender.AddComponent<CStampManager>();
+			oRender.AddComponent<CMapGimmickManager>();
+
+			GameObject oField = Make( oRender, "RM_CommonFieldObject" );
+			oField.SetActive( false );
+			MakeAll( oField,
+				"2DObject/CommonFieldObjectPool", "2DObject/PartyHpBar", "2DObject/PartyName", "2DObject/AbnormalStatusIcon",
+				"2DObject/EmotionIcon", "2DObject/GimmickIcon", "2DObject/SortieManaValue", "2DObject/Stamp",
+				"2DObject/AceCrown/FriendCrown", "2DObject/AceCrown/EnemyCrown", "2DObject/PartyPosIcon/BossPosIcon",
+				"2DObject/AttackArrow/MyPlayerPosition", "2DObject/AttackArrow/EnemyPosition",
+				"3DObject/TargetLine", "3DObject/EnemySkillRange",
+				"3DObject/PlayerAttackRangeCircle/UI_PlayerAttackRangeCircle/RangeSprite: tk2dSprite",
+				"3DObject/PlayerAttackRangeCircle/UI_PlayerAttackRangeCircle: CPlayerAttackRangeRender" );
+			CTargetLineController cTargetLine = oField.transform.Find( "3DObject/TargetLine" ).gameObject.AddComponent<CTargetLineController>();
+			cTargetLine.MaterialPlayerLine = new Material( Shader.Find( "TargetLine" ) );
+			cTargetLine.MaterialEnemyLine = new Material( Shader.Find( "TargetLine" ) );
+			CBattleField2DObjectsManager c2D = oField.AddComponent<CBattleField2DObjectsManager>();
+			c2D.m_PartyHpBar = Make( oPrefabs, "PartyHpBar" );
+			MakeAll( c2D.m_PartyHpBar, "Object/Bar: UISprite", "Object/BackGround01/Bar: UISprite", "Object/BackGround01: UISprite", "Object/BackGround02: UISprite", "Object/BackGround03: UISprite", "Object/BackGround04: UISprite" );
+			c2D.m_PartyHpBar.AddComponent<CPartyHpBar>();
+			c2D.m_tmpPartynameObject = Make( oPrefabs, "PartyName" );
+			MakeAll( c2D.m_tmpPartynameObject, "Label: UILabel" );
+			c2D.m_AbnormalStatusIcon = Make( oPrefabs, "AbnormalStatusIcon" );
+			MakeAll( c2D.m_AbnormalStatusIcon, "StatusIcon: UISprite TweenAlpha CAbnormalStatusIcon" );
+			c2D.m_tmpPartyEmotionIconObject = Make( oPrefabs, "PartyEmotionIcon", typeof( CSetPartyPos ) );
+			MakeAll( c2D.m_tmpPartyEmotionIconObject, "Icon: UISprite" );
+			c2D.m_tmpGimmickIcon = Make( oPrefabs, "GimmickIcon" );
+			MakeAll( c2D.m_tmpGimmickIcon, "Sprite: UISprite" );
+			c2D.m_tmpSortieManaValue = Make( oPrefabs, "SortieManaValue" );
+			MakeAll( c2D.m_tmpSortieManaValue, "Label: UILabel", "AtkLabel: UILabel" );
+			c2D.m_GimmickInfo = Make( oPrefabs, "GimmickInfo" );
+			c2D.m_goBattlePoint = Make( oPrefabs, "BattlePoint" );
+			c2D.m_goDamageValueLabel = Make( oPrefabs, "DamageValueLabel" );
+			CBattleField3DObjectsManager c3D = oField.AddComponent<CBattleField3DObjectsManager>();
+			c3D.m_DestinationPointFlag = Make( oPrefabs, "DestinationPoint" );
+			MakeAll( c3D.m_DestinationPointFlag, "DestinationPointFlag", "DestinationTrail: CRenderMarchLine", "SubMarchLine: CRenderMarchLine" );
+			c3D.m_DestinationPointFlag.AddComponent<CDestinationPointController>();
+			c3D.m_goMoveTarget = Make( oPrefabs, "MoveTarget" );
+			c3D.m_goEnemySkillRange = Make( oPrefabs, "EnemySkillRange" );
+			oField.AddComponent<CCommonFieldObject>();
+			oField.SetActive( true );
+
+			GameObject oCharacter = Make( oRender, "RM_Character" );
+			oCharacter.SetActive( false );
+			MakeAll( oCharacter, "SkillRange/SkillMesh: CSkillRangeMeshRenderer", "SkillRange: MeshFilter MeshRenderer CSkillRangeRender" );
+			CCharacterManager cCharacter = oCharacter.AddComponent<CCharacterManager>();
+			cCharacter.m_goPartyTemplate = Make( oPrefabs, "Party" );
+			MakeAll( cCharacter.m_goPartyTemplate, "PartyCircle: tk2dSprite", "UnitArea: tk2dSprite", "PartyPoint: tk2dSprite" );
+			Serialize( cCharacter.m_goPartyTemplate.AddComponent<CPartyData>(), "m_spPartyCircle", "PartyCircle", "m_spUnitArea", "UnitArea", "m_spPartyPoint", "PartyPoint" );
+			cCharacter.m_SpriteTemplatePrefab = Make( oPrefabs, "Character" );
+			MakeAll( cCharacter.m_SpriteTemplatePrefab, "Sprite: tk2dSprite CSpriteData" );
+			cCharacter.m_SpriteTemplatePrefab.AddComponent<CCharacterController>();
+			oCharacter.SetActive( true );
+		}
+
+		/// <summary>
+		/// A battle map's scenes: the facility scene (portals, towers, the quest setting) and the map scene
+		/// (the ground), each a root named after its scene, as the client finds them.
+		/// </summary>
+		private static void OnBattleSceneLoaded( string sScene )
+		{
+			foreach( MMapMasterData cMap in MMapMaster.Instance )
+			{
+				if( sScene == LastPathName( cMap.Id_facility ) )
+				{
+					MakeFacilityScene( sScene, cMap );
+					return;
+				}
+				if( sScene == LastPathName( cMap.Id_map ) )
+				{
+					MakeMapScene( sScene );
+					return;
+				}
+			}
+		}
+
+		/// <summary>
+		/// The facility scene: the two teams' portals, each with its fifteen gates, and for a quest's map the
+		/// quest setting (one party a team, the enemy's deck from the master data, the missions the quest's
+		/// master row names).
+		/// </summary>
+		private static void MakeFacilityScene( string sScene, MMapMasterData cMap )
+		{
+			GameObject oRoot = Make( null, sScene );
+			MakePortal( oRoot, "Portal_West", eTEAMID.WEST_TEAM, new Vector3( -60, 0, 0 ) );
+			MakePortal( oRoot, "Portal_East", eTEAMID.EAST_TEAM, new Vector3( 60, 0, 0 ) );
+			if( cMap.Quest_id > 0 )
+			{
+				// Made in the editor, which fills the towers and portals (Reset).
+				GameObject oQuest = Make( oRoot, "QuestSetting" );
+				oQuest.SetActive( false );
+				CQuestSetting cQuest = oQuest.AddComponent<CQuestSetting>();
+				cQuest.Reset();
+				cQuest.m_iMaxTower = 0;
+				for( int i = 0; i < cQuest.m_peParties.Length; i++ )
+				{
+					cQuest.m_peParties[i] = new CPartySetting();
+					cQuest.m_peParties[i].m_iPartyID = i;
+					cQuest.m_peParties[i].m_eTeam = ( i < 15 ) ? eTEAMID.WEST_TEAM : eTEAMID.EAST_TEAM;
+					cQuest.m_peParties[i].m_bUseMasterDataDeck = true;
+					cQuest.m_peParties[i].m_bBirthPortal = true;
+				}
+				for( int i = 0; i < cQuest.m_peMissions.Length; i++ )
+				{
+					cQuest.m_peMissions[i] = new CMissionSetting();
+					cQuest.m_peSubMissions[i] = new CMissionSetting();
+				}
+				oQuest.SetActive( true );
+			}
+			Activate( oRoot );
+		}
+
+		/// <summary>A team's portal: its centre (with a blank model) and the gates G00-G14 its parties leave from.</summary>
+		private static void MakePortal( GameObject oRoot, string sName, eTEAMID eTeam, Vector3 vPos )
+		{
+			GameObject oPortal = Make( oRoot, sName );
+			oPortal.SetActive( false );
+			oPortal.transform.localPosition = vPos;
+			Make( oPortal, "Center/Model", typeof( Ord.Client.Render.CPortalController ) );
+			for( int i = 0; i < 15; i++ )
+			{
+				float fAngle = i * Mathf.PI * 2 / 15;
+				Make( oPortal, string.Format( "G{0:00}", i ) ).transform.localPosition = new Vector3( Mathf.Cos( fAngle ) * 8, 0, Mathf.Sin( fAngle ) * 8 );
+			}
+			oPortal.AddComponent<CObjPortal>().m_eTeam = eTeam;
+			oPortal.SetActive( true );
+		}
+
+		/// <summary>The map scene: flat ground to stand on, and the map setting.</summary>
+		private static void MakeMapScene( string sScene )
+		{
+			GameObject oRoot = Make( null, sScene, typeof( CMapSetting ), typeof( CUIMinimapSetting ) );
+			BoxCollider cGround = Make( oRoot, "Collision/Ground", typeof( BoxCollider ) ).GetComponent<BoxCollider>();
+			cGround.size = new Vector3( 400, 1, 400 );
+			cGround.center = new Vector3( 0, -0.5f, 0 );
+			Activate( oRoot );
+		}
+
+		/// <summary>The last part of a scene path.</summary>
+		private static string LastPathName( string sPath )
+		{
+			int iEnd = sPath.LastIndexOf( "/" );
+			return ( iEnd != -1 ) ? sPath.Remove( 0, iEnd + 1 ) : sPath;
+		}
+
+		/// <summary>
+		/// Sets serialized fields of the component as its prefab's data does: each name is followed by its
+		/// value, or by the path of the child whose object (or component of the field's type) it references.
+		/// </summary>
+		private static void Serialize( Component cComponent, params object[] aoFieldAndValue )
+		{
+			for( int i = 0; i < aoFieldAndValue.Length; i += 2 )
+			{
+				System.Reflection.FieldInfo fi = cComponent.GetType().GetField( (string)aoFieldAndValue[i], System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic );
+				object oValue = aoFieldAndValue[i + 1];
+				if( oValue is string && fi.FieldType != typeof( string ) )
+				{
+					Transform tChild = cComponent.transform.Find( (string)oValue );
+					oValue = ( fi.FieldType == typeof( GameObject ) ) ? (object)tChild.gameObject : tChild.GetComponent( fi.FieldType );
+				}
+				fi.SetValue( cComponent, oValue );
+			}
+		}
+
+		/// <summary>
+		/// Sets the named serialized fields of the component to blank art, as its prefab holds them: an
+		/// object (or a component of the field's type) on a child named after the field, an empty array.
+		/// </summary>
+		private static void Blank( Component cComponent, params string[] asField )
+		{
+			foreach( string sField in asField )
+			{
+				System.Reflection.FieldInfo fi = cComponent.GetType().GetField( sField, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic );
+				object oValue;
+				if( fi.FieldType.IsArray )
+				{
+					oValue = Array.CreateInstance( fi.FieldType.GetElementType(), 0 );
+				}
+				else
+				{
+					GameObject oChild = Make( cComponent.gameObject, sField.Substring( sField.IndexOf( '_' ) + 1 ) );
+					oValue = ( fi.FieldType == typeof( GameObject ) ) ? (object)oChild : ( oChild.GetComponent( fi.FieldType ) ?? oChild.AddComponent( fi.FieldType ) );
+				}
+				fi.SetValue( cComponent, oValue );
+			}
+		}
+
+		/// <summary>
+		/// Creates each object of the table under oParent: a line is its path, then ':' and the names of its
+		/// components (classes of the client, NGUI or Unity), if any.
+		/// </summary>
+		private static void MakeAll( GameObject oParent, params string[] asLine )
+		{
+			foreach( string sLine in asLine )
+			{
+				string[] asPart = sLine.Split( ':' );
+				List<Type> lcComponent = new List<Type>();
+				if( asPart.Length > 1 )
+				{
+					foreach( string sType in asPart[1].Split( ' ', StringSplitOptions.RemoveEmptyEntries ) )
+					{
+						lcComponent.Add( TypeOf( sType ) );
+					}
+				}
+				Make( oParent, asPart[0].Trim(), lcComponent.ToArray() );
+			}
+		}
+
+		/// <summary>The component class of that name in the client, NGUI or Unity.</summary>
+		private static Type TypeOf( string sName )
+		{
+			foreach( System.Reflection.Assembly cAssembly in new System.Reflection.Assembly[]{ typeof( CMenuMan ).Assembly, typeof( GameObject ).Assembly } )
+			{
+				foreach( Type t in cAssembly.GetTypes() )
+				{
+					if( t.Name == sName && typeof( Component ).IsAssignableFrom( t ) )
+					{
+						return t;
+					}
+				}
+			}
+			throw new ArgumentException( "no component class " + sName );
+		}
+	}
+}
