@@ -1,6 +1,7 @@
 // Does Unity's part for the client, and no more: creates with their real classes the objects its scenes
-// hold, points the addresses its code names at this machine, and runs the frame loop.
-// dotnet run --project examples/OrdHost -- <frames>
+// hold, points the addresses its code names at this machine, and runs the frame loop; then it reads
+// the player's commands from standard input (COrdHostCommand).
+// dotnet run --project examples/OrdHost -- <frames> < commands.txt
 using System;
 using System.IO;
 using UnityEngine;
@@ -24,6 +25,7 @@ namespace OrdHost
 			int iFrames = ( args.Length > 0 ) ? int.Parse( args[0] ) : 600;
 			Start( Path.Combine( AppContext.BaseDirectory, "StreamingAssets" ), Path.Combine( Path.GetTempPath(), "OrdHost", "persistent" ) );
 			FrameLoop.RunFrames( iFrames );
+			COrdHostCommand.Run( Console.In, Console.Out );
 		}
 
 		/// <summary>
@@ -105,10 +107,12 @@ namespace OrdHost
 			Make( oTitle, "TitleCamera", typeof( Camera ), typeof( UnityStandardAssets.ImageEffects.BloomOptimized ), typeof( MotionBlur ) );
 			Make( oTitle, "Title/Hometown_catsle1" );
 			GameObject oUITitle = Make( oTitle, "UI Root_Title/Camera/UI_Title" );
+			UICameraView( oTitle.transform.Find( "UI Root_Title/Camera" ).gameObject );
 			Make( oUITitle, "FacebookIcon", typeof( UIButton ) );
 			Make( oUITitle, "GarnorexAccountIcon", typeof( UIButton ) );
 			Make( oUITitle, "Version", typeof( UILabel ) );
-			Make( oUITitle, "BackTouch", typeof( UIButton ) );
+			// The tap-to-start area covers the screen.
+			Make( oUITitle, "BackTouch", typeof( UIButton ), typeof( BoxCollider ) ).GetComponent<BoxCollider>().size = new Vector3( Screen.width, Screen.height, 0 );
 			Make( oUITitle, "Title_TAPTOSTART" );
 			Activate( oTitle );
 			GameObject oHomeTown = Make( null, "Hometown Root" );
@@ -130,7 +134,7 @@ namespace OrdHost
 
 			// The menu's GUI: the title panel, the header, the theater and the loading screen.
 			GameObject oGUI = Make( null, "UI Root" );
-			Make( oGUI, "Camera", typeof( Camera ) );
+			UICameraView( Make( oGUI, "Camera", typeof( Camera ) ) );
 			// The title panel wakes when its section shows it.
 			Make( oGUI, "MenuPanel/Title", typeof( CTitle ) ).SetActive( false );
 			GameObject oHeader = Make( oGUI, "SharePartsPanel/Header" );
@@ -167,10 +171,15 @@ namespace OrdHost
 
 			// The managers, in the order their Awakes read each other.
 			Activate( Make( null, "LobiRecController", typeof( CLobiRecController ) ) );
-			Resources.Add( "FingerGestures/Prefabs/Finger Gestures Initializer", Make( null, "Finger Gestures Initializer" ) );
+			// The gesture prefab (kept under an inactive holder, as an asset is out of the scene).
+			Resources.Add( "FingerGestures/Prefabs/Finger Gestures Initializer", Make( Make( null, "Prefabs" ), "Finger Gestures Initializer", typeof( FingerGestures ) ) );
 			Activate( Make( null, "DebugParam", typeof( CDebugParam ) ) );
 			Activate( Make( null, "RenderSetting", typeof( Ord.Client.Render.CRenderSetting ) ) );
 			Activate( Make( null, "InputMan", typeof( CInputMan ) ) );
+			// NGUI's event cameras, after the gestures the input manager sets up: a touch's click comes
+			// in the frame the gestures report its end, as the title's tap needs.
+			oTitle.transform.Find( "UI Root_Title/Camera" ).gameObject.AddComponent<UICamera>();
+			oGUI.transform.Find( "Camera" ).gameObject.AddComponent<UICamera>();
 			GameObject oTutorial = Make( null, "Tutorial" );
 			CTutorial cTutorial = oTutorial.AddComponent<CTutorial>();
 			cTutorial.Tap2D = Make( null, "Tap2D" );
@@ -225,6 +234,14 @@ namespace OrdHost
 				tParent.gameObject.AddComponent( t );
 			}
 			return tParent.gameObject;
+		}
+
+		/// <summary>An NGUI camera: orthographic, one unit a pixel of the screen.</summary>
+		private static void UICameraView( GameObject oCamera )
+		{
+			Camera cCamera = oCamera.GetComponent<Camera>() ?? oCamera.AddComponent<Camera>();
+			cCamera.orthographic = true;
+			cCamera.orthographicSize = Screen.height / 2;
 		}
 
 		/// <summary>Activates the object: its scripts wake, as when a scene has loaded.</summary>

@@ -3,10 +3,10 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Gesture input stand-in: there are no touches, so no event is raised (handlers are not kept) and
-/// no gesture starts.
+/// Gesture input stand-in, on the object its initializer prefab holds: each frame it reports Unity's
+/// touches as finger events (down when a touch begins; up, and a tap, when it ends). No gesture starts.
 /// </summary>
-public class FingerGestures
+public class FingerGestures : MonoBehaviour
 {
 	public enum SwipeDirection
 	{
@@ -28,36 +28,44 @@ public class FingerGestures
 	/// <summary>
 	/// Finger index and position.
 	/// </summary>
-	public static event Action<int, Vector2> OnFingerDown
-	{
-		add { }
-		remove { }
-	}
+	public static event Action<int, Vector2> OnFingerDown;
 
 	/// <summary>
 	/// Finger index, position and time held down.
 	/// </summary>
-	public static event Action<int, Vector2, float> OnFingerUp
-	{
-		add { }
-		remove { }
-	}
+	public static event Action<int, Vector2, float> OnFingerUp;
 
 	/// <summary>
 	/// Finger index and position.
 	/// </summary>
-	public static event Action<int, Vector2> OnFingerTap
-	{
-		add { }
-		remove { }
-	}
+	public static event Action<int, Vector2> OnFingerTap;
 
 	/// <summary>
-	/// Finger index, start position, direction and velocity.
+	/// Finger index, start position, direction and velocity (no swipe is recognized).
 	/// </summary>
 	public static event Action<int, Vector2, SwipeDirection, float> OnFingerSwipe
 	{
 		add { }
 		remove { }
+	}
+
+	void Update()
+	{
+		for (int i = 0; i < Input.touchCount; i++)
+		{
+			Touch t = Input.GetTouch(i);
+			if (t.phase == TouchPhase.Began)
+			{
+				OnFingerDown?.Invoke(t.fingerId, t.position);
+			}
+			else if (t.phase == TouchPhase.Ended)
+			{
+				OnFingerUp?.Invoke(t.fingerId, t.position, t.deltaTime);
+				if (t.tapCount > 0)
+				{
+					OnFingerTap?.Invoke(t.fingerId, t.position);
+				}
+			}
+		}
 	}
 }

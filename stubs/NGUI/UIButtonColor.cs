@@ -1,6 +1,6 @@
 // Stand-in for NGUI's UIButtonColor: the colours a button's widget takes when normal or disabled,
-// applied to the widget on its object as the state changes. The hover and pressed colours are held:
-// no input is read here, so no hover or press comes.
+// applied to the widget on its object as the state changes. The hover and pressed colours are held,
+// not applied: a press (UICamera's OnPress) does not change the state.
 using UnityEngine;
 
 public class UIButtonColor : MonoBehaviour

@@ -1,6 +1,8 @@
 // Stand-in for NGUI's UICamera: the statics that describe the current UI event (touch, hovered
 // and selected objects, camera, position) and the sending of event messages (OnClick, OnPress,
-// OnDrag...) to objects. No input device is read: whoever drives the UI calls Notify.
+// OnDrag...) to objects. It reads Unity's touches: a touch presses the object under it (the box
+// collider its event cameras show there) or, over none, fallThrough; its end clicks it. Whoever
+// drives the UI may also call Notify.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -83,23 +85,78 @@ public class UICamera : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Casts a ray from the screen point through the UI camera; the hit is kept in lastHit.
+	/// Finds the object under the screen point: there are no physics shapes, so it is the enabled box
+	/// collider on an active object under an event camera's root whose box covers the point on that
+	/// camera's screen, the one of the deepest widget if several do. The hit is kept in lastHit.
 	/// </summary>
 	public static bool Raycast(Vector3 inPos)
 	{
-		Camera cam = currentCamera != null ? currentCamera : mainCamera;
-		if (cam == null)
+		Collider cBest = null;
+		int iBestDepth = 0;
+		foreach (UICamera ui in s_lsCameras)
+		{
+			Camera cam = ui.GetComponent<Camera>();
+			if (cam == null || !cam.enabled)
+			{
+				continue;
+			}
+			foreach (BoxCollider col in ui.transform.root.GetComponentsInChildren<BoxCollider>())
+			{
+				Vector3 vMin = cam.WorldToScreenPoint(col.bounds.min);
+				Vector3 vMax = cam.WorldToScreenPoint(col.bounds.max);
+				if (!col.enabled || inPos.x < Mathf.Min(vMin.x, vMax.x) || inPos.x > Mathf.Max(vMin.x, vMax.x)
+					|| inPos.y < Mathf.Min(vMin.y, vMax.y) || inPos.y > Mathf.Max(vMin.y, vMax.y))
+				{
+					continue;
+				}
+				UIWidget w = col.GetComponent<UIWidget>();
+				int iDepth = (w != null) ? w.depth : 0;
+				if (cBest == null || iDepth > iBestDepth)
+				{
+					cBest = col;
+					iBestDepth = iDepth;
+				}
+			}
+		}
+		if (cBest == null)
 		{
 			return false;
 		}
-		RaycastHit hit;
-		if (Physics.Raycast(cam.ScreenPointToRay(inPos), out hit))
+		lastHit = new RaycastHit { collider = cBest, point = cBest.bounds.center };
+		hoveredObject = cBest.gameObject;
+		return true;
+	}
+
+	/// <summary>
+	/// The first event camera handles every touch: press on its start, release and click on its end.
+	/// </summary>
+	void Update()
+	{
+		if (s_lsCameras[0] != this)
 		{
-			lastHit = hit;
-			hoveredObject = hit.collider.gameObject;
-			return true;
+			return;
 		}
-		return false;
+		for (int i = 0; i < Input.touchCount; i++)
+		{
+			Touch t = Input.GetTouch(i);
+			lastTouchPosition = t.position;
+			if (t.phase == TouchPhase.Began)
+			{
+				currentTouch = new MouseOrTouch();
+				currentTouch.current = Raycast(t.position) ? hoveredObject : null;
+				currentTouch.pressed = currentTouch.current;
+				activeTouches.Add(currentTouch);
+				Notify(currentTouch.pressed, "OnPress", true);
+			}
+			else if (t.phase == TouchPhase.Ended && activeTouches.Count > 0)
+			{
+				currentTouch = activeTouches[0];
+				activeTouches.RemoveAt(0);
+				Notify(currentTouch.pressed, "OnPress", false);
+				Notify(currentTouch.pressed, "OnClick", null);
+				currentTouch.last = currentTouch.pressed;
+			}
+		}
 	}
 
 	/// <summary>

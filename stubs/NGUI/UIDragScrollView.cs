@@ -1,5 +1,5 @@
 // Stand-in for NGUI's UIDragScrollView: holds the scroll view its object's drags would move (the
-// one above it unless set). No input is read here, so no press or drag reaches it.
+// one above it unless set). Touches only tap (UICamera), so no drag reaches it.
 using UnityEngine;
 
 public class UIDragScrollView : MonoBehaviour

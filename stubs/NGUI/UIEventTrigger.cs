@@ -1,6 +1,6 @@
 // Stand-in for NGUI's UIEventTrigger: runs its onClick list when its object receives the OnClick
-// message, with UIEventTrigger.current set to itself meanwhile. The other lists are held: no input
-// is read here, so no press or drag message comes.
+// message, with UIEventTrigger.current set to itself meanwhile. The other lists are held and not
+// run (a press or drag message does nothing here).
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,6 +1,6 @@
 // Stand-in for NGUI's UIInput: a text field. Setting value shows it in its label and runs
 // onChange; it is selected through UICamera.selectedObject; while selected, the Return key runs
-// onSubmit when onReturnKey is Submit.
+// onSubmit (Submit) when onReturnKey is Submit. The start types into it through value and Submit.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -73,7 +73,15 @@ public class UIInput : MonoBehaviour
 	{
 		if (isSelected && onReturnKey == OnReturnKey.Submit && Input.GetKeyDown(KeyCode.Return))
 		{
-			EventDelegate.Execute(onSubmit);
+			Submit();
 		}
+	}
+
+	/// <summary>
+	/// Submits the text: runs onSubmit.
+	/// </summary>
+	public void Submit()
+	{
+		EventDelegate.Execute(onSubmit);
 	}
 }

@@ -1,5 +1,5 @@
 // Stands in for Unity's player loop. The start (the host program) calls it: Step() runs one frame,
-// RunFrames(n) runs n. Order per frame as in Unity: scene loads, Start, FixedUpdate steps (then
+// RunFrames(n) runs n. Order per frame as in Unity: input (touches), scene loads, Start, FixedUpdate steps (then
 // WaitForFixedUpdate), Update, coroutines (null, WaitForSeconds, AsyncOperation), LateUpdate,
 // WaitForEndOfFrame, then Destroy. Messages are found by name; an exception in one is logged and the frame goes on.
 using System;
@@ -48,6 +48,7 @@ namespace UnityEngine
 		{
 			s_iFrame++;
 			s_fTime += DeltaTime;
+			Input.NextFrame();
 			foreach (var (sName, bAdditive, op) in s_lLoads.ToArray())
 			{
 				s_lLoads.RemoveAt(0);
@@ -108,6 +109,7 @@ namespace UnityEngine
 			s_lCoroutines.Clear();
 			s_lDestroy.Clear();
 			s_lLoads.Clear();
+			Input.Reset();
 			s_fTime = 0f;
 			s_iFrame = 0;
 			s_fFixedAccum = 0f;

@@ -1,0 +1,131 @@
+// The player's side of the start: reads commands, one a line, and delivers them as Unity and NGUI
+// would (touches, clicks, typed text); prints the screen. Frames run only inside "frames".
+//   frames N            runs N frames
+//   tap                 one touch on the screen's centre (down, then up in the next frame)
+//   click PATH          NGUI's click on the active object at PATH (full path from its root)
+//   type PATH | TEXT    TEXT typed into the UIInput at PATH, then submitted
+//   screen              the menu's section, then every active UILabel: PATH | TEXT
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Ord.Client.Menu;
+
+namespace OrdHost
+{
+	/// <summary>
+	/// The command reader of the start.
+	/// </summary>
+	public static class COrdHostCommand
+	{
+		/// <summary>
+		/// Runs every command of cIn to its end; echoes each and writes what it prints to cOut.
+		/// </summary>
+		public static void Run( TextReader cIn, TextWriter cOut )
+		{
+			string sLine;
+			while( ( sLine = cIn.ReadLine() ) != null )
+			{
+				sLine = sLine.Trim();
+				if( sLine.Length == 0 )
+				{
+					continue;
+				}
+				cOut.WriteLine( "> " + sLine );
+				int iSpace = sLine.IndexOf( ' ' );
+				string sCommand = ( iSpace < 0 ) ? sLine : sLine.Substring( 0, iSpace );
+				string sRest = ( iSpace < 0 ) ? string.Empty : sLine.Substring( iSpace + 1 ).Trim();
+				switch( sCommand )
+				{
+				case "frames":
+					int iFrames;
+					if( !int.TryParse( sRest, out iFrames ) )
+					{
+						cOut.WriteLine( "frames: not a number: " + sRest );
+						break;
+					}
+					FrameLoop.RunFrames( iFrames );
+					break;
+				case "tap":
+					Input.AddTouch( new Vector2( Screen.width / 2, Screen.height / 2 ) );
+					break;
+				case "click":
+					Click( sRest, cOut );
+					break;
+				case "type":
+					int iBar = sRest.IndexOf( " | " );
+					Type( ( iBar < 0 ) ? sRest : sRest.Substring( 0, iBar ), ( iBar < 0 ) ? string.Empty : sRest.Substring( iBar + 3 ), cOut );
+					break;
+				case "screen":
+					PrintScreen( cOut );
+					break;
+				default:
+					cOut.WriteLine( "unknown command: " + sCommand );
+					break;
+				}
+			}
+		}
+
+		/// <summary>The click NGUI sends when the object is touched: OnClick to its scripts (its UIButton runs onClick).</summary>
+		private static void Click( string sPath, TextWriter cOut )
+		{
+			GameObject oObj = FindActive( sPath, cOut );
+			if( oObj == null )
+			{
+				return;
+			}
+			UICamera.hoveredObject = oObj;
+			UICamera.currentTouch = new UICamera.MouseOrTouch { current = oObj, pressed = oObj, last = oObj };
+			UICamera.Notify( oObj, "OnClick", null );
+		}
+
+		/// <summary>The text typed into the field, then submitted.</summary>
+		private static void Type( string sPath, string sText, TextWriter cOut )
+		{
+			GameObject oObj = FindActive( sPath, cOut );
+			UIInput cInput = ( oObj != null ) ? oObj.GetComponent<UIInput>() : null;
+			if( cInput == null )
+			{
+				if( oObj != null )
+				{
+					cOut.WriteLine( "no UIInput at " + sPath );
+				}
+				return;
+			}
+			cInput.isSelected = true;
+			cInput.value = sText;
+			cInput.Submit();
+		}
+
+		/// <summary>The menu's section, then the path and text of every active label.</summary>
+		private static void PrintScreen( TextWriter cOut )
+		{
+			cOut.WriteLine( "section " + ( ( CMenuMan.Instance != null ) ? CMenuMan.Instance.NowSect : "(no menu)" ) );
+			foreach( UILabel cLabel in UnityEngine.Object.FindObjectsOfType( typeof( UILabel ) ) )
+			{
+				cOut.WriteLine( PathOf( cLabel.transform ) + " | " + cLabel.text.Replace( "\n", "\\n" ) );
+			}
+		}
+
+		/// <summary>The active object at the full path from its root, or null (said on cOut).</summary>
+		private static GameObject FindActive( string sPath, TextWriter cOut )
+		{
+			GameObject oObj = GameObject.Find( "/" + sPath );
+			if( oObj == null )
+			{
+				cOut.WriteLine( "no active object at " + sPath );
+			}
+			return oObj;
+		}
+
+		private static string PathOf( Transform tObj )
+		{
+			List<string> lsName = new List<string>();
+			for( Transform t = tObj; t != null; t = t.parent )
+			{
+				lsName.Insert( 0, t.name );
+			}
+			return string.Join( "/", lsName );
+		}
+	}
+}
