@@ -3,11 +3,13 @@
 // the player's commands from standard input (COrdHostCommand).
 // dotnet run --project examples/OrdHost -- <frames> < commands.txt
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Ord.Client;
 using Ord.Client.Common;
 using Ord.Client.Menu;
+using Ord.Client.Render.UI.SharePanel;
 using Ord.Client.Render.UI.SystemPanel;
 
 namespace OrdHost
@@ -117,7 +119,8 @@ namespace OrdHost
 			Activate( oTitle );
 			GameObject oHomeTown = Make( null, "Hometown Root" );
 			Make( oHomeTown, "HometownFacility" );
-			Make( oHomeTown, "TownCamera", typeof( Camera ), typeof( CViewerCameraCore ) );
+			Make( oHomeTown, "TownCamera", typeof( Camera ), typeof( CViewerCameraCore ), typeof( MotionBlur ) );
+			MakeHomeTown( oHomeTown );
 			Activate( oHomeTown );
 			Activate( Make( null, "WorldMap Root" ) );
 			Activate( Make( null, "WorldMapCamera", typeof( Camera ) ) );
@@ -141,8 +144,11 @@ namespace OrdHost
 			Make( oHeader, "BackButton", typeof( UIButton ) );
 			Make( oHeader, "HelpButton", typeof( UIButton ) );
 			Make( oHeader, "HomeButton", typeof( UIButton ) );
+			Make( oHeader, "HomeButton/UI_FingerTap" );
+			Make( oHeader, "BackButton/UI_FingerTap" );
 			Make( oHeader, "Caption", typeof( UILabel ) );
-			Make( oGUI, "SharePartsPanel/Theater/UI_QuestTheater" );
+			MakeTheater( oGUI );
+			MakeHomeTownPanel( oGUI );
 			Make( oGUI, "SharePartsPanel/WebView/WebViewController", typeof( CWebViewController ) );
 			GameObject oLoading = Make( oGUI, "SystemPanel/Loading" );
 			GameObject oUILoading = Make( oLoading, "UI_Loading" );
@@ -159,6 +165,13 @@ namespace OrdHost
 			oLoading.AddComponent<CLoadingScreen>();
 			Make( oGUI, "SystemPanel/FadeManager/UI_FadeManager/FadeSprite", typeof( UISprite ), typeof( TweenAlpha ) );
 			oGUI.transform.Find( "SystemPanel/FadeManager" ).gameObject.AddComponent<CUIFadeManager>();
+			// The connection error dialog.
+			MakeAll( oGUI,
+				"SystemPanel/ConnectionError/UI_Connection_error/error_window_Sprite/CommunicationError: UILabel",
+				"SystemPanel/ConnectionError/UI_Connection_error/error_window_Sprite/ErrorID: UILabel",
+				"SystemPanel/ConnectionError/UI_Connection_error/error_window_Sprite/Text: UILabel",
+				"SystemPanel/ConnectionError/UI_Connection_error/error_window_Sprite/ok_Sprite",
+				"SystemPanel/ConnectionError: CConnectionErrorScreen" );
 			GameObject oRec = Make( oGUI, "SharePartsPanel/LobiRec/UI_Rec", typeof( LobiRecButton ) );
 			foreach( string sButton in new string[]{ "AllRec/Off", "AllRec/On", "BattleRec/Off", "BattleRec/On", "Cast/Off", "Cast/On", "yes", "No", "TestButton", "TestButton2" } )
 			{
@@ -186,7 +199,6 @@ namespace OrdHost
 			cTutorial.Tap3D = Make( null, "Tap3D" );
 			cTutorial.Tap2DCraftMake = Make( null, "Tap2DCraftMake" );
 			Activate( oTutorial );
-			Activate( Make( null, "QuestMan", typeof( CQuestMan ) ) );
 			Activate( Make( null, "BattleResultManager", typeof( CBattleResultManager ) ) );
 			Activate( Make( null, "WebAPIAccess", typeof( CWebAPIAccess ) ) );
 			Activate( Make( null, "CriAtom", typeof( CriAtom ) ) );
@@ -201,6 +213,261 @@ namespace OrdHost
 			cStartUpLoad.m_sACFFileName = string.Empty;
 			Activate( oStartUpLoad );
 			Activate( Make( null, "MenuMan", typeof( CMenuMan ) ) );
+		}
+
+		/// <summary>
+		/// The home town: its facilities (models and zoom points) and their name plates.
+		/// </summary>
+		private static void MakeHomeTown( GameObject oHomeTown )
+		{
+			foreach( string sFacility in new string[]{ "Tank", "Temple", "Facility", "Gate", "Library", "Castle", "Spring", "Prize" } )
+			{
+				MakeAll( oHomeTown,
+					"HometownFacility/Hometown_" + sFacility + ": BoxCollider",
+					"HometownFacility/Hometown_" + sFacility + "/ZoomPoint: CCameraParam",
+					"3DUI_Hometown/UI_NamePlate_" + sFacility + "/Name: UILabel",
+					"3DUI_Hometown/UI_NamePlate_" + sFacility + "/New",
+					"3DUI_Hometown/UI_NamePlate_" + sFacility + "/Info",
+					"3DUI_Hometown/UI_NamePlate_" + sFacility + "/Sprite",
+					"3DUI_Hometown/UI_NamePlate_" + sFacility + "/OpenConditionSprite" );
+			}
+			MakeAll( oHomeTown,
+				"HometownFacility/Hometown_Tank: CHomeTown_Tank CHomeTown_Tank_3D",
+				"HometownFacility/Hometown_Prize/BirdModel/Bird_Low",
+				"HometownFacility/Hometown_Prize/BirdModel/Bird: Animator",
+				"HometownFacility/Hometown_Prize/BirdModel: CHomeTown_Prize_ModelController",
+				"3DUI_Hometown: CChildObjActiveOff",
+				"3DUI_Hometown/UI_NamePlate_Library/NoticeIcon",
+				"3DUI_Hometown/UI_NamePlate_Gate/BonusTime/Bonus_Clock: UILabel" );
+		}
+
+		/// <summary>
+		/// The home town's menu panel (hidden until its section shows it): the player's head, the icons that
+		/// open the other sections, the face icon chooser, and the parts it shows of other panels.
+		/// </summary>
+		private static void MakeHomeTownPanel( GameObject oGUI )
+		{
+			MakeAll( oGUI,
+				"MenuPanel/HomeTown: CHomeTown",
+				"MenuPanel/HomeTown/UI_Hometown_FacilityOpen/FacilityOpen/Label: UILabel",
+				"MenuPanel/HomeTown/UI_Hometown_FacilityOpen/FacilityOpen/hikari",
+				"MenuPanel/HomeTown/UI_Hometown_FacilityOpen/FacilityOpen/kiraB",
+				"MenuPanel/HomeTown/UI_Hometown_head/New",
+				"MenuPanel/HomeTown/UI_Hometown_head/Name/PCName: UILabel",
+				"MenuPanel/HomeTown/UI_Hometown_head/Name/MiddleName: UILabel",
+				"MenuPanel/HomeTown/UI_Hometown_head/FaceIcon: UIButton SphereCollider",
+				"MenuPanel/HomeTown/UI_Hometown_head/FaceIcon/Texture: UITexture",
+				"MenuPanel/HomeTown/UI_Hometown_head/Ranking: UIButton",
+				"MenuPanel/HomeTown/UI_Hometown_head/Ranking/Rank: UILabel",
+				"MenuPanel/HomeTown/UI_Hometown_head/Ranking/Order_Change: UILabel",
+				"MenuPanel/HomeTown/UI_Hometown_head/Ranking/Order_Change/RankIcon: UISprite",
+				"MenuPanel/HomeTown/UI_Hometown_head/GodRanking: UIButton",
+				"MenuPanel/HomeTown/UI_Hometown_head/GodRanking/Rank: UILabel",
+				"MenuPanel/HomeTown/UI_Hometown_head/GodRanking/Order_Change: UILabel",
+				"MenuPanel/HomeTown/UI_Hometown_head/GodRanking/Order_Change/RankIcon: UISprite",
+				"MenuPanel/HomeTown/UI_Hometown_head/Event_ID: UILabel",
+				"MenuPanel/HomeTown/UI_ConfigIcon/Sprite: UIButton",
+				"MenuPanel/HomeTown/UI_ItemBoxIcon/Sprite: UIButton",
+				"MenuPanel/HomeTown/UI_ItemBoxIcon/NoticeIcon",
+				"MenuPanel/HomeTown/UI_RivalIcon/Sprite: UIButton",
+				"MenuPanel/HomeTown/UI_RivalIcon/NoticeIcon",
+				"MenuPanel/HomeTown/UI_RivalIcon: CRivalIcon",
+				"MenuPanel/HomeTown/UI_SupportIcon/Sprite: UIButton",
+				"MenuPanel/HomeTown/UI_SupportIcon/New",
+				"MenuPanel/HomeTown/UI_SupportIcon/Flash",
+				"MenuPanel/HomeTown/UI_LoginIcon/Sprite: UIButton",
+				"MenuPanel/HomeTown/UI_Review/Buttons/Select_Yes: UIButton",
+				"MenuPanel/HomeTown/UI_Review/Buttons/Select_No: UIButton",
+				"MenuPanel/HomeTown/UI_SupporterIcon",
+				"MenuPanel/HomeTown/UI_Hometown_IconChange/Scroll/Scroll View: UIPanel UIScrollView",
+				"MenuPanel/HomeTown/UI_Hometown_IconChange/Scroll/Scroll View/FaceIconGrid: UIGrid",
+				"MenuPanel/HomeTown/UI_Hometown_IconChange/Scroll/Scroll View/FaceIconGrid/FaceIcon_000/Item/FaceTexture: UITexture",
+				"MenuPanel/HomeTown/UI_Hometown_IconChange/Scroll/Scroll View/FaceIconGrid/FaceIcon_000/Item/Select: UISprite",
+				"MenuPanel/HomeTown/UI_Hometown_IconChange/Scroll/Scroll View/FaceIconGrid/FaceIcon_000: CHomeTown_FaceIconItem",
+				"MenuPanel/HomeTown/UI_MissionIcon/Sprite: UIButton",
+				"MenuPanel/HomeTown/UI_MissionIcon/NoticeIcon",
+				"SharePartsPanel/Theater/UI_QuestTheater/ReferenceTalk/User_Name: UILabel",
+				"MenuPanel/Rival/UI_RivalMenu/FollowerList_Sprite/NoticeIcon",
+				"MenuPanel/MenuParts/UI_QuestStoryOpen/Window/CloseButton: UIButton",
+				"MenuPanel/MenuParts/UI_QuestStoryOpen: CUIQuestStoryOpen" );
+			MakeGodRankIcon( oGUI, "MenuPanel/HomeTown/UI_Hometown_head/GodRanking/UI_GodRankIcon" );
+			MakeAll( oGUI,
+				"MenuPanel/MenuParts/InformationBanner/Banner/ScrollRoot/ScrollView/Items: UICenterOnChild",
+				"MenuPanel/MenuParts/InformationBanner/Banner/SwitchingButton",
+				"MenuPanel/MenuParts/InformationBanner/Banner: CUIPurchaseBannerController",
+				"MenuPanel/MenuParts/InformationBanner: CUIInformationBanner",
+				"SharePartsPanel/TroopsUnit/UI_TroopsUnit/UnitStone/BackButton: UIButton",
+				"SharePartsPanel/TroopsUnit/UI_TroopsUnit/UnitStone/BlackPlate",
+				"SharePartsPanel/TroopsUnit/UI_TroopsUnit/Title/Label: UILabel",
+				"SharePartsPanel/TroopsUnit: CTroopsUnitDisp" );
+			MakeAll( oGUI,
+				"SharePartsPanel/InitialTroopsChoice/InitialTroopsChoice/Items/Battle: UIButton",
+				"SharePartsPanel/InitialTroopsChoice/InitialTroopsChoice/Items/Occupation: UIButton",
+				"SharePartsPanel/InitialTroopsChoice/InitialTroopsChoice/Items/Support: UIButton",
+				"SharePartsPanel/InitialTroopsChoice: CUIInitialTroops",
+				"SharePartsPanel/SNS/UI_SNS/LineIcon: UIButton",
+				"SharePartsPanel/SNS/UI_SNS/TwitterIcon: UIButton",
+				"SharePartsPanel/SNS/UI_SNS/TwitterIcon/ArcBerryGet: UISprite",
+				"SharePartsPanel/SNS/UI_SNS/TwitterIcon/BG",
+				"SharePartsPanel/SNS/UI_SNS/TwitterIcon_EnergyTank: UIButton",
+				"SharePartsPanel/SNS/UI_SNS/Tweetwindow: UIEventTrigger",
+				"SharePartsPanel/SNS/UI_SNS/InformationLink/OfficialTwitterButton: UIButton",
+				"SharePartsPanel/SNS/UI_SNS/InformationLink/LobiButton: UIButton",
+				"SharePartsPanel/SNS: CUISNS" );
+			// The player page, which the home town closes.
+			string sPage = "MenuPanel/PlayerPage/UI_Hometown_PlayerPage/";
+			MakeAll( oGUI,
+				"MenuPanel/PlayerPage: CPlayerPage",
+				sPage + "Background",
+				sPage + "BackButton: UIButton",
+				sPage + "WordChange",
+				sPage + "MainPage/Profile/SecondName/Change_Button",
+				sPage + "MainPage/Profile/SecondName/Name: UILabel",
+				sPage + "MainPage/Profile/FaceIcon: UIButton",
+				sPage + "MainPage/Profile/FaceIcon/Change_Button",
+				sPage + "MainPage/Profile/FaceIcon/Event_ID: UILabel",
+				sPage + "MainPage/Profile/FaceIcon/Texture: UITexture",
+				sPage + "MainPage/Profile/Name/Name: UILabel",
+				sPage + "MainPage/Profile/RankIcon/Rank: UILabel",
+				sPage + "MainPage/Profile/RankIcon/Icon: UISprite",
+				sPage + "MainPage/Profile/Average/BP: UILabel",
+				sPage + "MainPage/Word/Change_Button",
+				sPage + "MainPage/Word/Sentence: UILabel",
+				sPage + "MainPage/Follow/FollowButton: UIButton",
+				sPage + "MainPage/Follow/BlockButton: UIButton",
+				sPage + "MainPage/Follow/FollowLabel/FollowNum: UILabel",
+				sPage + "MainPage/Follow/FollowerLabel/FollowerNum: UILabel",
+				sPage + "MainPage/BattleRecordButton: UIButton",
+				sPage + "BattleRecord/BackButton: UIButton" );
+			MakeGodRankIcon( oGUI, sPage + "MainPage/Profile/RankIcon/UI_GodRankIcon" );
+			for( int i = 1; i <= 9; i++ )
+			{
+				Make( oGUI, sPage + "BattleRecord/Profile/MiddleName" + ( ( i > 1 ) ? " " + i : "" ) + "/Count", typeof( UILabel ) );
+			}
+			// The tank's page, which the home town's tank reads.
+			MakeAll( oGUI,
+				"MenuPanel/Tank/UI_Hometown_Tank/TankExtensionEffect",
+				"MenuPanel/Tank/UI_Hometown_Tank/Next_Get/Num: UILabel",
+				"MenuPanel/Tank/UI_Hometown_Tank/Next_Get/NextLvNum: UILabel",
+				"MenuPanel/Tank/UI_Hometown_Tank/Next_Get/NextLvNum/MaxLabel: UILabel",
+				"MenuPanel/Tank/UI_Hometown_Tank/Next_Get/MaxNum: UILabel" );
+			foreach( string sIcon in new string[]{ "Num/UI_GodRankIconBefore", "NextLvNum/UI_GodRankIconAfter", "MaxNum/UI_GodRankIconAfter" } )
+			{
+				MakeGodRankIcon( oGUI, "MenuPanel/Tank/UI_Hometown_Tank/Next_Get/" + sIcon );
+			}
+			MakeAll( oGUI,
+				"MenuPanel/Tank/UI_Hometown_Tank/ListButton/Label: UIButton",
+				"MenuPanel/Tank/UI_Hometown_Tank/GetButton/Label: UIButton",
+				"MenuPanel/Tank/UI_Hometown_Tank/ChargeButton/Label: UIButton",
+				"MenuPanel/Tank/UI_Hometown_Tank/ChargeTimerWindow/Label: UILabel",
+				"MenuPanel/Tank/UI_Hometown_Tank/Tank_Header/GP/GP_point: UILabel",
+				"MenuPanel/Tank/UI_Hometown_Tank/Tank_Footer/max: UILabel" );
+			// The settings menu the home town's config icon opens, and the menu's black background.
+			MakeAll( oGUI,
+				"MenuPanel/MenuBackParts/BackBlack",
+				"MenuPanel/Config/UI_Config/Scroll: UIPanel UIScrollView",
+				"MenuPanel/Config/UI_Config/ScrollBarHeight_Base: UIScrollBar" );
+			Make( oGUI, "MenuPanel/Config/UI_Config/Scroll/ScrollView", typeof( BoxCollider ) ).GetComponent<BoxCollider>().size = Vector3.zero;
+			foreach( string sItem in new string[]{ "01_OfficialWebSite", "02_Option", "03_CopyLight", "04_Account", "05_Support", "06_CChange" } )
+			{
+				MakeAll( oGUI, "MenuPanel/Config/UI_Config/Scroll/" + sItem + "_Sprite: UIButton", "MenuPanel/Config/UI_Config/Scroll/" + sItem + "_Sprite/Label: UILabel" );
+			}
+			Make( oGUI, "MenuPanel/Config", typeof( CConfig ) );
+			// Panels are hidden until their section or window shows them.
+			foreach( string sPanel in new string[]{ "MenuPanel/MenuBackParts/BackBlack", "MenuPanel/Config", "MenuPanel/HomeTown", "MenuPanel/Tank", "MenuPanel/PlayerPage", "MenuPanel/Rival", "SharePartsPanel/TroopsUnit", "SharePartsPanel/InitialTroopsChoice", "SharePartsPanel/SNS" } )
+			{
+				oGUI.transform.Find( sPanel ).gameObject.SetActive( false );
+			}
+		}
+
+		/// <summary>A god rank icon: its number, name and sprite.</summary>
+		private static void MakeGodRankIcon( GameObject oGUI, string sPath )
+		{
+			MakeAll( oGUI, sPath + "/RankNum: UILabel", sPath + "/RankNameLabel: UILabel", sPath + "/Icon: UISprite", sPath + ": CUIGodRankIcon" );
+		}
+
+		/// <summary>
+		/// The quest theater: the quest manager and its window on the root, and the windows it shows (talk,
+		/// guide, system and mission notices, skip button, curtains).
+		/// </summary>
+		private static void MakeTheater( GameObject oGUI )
+		{
+			GameObject oUI = Make( oGUI, "SharePartsPanel/Theater/UI_QuestTheater" );
+			oUI.transform.parent.gameObject.AddComponent<CUITheater>();
+			oUI.transform.parent.gameObject.AddComponent<CTheaterWindow>();
+			oUI.transform.parent.gameObject.AddComponent<CQuestMan>();
+			Make( oUI, "MissionWindow" );
+			Make( oUI, "MainMissionStart/Text", typeof( UILabel ) );
+			Make( oUI, "MainMissionCLEAR/Text", typeof( UILabel ) );
+			Make( oUI, "MainMissionCLEAR/TeamBP", typeof( UILabel ) );
+			Make( oUI, "MissionBonusCLEAR/Text", typeof( UILabel ) );
+			foreach( string sBack in new string[]{ "Back_Add1", "Back_Add2", "Back_Add3" } )
+			{
+				Make( oUI, "SystemWindow/" + sBack, typeof( TweenColor ), typeof( TweenScale ), typeof( TweenScale ) );
+			}
+			Make( oUI, "SystemWindow/Back", typeof( TweenAlpha ), typeof( TweenAlpha ), typeof( TweenScale ) );
+			Make( oUI, "SystemWindow/Back/Countdown", typeof( UILabel ) );
+			Make( oUI, "SystemWindow/Text", typeof( UILabel ), typeof( TweenAlpha ), typeof( TweenAlpha ), typeof( TweenScale ) );
+			Make( oUI, "SystemWindow/MissionClearStamp/MissionClearStamp_Add" );
+			Make( oUI, "SystemWindow/MissionClearStamp/MissionClearStamp_Add2" );
+			Make( oUI, "TalkWindow", typeof( UISprite ), typeof( TweenScale ), typeof( TweenColor ), typeof( TweenAlpha ) );
+			Make( oUI, "TalkWindow/Team_colors", typeof( UISprite ) );
+			Make( oUI, "TalkWindow/FaceIcon", typeof( UITexture ) );
+			Make( oUI, "Opeko_TalkWindow", typeof( UISprite ), typeof( TweenScale ), typeof( TweenColor ), typeof( TweenAlpha ) );
+			Make( oUI, "Opeko_TalkWindow/TalkText/HelpContainer" );
+			Make( oUI, "Opeko_TalkWindow/Opeko_FaceIcon", typeof( UISprite ) );
+			Make( oUI, "Opeko_TalkWindow/Supporter_FaceIcon" );
+			Make( oUI, "Opeko_TalkWindow/Third_FaceIcon", typeof( UITexture ) );
+			Make( oUI, "Opeko_TalkWindow/FaceLabel_NoFace", typeof( UILabel ) );
+			foreach( string sWindow in new string[]{ "TalkWindow", "Opeko_TalkWindow" } )
+			{
+				Make( oUI, sWindow + "/TalkText", typeof( UILabel ) );
+				Make( oUI, sWindow + "/FaceLabel", typeof( UILabel ) );
+				Make( oUI, sWindow + "/End_Mark", typeof( TweenPosition ) );
+			}
+			Make( oUI, "SkipButtonPanel/SkipButton", typeof( UIButton ) );
+			Make( oUI, "Opeko_Sprite/Opeko_base", typeof( UISprite ) );
+			Make( oUI, "Opeko_Sprite/Opeko_Parts", typeof( UISprite ) );
+			Make( oUI, "Opeko_Sprite/Opeko_Special" );
+			Make( oUI, "TopCurtainContainer", typeof( TweenPosition ) );
+			Make( oUI, "BottomCurtainContainer", typeof( TweenPosition ) );
+		}
+
+		/// <summary>
+		/// Creates each object of the table under oParent: a line is its path, then ':' and the names of its
+		/// components (classes of the client, NGUI or Unity), if any.
+		/// </summary>
+		private static void MakeAll( GameObject oParent, params string[] asLine )
+		{
+			foreach( string sLine in asLine )
+			{
+				string[] asPart = sLine.Split( ':' );
+				List<Type> lcComponent = new List<Type>();
+				if( asPart.Length > 1 )
+				{
+					foreach( string sType in asPart[1].Split( ' ', StringSplitOptions.RemoveEmptyEntries ) )
+					{
+						lcComponent.Add( TypeOf( sType ) );
+					}
+				}
+				Make( oParent, asPart[0].Trim(), lcComponent.ToArray() );
+			}
+		}
+
+		/// <summary>The component class of that name in the client, NGUI or Unity.</summary>
+		private static Type TypeOf( string sName )
+		{
+			foreach( System.Reflection.Assembly cAssembly in new System.Reflection.Assembly[]{ typeof( CMenuMan ).Assembly, typeof( GameObject ).Assembly } )
+			{
+				foreach( Type t in cAssembly.GetTypes() )
+				{
+					if( t.Name == sName && typeof( Component ).IsAssignableFrom( t ) )
+					{
+						return t;
+					}
+				}
+			}
+			throw new ArgumentException( "no component class " + sName );
 		}
 
 		/// <summary>

@@ -86,8 +86,8 @@ public class UICamera : MonoBehaviour
 
 	/// <summary>
 	/// Finds the object under the screen point: there are no physics shapes, so it is the enabled box
-	/// collider on an active object under an event camera's root whose box covers the point on that
-	/// camera's screen, the one of the deepest widget if several do. The hit is kept in lastHit.
+	/// collider on an active object under an event camera's root whose box holds the point inside on that
+	/// camera's screen (a flat box holds none), the one of the deepest widget if several do. The hit is kept in lastHit.
 	/// </summary>
 	public static bool Raycast(Vector3 inPos)
 	{
@@ -104,8 +104,8 @@ public class UICamera : MonoBehaviour
 			{
 				Vector3 vMin = cam.WorldToScreenPoint(col.bounds.min);
 				Vector3 vMax = cam.WorldToScreenPoint(col.bounds.max);
-				if (!col.enabled || inPos.x < Mathf.Min(vMin.x, vMax.x) || inPos.x > Mathf.Max(vMin.x, vMax.x)
-					|| inPos.y < Mathf.Min(vMin.y, vMax.y) || inPos.y > Mathf.Max(vMin.y, vMax.y))
+				if (!col.enabled || inPos.x <= Mathf.Min(vMin.x, vMax.x) || inPos.x >= Mathf.Max(vMin.x, vMax.x)
+					|| inPos.y <= Mathf.Min(vMin.y, vMax.y) || inPos.y >= Mathf.Max(vMin.y, vMax.y))
 				{
 					continue;
 				}
