@@ -149,7 +149,9 @@ namespace OrdHost
 			Make( oHeader, "Caption", typeof( UILabel ) );
 			MakeTheater( oGUI );
 			MakeHomeTownPanel( oGUI );
-			Make( oGUI, "SharePartsPanel/WebView/WebViewController", typeof( CWebViewController ) );
+			// The web view, with the close button the player closes a page with.
+			CWebViewController cWebView = Make( oGUI, "SharePartsPanel/WebView/WebViewController", typeof( CWebViewController ) ).GetComponent<CWebViewController>();
+			Make( oGUI, "SharePartsPanel/WebView/WebViewController/CloseButton", typeof( UIButton ) ).GetComponent<UIButton>().onClick.Add( new EventDelegate( cWebView, "OnClickCloseButton" ) );
 			GameObject oLoading = Make( oGUI, "SystemPanel/Loading" );
 			GameObject oUILoading = Make( oLoading, "UI_Loading" );
 			Make( oUILoading, "Opeko_TalkWindow/TalkText", typeof( UILabel ) );
