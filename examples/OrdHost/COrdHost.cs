@@ -389,8 +389,8 @@ namespace OrdHost
 		}
 
 		/// <summary>
-		/// The quest theater: the quest manager and its window on the root, and the windows it shows (talk,
-		/// guide, system and mission notices, skip button, curtains).
+		/// The quest theater (hidden until a talk opens it): the quest manager and its window on the root, and
+		/// the windows it shows (talk, guide, system and mission notices, skip button, curtains, black board).
 		/// </summary>
 		private static void MakeTheater( GameObject oGUI )
 		{
@@ -433,6 +433,10 @@ namespace OrdHost
 			Make( oUI, "Opeko_Sprite/Opeko_Special" );
 			Make( oUI, "TopCurtainContainer", typeof( TweenPosition ) );
 			Make( oUI, "BottomCurtainContainer", typeof( TweenPosition ) );
+			Make( oUI, "BlockCollider" );
+			Make( oUI, "BlackBoard", typeof( UISprite ) );
+			// Shown when a quest or tutorial talk opens it.
+			oUI.transform.parent.gameObject.SetActive( false );
 		}
 
 		/// <summary>
