@@ -45,11 +45,8 @@ namespace OrdHost
 			CStartUp_AssetBundle.ABURL_CDN = sAssetHost;
 			CStartUp_AssetBundle.ABURL_STG = sAssetHost;
 			CStartUp_AssetBundle.ABURL_VPS = sAssetHost;
-			// The web API: a port of this machine where nothing answers.
-			System.Net.Sockets.TcpListener cPort = new System.Net.Sockets.TcpListener( System.Net.IPAddress.Loopback, 0 );
-			cPort.Start();
-			string sWebAPI = "http://127.0.0.1:" + ( (System.Net.IPEndPoint)cPort.LocalEndpoint ).Port + "/";
-			cPort.Stop();
+			// The web API: its stand-in, listening on a free port of this machine.
+			string sWebAPI = Ord.WebAPI.CWebAPIServer.Start();
 			for( int i = 0; i < CWebAPIAccess.s_psReleaseDomain.Length; i++ )
 			{
 				CWebAPIAccess.s_psReleaseDomain[i] = sWebAPI;
@@ -68,8 +65,11 @@ namespace OrdHost
 			Make( oStartUI, "WebView/WebViewController", typeof( CWebViewController ) );
 			Activate( oStartUI );
 
-			// The debug settings: the network is polled only while they exist (CCLConnect.FixedUpdate).
-			Activate( Make( null, "DebugParam", typeof( CDebugParam ) ) );
+			// The debug settings: the network is polled only while they exist (CCLConnect.FixedUpdate); the
+			// client's packet log goes to the console.
+			GameObject oDebugParam = Make( null, "DebugParam", typeof( CDebugParam ) );
+			oDebugParam.GetComponent<CDebugParam>().ConsolePacketLog = true;
+			Activate( oDebugParam );
 
 			// The singletons that live through every scene (the connection on the start's object, which
 			// the start keeps).
@@ -86,6 +86,8 @@ namespace OrdHost
 			CStartUp cStartUp = oRoot.AddComponent<CStartUp>();
 			cStartUp.m_sVersionAdress = new Uri( Path.Combine( Path.GetFullPath( sData ), "version.xml" ) ).AbsoluteUri;
 			cStartUp.m_sSceneName = MAINSCENE;
+			// A debug start: the client's console output is on.
+			cStartUp.m_bDebug = true;
 			cStartUp.m_bAccessPointCustom = true;
 			cStartUp.m_eAccessPoint_AssetBundle = CStartUp.eACCESSPOINT_AB.RELEASE;
 			CStartUp_AssetBundle cAssetBundle = oRoot.AddComponent<CStartUp_AssetBundle>();
