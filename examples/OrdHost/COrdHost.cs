@@ -429,13 +429,24 @@ namespace OrdHost
 				Make( oUI, sWindow + "/FaceLabel", typeof( UILabel ) );
 				Make( oUI, sWindow + "/End_Mark", typeof( TweenPosition ) );
 			}
-			Make( oUI, "SkipButtonPanel/SkipButton", typeof( UIButton ) );
+			Make( oUI, "SkipButtonPanel/SkipButton", typeof( UIButton ), typeof( BoxCollider ) ).GetComponent<BoxCollider>().size = Vector3.zero;
+			// A tap anywhere moves the talk on.
+			Make( oUI, "NextCollider", typeof( BoxCollider ) ).GetComponent<BoxCollider>().size = new Vector3( Screen.width, Screen.height, 0 );
+			Make( oUI, "SelectWindow/SelectBase" );
+			for( int i = 0; i < 5; i++ )
+			{
+				Make( oUI, "SelectWindow/Select" + i + "/ButtonLabel", typeof( UILabel ) );
+			}
 			Make( oUI, "Opeko_Sprite/Opeko_base", typeof( UISprite ) );
 			Make( oUI, "Opeko_Sprite/Opeko_Parts", typeof( UISprite ) );
 			Make( oUI, "Opeko_Sprite/Opeko_Special" );
 			Make( oUI, "TopCurtainContainer", typeof( TweenPosition ) );
 			Make( oUI, "BottomCurtainContainer", typeof( TweenPosition ) );
 			Make( oUI, "BlockCollider" );
+			Make( oUI, "InformationWindow/Window/Text", typeof( UILabel ) );
+			Make( oUI, "ChooseYesNo/Yes_Frame", typeof( UIButton ) );
+			Make( oUI, "ChooseYesNo/No_Frame", typeof( UIButton ) );
+			Make( oUI, "CreateUI" );
 			Make( oUI, "BlackBoard", typeof( UISprite ) );
 			// Shown when a quest or tutorial talk opens it.
 			oUI.transform.parent.gameObject.SetActive( false );
