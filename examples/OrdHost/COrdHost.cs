@@ -26,7 +26,7 @@ namespace OrdHost
 		{
 			int iFrames = ( args.Length > 0 ) ? int.Parse( args[0] ) : 600;
 			Start( Path.Combine( AppContext.BaseDirectory, "StreamingAssets" ), Path.Combine( Path.GetTempPath(), "OrdHost", "persistent" ) );
-			FrameLoop.RunFrames( iFrames );
+			COrdHostCommand.RunFrames( iFrames );
 			COrdHostCommand.Run( Console.In, Console.Out );
 		}
 

@@ -1,5 +1,6 @@
 // The player's side of the start: reads commands, one a line, and delivers them as Unity and NGUI
-// would (touches, clicks, typed text); prints the screen. Frames run only inside "frames".
+// would (touches, clicks, typed text); prints the screen. Frames run only inside "frames", at Unity's
+// pace in real time, so that what runs in the background (a download) has its time.
 //   frames N            runs N frames
 //   tap                 one touch on the screen's centre (down, then up in the next frame)
 //   click PATH          NGUI's click on the active object at PATH (full path from its root)
@@ -7,7 +8,9 @@
 //   screen              the menu's section, then every active UILabel: PATH | TEXT
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
+using System.Threading;
 using UnityEngine;
 using Ord.Client.Menu;
 
@@ -44,7 +47,7 @@ namespace OrdHost
 						cOut.WriteLine( "frames: not a number: " + sRest );
 						break;
 					}
-					FrameLoop.RunFrames( iFrames );
+					RunFrames( iFrames );
 					break;
 				case "tap":
 					Input.AddTouch( new Vector2( Screen.width / 2, Screen.height / 2 ) );
@@ -62,6 +65,23 @@ namespace OrdHost
 				default:
 					cOut.WriteLine( "unknown command: " + sCommand );
 					break;
+				}
+			}
+		}
+
+		/// <summary>
+		/// Runs the frames, each taking the frame loop's time step in real time, as a player's frames do.
+		/// </summary>
+		public static void RunFrames( int iFrames )
+		{
+			Stopwatch cClock = Stopwatch.StartNew();
+			for( int i = 0; i < iFrames; i++ )
+			{
+				FrameLoop.Step();
+				int iWait = (int)( ( i + 1 ) * FrameLoop.DeltaTime * 1000 - cClock.ElapsedMilliseconds );
+				if( iWait > 0 )
+				{
+					Thread.Sleep( iWait );
 				}
 			}
 		}
