@@ -297,6 +297,9 @@ namespace OrdHost
 			MakeGodRankIcon( oGUI, "MenuPanel/HomeTown/UI_Hometown_head/GodRanking/UI_GodRankIcon" );
 			MakeAll( oGUI,
 				"MenuPanel/MenuParts/InformationBanner/Banner/ScrollRoot/ScrollView/Items: UICenterOnChild",
+				"MenuPanel/MenuParts/InformationBanner/Banner/ScrollRoot/ScrollView/Items/Item00/Illust: UIEventTrigger UITexture",
+				"MenuPanel/MenuParts/InformationBanner/Banner/ScrollRoot/ScrollView/Items/Item01/Illust: UIEventTrigger UITexture",
+				"MenuPanel/MenuParts/InformationBanner/Banner/ScrollRoot/ScrollView/Items/Item02/Illust: UIEventTrigger UITexture",
 				"MenuPanel/MenuParts/InformationBanner/Banner/SwitchingButton",
 				"MenuPanel/MenuParts/InformationBanner/Banner: CUIPurchaseBannerController",
 				"MenuPanel/MenuParts/InformationBanner: CUIInformationBanner",
