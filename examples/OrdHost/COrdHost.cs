@@ -369,6 +369,25 @@ namespace OrdHost
 				"MenuPanel/Tank/UI_Hometown_Tank/ChargeTimerWindow/Label: UILabel",
 				"MenuPanel/Tank/UI_Hometown_Tank/Tank_Header/GP/GP_point: UILabel",
 				"MenuPanel/Tank/UI_Hometown_Tank/Tank_Footer/max: UILabel" );
+			// The windows the home town opens as it sets up: season reward, login bonus, daily challenges.
+			MakeGodRankIcon( oGUI, "SharePartsPanel/SeasonRewardWindow/SeasonRankingsWindow/SeasonDetail/UI_GodRankIcon" );
+			MakeAll( oGUI,
+				"SharePartsPanel/SeasonRewardWindow/SeasonRankingsWindow/SeasonDetail/Remuneration/Icon1/Number1: UILabel",
+				"SharePartsPanel/SeasonRewardWindow/SeasonRankingsWindow/SeasonDetail/Remuneration/Icon2/Number2: UILabel",
+				"SharePartsPanel/SeasonRewardWindow/SeasonRankingsWindow/SeasonDetail/Remuneration/Icon3/Number3: UILabel",
+				"SharePartsPanel/SeasonRewardWindow/SeasonRankingsWindow/BackBlack: UIButton",
+				"SharePartsPanel/SeasonRewardWindow: CSeasonRewardWindow",
+				"MenuPanel/MenuParts/LoginBonusWindow: CUILoginBonus",
+				"SharePartsPanel/TypeAchievementWindow/UI_TypeAchievementWindow/BG: UIEventTrigger",
+				"SharePartsPanel/TypeAchievementWindow/UI_TypeAchievementWindow/Type: CNGUITweenReplayer",
+				"SharePartsPanel/TypeAchievementWindow/UI_TypeAchievementWindow/Type/Base",
+				"SharePartsPanel/TypeAchievementWindow/UI_TypeAchievementWindow/Type/Title" );
+			for( int i = 1; i <= 3; i++ )
+			{
+				string sMission = "SharePartsPanel/TypeAchievementWindow/UI_TypeAchievementWindow/Type/Mission/Mission" + i;
+				MakeAll( oGUI, sMission + "/NextChallenge/NextcountLabel: UILabel", sMission + "/Objective/Label: UILabel", sMission + "/ProgressBar/Progress", sMission + "/ProgressBar/Label: UILabel", sMission + "/ProgressBar: CProgressBar" );
+			}
+			Make( oGUI, "SharePartsPanel/TypeAchievementWindow", typeof( CUITypeAchivementWindow ) );
 			// The settings menu the home town's config icon opens, and the menu's black background.
 			MakeAll( oGUI,
 				"MenuPanel/MenuBackParts/BackBlack",
@@ -381,7 +400,7 @@ namespace OrdHost
 			}
 			Make( oGUI, "MenuPanel/Config", typeof( CConfig ) );
 			// Panels are hidden until their section or window shows them.
-			foreach( string sPanel in new string[]{ "MenuPanel/MenuBackParts/BackBlack", "MenuPanel/Config", "MenuPanel/HomeTown", "MenuPanel/Tank", "MenuPanel/PlayerPage", "MenuPanel/Rival", "SharePartsPanel/TroopsUnit", "SharePartsPanel/InitialTroopsChoice", "SharePartsPanel/SNS" } )
+			foreach( string sPanel in new string[]{ "MenuPanel/MenuBackParts/BackBlack", "MenuPanel/Config", "MenuPanel/HomeTown", "MenuPanel/Tank", "MenuPanel/PlayerPage", "MenuPanel/Rival", "SharePartsPanel/TroopsUnit", "SharePartsPanel/InitialTroopsChoice", "SharePartsPanel/SNS", "SharePartsPanel/SeasonRewardWindow", "MenuPanel/MenuParts/LoginBonusWindow", "SharePartsPanel/TypeAchievementWindow" } )
 			{
 				oGUI.transform.Find( sPanel ).gameObject.SetActive( false );
 			}
