@@ -127,12 +127,14 @@ namespace OrdHost
 			Activate( Make( null, "WorldMap Root" ) );
 			Activate( Make( null, "WorldMapCamera", typeof( Camera ) ) );
 			Activate( Make( null, "RootGUI3DText" ) );
+			Activate( Make( null, "MenuRenderManager", typeof( CLeftTimeMan ), typeof( CBonusTimeManager ) ) );
 			GameObject oPools = Make( null, "PoolObjects" );
 			Make( oPools, "CommonPool", typeof( PathologicalGames.SpawnPool ) );
 			Make( oPools, "EffectPool", typeof( PathologicalGames.SpawnPool ) );
 			Activate( oPools );
 			Activate( Make( null, "EffectPoolObjects" ) );
 			Activate( Make( null, "PrefabLoader", typeof( CPrefabLoader ) ) );
+			Activate( Make( null, "AssetBundleManager", typeof( CAssetBundleManager ) ) );
 			GameObject oRender = Make( null, "RenderManager" );
 			Make( oRender, "RM_Effect", typeof( Ord.Client.Render.Effect.CFieldEffectManager ), typeof( Ord.Client.Render.Effect.CSkillEffectManager ) );
 			Activate( oRender );
@@ -243,6 +245,13 @@ namespace OrdHost
 				"3DUI_Hometown: CChildObjActiveOff",
 				"3DUI_Hometown/UI_NamePlate_Library/NoticeIcon",
 				"3DUI_Hometown/UI_NamePlate_Gate/BonusTime/Bonus_Clock: UILabel" );
+			// The prize house's textured meshes (a blank material and texture each).
+			foreach( string sMesh in new string[]{ "Prize_Alpha01", "Prize_Mesh01", "Prize_Shine01" } )
+			{
+				MeshRenderer cRenderer = Make( oHomeTown, "HometownFacility/Hometown_Prize/" + sMesh, typeof( MeshRenderer ) ).GetComponent<MeshRenderer>();
+				cRenderer.sharedMaterial = new Material( (Shader)null ) { mainTexture = new Texture2D() };
+				cRenderer.sharedMaterials = new Material[]{ cRenderer.sharedMaterial };
+			}
 		}
 
 		/// <summary>
@@ -324,7 +333,8 @@ namespace OrdHost
 			// The player page, which the home town closes.
 			string sPage = "MenuPanel/PlayerPage/UI_Hometown_PlayerPage/";
 			MakeAll( oGUI,
-				"MenuPanel/PlayerPage: CPlayerPage",
+				"MenuPanel/PlayerPage: CPlayerPage CHomeTown_PlayerPage",
+				sPage + "WordChange/Word/Sentence: UILabel UIInput",
 				sPage + "Background",
 				sPage + "BackButton: UIButton",
 				sPage + "WordChange",
