@@ -25,13 +25,12 @@ namespace Ord.Server
 		public PlayerDataManager<PlayerDataSet> PlayerData { get; } = new PlayerDataManager<PlayerDataSet>();
 
 		/// <summary>
-		/// Logs the sign-in id in: its user id, made with its player data on its first login (bCreate).
+		/// Logs the sign-in id in: its user id, with its player data made from the data file on its first login.
 		/// </summary>
-		public int Login(string sGarnorexID, out string sSessionKey, out bool bCreate)
+		public int Login(string sGarnorexID, out string sSessionKey)
 		{
 			int iUserID;
-			bCreate = !m_dicUserID.TryGetValue(sGarnorexID, out iUserID);
-			if (bCreate)
+			if (!m_dicUserID.TryGetValue(sGarnorexID, out iUserID))
 			{
 				iUserID = m_dicUserID.Count + 1;
 				m_dicUserID[sGarnorexID] = iUserID;

@@ -76,13 +76,13 @@ namespace Ord.Server
 				return cRes;
 			}
 			string sSessionKey;
-			bool bCreate;
-			cPeer.UserID = m_cServer.Accounts.Login(GarnorexAuthBinding_Android.GetGarnorexId(), out sSessionKey, out bCreate);
+			cPeer.UserID = m_cServer.Accounts.Login(GarnorexAuthBinding_Android.GetGarnorexId(), out sSessionKey);
 
 			string sAddress = COrdServer.HOST + ":" + COrdServer.PORT;
 			cRes.user_id = cPeer.UserID;
 			cRes.session_key = sSessionKey;
-			cRes.b_create = bCreate;
+			// The data file's player is an account that exists already (past the tutorial), never a new one.
+			cRes.b_create = false;
 			cRes.strPlayerId = cPeer.UserID.ToString();
 			cRes.strPlayerDataServAddress = sAddress;
 			cRes.strPlayerDataServName = COrdServer.PLAYER_DATA_SERVER;

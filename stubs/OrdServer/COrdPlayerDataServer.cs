@@ -183,6 +183,12 @@ namespace Ord.Server
 				case PacketCode.PC_DS_CL_CHALLENGE_INFO:
 					{
 						ResDsClChallengeInfo cRes = NoEntries<ResDsClChallengeInfo>();
+						// The three daily challenge kinds (tank, assist, strike): none set (the real server picks
+						// them), started now in the servers' time (UTC+9, as CLeftTimeMan reads it).
+						long lNow = (DateTime.UtcNow + TimeSpan.FromHours(9)).Ticks;
+						cRes.daily_challenge_id = new int[3];
+						cRes.daily_count = new int[3];
+						cRes.daily_start_time = new long[] { lNow, lNow, lNow };
 						cRes.num_login_bonus = cData.m_player.pt_loginbonus_counter ?? 0;
 						cRes.event_boost = cData.m_player.event_boost ?? 0;
 						cRes.event_boost_end_time = cData.m_player.l_event_boost_update_date;

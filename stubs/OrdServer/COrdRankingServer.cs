@@ -6,7 +6,7 @@ namespace Ord.Server
 {
 	/// <summary>
 	/// The ranking server: rankings are decided by the real server only, so every answer is success with no
-	/// entries (no rank) for the asking user.
+	/// entries for the asking user: unranked (rank and score 0) in each event ranking asked for.
 	/// </summary>
 	public class COrdRankingServer : COrdServerApplication
 	{
@@ -22,8 +22,17 @@ namespace Ord.Server
 					return Answer(new ResRsDailyRank { user_id = new ReqRsDailyRank(cRequest.Parameters).user_id });
 				case PacketCode.PC_RS_EVENT_RANK:
 					{
+						ReqRsEventRank cReq = new ReqRsEventRank(cRequest.Parameters);
 						ResRsEventRank cRes = NoEntries<ResRsEventRank>();
-						cRes.user_id = new ReqRsEventRank(cRequest.Parameters).user_id;
+						cRes.user_id = cReq.user_id;
+						cRes.list_event_id = cReq.list_event_id ?? new int[0];
+						cRes.list_rank = new int[cRes.list_event_id.Length];
+						cRes.list_score = new int[cRes.list_event_id.Length];
+						cRes.list_pt = new int[cRes.list_event_id.Length][];
+						for (int i = 0; i < cRes.list_pt.Length; i++)
+						{
+							cRes.list_pt[i] = new int[0];
+						}
 						return Answer(cRes);
 					}
 				case PacketCode.PC_RS_EVENT_RANKING_RANGE:
