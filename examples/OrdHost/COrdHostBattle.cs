@@ -29,7 +29,10 @@ namespace OrdHost
 			FrameLoop.SceneLoaded -= OnBattleSceneLoaded;
 			FrameLoop.SceneLoaded += OnBattleSceneLoaded;
 
-			Activate( Make( null, "AssetBundleManager", typeof( CAssetBundleManager ) ) );
+			// The town's camera is the main camera while the town shows; the battle gate's plate is tapped.
+			GameObject.Find( "Hometown Root/TownCamera" ).tag = "MainCamera";
+			BoxCollider cGate = Make( GameObject.Find( "Hometown Root" ), "3DUI_Hometown/UI_NamePlate_Gate/Sprite", typeof( BoxCollider ) ).GetComponent<BoxCollider>();
+			cGate.size = new Vector3( 40, 20, 40 );
 			Activate( Make( null, "MapInfo", typeof( CMapInfo ) ) );
 			Activate( Make( null, "GameRoot" ) );
 			Activate( Make( null, "RootNavi" ) );
@@ -56,6 +59,191 @@ namespace OrdHost
 			MakeMessageWindow();
 			MakeBattlePanel();
 			MakePools();
+			MakeBattleModePanel();
+			MakeQuestMap();
+		}
+
+		/// <summary>
+		/// The quest map: on the world map the chapters' quests (from the quest and chapter master rows: a
+		/// chapter's quests are its episode's, in order), each a blank marker the player taps; the quest
+		/// panel with its chapter list, quest details and sortie, era button, clear and unlock telops.
+		/// </summary>
+		private static void MakeQuestMap()
+		{
+			// The units' card (all units draw the one blank card), in its bundle.
+			AssetBundle.Add( "crd_blank_l.unity3d", new Texture2D { name = "crd_blank_L" } );
+			// The world map's art the quest map downloads as it opens: a blank model in its bundle.
+			CStartUpLoad.Instance.QuestPrefabName = new string[]{ "3DUI_WorldMap" };
+			AssetBundle.Add( "3dui_worldmap.unity3d", Make( s_oBattlePrefabs, "3DUI_WorldMap" ) );
+			GameObject oWorldMap = GameObject.Find( "WorldMap Root" );
+			// The world map's camera looks down on the map from its south.
+			GameObject oCamera = GameObject.Find( "WorldMapCamera" );
+			oCamera.tag = "MainCamera";
+			oCamera.transform.position = new Vector3( 0, 300, -400 );
+			oCamera.transform.LookAt( Vector3.zero );
+			MakeAll( oWorldMap, "3DUI_Collection_Unit", "WorldMapLine/LineTemp: LineRenderer", "ChapterTemp/UI_QuestPoint_Chapter" );
+			GameObject oStory = Make( oWorldMap, "ChapterTemp/Story/0", typeof( BoxCollider ) );
+			oStory.GetComponent<BoxCollider>().size = new Vector3( 20, 20, 20 );
+			MakeAll( oStory, "Clear_Icon_S", "Clear_Icon_A", "Clear_Icon_B", "Clear_Icon_C", "Clear_Icon_D", "Story_Icon: UISprite", "New", "Story_Label: UILabel" );
+			CQuestMap cMap = oWorldMap.AddComponent<CQuestMap>();
+			cMap.m_oChapterTemp = Find( oWorldMap, "ChapterTemp" );
+			cMap.m_oStoryUI = oStory;
+			List<CQuestMap.cChapterInfo> lcChapter = new List<CQuestMap.cChapterInfo>();
+			foreach( MQuestChapterMasterData cChapter in MQuestChapterMaster.Instance )
+			{
+				List<CQuestMap.cQuestInfo> lcQuest = new List<CQuestMap.cQuestInfo>();
+				foreach( MQuestMasterData cQuest in MQuestMaster.Instance )
+				{
+					if( cQuest.Episode_id == cChapter.Chapter_no )
+					{
+						lcQuest.Add( new CQuestMap.cQuestInfo{ ID = cQuest.ID, Pos = new Vector3( lcQuest.Count * 40, 0, 0 ) } );
+					}
+				}
+				lcChapter.Add( new CQuestMap.cChapterInfo{ ID = cChapter.Chapter_no, CamDistance = 200, QuestInfo = lcQuest.ToArray() } );
+			}
+			cMap.m_ChapterInfo = lcChapter.ToArray();
+
+			GameObject oGUI = GameObject.Find( "UI Root" );
+			GameObject oEra = Make( oGUI, "MenuPanel/MenuParts/EraButton" );
+			MakeAll( oEra, "UI_QuestEraButton/SortieSprite/SortieLabel: UILabel", "UI_QuestEraButton/Quest_score: UILabel" );
+			oEra.AddComponent<Ord.Client.Render.UI.MenuParts.CUIEraButton>();
+			GameObject oQuest = Make( oGUI, "MenuPanel/Quest" );
+			oQuest.SetActive( false );
+			string sChapter = "UI_QuestChoice/Change_Tree/ScrollView/ChapterChoice/Chapter/";
+			MakeAll( oQuest, "UI_Quest_AllClear_Telop/Story_Clear: CAutoActiveController", "UI_Quest_UNLOCK_NEW_STAGE/UNLOCK_NEW_STAGE",
+				"UI_Quest_UNLOCK_NEW_STAGE: CQuestTelopWait", "UI_QuestChoice: CUIQuestChoiceColor", "SelectChapter", "UI_QuestRetry",
+				sChapter + "KindLabel/BG: UISprite", sChapter + "KindLabel: UILabel", sChapter + "TitleLabel: UILabel", sChapter + "Story: UILabel",
+				sChapter + "Difficulty/Star/Star01", sChapter + "Display/New", sChapter + "Display/ALLCLEAR", sChapter + "Display/ALLS",
+				sChapter + "BGIllust: CLoadTexture", "UI_QuestChoice/Change_Tree/ScrollView/ChapterChoice/Chapter: UIButton",
+				"UI_QuestChoice/Change_Tree/ScrollView/ChapterChoice: UIGrid", "UI_QuestChoice/Change_Tree/ScrollView: UIPanel UIScrollView" );
+			foreach( string sDetail in new string[]{ "UI_QuestDetail/", "UI_QuestDetail02/" } )
+			{
+				MakeAll( oQuest, sDetail + "TitleLabel: UILabel", sDetail + "StoryNoLabel: UILabel", sDetail + "ScoreSprite/ScoreLabel: UILabel",
+					sDetail + "ScoreSprite/ScoreRankSprite: UISprite", sDetail + "RewardClear", sDetail + "DeckConfirm: UIButton", sDetail + "MissionConfirm: UIButton",
+					sDetail + "SortieSprite: UIButton", sDetail + "OtherHit: UIButton" );
+			}
+			MakeAll( oQuest, "UI_QuestDetail/Reward/Material1/Number: UILabel", "UI_QuestDetail/Reward/Material2/Number: UILabel", "UI_QuestDetail/Reward/Material3/Number: UILabel",
+				"UI_QuestDetail02/Reward/Unit/Label_Name: UILabel", "UI_QuestDetail02/Reward/Unit/Frame: UISprite", "UI_QuestDetail02/Reward/Unit/Texture: UITexture",
+				"UI_QuestDetail02/Material/Material/Number1: UILabel", "UI_QuestDetail02/Material/Material/Number2: UILabel", "UI_QuestDetail02/Material/Material/Number3: UILabel",
+				"UI_QuestDetail02/Material/Energy_Bottle: UIButton", "UI_QuestDetail02/Material/Dismantling: UIButton", "UI_QuestDetail02/GP/GP/PointLabel: UILabel",
+				"UI_QuestDetail02/GP/Dismantling: UIButton" );
+			CUIUnitDisp cReward = Find( oQuest, "UI_QuestDetail02/Reward/Unit" ).AddComponent<CUIUnitDisp>();
+			cReward.m_spFrame = Find( oQuest, "UI_QuestDetail02/Reward/Unit/Frame" ).GetComponent<UISprite>();
+			cReward.m_texUnit = Find( oQuest, "UI_QuestDetail02/Reward/Unit/Texture" ).GetComponent<UITexture>();
+			oQuest.AddComponent<CQuest>();
+		}
+
+		/// <summary>
+		/// The battle mode menu the town's gate opens (hidden until its section shows it): world, quest,
+		/// group and event buttons, bonus time and reward, god rank, the commentary and event menu.
+		/// </summary>
+		private static void MakeBattleModePanel()
+		{
+			GameObject oGUI = GameObject.Find( "UI Root" );
+			GameObject oMode = Make( oGUI, "MenuPanel/BattleMode" );
+			oMode.SetActive( false );
+			string sSelect = "UI_Home_BattlemodeSelect/";
+			foreach( string sButton in new string[]{ "WorldBattle_Sprite", "Quest_Sprite", "GroupBattle_Sprite", "Challenge_Sprite" } )
+			{
+				MakeAll( oMode, sSelect + sButton + ": UIButton BoxCollider", sSelect + sButton + "/ModeName", sSelect + sButton + "/Framelight/light",
+					sSelect + sButton + "/New", sSelect + sButton + "/CMText: UILabel" );
+			}
+			Find( oMode, sSelect + "WorldBattle_Sprite" ).AddComponent<UITexture>();
+			Find( oMode, sSelect + "GroupBattle_Sprite" ).AddComponent<UISprite>();
+			Find( oMode, sSelect + "Challenge_Sprite" ).AddComponent<UISprite>();
+			MakeAll( oMode, sSelect + "Quest_Sprite/QuestLid",
+				sSelect + "Challenge_Sprite/Event_Sprite/Framelight/light", sSelect + "Challenge_Sprite/Event_Sprite/ModeName", sSelect + "Challenge_Sprite/Event_Sprite/CMText: UILabel",
+				sSelect + "WorldBattle_Sprite/BONUS_TIME/Base: UIButton BoxCollider", sSelect + "WorldBattle_Sprite/BONUS_TIME/Bonus_Clock: UILabel",
+				sSelect + "WorldBattle_Sprite/BONUS_TIME/CloseBlack", sSelect + "WorldBattle_Sprite/BONUS_TIME/Flash",
+				sSelect + "WorldBattle_Sprite/DailyChallengeOpen/Button: UIButton BoxCollider", sSelect + "WorldBattle_Sprite/GodRank/BG: UIButton BoxCollider" );
+			MakeBonusReward( oMode, sSelect + "WorldBattle_Sprite/BonusReward" );
+			MakeGodRankIcon( oMode, sSelect + "WorldBattle_Sprite/GodRank/UI_GodRankIconBefore" );
+			MakeAll( oMode, "UI_Home_BattlemodeCommentary/CloseButton: UIButton BoxCollider", "UI_Home_BattlemodeCommentary/WorldBattle_Sprite",
+				"UI_Home_BattlemodeCommentary/Quest_Sprite", "UI_Home_BattlemodeCommentary/CommentaryTitle: UILabel", "UI_Home_BattlemodeCommentary/CommentaryText: UILabel",
+				"UI_Home_BattleEventMenu/Event/Preparation", "UI_Home_BattleEventMenu/Token/Number1: UILabel",
+				"UI_Home_BattleEventMenu/TokenExchangeItem/Gasha_Lineup/ScrollView/Items/Item00", "UI_Home_BattleEventMenu/TokenExchangeItem/Gasha_Lineup/ScrollView: UIPanel UIScrollView",
+				"UI_Home_BattleEventMenu/TokenExchangeItem/Gasha_Lineup/ScrollView/Items: UIGrid", "UI_Home_BattleEventMenu/TokenExchangeItem/Gasha_Lineup/ScrollBar: UIScrollBar",
+				"UI_Home_BattleEventMenu/TokenExchangeItem/ItemDetail/ScrollView/Buttons/Select_No: UIButton", "UI_Home_BattleEventMenu/TokenExchangeItem/ItemDetail/ScrollView/Buttons/Select_Yes: UIButton",
+				"UI_Home_BattleEventMenu/TokenExchangeItem/ItemDetail/ScrollView/BlackPlate: UIButton", "UI_Home_BattleEventMenu: CBattleEventMenu" );
+			// The commentary opens at the first choice of a mode.
+			Find( oMode, "UI_Home_BattlemodeCommentary" ).SetActive( false );
+			oMode.AddComponent<CBattleMode>();
+			FlatColliders( oMode );
+			// The world battle's guide: the god ranks, the player's row and next exp, the bonus reward, ok / yes / no.
+			GameObject oGuide = Make( oGUI, "SharePartsPanel/GuideWorldBattleWindow" );
+			oGuide.SetActive( false );
+			string sList = "UI_GuideWorldBattleWindow/List/";
+			MakeAll( oGuide, sList + "UI_ScrollView_Template/ScrollView/Items/Item00/Level: UILabel", sList + "UI_ScrollView_Template/ScrollView/Items/Item00/Exp: UILabel",
+				sList + "UI_ScrollView_Template/ScrollView/Items: UIGrid", sList + "UI_ScrollView_Template/ScrollView: UIPanel UIScrollView",
+				sList + "UI_ScrollView_Template/ScrollBar/Bar_Foreground: UISprite", sList + "UI_ScrollView_Template/ScrollBar: UIScrollBar",
+				sList + "Buttons/OK: UIButton", sList + "Buttons/Select_Yes: UIButton", sList + "Buttons/Select_No: UIButton", "UI_GuideWorldBattleWindow/BlackPlate: UIButton",
+				"UI_GuideWorldBattleWindow/List: TweenScale" );
+			foreach( string sPoint in new string[]{ "One", "Ten", "Hundred", "Thousand", "TenThousand", "HundredThousand" } )
+			{
+				MakeAll( oGuide, sList + "TotalExpPoints/Value/Point_" + sPoint + ": UISprite" );
+			}
+			MakeBonusReward( oGuide, sList + "BonusReward" );
+			MakeRankingItem( oGuide, sList + "Item" );
+			oGuide.AddComponent<Ord.Client.Render.UI.SharePanel.CUIGuideWorldBattleWindow>();
+			// The tank's reward list, which the menu closes as it leaves (made once for the town's tank too).
+			if( oGUI.transform.Find( "SharePartsPanel/TankRewardListWindow" ) == null )
+			{
+				GameObject oTank = Make( oGUI, "SharePartsPanel/TankRewardListWindow" );
+				oTank.SetActive( false );
+				MakeAll( oTank, "UI_TankRewardListWindow/List/UI_ScrollView_Template/ScrollView/Items/Item00/Level: UILabel",
+					"UI_TankRewardListWindow/List/UI_ScrollView_Template/ScrollView/Items: UIGrid", "UI_TankRewardListWindow/List/UI_ScrollView_Template/ScrollView: UIPanel UIScrollView",
+					"UI_TankRewardListWindow/List/UI_ScrollView_Template/ScrollBar/Bar_Foreground: UISprite", "UI_TankRewardListWindow/List/UI_ScrollView_Template/ScrollBar: UIScrollBar",
+					"UI_TankRewardListWindow/List: TweenScale", "UI_TankRewardListWindow/BlackPlate: UIButton", "UI_TankRewardListWindow/List/Buttons/OK: UIButton" );
+				oTank.AddComponent<Ord.Client.Render.UI.SharePanel.CTankRewardListWindow>();
+			}
+			// The header's buttons are switched with their colliders.
+			foreach( string sButton in new string[]{ "BackButton", "HelpButton", "HomeButton" } )
+			{
+				FlatColliders( Make( oGUI, "SharePartsPanel/Header/" + sButton, typeof( BoxCollider ) ) );
+			}
+		}
+
+		/// <summary>The bonus reward of the world battle: its counts, lock, next reward and purchase.</summary>
+		private static void MakeBonusReward( GameObject oParent, string sPath )
+		{
+			MakeAll( oParent, sPath + "/Main/Frame: UISprite UIEventTrigger", sPath + "/Main/Lock/NextLabel: UILabel", sPath + "/Main/Lock/GPIcon",
+				sPath + "/Main/Reward/NextReward: UISprite", sPath + "/Main/Reward/NumberLabel: UILabel", sPath + "/PurchaseStart/Flash01" );
+			for( int i = 0; i < 10; i++ )
+			{
+				MakeAll( oParent, sPath + "/Main/CountIcon" + i + "/Getlight", sPath + "/Main/CountIcon" + i + ": UISprite" );
+			}
+			MakeAll( oParent, sPath + ": CUIBonusReward" );
+		}
+
+		/// <summary>A row of the god rank ranking: rank, name, exp, title, face, god rank icon, rank backgrounds.</summary>
+		private static void MakeRankingItem( GameObject oParent, string sPath )
+		{
+			MakeAll( oParent, sPath + "/Label_Rank: UILabel", sPath + "/Label_Name: UILabel", sPath + "/Label_Exp: UILabel", sPath + "/Label_Title: UILabel",
+				sPath + "/Player: UISprite", sPath + "/FaceIcon: UITexture", sPath + "/PlayerPageButton", sPath + "/BG: UISprite" );
+			MakeGodRankIcon( oParent, sPath + "/UI_GodRankIcon" );
+			GameObject oItem = Find( oParent, sPath );
+			CUIGodRankRankingItem.CAttachObject cAttach = new CUIGodRankRankingItem.CAttachObject();
+			cAttach.rankLabel = Find( oItem, "Label_Rank" ).GetComponent<UILabel>();
+			cAttach.nameLabel = Find( oItem, "Label_Name" ).GetComponent<UILabel>();
+			cAttach.expLabel = Find( oItem, "Label_Exp" ).GetComponent<UILabel>();
+			cAttach.playerTitleLabel = Find( oItem, "Label_Title" ).GetComponent<UILabel>();
+			cAttach.playerSprite = Find( oItem, "Player" ).GetComponent<UISprite>();
+			cAttach.faceIcon = Find( oItem, "FaceIcon" ).GetComponent<UITexture>();
+			cAttach.godRankIcon = Find( oItem, "UI_GodRankIcon" ).GetComponent<CUIGodRankIcon>();
+			cAttach.playerPageButton = Find( oItem, "PlayerPageButton" );
+			cAttach.RankBGAry = new CUIGodRankRankingItem.RankBG[]{ new CUIGodRankRankingItem.RankBG{ Rank = CUIGodRankRankingItem.RankingRank.Other, bgSprite = Find( oItem, "BG" ).GetComponent<UISprite>() } };
+			Serialize( oItem.AddComponent<CUIGodRankRankingItem>(), "m_cAttach", cAttach );
+		}
+
+		/// <summary>
+		/// The boxes of a panel's buttons are flat, as NGUI sizes them: they take clicks, not touches or rays.
+		/// </summary>
+		private static void FlatColliders( GameObject oRoot )
+		{
+			foreach( BoxCollider cBox in oRoot.GetComponentsInChildren<BoxCollider>( true ) )
+			{
+				cBox.size = Vector3.zero;
+			}
 		}
 
 		/// <summary>
@@ -540,43 +728,6 @@ namespace OrdHost
 				}
 				fi.SetValue( cComponent, oValue );
 			}
-		}
-
-		/// <summary>
-		/// Creates each object of the table under oParent: a line is its path, then ':' and the names of its
-		/// components (classes of the client, NGUI or Unity), if any.
-		/// </summary>
-		private static void MakeAll( GameObject oParent, params string[] asLine )
-		{
-			foreach( string sLine in asLine )
-			{
-				string[] asPart = sLine.Split( ':' );
-				List<Type> lcComponent = new List<Type>();
-				if( asPart.Length > 1 )
-				{
-					foreach( string sType in asPart[1].Split( ' ', StringSplitOptions.RemoveEmptyEntries ) )
-					{
-						lcComponent.Add( TypeOf( sType ) );
-					}
-				}
-				Make( oParent, asPart[0].Trim(), lcComponent.ToArray() );
-			}
-		}
-
-		/// <summary>The component class of that name in the client, NGUI or Unity.</summary>
-		private static Type TypeOf( string sName )
-		{
-			foreach( System.Reflection.Assembly cAssembly in new System.Reflection.Assembly[]{ typeof( CMenuMan ).Assembly, typeof( GameObject ).Assembly } )
-			{
-				foreach( Type t in cAssembly.GetTypes() )
-				{
-					if( t.Name == sName && typeof( Component ).IsAssignableFrom( t ) )
-					{
-						return t;
-					}
-				}
-			}
-			throw new ArgumentException( "no component class " + sName );
 		}
 	}
 }

@@ -1,7 +1,9 @@
 // Stands in for Unity's asset loading (Resources, AssetBundle, Caching, TextAsset, AudioClip): the player
-// holds the assets the start adds, the cache holds nothing; a bundle holds the text files WWW found for it.
+// holds the assets the start adds, the cache holds nothing; a bundle holds the assets the start added to it and
+// the text files WWW found for it.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -20,10 +22,24 @@ namespace UnityEngine
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { m_bDone = true }; }
 	}
 
-	/// <summary>A downloaded bundle: the text assets WWW read for it (a folder's files), else nothing.</summary>
+	/// <summary>A downloaded bundle: the assets the start added to it, and the text assets WWW read for it (a folder's files).</summary>
 	public class AssetBundle : Object
 	{
+		static readonly Dictionary<string, List<Object>> s_dAdded = new Dictionary<string, List<Object>>(StringComparer.OrdinalIgnoreCase);
+
 		internal Object[] m_aAssets = new Object[0];
+
+		/// <summary>For the start: the bundle file of that name holds the asset, as a build puts it there.</summary>
+		public static void Add(string bundleFileName, Object asset)
+		{
+			if (!s_dAdded.TryGetValue(bundleFileName, out List<Object> l)) s_dAdded[bundleFileName] = l = new List<Object>();
+			l.Add(asset);
+		}
+
+		internal static Object[] WithAdded(string bundleFileName, Object[] aAssets)
+		{
+			return s_dAdded.TryGetValue(bundleFileName, out List<Object> l) ? l.Concat(aAssets).ToArray() : aAssets;
+		}
 
 		public Object[] LoadAllAssets() { return (Object[])m_aAssets.Clone(); }
 		public Object LoadAsset(string name) { return Array.Find(m_aAssets, o => o.name == name); }

@@ -1,6 +1,7 @@
 // Stands in for Unity's UnityEngine.WWW and WWWForm: real HTTP through System.Net.Http (file:// reads the file at once).
-// A coroutine yielding a WWW waits until it is done. A bundle is empty, but one whose file:// URL names a
-// folder holds each file of it as a TextAsset named after the file (Unity's asset name: no extension).
+// A coroutine yielding a WWW waits until it is done. A bundle holds what the start added to it (AssetBundle.Add),
+// and one whose file:// URL names a folder each file of it as a TextAsset named after the file (Unity's asset
+// name: no extension).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -19,6 +20,7 @@ namespace UnityEngine
 		readonly Dictionary<string, string> m_dHeaders = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 		string m_sError;
 		string m_sFolder;
+		string m_sUrl;
 		volatile bool m_bDone;
 
 		public WWW(string url) { Begin(url, null); }
@@ -29,6 +31,7 @@ namespace UnityEngine
 
 		void Begin(string sUrl, HttpContent oPost)
 		{
+			m_sUrl = sUrl;
 			// A file of this machine is read at once, so a run of file:// data goes the same way every time.
 			if (Uri.TryCreate(sUrl, UriKind.Absolute, out Uri oFile) && oFile.IsFile)
 			{
@@ -68,7 +71,7 @@ namespace UnityEngine
 		/// <summary>The response's headers, and its status line under "STATUS" (empty until done).</summary>
 		public Dictionary<string, string> responseHeaders { get { return m_bDone ? m_dHeaders : new Dictionary<string, string>(); } }
 		public string text { get { return m_bDone ? Encoding.UTF8.GetString(m_aBytes).TrimStart('\uFEFF') : ""; } }
-		/// <summary>The bundle once the download worked: a folder's files as text assets, else empty.</summary>
+		/// <summary>The bundle once the download worked: the assets the start added to it, a folder's files as text assets.</summary>
 		public AssetBundle assetBundle
 		{
 			get
@@ -77,6 +80,7 @@ namespace UnityEngine
 				var ab = new AssetBundle();
 				if (m_sFolder != null)
 					ab.m_aAssets = Array.ConvertAll(Directory.GetFiles(m_sFolder), f => (Object)new TextAsset { name = Path.GetFileNameWithoutExtension(f), m_sText = File.ReadAllText(f) });
+				ab.m_aAssets = AssetBundle.WithAdded(Path.GetFileName(new Uri(m_sUrl).AbsolutePath), ab.m_aAssets);
 				return ab;
 			}
 		}

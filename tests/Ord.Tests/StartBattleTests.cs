@@ -27,6 +27,28 @@ namespace Ord.Tests
 			FrameLoop.RunFrames(600);
 		}
 
+		/// <summary>The commands' output, printed.</summary>
+		private static string Play(string sCommands)
+		{
+			StringWriter cOut = new StringWriter();
+			COrdHostCommand.Run(new StringReader(sCommands.Replace(";", "\n")), cOut);
+			System.Console.WriteLine(cOut.ToString());
+			return cOut.ToString();
+		}
+
+		[Fact]
+		public void QuestFromTheHomeTown()
+		{
+			Start();
+			Play("tap;frames 200;click UI Root/SharePartsPanel/WebView/WebViewController/CloseButton;tap;frames 300;click UI Root/SharePartsPanel/TypeAchievementWindow/UI_TypeAchievementWindow/BG;frames 60");
+			Play("tap Hometown Root/3DUI_Hometown/UI_NamePlate_Gate/Sprite;frames 200;screen;click UI Root/MenuPanel/BattleMode/UI_Home_BattlemodeSelect/Quest_Sprite;frames 30;click UI Root/MenuPanel/BattleMode/UI_Home_BattlemodeCommentary/CloseButton;frames 30;click UI Root/MenuPanel/BattleMode/UI_Home_BattlemodeSelect/Quest_Sprite;frames 200");
+			Play("click UI Root/MenuPanel/Quest/UI_QuestChoice/Change_Tree/ScrollView/ChapterChoice/1;frames 100");
+			{ var cam = Camera.main; var g = GameObject.Find("WorldMap Root/ChapterTemp/Story/0"); var v = cam.WorldToScreenPoint(g.transform.position); RaycastHit h; bool b = Physics.Raycast(cam.ScreenPointToRay(v - new Vector3(0, 10, 0)), out h);
+			  var q = CMenuMan.Instance.GetGUIParts("MenuPanel/Quest").GetComponent<CQuest>();
+			  System.Console.WriteLine("DBG cam=" + cam.name + " v=" + v + " hit=" + b + " " + (b ? h.collider.name + "/" + h.collider.transform.parent.name : "") + " state=" + q.m_eQuestState + " jump=" + q.m_bJumpSect + " act=" + q.m_bButtonAct + " sect=" + CMenuMan.Instance.NowSect); }
+			Play("tap WorldMap Root/ChapterTemp/Story/0;frames 100;screen;click UI Root/MenuPanel/Quest/UI_QuestDetail/SortieSprite;frames 300;screen");
+		}
+
 		[Fact]
 		public void QuestBattleRunsToItsResult()
 		{
