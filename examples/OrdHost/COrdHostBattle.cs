@@ -131,6 +131,40 @@ namespace OrdHost
 			cReward.m_spFrame = Find( oQuest, "UI_QuestDetail02/Reward/Unit/Frame" ).GetComponent<UISprite>();
 			cReward.m_texUnit = Find( oQuest, "UI_QuestDetail02/Reward/Unit/Texture" ).GetComponent<UITexture>();
 			oQuest.AddComponent<CQuest>();
+			MakeQuestResult( oGUI );
+		}
+
+		/// <summary>
+		/// The quest's result panel (hidden until its section shows it): story, win, battle points, missions,
+		/// total score, rank and gauge; the windows that show the rewards (unit, materials).
+		/// </summary>
+		private static void MakeQuestResult( GameObject oGUI )
+		{
+			GameObject oResult = Make( oGUI, "MenuPanel/QuestResult" );
+			oResult.SetActive( false );
+			string sResult = "UI_quest_result02/Result/";
+			MakeAll( oResult, sResult + "Name/Frame/wa/wa: UILabel", sResult + "Name/Frame/wa: UILabel", sResult + "WL/Value: UILabel", sResult + "WL/Score: UILabel",
+				sResult + "BP/Score: UILabel", sResult + "BP/UI_DetailPoint", sResult + "TotalRank/Rank_Character: UISprite", sResult + "TotalScore/Value: UILabel",
+				sResult + "TotalScore/NewRecord", sResult + "Mission/MissionMain/NoneMissionLabel", sResult + "Mission/MissionBonus/NoneMissionLabel",
+				sResult + "RankGauge/GuageFrame/GuageSprite: UISprite", sResult + "RankGauge/RankA", sResult + "RankGauge/RankB", sResult + "RankGauge/RankC", sResult + "RankGauge/RankS" );
+			for( int i = 0; i < 3; i++ )
+			{
+				foreach( string sKind in new string[]{ "MissionMain", "MissionBonus" } )
+				{
+					MakeAll( oResult, sResult + "Mission/" + sKind + "/Mission_" + i + "/MissionLabel: UILabel", sResult + "Mission/" + sKind + "/Mission_" + i + "/Score: UILabel" );
+				}
+			}
+			GameObject oUnit = Make( oGUI, "MenuPanel/MenuParts/UnitGetWindow" );
+			oUnit.SetActive( false );
+			MakeAll( oUnit, "Window/Unit/Unit_Illust: UITexture", "Window/Unit/Frame: UISprite", "Window/Unit/Label_Name: UILabel", "BackBlack: UIButton" );
+			GameObject oMaterial = Make( oGUI, "MenuPanel/MenuParts/MaterialGetWindow" );
+			oMaterial.SetActive( false );
+			for( int i = 1; i <= 3; i++ )
+			{
+				MakeAll( oMaterial, "Header/Material" + i + "/Number: UILabel", "Window/Material" + i + "/Number: UILabel" );
+			}
+			oMaterial.AddComponent<Ord.Client.Render.UI.MenuParts.CUIMaterialGetWindow>();
+			oResult.AddComponent<CQuestResult>();
 		}
 
 		/// <summary>

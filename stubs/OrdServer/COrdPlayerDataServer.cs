@@ -8,6 +8,7 @@ using Ord.Common;
 using Ord.Common.Enum;
 using Ord.Common.Packet;
 using Ord.Common.PlayerData;
+using Ord.Common.Rule;
 
 namespace Ord.Server
 {
@@ -106,6 +107,8 @@ namespace Ord.Server
 					{
 						List<int> lReward;
 						string sSql;
+						// The quest rewards' rules, from the master tables (read by now).
+						RuleManager.Instance.Initialize();
 						if (!cData.UpdateQuest(new PlayerDataQuest(cReq.player_data), out lReward, out sSql))
 						{
 							return Error(cRequest.OperationCode, eRETURN_CODE.ERROR);

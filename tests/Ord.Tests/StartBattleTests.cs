@@ -47,6 +47,8 @@ namespace Ord.Tests
 			  var q = CMenuMan.Instance.GetGUIParts("MenuPanel/Quest").GetComponent<CQuest>();
 			  System.Console.WriteLine("DBG cam=" + cam.name + " v=" + v + " hit=" + b + " " + (b ? h.collider.name + "/" + h.collider.transform.parent.name : "") + " state=" + q.m_eQuestState + " jump=" + q.m_bJumpSect + " act=" + q.m_bButtonAct + " sect=" + CMenuMan.Instance.NowSect); }
 			Play("tap WorldMap Root/ChapterTemp/Story/0;frames 100;screen;click UI Root/MenuPanel/Quest/UI_QuestDetail/SortieSprite;frames 300;screen");
+			Assert.True(ClientScene.RunUntil(() => CMenuMan.Instance.NowSect == "CSect_QuestResult2", 40000));
+			Play("frames 400;screen;tap;frames 60;screen;tap;frames 60;screen;tap;frames 100;screen");
 		}
 
 		[Fact]
