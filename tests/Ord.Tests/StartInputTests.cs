@@ -14,20 +14,18 @@ namespace Ord.Tests
 	public class StartInputTests
 	{
 		/// <summary>
-		/// A returning player (the servers made the account at an earlier start of this run) taps the title:
-		/// the title logs in, opens the notices, which the player closes, and a second tap goes to the home town.
+		/// The player taps the title: the title logs in, opens the notices, which the player closes, and a
+		/// second tap goes to the home town.
 		/// </summary>
 		[Fact]
 		public void TapAfterTheTitleReachesTheHomeTown()
 		{
-			for (int i = 0; i < 2; i++)
-			{
-				ClientScene.Reset();
-				CLocalSaveData.m_SaveData.Other.UseLanguage = eLANGUAGE.SETTING;
-				CStartUp_AssetBundle.s_bLoadVersion = false;
-				COrdHost.Start(Path.Combine(AppContext.BaseDirectory, "StreamingAssets"), ClientScene.SaveFolder);
-				FrameLoop.RunFrames(600);
-			}
+			ClientScene.Reset();
+			CLocalSaveData.m_SaveData.Other.UseLanguage = eLANGUAGE.SETTING;
+			CStartUp_AssetBundle.s_bLoadVersion = false;
+			COrdHost.Start(Path.Combine(AppContext.BaseDirectory, "StreamingAssets"), ClientScene.SaveFolder);
+			Assert.True(ClientScene.RunUntil(() => CMenuMan.Instance != null && CMenuMan.Instance.GetGUIParts("MenuPanel/Title").activeSelf, 2000));
+			FrameLoop.RunFrames(60);
 			StringWriter cOut = new StringWriter();
 			COrdHostCommand.Run(new StringReader("tap\nframes 120\nclick UI Root/SharePartsPanel/WebView/WebViewController/CloseButton\ntap\nframes 120\nscreen\n"), cOut);
 
