@@ -17,7 +17,7 @@ namespace OrdHost
 	/// <summary>
 	/// The start: the first scene's objects, then the main scene's when the client loads it.
 	/// </summary>
-	public static class COrdHost
+	public static partial class COrdHost
 	{
 		/// <summary>The main scene the start loads after its download.</summary>
 		public const string MAINSCENE = "Main";
@@ -153,6 +153,7 @@ namespace OrdHost
 			Make( oHeader, "Caption", typeof( UILabel ) );
 			MakeTheater( oGUI );
 			MakeHomeTownPanel( oGUI );
+			MakeDeck( oGUI );
 			// The web view, with the close button the player closes a page with.
 			CWebViewController cWebView = Make( oGUI, "SharePartsPanel/WebView/WebViewController", typeof( CWebViewController ) ).GetComponent<CWebViewController>();
 			Make( oGUI, "SharePartsPanel/WebView/WebViewController/CloseButton", typeof( UIButton ) ).GetComponent<UIButton>().onClick.Add( new EventDelegate( cWebView, "OnClickCloseButton" ) );

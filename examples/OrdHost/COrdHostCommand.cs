@@ -5,6 +5,7 @@
 //   tap                 one touch on the screen's centre (down, then up in the next frame)
 //   click PATH          NGUI's click on the active object at PATH (full path from its root)
 //   type PATH | TEXT    TEXT typed into the UIInput at PATH, then submitted
+//   drag PATH | PATH    NGUI's drag of the active object at the first PATH, dropped on the one at the second
 //   screen              the menu's section, then every active UILabel: PATH | TEXT
 using System;
 using System.Collections.Generic;
@@ -59,6 +60,15 @@ namespace OrdHost
 					int iBar = sRest.IndexOf( " | " );
 					Type( ( iBar < 0 ) ? sRest : sRest.Substring( 0, iBar ), ( iBar < 0 ) ? string.Empty : sRest.Substring( iBar + 3 ), cOut );
 					break;
+				case "drag":
+					int iTo = sRest.IndexOf( " | " );
+					if( iTo < 0 )
+					{
+						cOut.WriteLine( "drag: no target: " + sRest );
+						break;
+					}
+					Drag( sRest.Substring( 0, iTo ), sRest.Substring( iTo + 3 ), cOut );
+					break;
 				case "screen":
 					PrintScreen( cOut );
 					break;
@@ -86,7 +96,7 @@ namespace OrdHost
 			}
 		}
 
-		/// <summary>The click NGUI sends when the object is touched: OnClick to its scripts (its UIButton runs onClick).</summary>
+		/// <summary>The click NGUI sends when the object is touched: its press and release, then OnClick to its scripts (its UIButton runs onClick).</summary>
 		private static void Click( string sPath, TextWriter cOut )
 		{
 			GameObject oObj = FindActive( sPath, cOut );
@@ -96,7 +106,44 @@ namespace OrdHost
 			}
 			UICamera.hoveredObject = oObj;
 			UICamera.currentTouch = new UICamera.MouseOrTouch { current = oObj, pressed = oObj, last = oObj };
+			UICamera.Notify( oObj, "OnPress", true );
+			UICamera.Notify( oObj, "OnPress", false );
 			UICamera.Notify( oObj, "OnClick", null );
+		}
+
+		/// <summary>
+		/// The drag NGUI sends when the object is pressed, moved onto the target in steps and released there:
+		/// OnPress, OnDragStart and OnDrag to the object (the touch moving between their points on the
+		/// screen), then OnDrop to the target, OnDragEnd and the release to the object.
+		/// </summary>
+		private static void Drag( string sPath, string sTarget, TextWriter cOut )
+		{
+			GameObject oObj = FindActive( sPath, cOut );
+			GameObject oTarget = FindActive( sTarget, cOut );
+			if( oObj == null || oTarget == null )
+			{
+				return;
+			}
+			Camera cCamera = UICamera.mainCamera;
+			Vector2 vFrom = cCamera.WorldToScreenPoint( oObj.transform.position );
+			Vector2 vTo = cCamera.WorldToScreenPoint( oTarget.transform.position );
+			UICamera.currentCamera = cCamera;
+			UICamera.lastTouchPosition = vFrom;
+			UICamera.hoveredObject = oObj;
+			UICamera.currentTouch = new UICamera.MouseOrTouch { current = oObj, pressed = oObj, last = oObj, dragged = oObj };
+			UICamera.Notify( oObj, "OnPress", true );
+			UICamera.Notify( oObj, "OnDragStart", null );
+			const int STEPS = 10;
+			for( int i = 0; i < STEPS; i++ )
+			{
+				UICamera.lastTouchPosition += ( vTo - vFrom ) * ( 1f / STEPS );
+				UICamera.Notify( oObj, "OnDrag", ( vTo - vFrom ) * ( 1f / STEPS ) );
+			}
+			UICamera.hoveredObject = oTarget;
+			UICamera.currentTouch.current = oTarget;
+			UICamera.Notify( oTarget, "OnDrop", oObj );
+			UICamera.Notify( oObj, "OnDragEnd", null );
+			UICamera.Notify( oObj, "OnPress", false );
 		}
 
 		/// <summary>The text typed into the field, then submitted.</summary>

@@ -1,9 +1,11 @@
 // Stand-in for CRI ADX2 (CriWare): the handle of one started sound.
+using System.Collections.Generic;
+
 /// <summary>
-/// A playback from a player reports Playing until it is stopped, then Removed; the empty playback
-/// (id 0) reports Removed.
+/// A playback (a value, as in the library) from a player reports Playing until it is stopped, then
+/// Removed; the empty playback (id 0, the default value) reports Removed.
 /// </summary>
-public class CriAtomExPlayback
+public struct CriAtomExPlayback
 {
 	public enum Status
 	{
@@ -13,7 +15,8 @@ public class CriAtomExPlayback
 		Removed,
 	}
 
-	private bool m_bStopped;
+	/// <summary>The ids of the playbacks stopped.</summary>
+	private static readonly HashSet<uint> s_hsStopped = new HashSet<uint>();
 
 	public uint id { get; }
 
@@ -22,18 +25,18 @@ public class CriAtomExPlayback
 		get { return GetStatus(); }
 	}
 
-	public CriAtomExPlayback(uint id = 0)
+	public CriAtomExPlayback(uint id)
 	{
 		this.id = id;
 	}
 
 	public Status GetStatus()
 	{
-		return (id == 0 || m_bStopped) ? Status.Removed : Status.Playing;
+		return (id == 0 || s_hsStopped.Contains(id)) ? Status.Removed : Status.Playing;
 	}
 
 	public void Stop(bool ignoresReleaseTime = false)
 	{
-		m_bStopped = true;
+		s_hsStopped.Add(id);
 	}
 }

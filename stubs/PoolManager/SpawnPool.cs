@@ -107,7 +107,8 @@ namespace PathologicalGames
 		private Transform MakeInstance(PrefabPool cPrefabPool)
 		{
 			Transform tInstance = Object.Instantiate(cPrefabPool.m_tPrefab);
-			tInstance.name = cPrefabPool.m_tPrefab.name;
+			// Each instance has a name of its own (the deck edit keys its cards by name): the prefab's, numbered.
+			tInstance.name = cPrefabPool.m_tPrefab.name + ( cPrefabPool.m_lsSpawned.Count + cPrefabPool.m_lsDespawned.Count + 1 ).ToString( "000" );
 			cPrefabPool.m_lsSpawned.Add(tInstance);
 			m_dtOwners[tInstance] = cPrefabPool;
 			return tInstance;

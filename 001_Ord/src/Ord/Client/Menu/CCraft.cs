@@ -76,10 +76,10 @@ namespace Ord.Client.Menu
         static int X_MAX = 5;
 
         GameObject m_oCraftMode;
-        CriAtomExPlayback m_cPlaybackBGM = null;
-        CriAtomExPlayback m_cPlaybackPerform = null;
-        CriAtomExPlayback m_cPlaybackPerform2 = null;
-        CriAtomExPlayback m_cPlaybackPerform3 = null;
+        CriAtomExPlayback m_cPlaybackBGM;
+        CriAtomExPlayback m_cPlaybackPerform;
+        CriAtomExPlayback m_cPlaybackPerform2;
+        CriAtomExPlayback m_cPlaybackPerform3;
 
         /// <summary>ユニットストーン本体</summary>
         CCraftUnitStoneMain m_cUnitStoneMain;

@@ -1,0 +1,230 @@
+// The deck's part of the main scene the start makes: blank placeholders of what the art of the deck
+// organize panel would hold (its table, deck row, graphs, sort, team change and training windows) and
+// the unit cards the deck edit spawns from the common pool.
+using UnityEngine;
+using Ord.Client.Menu;
+using PathologicalGames;
+
+namespace OrdHost
+{
+	public static partial class COrdHost
+	{
+		/// <summary>
+		/// The deck's panels under the menu's GUI (hidden until their sections show them) and its prefabs.
+		/// </summary>
+		private static void MakeDeck( GameObject oGUI )
+		{
+			MakeUnitDetails( oGUI );
+			MakeDeckOrganize( oGUI );
+			MakeCraft( oGUI );
+		}
+
+		/// <summary>
+		/// The temple's craft panel (hidden until its sections show it): the mode choice (craft,
+		/// disassembly, growth), the craft tree with its unit stone, the disassembly and growth desks, and
+		/// the material counts the menu shows above them.
+		/// </summary>
+		private static void MakeCraft( GameObject oGUI )
+		{
+			string sCraft = "MenuPanel/Craft/";
+			MakeAll( oGUI,
+				sCraft + "UI_CraftMode/UnitCraft: UIButton UISprite",
+				sCraft + "UI_CraftMode/UnitCraft/New",
+				sCraft + "UI_CraftMode/UnitDisassembly: UIButton UISprite",
+				sCraft + "UI_CraftMode/UnitDisassembly/Label: UILabel",
+				sCraft + "UI_CraftMode/UnitDisassembly/RetryLabel: UILabel",
+				sCraft + "UI_CraftMode/UnitDisassembly/Parts1: UISprite",
+				sCraft + "UI_CraftMode/UnitDisassembly/Parts2: UISprite",
+				sCraft + "UI_CraftMode/UnitDisassembly/NotOpenLabel/Label: UILabel",
+				sCraft + "UI_CraftMode/UnitDisassembly/CampaignLabel/Label: UILabel",
+				sCraft + "UI_CraftMode/UnitDisassembly/New",
+				sCraft + "UI_CraftMode/UnitGrowth: UIButton UISprite",
+				sCraft + "UI_CraftMode/UnitGrowth/NotOpenLabel/Label: UILabel",
+				sCraft + "UI_CraftMode/UnitGrowth/New",
+				sCraft + "UI_UnitCraft/UI_Unit_details2/Details/Potential/Potential_Title: UILabel",
+				sCraft + "UI_UnitCraft/UI_Unit_details2/Material/Dismantling/Label: UILabel",
+				sCraft + "UI_UnitDisassembly/UI_Edit/Material/Dismantling/Label: UILabel",
+				sCraft + "UI_UnitGrowth/PotentialChoose/Title/Label: UILabel",
+				sCraft + "UI_UnitGrowth/PotentialChoose/PotentialChange/Cancel/Label: UILabel",
+				sCraft + "UI_UnitGrowth/PotentialChoose/PotentialChange/Dismantling/Label: UILabel",
+				sCraft + "UI_UnitGrowth/PotentialChoose/PotentialDetail/Cancel/Label: UILabel",
+				sCraft + "UI_UnitGrowth/PotentialChoose/PotentialDetail/Dismantling/Label: UILabel",
+				"MenuPanel/MenuParts/CraftMaterial/Material/Number1: UILabel",
+				"MenuPanel/MenuParts/CraftMaterial/Material/Number2: UILabel",
+				"MenuPanel/MenuParts/CraftMaterial/Material/Number3: UILabel",
+				"MenuPanel/MenuParts/CraftMaterial/EXCraftMaterial/Number1: UILabel",
+				"MenuPanel/MenuParts/CraftMaterial/UI_GodPowerCount",
+				"MenuPanel/MenuParts/CraftMaterial: CUICraftMaterial" );
+			foreach( string sMode in new string[]{ "UI_UnitDisassembly", "UI_UnitGrowth" } )
+			{
+				foreach( string sSort in new string[]{ "Acquisition", "Type", "Upbringing", "Rare", "High_cost", "Low_cost", "Attack_point", "HP", "Return" } )
+				{
+					MakeAll( oGUI, sCraft + sMode + "/UI_sort_mode/" + sSort + "_button: UIButton", sCraft + sMode + "/UI_sort_mode/" + sSort + "_button/Label: UILabel" );
+				}
+			}
+			MakeAll( oGUI, "MenuPanel/Craft: CCraft" );
+			foreach( string sPanel in new string[]{ "MenuPanel/Craft", "MenuPanel/MenuParts/CraftMaterial" } )
+			{
+				oGUI.transform.Find( sPanel ).gameObject.SetActive( false );
+			}
+		}
+
+		/// <summary>
+		/// The unit details window a unit opens when tapped (hidden until then): the unit's name, type,
+		/// family, status, skill, potentials, frames by type, the arrows to the next unit and its lock.
+		/// </summary>
+		private static void MakeUnitDetails( GameObject oGUI )
+		{
+			string sDetails = "SharePartsPanel/UnitDetails/UI_Unit_details/Details/";
+			string sStatus = sDetails + "BaseStatus/";
+			MakeAll( oGUI,
+				"SharePartsPanel/UnitDetails/UI_Unit_details/gray: UIButton",
+				"SharePartsPanel/UnitDetails/UI_Unit_details/Effect: CUIEffectAssetBundle",
+				"SharePartsPanel/UnitDetails/UI_Unit_details/RecommendUnit: TweenScale",
+				sDetails + "Family/Label: UILabel",
+				sDetails + "Potential/Potential_Details: UILabel",
+				sDetails + "Potential2",
+				sDetails + "IllustTexture: UITexture",
+				sDetails + "Cost/Cost1: UISprite",
+				sDetails + "Cost/Cost10: UISprite",
+				sDetails + "TypeLabel/Label: UILabel",
+				sStatus + "Lock: UIButton",
+				sStatus + "num_Attack/Label: UILabel",
+				sStatus + "num_Attack/BonusLabel: UILabel",
+				sStatus + "num_HP/Label: UILabel",
+				sStatus + "num_HP/BonusLabel: UILabel",
+				sStatus + "num_Potential/Label: UILabel",
+				sStatus + "num_Potential/NumberLabel: UILabel",
+				sStatus + "UnitName: UISprite",
+				sStatus + "UnitName/Label: UILabel",
+				sStatus + "SkillExplanation/Frame/Unit_CoolTimeLabel: UILabel",
+				sStatus + "SkillExplanation/Explanation/SkillName: UILabel",
+				sStatus + "SkillExplanation/Explanation/SkillExplanation: UILabel",
+				sStatus + "SkillExplanation/Explanation/SkillIcon: UITexture",
+				sStatus + "GodLV/Label: UILabel" );
+			for( int i = 1; i <= 12; i++ )
+			{
+				string sTexture = sDetails + "Potential/Texture_" + i.ToString( "00" );
+				MakeAll( oGUI, sTexture + "/Initial", sTexture + "/Ex", sTexture + "/Lv/Label: UILabel", sTexture + "/Detail_" + i.ToString( "00" ) );
+			}
+			foreach( string sFrame in new string[]{ "AttackFrame", "RangeFrame", "SupportFrame" } )
+			{
+				MeshRenderer cRenderer = Make( oGUI, sDetails + sFrame, typeof( MeshRenderer ) ).GetComponent<MeshRenderer>();
+				cRenderer.sharedMaterials = new Material[]{ new Material( (Shader)null ) };
+			}
+			foreach( string sArrow in new string[]{ "Up", "Below", "Left", "Right" } )
+			{
+				MakeAll( oGUI, sDetails + "MoveArrow/" + sArrow + ": UIButton UISprite" );
+			}
+			MakeAll( oGUI,
+				"SharePartsPanel/UnitDetails/UI_Unit_details/Details: UIButton SpringPosition CUnitDetailsFlic",
+				"SharePartsPanel/UnitDetails: UIPanel CUIUnitDetails" );
+			oGUI.transform.Find( "SharePartsPanel/UnitDetails" ).gameObject.SetActive( false );
+		}
+
+		/// <summary>
+		/// The deck organize panel: the table the player's units lie on and the deck row (DeckArea, with
+		/// the deck edit), the buttons, graphs and windows around them (UI_DeckEdit), and the unit cards.
+		/// </summary>
+		private static void MakeDeckOrganize( GameObject oGUI )
+		{
+			string sArea = "MenuPanel/DeckEdit/DeckArea/";
+			MakeAll( oGUI,
+				sArea + "Obj_DeckContainer: UIDragScrollView",
+				sArea + "Obj_DeckContainer/Obj_ScrollView: UIPanel UIScrollView",
+				sArea + "Obj_DeckContainer/Obj_ScrollView/Obj_UnitGrid: CDeckEditGrid UIDragDropContainer BoxCollider",
+				sArea + "Obj_DeckContainer/Obj_ScrollView/Obj_StartingMemberFrame",
+				sArea + "Obj_TableAreaLeftUp",
+				sArea + "Obj_TableView: UIPanel",
+				sArea + "Obj_TableRoot: CTableMoveLimit CDeckEditDragDropSurface",
+				sArea + "Obj_DispTableArea/ScrollBarHeight_Base: UIScrollBar" );
+			string sEdit = "MenuPanel/DeckEdit/UI_DeckEdit/";
+			MakeAll( oGUI,
+				sEdit + "UI_Edit/UI_Edit_base: UISprite",
+				sEdit + "UI_Edit/UI_Edit_base/scroll_bar_base: UIScrollBar BoxCollider",
+				sEdit + "UI_Edit/UI_Edit_base/Card_20base: UISprite",
+				sEdit + "UI_Edit/UI_Edit_base/num_base: UILabel",
+				sEdit + "UI_Edit/UI_Edit_base/unit_name: UILabel",
+				sEdit + "UI_Edit/BoxArea_Sprite/Zoom_Button: UIButton",
+				sEdit + "UI_Edit/BoxArea_Sprite/Sort_Button: UIButton",
+				sEdit + "UI_Edit/BoxArea_Sprite/ALL_Display: UIButton",
+				sEdit + "UI_Edit/UI_Graph: UISprite",
+				sEdit + "UI_Edit/UI_Graph/Graph_1: UIButton",
+				sEdit + "UI_Edit/UI_Graph/Graph_2: UIButton",
+				sEdit + "UI_Edit/UI_Graph/Graph_3: UIButton",
+				sEdit + "UI_Edit/UI_Graph/Graph_Effect/Graph_water1",
+				sEdit + "UI_Edit/UI_Graph/Graph_Effect/Graph_water2",
+				sEdit + "UI_Edit/UI_Graph/Auto_Sprite/Label: UILabel",
+				sEdit + "UI_Edit/UI_Graph/Reset_Sprite/Label: UILabel UIButton",
+				sEdit + "UI_Edit/UI_Graph/Team_Change/Label: UILabel UIButton",
+				sEdit + "UI_Edit/UI_Graph/Save_Change: UISprite",
+				sEdit + "UI_Edit/UI_Graph/Save_Change/Label: UILabel UIButton BoxCollider",
+				sEdit + "UI_Edit/UI_Graph/ManaBoost: TweenScale",
+				sEdit + "UI_Edit/UI_Graph/ManaBoost/BoostLevel: UILabel",
+				sEdit + "UI_Edit/UI_Graph/Training_Sprite: UISprite",
+				sEdit + "UI_Edit/UI_Graph/Training_Sprite/Label: UILabel UIButton",
+				sEdit + "UI_Unit_error/Label: UILabel",
+				sEdit + "UI_TeamChangeMode/Title/Label: UILabel",
+				sEdit + "UI_TeamChangeMode/Return_button: UIButton",
+				sEdit + "UI_TeamChangeMode/Return_button/Label: UILabel",
+				sEdit + "UI_UnitAllList: UIButton",
+				sEdit + "UI_UnitAllList/Return_button: UIButton",
+				sEdit + "UI_UnitAllList/Return_button/Label: UILabel",
+				sEdit + "UI_Training/Return_button: UIButton",
+				sEdit + "UI_Training/GoBattle: UIButton",
+				sEdit + "UI_Return/BG: UIButton" );
+			foreach( string sRipple in new string[]{ "graph_ripple1", "graph_ripple2" } )
+			{
+				MeshRenderer cRenderer = Make( oGUI, sEdit + "UI_Edit/UI_Graph/Graph_Effect/" + sRipple, typeof( MeshRenderer ) ).GetComponent<MeshRenderer>();
+				cRenderer.sharedMaterials = new Material[]{ new Material( (Shader)null ) };
+			}
+			foreach( string sArrow in new string[]{ "ArrowRight", "ArrowLeft", "ArrowUp", "ArrowBelow" } )
+			{
+				Make( oGUI, sEdit + "UI_Edit/BoxArea_Sprite/MoveArrow/" + sArrow, typeof( UISprite ), typeof( BoxCollider ) );
+			}
+			foreach( string sSort in new string[]{ "Acquisition", "Type", "Upbringing", "Rare", "High_cost", "Low_cost", "Attack_point", "HP", "Return" } )
+			{
+				MakeAll( oGUI, sEdit + "UI_sort_mode/" + sSort + "_button: UIButton", sEdit + "UI_sort_mode/" + sSort + "_button/Label: UILabel" );
+			}
+			Make( oGUI, sEdit + "UI_sort_mode", typeof( UIPanel ) );
+			foreach( string sTeam in new string[]{ "A", "B", "C", "D", "E" } )
+			{
+				MakeAll( oGUI, sEdit + "UI_TeamChangeMode/Team" + sTeam + "_button: UIButton", sEdit + "UI_TeamChangeMode/Team" + sTeam + "_button/Icon", sEdit + "UI_TeamChangeMode/Team" + sTeam + "_button/Label: UILabel" );
+			}
+			foreach( string sTraining in new string[]{ "NPCLevel1", "NPCLevel2", "NPCLevel3", "ManaDefault", "ManaLimitless" } )
+			{
+				Make( oGUI, sEdit + "UI_Training/" + sTraining, typeof( UIButton ) );
+			}
+			MakeAll( oGUI, "MenuPanel/DeckEdit/DeckArea: CDeckEdit CDeckEditUnitDebug" );
+			// The windows open only when their buttons are pressed; the panel when its section shows it.
+			foreach( string sPanel in new string[]{ sEdit + "UI_sort_mode", sEdit + "UI_Unit_error", sEdit + "UI_TeamChangeMode", sEdit + "UI_UnitAllList", sEdit + "UI_Training", sEdit + "UI_Return", "MenuPanel/DeckEdit" } )
+			{
+				oGUI.transform.Find( sPanel ).gameObject.SetActive( false );
+			}
+
+			// The unit cards the deck edit spawns by type, kept in the common pool.
+			SpawnPool cPool = GameObject.Find( "PoolObjects" ).transform.Find( "CommonPool" ).GetComponent<SpawnPool>();
+			GameObject oPrefabs = Make( null, "DeckPrefabs" );
+			foreach( string sType in new string[]{ "Attack", "Range", "Support" } )
+			{
+				GameObject oCard = Make( oPrefabs, "UI_DeckEdit_" + sType + "_Unit" );
+				MakeUnitCard( oCard );
+				foreach( System.Type t in new System.Type[]{ typeof( CUIEffectAssetBundle ), typeof( CUnitStatusData ), typeof( BoxCollider ), typeof( CDeckEditDragDropItem ) } )
+				{
+					oCard.AddComponent( t );
+				}
+				cPool.CreatePrefabPool( new PrefabPool( oCard.transform ) );
+			}
+		}
+
+		/// <summary>A unit card: its art, frame, glow, favourite mark and status numbers.</summary>
+		private static void MakeUnitCard( GameObject oCard )
+		{
+			MakeAll( oCard, "Rock", "Unit_Illust: UITexture", "Frame: UISprite", "Sprite: UISprite", "Status/GodLV/Label: UILabel", "Status/Potential/Label: UILabel" );
+			foreach( string sNumber in new string[]{ "Attack/num1", "Attack/num10", "Attack/num100", "Cost/Cost1", "Cost/Cost10_1", "Cost/Cost10_10", "HP/num1", "HP/num10", "HP/num100" } )
+			{
+				Make( oCard, "Status/" + sNumber, typeof( UISprite ) );
+			}
+		}
+	}
+}
