@@ -125,8 +125,8 @@ namespace OrdHost
 				return;
 			}
 			Camera cCamera = UICamera.mainCamera;
-			Vector2 vFrom = cCamera.WorldToScreenPoint( oObj.transform.position );
-			Vector2 vTo = cCamera.WorldToScreenPoint( oTarget.transform.position );
+			Vector2 vFrom = cCamera.WorldToScreenPoint( PointOf( oObj ) );
+			Vector2 vTo = cCamera.WorldToScreenPoint( PointOf( oTarget ) );
 			UICamera.currentCamera = cCamera;
 			UICamera.lastTouchPosition = vFrom;
 			UICamera.hoveredObject = oObj;
@@ -144,6 +144,13 @@ namespace OrdHost
 			UICamera.Notify( oTarget, "OnDrop", oObj );
 			UICamera.Notify( oObj, "OnDragEnd", null );
 			UICamera.Notify( oObj, "OnPress", false );
+		}
+
+		/// <summary>Where the player touches the object: the centre of its box collider, else its position.</summary>
+		private static Vector3 PointOf( GameObject oObj )
+		{
+			BoxCollider cBox = oObj.GetComponent<BoxCollider>();
+			return ( cBox != null ) ? cBox.bounds.center : oObj.transform.position;
 		}
 
 		/// <summary>The text typed into the field, then submitted.</summary>

@@ -62,7 +62,41 @@ namespace OrdHost
 					MakeAll( oGUI, sCraft + sMode + "/UI_sort_mode/" + sSort + "_button: UIButton", sCraft + sMode + "/UI_sort_mode/" + sSort + "_button/Label: UILabel" );
 				}
 			}
+			// The disassembly desk: the player's units on the table below, the ones chosen in the select area
+			// above (a card dropped on its box is chosen), the material they give and the button.
+			string sDisassembly = sCraft + "UI_UnitDisassembly/";
+			MakeAll( oGUI,
+				sDisassembly + "NoSelectArea: UIDragScrollView CCraftDeskArea",
+				sDisassembly + "NoSelectArea/NoSelectScrollView: UIPanel UIScrollView",
+				sDisassembly + "NoSelectArea/NoSelectScrollView/TableSprite: UISprite",
+				sDisassembly + "NoSelectArea/ScrollBar/ScrollBarHeight_Base: UIScrollBar BoxCollider",
+				sDisassembly + "SelectArea/SelectScrollView: UIPanel UIScrollView UIGrid",
+				sDisassembly + "SelectArea/Caveat: UIPanel",
+				sDisassembly + "SelectArea/Caveat/Label: UILabel",
+				sDisassembly + "GridArea",
+				sDisassembly + "Craft_Header/UnitNum/Num: UILabel",
+				sDisassembly + "UI_Edit/Craft_Header/Zoom_Button: UIButton",
+				sDisassembly + "UI_Edit/Craft_Header/Sort_Button: UIButton",
+				sDisassembly + "UI_Edit/Material/Number1: UILabel",
+				sDisassembly + "UI_Edit/Material/Dismantling: UIButton BoxCollider",
+				sDisassembly + "UI_Edit/UI_Edit_base/num_base: UILabel",
+				sDisassembly + "UI_Edit/UI_Edit_base/Discard_Effeft: ParticleSystem" );
+			MakeBox( Make( oGUI, sDisassembly + "NoSelectArea" ), new Vector3( 0, -400, 0 ), new Vector3( 1000, 600, 1000 ) );
+			// Dragging the desk scrolls its view up and down.
+			UIScrollView cDeskView = oGUI.transform.Find( sDisassembly + "NoSelectArea/NoSelectScrollView" ).GetComponent<UIScrollView>();
+			cDeskView.movement = UIScrollView.Movement.Vertical;
+			oGUI.transform.Find( sDisassembly + "NoSelectArea" ).GetComponent<UIDragScrollView>().scrollView = cDeskView;
+			oGUI.transform.Find( sDisassembly + "SelectArea/SelectScrollView" ).GetComponent<UIScrollView>().horizontalScrollBar = Make( oGUI, sDisassembly + "SelectArea/ScrollBar", typeof( UIScrollBar ) ).GetComponent<UIScrollBar>();
+			MakeBox( Make( oGUI, sDisassembly + "SelectArea" ), new Vector3( 0, 200, 0 ), new Vector3( 1000, 200, 1000 ) );
 			MakeAll( oGUI, "MenuPanel/Craft: CCraft" );
+			// The unit card the craft desks and tree lay out.
+			GameObject oCraftUnit = Make( Make( null, "CraftPrefabs" ), "UI_Craft_Unit", typeof( UIWidget ), typeof( UIDragScrollView ), typeof( Rigidbody ) );
+			MakeBox( oCraftUnit, Vector3.zero, new Vector3( 80, 110, 1000 ) );
+			MakeAll( oCraftUnit, "Frame: UISprite", "Sprite: UISprite", "Unit_Illust: UITexture", "CrafFrame: UISprite", "GrowthOK", "SpecialArt",
+				"Status/Cost/Cost1: UISprite", "Status/Cost/Cost10_1: UISprite", "Status/Cost/Cost10_10: UISprite", "Status/Rock: UISprite",
+				"Status/GodLV: TweenScale", "Status/GodLV/Label: UILabel", "Status/Potential/Label: UILabel", "Status/TroopsLabelS" );
+			oCraftUnit.AddComponent<CCraftUnit>();
+			oGUI.transform.Find( "MenuPanel/Craft" ).GetComponent<CCraft>().m_oCraftUnitPrefabs = oCraftUnit;
 			foreach( string sPanel in new string[]{ "MenuPanel/Craft", "MenuPanel/MenuParts/CraftMaterial" } )
 			{
 				oGUI.transform.Find( sPanel ).gameObject.SetActive( false );
@@ -215,6 +249,14 @@ namespace OrdHost
 				}
 				cPool.CreatePrefabPool( new PrefabPool( oCard.transform ) );
 			}
+		}
+
+		/// <summary>A box collider on the object: its centre (in the object's space) and size.</summary>
+		private static void MakeBox( GameObject oObj, Vector3 vCenter, Vector3 vSize )
+		{
+			BoxCollider cBox = oObj.AddComponent<BoxCollider>();
+			cBox.center = vCenter;
+			cBox.size = vSize;
 		}
 
 		/// <summary>A unit card: its art, frame, glow, favourite mark and status numbers.</summary>

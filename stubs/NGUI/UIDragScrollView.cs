@@ -1,5 +1,5 @@
-// Stand-in for NGUI's UIDragScrollView: holds the scroll view its object's drags would move (the
-// one above it unless set). Touches only tap (UICamera), so no drag reaches it.
+// Stand-in for NGUI's UIDragScrollView: its object's drags move the scroll view (the one above it
+// unless set) with the touch, along the view's movement.
 using UnityEngine;
 
 public class UIDragScrollView : MonoBehaviour
@@ -11,6 +11,14 @@ public class UIDragScrollView : MonoBehaviour
 		if (scrollView == null)
 		{
 			scrollView = NGUITools.FindInParents<UIScrollView>(gameObject);
+		}
+	}
+
+	void OnDrag(Vector2 delta)
+	{
+		if (enabled && scrollView != null && scrollView.enabled)
+		{
+			scrollView.MoveRelative(delta);
 		}
 	}
 }

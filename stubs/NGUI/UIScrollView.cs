@@ -29,7 +29,7 @@ public class UIScrollView : MonoBehaviour
 	bool m_bSettingBars;
 
 	/// <summary>
-	/// No drag reaches the view here.
+	/// A drag moves the view at once; none is ever in progress between frames.
 	/// </summary>
 	public bool isDragging
 	{
@@ -204,6 +204,16 @@ public class UIScrollView : MonoBehaviour
 	public void ResetPosition()
 	{
 		SetDragAmount(0f, 0f, true);
+	}
+
+	/// <summary>
+	/// Moves the content by relative along the view's movement (the view the other way), as a drag does.
+	/// </summary>
+	public void MoveRelative(Vector3 relative)
+	{
+		Vector2 d = movement == Movement.Horizontal ? new Vector2(relative.x, 0f) : new Vector2(0f, relative.y);
+		MoveView(-d);
+		UpdateScrollbars();
 	}
 
 	/// <summary>

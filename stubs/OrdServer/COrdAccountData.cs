@@ -6,7 +6,7 @@ namespace Ord.Server
 	/// <summary>
 	/// A new account's data, as the data file (OrdServerAccount.json) holds it: the player, the units by
 	/// their unit numbers (serials follow their order from 1), the troops by serial, the collection by unit
-	/// list id, items, quests, titles and stamps.
+	/// list id, items, quests, scores (refer status ids: the helps the player has seen), titles and stamps.
 	/// </summary>
 	public class COrdAccountData
 	{
@@ -21,6 +21,8 @@ namespace Ord.Server
 		public PlayerDataItem Items { get; set; }
 
 		public PlayerDataQuest Quest { get; set; }
+
+		public PlayerDataScore Score { get; set; }
 
 		public int[] NickNames { get; set; }
 

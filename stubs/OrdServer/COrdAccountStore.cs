@@ -85,7 +85,7 @@ namespace Ord.Server
 			cData.m_quest = cFile.Quest;
 			cData.m_item.SetData(cFile.Items);
 			cData.m_unit_collection.SetData(cFile.Collection);
-			cData.m_score.SetData(new PlayerDataScore { ary_mid = new int[0], ary_value = new int[0] });
+			cData.m_score.SetData(cFile.Score);
 			cData.m_achievement.SetData(new PlayerDataAchievement { ary_mid = new int[0] });
 			cData.m_nickname.SetData(new PlayerDataNickName { ary_mid = cFile.NickNames });
 			cData.m_emotion.SetData(new PlayerDataEmotion { ary_mid = cFile.Emotions });

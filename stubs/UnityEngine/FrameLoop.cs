@@ -1,6 +1,6 @@
 // Stands in for Unity's player loop. The start (the host program) calls it: Step() runs one frame,
 // RunFrames(n) runs n. Order per frame as in Unity: input (touches), scene loads, Start, FixedUpdate steps (then
-// WaitForFixedUpdate), Update, coroutines (null, WaitForSeconds, AsyncOperation), LateUpdate,
+// new contacts, then WaitForFixedUpdate), Update, coroutines (null, WaitForSeconds, AsyncOperation), LateUpdate,
 // WaitForEndOfFrame, then Destroy. Messages are found by name; an exception in one is logged and the frame goes on.
 using System;
 using System.Collections;
@@ -70,6 +70,7 @@ namespace UnityEngine
 				s_fFixedAccum -= s_fFixedDeltaTime;
 				s_bInFixed = true;
 				Dispatch(m => m.m_miFixedUpdate);
+				Contacts.Step();
 				ResumeCoroutines(eWAIT.FIXED);
 				s_bInFixed = false;
 			}

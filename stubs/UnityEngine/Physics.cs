@@ -52,10 +52,11 @@ namespace UnityEngine
 	{
 	}
 
-	/// <summary>A contact (never reported here).</summary>
+	/// <summary>A contact with the other collider (reported as Rigidbody.cs describes).</summary>
 	public class Collision
 	{
 		public Transform transform;
+		public Collider collider;
 	}
 
 	public struct LayerMask

@@ -1,7 +1,7 @@
 // Stands in for Unity's UnityEngine.WWW and WWWForm: real HTTP through System.Net.Http (file:// reads the file at once).
 // A coroutine yielding a WWW waits until it is done. A bundle is empty, but one whose file:// URL names a
 // folder holds each file of it as a TextAsset named after the file (Unity's asset name: no extension), an
-// image file (.png) as a blank texture of that name.
+// image file (.png) as a blank texture of that name, a material file (.mat) as a plain material.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -69,7 +69,7 @@ namespace UnityEngine
 		/// <summary>The response's headers, and its status line under "STATUS" (empty until done).</summary>
 		public Dictionary<string, string> responseHeaders { get { return m_bDone ? m_dHeaders : new Dictionary<string, string>(); } }
 		public string text { get { return m_bDone ? Encoding.UTF8.GetString(m_aBytes).TrimStart('\uFEFF') : ""; } }
-		/// <summary>The bundle once the download worked: a folder's files as text assets (images as blank textures), else empty.</summary>
+		/// <summary>The bundle once the download worked: a folder's files as text assets (images as blank textures, materials as plain ones), else empty.</summary>
 		public AssetBundle assetBundle
 		{
 			get
@@ -79,6 +79,8 @@ namespace UnityEngine
 				if (m_sFolder != null)
 					ab.m_aAssets = Array.ConvertAll(Directory.GetFiles(m_sFolder), f => Path.GetExtension(f) == ".png"
 						? (Object)new Texture2D { name = Path.GetFileNameWithoutExtension(f) }
+						: Path.GetExtension(f) == ".mat"
+						? new Material((Shader)null) { name = Path.GetFileNameWithoutExtension(f) }
 						: new TextAsset { name = Path.GetFileNameWithoutExtension(f), m_sText = File.ReadAllText(f) });
 				return ab;
 			}
