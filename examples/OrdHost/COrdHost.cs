@@ -17,7 +17,7 @@ namespace OrdHost
 	/// <summary>
 	/// The start: the first scene's objects, then the main scene's when the client loads it.
 	/// </summary>
-	public static class COrdHost
+	public static partial class COrdHost
 	{
 		/// <summary>The main scene the start loads after its download.</summary>
 		public const string MAINSCENE = "Main";
@@ -186,6 +186,7 @@ namespace OrdHost
 			Make( oRec, "Rec_Button/Timer", typeof( UILabel ) );
 			Make( oRec, "Rec_Button/Rec_On", typeof( UIButton ) );
 			Make( oRec, "Rec_Button/Rec_Off", typeof( UIButton ) );
+			MakeSocial( oGUI );
 			Activate( oGUI );
 
 			// The managers, in the order their Awakes read each other.
