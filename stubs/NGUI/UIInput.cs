@@ -1,6 +1,7 @@
 // Stand-in for NGUI's UIInput: a text field. Setting value shows it in its label and runs
-// onChange; it is selected through UICamera.selectedObject; while selected, the Return key runs
-// onSubmit (Submit) when onReturnKey is Submit. The start types into it through value and Submit.
+// onChange; it is selected through UICamera.selectedObject, which opens the on-screen keyboard until it is
+// deselected; while selected, the Return key runs onSubmit (Submit) when onReturnKey is Submit. The start
+// types into it through value and Submit.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -17,6 +18,7 @@ public class UIInput : MonoBehaviour
 	public List<EventDelegate> onSubmit = new List<EventDelegate>();
 
 	UILabel m_cLabel;
+	TouchScreenKeyboard m_cKeyboard;
 	[SerializeField] string m_sValue = "";
 
 	/// <summary>
@@ -61,10 +63,15 @@ public class UIInput : MonoBehaviour
 			if (value)
 			{
 				UICamera.selectedObject = gameObject;
+				m_cKeyboard = TouchScreenKeyboard.Open(m_sValue);
 			}
 			else if (isSelected)
 			{
 				UICamera.selectedObject = null;
+				if (m_cKeyboard != null)
+				{
+					m_cKeyboard.active = false;
+				}
 			}
 		}
 	}

@@ -63,9 +63,22 @@ namespace UnityEngine
 		public TouchPhase phase;
 	}
 
-	public static class TouchScreenKeyboard
+	/// <summary>The on-screen keyboard: shown from Open until closed (active false) or another opens; draws nothing.</summary>
+	public class TouchScreenKeyboard
 	{
-		public static bool visible { get { return false; } }
+		static TouchScreenKeyboard s_cShown;
+
+		public string text;
+
+		public bool active
+		{
+			get { return s_cShown == this; }
+			set { if (value) s_cShown = this; else if (s_cShown == this) s_cShown = null; }
+		}
+
+		public static bool visible { get { return s_cShown != null; } }
+
+		public static TouchScreenKeyboard Open(string text) { s_cShown = new TouchScreenKeyboard { text = text }; return s_cShown; }
 	}
 
 	/// <summary>Immediate-mode GUI: draws nothing.</summary>
