@@ -187,6 +187,10 @@ namespace OrdHost
 			Make( oRec, "Rec_Button/Rec_On", typeof( UIButton ) );
 			Make( oRec, "Rec_Button/Rec_Off", typeof( UIButton ) );
 			MakeSocial( oGUI );
+			// NGUI's root scales itself so that the screen's height is two units (its children keep their
+			// local sizes); its camera sees one unit each way.
+			oGUI.transform.localScale = Vector3.one * ( 2f / Screen.height );
+			oGUI.transform.Find( "Camera" ).GetComponent<Camera>().orthographicSize = 1;
 			Activate( oGUI );
 
 			// The managers, in the order their Awakes read each other.

@@ -14,9 +14,11 @@ namespace OrdHost
 			MakeTroopsUnitStones( oGUI );
 			MakeUnitDetails( oGUI );
 			MakeAnotherName( oGUI );
+			MakeCollectionMenu( oGUI );
+			MakeUnitCollection( oGUI );
 			// The player's face icon in the town's head holds the blank base card until the icon's art loads.
 			oGUI.transform.Find( "MenuPanel/HomeTown/UI_Hometown_head/FaceIcon/Texture" ).GetComponent<UITexture>().mainTexture = new Texture2D() { name = "crd_base" };
-			foreach( string sPanel in new string[]{ "MenuPanel/AnotherName", "SharePartsPanel/ExplanationWindow" } )
+			foreach( string sPanel in new string[]{ "MenuPanel/AnotherName", "SharePartsPanel/ExplanationWindow", "MenuPanel/CollectionMenu", "MenuPanel/UnitCollection", "MenuPanel/MenuParts/EraButton" } )
 			{
 				oGUI.transform.Find( sPanel ).gameObject.SetActive( false );
 			}
@@ -116,6 +118,138 @@ namespace OrdHost
 			}
 			MakeAll( oGUI, "SharePartsPanel/UnitDetails: UIPanel CUIUnitDetails" );
 			oGUI.transform.Find( "SharePartsPanel/UnitDetails" ).gameObject.SetActive( false );
+		}
+
+		/// <summary>
+		/// The collection menu (the library): its scroll of menu items, each a button, and the scroll bar.
+		/// </summary>
+		private static void MakeCollectionMenu( GameObject oGUI )
+		{
+			string sRoot = "MenuPanel/CollectionMenu/UI_CollectionMenu/";
+			foreach( string sItem in new string[]{ "01_UnitCollection", "02_Achievement", "03_BattleRecord", "06_StaffRole", "07_Stamp", "08_UnitTraining" } )
+			{
+				MakeAll( oGUI, sRoot + "Scroll/" + sItem + "_Sprite: UIButton", sRoot + "Scroll/" + sItem + "_Sprite/Label: UILabel" );
+			}
+			MakeAll( oGUI,
+				sRoot + "Scroll/08_UnitTraining_Sprite/NoticeIcon",
+				sRoot + "Scroll/ScrollView: BoxCollider",
+				sRoot + "Scroll: UIPanel UIScrollView",
+				sRoot + "ScrollBarHeight_Base: UIScrollBar",
+				"MenuPanel/CollectionMenu: CCollectionMenu" );
+		}
+
+		/// <summary>
+		/// The unit collection: the world map's country markers (under the world map's root), the list of
+		/// unit stones with its three stone templates, the detail page, and the era button it shows.
+		/// </summary>
+		private static void MakeUnitCollection( GameObject oGUI )
+		{
+			// The world map's camera is the main camera while the map shows, and moves as the town's does.
+			GameObject oWorldMapCamera = GameObject.Find( "WorldMapCamera" );
+			oWorldMapCamera.tag = "MainCamera";
+			if( oWorldMapCamera.GetComponent<CViewerCameraCore>() == null )
+			{
+				oWorldMapCamera.AddComponent<CViewerCameraCore>();
+			}
+			GameObject oWorldMap = GameObject.Find( "WorldMap Root" );
+			for( int i = 2; i < 14; i++ )
+			{
+				string sLocation = "3DUI_Collection_Unit/Locations/" + (Ord.Common.Enum.eCOUNTRY)i;
+				MakeAll( oWorldMap, sLocation + "/namelabel: UILabel", sLocation + "/achievelabel: UILabel", sLocation + "/decorate", sLocation + "/namebase", sLocation + "/new", sLocation + ": CCollectionUnitLocation CBillboard" );
+			}
+			MakeAll( oWorldMap, "3DUI_Collection_Unit: CUnitCollection_3DUI" );
+			string sRoot = "MenuPanel/UnitCollection/";
+			MakeAll( oGUI,
+				sRoot + "UI_CollectionUnit/Achievement/Label: UILabel",
+				sRoot + "UI_CollectionUnit/Achievement: CLabelSprite",
+				sRoot + "UI_CollectionUnit/FullSort/Base: UIButton",
+				sRoot + "UI_CollectionUnit/FullSort/Label: UILabel",
+				sRoot + "UI_CollectionUnit/FullSort: CLabelSprite",
+				sRoot + "UI_CollectionUnit/Search/Label: UILabel",
+				sRoot + "UI_CollectionUnit/Search: CLabelSprite",
+				sRoot + "UI_CollectionUnit/BGPanel/Picture: UISprite",
+				sRoot + "UI_CollectionUnit/BGBlack" );
+			foreach( string sSort in new string[]{ "NumberSort", "GetSort", "NameSort" } )
+			{
+				MakeAll( oGUI, sRoot + "UI_CollectionUnit/SortMenu/" + sSort + "/Label: UILabel", sRoot + "UI_CollectionUnit/SortMenu/" + sSort + "/Base: UIButton", sRoot + "UI_CollectionUnit/SortMenu/" + sSort + ": CLabelSprite" );
+			}
+			string sTable = sRoot + "UI_CollectionUnit_List/Table/";
+			MakeAll( oGUI,
+				sRoot + "UI_CollectionUnit_List/Location_Guide/Label: UILabel",
+				sRoot + "UI_CollectionUnit_List/Location_Guide: CLabelSprite",
+				sTable + "ScrollBarHeight_Base: UIScrollBar",
+				sTable + "Base/Stones/ScrollViewControll: UISprite UIDragScrollView",
+				sTable + "Base/Stones: UIPanel UIScrollView",
+				sTable + "Base: CCollectionUnitTable" );
+			foreach( string sType in new string[]{ "Attack", "Range", "Support" } )
+			{
+				string sStone = sTable + "Base/CollectionUnit_Stone_" + sType;
+				MakeAll( oGUI, sStone + "/New: TweenScale", sStone + "/Frame: UISprite", sStone + "/Illust: UITexture UIButton UIDragScrollView", sStone + ": CCollectionUnitStone" );
+				oGUI.transform.Find( sStone ).gameObject.SetActive( false );
+			}
+			string sDetail = sRoot + "UI_CollectionUnit_Detail/";
+			MakeAll( oGUI,
+				sDetail + "StoreID: UILabel",
+				sDetail + "UnitName: UILabel",
+				sDetail + "AuthorLabel: UILabel",
+				sDetail + "BackButton: UIButton",
+				sDetail + "CancelCollider: UIButton",
+				sDetail + "Illust/Texture: UITexture",
+				sDetail + "Filter_Detail/EpisodeButton: UIButton UISprite",
+				sDetail + "Filter_Detail/EpisodeButton/Label: UILabel",
+				sDetail + "Filter_Detail/Speech/Label: UILabel",
+				sDetail + "Filter_Detail/SkinSelectButton: UIButton UISprite",
+				sDetail + "Filter_Detail/SkinSelectButton/Label: UILabel",
+				sDetail + "Filter_Detail/SkinSelectButton/Particle System",
+				sDetail + "Filter_Detail/SkinSelectButton/Effect1",
+				sDetail + "Filter_Detail/SkinSelectButton/Effect2",
+				sDetail + "Filter_Detail/VoiceButton: UIButton",
+				sDetail + "Filter_Detail/ClearButton: UIButton",
+				sDetail + "Filter_Detail/SwitchingButton/Right: UIButton",
+				sDetail + "Filter_Detail/SwitchingButton/Left: UIButton",
+				sDetail + "Filter_Detail/SwitchingButton/FlickCollider: CDragFunc",
+				sDetail + "Filter_Episode/BlackBoard/ScrollBar: UIScrollBar",
+				sDetail + "Filter_Episode/BlackBoard/ScrollView: UIPanel UIScrollView SpringPanel",
+				sDetail + "Filter_Episode/BlackBoard/ScrollView/Scroll/BodyLabel: UILabel",
+				sDetail + "Filter_Episode/BlackBoard/ScrollView/Scroll/TitleLabel: UILabel",
+				sDetail + "Filter_Episode/BlackBoard/ScrollView/Scroll/Container",
+				sDetail + "Filter_Episode/Profile/Label: UILabel",
+				sDetail + "Filter_Episode/CloseEpisodeButton: UIButton" );
+			MakeAll( oGUI,
+				sRoot + "UI_CollectionUnit_Detail: CCollectionUnitDetail",
+				sRoot + ": CCollectionUnit" );
+			// The list the prefab serializes (empty until the section fills it).
+			oGUI.transform.Find( "MenuPanel/UnitCollection" ).GetComponent<Ord.Client.Menu.CCollectionUnit>().BaseUnitIDList = new System.Collections.Generic.List<int>();
+			oGUI.transform.Find( sRoot + "UI_CollectionUnit_List" ).gameObject.SetActive( false );
+			oGUI.transform.Find( sRoot + "UI_CollectionUnit_Detail" ).gameObject.SetActive( false );
+			MakeAllOnce( oGUI,
+				"MenuPanel/MenuParts/EraButton/UI_QuestEraButton/SortieSprite: UIButton BoxCollider",
+				"MenuPanel/MenuParts/EraButton/UI_QuestEraButton/SortieSprite/SortieLabel: UILabel",
+				"MenuPanel/MenuParts/EraButton/UI_QuestEraButton/Quest_score: UILabel",
+				"MenuPanel/MenuParts/EraButton: CUIEraButton" );
+		}
+
+		/// <summary>
+		/// MakeAll for a panel other menus show too: a component the object already has is not added again.
+		/// </summary>
+		private static void MakeAllOnce( GameObject oParent, params string[] asLine )
+		{
+			foreach( string sLine in asLine )
+			{
+				string[] asPart = sLine.Split( ':' );
+				GameObject oObj = Make( oParent, asPart[0].Trim() );
+				if( asPart.Length > 1 )
+				{
+					foreach( string sType in asPart[1].Split( ' ', System.StringSplitOptions.RemoveEmptyEntries ) )
+					{
+						System.Type t = TypeOf( sType );
+						if( oObj.GetComponent( t ) == null )
+						{
+							oObj.AddComponent( t );
+						}
+					}
+				}
+			}
 		}
 	}
 }

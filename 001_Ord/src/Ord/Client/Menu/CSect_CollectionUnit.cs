@@ -92,6 +92,7 @@ namespace Ord.Client.Menu
             CMenuMan.Header.RootObj.SetActive(true);
             CMenuMan.Header.HelpButton.SetActive(true);
             CMenuMan.Instance.SetWorldMap(true);
+            CMenuMan.Instance.Set3DCamera(CMenuMan.eCAMERATYPE.WORLDMAP);
             CMenuMan.Instance.SetHomeTown(false);
 
         }
