@@ -16,9 +16,10 @@ namespace OrdHost
 			MakeAnotherName( oGUI );
 			MakeCollectionMenu( oGUI );
 			MakeUnitCollection( oGUI );
+			MakeMissionAndBattleRecord( oGUI );
 			// The player's face icon in the town's head holds the blank base card until the icon's art loads.
 			oGUI.transform.Find( "MenuPanel/HomeTown/UI_Hometown_head/FaceIcon/Texture" ).GetComponent<UITexture>().mainTexture = new Texture2D() { name = "crd_base" };
-			foreach( string sPanel in new string[]{ "MenuPanel/AnotherName", "SharePartsPanel/ExplanationWindow", "MenuPanel/CollectionMenu", "MenuPanel/UnitCollection", "MenuPanel/MenuParts/EraButton" } )
+			foreach( string sPanel in new string[]{ "MenuPanel/AnotherName", "SharePartsPanel/ExplanationWindow", "MenuPanel/CollectionMenu", "MenuPanel/UnitCollection", "MenuPanel/MenuParts/EraButton", "MenuPanel/Achievement", "MenuPanel/BattleRecord" } )
 			{
 				oGUI.transform.Find( sPanel ).gameObject.SetActive( false );
 			}
@@ -227,6 +228,52 @@ namespace OrdHost
 				"MenuPanel/MenuParts/EraButton/UI_QuestEraButton/SortieSprite/SortieLabel: UILabel",
 				"MenuPanel/MenuParts/EraButton/UI_QuestEraButton/Quest_score: UILabel",
 				"MenuPanel/MenuParts/EraButton: CUIEraButton" );
+		}
+
+		/// <summary>
+		/// The missions (battle missions, achievements and the daily kinds' tab) and the battle record (three
+		/// tabs of records), each with its scroll and the entries it copies.
+		/// </summary>
+		private static void MakeMissionAndBattleRecord( GameObject oGUI )
+		{
+			string sRoot = "MenuPanel/Achievement/UI_CollectionMission/";
+			foreach( string sButton in new string[]{ "BattleMissionButton", "AchievementButton" } )
+			{
+				MakeAll( oGUI, sRoot + sButton + ": UIButton", sRoot + sButton + "/AchievementLabel: UILabel", sRoot + sButton + "/BlackPlate", sRoot + sButton + "/NoticeIcon" );
+			}
+			MakeAll( oGUI,
+				sRoot + "TypeButton: UIButton",
+				sRoot + "TypeButton/BlackPlate",
+				sRoot + "TypeButton/NoticeIcon",
+				sRoot + "Whole/AchievementLabel: UILabel",
+				sRoot + "ScrollView/ScrollBarHeight_Base: UIScrollBar",
+				sRoot + "ScrollView/Scroll: UIPanel UIScrollView",
+				sRoot + "ScrollView/Scroll/ScrollView: UISprite",
+				sRoot + "ScrollView/Mission: CMissionView",
+				"MenuPanel/Achievement: CCollectionMission" );
+			sRoot = "MenuPanel/BattleRecord/UI_CollectionBattleRecord/";
+			for( int i = 1; i <= 3; i++ )
+			{
+				MakeAll( oGUI, sRoot + "Header/" + i + ": UIButton", sRoot + "Header/" + i + "/SelectionLight" );
+			}
+			MakeAll( oGUI,
+				sRoot + "ScrollBarHeight_Base: UIScrollBar",
+				sRoot + "ScrollBack/ScrollView: UIPanel UIScrollView",
+				sRoot + "ScrollBack/ScrollView/Scroll: UISprite",
+				sRoot + "ScrollBack/ScrollView/Scroll/Container" );
+			foreach( string sEntry in new string[]{ "Header", "Item", "ItemBig", "ItemVictoryDefeat", "ItemGodRank" } )
+			{
+				string sPath = sRoot + "ScrollBack/ScrollView/Scroll/" + sEntry;
+				MakeAll( oGUI, sPath + "/Title: UILabel", sPath + "/Back: UISprite" );
+				if( sEntry != "Header" )
+				{
+					MakeAll( oGUI, sPath + "/Value: UILabel" );
+				}
+				oGUI.transform.Find( sPath ).gameObject.SetActive( false );
+			}
+			MakeAll( oGUI, sRoot + "ScrollBack/ScrollView/Scroll/ItemVictoryDefeat/Value2: UILabel" );
+			MakeGodRankIcon( oGUI, sRoot + "ScrollBack/ScrollView/Scroll/ItemGodRank/UI_GodRankIcon" );
+			MakeAll( oGUI, "MenuPanel/BattleRecord: CCollectionBattleRecord" );
 		}
 
 		/// <summary>
