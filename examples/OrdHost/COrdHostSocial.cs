@@ -17,9 +17,10 @@ namespace OrdHost
 			MakeCollectionMenu( oGUI );
 			MakeUnitCollection( oGUI );
 			MakeMissionAndBattleRecord( oGUI );
+			MakeItemBox( oGUI );
 			// The player's face icon in the town's head holds the blank base card until the icon's art loads.
 			oGUI.transform.Find( "MenuPanel/HomeTown/UI_Hometown_head/FaceIcon/Texture" ).GetComponent<UITexture>().mainTexture = new Texture2D() { name = "crd_base" };
-			foreach( string sPanel in new string[]{ "MenuPanel/AnotherName", "SharePartsPanel/ExplanationWindow", "MenuPanel/CollectionMenu", "MenuPanel/UnitCollection", "MenuPanel/MenuParts/EraButton", "MenuPanel/Achievement", "MenuPanel/BattleRecord" } )
+			foreach( string sPanel in new string[]{ "MenuPanel/AnotherName", "SharePartsPanel/ExplanationWindow", "MenuPanel/CollectionMenu", "MenuPanel/UnitCollection", "MenuPanel/MenuParts/EraButton", "MenuPanel/Achievement", "MenuPanel/BattleRecord", "MenuPanel/ItemBox" } )
 			{
 				oGUI.transform.Find( sPanel ).gameObject.SetActive( false );
 			}
@@ -274,6 +275,29 @@ namespace OrdHost
 			MakeAll( oGUI, sRoot + "ScrollBack/ScrollView/Scroll/ItemVictoryDefeat/Value2: UILabel" );
 			MakeGodRankIcon( oGUI, sRoot + "ScrollBack/ScrollView/Scroll/ItemGodRank/UI_GodRankIcon" );
 			MakeAll( oGUI, "MenuPanel/BattleRecord: CCollectionBattleRecord" );
+		}
+
+		/// <summary>
+		/// The item box: its page buttons, the list the entries are laid out in, the button that takes a whole
+		/// page, and the entry button it copies (which the panel's inspector names).
+		/// </summary>
+		private static void MakeItemBox( GameObject oGUI )
+		{
+			string sRoot = "MenuPanel/ItemBox/UI_Itembox/";
+			MakeAll( oGUI,
+				sRoot + "Page/LeftButton: UIButton",
+				sRoot + "Page/RightButton: UIButton",
+				sRoot + "Page/PageLabel: UILabel",
+				sRoot + "ItemList: UIGrid",
+				sRoot + "PageAllGetButton: UIButton",
+				sRoot + "PageAllGetButton/Label: UILabel",
+				sRoot + "ItemButton/DetailLabel: UILabel",
+				sRoot + "ItemButton/ItemLabel: UILabel",
+				sRoot + "ItemButton/NumberLabel: UILabel",
+				sRoot + "ItemButton: UIButton CItemboxButton" );
+			GameObject oItemButton = oGUI.transform.Find( sRoot + "ItemButton" ).gameObject;
+			oItemButton.SetActive( false );
+			Make( oGUI, "MenuPanel/ItemBox/UI_Itembox", typeof( Ord.Client.Menu.CItembox ) ).GetComponent<Ord.Client.Menu.CItembox>().m_oItemButtonTemp = oItemButton;
 		}
 
 		/// <summary>

@@ -6,7 +6,7 @@ namespace Ord.Server
 	/// <summary>
 	/// A new account's data, as the data file (OrdServerAccount.json) holds it: the player, the units by
 	/// their unit numbers (serials follow their order from 1), the troops by serial, the collection by unit
-	/// list id, items, quests, titles and stamps.
+	/// list id, items, quests, titles, stamps and what waits in the item box.
 	/// </summary>
 	public class COrdAccountData
 	{
@@ -25,5 +25,7 @@ namespace Ord.Server
 		public int[] NickNames { get; set; }
 
 		public int[] Emotions { get; set; }
+
+		public PlayerDataItembox ItemBox { get; set; }
 	}
 }

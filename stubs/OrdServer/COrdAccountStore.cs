@@ -90,6 +90,7 @@ namespace Ord.Server
 			cData.m_nickname.SetData(new PlayerDataNickName { ary_mid = cFile.NickNames });
 			cData.m_emotion.SetData(new PlayerDataEmotion { ary_mid = cFile.Emotions });
 			cData.m_unitaura.SetData(new PlayerDataUnitAura { ary_mid = new int[0] });
+			cData.m_item_box = cFile.ItemBox ?? cData.m_item_box;
 			return cData;
 		}
 	}

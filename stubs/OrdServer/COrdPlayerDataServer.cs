@@ -147,7 +147,8 @@ namespace Ord.Server
 				case PacketCode.PC_DS_CL_TOKEN_SHOP:
 					return TokenShop(cRequest, cData, new ReqDsClTokenShop(dicParam).id);
 
-				// The item box (the base PlayerDataSet never fills it): what it holds, and nothing to take.
+				// The item box (the base PlayerDataSet never fills it; the data file may): what it holds, and its
+				// entries taken out.
 				case PacketCode.PC_DS_CL_ITEMBOX_LIST:
 					{
 						ResDsClItemboxList cRes = NoEntries<ResDsClItemboxList>();
@@ -161,7 +162,7 @@ namespace Ord.Server
 						return Answer(cRes);
 					}
 				case PacketCode.PC_DS_CL_ITEMBOX_GET:
-					return Answer(NoEntries<ResDsClItemboxGet>());
+					return Answer(TakeItemBox(cData, new ReqDsClItemboxGet(dicParam).list_item_id));
 
 				// Decided by the real server only: success with no entries.
 				case PacketCode.PC_PDATA_MATCHING_POINT:
@@ -222,6 +223,52 @@ namespace Ord.Server
 			}
 			cData.m_player.pt_event_token = iToken - cShop.Token_price;
 			return Answer(new ResDsClTokenShop { token = iToken - cShop.Token_price });
+		}
+
+		/// <summary>
+		/// Takes the item box's entries of those serials out: each is given to the player as the item box
+		/// gives (result 1), or stays in the box when it is unknown or a limit keeps it (result 0).
+		/// </summary>
+		private static ResDsClItemboxGet TakeItemBox(PlayerDataSet cData, int[] aiSerial)
+		{
+			PlayerDataItembox cBox = cData.m_item_box;
+			int[] aiResult = new int[aiSerial.Length];
+			HashSet<int> hsTaken = new HashSet<int>();
+			for (int i = 0; i < aiSerial.Length; i++)
+			{
+				int iEntry = (cBox.list_serial != null) ? Array.IndexOf(cBox.list_serial, aiSerial[i]) : -1;
+				if (iEntry >= 0 && !hsTaken.Contains(iEntry) && cData.GiveItemBox(cBox.list_category[iEntry], cBox.list_item[iEntry], cBox.list_number[iEntry], false, 0))
+				{
+					aiResult[i] = 1;
+					hsTaken.Add(iEntry);
+				}
+			}
+			cBox.list_serial = Left(cBox.list_serial, hsTaken);
+			cBox.list_subject = Left(cBox.list_subject, hsTaken);
+			cBox.list_category = Left(cBox.list_category, hsTaken);
+			cBox.list_item = Left(cBox.list_item, hsTaken);
+			cBox.list_number = Left(cBox.list_number, hsTaken);
+			cBox.list_num_mon = Left(cBox.list_num_mon, hsTaken);
+			cBox.list_num_day = Left(cBox.list_num_day, hsTaken);
+			return new ResDsClItemboxGet { list_id = aiSerial, list_result = aiResult };
+		}
+
+		/// <summary>The list without the entries at the taken places.</summary>
+		private static int[] Left(int[] aiList, HashSet<int> hsTaken)
+		{
+			if (aiList == null)
+			{
+				return null;
+			}
+			List<int> lLeft = new List<int>();
+			for (int i = 0; i < aiList.Length; i++)
+			{
+				if (!hsTaken.Contains(i))
+				{
+					lLeft.Add(aiList[i]);
+				}
+			}
+			return lLeft.ToArray();
 		}
 	}
 }
