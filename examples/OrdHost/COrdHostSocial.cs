@@ -18,9 +18,10 @@ namespace OrdHost
 			MakeUnitCollection( oGUI );
 			MakeMissionAndBattleRecord( oGUI );
 			MakeItemBox( oGUI );
+			MakeRivals( oGUI );
 			// The player's face icon in the town's head holds the blank base card until the icon's art loads.
 			oGUI.transform.Find( "MenuPanel/HomeTown/UI_Hometown_head/FaceIcon/Texture" ).GetComponent<UITexture>().mainTexture = new Texture2D() { name = "crd_base" };
-			foreach( string sPanel in new string[]{ "MenuPanel/AnotherName", "SharePartsPanel/ExplanationWindow", "MenuPanel/CollectionMenu", "MenuPanel/UnitCollection", "MenuPanel/MenuParts/EraButton", "MenuPanel/Achievement", "MenuPanel/BattleRecord", "MenuPanel/ItemBox" } )
+			foreach( string sPanel in new string[]{ "MenuPanel/AnotherName", "SharePartsPanel/ExplanationWindow", "MenuPanel/CollectionMenu", "MenuPanel/UnitCollection", "MenuPanel/MenuParts/EraButton", "MenuPanel/Achievement", "MenuPanel/BattleRecord", "MenuPanel/ItemBox", "MenuPanel/Rival_FollowList", "MenuPanel/Rival_PlayerSearch" } )
 			{
 				oGUI.transform.Find( sPanel ).gameObject.SetActive( false );
 			}
@@ -298,6 +299,52 @@ namespace OrdHost
 			GameObject oItemButton = oGUI.transform.Find( sRoot + "ItemButton" ).gameObject;
 			oItemButton.SetActive( false );
 			Make( oGUI, "MenuPanel/ItemBox/UI_Itembox", typeof( Ord.Client.Menu.CItembox ) ).GetComponent<Ord.Client.Menu.CItembox>().m_oItemButtonTemp = oItemButton;
+		}
+
+		/// <summary>
+		/// The rivals: the menu's three items, the follow/follower/block list with the row it copies, its
+		/// notice and question windows, and the player search with its id field and error window.
+		/// </summary>
+		private static void MakeRivals( GameObject oGUI )
+		{
+			foreach( string sItem in new string[]{ "FollowList", "FollowerList", "PlayerSearch" } )
+			{
+				MakeAll( oGUI, "MenuPanel/Rival/UI_RivalMenu/" + sItem + "_Sprite: UIButton", "MenuPanel/Rival/UI_RivalMenu/" + sItem + "_Sprite/Label: UILabel" );
+			}
+			string sList = "MenuPanel/Rival_FollowList/Following_Followers_List/";
+			string sRow = sList + "List/Rival/";
+			MakeAll( oGUI,
+				sList + "PopupPanel/Popup/Label: UILabel",
+				sList + "PopupPanel: CPopupPanel",
+				sList + "ScrollControll: BoxCollider",
+				sList + "List: UIPanel UIScrollView",
+				sList + "Question/Panel/YES: UIButton",
+				sList + "Question/Panel/NO: UIButton",
+				sList + "Sort",
+				sList + "Login/Num: UILabel",
+				sRow + "NameFrame/UserName: UILabel",
+				sRow + "NameFrame/SecondName: UILabel",
+				sRow + "Event_ID: UILabel",
+				sRow + "Online: UISprite",
+				sRow + "BattleState: UILabel",
+				sRow + "FollowButton: UIButton",
+				sRow + "Face: UIButton",
+				sRow + "Face/FaceSprite: UITexture CTextureChange",
+				sRow + "Face/FaceSprite/UnitAura/Effect",
+				sRow + "Face/FaceSprite/UnitAura: CUnitAura",
+				sList + "List/Rival: CRivalFollower",
+				"MenuPanel/Rival_FollowList: CRivalFollowList" );
+			oGUI.transform.Find( sList + "List/Rival" ).gameObject.SetActive( false );
+			oGUI.transform.Find( sList + "Question" ).gameObject.SetActive( false );
+			string sSearch = "MenuPanel/Rival_PlayerSearch/UI_RivalPlayerSearch/";
+			MakeAll( oGUI,
+				sSearch + "IDInput/Label: UILabel UIInput",
+				sSearch + "MyID/Label: UILabel",
+				sSearch + "DecisionButton: UIButton",
+				sSearch + "Error/message/Label: UILabel",
+				sSearch + "Error/Back: UIButton",
+				"MenuPanel/Rival_PlayerSearch: CRivalPlayerSearch" );
+			oGUI.transform.Find( sSearch + "Error" ).gameObject.SetActive( false );
 		}
 
 		/// <summary>

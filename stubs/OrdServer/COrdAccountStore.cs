@@ -18,6 +18,12 @@ namespace Ord.Server
 		/// <summary>The data file every new account starts from (shipped inside the client's assembly).</summary>
 		public const string DATA_FILE = "OrdServerAccount.json";
 
+		/// <summary>
+		/// The first user id: user ids have four digits, so their player ids (Utility.UserId2PlayerId) have the
+		/// eight characters the client's player search takes.
+		/// </summary>
+		public const int FIRST_USER_ID = 1001;
+
 		private readonly Dictionary<string, int> m_dicUserID = new Dictionary<string, int>();
 		private readonly Dictionary<int, string> m_dicSessionKey = new Dictionary<int, string>();
 
@@ -32,7 +38,7 @@ namespace Ord.Server
 			int iUserID;
 			if (!m_dicUserID.TryGetValue(sGarnorexID, out iUserID))
 			{
-				iUserID = m_dicUserID.Count + 1;
+				iUserID = FIRST_USER_ID + m_dicUserID.Count;
 				m_dicUserID[sGarnorexID] = iUserID;
 				PlayerData.AddPlayerData(iUserID, CreatePlayerData(iUserID, sGarnorexID));
 			}

@@ -83,7 +83,7 @@ namespace Ord.Server
 			cRes.session_key = sSessionKey;
 			// The data file's player is an account that exists already (past the tutorial), never a new one.
 			cRes.b_create = false;
-			cRes.strPlayerId = cPeer.UserID.ToString();
+			cRes.strPlayerId = COrdFriendServer.PlayerID(cPeer.UserID);
 			cRes.strPlayerDataServAddress = sAddress;
 			cRes.strPlayerDataServName = COrdServer.PLAYER_DATA_SERVER;
 			cRes.strRivalServAddress = sAddress;

@@ -9,10 +9,9 @@ using Ord.Common.PlayerData;
 namespace Ord.Server
 {
 	/// <summary>
-	/// The friend server: keeps who follows or blocks whom among its accounts and answers the lists, counts
-	/// and details from them and from the accounts' player data. A search by player id is decided by the real
-	/// server only: it finds no one. Facebook support has no friends here: its list is empty, sending and
-	/// resetting succeed.
+	/// The friend server: keeps who follows or blocks whom among its accounts and answers the lists, counts,
+	/// details and searches by player id from them and from the accounts' player data. Facebook support has no
+	/// friends here: its list is empty, sending and resetting succeed.
 	/// </summary>
 	public class COrdFriendServer : COrdServerApplication
 	{
@@ -61,7 +60,20 @@ namespace Ord.Server
 						return (cTarget == null) ? Error(cRequest.OperationCode, eRETURN_CODE.ERROR) : Answer(RivalDetail(cReq.user_id, cTarget));
 					}
 				case PacketCode.PC_FS_CL_RIVAL_SEARCH:
-					return Answer(new ResFsClRivalSearch { result = eRESULT_RIVAL.NOT_FOUND });
+					{
+						ReqFsClRivalSearch cReq = new ReqFsClRivalSearch(dicParam);
+						ResFsClRivalSearch cRes = new ResFsClRivalSearch { result = eRESULT_RIVAL.NOT_FOUND };
+						foreach (int iTarget in m_cServer.Accounts.PlayerData.GetUserIDs())
+						{
+							if (PlayerID(iTarget) == cReq.player_id)
+							{
+								eRivalStatus eRelation;
+								Relations(cReq.user_id).TryGetValue(iTarget, out eRelation);
+								cRes = new ResFsClRivalSearch { result = eRESULT_RIVAL.OK, result_user_id = iTarget, status = eRelation };
+							}
+						}
+						return Answer(cRes);
+					}
 				case PacketCode.PC_FS_CL_FB_SUPPORT_LIST:
 					return Answer(NoEntries<ResFsClFbSupportList>());
 				case PacketCode.PC_FS_CL_FB_SUPPORT_SEND:
@@ -71,6 +83,12 @@ namespace Ord.Server
 				default:
 					return Unknown(cRequest);
 			}
+		}
+
+		/// <summary>The player id the client shows for the user (as its home town shows it).</summary>
+		public static string PlayerID(int iUserID)
+		{
+			return Utility.UserId2PlayerId(iUserID, "01", 2);
 		}
 
 		private Dictionary<int, eRivalStatus> Relations(int iUserID)
@@ -141,7 +159,7 @@ namespace Ord.Server
 				cRes.list_godlevel[i] = cPlayer.num_godlevel ?? 0;
 				cRes.list_face[i] = cPlayer.uid_face ?? 0;
 				cRes.list_message[i] = cPlayer.message ?? string.Empty;
-				cRes.list_player_id[i] = lUser[i].ToString();
+				cRes.list_player_id[i] = PlayerID(lUser[i]);
 				cRes.list_face_aura[i] = cPlayer.uid_face_aura ?? 0;
 			}
 			return cRes;
@@ -164,7 +182,7 @@ namespace Ord.Server
 				godlevel = cTarget.m_player.num_godlevel ?? 0,
 				face = cTarget.m_player.uid_face ?? 0,
 				message = cTarget.m_player.message ?? string.Empty,
-				player_id = iTarget.ToString(),
+				player_id = PlayerID(iTarget),
 				face_aura = cTarget.m_player.uid_face_aura ?? 0,
 				cnt_follow = Count(iTarget, eRivalStatus.FOLLOW),
 				cnt_follower = Count(iTarget, eRivalStatus.FOLLOWER),
