@@ -112,12 +112,13 @@ namespace OrdHost
 			string sDetails = "SharePartsPanel/UnitDetails/UI_Unit_details/Details/";
 			string sStatus = sDetails + "BaseStatus/";
 			MakeAll( oGUI,
-				"SharePartsPanel/UnitDetails/UI_Unit_details/gray: UIButton",
+				"SharePartsPanel/UnitDetails/UI_Unit_details/gray: UIButton BoxCollider",
 				"SharePartsPanel/UnitDetails/UI_Unit_details/Effect: CUIEffectAssetBundle",
 				"SharePartsPanel/UnitDetails/UI_Unit_details/RecommendUnit: TweenScale",
 				sDetails + "Family/Label: UILabel",
 				sDetails + "Potential/Potential_Details: UILabel",
-				sDetails + "Potential2",
+				sDetails + "Potential2/Potential/Potential_Details: UILabel",
+				sDetails + "Potential2/ExPotential/Potential_Details: UILabel",
 				sDetails + "IllustTexture: UITexture",
 				sDetails + "Cost/Cost1: UISprite",
 				sDetails + "Cost/Cost10: UISprite",
@@ -140,6 +141,11 @@ namespace OrdHost
 			{
 				string sTexture = sDetails + "Potential/Texture_" + i.ToString( "00" );
 				MakeAll( oGUI, sTexture + "/Initial", sTexture + "/Ex", sTexture + "/Lv/Label: UILabel", sTexture + "/Detail_" + i.ToString( "00" ) );
+			}
+			for( int i = 1; i <= 8; i++ )
+			{
+				string sGroup = sDetails + "Potential2/" + ( ( i <= 3 ) ? "Potential" : "ExPotential" );
+				MakeAll( oGUI, sGroup + "/Texture_0" + i, sGroup + "/Detail_0" + i + ": UISprite" );
 			}
 			foreach( string sFrame in new string[]{ "AttackFrame", "RangeFrame", "SupportFrame" } )
 			{

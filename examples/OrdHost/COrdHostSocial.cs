@@ -12,7 +12,6 @@ namespace OrdHost
 		private static void MakeSocial( GameObject oGUI )
 		{
 			MakeTroopsUnitStones( oGUI );
-			MakeUnitDetails( oGUI );
 			MakeAnotherName( oGUI );
 			MakeCollectionMenu( oGUI );
 			MakeUnitCollection( oGUI );
@@ -67,60 +66,6 @@ namespace OrdHost
 					sStone + "/Potential/Label: UILabel",
 					sStone + ": CTroopsUnitDispStone CUIEffectAssetBundle" );
 			}
-		}
-
-		/// <summary>The unit details window (hidden): status, potentials, frames and arrows.</summary>
-		private static void MakeUnitDetails( GameObject oGUI )
-		{
-			string sDetails = "SharePartsPanel/UnitDetails/UI_Unit_details/Details/";
-			MakeAll( oGUI,
-				"SharePartsPanel/UnitDetails/UI_Unit_details/gray: UIButton BoxCollider",
-				"SharePartsPanel/UnitDetails/UI_Unit_details/Effect: CUIEffectAssetBundle",
-				"SharePartsPanel/UnitDetails/UI_Unit_details/Details: UIButton SpringPosition",
-				sDetails + "Family/Label: UILabel",
-				sDetails + "Potential/Potential_Details: UILabel",
-				sDetails + "BaseStatus/Lock: UIButton",
-				sDetails + "BaseStatus/num_Attack/Label: UILabel",
-				sDetails + "BaseStatus/num_Attack/BonusLabel: UILabel",
-				sDetails + "BaseStatus/num_HP/Label: UILabel",
-				sDetails + "BaseStatus/num_HP/BonusLabel: UILabel",
-				sDetails + "BaseStatus/num_Potential/Label: UILabel",
-				sDetails + "BaseStatus/num_Potential/NumberLabel: UILabel",
-				sDetails + "BaseStatus/UnitName: UISprite",
-				sDetails + "BaseStatus/UnitName/Label: UILabel",
-				sDetails + "BaseStatus/SkillExplanation/Frame/Unit_CoolTimeLabel: UILabel",
-				sDetails + "BaseStatus/SkillExplanation/Explanation/SkillName: UILabel",
-				sDetails + "BaseStatus/SkillExplanation/Explanation/SkillExplanation: UILabel",
-				sDetails + "BaseStatus/SkillExplanation/Explanation/SkillIcon: UITexture",
-				sDetails + "BaseStatus/GodLV/Label: UILabel",
-				sDetails + "IllustTexture: UITexture",
-				sDetails + "Cost/Cost1: UISprite",
-				sDetails + "Cost/Cost10: UISprite",
-				sDetails + "TypeLabel/Label: UILabel",
-				sDetails + "MoveArrow/Up: UIButton",
-				sDetails + "MoveArrow/Below: UIButton",
-				sDetails + "MoveArrow/Left: UIButton",
-				sDetails + "MoveArrow/Right: UIButton",
-				sDetails + "Potential2/Potential/Potential_Details: UILabel",
-				sDetails + "Potential2/ExPotential/Potential_Details: UILabel" );
-			for( int i = 1; i <= 12; i++ )
-			{
-				string sPotential = sDetails + "Potential/Texture_" + i.ToString( "00" );
-				MakeAll( oGUI, sPotential + "/Initial", sPotential + "/Ex", sPotential + "/Lv/Label: UILabel", sPotential + "/Detail_" + i.ToString( "00" ) );
-			}
-			for( int i = 1; i <= 8; i++ )
-			{
-				string sGroup = sDetails + "Potential2/" + ( ( i <= 3 ) ? "Potential" : "ExPotential" );
-				MakeAll( oGUI, sGroup + "/Texture_0" + i, sGroup + "/Detail_0" + i + ": UISprite" );
-			}
-			// The three frames are textured meshes (a blank material each).
-			foreach( string sFrame in new string[]{ "RangeFrame", "SupportFrame", "AttackFrame" } )
-			{
-				MeshRenderer cRenderer = Make( oGUI, sDetails + sFrame, typeof( MeshRenderer ) ).GetComponent<MeshRenderer>();
-				cRenderer.sharedMaterials = new Material[]{ new Material( (Shader)null ) };
-			}
-			MakeAll( oGUI, "SharePartsPanel/UnitDetails: UIPanel CUIUnitDetails" );
-			oGUI.transform.Find( "SharePartsPanel/UnitDetails" ).gameObject.SetActive( false );
 		}
 
 		/// <summary>

@@ -33,7 +33,7 @@ namespace Ord.Tests
 		}
 
 		public const int FieldNo = 0;
-		private static int s_iLastUserID = 1000;
+		private static int s_iLastUserID = 100000;
 
 		public readonly LobbyHandler Lobby = new LobbyHandler();
 		public readonly FieldHandler Field = new FieldHandler();
@@ -48,7 +48,7 @@ namespace Ord.Tests
 
 		/// <summary>
 		/// Enters a new user as the client's match entry does (the server's data outlives one test,
-		/// so every user is new).
+		/// so every user is new, numbered apart from the servers' stand-in's accounts).
 		/// </summary>
 		public User Enter()
 		{
