@@ -17,7 +17,7 @@ namespace OrdHost
 	/// <summary>
 	/// The start: the first scene's objects, then the main scene's when the client loads it.
 	/// </summary>
-	public static class COrdHost
+	public static partial class COrdHost
 	{
 		/// <summary>The main scene the start loads after its download.</summary>
 		public const string MAINSCENE = "Main";
@@ -218,6 +218,7 @@ namespace OrdHost
 			cStartUpLoad.m_bDownLoadCompTitle = true;
 			cStartUpLoad.m_sACFFileName = string.Empty;
 			Activate( oStartUpLoad );
+			MakeShop( oGUI );
 			Activate( Make( null, "MenuMan", typeof( CMenuMan ) ) );
 		}
 

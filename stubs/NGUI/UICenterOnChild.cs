@@ -1,5 +1,6 @@
 // Stand-in for NGUI's UICenterOnChild: on CenterOn springs the view so the child sits in its
-// middle, keeps it as centeredObject and calls onCenter.
+// middle, keeps it as centeredObject and calls onCenter; when it starts or is enabled it centres on
+// the active child nearest the middle.
 using UnityEngine;
 
 public class UICenterOnChild : MonoBehaviour
@@ -19,6 +20,36 @@ public class UICenterOnChild : MonoBehaviour
 	void OnEnable()
 	{
 		m_cScrollView = NGUITools.FindInParents<UIScrollView>(gameObject);
+		Recenter();
+	}
+
+	void Start()
+	{
+		Recenter();
+	}
+
+	/// <summary>
+	/// Centres on the active child nearest the middle of the view.
+	/// </summary>
+	void Recenter()
+	{
+		if (m_cScrollView == null)
+		{
+			return;
+		}
+		Transform nearest = null;
+		float fNearest = float.MaxValue;
+		for (int i = 0; i < transform.childCount; i++)
+		{
+			Transform child = transform.GetChild(i);
+			float fDistance = OffsetFromCenter(child).sqrMagnitude;
+			if (child.gameObject.activeInHierarchy && fDistance < fNearest)
+			{
+				nearest = child;
+				fNearest = fDistance;
+			}
+		}
+		CenterOn(nearest);
 	}
 
 	/// <summary>

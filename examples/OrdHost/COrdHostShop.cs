@@ -1,0 +1,276 @@
+// The shop's and the support menus' part of the main scene the start makes: blank placeholders of what
+// their prefabs hold (the item store, its pack list, pack and gacha detail, the emotion store, the god
+// power window, the staff roll, the support contact forms), with the references their scripts have set
+// in the editor.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using Ord.Client;
+using Ord.Client.Menu;
+using Ord.Client.Render.UI.ShareParts;
+
+namespace OrdHost
+{
+	public static partial class COrdHost
+	{
+		/// <summary>The terms of use page the config opens (a page of this machine, like the notices).</summary>
+		public const string POLICYURL = "http://127.0.0.1/policy/";
+
+		/// <summary>Prefabs the shop's lists clone: blank objects kept inactive, as assets are out of the scene.</summary>
+		private static GameObject s_oShopPrefabs;
+
+		/// <summary>
+		/// The shop's and the support menus' panels, hidden until their sections show them.
+		/// </summary>
+		private static void MakeShop( GameObject oGUI )
+		{
+			CWebViewController.s_sPolicyURL = POLICYURL;
+			s_oShopPrefabs = Make( null, "ShopPrefabs" );
+			MakeShopMessageWindow( oGUI );
+			MakeGodPowerWindow( oGUI );
+			if( !Has<Ord.Client.Render.UI.SharePanel.CUIExplanationWindow>( oGUI, "SharePartsPanel/ExplanationWindow" ) )
+			{
+				GameObject oExplanation = Hidden( oGUI, "SharePartsPanel/ExplanationWindow" );
+				MakeAll( oExplanation, "UI_ExplanationWindow/Frame/Explanation: UILabel", "UI_ExplanationWindow/Frame/Title: UILabel" );
+				oExplanation.AddComponent<Ord.Client.Render.UI.SharePanel.CUIExplanationWindow>();
+			}
+			MakeItemStore( oGUI );
+			// The information banner's scroll view, whose centring gives each slot its product.
+			MakeAll( oGUI, "MenuPanel/MenuParts/InformationBanner/Banner/ScrollRoot/ScrollView: UIPanel UIScrollView" );
+			MakeSupport( oGUI );
+			Hidden( oGUI, "MenuPanel/StaffRoll" );
+		}
+
+		/// <summary>
+		/// The menu's message window (hidden until opened): the ok / yes-no windows, the value-up and the
+		/// resource-spend windows. Made once: the battle's part of the scene makes the same window.
+		/// </summary>
+		private static void MakeShopMessageWindow( GameObject oGUI )
+		{
+			if( Has<CUIYesNoOkWindow>( oGUI, "SharePartsPanel/MessageWindow" ) )
+			{
+				return;
+			}
+			GameObject oWindow = Hidden( oGUI, "SharePartsPanel/MessageWindow" );
+			foreach( string sKind in new string[]{ "SimpleYesNoOk", "SimpleYesNoOkBlack", "ValueUp", "ResourceSpend", "GachaTicketSpend" } )
+			{
+				string sPath = "UI_YesNoOkWindow/" + sKind;
+				MakeAll( oWindow, sPath + "/Window/TextLabel: UILabel", sPath + "/Window/BG: UIButton",
+					sPath + "/Buttons/OK/Label: UILabel", sPath + "/Buttons/OK: UIButton", sPath + "/Buttons/Select_Yes/Label: UILabel", sPath + "/Buttons/Select_Yes: UIButton",
+					sPath + "/Buttons/Select_No/Label: UILabel", sPath + "/Buttons/Select_No: UIButton",
+					sPath + "/Labels/Title: UILabel", sPath + "/Labels/Before: UILabel", sPath + "/Labels/After: UILabel", sPath + "/Labels/Cost: UILabel" );
+			}
+			MakeAll( oWindow, "UI_YesNoOkWindow/SimpleYesNoOk: CUIYesNoSelect", "UI_YesNoOkWindow/SimpleYesNoOkBlack: CUIYesNoSelect",
+				"UI_YesNoOkWindow/ValueUp: CUIValueUpYesNoSelect", "UI_YesNoOkWindow/ResourceSpend: CUIResourceSpendWindow",
+				"UI_YesNoOkWindow/GachaTicketSpend: CUIResourceSpendWindow" );
+			oWindow.AddComponent<CUIYesNoOkWindow>();
+		}
+
+		/// <summary>
+		/// The god power window (hidden until opened): six product slots, the age and agreement popups.
+		/// </summary>
+		private static void MakeGodPowerWindow( GameObject oGUI )
+		{
+			GameObject oWindow = Hidden( oGUI, "SharePartsPanel/PurchaseGodPowerWindow" );
+			for( int i = 0; i < 6; i++ )
+			{
+				string sItem = "UI_PurchaseGodPowerWindow/Frame/GodPowerItems/Item" + i;
+				MakeAll( oWindow, sItem + ": UIButton", sItem + "/NumLabel: UILabel", sItem + "/PriceLabel: UILabel" );
+			}
+			foreach( string sPopup in new string[]{ "AgeVerification", "AgreementConfirmation" } )
+			{
+				string sPath = "UI_PurchaseGodPowerWindow/PopupWindows/" + sPopup;
+				MakeAll( oWindow, sPath + "/Buttons/Select_Yes: UIButton", sPath + "/Buttons/Select_No: UIButton" );
+				oWindow.transform.Find( sPath ).gameObject.SetActive( false );
+			}
+			MakeAll( oWindow,
+				"UI_PurchaseGodPowerWindow/PopupWindows/AgeVerification/Buttons/CastRec/Off: UIToggle",
+				"UI_PurchaseGodPowerWindow/Frame/CloseButton: UIButton" );
+			oWindow.AddComponent<CUIPurchaseGodPowerWindow>();
+		}
+
+		/// <summary>
+		/// The item store (its buttons and the two capacity counts), the pack list, the pack and gacha
+		/// detail pages, the emotion store.
+		/// </summary>
+		private static void MakeItemStore( GameObject oGUI )
+		{
+			GameObject oPurchase = Hidden( oGUI, "MenuPanel/Purchase" );
+			GameObject oStore = Make( oPurchase, "UI_PurchaseItemStore" );
+			foreach( string sButton in new string[]{ "BuyPack", "Inventory", "Trooper", "Emotion", "GodPower", "EnergyBottle" } )
+			{
+				MakeAll( oStore, "Buttons/" + sButton + "/Label: UILabel", "Buttons/" + sButton + ": UIButton" );
+			}
+			foreach( string sButton in new string[]{ "Inventory", "Trooper" } )
+			{
+				MakeAll( oStore, "Buttons/" + sButton + "/NumLabel: UILabel", "Buttons/" + sButton + "/PurchaseMAX" );
+			}
+			oStore.AddComponent<CUIPurchaseItemStore>();
+			oStore.SetActive( false );
+
+			// The pack list: a table of name bars and groups of two packs, cloned from their prefabs.
+			GameObject oList = Make( oPurchase, "UI_PurchaseItemStorePackList" );
+			MakeAll( oList, "ScrollView: UIPanel UIScrollView", "ScrollView/Table: UITable" );
+			GameObject oPack = Make( s_oShopPrefabs, "PackItem" );
+			MakeAll( oPack, "Image: UITexture", "New", "Name: UILabel", "Price/Label: UILabel", "CampaignPrice/Label: UILabel", "CampaignPrice/OrgLabel: UILabel", "TicketPrice/Label: UILabel" );
+			Attach( oPack.AddComponent<CUIPurchaseItemStorePackListItem>(), new CUIPurchaseItemStorePackListItem.CAttachObject
+			{
+				ProductImage = Find<UITexture>( oPack, "Image" ), NewObj = Find( oPack, "New" ), ProductName = Find<UILabel>( oPack, "Name" ),
+				PriceRoot = Find( oPack, "Price" ), PriceLabel = Find<UILabel>( oPack, "Price/Label" ),
+				CampaignPriceRoot = Find( oPack, "CampaignPrice" ), CampaignPriceLabel = Find<UILabel>( oPack, "CampaignPrice/Label" ), CampaignPriceOrgLabel = Find<UILabel>( oPack, "CampaignPrice/OrgLabel" ),
+				TicketPriceRoot = Find( oPack, "TicketPrice" ), TicketPriceLabel = Find<UILabel>( oPack, "TicketPrice/Label" ),
+			} );
+			oPack.SetActive( false );
+			GameObject oGroup = Make( s_oShopPrefabs, "PackGroup" );
+			MakeAll( oGroup, "Grid: UIGrid" );
+			Attach( oGroup.AddComponent<CUIPurchaseItemStorePackListItemGroup>(), new CUIPurchaseItemStorePackListItemGroup.CAttachObject { ItemRoot = Find<UIGrid>( oGroup, "Grid" ), itemPrefab = oPack } );
+			GameObject oNameBar = Make( s_oShopPrefabs, "PackNameBar" );
+			MakeAll( oNameBar, "Title: UILabel", "PackBG: UISprite", "GachaBG: UISprite" );
+			Attach( oNameBar.AddComponent<CUIPurchaseItemStorePackListNameItem>(), new CUIPurchaseItemStorePackListNameItem.CAttachObject { TitleLabel = Find<UILabel>( oNameBar, "Title" ), PackBG = Find<UISprite>( oNameBar, "PackBG" ), GachaBG = Find<UISprite>( oNameBar, "GachaBG" ) } );
+			Attach( oList.AddComponent<CUIPurchaseItemStorePackList>(), new CUIPurchaseItemStorePackList.CAttachObject
+			{
+				itemRoot = Find<UITable>( oList, "ScrollView/Table" ), itemGroupObj = oGroup, nameBarObj = oNameBar, scView = Find<UIScrollView>( oList, "ScrollView" ),
+			} );
+			oList.SetActive( false );
+
+			// The pack detail: title, price, text and the pack's contents in groups of four. It is shown with
+			// the purchase panel, as its section rents its back and buy buttons before it shows the page.
+			GameObject oDetail = Make( oPurchase, "UI_PurchaseItemStorePackListItemDetail" );
+			MakeAll( oDetail, "Title: UILabel", "Description: UILabel", "Price: UILabel", "ScrollView: UIPanel UIScrollView", "ScrollView/Table: UITable", "Button_Back: UIButton", "Button_Buy: UIButton" );
+			GameObject oContent = Make( s_oShopPrefabs, "PackContent" );
+			MakeAll( oContent, "Count: UILabel", "Stars: UIGrid", "Stars/Star1", "Stars/Star2", "Stars/Star3" );
+			Attach( oContent.AddComponent<CUIPurchaseItemStorePackDetailItem>(), new CUIPurchaseItemStorePackDetailItem.CAttachObject { countLabel = Find<UILabel>( oContent, "Count" ), starRoot = Find<UIGrid>( oContent, "Stars" ) } );
+			oContent.SetActive( false );
+			GameObject oContents = Make( s_oShopPrefabs, "PackContentGroup" );
+			MakeAll( oContents, "Grid: UIGrid" );
+			Attach( oContents.AddComponent<CUIPurchaseItemStorePackDetailItemGroup>(), new CUIPurchaseItemStorePackDetailItemGroup.CAttachObject { itemRoot = Find<UIGrid>( oContents, "Grid" ), itemPrefab = oContent } );
+			Attach( oDetail.AddComponent<CUIPurchaseItemStorePackDetail>(), new CUIPurchaseItemStorePackDetail.CAttachObject
+			{
+				titleLabel = Find<UILabel>( oDetail, "Title" ), descriptionLabel = Find<UILabel>( oDetail, "Description" ), priceLabel = Find<UILabel>( oDetail, "Price" ),
+				itemRoot = Find<UITable>( oDetail, "ScrollView/Table" ), scView = Find<UIScrollView>( oDetail, "ScrollView" ), groupObj = oContents,
+			} );
+			MakeGachaDetail( oPurchase, oContents );
+			Make( oPurchase, "UI_PurchaseEmotion" ).SetActive( false );
+		}
+
+		/// <summary>
+		/// The gacha detail: its image, its contents (a pack detail of its own), the buttons of its draw
+		/// settings (normal and ticket, cloned from their prefabs), the single and multi result windows.
+		/// </summary>
+		private static void MakeGachaDetail( GameObject oPurchase, GameObject oContents )
+		{
+			GameObject oGacha = Make( oPurchase, "UI_PurchaseItemStoreGachaDetail" );
+			MakeAll( oGacha, "Image: UITexture", "Buttons: UIGrid", "TicketButtons: UIGrid", "ExSuccession: UILabel",
+				"Contents/ScrollView: UIPanel UIScrollView", "Contents/ScrollView/Table: UITable",
+				"Result/UnitName: UILabel", "Result/Items", "Result/OK: UIButton", "Result/OK/Label: UILabel", "Result/Skip: UIButton",
+				"MultiResult/ScrollView: UIPanel UIScrollView", "MultiResult/ScrollView/Grid: UIGrid", "MultiResult/OK: UIButton" );
+			GameObject oPackDetail = Find( oGacha, "Contents" );
+			Attach( oPackDetail.AddComponent<CUIPurchaseItemStorePackDetail>(), new CUIPurchaseItemStorePackDetail.CAttachObject
+			{
+				itemRoot = Find<UITable>( oPackDetail, "ScrollView/Table" ), scView = Find<UIScrollView>( oPackDetail, "ScrollView" ), groupObj = oContents,
+			} );
+			GameObject oResult = Find( oGacha, "Result" );
+			CUIPurchaseGachaResult cResult = oResult.AddComponent<CUIPurchaseGachaResult>();
+			SetField( cResult, "attach", new CUIPurchaseGachaResult.AttachObject
+			{
+				UnitNameLabel = Find<UILabel>( oResult, "UnitName" ), CloseButtonLabel = Find<UILabel>( oResult, "OK/Label" ), ItemRoot = Find( oResult, "Items" ),
+				OKButton = Find<UIButton>( oResult, "OK" ), SkipButton = Find<UIButton>( oResult, "Skip" ), IgnoreStopTweeneerAry = new UITweener[0],
+			} );
+			Find<UIButton>( oResult, "OK" ).onClick.Add( new EventDelegate( cResult, "OnClose" ) );
+			Find<UIButton>( oResult, "Skip" ).onClick.Add( new EventDelegate( cResult, "OnClickSkipButton" ) );
+			oResult.SetActive( false );
+			GameObject oMulti = Find( oGacha, "MultiResult" );
+			CUIPurchaseGachaMultiResult cMulti = oMulti.AddComponent<CUIPurchaseGachaMultiResult>();
+			SetField( cMulti, "attach", new CUIPurchaseGachaMultiResult.AttachObject
+			{
+				ItemRoot = Find<UIGrid>( oMulti, "ScrollView/Grid" ), OKButton = Find<UIButton>( oMulti, "OK" ), ItemScrollView = Find<UIScrollView>( oMulti, "ScrollView" ),
+			} );
+			Find<UIButton>( oMulti, "OK" ).onClick.Add( new EventDelegate( cMulti, "OnClickOK" ) );
+			oMulti.SetActive( false );
+			GameObject[] aoButton = new GameObject[2];
+			for( int i = 0; i < 2; i++ )
+			{
+				GameObject oButton = Make( s_oShopPrefabs, ( i == 0 ) ? "GachaButton" : "TicketGachaButton" );
+				MakeAll( oButton, "Label: UILabel", "Price: UILabel" );
+				UIButton cButton = oButton.AddComponent<UIButton>();
+				SetField( oButton.AddComponent<CUIPurchaseGachaButton>(), "attach", new CUIPurchaseGachaButton.AttachObject { Button = cButton, ButtonLabel = Find<UILabel>( oButton, "Label" ), PriceLabel = Find<UILabel>( oButton, "Price" ) } );
+				aoButton[i] = oButton;
+			}
+			SetField( oGacha.AddComponent<CUIPurchaseItemStoreGachaDetail>(), "attach", new CUIPurchaseItemStoreGachaDetail.AttachObject
+			{
+				GachaImage = Find<UITexture>( oGacha, "Image" ), PackDetail = oPackDetail.GetComponent<CUIPurchaseItemStorePackDetail>(), GachaResult = cResult, GachaMultiResult = cMulti,
+				GachaButtonRoot = Find<UIGrid>( oGacha, "Buttons" ), TicketGachaButtonRoot = Find<UIGrid>( oGacha, "TicketButtons" ),
+				NormalGachaButtonPrefab = aoButton[0], TicketGachaButtonPrefab = aoButton[1], ExSuccessionLabel = Find<UILabel>( oGacha, "ExSuccession" ),
+			} );
+			oGacha.SetActive( false );
+		}
+
+		/// <summary>
+		/// The support contact (under the config panel): its four categories and the three forms they
+		/// open (purchase, defect, demand and other), each with its mail address field and send button.
+		/// </summary>
+		private static void MakeSupport( GameObject oGUI )
+		{
+			GameObject oSupport = Hidden( oGUI, "MenuPanel/Config/UI_SupportContact" );
+			foreach( string sItem in new string[]{ "01_ShopGP", "02_Opinion", "03_Bugs", "04_Etc" } )
+			{
+				MakeAll( oSupport, "Menu/Scroll/" + sItem + ": UIButton", "Menu/Scroll/" + sItem + "/Label: UILabel" );
+			}
+			GameObject oRoot = Make( oSupport, "UI_RegistContactRoot" );
+			List<CUIRegistContact> lcForm = new List<CUIRegistContact>();
+			foreach( string sForm in new string[]{ "Purchase", "Defect", "DemandAndOther" } )
+			{
+				GameObject oForm = Make( oRoot, sForm );
+				MakeAll( oForm, "MailAddress: UIInput", "MailAddress/Label: UILabel", "SendButton: UIButton" );
+				CUIRegistContact cForm = oForm.AddComponent<CUIRegistContact>();
+				SetField( cForm, "mailAddressInput", Find<UIInput>( oForm, "MailAddress" ) );
+				SetField( cForm, "otherInputList", new List<CUIRegistContact.InputNameSet>() );
+				Find<UIButton>( oForm, "SendButton" ).onClick.Add( new EventDelegate( cForm, "OnClickSend" ) );
+				oForm.SetActive( false );
+				lcForm.Add( cForm );
+			}
+			CUIRegistContactSwitch cSwitch = oRoot.AddComponent<CUIRegistContactSwitch>();
+			SetField( cSwitch, "purcahseMenu", lcForm[0] );
+			SetField( cSwitch, "defectMenu", lcForm[1] );
+			SetField( cSwitch, "demandAndOtherMenu", lcForm[2] );
+		}
+
+		/// <summary>The object at sPath under oParent, made and hidden (its scripts wake when it is shown).</summary>
+		private static GameObject Hidden( GameObject oParent, string sPath )
+		{
+			GameObject oObj = Make( oParent, sPath );
+			oObj.SetActive( false );
+			return oObj;
+		}
+
+		/// <summary>Whether another part of the scene has already made the object at sPath with its script.</summary>
+		private static bool Has<T>( GameObject oParent, string sPath ) where T : Component
+		{
+			Transform tObj = oParent.transform.Find( sPath );
+			return tObj != null && tObj.GetComponent<T>() != null;
+		}
+
+		private static GameObject Find( GameObject oParent, string sPath )
+		{
+			return oParent.transform.Find( sPath ).gameObject;
+		}
+
+		private static T Find<T>( GameObject oParent, string sPath ) where T : Component
+		{
+			return oParent.transform.Find( sPath ).GetComponent<T>();
+		}
+
+		/// <summary>The references a script's inspector holds (its serialized "_attach" object).</summary>
+		private static void Attach( Component cScript, object oAttach )
+		{
+			SetField( cScript, "_attach", oAttach );
+		}
+
+		/// <summary>A serialized field of a script, as the editor sets it.</summary>
+		private static void SetField( Component cScript, string sField, object oValue )
+		{
+			cScript.GetType().GetField( sField, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic ).SetValue( cScript, oValue );
+		}
+	}
+}
