@@ -39,6 +39,7 @@ namespace OrdHost
 			// The information banner's scroll view, whose centring gives each slot its product.
 			MakeAll( oGUI, "MenuPanel/MenuParts/InformationBanner/Banner/ScrollRoot/ScrollView: UIPanel UIScrollView" );
 			MakeSupport( oGUI );
+			MakePrize( oGUI );
 			Hidden( oGUI, "MenuPanel/StaffRoll" );
 		}
 
@@ -204,6 +205,95 @@ namespace OrdHost
 				NormalGachaButtonPrefab = aoButton[0], TicketGachaButtonPrefab = aoButton[1], ExSuccessionLabel = Find<UILabel>( oGacha, "ExSuccession" ),
 			} );
 			oGacha.SetActive( false );
+		}
+
+		/// <summary>
+		/// The prize house: its script on the town's facility (with the names its inspector gives the
+		/// panel's parts) and the prize panel (hidden until its sections show it): the collection and
+		/// premium gacha buttons, the lineups, the results, the growth material window, the gacha
+		/// selection and the growth unit list.
+		/// </summary>
+		private static void MakePrize( GameObject oGUI )
+		{
+			GameObject oPanel = Hidden( oGUI, "MenuPanel/Prize" );
+			GameObject oUI = Make( oPanel, "UI_Item_Exchange" );
+			foreach( string sButton in new string[]{ "OneCollectionButton", "TenCollectionButton", "OnePremiumGachaButton", "TenPremiumGachaButton" } )
+			{
+				MakeAll( oUI, sButton + ": UISprite UIButton", sButton + "/Label: UILabel", sButton + "/ArcBerryIcon: UISprite", sButton + "/ArcBerryIcon/Label: UILabel",
+					sButton + "/CautionLabel/Label: UILabel", sButton + "/UI_FingerTap" );
+			}
+			MakeAll( oUI,
+				"OnePremiumGachaButton/ArcBerryIcon/Label: CEnumLabel",
+				"TenPremiumGachaButton/ArcBerryIcon/Label: CEnumLabel",
+				"PayButton/Label: UIButton",
+				"LineupButtons/OpenButton: UIButton",
+				"LineupButtons/Timer: UILabel",
+				"ArcBerryNum/Label: UILabel",
+				"CautionStatement",
+				"GachaSelectDisplay/base: UITexture CLoadTexture",
+				"GachaSelectDisplay/Label: UILabel",
+				"GrowthMaterialButton/Label: UIButton",
+				"NextCollider: UIButton",
+				"OneVersionProduction: UITexture CLoadTexture",
+				"OneVersionProduction/Item",
+				"TenVersionProduction: UITexture CLoadTexture",
+				"TenVersionProduction/Item" );
+			foreach( string sResult in new string[]{ "GetItem_One", "GetItem_Ten" } )
+			{
+				MakeAll( oUI, sResult + "/BlackPlate: UIEventTrigger", sResult + "/OKButton: UIButton", sResult + "/Lineup/Item_List" );
+				Find( oUI, sResult ).SetActive( false );
+			}
+			// The lineups: three rare items and the common list.
+			MakeAll( oUI, "Item_LineupMini: TweenScale", "Item_LineupMini/BlackPlate: UIButton", "Item_LineupMini/Lineup/CloseButton/Label: UIButton" );
+			for( int i = 0; i < 12; i++ )
+			{
+				string sItem = ( i < 3 ) ? "Item_LineupMini/Lineup/All_List/Rea/Item" + ( i + 1 ) : "Item_LineupMini/Lineup/All_List/common/ItemList/Item" + ( i - 3 ).ToString( "D2" );
+				MakeAll( oUI, sItem + ": UISprite UITexture CLoadTexture", sItem + "/Frame: UISprite", sItem + "/SetNumber: UILabel", sItem + "/Remaining: UILabel" );
+			}
+			string sMaterial = "GrowthMaterialWindow/Lineup/UI_ScrollView_Template";
+			MakeAll( oUI, "GrowthMaterialWindow: TweenScale", "GrowthMaterialWindow/BlackPlate: UIButton", sMaterial + ": UISprite", sMaterial + "/ScrollView/Items: UIGrid",
+				sMaterial + "/ScrollView/Items/Item00/Frame: UISprite", sMaterial + "/ScrollBar", "GrowthMaterialWindow/Lineup/BG", "GrowthMaterialWindow/Lineup/TitleLabel", "GrowthMaterialWindow/Lineup/LongTapLabel" );
+			Find( oUI, "GrowthMaterialWindow" ).SetActive( false );
+			// The gacha selection and the growth unit list, each a scroll view of items.
+			MakeAll( oUI,
+				"GachaSelect/Gasha_Lineup: BoxCollider", "GachaSelect/Gasha_Lineup/ScrollBar", "GachaSelect/Gasha_Lineup/ScrollView: UIPanel UIScrollView",
+				"GachaSelect/Gasha_Lineup/ScrollView/Items: UIGrid", "GachaSelect/Gasha_Lineup/ScrollView/Items/Item00: UIButton UIDragScrollView",
+				"GachaSelect/Gasha_Lineup/ScrollView/Items/Item00/base: UITexture", "GachaSelect/Gasha_Lineup/ScrollView/Items/Item00/IconTexture: UITexture",
+				"GachaSelect/Gasha_Lineup/ScrollView/Items/Item00/RegionLabel: UILabel", "GachaSelect/Gasha_Lineup/ScrollView/Items/Item00/GashaLineupButton",
+				"GachaSelect/Gasha_Lineup/ScrollView/Items/Item00/UI_FingerTap", "GachaSelect/Gasha_Lineup: CNGUIScrollViewController",
+				"GrowthUnitList/UnitMaterial", "GrowthUnitList/ScrollBar", "GrowthUnitList/ScrollView: UIPanel UIScrollView", "GrowthUnitList/ScrollView/Items: UIGrid",
+				"GrowthUnitList/ScrollView/Items/Item00", "GrowthUnitList: BoxCollider CNGUIScrollViewController" );
+			Find( oUI, "GachaSelect" ).SetActive( false );
+			Find( oUI, "GrowthUnitList" ).SetActive( false );
+			foreach( string sLabel in new string[]{ "OneVersionProduction", "TenVersionProduction", "GachaSelectDisplay/base" } )
+			{
+				Find<CLoadTexture>( oUI, sLabel ).targetTexture = Find<UITexture>( oUI, sLabel );
+			}
+			oUI.AddComponent<CHomeTown_PrizeUI>();
+
+			// The facility's script, with the names of the panel's parts and of its exchange effects.
+			GameObject oPrize = GameObject.Find( "Hometown Root/HometownFacility/Hometown_Prize" );
+			oPrize.SetActive( false );
+			MakeAll( oPrize, "PrizeExchangeEffect", "PrizeExchangeEffect_One", "PrizeExchangeEffect_Ten" );
+			CHomeTown_Prize cPrize = oPrize.AddComponent<CHomeTown_Prize>();
+			cPrize.m_sUI_Linup_ButtonGroup_Name = "LineupButtons";
+			cPrize.m_sButton_Lineup_Open_Name = "LineupButtons/OpenButton";
+			cPrize.m_sLabel_Lineup_Timer_Name = "LineupButtons/Timer";
+			cPrize.m_sButton_ExchangeOne_Name = "OneCollectionButton";
+			cPrize.m_sButton_ExchangeTen_Name = "TenCollectionButton";
+			cPrize.m_sUI_ArcBerryNum_Name = "ArcBerryNum";
+			cPrize.m_sLabel_ArcBerryNum_Name = "ArcBerryNum/Label";
+			cPrize.m_sButton_OK_SingleGacha_Name = "GetItem_One/OKButton";
+			cPrize.m_sButton_OK_ContinuousGacha_Name = "GetItem_Ten/OKButton";
+			cPrize.m_sUI_SingleGachaResult_Name = "GetItem_One";
+			cPrize.m_sUI_ContinuousGachaResult_Name = "GetItem_Ten";
+			cPrize.m_sUI_Lineup_Name = "Item_LineupMini";
+			cPrize.m_sUI_GetOneStartEffect = "OneVersionProduction";
+			cPrize.m_sUI_GetTenStartEffect = "TenVersionProduction";
+			cPrize.m_sPrizeExchangeEffect_Name = "PrizeExchangeEffect";
+			cPrize.m_sPrizeExchangeEffect_One_Name = "PrizeExchangeEffect_One";
+			cPrize.m_sPrizeExchangeEffect_Ten_Name = "PrizeExchangeEffect_Ten";
+			oPrize.SetActive( true );
 		}
 
 		/// <summary>
