@@ -224,6 +224,7 @@ namespace OrdHost
 			cStartUpLoad.m_bDownLoadCompTitle = true;
 			cStartUpLoad.m_sACFFileName = string.Empty;
 			Activate( oStartUpLoad );
+			MakeShop( oGUI );
 			Activate( Make( null, "MenuMan", typeof( CMenuMan ) ) );
 		}
 
