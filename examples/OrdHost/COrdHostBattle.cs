@@ -70,8 +70,6 @@ namespace OrdHost
 		/// </summary>
 		private static void MakeQuestMap()
 		{
-			// The units' card (all units draw the one blank card), in its bundle.
-			AssetBundle.Add( "crd_blank_l.unity3d", new Texture2D { name = "crd_blank_L" } );
 			// The world map's art the quest map downloads as it opens: a blank model in its bundle.
 			CStartUpLoad.Instance.QuestPrefabName = new string[]{ "3DUI_WorldMap" };
 			AssetBundle.Add( "3dui_worldmap.unity3d", Make( s_oBattlePrefabs, "3DUI_WorldMap" ) );
@@ -554,12 +552,6 @@ namespace OrdHost
 				"Anchor_Center/MenuWindow/GimmickWindow", "Anchor_Center/MenuWindow/MissionWindow", "Anchor_Center/MenuWindow/RetireWindow",
 				"Anchor_Center/MenuWindow/CommonParts/BackButton: UIButton", "Anchor_Center/MenuWindow/CommonParts/Title/Label: UILabel" );
 			oMenu.AddComponent<CUIPauseMenu>();
-		}
-
-		/// <summary>The object at sPath under oParent.</summary>
-		private static GameObject Find( GameObject oParent, string sPath )
-		{
-			return oParent.transform.Find( sPath ).gameObject;
 		}
 
 		/// <summary>

@@ -6,7 +6,8 @@ namespace Ord.Server
 	/// <summary>
 	/// A new account's data, as the data file (OrdServerAccount.json) holds it: the player, the units by
 	/// their unit numbers (serials follow their order from 1), the troops by serial, the collection by unit
-	/// list id, items, quests, titles and stamps.
+	/// list id, items, quests, scores (refer status ids: the helps the player has seen), titles, stamps and
+	/// what waits in the item box.
 	/// </summary>
 	public class COrdAccountData
 	{
@@ -22,8 +23,12 @@ namespace Ord.Server
 
 		public PlayerDataQuest Quest { get; set; }
 
+		public PlayerDataScore Score { get; set; }
+
 		public int[] NickNames { get; set; }
 
 		public int[] Emotions { get; set; }
+
+		public PlayerDataItembox ItemBox { get; set; }
 	}
 }

@@ -18,6 +18,12 @@ namespace Ord.Server
 		/// <summary>The data file every new account starts from (shipped inside the client's assembly).</summary>
 		public const string DATA_FILE = "OrdServerAccount.json";
 
+		/// <summary>
+		/// The first user id: user ids have four digits, so their player ids (Utility.UserId2PlayerId) have the
+		/// eight characters the client's player search takes.
+		/// </summary>
+		public const int FIRST_USER_ID = 1001;
+
 		private readonly Dictionary<string, int> m_dicUserID = new Dictionary<string, int>();
 		private readonly Dictionary<int, string> m_dicSessionKey = new Dictionary<int, string>();
 
@@ -32,7 +38,7 @@ namespace Ord.Server
 			int iUserID;
 			if (!m_dicUserID.TryGetValue(sGarnorexID, out iUserID))
 			{
-				iUserID = m_dicUserID.Count + 1;
+				iUserID = FIRST_USER_ID + m_dicUserID.Count;
 				m_dicUserID[sGarnorexID] = iUserID;
 				PlayerData.AddPlayerData(iUserID, CreatePlayerData(iUserID, sGarnorexID));
 			}
@@ -85,11 +91,12 @@ namespace Ord.Server
 			cData.m_quest = cFile.Quest;
 			cData.m_item.SetData(cFile.Items);
 			cData.m_unit_collection.SetData(cFile.Collection);
-			cData.m_score.SetData(new PlayerDataScore { ary_mid = new int[0], ary_value = new int[0] });
+			cData.m_score.SetData(cFile.Score);
 			cData.m_achievement.SetData(new PlayerDataAchievement { ary_mid = new int[0] });
 			cData.m_nickname.SetData(new PlayerDataNickName { ary_mid = cFile.NickNames });
 			cData.m_emotion.SetData(new PlayerDataEmotion { ary_mid = cFile.Emotions });
 			cData.m_unitaura.SetData(new PlayerDataUnitAura { ary_mid = new int[0] });
+			cData.m_item_box = cFile.ItemBox ?? cData.m_item_box;
 			return cData;
 		}
 	}

@@ -1,7 +1,8 @@
 // Stands in for Unity's UnityEngine.WWW and WWWForm: real HTTP through System.Net.Http (file:// reads the file at once).
 // A coroutine yielding a WWW waits until it is done. A bundle holds what the start added to it (AssetBundle.Add),
 // and one whose file:// URL names a folder each file of it as a TextAsset named after the file (Unity's asset
-// name: no extension).
+// name: no extension), an image file (.png) as a blank texture of that name, a material file (.mat) as a plain
+// material.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -71,7 +72,7 @@ namespace UnityEngine
 		/// <summary>The response's headers, and its status line under "STATUS" (empty until done).</summary>
 		public Dictionary<string, string> responseHeaders { get { return m_bDone ? m_dHeaders : new Dictionary<string, string>(); } }
 		public string text { get { return m_bDone ? Encoding.UTF8.GetString(m_aBytes).TrimStart('\uFEFF') : ""; } }
-		/// <summary>The bundle once the download worked: the assets the start added to it, a folder's files as text assets.</summary>
+		/// <summary>The bundle once the download worked: the assets the start added to it, a folder's files as text assets (images as blank textures, materials as plain ones).</summary>
 		public AssetBundle assetBundle
 		{
 			get
@@ -79,7 +80,11 @@ namespace UnityEngine
 				if (!m_bDone || m_sError != null) return null;
 				var ab = new AssetBundle();
 				if (m_sFolder != null)
-					ab.m_aAssets = Array.ConvertAll(Directory.GetFiles(m_sFolder), f => (Object)new TextAsset { name = Path.GetFileNameWithoutExtension(f), m_sText = File.ReadAllText(f) });
+					ab.m_aAssets = Array.ConvertAll(Directory.GetFiles(m_sFolder), f => Path.GetExtension(f) == ".png"
+						? (Object)new Texture2D { name = Path.GetFileNameWithoutExtension(f) }
+						: Path.GetExtension(f) == ".mat"
+						? new Material((Shader)null) { name = Path.GetFileNameWithoutExtension(f) }
+						: new TextAsset { name = Path.GetFileNameWithoutExtension(f), m_sText = File.ReadAllText(f) });
 				ab.m_aAssets = AssetBundle.WithAdded(Path.GetFileName(new Uri(m_sUrl).AbsolutePath), ab.m_aAssets);
 				return ab;
 			}
