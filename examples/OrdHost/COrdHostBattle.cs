@@ -74,11 +74,8 @@ namespace OrdHost
 			CStartUpLoad.Instance.QuestPrefabName = new string[]{ "3DUI_WorldMap" };
 			AssetBundle.Add( "3dui_worldmap.unity3d", Make( s_oBattlePrefabs, "3DUI_WorldMap" ) );
 			GameObject oWorldMap = GameObject.Find( "WorldMap Root" );
-			// The world map's camera looks down on the map from its south.
-			GameObject oCamera = GameObject.Find( "WorldMapCamera" );
-			oCamera.tag = "MainCamera";
-			oCamera.transform.position = new Vector3( 0, 300, -400 );
-			oCamera.transform.LookAt( Vector3.zero );
+			// The world map's camera is the main camera while the map shows.
+			GameObject.Find( "WorldMapCamera" ).tag = "MainCamera";
 			MakeAll( oWorldMap, "3DUI_Collection_Unit", "WorldMapLine/LineTemp: LineRenderer", "ChapterTemp/UI_QuestPoint_Chapter" );
 			GameObject oStory = Make( oWorldMap, "ChapterTemp/Story/0", typeof( BoxCollider ) );
 			oStory.GetComponent<BoxCollider>().size = new Vector3( 20, 20, 20 );
@@ -97,18 +94,25 @@ namespace OrdHost
 						lcQuest.Add( new CQuestMap.cQuestInfo{ ID = cQuest.ID, Pos = new Vector3( lcQuest.Count * 40, 0, 0 ) } );
 					}
 				}
-				lcChapter.Add( new CQuestMap.cChapterInfo{ ID = cChapter.Chapter_no, CamDistance = 200, QuestInfo = lcQuest.ToArray() } );
+				// In front of the world map's camera as it starts.
+				lcChapter.Add( new CQuestMap.cChapterInfo{ ID = cChapter.Chapter_no, CamDistance = 200, Pos = new Vector3( 0, 0, 300 ), QuestInfo = lcQuest.ToArray() } );
 			}
 			cMap.m_ChapterInfo = lcChapter.ToArray();
 
 			GameObject oGUI = GameObject.Find( "UI Root" );
-			GameObject oEra = Make( oGUI, "MenuPanel/MenuParts/EraButton" );
-			MakeAll( oEra, "UI_QuestEraButton/SortieSprite/SortieLabel: UILabel", "UI_QuestEraButton/Quest_score: UILabel" );
-			oEra.AddComponent<Ord.Client.Render.UI.MenuParts.CUIEraButton>();
+			// The era button, made once (the unit collection shows it too).
+			if( !Has<Ord.Client.Render.UI.MenuParts.CUIEraButton>( oGUI, "MenuPanel/MenuParts/EraButton" ) )
+			{
+				GameObject oEra = Make( oGUI, "MenuPanel/MenuParts/EraButton" );
+				MakeAll( oEra, "UI_QuestEraButton/SortieSprite/SortieLabel: UILabel", "UI_QuestEraButton/Quest_score: UILabel" );
+				oEra.AddComponent<Ord.Client.Render.UI.MenuParts.CUIEraButton>();
+			}
 			GameObject oQuest = Make( oGUI, "MenuPanel/Quest" );
 			oQuest.SetActive( false );
 			string sChapter = "UI_QuestChoice/Change_Tree/ScrollView/ChapterChoice/Chapter/";
-			MakeAll( oQuest, "UI_Quest_AllClear_Telop/Story_Clear: CAutoActiveController", "UI_Quest_UNLOCK_NEW_STAGE/UNLOCK_NEW_STAGE",
+			// The new stage's telop hides itself after a while.
+			Make( oQuest, "UI_Quest_UNLOCK_NEW_STAGE/UNLOCK_NEW_STAGE", typeof( CAutoActiveController ) ).GetComponent<CAutoActiveController>().m_FalseTime = 3.0f;
+			MakeAll( oQuest, "UI_Quest_AllClear_Telop/Story_Clear: CAutoActiveController",
 				"UI_Quest_UNLOCK_NEW_STAGE: CQuestTelopWait", "UI_QuestChoice: CUIQuestChoiceColor", "SelectChapter", "UI_QuestRetry",
 				sChapter + "KindLabel/BG: UISprite", sChapter + "KindLabel: UILabel", sChapter + "TitleLabel: UILabel", sChapter + "Story: UILabel",
 				sChapter + "Difficulty/Star/Star01", sChapter + "Display/New", sChapter + "Display/ALLCLEAR", sChapter + "Display/ALLS",
@@ -414,10 +418,15 @@ namespace OrdHost
 
 		/// <summary>
 		/// The menu's message window (hidden until opened): the ok / yes-no windows, the value-up and the
-		/// resource-spend windows.
+		/// resource-spend windows. Made once.
 		/// </summary>
 		private static void MakeMessageWindow()
 		{
+			// Made once: the shop's part of the scene makes the same window.
+			if( Has<CUIYesNoOkWindow>( GameObject.Find( "UI Root" ), "SharePartsPanel/MessageWindow" ) )
+			{
+				return;
+			}
 			GameObject oWindow = Make( GameObject.Find( "UI Root" ), "SharePartsPanel/MessageWindow" );
 			oWindow.SetActive( false );
 			foreach( string sKind in new string[]{ "SimpleYesNoOk", "SimpleYesNoOkBlack", "ValueUp", "ResourceSpend", "GachaTicketSpend" } )

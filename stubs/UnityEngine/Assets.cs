@@ -25,24 +25,22 @@ namespace UnityEngine
 	/// <summary>A downloaded bundle: the assets the start added to it, and the text assets WWW read for it (a folder's files).</summary>
 	public class AssetBundle : Object
 	{
-		static readonly Dictionary<string, List<Object>> s_dAdded = new Dictionary<string, List<Object>>(StringComparer.OrdinalIgnoreCase);
+		static readonly Dictionary<string, Dictionary<string, Object>> s_dAdded = new Dictionary<string, Dictionary<string, Object>>(StringComparer.OrdinalIgnoreCase);
 
 		internal Object[] m_aAssets = new Object[0];
+		internal string m_sFile = "";
 
-		/// <summary>For the start: the bundle file of that name holds the asset, as a build puts it there.</summary>
+		/// <summary>For the start: the bundle file of that name holds the asset (the last added of its name), as a build puts it there.</summary>
 		public static void Add(string bundleFileName, Object asset)
 		{
-			if (!s_dAdded.TryGetValue(bundleFileName, out List<Object> l)) s_dAdded[bundleFileName] = l = new List<Object>();
-			l.Add(asset);
+			if (!s_dAdded.TryGetValue(bundleFileName, out Dictionary<string, Object> d)) s_dAdded[bundleFileName] = d = new Dictionary<string, Object>();
+			d[asset.name] = asset;
 		}
 
-		internal static Object[] WithAdded(string bundleFileName, Object[] aAssets)
-		{
-			return s_dAdded.TryGetValue(bundleFileName, out List<Object> l) ? l.Concat(aAssets).ToArray() : aAssets;
-		}
+		Object[] Added() { return s_dAdded.TryGetValue(m_sFile, out Dictionary<string, Object> d) ? d.Values.ToArray() : new Object[0]; }
 
-		public Object[] LoadAllAssets() { return (Object[])m_aAssets.Clone(); }
-		public Object LoadAsset(string name) { return Array.Find(m_aAssets, o => o.name == name); }
+		public Object[] LoadAllAssets() { return Added().Concat(m_aAssets).ToArray(); }
+		public Object LoadAsset(string name) { return Array.Find(LoadAllAssets(), o => o.name == name); }
 		public void Unload(bool unloadAllLoadedObjects) { }
 	}
 

@@ -85,7 +85,7 @@ namespace UnityEngine
 						: Path.GetExtension(f) == ".mat"
 						? new Material((Shader)null) { name = Path.GetFileNameWithoutExtension(f) }
 						: new TextAsset { name = Path.GetFileNameWithoutExtension(f), m_sText = File.ReadAllText(f) });
-				ab.m_aAssets = AssetBundle.WithAdded(Path.GetFileName(new Uri(m_sUrl).AbsolutePath), ab.m_aAssets);
+				ab.m_sFile = Path.GetFileName(new Uri(m_sUrl).AbsolutePath);
 				return ab;
 			}
 		}

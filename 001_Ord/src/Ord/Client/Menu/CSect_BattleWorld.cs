@@ -376,6 +376,8 @@ namespace Ord.Client.Menu
 		public override void OnBind()
 		{
 			base.OnBind();
+			// Back from a quest's result the header, which the battle hid, shows its back and home buttons again.
+			CMenuMan.Header.RootObj.SetActive( true );
 			// チュートリアル固定の表示猶予メッセージに合わせてヘルプボタンを邪魔にならないように隠す
 			CMenuMan.Header.HelpButton.SetActive(false);
 		}
