@@ -1,7 +1,7 @@
 // Does Unity's part for the client, and no more: creates with their real classes the objects its scenes
 // hold, points the addresses its code names at this machine, and runs the frame loop; then it reads
 // the player's commands from standard input (COrdHostCommand).
-// dotnet run --project examples/OrdHost -- <frames> < commands.txt
+// dotnet run --project examples/OrdHost -- <frames> [first section] < commands.txt
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -17,14 +17,18 @@ namespace OrdHost
 	/// <summary>
 	/// The start: the first scene's objects, then the main scene's when the client loads it.
 	/// </summary>
-	public static class COrdHost
+	public static partial class COrdHost
 	{
 		/// <summary>The main scene the start loads after its download.</summary>
 		public const string MAINSCENE = "Main";
 
+		/// <summary>The section the menu opens first (the debug settings' StartUpSect): empty for the title, or a test section.</summary>
+		public static string StartUpSect = string.Empty;
+
 		public static void Main( string[] args )
 		{
 			int iFrames = ( args.Length > 0 ) ? int.Parse( args[0] ) : 600;
+			StartUpSect = ( args.Length > 1 ) ? args[1] : string.Empty;
 			Start( Path.Combine( AppContext.BaseDirectory, "StreamingAssets" ), Path.Combine( Path.GetTempPath(), "OrdHost", "persistent" ) );
 			COrdHostCommand.RunFrames( iFrames );
 			COrdHostCommand.Run( Console.In, Console.Out );
@@ -65,24 +69,21 @@ namespace OrdHost
 			Make( oStartUI, "WebView/WebViewController", typeof( CWebViewController ) );
 			Activate( oStartUI );
 
-			// The debug settings: the network is polled only while they exist (CCLConnect.FixedUpdate); the
-			// client's packet log goes to the console.
-			GameObject oDebugParam = Make( null, "DebugParam", typeof( CDebugParam ) );
-			oDebugParam.GetComponent<CDebugParam>().ConsolePacketLog = true;
-			Activate( oDebugParam );
-
-			// The singletons that live through every scene (the connection on the start's object, which
-			// the start keeps).
-			GameObject oAuth = Make( null, "GarnorexIDAuthentication" );
+			// The start itself, and what the start's object keeps with it through every scene and a return to
+			// the download (which removes the main scene's roots): the connection on it, the singletons, and the
+			// debug settings (the network is polled only while they exist, CCLConnect.FixedUpdate; the client's
+			// packet log goes to the console, which keeps its last 100 lines; the section the menu opens first).
+			GameObject oRoot = Make( null, "StartUp_Root" );
+			GameObject oAuth = Make( oRoot, "GarnorexIDAuthentication" );
 			Make( oAuth, "PluginController", typeof( PluginController ) );
 			Make( oAuth, "GarnorexAuth", typeof( com.garnorex.auth.GarnorexAuth ) );
 			oAuth.AddComponent<CGarnorexIDAuthentication>();
-			Activate( oAuth );
-			Activate( Make( null, "FacebookAccess", typeof( CFacebookAccess ) ) );
-			Activate( Make( null, "InAppPurchaseing", typeof( CInAppPurchaseing ) ) );
-
-			// The start itself.
-			GameObject oRoot = Make( null, "StartUp_Root" );
+			Make( oRoot, "FacebookAccess", typeof( CFacebookAccess ) );
+			Make( oRoot, "InAppPurchaseing", typeof( CInAppPurchaseing ) );
+			CDebugParam cDebugParam = Make( oRoot, "DebugParam", typeof( CDebugParam ) ).GetComponent<CDebugParam>();
+			cDebugParam.ConsolePacketLog = true;
+			cDebugParam.WriteConsoleSize = 100;
+			cDebugParam.StartUpSect = StartUpSect;
 			CStartUp cStartUp = oRoot.AddComponent<CStartUp>();
 			cStartUp.m_sVersionAdress = new Uri( Path.Combine( Path.GetFullPath( sData ), "version.xml" ) ).AbsoluteUri;
 			cStartUp.m_sSceneName = MAINSCENE;
@@ -186,13 +187,13 @@ namespace OrdHost
 			Make( oRec, "Rec_Button/Timer", typeof( UILabel ) );
 			Make( oRec, "Rec_Button/Rec_On", typeof( UIButton ) );
 			Make( oRec, "Rec_Button/Rec_Off", typeof( UIButton ) );
+			MakeSystem( oGUI );
 			Activate( oGUI );
 
 			// The managers, in the order their Awakes read each other.
 			Activate( Make( null, "LobiRecController", typeof( CLobiRecController ) ) );
 			// The gesture prefab (kept under an inactive holder, as an asset is out of the scene).
 			Resources.Add( "FingerGestures/Prefabs/Finger Gestures Initializer", Make( Make( null, "Prefabs" ), "Finger Gestures Initializer", typeof( FingerGestures ) ) );
-			Activate( Make( null, "DebugParam", typeof( CDebugParam ) ) );
 			Activate( Make( null, "RenderSetting", typeof( Ord.Client.Render.CRenderSetting ) ) );
 			Activate( Make( null, "InputMan", typeof( CInputMan ) ) );
 			// NGUI's event cameras, after the gestures the input manager sets up: a touch's click comes
@@ -216,9 +217,10 @@ namespace OrdHost
 			// The title's art is in this scene (blank), so no title prefab is to be downloaded.
 			cStartUpLoad.TitlePrefabName = new string[0];
 			cStartUpLoad.m_bDownLoadCompTitle = true;
-			cStartUpLoad.m_sACFFileName = string.Empty;
-			Activate( oStartUpLoad );
+			cStartUpLoad.m_sACFFileName = "Ord.acf";
+			// The loader wakes last: it records every root of the scene, which a return to the download removes.
 			Activate( Make( null, "MenuMan", typeof( CMenuMan ) ) );
+			Activate( oStartUpLoad );
 		}
 
 		/// <summary>

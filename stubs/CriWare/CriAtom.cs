@@ -2,7 +2,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Plays no sound; it only keeps the cue sheets added to it. Awake makes it the instance.
+/// Plays no sound; it only keeps the cue sheets added to it (and says so on the console). Awake makes it the instance.
 /// </summary>
 public class CriAtom : MonoBehaviour
 {
@@ -16,7 +16,7 @@ public class CriAtom : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Adds a cue sheet with an empty ACB to the instance; no file is read.
+	/// Adds a cue sheet with the cues of its ACB file to the instance.
 	/// </summary>
 	public static void AddCueSheet(string name, string acbFile, string awbFile, object binder)
 	{
@@ -26,7 +26,8 @@ public class CriAtom : MonoBehaviour
 		}
 		CriAtomCueSheet[] pcSheets = instance.cueSheets;
 		System.Array.Resize(ref pcSheets, pcSheets.Length + 1);
-		pcSheets[pcSheets.Length - 1] = new CriAtomCueSheet(name, new CriAtomExAcb());
+		pcSheets[pcSheets.Length - 1] = new CriAtomCueSheet(name, new CriAtomExAcb(acbFile));
 		instance.cueSheets = pcSheets;
+		Debug.Log("CRI: cue sheet " + name + " (" + System.IO.Path.GetFileName(acbFile) + ")");
 	}
 }

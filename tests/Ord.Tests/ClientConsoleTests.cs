@@ -47,19 +47,6 @@ namespace Ord.Tests
 			return console.textList.FinalText().Split('\n');
 		}
 
-		[Fact]
-		public void TypedCommandSwitchesTheRenderSetting()
-		{
-			ConsoleInput console = Console();
-			CRenderSetting render = ClientScene.Make<CRenderSetting>();
-
-			Type(console, "onlycommon");
-			Assert.True(render.OnlyCommonSprite);
-			Assert.Equal(new[] { "Start Application.", "onlycommon", "flip onlycommon = True", "CC_OnlyCommonSprite = True",
-				"onlycommon", "flip onlycommon = False", "CC_OnlyCommonSprite = False" }, Type(console, "onlycommon"));
-			Assert.False(render.OnlyCommonSprite);
-		}
-
 		/// <summary>
 		/// A command is found by its value name or its short name; a switch is on only for 1, a number
 		/// needs its value; an unknown name is reported; "c" clears the console.

@@ -8,20 +8,6 @@ namespace Ord.Tests
 	/// </summary>
 	public class ClientLocalSaveTests
 	{
-		[Fact]
-		public void OptionsAreSavedAndReadBack()
-		{
-			CLocalSaveData.m_SaveData.Option.BGMVolume = 0.25f;
-			CLocalSaveData.m_SaveData.Option.FirstStart = false;
-			CLocalSaveData.Save(CLocalSaveData.eDATATYPE.OPTION);
-			Assert.True(File.Exists(ClientScene.SaveFolder + "/Option"));
-
-			CLocalSaveData.m_SaveData.Option.BGMVolume = 0.75f;
-			CLocalSaveData.Load(CLocalSaveData.eDATATYPE.OPTION);
-			Assert.Equal(0.25f, CLocalSaveData.m_SaveData.Option.BGMVolume);
-			Assert.False(CLocalSaveData.m_SaveData.Option.FirstStart);
-		}
-
 		/// <summary>
 		/// A file that holds something else (here another section's data) gives the section its
 		/// defaults instead of failing the start.

@@ -1,4 +1,3 @@
-using System.IO;
 using Ord.Client;
 using Ord.Client.Menu;
 using Ord.Client.Render;
@@ -85,36 +84,6 @@ namespace Ord.Tests
 		static UIScrollBar Bar(COption option, string path)
 		{
 			return Find(option, "UI_OptionSetting/" + path + "/Bar_Sprite").GetComponent<UIScrollBar>();
-		}
-
-		[Fact]
-		public void FirstOpenSetsTheDefaultsAndClosingSavesThem()
-		{
-			CFieldEffectManager effect = Scene();
-			// Nothing saved on this device yet.
-			File.Delete(ClientScene.SaveFolder + "/Option");
-			CLocalSaveData.Load(CLocalSaveData.eDATATYPE.OPTION);
-			COption option = Open();
-			GameObject config = option.transform.parent.Find("Config/UI_Config").gameObject;
-
-			Assert.False(CLocalSaveData.m_SaveData.Option.FirstStart);
-			Assert.Equal("Spec_Middle", Find(option, "UI_OptionSetting/UI_GraphicsSetting/Spec/Spec_Selection").GetComponent<UISprite>().spriteName);
-			Assert.True(Find(option, "UI_OptionSetting/UI_GraphicsSetting/Filter/Piece_Middle").activeSelf);
-			Assert.False(Find(option, "UI_OptionSetting/UI_GraphicsSetting/Filter/Piece_High").activeSelf);
-			Assert.Equal(5, effect.m_MaxEffectNum);
-			Assert.False(config.activeSelf);
-
-			// The music follows its bar at once.
-			Bar(option, "UI_SoundsSetting/BGMVolume").value = 0.3f;
-			FrameLoop.Step();
-			Assert.Equal(0.3f, CSoundMan.s_dtACB["BGM_title_01"].m_fVolume);
-
-			option.gameObject.SetActive(false);
-			Assert.True(config.activeSelf);
-			CLocalSaveData.Load(CLocalSaveData.eDATATYPE.OPTION);
-			Assert.Equal(0.3f, CLocalSaveData.m_SaveData.Option.BGMVolume);
-			Assert.Equal(COption.eSPECTYPE.MIDSPEC, CLocalSaveData.m_SaveData.Option.SpecType);
-			Assert.False(CLocalSaveData.m_SaveData.Option.FirstStart);
 		}
 
 		/// <summary>

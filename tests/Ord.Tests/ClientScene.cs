@@ -1,7 +1,10 @@
 using System;
+using System.Collections;
+using System.Reflection;
 using System.IO;
 using System.Runtime.CompilerServices;
 using Ord.Client;
+using Ord.Client.Common;
 using Ord.Client.Menu;
 using Ord.Client.Sound;
 using UnityEngine;
@@ -43,6 +46,11 @@ namespace Ord.Tests
 			CFacebookAccess.m_bSemaphore = false;
 			// The sound manager reads the cue sheets again on its next use.
 			CSoundMan.s_dtACB = null;
+			// A new process has no console commands: the next scene's settings register theirs.
+			((IDictionary)typeof(ConCommand).GetField("s_dtCommand", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+			typeof(CDebugParam).GetField("s_bConsoleCommand", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+			// Nor does the home town's music play.
+			typeof(CHomeTown).GetField("s_cPlayback", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new CriAtomExPlayback());
 		}
 
 		public static T Make<T>(Action<T> setup = null) where T : UnityEngine.Component

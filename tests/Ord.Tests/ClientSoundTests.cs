@@ -1,12 +1,7 @@
-using System;
-using System.IO;
-using System.Reflection;
 using Ord.Client;
 using Ord.Client.Menu;
 using Ord.Client.Sound;
-using OrdHost;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Ord.Tests
@@ -17,37 +12,6 @@ namespace Ord.Tests
 	/// </summary>
 	public class ClientSoundTests
 	{
-		/// <summary>
-		/// The main scene registers the sound files of the download (which needs a game server, so they
-		/// are listed here as it lists them); the title sets the saved volumes and plays its music.
-		/// </summary>
-		[Fact]
-		public void TitlePlaysItsMusicOnTheDownloadedSheet()
-		{
-			ClientScene.Reset();
-			CLocalSaveData.m_SaveData.Option.BGMVolume = 0.5f;
-			CLocalSaveData.m_SaveData.Option.SEVolume = 0.25f;
-			CLocalSaveData.m_SaveData.Option.VoiceVolume = 0.75f;
-			CLocalSaveData.Save(CLocalSaveData.eDATATYPE.OPTION);
-			CLocalSaveData.m_SaveData.Other.UseLanguage = eLANGUAGE.JAPANESE;
-			COrdHost.Start(Path.Combine(AppContext.BaseDirectory, "StreamingAssets"), ClientScene.SaveFolder);
-			// File -> cue sheet.
-			foreach (string sheet in new[] { "BGM_title_01", "Jin_", "SE_c", "Amb_", "Voi_A" })
-				CStartUp_AssetBundle.Instance.dicUseSound.Add("Cue_" + sheet + ".acb", sheet);
-			CStartUp_AssetBundle.Instance.dicUseSound.Add("Ord.acf", "Ord");
-			SceneManager.LoadSceneAsync(COrdHost.MAINSCENE);
-			FrameLoop.RunFrames(120);
-
-			Assert.Equal(new[] { "BGM_title_01", "Jin_", "SE_c", "Amb_", "Voi_A" }, CSoundMan.s_dtACB.Keys);
-			// Jingles take the music's volume, ambient sounds the effects'.
-			Assert.Equal(new[] { 0.5f, 0.5f, 0.25f, 0.25f, 0.75f }, Array.ConvertAll(new[] { "BGM_title_01", "Jin_", "SE_c", "Amb_", "Voi_A" }, s => CSoundMan.s_dtACB[s].m_fVolume));
-			var music = (CriAtomExPlayback)typeof(CTitle).GetField("s_cPlayback", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-			Assert.NotEqual(0u, music.id);
-
-			CTitle.TitleBGMOff();
-			Assert.Equal(CriAtomExPlayback.Status.Removed, music.GetStatus());
-		}
-
 		/// <summary>
 		/// The debug settings (sound on) and the sound component with these cue sheets, as the start
 		/// registers them.

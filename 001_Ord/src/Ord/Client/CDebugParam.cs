@@ -2,6 +2,7 @@ using UnityEngine;
 using Ord.Common;
 using Ord.Common.Enum;
 using Ord.Client.Menu;
+using Ord.Client.Common;
 
 namespace Ord.Client
 {
@@ -27,6 +28,8 @@ namespace Ord.Client
 		public string				FixedUserID				= string.Empty;
 		public bool					OfflineGamerServer		= false;
 		public bool					HomeTownText			= false;
+		/// <summary>最初に開くセクション(空なら起動リストの先頭。テストセクションを開く)</summary>
+		public string				StartUpSect				= string.Empty;
 		/// <summary>画質設定の初期値(初回起動)</summary>
 		public COption.eLEVEL		DefaultSettingLevel		= COption.eLEVEL.MIDLEVEL;
 
@@ -191,6 +194,9 @@ namespace Ord.Client
 		public int					WriteConsoleSize		= 0;
 		public bool					UploadLog				= false;
 
+		/// <summary>The settings' console commands are made once: they outlive the scene, and a change also goes to the current settings.</summary>
+		private static bool s_bConsoleCommand = false;
+
 		public override void Awake()
 		{
 			base.Awake();
@@ -198,6 +204,27 @@ namespace Ord.Client
 			if( Photon.NetSim == null )
 			{
 				Photon.NetSim = new CNetSimParam();
+			}
+			// Every switch and number is a console command: its name, or its name in lower case, and a value.
+			if( !s_bConsoleCommand )
+			{
+				s_bConsoleCommand = true;
+				foreach( System.Reflection.FieldInfo cField in typeof( CDebugParam ).GetFields() )
+				{
+					object oValue = cField.GetValue( this );
+					if( oValue is bool )
+					{
+						new ConCommand( this, cField.Name, cField.Name.ToLower(), "CC_" + cField.Name, (bool)oValue );
+					}
+					else if( oValue is int )
+					{
+						new ConCommand( this, cField.Name, cField.Name.ToLower(), "CC_" + cField.Name, (int)oValue );
+					}
+					else if( oValue is float )
+					{
+						new ConCommand( this, cField.Name, cField.Name.ToLower(), "CC_" + cField.Name, (float)oValue );
+					}
+				}
 			}
 		}
 

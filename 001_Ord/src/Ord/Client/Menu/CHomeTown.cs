@@ -258,9 +258,12 @@ namespace Ord.Client.Menu
             CSoundMan.Stop(s_cPlayback, false);
         }
 
+        /// <summary>
+        /// Starts the home BGM unless it is playing (never started, or stopped by HometownBGMOff).
+        /// </summary>
         public static void HometownBGMOn()
         {
-            if (s_cPlayback.status != CriAtomExPlayback.Status.Removed)
+            if (s_cPlayback.status == CriAtomExPlayback.Status.Removed)
             {
                 s_cPlayback = CSoundMan.Play("BGM_hometown_01");
             }

@@ -94,6 +94,8 @@ namespace Ord.Client.Menu
 			GameObject oStartUI = GameObject.Find( "UI Root_Start" );
 			if( oStartUI != null )
 			{
+				// ダウンロード画面も残す(メインシーンの CStartUpLoad が隠し、エラーからの戻りで出す)
+				DontDestroyOnLoad( oStartUI );
 				CWebViewController[] acWebView = oStartUI.GetComponentsInChildren<CWebViewController>( true );
 				s_WebViewController = ( acWebView.Length > 0 ) ? acWebView[0] : null;
 			}

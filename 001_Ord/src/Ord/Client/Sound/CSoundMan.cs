@@ -167,6 +167,7 @@ public static class CSoundMan {
 	/// </summary>
 	public static List<string> GetCueList( string sPrefix ) {
 		List<string> lsCueName = new List<string>();
+		if( s_dtACB == null ) Read();
 		//ACBを特定
 		foreach( COneAtomPlayer each in s_dtACB.Values ) {
 			// Keeps sheet names that start with sPrefix; an empty prefix matches every sheet.

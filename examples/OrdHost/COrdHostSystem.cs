@@ -1,0 +1,80 @@
+// The main scene's objects of the system menus: the options the config menu opens (graphics, sounds,
+// camera, Lobi recording), the language page, the debug console and debug text, and the sound test's panel.
+using UnityEngine;
+using Ord.Client;
+using Ord.Client.Menu;
+
+namespace OrdHost
+{
+	public static partial class COrdHost
+	{
+		/// <summary>
+		/// The system menus' placeholders under the menu's GUI, hidden until their section shows them; the
+		/// debug console and debug text of a debug start.
+		/// </summary>
+		private static void MakeSystem( GameObject oGUI )
+		{
+			// The option menu and its pages (COption finds its bars, pieces and the config menu beside it).
+			string sMenu = "MenuPanel/Option/UI_OptionMenu/";
+			foreach( string sButton in new string[]{ "GraphicsButton_Sprite", "SoundsButton_Sprite", "CameraButton_Sprite", "DefultButton_Sprite", "FacebookButton_Sprite", "LobiRecButton_Sprite" } )
+			{
+				MakeAll( oGUI, sMenu + sButton + ": UIButton" );
+			}
+			MakeAll( oGUI, sMenu + "FacebookButton_Sprite/Lock", sMenu + "LobiRecButton_Sprite/Lock" );
+			string sSetting = "MenuPanel/Option/UI_OptionSetting/";
+			MakeAll( oGUI,
+				sSetting + "UI_GraphicsSetting/Spec/Spec_Selection: UISprite",
+				sSetting + "UI_GraphicsSetting/Spec/Button_Right: UIButton",
+				sSetting + "UI_GraphicsSetting/Spec/Button_Left: UIButton" );
+			foreach( string sPart in new string[]{ "Filter", "Effect", "Unit", "Resolution" } )
+			{
+				foreach( string sLevel in new string[]{ "Low", "Middle", "High" } )
+				{
+					// The level's name is its button; its mark (blank) shows the chosen level.
+					MakeAll( oGUI, sSetting + "UI_GraphicsSetting/" + sPart + "/Name_" + sLevel + ": UIButton", sSetting + "UI_GraphicsSetting/" + sPart + "/Piece_" + sLevel + ": UILabel" );
+				}
+			}
+			foreach( string sBar in new string[]{ "UI_SoundsSetting/BGMVolume", "UI_SoundsSetting/SEVolume", "UI_SoundsSetting/VoiceVolume", "UI_CameraSetting/CameraSpeed", "UI_CameraSetting/PinchIneria", "UI_CameraSetting/SwipeIneria" } )
+			{
+				MakeAll( oGUI, sSetting + sBar + "/Bar_Sprite: UIScrollBar" );
+			}
+			MakeAll( oGUI,
+				sSetting + "UI_SoundsSetting/Default/Label_base: UIButton",
+				sSetting + "UI_CameraSetting/Default/Label_base: UIButton",
+				sSetting + "UI_LobiRecSetting/Default/Label_base: UIButton",
+				sSetting + "UI_LobiRecSetting/UIViewButton/Name_On: UIButton",
+				sSetting + "UI_LobiRecSetting/UIViewButton/Name_Off: UIButton",
+				sSetting + "UI_LobiRecSetting/UIViewButton/Piece_On",
+				sSetting + "UI_LobiRecSetting/UIViewButton/Piece_Off" );
+			foreach( string sButton in new string[]{ "UIPostingButton", "UIRequestButton" } )
+			{
+				MakeAll( oGUI, sSetting + "UI_FacebookSetting/" + sButton + "/Piece_On", sSetting + "UI_FacebookSetting/" + sButton + "/Piece_Off" );
+			}
+			MakeAll( oGUI, "MenuPanel/Option/Black_base", "MenuPanel/Option: COption" );
+			// The language page beside the config menu.
+			MakeAll( oGUI,
+				"MenuPanel/Config/UI_LanguageChange/Japanese: UIButton",
+				"MenuPanel/Config/UI_LanguageChange/English: UIButton",
+				"MenuPanel/Config/UI_LanguageChange/Chinese_Traditional: UIButton",
+				"MenuPanel/Config/UI_Option/Black_base" );
+			// The sound test's rows: a button with its label, and the bar that picks the cue.
+			foreach( string sRow in new string[]{ "00BGM", "01SE", "02Ambient", "03Jingle", "04Voice1", "05Voice2", "06Voice3", "07Voice4" } )
+			{
+				MakeAll( oGUI, "WorkPanel/SoundTest/UI_SoundTest/" + sRow + "/Button/Label: UILabel", "WorkPanel/SoundTest/UI_SoundTest/" + sRow + "/Button: UIButton", "WorkPanel/SoundTest/UI_SoundTest/" + sRow + "/Bar: UIScrollBar" );
+			}
+			foreach( string sPanel in new string[]{ "MenuPanel/Option", "MenuPanel/Option/UI_OptionMenu", "MenuPanel/Option/UI_OptionSetting", "MenuPanel/Config/UI_LanguageChange", "WorkPanel/SoundTest/UI_SoundTest" } )
+			{
+				oGUI.transform.Find( sPanel ).gameObject.SetActive( false );
+			}
+
+			// The debug console (its window lists the lines; its input line submits to it) and the debug text.
+			GameObject oWindow = Make( oGUI, "ConsoleWindow", typeof( UISprite ), typeof( UILabel ), typeof( UITextList ) );
+			GameObject oInput = Make( oWindow, "ConsoleInput/Label", typeof( UILabel ) ).transform.parent.gameObject;
+			UIInput cInput = oInput.AddComponent<UIInput>();
+			ConsoleInput cConsole = oInput.AddComponent<ConsoleInput>();
+			cConsole.textList = oWindow.GetComponent<UITextList>();
+			cInput.onSubmit.Add( new EventDelegate( cConsole, "OnSubmit" ) );
+			Make( oGUI, "DebugText", typeof( UILabel ), typeof( CDebugText ) );
+		}
+	}
+}
