@@ -70,7 +70,8 @@ namespace OrdHost
 			Activate( oStartUI );
 
 			// The start itself, and what the start's object keeps with it through every scene and a return to
-			// the download (which removes the main scene's roots): the connection on it, the singletons, and the
+			// the download (which removes the main scene's roots): the connection on it, the singletons (sign-in
+			// and its plug-in bridge, Facebook, purchases, the crash report's behaviour), and the
 			// debug settings (the network is polled only while they exist, CCLConnect.FixedUpdate; the client's
 			// packet log goes to the console, which keeps its last 100 lines; the section the menu opens first).
 			GameObject oRoot = Make( null, "StartUp_Root" );
@@ -80,6 +81,7 @@ namespace OrdHost
 			oAuth.AddComponent<CGarnorexIDAuthentication>();
 			Make( oRoot, "FacebookAccess", typeof( CFacebookAccess ) );
 			Make( oRoot, "InAppPurchaseing", typeof( CInAppPurchaseing ) );
+			Make( oRoot, "SmartBeat", typeof( SmartBeat.SmartBeatBehaviour ) );
 			CDebugParam cDebugParam = Make( oRoot, "DebugParam", typeof( CDebugParam ) ).GetComponent<CDebugParam>();
 			cDebugParam.ConsolePacketLog = true;
 			cDebugParam.WriteConsoleSize = 100;

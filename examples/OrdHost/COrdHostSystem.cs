@@ -1,5 +1,6 @@
 // The main scene's objects of the system menus: the options the config menu opens (graphics, sounds,
-// camera, Lobi recording), the language page, the debug console and debug text, and the sound test's panel.
+// camera, Lobi recording), the language page, the debug console and debug text, the debug menus' button and
+// the test sections' panels.
 using UnityEngine;
 using Ord.Client;
 using Ord.Client.Menu;
@@ -66,6 +67,14 @@ namespace OrdHost
 			{
 				oGUI.transform.Find( sPanel ).gameObject.SetActive( false );
 			}
+
+			// The debug menus' button (the common pool's prefab, kept out of the scene), the quest test's scenario
+			// holder (its quests' scenarios are scene content), and the development map chooser (no maps).
+			GameObject oButton = Make( Make( null, "Prefabs" ), "SimpleButton", typeof( UIButton ), typeof( BoxCollider ) );
+			Make( oButton, "Label", typeof( UILabel ) );
+			GameObject.Find( "PoolObjects/CommonPool" ).GetComponent<PathologicalGames.SpawnPool>().CreatePrefabPool( new PathologicalGames.PrefabPool( oButton.transform ) );
+			Make( oGUI, "SharePartsPanel/Theater/Scenarios" );
+			Activate( Make( null, "SceneMerger", typeof( CSceneMerger ) ) );
 
 			// The debug console (its window lists the lines; its input line submits to it) and the debug text.
 			GameObject oWindow = Make( oGUI, "ConsoleWindow", typeof( UISprite ), typeof( UILabel ), typeof( UITextList ) );

@@ -114,6 +114,7 @@ namespace Ord.Tests
 
 		/// <summary>
 		/// The start's cue sheets load; the title and then the home town play their music at the saved volume.
+		/// The title's notices open in the device's web view through the plug-in bridge (002).
 		/// </summary>
 		[Fact]
 		public void TitleAndHomeTownPlayTheirMusicAtTheSavedVolume()
@@ -125,6 +126,7 @@ namespace Ord.Tests
 			Assert.Contains("CRI: cue sheet BGM_hometown_01 (Cue_BGM_hometown_01.acb)", sOut);
 			Assert.Contains("CRI: BGM_title_01 starts at volume 0.5", sOut);
 			Assert.Contains("CRI: BGM_hometown_01 starts at volume 0.5", sOut);
+			Assert.Contains("WebView: http://127.0.0.1/information/", sOut.Substring(sOut.IndexOf("> tap")));
 		}
 
 		/// <summary>

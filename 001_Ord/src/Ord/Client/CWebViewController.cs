@@ -4,8 +4,9 @@ using UnityEngine;
 namespace Ord.Client
 {
 	/// <summary>
-	/// The in-game web view (SharePartsPanel/WebView/WebViewController). It logs the page it opens and
-	/// calls the close callback when it is closed; it draws nothing (the view is the device's).
+	/// The in-game web view (SharePartsPanel/WebView/WebViewController): it opens the page in the device's
+	/// view through the plug-in bridge (002's WebViewObject), and closes the view and calls the close callback
+	/// when it is closed.
 	/// </summary>
 	public class CWebViewController : MonoBehaviour
 	{
@@ -18,6 +19,9 @@ namespace Ord.Client
 		public static string s_sLobiURL = string.Empty;
 
 		private Action m_cOnClose;
+
+		/// <summary>The device's view while a page is open.</summary>
+		private WebViewObject m_cView;
 
 		private void Awake()
 		{
@@ -45,7 +49,13 @@ namespace Ord.Client
 
 		public void Open(string sURL)
 		{
-			Debug.Log("WebView: " + sURL);
+			if (m_cView != null)
+			{
+				m_cView.LoadURL(sURL);
+				return;
+			}
+			PluginController.WebViewPlugin.RESULT_TYPE eResult;
+			m_cView = WebViewObject.CreateWebViewObject(out eResult, sURL);
 		}
 
 		public void OpenWebView(string sURL)
@@ -87,6 +97,11 @@ namespace Ord.Client
 		/// </summary>
 		public void OnClickCloseButton()
 		{
+			if (m_cView != null)
+			{
+				m_cView.Dispose();
+				m_cView = null;
+			}
 			Action cOnClose = m_cOnClose;
 			m_cOnClose = null;
 			if (cOnClose != null)
