@@ -1,5 +1,7 @@
 using System;
+using System.Diagnostics;
 using System.IO;
+using System.Threading;
 using Ord.Client;
 using Ord.Client.Menu;
 using OrdHost;
@@ -38,7 +40,7 @@ namespace Ord.Tests
 			try
 			{
 				COrdHost.Start(Path.Combine(AppContext.BaseDirectory, "StreamingAssets"), ClientScene.SaveFolder);
-				Assert.True(ClientScene.RunUntil(() => CMenuMan.BootSection(), 3000));
+				Assert.True(Until(() => CMenuMan.BootSection()));
 				FrameLoop.RunFrames(60);
 				COrdHostCommand.Run(new StringReader(sCommands), cOut);
 			}
@@ -83,23 +85,38 @@ namespace Ord.Tests
 			CStartUp_AssetBundle.s_bLoadVersion = false;
 			CStartUp.s_bFirstTitle = false;
 			COrdHost.Start(sData, ClientScene.SaveFolder);
-			Assert.True(ClientScene.RunUntil(() => CStartUp.s_bFirstTitle));
+			Assert.True(Until(() => CStartUp.s_bFirstTitle));
 			File.WriteAllText(Path.Combine(sData, "version.xml"), sVersion.Replace("127.0.0.1:4530", "127.0.0.1:4599"));
-			Assert.True(ClientScene.RunUntil(() => CMenuMan.BootSection(), 3000));
+			Assert.True(Until(() => CMenuMan.BootSection()));
 			FrameLoop.RunFrames(60);
 			CMenuMan.Instance.BattleMode = eBATTLEMODE.WORLD;
 			CCLConnect.Instance.ConnectEntryBattle();
 
 			StringWriter cOut = new StringWriter();
-			Assert.True(ClientScene.RunUntil(() => CErrorDisplay.IsDisplay()));
+			Assert.True(Until(() => CErrorDisplay.IsDisplay()));
 			COrdHostCommand.Run(new StringReader("screen\n"), cOut);
 			Assert.Contains("section CSect_ErrorDisplay", cOut.ToString());
 			Assert.Contains("error_window_Sprite/CommunicationError | Connection error", cOut.ToString());
 			File.WriteAllText(Path.Combine(sData, "version.xml"), sVersion);
 			CMenuMan cFailed = CMenuMan.Instance;
 			COrdHostCommand.Run(new StringReader("frames 150\ntap\nframes 5\n"), cOut);
-			Assert.True(ClientScene.RunUntil(() => CMenuMan.Instance != null && CMenuMan.Instance != cFailed && CMenuMan.Instance.CurrentSect is CSect_GameMain, 2000));
+			Assert.True(Until(() => CMenuMan.Instance != null && CMenuMan.Instance != cFailed && CMenuMan.Instance.CurrentSect is CSect_GameMain));
 			Assert.Equal("127.0.0.1:4530", CStartUp.sControlCenterAddress);
+		}
+
+		/// <summary>
+		/// Runs frames until the condition holds (true), or a minute has passed (false): what the start waits
+		/// for may come from another thread (the web API's answers).
+		/// </summary>
+		static bool Until(Func<bool> fDone)
+		{
+			Stopwatch cClock = Stopwatch.StartNew();
+			while (!fDone() && cClock.ElapsedMilliseconds < 60000)
+			{
+				FrameLoop.Step();
+				Thread.Sleep(1);
+			}
+			return fDone();
 		}
 
 		static void CopyFolder(string sFrom, string sTo)
