@@ -19,9 +19,10 @@ namespace OrdHost
 			MakeMissionAndBattleRecord( oGUI );
 			MakeItemBox( oGUI );
 			MakeRivals( oGUI );
+			MakeEmotion( oGUI );
 			// The player's face icon in the town's head holds the blank base card until the icon's art loads.
 			oGUI.transform.Find( "MenuPanel/HomeTown/UI_Hometown_head/FaceIcon/Texture" ).GetComponent<UITexture>().mainTexture = new Texture2D() { name = "crd_base" };
-			foreach( string sPanel in new string[]{ "MenuPanel/AnotherName", "SharePartsPanel/ExplanationWindow", "MenuPanel/CollectionMenu", "MenuPanel/UnitCollection", "MenuPanel/MenuParts/EraButton", "MenuPanel/Achievement", "MenuPanel/BattleRecord", "MenuPanel/ItemBox", "MenuPanel/Rival_FollowList", "MenuPanel/Rival_PlayerSearch" } )
+			foreach( string sPanel in new string[]{ "MenuPanel/AnotherName", "SharePartsPanel/ExplanationWindow", "MenuPanel/CollectionMenu", "MenuPanel/UnitCollection", "MenuPanel/MenuParts/EraButton", "MenuPanel/Achievement", "MenuPanel/BattleRecord", "MenuPanel/ItemBox", "MenuPanel/Rival_FollowList", "MenuPanel/Rival_PlayerSearch", "MenuPanel/Emotion" } )
 			{
 				oGUI.transform.Find( sPanel ).gameObject.SetActive( false );
 			}
@@ -345,6 +346,27 @@ namespace OrdHost
 				sSearch + "Error/Back: UIButton",
 				"MenuPanel/Rival_PlayerSearch: CRivalPlayerSearch" );
 			oGUI.transform.Find( sSearch + "Error" ).gameObject.SetActive( false );
+		}
+
+		/// <summary>
+		/// The stamp settings: the three slots, and the list of stamps with the entry it copies.
+		/// </summary>
+		private static void MakeEmotion( GameObject oGUI )
+		{
+			string sRoot = "MenuPanel/Emotion/UI_Emotion/";
+			for( int i = 0; i < 3; i++ )
+			{
+				MakeAll( oGUI, sRoot + "EmotionSlot/" + i + ": UIButton", sRoot + "EmotionSlot/" + i + "/SelectionFrame" );
+			}
+			MakeAll( oGUI,
+				sRoot + "ScrollBack/BG: UIDragScrollView",
+				sRoot + "ScrollBack/ScrollView: UIPanel UIScrollView",
+				sRoot + "ScrollBack/ScrollView/Scroll/Container",
+				sRoot + "ScrollBack/ScrollView/Scroll/Emotion/SelectionFrame",
+				sRoot + "ScrollBack/ScrollView/Scroll/Emotion: UIButton UISprite UIDragScrollView CEmotion",
+				sRoot + "ScrollBarHeight_Base: UIScrollBar",
+				"MenuPanel/Emotion: CCollectionEmotion" );
+			oGUI.transform.Find( sRoot + "ScrollBack/ScrollView/Scroll/Emotion" ).gameObject.SetActive( false );
 		}
 
 		/// <summary>
