@@ -14,6 +14,10 @@ namespace OrdHost
 			MakeTroopsUnitStones( oGUI );
 			MakeUnitDetails( oGUI );
 			MakeAnotherName( oGUI );
+			// The library's name plate, which the player taps to enter the library (clear of the others).
+			GameObject oLibrary = GameObject.Find( "Hometown Root" ).transform.Find( "3DUI_Hometown/UI_NamePlate_Library" ).gameObject;
+			oLibrary.transform.localPosition = new Vector3( 0, 60, 0 );
+			Make( oLibrary, "Sprite", typeof( BoxCollider ) ).GetComponent<BoxCollider>().size = new Vector3( 40, 20, 40 );
 			MakeCollectionMenu( oGUI );
 			MakeUnitCollection( oGUI );
 			MakeMissionAndBattleRecord( oGUI );
