@@ -20,9 +20,10 @@ namespace Ord.Server
 
 		/// <summary>
 		/// The first user id: user ids have four digits, so their player ids (Utility.UserId2PlayerId) have the
-		/// eight characters the client's player search takes.
+		/// eight characters the client's player search takes; the game server's users of the offline tests
+		/// (from 1001) are not among them.
 		/// </summary>
-		public const int FIRST_USER_ID = 1001;
+		public const int FIRST_USER_ID = 5001;
 
 		private readonly Dictionary<string, int> m_dicUserID = new Dictionary<string, int>();
 		private readonly Dictionary<int, string> m_dicSessionKey = new Dictionary<int, string>();

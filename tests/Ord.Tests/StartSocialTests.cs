@@ -34,7 +34,7 @@ namespace Ord.Tests
 			const string SEARCH = "UI Root/MenuPanel/Rival_PlayerSearch/UI_RivalPlayerSearch/";
 			StringWriter cOut = new StringWriter();
 			COrdHostCommand.Run(new StringReader(string.Join("\n",
-				"tap", "frames 120", "click UI Root/SharePartsPanel/WebView/WebViewController/CloseButton", "tap", "frames 150",
+				"tap", "frames 120", "click UI Root/SharePartsPanel/WebView/WebViewController/CloseButton", "tap", "frames 300",
 				"click UI Root/SharePartsPanel/TypeAchievementWindow/UI_TypeAchievementWindow/BG", "frames 30",
 				"click UI Root/MenuPanel/HomeTown/UI_Hometown_head/FaceIcon", "frames 40",
 				"click " + PAGE + "MainPage/Word/Change_Button", "frames 5",
