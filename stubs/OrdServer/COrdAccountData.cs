@@ -6,7 +6,8 @@ namespace Ord.Server
 	/// <summary>
 	/// A new account's data, as the data file (OrdServerAccount.json) holds it: the player, the units by
 	/// their unit numbers (serials follow their order from 1), the troops by serial, the collection by unit
-	/// list id, items, quests, titles, stamps and what waits in the item box.
+	/// list id, items, quests, scores (refer status ids: the helps the player has seen), titles, stamps and
+	/// what waits in the item box.
 	/// </summary>
 	public class COrdAccountData
 	{
@@ -21,6 +22,8 @@ namespace Ord.Server
 		public PlayerDataItem Items { get; set; }
 
 		public PlayerDataQuest Quest { get; set; }
+
+		public PlayerDataScore Score { get; set; }
 
 		public int[] NickNames { get; set; }
 

@@ -20,10 +20,9 @@ namespace Ord.Server
 
 		/// <summary>
 		/// The first user id: user ids have four digits, so their player ids (Utility.UserId2PlayerId) have the
-		/// eight characters the client's player search takes; the game server's users of the offline tests
-		/// (from 1001) are not among them.
+		/// eight characters the client's player search takes.
 		/// </summary>
-		public const int FIRST_USER_ID = 5001;
+		public const int FIRST_USER_ID = 1001;
 
 		private readonly Dictionary<string, int> m_dicUserID = new Dictionary<string, int>();
 		private readonly Dictionary<int, string> m_dicSessionKey = new Dictionary<int, string>();
@@ -92,7 +91,7 @@ namespace Ord.Server
 			cData.m_quest = cFile.Quest;
 			cData.m_item.SetData(cFile.Items);
 			cData.m_unit_collection.SetData(cFile.Collection);
-			cData.m_score.SetData(new PlayerDataScore { ary_mid = new int[0], ary_value = new int[0] });
+			cData.m_score.SetData(cFile.Score);
 			cData.m_achievement.SetData(new PlayerDataAchievement { ary_mid = new int[0] });
 			cData.m_nickname.SetData(new PlayerDataNickName { ary_mid = cFile.NickNames });
 			cData.m_emotion.SetData(new PlayerDataEmotion { ary_mid = cFile.Emotions });
