@@ -13,6 +13,8 @@ namespace OrdHost
 		{
 			MakeTroopsUnitStones( oGUI );
 			MakeAnotherName( oGUI );
+			// The town's camera is the main camera while the town shows (the name plates are tapped through it).
+			GameObject.Find( "Hometown Root/TownCamera" ).tag = "MainCamera";
 			// The library's name plate, which the player taps to enter the library (clear of the others).
 			GameObject oLibrary = GameObject.Find( "Hometown Root" ).transform.Find( "3DUI_Hometown/UI_NamePlate_Library" ).gameObject;
 			oLibrary.transform.localPosition = new Vector3( 0, 60, 0 );

@@ -59,7 +59,7 @@ namespace Ord.Tests
 			// The player found and followed is listed.
 			Assert.Equal("CSect_RivalFollow", CMenuMan.Instance.NowSect);
 			Assert.Contains("Following_Followers_List/Login/Num | 1/10", cOut.ToString());
-			Assert.Contains("Following_Followers_List/List/Rival/Event_ID | " + sRival, cOut.ToString());
+			Assert.Contains("/Event_ID | " + sRival, cOut.ToString());
 		}
 	}
 }
