@@ -22,9 +22,10 @@ namespace OrdHost
 		private static GameObject s_oBattlePrefabs;
 
 		/// <summary>
-		/// The main scene's battle objects; the battle scenes are made as the client loads them.
+		/// The main scene's battle objects (the quest map's art set on the scene's loader); the battle scenes are made as the
+		/// client loads them.
 		/// </summary>
-		private static void MakeBattle()
+		private static void MakeBattle( CStartUpLoad cStartUpLoad )
 		{
 			FrameLoop.SceneLoaded -= OnBattleSceneLoaded;
 			FrameLoop.SceneLoaded += OnBattleSceneLoaded;
@@ -60,7 +61,7 @@ namespace OrdHost
 			MakeBattlePanel();
 			MakePools();
 			MakeBattleModePanel();
-			MakeQuestMap();
+			MakeQuestMap( cStartUpLoad );
 		}
 
 		/// <summary>
@@ -68,10 +69,10 @@ namespace OrdHost
 		/// chapter's quests are its episode's, in order), each a blank marker the player taps; the quest
 		/// panel with its chapter list, quest details and sortie, era button, clear and unlock telops.
 		/// </summary>
-		private static void MakeQuestMap()
+		private static void MakeQuestMap( CStartUpLoad cStartUpLoad )
 		{
 			// The world map's art the quest map downloads as it opens: a blank model in its bundle.
-			CStartUpLoad.Instance.QuestPrefabName = new string[]{ "3DUI_WorldMap" };
+			cStartUpLoad.QuestPrefabName = new string[]{ "3DUI_WorldMap" };
 			AssetBundle.Add( "3dui_worldmap.unity3d", Make( s_oBattlePrefabs, "3DUI_WorldMap" ) );
 			GameObject oWorldMap = GameObject.Find( "WorldMap Root" );
 			// The world map's camera is the main camera while the map shows.

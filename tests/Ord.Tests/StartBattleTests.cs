@@ -20,6 +20,7 @@ namespace Ord.Tests
 		{
 			ClientScene.Reset();
 			CLocalSaveData.m_SaveData.Other.UseLanguage = eLANGUAGE.SETTING;
+			CLocalSaveData.Save(CLocalSaveData.eDATATYPE.OTHER);
 			CStartUp_AssetBundle.s_bLoadVersion = false;
 			COrdHost.Start(Path.Combine(AppContext.BaseDirectory, "StreamingAssets"), ClientScene.SaveFolder);
 			FrameLoop.RunFrames(600);
