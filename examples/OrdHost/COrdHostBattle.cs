@@ -29,6 +29,10 @@ namespace OrdHost
 		{
 			FrameLoop.SceneLoaded -= OnBattleSceneLoaded;
 			FrameLoop.SceneLoaded += OnBattleSceneLoaded;
+			// A deck of the world and training battles is its 15 cards, the first (the leader) kept out of the shuffle,
+			// as a quest's unfixed deck.
+			CDebugParam.Instance.DeckSheets = 15;
+			CDebugParam.Instance.DeckShuffleStart = 1;
 
 			// The town's camera is the main camera while the town shows; the battle gate's plate is tapped.
 			GameObject.Find( "Hometown Root/TownCamera" ).tag = "MainCamera";
@@ -135,6 +139,7 @@ namespace OrdHost
 			cReward.m_texUnit = Find( oQuest, "UI_QuestDetail02/Reward/Unit/Texture" ).GetComponent<UITexture>();
 			oQuest.AddComponent<CQuest>();
 			MakeQuestResult( oGUI );
+			MakeBattleResult( oGUI );
 		}
 
 		/// <summary>
@@ -168,6 +173,66 @@ namespace OrdHost
 			}
 			oMaterial.AddComponent<Ord.Client.Render.UI.MenuParts.CUIMaterialGetWindow>();
 			oResult.AddComponent<CQuestResult>();
+		}
+
+		/// <summary>
+		/// The battle result (hidden until its sections show it; the result manager's root): the ranking's rows,
+		/// the player's performance (kills, kill log, battle points, the four point gauges), the personal result
+		/// (rematch and return, missions) and the skip button.
+		/// </summary>
+		private static void MakeBattleResult( GameObject oGUI )
+		{
+			GameObject oResult = Make( oGUI, "MenuPanel/BattleResult" );
+			oResult.SetActive( false );
+			CBattleResultManager.Instance.ResultRootObj = oResult;
+			MakeAll( oResult, "Header/SkipButton: UIButton BoxCollider", "Personal/Rematch/RematchButton: UIButton BoxCollider", "Personal/Rematch/RematchButton/Label: UILabel",
+				"Personal/Rematch/ReturnButton: UIButton BoxCollider", "Personal/Rematch/ReturnButton/UI_FingerTap" );
+			Find( oResult, "Personal" ).SetActive( false );
+			CAchievementText cMission = Make( oResult, "Personal/Achievement" ).AddComponent<CAchievementText>();
+			cMission.m_tItems = Make( oResult, "Personal/Achievement/Items", typeof( UIGrid ) ).transform;
+			cMission.m_UIGrid = cMission.m_tItems.GetComponent<UIGrid>();
+			cMission.m_ItemTemp = Make( oResult, "Personal/Achievement/ItemTemp" );
+			MakeAll( cMission.m_ItemTemp, "Label: UILabel" );
+			cMission.m_ItemTemp.SetActive( false );
+			cMission.m_RewardTemp = Make( oResult, "Personal/Achievement/RewardTemp" );
+			cMission.m_RewardTemp.SetActive( false );
+
+			// The ranking: a row a party, each with its rank, face, name, points and crowns.
+			for( int i = 0; i < 20; i++ )
+			{
+				GameObject oRow = Make( oResult, "Ranking/Item" + i.ToString( "D2" ) );
+				string sFrame = "RankBoard/Frame/";
+				MakeAll( oRow, sFrame + "RankOneOnly: UISprite", sFrame + "RankOne: UISprite", sFrame + "RankTen: UISprite", sFrame + "Selection",
+					sFrame + "Default/Face/FaceSprite: UITexture", sFrame + "Default/Face/FaceSprite/UnitAura/Effect", sFrame + "Default/Face/GodLevelLabel: UILabel",
+					sFrame + "Default/Face/GodLevelLabel/GodRankIcon: UISprite", sFrame + "Default/Name: UISprite", sFrame + "Default/Name/UserName: UILabel",
+					sFrame + "Default/Name/SecondName: UILabel", sFrame + "Default/PlayerPageButton: UISprite UIButton", sFrame + "Default/TotalPt/Label: UILabel",
+					sFrame + "Default/Crown/Capture: UISprite", sFrame + "Default/Crown/Battle: UISprite", sFrame + "Default/Crown/Skill: UISprite",
+					sFrame + "Default/Crown/Etc: UISprite", sFrame + "Default/BonusGet" );
+				foreach( string sPoint in new string[]{ "CapturePt", "BattlePt", "SkillPt", "EtcPt" } )
+				{
+					MakeAll( oRow, sFrame + "Detail/" + sPoint + "/Crown: UISprite", sFrame + "Detail/" + sPoint + "/Label: UILabel" );
+				}
+				Find( oRow, sFrame + "Default/Face/FaceSprite/UnitAura" ).AddComponent<CUnitAura>();
+				oRow.AddComponent<CBattleResutItem>();
+			}
+
+			// The player's performance.
+			GameObject oPerformance = Make( oResult, "Performance" );
+			oPerformance.SetActive( false );
+			string sBP = "BPDetail/ScrollRoot/ScrollView/Items";
+			string sKill = "KillListWindow/KillListWindow/ScrollRoot/ScrollView/Items";
+			MakeAll( oPerformance, "PlayerName/UserName: UILabel", "Face/FaceTexture: UITexture", "KillDetail/LastKillLabel/CountLabel: UILabel",
+				"KillDetail/LastKillLabel/ListButton: UIButton BoxCollider", "KillDetail/UnitDefeated/CountLabel: UILabel", "KillDetail/PartyDead/CountLabel: UILabel",
+				sKill + ": UIGrid", sKill + "/Item00/NameLabel: UILabel", sKill + "/Item00/NoLabel: UILabel", "KillListWindow/BackBlack: UIButton BoxCollider",
+				sBP + ": UIGrid", sBP + "/Item00/InfoIcon: UIEventTrigger", sBP + "/Item00/BPIcon: UISprite", sBP + "/Item00/NameLabel: UILabel",
+				sBP + "/Item00/CountLabel: UILabel", sBP + "/Item00/TotalPointLabel: UILabel" );
+			Find( oPerformance, "KillListWindow" ).SetActive( false );
+			foreach( string sPoint in new string[]{ "CapturePt", "BattlePt", "SkillPt", "EtcPt" } )
+			{
+				MakeAll( oPerformance, "BPGraph/" + sPoint + "/GetPointLabel: UILabel", "BPGraph/" + sPoint + "/Guage/Point: UISprite CUIGuageBarFillController",
+					"BPGraph/" + sPoint + "/Guage/Average/AverageIcon/AveragePointLabel: UILabel", "BPGraph/" + sPoint + "/Guage/Average/AverageSprite: UISprite" );
+			}
+			oPerformance.AddComponent<CBattleResultPerformance>();
 		}
 
 		/// <summary>
@@ -597,7 +662,8 @@ namespace OrdHost
 			cTargetLine.MaterialEnemyLine = new Material( Shader.Find( "TargetLine" ) );
 			CBattleField2DObjectsManager c2D = oField.AddComponent<CBattleField2DObjectsManager>();
 			c2D.m_PartyHpBar = Make( oPrefabs, "PartyHpBar" );
-			MakeAll( c2D.m_PartyHpBar, "Object/Bar: UISprite", "Object/BackGround01/Bar: UISprite", "Object/BackGround01: UISprite", "Object/BackGround02: UISprite", "Object/BackGround03: UISprite", "Object/BackGround04: UISprite" );
+			MakeAll( c2D.m_PartyHpBar, "Object/Bar: UISprite", "Object/BackGround01: UISprite", "Object/BackGround02: UISprite", "Object/BackGround03: UISprite", "Object/BackGround04: UISprite",
+				"Object/BackGround01/Bar: UISprite", "Object/BackGround02/Bar: UISprite", "Object/BackGround03/Bar: UISprite", "Object/BackGround04/Bar: UISprite" );
 			c2D.m_PartyHpBar.AddComponent<CPartyHpBar>();
 			c2D.m_tmpPartynameObject = Make( oPrefabs, "PartyName" );
 			MakeAll( c2D.m_tmpPartynameObject, "Label: UILabel" );

@@ -144,9 +144,13 @@ namespace Ord.Client.Menu
 			return 0;
 		}
 
+		/// <summary>
+		/// A party of the battle: the score board's ranking copies no side (every entry's is unknown), so the
+		/// party's kind tells an empty slot.
+		/// </summary>
 		private static bool IsUsed(CPartyStatusData cData)
 		{
-			return cData != null && cData.m_eBelongParty != eBELONGPARTY.UNKNOWN;
+			return cData != null && cData.m_ePartyCategory != ePARTYCATEGORY.NONE && cData.m_ePartyCategory != ePARTYCATEGORY.UNKNOWN;
 		}
 
 		/// <summary>

@@ -118,7 +118,9 @@ namespace Ord.Client.Menu
 			} else
 			if (CMenuMan.Instance.BattleMode == eBATTLEMODE.TRAINING)
 			{
-				// 練習試合の処理.
+				// 練習試合の処理. The battle is seen through the battle's camera (the deck's screen left no 3D
+				// camera on, and the battle's start looks for the main one), as the quest's battle section does.
+				CMenuMan.Instance.Set3DCamera( CMenuMan.eCAMERATYPE.BATTLEFIELD );
 				CMenuMan.Instance.SetBattleScene(true);
 			} else {
 
