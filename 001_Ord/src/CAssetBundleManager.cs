@@ -186,6 +186,9 @@ public class CAssetBundleManager : MonoBehaviour
 	private IEnumerator CoDownloadAndGetAsset( string sName, string sAssetName, Action<UnityEngine.Object> cbGetAsset, float fTimeOut, bool bUnload )
 	{
 		float fLimit = Time.time + fTimeOut;
+		// The answer comes in a later frame, never inside DownloadAndGetAsset: its callers set from the
+		// callback the same field they set from its return (null while loading).
+		yield return null;
 
 		// 同じバンドルを読み込み中なら待つ
 		while( s_hsLoading.Contains( sName ) && Time.time < fLimit )

@@ -269,6 +269,13 @@ namespace OrdHost
 			{
 				Find<CLoadTexture>( oUI, sLabel ).targetTexture = Find<UITexture>( oUI, sLabel );
 			}
+			// The premium gachas' prices, in their texts.
+			foreach( string sButton in new string[]{ "OnePremiumGachaButton", "TenPremiumGachaButton" } )
+			{
+				Ord.Common.Enum.CEnumLabel cPrice = Find<Ord.Common.Enum.CEnumLabel>( oUI, sButton + "/ArcBerryIcon/Label" );
+				cPrice.enumText = ( sButton == "OnePremiumGachaButton" ) ? "GACHA_100_GP" : "GACHA_1000_GP";
+				cPrice.NumberUse = true;
+			}
 			oUI.AddComponent<CHomeTown_PrizeUI>();
 
 			// The facility's script, with the names of the panel's parts and of its exchange effects.

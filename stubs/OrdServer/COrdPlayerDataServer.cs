@@ -169,7 +169,24 @@ namespace Ord.Server
 				case PacketCode.PC_C2_CL_OEPN_EVENTLIST:
 					return Answer(NoEntries<ResC2ClOpenEventList>());
 				case PacketCode.PC_DS_CL_NORMAL_GACHA_INFO:
-					return Answer(NoEntries<ResDsNormalGachaInfo>());
+					{
+						// The gachas the master data lists (the prize house reads the first by index), each with no
+						// prizes (the real server picks them and their stock), open until tomorrow in the servers'
+						// time (UTC+9).
+						List<int> liID = new List<int>(MGachaListMaster.Instance.GetIDs());
+						ResDsNormalGachaInfo cRes = NoEntries<ResDsNormalGachaInfo>();
+						cRes.gacha_id = liID.ToArray();
+						cRes.list_item = new int[liID.Count][];
+						cRes.list_item_max_stock = new int[liID.Count][];
+						cRes.list_item_stock = new int[liID.Count][];
+						cRes.date_end = new long[liID.Count];
+						for (int i = 0; i < liID.Count; i++)
+						{
+							cRes.list_item[i] = cRes.list_item_max_stock[i] = cRes.list_item_stock[i] = new int[0];
+							cRes.date_end[i] = (DateTime.UtcNow + TimeSpan.FromHours(9) + TimeSpan.FromDays(1)).Ticks;
+						}
+						return Answer(cRes);
+					}
 				case PacketCode.PC_DS_CL_NORMAL_GACHA:
 					return Answer(NoEntries<ResDsNormalGacha>());
 				case PacketCode.PC_DS_CL_EXCHANGE_GACHA_TICKET:
