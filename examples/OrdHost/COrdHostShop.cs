@@ -36,6 +36,19 @@ namespace OrdHost
 				oExplanation.AddComponent<Ord.Client.Render.UI.SharePanel.CUIExplanationWindow>();
 			}
 			MakeItemStore( oGUI );
+			// The buy option window (quantity and price), which the prize house closes as it leaves.
+			if( !Has<Ord.Client.Render.UI.MenuParts.CUIBuyOption>( oGUI, "MenuPanel/MenuParts/BuyOption" ) )
+			{
+				GameObject oOption = Hidden( oGUI, "MenuPanel/MenuParts/BuyOption" );
+				MakeAll( oOption, "UI_BuyOption/Title: UILabel", "UI_BuyOption/Price/Label: UILabel", "UI_BuyOption/Num/Label: UILabel", "UI_BuyOption/Illust: UISprite",
+					"UI_BuyOption/GPIcon/Cost: UILabel", "UI_BuyOption/EnergyIcon/Cost: UILabel", "UI_BuyOption/Confirm_GreatEnergy/Label: UILabel",
+					"UI_BuyOption/Buttons/CancelButton: UIButton", "UI_BuyOption/Buttons/BuyButton: UIButton", "UI_BuyOption/Buttons/MinusButton: UIButton", "UI_BuyOption/Buttons/PlusButton: UIButton" );
+				oOption.AddComponent<Ord.Client.Render.UI.MenuParts.CUIBuyOption>();
+			}
+			// The castle's and the prize house's name plates, which the player taps to enter them (each clear
+			// of the others).
+			Plate( "Castle", new Vector3( -60, 0, 0 ) );
+			Plate( "Prize", new Vector3( 60, 0, 0 ) );
 			// The information banner's scroll view, whose centring gives each slot its product.
 			MakeAll( oGUI, "MenuPanel/MenuParts/InformationBanner/Banner/ScrollRoot/ScrollView: UIPanel UIScrollView" );
 			MakeSupport( oGUI );
@@ -331,6 +344,14 @@ namespace OrdHost
 			SetField( cSwitch, "purcahseMenu", lcForm[0] );
 			SetField( cSwitch, "defectMenu", lcForm[1] );
 			SetField( cSwitch, "demandAndOtherMenu", lcForm[2] );
+		}
+
+		/// <summary>The town's name plate of the facility, at vPosition, with the box the player's tap hits.</summary>
+		private static void Plate( string sFacility, Vector3 vPosition )
+		{
+			GameObject oPlate = GameObject.Find( "Hometown Root" ).transform.Find( "3DUI_Hometown/UI_NamePlate_" + sFacility ).gameObject;
+			oPlate.transform.localPosition = vPosition;
+			Make( oPlate, "Sprite", typeof( BoxCollider ) ).GetComponent<BoxCollider>().size = new Vector3( 40, 20, 40 );
 		}
 
 		/// <summary>The object at sPath under oParent, made and hidden (its scripts wake when it is shown).</summary>
