@@ -153,6 +153,7 @@ namespace OrdHost
 			Make( oHeader, "Caption", typeof( UILabel ) );
 			MakeTheater( oGUI );
 			MakeHomeTownPanel( oGUI );
+			MakeDeck( oGUI );
 			// The web view, with the close button the player closes a page with.
 			CWebViewController cWebView = Make( oGUI, "SharePartsPanel/WebView/WebViewController", typeof( CWebViewController ) ).GetComponent<CWebViewController>();
 			Make( oGUI, "SharePartsPanel/WebView/WebViewController/CloseButton", typeof( UIButton ) ).GetComponent<UIButton>().onClick.Add( new EventDelegate( cWebView, "OnClickCloseButton" ) );
@@ -186,6 +187,11 @@ namespace OrdHost
 			Make( oRec, "Rec_Button/Timer", typeof( UILabel ) );
 			Make( oRec, "Rec_Button/Rec_On", typeof( UIButton ) );
 			Make( oRec, "Rec_Button/Rec_Off", typeof( UIButton ) );
+			MakeSocial( oGUI );
+			// NGUI's root scales itself so that the screen's height is two units (its children keep their
+			// local sizes); its camera sees one unit each way.
+			oGUI.transform.localScale = Vector3.one * ( 2f / Screen.height );
+			oGUI.transform.Find( "Camera" ).GetComponent<Camera>().orthographicSize = 1;
 			Activate( oGUI );
 
 			// The managers, in the order their Awakes read each other.
