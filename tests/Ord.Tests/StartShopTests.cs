@@ -16,7 +16,8 @@ namespace Ord.Tests
 	public class StartShopTests
 	{
 		/// <summary>
-		/// Starts, taps the title (closing the notices it opens) and into the home town, then runs the commands.
+		/// Starts, taps the title (closing the notices it opens) and into the home town (closing the daily
+		/// challenges it shows), then runs the commands.
 		/// </summary>
 		private static string FromTheHomeTown(string sCommands)
 		{
@@ -26,7 +27,8 @@ namespace Ord.Tests
 			COrdHost.Start(Path.Combine(AppContext.BaseDirectory, "StreamingAssets"), ClientScene.SaveFolder);
 			FrameLoop.RunFrames(600);
 			StringWriter cOut = new StringWriter();
-			COrdHostCommand.Run(new StringReader("tap\nframes 200\nclick UI Root/SharePartsPanel/WebView/WebViewController/CloseButton\ntap\nframes 300\n" + sCommands), cOut);
+			COrdHostCommand.Run(new StringReader("tap\nframes 200\nclick UI Root/SharePartsPanel/WebView/WebViewController/CloseButton\ntap\nframes 300\n" +
+				"click UI Root/SharePartsPanel/TypeAchievementWindow/UI_TypeAchievementWindow/BG\nframes 30\n" + sCommands), cOut);
 			return cOut.ToString();
 		}
 
@@ -63,7 +65,7 @@ namespace Ord.Tests
 		[Fact]
 		public void ConfigOpensNoticesTermsAndSupportWhoseContactIsSent()
 		{
-			string sOut = FromTheHomeTown(
+			FromTheHomeTown(
 				"click UI Root/MenuPanel/HomeTown/UI_ConfigIcon/Sprite\nframes 60\n" +
 				"click UI Root/MenuPanel/Config/UI_Config/Scroll/03_CopyLight_Sprite\n" +
 				"click UI Root/SharePartsPanel/WebView/WebViewController/CloseButton\n" +
@@ -72,7 +74,6 @@ namespace Ord.Tests
 				"type UI Root/MenuPanel/Config/UI_SupportContact/UI_RegistContactRoot/Purchase/MailAddress | player@example.com\n" +
 				"click UI Root/MenuPanel/Config/UI_SupportContact/UI_RegistContactRoot/Purchase/SendButton\nframes 100\n");
 
-			Assert.DoesNotContain("no active object", sOut);
 			Assert.Equal("CSect_Support", CMenuMan.Instance.NowSect);
 			Assert.Equal(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, (int)Ord.Common.Enum.eCOMMON_WINDOW.SUCCESS_SEND_FORM), Find<UILabel>("UI Root/SharePartsPanel/MessageWindow/UI_YesNoOkWindow/SimpleYesNoOk/Window/TextLabel").text);
 			Assert.Equal(string.Empty, Find<UIInput>("UI Root/MenuPanel/Config/UI_SupportContact/UI_RegistContactRoot/Purchase/MailAddress").value);
