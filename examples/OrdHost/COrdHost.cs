@@ -227,6 +227,7 @@ namespace OrdHost
 			cStartUpLoad.m_bDownLoadCompTitle = true;
 			cStartUpLoad.m_sACFFileName = "Ord.acf";
 			MakeShop( oGUI );
+			MakeBattle( cStartUpLoad );
 			// The loader wakes last: it records every root of the scene, which a return to the download removes.
 			Activate( Make( null, "MenuMan", typeof( CMenuMan ) ) );
 			Activate( oStartUpLoad );

@@ -74,7 +74,12 @@ namespace OrdHost
 			Make( oButton, "Label", typeof( UILabel ) );
 			GameObject.Find( "PoolObjects/CommonPool" ).GetComponent<PathologicalGames.SpawnPool>().CreatePrefabPool( new PathologicalGames.PrefabPool( oButton.transform ) );
 			Make( oGUI, "SharePartsPanel/Theater/Scenarios" );
-			Activate( Make( null, "SceneMerger", typeof( CSceneMerger ) ) );
+			// The development map chooser is in the scene of a development start only (a test section first): its
+			// presence turns the battles' map loads to the development scenes.
+			if( StartUpSect.Length > 0 )
+			{
+				Activate( Make( null, "SceneMerger", typeof( CSceneMerger ) ) );
+			}
 
 			// The debug console (its window lists the lines; its input line submits to it) and the debug text.
 			GameObject oWindow = Make( oGUI, "ConsoleWindow", typeof( UISprite ), typeof( UILabel ), typeof( UITextList ) );

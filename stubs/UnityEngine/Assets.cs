@@ -1,7 +1,9 @@
 // Stands in for Unity's asset loading (Resources, AssetBundle, Caching, TextAsset, AudioClip): the player
-// holds the assets the start adds, the cache holds nothing; a bundle holds the text files WWW found for it.
+// holds the assets the start adds, the cache holds nothing; a bundle holds the assets the start added to it and
+// the text files WWW found for it.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -20,13 +22,25 @@ namespace UnityEngine
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { m_bDone = true }; }
 	}
 
-	/// <summary>A downloaded bundle: the text assets WWW read for it (a folder's files), else nothing.</summary>
+	/// <summary>A downloaded bundle: the assets the start added to it, and the text assets WWW read for it (a folder's files).</summary>
 	public class AssetBundle : Object
 	{
-		internal Object[] m_aAssets = new Object[0];
+		static readonly Dictionary<string, Dictionary<string, Object>> s_dAdded = new Dictionary<string, Dictionary<string, Object>>(StringComparer.OrdinalIgnoreCase);
 
-		public Object[] LoadAllAssets() { return (Object[])m_aAssets.Clone(); }
-		public Object LoadAsset(string name) { return Array.Find(m_aAssets, o => o.name == name); }
+		internal Object[] m_aAssets = new Object[0];
+		internal string m_sFile = "";
+
+		/// <summary>For the start: the bundle file of that name holds the asset (the last added of its name), as a build puts it there.</summary>
+		public static void Add(string bundleFileName, Object asset)
+		{
+			if (!s_dAdded.TryGetValue(bundleFileName, out Dictionary<string, Object> d)) s_dAdded[bundleFileName] = d = new Dictionary<string, Object>();
+			d[asset.name] = asset;
+		}
+
+		Object[] Added() { return s_dAdded.TryGetValue(m_sFile, out Dictionary<string, Object> d) ? d.Values.ToArray() : new Object[0]; }
+
+		public Object[] LoadAllAssets() { return Added().Concat(m_aAssets).ToArray(); }
+		public Object LoadAsset(string name) { return Array.Find(LoadAllAssets(), o => o.name == name); }
 		public void Unload(bool unloadAllLoadedObjects) { }
 	}
 

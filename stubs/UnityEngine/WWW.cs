@@ -1,7 +1,8 @@
 // Stands in for Unity's UnityEngine.WWW and WWWForm: real HTTP through System.Net.Http (file:// reads the file at once).
-// A coroutine yielding a WWW waits until it is done. A bundle is empty, but one whose file:// URL names a
-// folder holds each file of it as a TextAsset named after the file (Unity's asset name: no extension), an
-// image file (.png) as a blank texture of that name, a material file (.mat) as a plain material.
+// A coroutine yielding a WWW waits until it is done. A bundle holds what the start added to it (AssetBundle.Add),
+// and one whose file:// URL names a folder each file of it as a TextAsset named after the file (Unity's asset
+// name: no extension), an image file (.png) as a blank texture of that name, a material file (.mat) as a plain
+// material.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -20,6 +21,7 @@ namespace UnityEngine
 		readonly Dictionary<string, string> m_dHeaders = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 		string m_sError;
 		string m_sFolder;
+		string m_sUrl;
 		volatile bool m_bDone;
 
 		public WWW(string url) { Begin(url, null); }
@@ -30,6 +32,7 @@ namespace UnityEngine
 
 		void Begin(string sUrl, HttpContent oPost)
 		{
+			m_sUrl = sUrl;
 			// A file of this machine is read at once, so a run of file:// data goes the same way every time.
 			if (Uri.TryCreate(sUrl, UriKind.Absolute, out Uri oFile) && oFile.IsFile)
 			{
@@ -69,7 +72,7 @@ namespace UnityEngine
 		/// <summary>The response's headers, and its status line under "STATUS" (empty until done).</summary>
 		public Dictionary<string, string> responseHeaders { get { return m_bDone ? m_dHeaders : new Dictionary<string, string>(); } }
 		public string text { get { return m_bDone ? Encoding.UTF8.GetString(m_aBytes).TrimStart('\uFEFF') : ""; } }
-		/// <summary>The bundle once the download worked: a folder's files as text assets (images as blank textures, materials as plain ones), else empty.</summary>
+		/// <summary>The bundle once the download worked: the assets the start added to it, a folder's files as text assets (images as blank textures, materials as plain ones).</summary>
 		public AssetBundle assetBundle
 		{
 			get
@@ -82,6 +85,7 @@ namespace UnityEngine
 						: Path.GetExtension(f) == ".mat"
 						? new Material((Shader)null) { name = Path.GetFileNameWithoutExtension(f) }
 						: new TextAsset { name = Path.GetFileNameWithoutExtension(f), m_sText = File.ReadAllText(f) });
+				ab.m_sFile = Path.GetFileName(new Uri(m_sUrl).AbsolutePath);
 				return ab;
 			}
 		}
