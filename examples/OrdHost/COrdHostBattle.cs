@@ -33,12 +33,21 @@ namespace OrdHost
 			// as a quest's unfixed deck.
 			CDebugParam.Instance.DeckSheets = 15;
 			CDebugParam.Instance.DeckShuffleStart = 1;
+			// An NPC party of a world battle that is no ghost fights with the NPC deck: the CPU deck's units.
+			CDebugParam.Instance.DefaultNPCDeck = new eUNIT_NAME[15];
+			for( int i = 0; i < 15; i++ )
+			{
+				CDebugParam.Instance.DefaultNPCDeck[i] = (eUNIT_NAME)( i + 2 );
+			}
 
 			// The town's camera is the main camera while the town shows; the battle gate's plate is tapped.
 			GameObject.Find( "Hometown Root/TownCamera" ).tag = "MainCamera";
 			BoxCollider cGate = Make( GameObject.Find( "Hometown Root" ), "3DUI_Hometown/UI_NamePlate_Gate/Sprite", typeof( BoxCollider ) ).GetComponent<BoxCollider>();
 			cGate.size = new Vector3( 40, 20, 40 );
 			Activate( Make( null, "MapInfo", typeof( CMapInfo ) ) );
+			// The world battle's guide for beginners (its scenario blank): the menu keeps it as it wakes, it is
+			// hidden when a battle's scenes load and shown by the guide's start.
+			Activate( Make( null, "BattleGuide" ) );
 			Activate( Make( null, "GameRoot" ) );
 			Activate( Make( null, "RootNavi" ) );
 			GameObject oGameCamera = Make( null, "GameCamera", typeof( Camera ), typeof( CViewerCameraCore ) );
@@ -187,15 +196,44 @@ namespace OrdHost
 			CBattleResultManager.Instance.ResultRootObj = oResult;
 			MakeAll( oResult, "Header/SkipButton: UIButton BoxCollider", "Personal/Rematch/RematchButton: UIButton BoxCollider", "Personal/Rematch/RematchButton/Label: UILabel",
 				"Personal/Rematch/ReturnButton: UIButton BoxCollider", "Personal/Rematch/ReturnButton/UI_FingerTap" );
+			// The buttons call the shown result section, as the prefab wires them (no section binds them).
+			Make( oResult, "Header/SkipButton", typeof( COrdHostSectButton ) ).GetComponent<COrdHostSectButton>().m_sMethod = "OnClickSkipButton";
+			Make( oResult, "Personal/Rematch/RematchButton", typeof( COrdHostSectButton ) ).GetComponent<COrdHostSectButton>().m_sMethod = "OnClickRematchButton";
+			Make( oResult, "Personal/Rematch/ReturnButton", typeof( COrdHostSectButton ) ).GetComponent<COrdHostSectButton>().m_sMethod = "OnClickHomeTown";
 			Find( oResult, "Personal" ).SetActive( false );
 			CAchievementText cMission = Make( oResult, "Personal/Achievement" ).AddComponent<CAchievementText>();
 			cMission.m_tItems = Make( oResult, "Personal/Achievement/Items", typeof( UIGrid ) ).transform;
 			cMission.m_UIGrid = cMission.m_tItems.GetComponent<UIGrid>();
 			cMission.m_ItemTemp = Make( oResult, "Personal/Achievement/ItemTemp" );
-			MakeAll( cMission.m_ItemTemp, "Label: UILabel" );
+			MakeAll( cMission.m_ItemTemp, "NameLabel: UILabel", "CompLabel", "IncompLabel", "Flash" );
 			cMission.m_ItemTemp.SetActive( false );
 			cMission.m_RewardTemp = Make( oResult, "Personal/Achievement/RewardTemp" );
 			cMission.m_RewardTemp.SetActive( false );
+
+			// The world battle's god level result (a god rank icon on the level gauge), its level-up window and
+			// telop, the bonus reward and its get telop, the epic unlock and type challenge windows.
+			string sLevel = "Personal/GodLevelResult_New/Evaluate base/";
+			MakeAll( oResult, sLevel + "WL/Value: UILabel", sLevel + "Buttlerank/Value: UILabel", sLevel + "BP/Value: UILabel",
+				sLevel + "GetExpPoints/Value/Point_Thousand: UISprite", sLevel + "GetExpPoints/Value/Point_Hundred: UISprite", sLevel + "GetExpPoints/Value/Point_Ten: UISprite",
+				sLevel + "GetExpPoints/Value/Point_One: UISprite", sLevel + "GodLevelGuage/GuageSprite: UISprite", sLevel + "GodLevelGuage/GuageSprite/PositionParticle",
+				sLevel + "GodLevelGuage/NextExpLabel: UILabel", sLevel + "GodLevelGuage/RankUpEffect", "Personal/RankPopUpWindow/BG: UIButton BoxCollider",
+				"Personal/RankPopUpWindow/Base/EnergyTank/Before: UILabel", "Personal/RankPopUpWindow/Base/EnergyTank/After: UILabel",
+				"Personal/RankPopUpWindow/Base/EnergyTank/BeforeTankIllust: UITexture", "Personal/RankPopUpWindow/Base/EnergyTank/AfterTankIllust: UITexture",
+				"Personal/Rank_Up: CAutoActiveController", "Personal/ArcBerryGet: CUIBonusRewardGetAnim", "Personal/EpicReleaseWindow/Base/OpenConditionLabel: UILabel",
+				"Personal/EpicReleaseWindow/Base/Epic/TitleLabel: UILabel", "Personal/EpicReleaseWindow/Base/CloseButton: UIButton BoxCollider",
+				"Personal/Type_ClearWindow/Base/TypeClear/Label: UILabel", "Personal/Type_ClearWindow/Base/CloseButton: UIButton BoxCollider" );
+			MakeGodRankIcon( oResult, sLevel + "GodLevelGuage/UI_GodRankIcon" );
+			MakeGodRankIcon( oResult, "Personal/RankPopUpWindow/Base/Level/BeforeRankIcon" );
+			MakeGodRankIcon( oResult, "Personal/RankPopUpWindow/Base/Level/AfterRankIcon" );
+			MakeBonusReward( oResult, "Personal/BonusReward" );
+			foreach( string sHidden in new string[]{ "Personal/RankPopUpWindow", "Personal/Rank_Up", "Personal/ArcBerryGet", "Personal/Type_ClearWindow" } )
+			{
+				Find( oResult, sHidden ).SetActive( false );
+			}
+			CUIBonusRewardGetAnim cGet = Find( oResult, "Personal/ArcBerryGet" ).GetComponent<CUIBonusRewardGetAnim>();
+			SetField( cGet, "m_ItemNumLabel", Make( oResult, "Personal/ArcBerryGet/ItemNum", typeof( UILabel ) ).GetComponent<UILabel>() );
+			SetField( cGet, "m_GetNumLabel", Make( oResult, "Personal/ArcBerryGet/GetNum", typeof( UILabel ) ).GetComponent<UILabel>() );
+			Make( oResult, "Personal/GodLevelResult_New", typeof( CBattleResultPersonalGodRank ) );
 
 			// The ranking: a row a party, each with its rank, face, name, points and crowns.
 			for( int i = 0; i < 20; i++ )
@@ -706,6 +744,10 @@ namespace OrdHost
 		/// </summary>
 		private static void OnBattleSceneLoaded( string sScene )
 		{
+			if( CMenuMan.Instance != null && CMenuMan.Instance.BattleGuide != null )
+			{
+				CMenuMan.Instance.BattleGuide.SetActive( false );
+			}
 			foreach( MMapMasterData cMap in MMapMaster.Instance )
 			{
 				if( sScene == LastPathName( cMap.Id_facility ) )
@@ -830,6 +872,20 @@ namespace OrdHost
 				}
 				fi.SetValue( cComponent, oValue );
 			}
+		}
+	}
+
+	/// <summary>
+	/// A button of a section's prefab wired to the section: a click calls the shown section's method of that
+	/// name (CSect_Base.CallMethod, as the prefab's other scripts call the sections).
+	/// </summary>
+	public class COrdHostSectButton : MonoBehaviour
+	{
+		public string m_sMethod;
+
+		public void OnClick()
+		{
+			CMenuMan.Instance.CurrentSect.CallMethod( m_sMethod );
 		}
 	}
 }

@@ -6,6 +6,7 @@ using Ord.Common;
 using Ord.Common.Packet;
 using Ord.Common.PlayerData;
 using Ord.Component;
+using Ord.Component.GameSystem;
 
 namespace Ord.Server
 {
@@ -104,6 +105,20 @@ namespace Ord.Server
 		{
 			CHandlerManager cHandler = m_cServer.GameServer.RequestHandler;
 			cHandler.SetUserID(cData.m_player.user_id ?? 0);
+			if (new ReqC2ClMatchingEntry(cRequest.Parameters).event_id == 1)
+			{
+				// The world battle's field is the game server's own (the matchmaking below keeps a field it finds):
+				// an online god-level field of every level with its map changer's map (the default world map, 2,
+				// with no map schedule) and the ghosts of the ghost master's NPCs (read once the master data is),
+				// ticked with the offline ones by the offline driver.
+				if (ServerData.Instance.m_GhostMgr.m_lstDummyGhost.Count == 0)
+				{
+					ServerData.Instance.m_GhostMgr.CreateDummyGhostList();
+				}
+				Dictionary<int, clsEmMapCycle> dicMap = new Dictionary<int, clsEmMapCycle>();
+				clsEmMatchRange cRange = new clsEmMatchRange { pt_lower = 0, pt_upper = int.MaxValue };
+				FieldCtrl.Instance.AddField(0, false, cRange, FieldMode.GodLevel, 1, ref dicMap, null, 0, 540, 1);
+			}
 			ResC2ClMatchingEntry cRes = new ResC2ClMatchingEntry(cHandler.OnOperationRequest(new CCLPeer_Proxy(null, cHandler), cRequest).Parameters);
 			cData.m_battlemember = cData.CreateBattleMemberData(true);
 			cData.m_battlemember_troops = cData.CreateBattleMemberTroopsData();

@@ -104,5 +104,31 @@ namespace Ord.Tests
 			Assert.Contains("BattleResult/Performance/PlayerName/UserName | Player", sResult);
 			Assert.Equal("CSect_DeckOrganize", CMenuMan.Instance.NowSect);
 		}
+
+		/// <summary>
+		/// A world battle from the battle gate: matched by the control center's stand-in, fought on the game
+		/// server's stand-in (005's handlers) with the NPCs its assignor gives, the battle result's screens, home.
+		/// </summary>
+		[Fact]
+		public void WorldBattleFromTheHomeTownToItsResultAndBack()
+		{
+			ToTheHomeTown();
+			Play("tap Hometown Root/3DUI_Hometown/UI_NamePlate_Gate/Sprite\nframes 200\n" +
+				"click UI Root/MenuPanel/BattleMode/UI_Home_BattlemodeSelect/WorldBattle_Sprite\nframes 30\n" +
+				"click UI Root/MenuPanel/BattleMode/UI_Home_BattlemodeCommentary/CloseButton\nframes 30\n" +
+				"click UI Root/MenuPanel/BattleMode/UI_Home_BattlemodeSelect/WorldBattle_Sprite\nframes 60\n" +
+				"click UI Root/SharePartsPanel/GuideWorldBattleWindow/UI_GuideWorldBattleWindow/List/Buttons/Select_Yes\nframes 300\n");
+			Assert.Equal("CSect_BattleWorld", CMenuMan.Instance.NowSect);
+			Assert.True(ClientScene.RunUntil(() => CMenuMan.Instance.NowSect == "CSect_BattleResult1", 40000));
+			string sSkip = "click UI Root/MenuPanel/BattleResult/Header/SkipButton\nframes 100\n";
+			string sResult = Play("frames 400\nscreen\n" + sSkip + "frames 300\nscreen\n" + sSkip + sSkip + "frames 300\n" + sSkip + "frames 100\nscreen\n" +
+				"click UI Root/MenuPanel/BattleResult/Personal/Rematch/ReturnButton\nframes 300\n");
+			Assert.Contains("BattleResult/Ranking/Item00/RankBoard/Frame/Default/Name/UserName | Player", sResult);
+			Assert.Matches("GodLevelResult_New/Evaluate base/WL/Value \\| (Victory|Perfect|Defeat)", sResult);
+			Assert.Equal("CSect_HomeTown", CMenuMan.Instance.NowSect);
+			// The god level's experience the game server's result gives (for the win or loss and the place), stored
+			// on the account.
+			Assert.True(CCLConnect.Listener.PlayerData.pt_godlevel_exp > 0);
+		}
 	}
 }

@@ -14,7 +14,6 @@ namespace Ord.Client.Menu {
 		/// </summary>
 		protected override void GUITable(){
 			m_pData = new CUIPartsData[]{
-				new CUIPartsData( CTrs.T( "スキップ" ), "MenuPanel/BattleResult/Header/SkipButton", "OnClickSkipButton" ),
 			};
 		}
 

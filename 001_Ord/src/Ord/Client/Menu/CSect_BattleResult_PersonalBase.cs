@@ -23,17 +23,6 @@ namespace Ord.Client.Menu {
 		protected int						m_Level10Span;
 
 		/// <summary>
-		/// GUIテーブル: the skip button, then rematch and return (shown when the result has run).
-		/// </summary>
-		protected override void GUITable(){
-			m_pData = new CUIPartsData[]{
-				new CUIPartsData( CTrs.T( "スキップ" ), "MenuPanel/BattleResult/Header/SkipButton", "OnClickSkipButton" ),
-				new CUIPartsData( CTrs.T( "再戦" ), "MenuPanel/BattleResult/Personal/Rematch/RematchButton", "OnClickRematchButton" ),
-				new CUIPartsData( CTrs.T( "母艦へ" ), "MenuPanel/BattleResult/Personal/Rematch/ReturnButton", "OnClickHomeTown" ),
-			};
-		}
-
-		/// <summary>
 		/// バインド処理
 		/// </summary>
 		public override void OnBind() {

@@ -107,6 +107,11 @@ namespace Ord.Client.Menu
 		{
 			base.OnBind();
 
+			// The battle is seen through the battle's camera (the menu before it, the deck or the battle gate,
+			// left no 3D camera on, and the battle's start looks for the main one), as the quest's battle
+			// section does.
+			CMenuMan.Instance.Set3DCamera( CMenuMan.eCAMERATYPE.BATTLEFIELD );
+
 			// Quest battles reset the event score and BP before showing the battle scene; world
 			// and event battles save a relay point and load the battle scene.
 			if ( CMenuMan.Instance.IsQuest() ) {
@@ -118,9 +123,7 @@ namespace Ord.Client.Menu
 			} else
 			if (CMenuMan.Instance.BattleMode == eBATTLEMODE.TRAINING)
 			{
-				// 練習試合の処理. The battle is seen through the battle's camera (the deck's screen left no 3D
-				// camera on, and the battle's start looks for the main one), as the quest's battle section does.
-				CMenuMan.Instance.Set3DCamera( CMenuMan.eCAMERATYPE.BATTLEFIELD );
+				// 練習試合の処理.
 				CMenuMan.Instance.SetBattleScene(true);
 			} else {
 
