@@ -153,7 +153,6 @@ namespace OrdHost
 			Make( oHeader, "Caption", typeof( UILabel ) );
 			MakeTheater( oGUI );
 			MakeHomeTownPanel( oGUI );
-			MakeDeck( oGUI );
 			// The web view, with the close button the player closes a page with.
 			CWebViewController cWebView = Make( oGUI, "SharePartsPanel/WebView/WebViewController", typeof( CWebViewController ) ).GetComponent<CWebViewController>();
 			Make( oGUI, "SharePartsPanel/WebView/WebViewController/CloseButton", typeof( UIButton ) ).GetComponent<UIButton>().onClick.Add( new EventDelegate( cWebView, "OnClickCloseButton" ) );
@@ -219,6 +218,7 @@ namespace OrdHost
 			cStartUpLoad.m_bDownLoadCompTitle = true;
 			cStartUpLoad.m_sACFFileName = string.Empty;
 			Activate( oStartUpLoad );
+			MakeDeck();
 			Activate( Make( null, "MenuMan", typeof( CMenuMan ) ) );
 		}
 

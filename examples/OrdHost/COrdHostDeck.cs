@@ -3,6 +3,7 @@
 // the unit cards the deck edit spawns from the common pool.
 using UnityEngine;
 using Ord.Client.Menu;
+using Ord.Client.Render.UI.SharePanel;
 using PathologicalGames;
 
 namespace OrdHost
@@ -11,10 +12,16 @@ namespace OrdHost
 	{
 		/// <summary>
 		/// The deck's panels under the menu's GUI (hidden until their sections show them) and its prefabs.
+		/// Each panel is hidden as it is made, so its scripts wake when their section shows it.
 		/// </summary>
-		private static void MakeDeck( GameObject oGUI )
+		private static void MakeDeck()
 		{
-			MakeUnitDetails( oGUI );
+			GameObject oGUI = GameObject.Find( "UI Root" );
+			foreach( string sPanel in new string[]{ "MenuPanel/DeckEdit", "MenuPanel/Craft", "MenuPanel/MenuParts/CraftMaterial" } )
+			{
+				Make( oGUI, sPanel ).SetActive( false );
+			}
+			MakeDeckUnitDetails( oGUI );
 			MakeDeckOrganize( oGUI );
 			MakeCraft( oGUI );
 		}
@@ -88,6 +95,7 @@ namespace OrdHost
 			oGUI.transform.Find( sDisassembly + "NoSelectArea" ).GetComponent<UIDragScrollView>().scrollView = cDeskView;
 			oGUI.transform.Find( sDisassembly + "SelectArea/SelectScrollView" ).GetComponent<UIScrollView>().horizontalScrollBar = Make( oGUI, sDisassembly + "SelectArea/ScrollBar", typeof( UIScrollBar ) ).GetComponent<UIScrollBar>();
 			MakeBox( Make( oGUI, sDisassembly + "SelectArea" ), new Vector3( 0, 200, 0 ), new Vector3( 1000, 200, 1000 ) );
+			MakeCraftGrowth( oGUI );
 			MakeAll( oGUI, "MenuPanel/Craft: CCraft" );
 			// The unit card the craft desks and tree lay out.
 			GameObject oCraftUnit = Make( Make( null, "CraftPrefabs" ), "UI_Craft_Unit", typeof( UIWidget ), typeof( UIDragScrollView ), typeof( Rigidbody ) );
@@ -97,18 +105,30 @@ namespace OrdHost
 				"Status/GodLV: TweenScale", "Status/GodLV/Label: UILabel", "Status/Potential/Label: UILabel", "Status/TroopsLabelS" );
 			oCraftUnit.AddComponent<CCraftUnit>();
 			oGUI.transform.Find( "MenuPanel/Craft" ).GetComponent<CCraft>().m_oCraftUnitPrefabs = oCraftUnit;
-			foreach( string sPanel in new string[]{ "MenuPanel/Craft", "MenuPanel/MenuParts/CraftMaterial" } )
-			{
-				oGUI.transform.Find( sPanel ).gameObject.SetActive( false );
-			}
 		}
 
 		/// <summary>
 		/// The unit details window a unit opens when tapped (hidden until then): the unit's name, type,
-		/// family, status, skill, potentials, frames by type, the arrows to the next unit and its lock.
+		/// family, status, skill, potentials, frames by type, the arrows to the next unit and its lock. Where
+		/// another part of the start made it, only what the deck's and craft's details need is added.
 		/// </summary>
-		private static void MakeUnitDetails( GameObject oGUI )
+		private static void MakeDeckUnitDetails( GameObject oGUI )
 		{
+			Transform tMade = oGUI.transform.Find( "SharePartsPanel/UnitDetails" );
+			if( tMade != null && tMade.GetComponent<CUIUnitDetails>() != null )
+			{
+				GameObject oDetails = tMade.Find( "UI_Unit_details/Details" ).gameObject;
+				if( oDetails.GetComponent<CUnitDetailsFlic>() == null )
+				{
+					oDetails.AddComponent<CUnitDetailsFlic>();
+				}
+				if( tMade.Find( "UI_Unit_details/RecommendUnit" ) == null )
+				{
+					Make( tMade.gameObject, "UI_Unit_details/RecommendUnit", typeof( TweenScale ) );
+				}
+				return;
+			}
+			Make( oGUI, "SharePartsPanel/UnitDetails" ).SetActive( false );
 			string sDetails = "SharePartsPanel/UnitDetails/UI_Unit_details/Details/";
 			string sStatus = sDetails + "BaseStatus/";
 			MakeAll( oGUI,
@@ -153,7 +173,6 @@ namespace OrdHost
 			MakeAll( oGUI,
 				"SharePartsPanel/UnitDetails/UI_Unit_details/Details: UIButton SpringPosition CUnitDetailsFlic",
 				"SharePartsPanel/UnitDetails: UIPanel CUIUnitDetails" );
-			oGUI.transform.Find( "SharePartsPanel/UnitDetails" ).gameObject.SetActive( false );
 		}
 
 		/// <summary>
@@ -231,7 +250,7 @@ namespace OrdHost
 			}
 			MakeAll( oGUI, "MenuPanel/DeckEdit/DeckArea: CDeckEdit CDeckEditUnitDebug" );
 			// The windows open only when their buttons are pressed; the panel when its section shows it.
-			foreach( string sPanel in new string[]{ sEdit + "UI_sort_mode", sEdit + "UI_Unit_error", sEdit + "UI_TeamChangeMode", sEdit + "UI_UnitAllList", sEdit + "UI_Training", sEdit + "UI_Return", "MenuPanel/DeckEdit" } )
+			foreach( string sPanel in new string[]{ sEdit + "UI_sort_mode", sEdit + "UI_Unit_error", sEdit + "UI_TeamChangeMode", sEdit + "UI_UnitAllList", sEdit + "UI_Training", sEdit + "UI_Return" } )
 			{
 				oGUI.transform.Find( sPanel ).gameObject.SetActive( false );
 			}
@@ -249,6 +268,117 @@ namespace OrdHost
 				}
 				cPool.CreatePrefabPool( new PrefabPool( oCard.transform ) );
 			}
+		}
+
+		/// <summary>
+		/// The growth desk: the player's units on the table, the box a unit is set on to grow, the potential
+		/// lineup of its five levels (A and B at each), the chosen potential's detail with its materials and
+		/// decision button, the mode choice (growth or EX potentials) and the EX menu.
+		/// </summary>
+		private static void MakeCraftGrowth( GameObject oGUI )
+		{
+			string sGrowth = "MenuPanel/Craft/UI_UnitGrowth/";
+			string sChoose = sGrowth + "PotentialChoose/";
+			MakeAll( oGUI,
+				sGrowth + "NoSelectArea: UIDragScrollView CCraftDeskArea",
+				sGrowth + "NoSelectArea/NoSelectScrollView: UIPanel UIScrollView",
+				sGrowth + "NoSelectArea/NoSelectScrollView/TableSprite: UISprite",
+				sGrowth + "NoSelectArea/ScrollBarHeight_Base: UIScrollBar BoxCollider",
+				sGrowth + "GridArea",
+				sGrowth + "Craft_Header/Zoom_Button: UIButton",
+				sGrowth + "Craft_Header/Sort_Button: UIButton",
+				sGrowth + "Craft_Header/UnitSetBG/Light",
+				sGrowth + "Craft_Header/UnitSetBG/Growth_Performance/Label: UILabel",
+				sGrowth + "Craft_Header/UnitSetBG/Ex_Performance/Label: UILabel",
+				sGrowth + "Craft_Header/UnitSetBG/InstallationFlashAttack",
+				sGrowth + "Craft_Header/UnitSetBG/InstallationFlashRange",
+				sGrowth + "Craft_Header/UnitSetBG/InstallationFlashSupport" );
+			MakeBox( Make( oGUI, sGrowth + "NoSelectArea" ), new Vector3( 0, -400, 0 ), new Vector3( 1000, 600, 1000 ) );
+			MakeBox( Make( oGUI, sGrowth + "SelectArea", typeof( UIGrid ) ), new Vector3( 0, 200, 0 ), new Vector3( 200, 200, 1000 ) );
+			UIScrollView cDeskView = oGUI.transform.Find( sGrowth + "NoSelectArea/NoSelectScrollView" ).GetComponent<UIScrollView>();
+			cDeskView.movement = UIScrollView.Movement.Vertical;
+			oGUI.transform.Find( sGrowth + "NoSelectArea" ).GetComponent<UIDragScrollView>().scrollView = cDeskView;
+			for( int i = 1; i <= 5; i++ )
+			{
+				foreach( string sSide in new string[]{ "A_Potential", "B_Potential" } )
+				{
+					MakeAll( oGUI, sChoose + "PotentialLineup/MenuLv" + i + "/" + sSide + ": UIButton", sChoose + "PotentialLineup/MenuLv" + i + "/" + sSide + "/Frame: UITexture", sChoose + "PotentialLineup/MenuLv" + i + "/" + sSide + "/Frame/Light: UISprite" );
+				}
+				if( i >= 3 )
+				{
+					Make( oGUI, sChoose + "PotentialLineup/MenuLv" + i + "/NotOpenLabel" );
+				}
+			}
+			foreach( string sPage in new string[]{ "PotentialDetail", "PotentialChange" } )
+			{
+				MakeAll( oGUI,
+					sChoose + sPage + "/PotentialDescription/Name: UILabel",
+					sChoose + sPage + "/PotentialDescription/Explanation: UILabel",
+					sChoose + sPage + "/Dismantling: UISprite UIButton BoxCollider",
+					sChoose + sPage + "/Dismantling/UI_FingerTap",
+					sChoose + sPage + "/Cancel: UIButton",
+					sChoose + sPage + "/Cancel_2: UIButton" );
+				for( int i = 1; i <= 3; i++ )
+				{
+					MakeAll( oGUI, sChoose + sPage + "/Material/Icon" + i + ": UISprite", sChoose + sPage + "/Material/Number" + i + ": UILabel" );
+				}
+			}
+			MakeAll( oGUI, sChoose + "PotentialChange/RewardViewButton: UIButton", sChoose + "PotentialChange/RewardViewButton/Label: UILabel" );
+			// The mode choice and the EX menu, their parts set as the prefab holds them.
+			MakeAll( oGUI,
+				sChoose + "CraftGrowthModeSelect/GrowthButton: UIButton BoxCollider",
+				sChoose + "CraftGrowthModeSelect/ExButton: UIButton BoxCollider",
+				sChoose + "CraftGrowthModeSelect/GrowthTitle",
+				sChoose + "CraftGrowthModeSelect/ExTitle",
+				sChoose + "CraftGrowthModeSelect/GrowthLight",
+				sChoose + "CraftGrowthModeSelect/ExLight",
+				sChoose + "CraftGrowthExMenu/ExPoint: UILabel",
+				sChoose + "CraftGrowthExMenu/Items: UIGrid",
+				sChoose + "CraftGrowthExMenu/Detail/Name: UILabel",
+				sChoose + "CraftGrowthExMenu/Detail/Description: UILabel",
+				sChoose + "CraftGrowthExMenu/Detail/NeedExp: UILabel",
+				sChoose + "CraftGrowthExMenu/Detail/OK: UIButton BoxCollider",
+				sChoose + "CraftGrowthExMenu/Detail/OK/Label: UILabel" );
+			Transform tChoose = oGUI.transform.Find( sChoose );
+			CCraftGrowthPotentialModeSelect cModeSelect = Make( oGUI, sChoose + "CraftGrowthModeSelect", typeof( CCraftGrowthPotentialModeSelect ) ).GetComponent<CCraftGrowthPotentialModeSelect>();
+			SetAttach( cModeSelect, new CCraftGrowthPotentialModeSelect.AttachObject {
+				GrowthPotentialMenu = tChoose.Find( "PotentialLineup" ).gameObject,
+				GrowthPotentialTitleLabel = tChoose.Find( "CraftGrowthModeSelect/GrowthTitle" ).gameObject,
+				GrowthButton = tChoose.Find( "CraftGrowthModeSelect/GrowthButton" ).GetComponent<UIButton>(),
+				GrowthLight = tChoose.Find( "CraftGrowthModeSelect/GrowthLight" ).gameObject,
+				ExMenu = tChoose.Find( "CraftGrowthExMenu/Items" ).gameObject,
+				ExTitleLabel = tChoose.Find( "CraftGrowthModeSelect/ExTitle" ).gameObject,
+				ExButton = tChoose.Find( "CraftGrowthModeSelect/ExButton" ).GetComponent<UIButton>(),
+				ExLight = tChoose.Find( "CraftGrowthModeSelect/ExLight" ).gameObject } );
+			CCraftGrowthExDetail cExDetail = Make( oGUI, sChoose + "CraftGrowthExMenu/Detail", typeof( CCraftGrowthExDetail ) ).GetComponent<CCraftGrowthExDetail>();
+			SetAttach( cExDetail, new CCraftGrowthExDetail.AttachObject {
+				PotentialNameLabel = tChoose.Find( "CraftGrowthExMenu/Detail/Name" ).GetComponent<UILabel>(),
+				PotentialDescLabel = tChoose.Find( "CraftGrowthExMenu/Detail/Description" ).GetComponent<UILabel>(),
+				NeedExpLabel = tChoose.Find( "CraftGrowthExMenu/Detail/NeedExp" ).GetComponent<UILabel>(),
+				OKButton = tChoose.Find( "CraftGrowthExMenu/Detail/OK" ).GetComponent<UIButton>(),
+				OKButtonLabel = tChoose.Find( "CraftGrowthExMenu/Detail/OK/Label" ).GetComponent<UILabel>() } );
+			// An EX potential of the menu, made from a blank item.
+			GameObject oExItem = Make( Make( null, "CraftPrefabs" ), "CraftGrowthExMenuItem" );
+			MakeAll( oExItem, "Icon: UITexture", "NeedExp: UILabel", "ExNo: UILabel", "Ex: UILabel", "GrayOut: UISprite", "Release" );
+			SetAttach( oExItem.AddComponent<CCraftGrowthExMenuItem>(), new CCraftGrowthExMenuItem.AttachObject {
+				IconTex = oExItem.transform.Find( "Icon" ).GetComponent<UITexture>(),
+				NeedExpLabel = oExItem.transform.Find( "NeedExp" ).GetComponent<UILabel>(),
+				ExNoLabel = oExItem.transform.Find( "ExNo" ).GetComponent<UILabel>(),
+				ExLabel = oExItem.transform.Find( "Ex" ).GetComponent<UILabel>(),
+				GrayOutSprite = oExItem.transform.Find( "GrayOut" ).GetComponent<UISprite>(),
+				ReleaseObject = oExItem.transform.Find( "Release" ).gameObject } );
+			SetAttach( Make( oGUI, sChoose + "CraftGrowthExMenu", typeof( CCraftGrowthExMenu ) ).GetComponent<CCraftGrowthExMenu>(), new CCraftGrowthExMenu.AttachObject {
+				ModeSelect = cModeSelect,
+				DetailMenu = cExDetail,
+				ExPointLabel = tChoose.Find( "CraftGrowthExMenu/ExPoint" ).GetComponent<UILabel>(),
+				ItemRoot = tChoose.Find( "CraftGrowthExMenu/Items" ).GetComponent<UIGrid>(),
+				ItemPrefab = oExItem } );
+		}
+
+		/// <summary>The parts a script's prefab sets on it (its private serialized field attach).</summary>
+		private static void SetAttach( Component cScript, object oAttach )
+		{
+			cScript.GetType().GetField( "attach", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance ).SetValue( cScript, oAttach );
 		}
 
 		/// <summary>A box collider on the object: its centre (in the object's space) and size.</summary>
