@@ -24,6 +24,38 @@ namespace OrdHost
 			MakeDeckUnitDetails( oGUI );
 			MakeDeckOrganize( oGUI );
 			MakeCraft( oGUI );
+			MakeTank( oGUI );
+		}
+
+		/// <summary>
+		/// The rest of the material tank's page (the home town made its head): the take effect, the window
+		/// the materials taken show in, the tap hint, and the reward list window of the god levels.
+		/// </summary>
+		private static void MakeTank( GameObject oGUI )
+		{
+			string sTank = "MenuPanel/Tank/UI_Hometown_Tank/";
+			MakeAll( oGUI,
+				sTank + "AcquisitionEffect/FlashLeft", sTank + "AcquisitionEffect/LeftBall",
+				sTank + "AcquisitionEffect/FlashCenter", sTank + "AcquisitionEffect/CenterBall",
+				sTank + "AcquisitionEffect/FlashRight", sTank + "AcquisitionEffect/RightBall",
+				sTank + "Tank_Acquisition/MaterialDetail/CloseButton/Label: UIButton",
+				sTank + "UI_FingerTap" );
+			for( int i = 1; i <= 3; i++ )
+			{
+				Make( oGUI, sTank + "Tank_Acquisition/MaterialDetail/Icon" + i + "/Number" + i, typeof( UILabel ) );
+			}
+			Make( oGUI, "SharePartsPanel/TankRewardListWindow" ).SetActive( false );
+			string sList = "SharePartsPanel/TankRewardListWindow/UI_TankRewardListWindow/";
+			MakeAll( oGUI,
+				sList + "List: TweenScale",
+				sList + "List/UI_ScrollView_Template/ScrollView: UIPanel UIScrollView",
+				sList + "List/UI_ScrollView_Template/ScrollView/Items: UIGrid",
+				sList + "List/UI_ScrollView_Template/ScrollView/Items/Item00/Level: UILabel",
+				sList + "List/UI_ScrollView_Template/ScrollView/Items/Item00/Exp: UILabel",
+				sList + "List/UI_ScrollView_Template/ScrollBar: UIScrollBar",
+				sList + "List/UI_ScrollView_Template/ScrollBar/Bar_Foreground: UISprite",
+				sList + "BlackPlate: UIButton",
+				"SharePartsPanel/TankRewardListWindow: CTankRewardListWindow" );
 		}
 
 		/// <summary>

@@ -14,11 +14,14 @@ namespace Ord.Server
 	/// <summary>
 	/// The player-data server. Every request carries the user and its session key. Reads answer from the
 	/// account's PlayerDataSet; updates store into it through its own methods, which hold the rules (craft,
-	/// growth, rewards, limits). Where only the real server decides (gacha, shop, challenges, events,
-	/// material split), the answer is success with no entries; billing stays unpaid.
+	/// growth, rewards, limits, the material tank). Where only the real server decides (gacha, shop,
+	/// challenges, events), the answer is success with no entries; billing stays unpaid.
 	/// </summary>
 	public class COrdPlayerDataServer : COrdServerApplication
 	{
+		/// <summary>The share of each of the first two materials in the tank (the third takes the rest).</summary>
+		private const float TANK_SHARE = 1f / 3f;
+
 		public COrdPlayerDataServer(COrdServer cServer) : base(cServer)
 		{
 		}
@@ -141,6 +144,18 @@ namespace Ord.Server
 					}
 				case PacketCode.PC_DS_UPGRADE_MATERIAL_TANK:
 					return COperationResponseFactory.CreateOperationResponse(cData.UpgradeMaterialTank());
+				// The material tank: what the player's god level fills it with, split by PlayerDataSet's rule
+				// in equal shares (the real server's split rates are its own setting), in the season it is taken.
+				case PacketCode.PC_DS_TAKE_MATERIAL:
+					{
+						ResDsTakeMaterial cRes = cData.TakeMaterialFromTank(TANK_SHARE, TANK_SHARE, TANK_SHARE, TANK_SHARE);
+						if (cRes == null)
+						{
+							return Error(cRequest.OperationCode, eRETURN_CODE.ERROR);
+						}
+						cRes.season_id = cData.m_player.num_game_season ?? 0;
+						return COperationResponseFactory.CreateOperationResponse(cRes);
+					}
 
 				// The token shop: the price in event tokens and the goods from its master, given as the
 				// item box gives.
@@ -176,8 +191,6 @@ namespace Ord.Server
 					return Answer(NoEntries<ResDsClExchangeGachaTicket>());
 				case PacketCode.PC_DS_CL_FB_SUPPORT_RECV:
 					return Answer(NoEntries<ResDsClFbSupportRecv>());
-				case PacketCode.PC_DS_TAKE_MATERIAL:
-					return Answer(NoEntries<ResDsTakeMaterial>());
 				case PacketCode.PC_DS_CL_SEASON_INFO:
 					return Answer(new ResDsClSeasonInfo { season_id = cData.m_player.num_game_season ?? 0 });
 				case PacketCode.PC_DS_CL_CHALLENGE_INFO:
