@@ -2,7 +2,8 @@
 // would (touches, clicks, typed text); prints the screen. Frames run only inside "frames", at Unity's
 // pace in real time, so that what runs in the background (a download) has its time.
 //   frames N            runs N frames
-//   tap                 one touch on the screen's centre (down, then up in the next frame)
+//   tap [PATH]          one touch on the screen's centre, or where the main camera shows the object at
+//                       PATH (down, then up in the next frame)
 //   click PATH          NGUI's click on the active object at PATH (full path from its root)
 //   type PATH | TEXT    TEXT typed into the UIInput at PATH, then submitted
 //   drag PATH | PATH    NGUI's drag of the active object at the first PATH, dropped on the one at the second
@@ -51,7 +52,7 @@ namespace OrdHost
 					RunFrames( iFrames );
 					break;
 				case "tap":
-					Input.AddTouch( new Vector2( Screen.width / 2, Screen.height / 2 ) );
+					Tap( sRest, cOut );
 					break;
 				case "click":
 					Click( sRest, cOut );
@@ -94,6 +95,22 @@ namespace OrdHost
 					Thread.Sleep( iWait );
 				}
 			}
+		}
+
+		/// <summary>A touch on the screen's centre, or where the main camera shows the active object at sPath.</summary>
+		private static void Tap( string sPath, TextWriter cOut )
+		{
+			Vector3 vPoint = new Vector3( Screen.width / 2, Screen.height / 2, 0 );
+			if( sPath.Length > 0 )
+			{
+				GameObject oObj = FindActive( sPath, cOut );
+				if( oObj == null || Camera.main == null )
+				{
+					return;
+				}
+				vPoint = Camera.main.WorldToScreenPoint( oObj.transform.position );
+			}
+			Input.AddTouch( new Vector2( vPoint.x, vPoint.y ) );
 		}
 
 		/// <summary>The click NGUI sends when the object is touched: its press and release, then OnClick to its scripts (its UIButton runs onClick).</summary>

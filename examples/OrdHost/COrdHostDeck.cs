@@ -2,6 +2,7 @@
 // organize panel would hold (its table, deck row, graphs, sort, team change and training windows) and
 // the unit cards the deck edit spawns from the common pool.
 using UnityEngine;
+using Ord.Client;
 using Ord.Client.Menu;
 using Ord.Client.Render.UI.SharePanel;
 using PathologicalGames;
@@ -17,10 +18,21 @@ namespace OrdHost
 		private static void MakeDeck()
 		{
 			GameObject oGUI = GameObject.Find( "UI Root" );
+			// The town's camera is the main camera while the town shows; the plates of the troops' facility,
+			// the temple and the tank are tapped, each at its own place beside the gate.
+			GameObject oTown = GameObject.Find( "Hometown Root" );
+			oTown.transform.Find( "TownCamera" ).tag = "MainCamera";
+			foreach( string sFacility in new string[]{ "Facility", "Temple", "Tank" } )
+			{
+				Transform tPlate = oTown.transform.Find( "3DUI_Hometown/UI_NamePlate_" + sFacility );
+				tPlate.localPosition = new Vector3( ( sFacility == "Tank" ) ? 100 : ( sFacility == "Temple" ) ? -100 : 200, 0, 0 );
+				tPlate.Find( "Sprite" ).gameObject.AddComponent<BoxCollider>().size = new Vector3( 40, 20, 40 );
+			}
 			foreach( string sPanel in new string[]{ "MenuPanel/DeckEdit", "MenuPanel/Craft", "MenuPanel/MenuParts/CraftMaterial" } )
 			{
 				Make( oGUI, sPanel ).SetActive( false );
 			}
+			MakeDeckMessageWindow( oGUI );
 			MakeDeckUnitDetails( oGUI );
 			MakeDeckOrganize( oGUI );
 			MakeCraft( oGUI );
@@ -38,6 +50,7 @@ namespace OrdHost
 				sTank + "AcquisitionEffect/FlashLeft", sTank + "AcquisitionEffect/LeftBall",
 				sTank + "AcquisitionEffect/FlashCenter", sTank + "AcquisitionEffect/CenterBall",
 				sTank + "AcquisitionEffect/FlashRight", sTank + "AcquisitionEffect/RightBall",
+				sTank + "Tank_Acquisition: TweenScale",
 				sTank + "Tank_Acquisition/MaterialDetail/CloseButton/Label: UIButton",
 				sTank + "UI_FingerTap" );
 			for( int i = 1; i <= 3; i++ )
@@ -137,6 +150,51 @@ namespace OrdHost
 				"Status/GodLV: TweenScale", "Status/GodLV/Label: UILabel", "Status/Potential/Label: UILabel", "Status/TroopsLabelS" );
 			oCraftUnit.AddComponent<CCraftUnit>();
 			oGUI.transform.Find( "MenuPanel/Craft" ).GetComponent<CCraft>().m_oCraftUnitPrefabs = oCraftUnit;
+		}
+
+		/// <summary>
+		/// The shared message window (hidden until a dialog opens): its plain, black, value-up and
+		/// spend-resource dialogs, each with its text, OK, Yes and No buttons. Where another part of the start
+		/// made it, only the panel the craft menu sorts it with is added.
+		/// </summary>
+		private static void MakeDeckMessageWindow( GameObject oGUI )
+		{
+			Transform tMade = oGUI.transform.Find( "SharePartsPanel/MessageWindow" );
+			if( tMade != null && tMade.GetComponent<CUIYesNoOkWindow>() != null )
+			{
+				if( tMade.GetComponent<UIPanel>() == null )
+				{
+					tMade.gameObject.AddComponent<UIPanel>();
+				}
+				return;
+			}
+			Make( oGUI, "SharePartsPanel/MessageWindow" ).SetActive( false );
+			string sWindow = "SharePartsPanel/MessageWindow/UI_YesNoOkWindow/";
+			foreach( string sDialog in new string[]{ "SimpleYesNoOk", "SimpleYesNoOkBlack", "ValueUp", "ResourceSpend", "GachaTicketSpend" } )
+			{
+				Make( oGUI, sWindow + sDialog ).SetActive( false );
+				MakeAll( oGUI,
+					sWindow + sDialog + "/Window/TextLabel: UILabel",
+					sWindow + sDialog + "/Window/BG: UIButton",
+					sWindow + sDialog + "/Buttons/OK: UIButton",
+					sWindow + sDialog + "/Buttons/OK/Label: UILabel",
+					sWindow + sDialog + "/Buttons/Select_Yes: UIButton",
+					sWindow + sDialog + "/Buttons/Select_Yes/Label: UILabel",
+					sWindow + sDialog + "/Buttons/Select_No: UIButton",
+					sWindow + sDialog + "/Buttons/Select_No/Label: UILabel",
+					sWindow + sDialog + "/Labels/Title: UILabel" );
+			}
+			MakeAll( oGUI,
+				sWindow + "ValueUp/Labels/Before: UILabel",
+				sWindow + "ValueUp/Labels/After: UILabel",
+				sWindow + "ResourceSpend/Labels/Cost: UILabel",
+				sWindow + "GachaTicketSpend/Labels/Cost: UILabel",
+				sWindow + "SimpleYesNoOk: CUIYesNoSelect",
+				sWindow + "SimpleYesNoOkBlack: CUIYesNoSelect",
+				sWindow + "ValueUp: CUIValueUpYesNoSelect",
+				sWindow + "ResourceSpend: CUIResourceSpendWindow",
+				sWindow + "GachaTicketSpend: CUIResourceSpendWindow",
+				"SharePartsPanel/MessageWindow: CUIYesNoOkWindow UIPanel" );
 		}
 
 		/// <summary>

@@ -1,4 +1,5 @@
-// Stands in for Unity's physics: there are no collision shapes, so raycasts hit nothing; colliders hold their values.
+// Stands in for Unity's physics: a raycast hits the nearest active box collider with volume (its world box,
+// rotation left out); other colliders hold their values and are never hit.
 namespace UnityEngine
 {
 	/// <summary>A ray: origin and unit direction.</summary>
@@ -18,10 +19,59 @@ namespace UnityEngine
 		public Collider collider;
 	}
 
-	/// <summary>Raycasts: nothing is ever hit.</summary>
+	/// <summary>Raycasts against the scene's box colliders.</summary>
 	public static class Physics
 	{
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = default(RaycastHit); return false; }
+		/// <summary>The nearest active box with volume the ray enters (from outside or inside); false when none.</summary>
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo)
+		{
+			hitInfo = default(RaycastHit);
+			float fNearest = float.PositiveInfinity;
+			foreach (GameObject o in FrameLoop.s_lGameObjects)
+			{
+				if (!o.m_bActive || o.m_bDestroyed) continue;
+				foreach (Component c in o.m_lComponents)
+				{
+					var b = c as BoxCollider;
+					if (b == null || b.m_bDestroyed || !b.enabled) continue;
+					Bounds box = b.bounds;
+					if (box.extents.x <= 0 || box.extents.y <= 0 || box.extents.z <= 0) continue;
+					float fEnter, fExit = float.PositiveInfinity;
+					int iAxis;
+					if (!Enter(ray, box, out fEnter, ref fExit, out iAxis) || fEnter >= fNearest) continue;
+					fNearest = fEnter;
+					hitInfo.point = ray.origin + ray.direction * fEnter;
+					float fSide = At(ray.direction, iAxis) > 0f ? -1f : 1f;
+					hitInfo.normal = new Vector3(iAxis == 0 ? fSide : 0f, iAxis == 1 ? fSide : 0f, iAxis == 2 ? fSide : 0f);
+					hitInfo.collider = b;
+				}
+			}
+			return hitInfo.collider != null;
+		}
+
+		/// <summary>Where the ray enters the box (slab test): the distance, and the axis of the face entered.</summary>
+		private static bool Enter(Ray ray, Bounds box, out float fEnter, ref float fExit, out int iAxis)
+		{
+			fEnter = 0f;
+			iAxis = 1;
+			for (int i = 0; i < 3; i++)
+			{
+				float o = At(ray.origin, i), d = At(ray.direction, i), lo = At(box.min, i), hi = At(box.max, i);
+				if (d == 0f)
+				{
+					if (o < lo || o > hi) return false;
+					continue;
+				}
+				float t1 = (lo - o) / d, t2 = (hi - o) / d;
+				if (t1 > t2) { float t = t1; t1 = t2; t2 = t; }
+				if (t1 > fEnter) { fEnter = t1; iAxis = i; }
+				fExit = Mathf.Min(fExit, t2);
+				if (fEnter > fExit) return false;
+			}
+			return true;
+		}
+
+		private static float At(Vector3 v, int i) { return i == 0 ? v.x : (i == 1 ? v.y : v.z); }
 	}
 
 	public class Collider : Component
