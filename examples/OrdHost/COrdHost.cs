@@ -544,7 +544,8 @@ namespace OrdHost
 					GameObject oNew = new GameObject( asName[i] );
 					if( tParent != null )
 					{
-						oNew.transform.parent = tParent;
+						// Placed in its parent's space, as a scene's object keeps its local place and size.
+						oNew.transform.SetParent( tParent, false );
 					}
 					else
 					{

@@ -113,7 +113,7 @@ namespace OrdHost
 			Input.AddTouch( new Vector2( vPoint.x, vPoint.y ) );
 		}
 
-		/// <summary>The click NGUI sends when the object is touched: its press and release, then OnClick to its scripts (its UIButton runs onClick).</summary>
+		/// <summary>The click NGUI sends when the object is touched (where its camera shows it): its press and release, then OnClick to its scripts (its UIButton runs onClick).</summary>
 		private static void Click( string sPath, TextWriter cOut )
 		{
 			GameObject oObj = FindActive( sPath, cOut );
@@ -121,6 +121,8 @@ namespace OrdHost
 			{
 				return;
 			}
+			UICamera.currentCamera = CameraOf( oObj );
+			UICamera.lastTouchPosition = UICamera.currentCamera.WorldToScreenPoint( PointOf( oObj ) );
 			UICamera.hoveredObject = oObj;
 			UICamera.currentTouch = new UICamera.MouseOrTouch { current = oObj, pressed = oObj, last = oObj };
 			UICamera.Notify( oObj, "OnPress", true );
@@ -141,7 +143,7 @@ namespace OrdHost
 			{
 				return;
 			}
-			Camera cCamera = UICamera.mainCamera;
+			Camera cCamera = CameraOf( oObj );
 			Vector2 vFrom = cCamera.WorldToScreenPoint( PointOf( oObj ) );
 			Vector2 vTo = cCamera.WorldToScreenPoint( PointOf( oTarget ) );
 			UICamera.currentCamera = cCamera;
@@ -161,6 +163,12 @@ namespace OrdHost
 			UICamera.Notify( oTarget, "OnDrop", oObj );
 			UICamera.Notify( oObj, "OnDragEnd", null );
 			UICamera.Notify( oObj, "OnPress", false );
+		}
+
+		/// <summary>The camera of the object's UI: the one under its root.</summary>
+		private static Camera CameraOf( GameObject oObj )
+		{
+			return oObj.transform.root.GetComponentInChildren<Camera>();
 		}
 
 		/// <summary>Where the player touches the object: the centre of its box collider, else its position.</summary>

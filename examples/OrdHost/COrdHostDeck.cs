@@ -18,6 +18,10 @@ namespace OrdHost
 		private static void MakeDeck()
 		{
 			GameObject oGUI = GameObject.Find( "UI Root" );
+			// NGUI's root scales itself so that the screen's height is two units (its children keep their local
+			// sizes) and its camera sees one unit each way: the deck and craft code read touches in those units.
+			oGUI.transform.localScale = Vector3.one * ( 2f / Screen.height );
+			oGUI.transform.Find( "Camera" ).GetComponent<Camera>().orthographicSize = 1;
 			// The town's camera is the main camera while the town shows; the plates of the troops' facility,
 			// the temple and the tank are tapped, each at its own place beside the gate.
 			GameObject oTown = GameObject.Find( "Hometown Root" );
@@ -141,6 +145,7 @@ namespace OrdHost
 			oGUI.transform.Find( sDisassembly + "SelectArea/SelectScrollView" ).GetComponent<UIScrollView>().horizontalScrollBar = Make( oGUI, sDisassembly + "SelectArea/ScrollBar", typeof( UIScrollBar ) ).GetComponent<UIScrollBar>();
 			MakeBox( Make( oGUI, sDisassembly + "SelectArea" ), new Vector3( 0, 200, 0 ), new Vector3( 1000, 200, 1000 ) );
 			MakeCraftGrowth( oGUI );
+			MakeCraftTree( oGUI );
 			MakeAll( oGUI, "MenuPanel/Craft: CCraft" );
 			// The unit card the craft desks and tree lay out.
 			GameObject oCraftUnit = Make( Make( null, "CraftPrefabs" ), "UI_Craft_Unit", typeof( UIWidget ), typeof( UIDragScrollView ), typeof( Rigidbody ) );
@@ -149,7 +154,11 @@ namespace OrdHost
 				"Status/Cost/Cost1: UISprite", "Status/Cost/Cost10_1: UISprite", "Status/Cost/Cost10_10: UISprite", "Status/Rock: UISprite",
 				"Status/GodLV: TweenScale", "Status/GodLV/Label: UILabel", "Status/Potential/Label: UILabel", "Status/TroopsLabelS" );
 			oCraftUnit.AddComponent<CCraftUnit>();
-			oGUI.transform.Find( "MenuPanel/Craft" ).GetComponent<CCraft>().m_oCraftUnitPrefabs = oCraftUnit;
+			CCraft cCraft = oGUI.transform.Find( "MenuPanel/Craft" ).GetComponent<CCraft>();
+			cCraft.m_oCraftUnitPrefabs = oCraftUnit;
+			// The tree's markers (a warp the player taps) and the lines between its nodes.
+			cCraft.m_oCraftObjPrefabs = Make( Make( null, "CraftPrefabs" ), "UI_Craft_TreeObj", typeof( CCraftWarp ) );
+			cCraft.m_oCraftLinePrefabs = Make( Make( null, "CraftPrefabs" ), "UI_Craft_Line", typeof( UISprite ), typeof( TweenColor ), typeof( CCraftLineAction ) );
 		}
 
 		/// <summary>
@@ -463,6 +472,102 @@ namespace OrdHost
 				ExPointLabel = tChoose.Find( "CraftGrowthExMenu/ExPoint" ).GetComponent<UILabel>(),
 				ItemRoot = tChoose.Find( "CraftGrowthExMenu/Items" ).GetComponent<UIGrid>(),
 				ItemPrefab = oExItem } );
+		}
+
+		/// <summary>
+		/// The craft tree: the choice of trees (a button made from a template per tree), the tree page with
+		/// its scroll view and the sprites its markers show, and the unit stone a tapped unit opens, with its
+		/// status, potentials, the materials a craft takes and the craft button.
+		/// </summary>
+		private static void MakeCraftTree( GameObject oGUI )
+		{
+			string sTree = "MenuPanel/Craft/UI_UnitCraft/";
+			string sStone = sTree + "UI_Unit_details2/";
+			MakeAll( oGUI,
+				sTree + "Change_Tree/ScrollView: UIPanel UIScrollView",
+				sTree + "Change_Tree/ScrollBar: UIScrollBar",
+				sTree + "Change_Tree/Button",
+				sTree + "Craft_Header/UnitNum/Num: UILabel",
+				sTree + "TreeArea/TreeObj: UIPanel UIScrollView",
+				sTree + "TreeArea/ScrollBarHeight_Base: UIScrollBar",
+				sStone + "gray: UIButton",
+				sStone + "BaseStatus/UnitName: UISprite",
+				sStone + "BaseStatus/UnitName/Label: UILabel",
+				sStone + "BaseStatus/num_Attack/Label: UILabel",
+				sStone + "BaseStatus/num_HP/Label: UILabel",
+				sStone + "BaseStatus/TypeLabel/Label: UILabel",
+				sStone + "BaseStatus/SpecialArt",
+				sStone + "BaseStatus/SpecialArtDescription",
+				sStone + "BaseStatus/SkillExplanation/Frame/Unit_CoolTimeLabel: UILabel",
+				sStone + "BaseStatus/SkillExplanation/Explanation/SkillName: UILabel",
+				sStone + "BaseStatus/SkillExplanation/Explanation/SkillExplanation: UILabel",
+				sStone + "BaseStatus/SkillExplanation/Explanation/SkillIcon: UITexture",
+				sStone + "Material/GP/GP_point: UILabel",
+				sStone + "Material/Material/Number1: UILabel",
+				sStone + "Material/Material/Number2: UILabel",
+				sStone + "Material/Material/Number3: UILabel",
+				sStone + "Material/Dismantling: UIButton BoxCollider",
+				sStone + "Material/Energy_Bottle: UIButton",
+				sStone + "Details/Potential/Potential_Details: UILabel",
+				sStone + "Details/ExPotential/Potential_Details: UILabel",
+				sStone + "Details/Cost/Cost1: UISprite",
+				sStone + "Details/Cost/Cost10: UISprite",
+				sStone + "Details/Family/Label: UILabel",
+				sStone + "Details/UnitStone/IllustTexture: UITexture" );
+			for( int i = 1; i <= 3; i++ )
+			{
+				MakeAll( oGUI, sStone + "Material/CompatibilityUnit/Unit" + i + ": UIButton", sStone + "Material/CompatibilityUnit/Unit" + i + "/Unit_Illust: UITexture", sStone + "Material/CompatibilityUnit/Unit" + i + "/Frame: UISprite" );
+			}
+			for( int i = 1; i <= 8; i++ )
+			{
+				string sGroup = sStone + "Details/" + ( ( i <= 3 ) ? "Potential" : "ExPotential" ) + "/";
+				MakeAll( oGUI, sGroup + "Texture_0" + i, sGroup + "Detail_0" + i + ": UISprite" );
+			}
+			foreach( string sFrame in new string[]{ "AttackFrame", "RangeFrame", "SupportFrame" } )
+			{
+				MeshRenderer cRenderer = Make( oGUI, sStone + "Details/UnitStone/" + sFrame, typeof( MeshRenderer ) ).GetComponent<MeshRenderer>();
+				cRenderer.sharedMaterial = new Material( (Shader)null );
+				cRenderer.sharedMaterials = new Material[]{ cRenderer.sharedMaterial };
+			}
+			MakeAll( oGUI,
+				sStone + "Details/UnitStone: CCraftUnitStone",
+				sStone + "Details: UIButton SpringPosition CCraftUnitStoneMain",
+				sStone + ": CUIEffectAssetBundle" );
+			// The making of a unit: its effect, the unit shown in its frame with the frame's flash, and the EX
+			// potential it got (one for each kind of skin).
+			foreach( string sPerformance in new string[]{ "UI_UnitCraft_Performance", "UI_UnitCraft_PerformanceSA" } )
+			{
+				string sMade = "MenuPanel/Craft/" + sPerformance + "/";
+				MakeAll( oGUI,
+					sMade + "First_Effect",
+					sMade + "Potential_Production/BG 2/Potential_Name: UILabel",
+					sMade + "Potential_Production/BG 2/Description: UILabel",
+					sMade + "Potential_Production/BG 2/Icon: UITexture",
+					sMade + "Craft_Production_Unit/UI_Unit_details/Details/IllustTexture: UITexture" );
+				for( int i = 1; i <= 4; i++ )
+				{
+					Make( oGUI, sMade + "Craft_Production_Unit/UI_Unit_details/UnitFlash/Sprite " + i, typeof( UISprite ) );
+					Make( oGUI, sMade + "EX_Effect/Potential_" + i );
+				}
+				foreach( string sFrame in new string[]{ "AttackFrame", "RangeFrame", "SupportFrame" } )
+				{
+					MeshRenderer cRenderer = Make( oGUI, sMade + "Craft_Production_Unit/UI_Unit_details/Details/" + sFrame, typeof( MeshRenderer ) ).GetComponent<MeshRenderer>();
+					cRenderer.sharedMaterial = new Material( (Shader)null );
+					cRenderer.sharedMaterials = new Material[]{ cRenderer.sharedMaterial };
+				}
+			}
+			// A tree's button (its picture, title, note, opening condition and new mark), and a blank row
+			// between buttons; the mask its picture is drawn with.
+			GameObject oPrefabs = Make( null, "CraftPrefabs" );
+			GameObject oSelect = Make( oPrefabs, "TreeSelect", typeof( UIButton ), typeof( CCrafttreeSelectObj ) );
+			MakeAll( oSelect, "base: UITexture", "TitleLabel: UILabel", "Label: UILabel", "OpenCondition/Label: UILabel", "New" );
+			oGUI.transform.Find( sTree + "Change_Tree/ScrollView" ).GetComponent<UIScrollView>().verticalScrollBar = oGUI.transform.Find( sTree + "Change_Tree/ScrollBar" ).GetComponent<UIScrollBar>();
+			CCraftTreeSelect cSelect = Make( oGUI, sTree + "Change_Tree", typeof( CCraftTreeSelect ) ).GetComponent<CCraftTreeSelect>();
+			cSelect.m_oSelectTemplate = oSelect;
+			cSelect.m_oDummy = Make( oPrefabs, "dummy" );
+			cSelect.m_matMaskMaterial = new Material[]{ new Material( (Shader)null ) { name = "IllustMask_Craft_Center" } };
+			CCraftTreeObj cTreeObj = Make( oGUI, sTree + "TreeArea", typeof( CCraftTreeObj ) ).GetComponent<CCraftTreeObj>();
+			cTreeObj.m_TreeObject = new GameObject[]{ Make( oPrefabs, "Start", typeof( UISprite ) ) };
 		}
 
 		/// <summary>The parts a script's prefab sets on it (its private serialized field attach).</summary>

@@ -8,6 +8,7 @@ using Ord.Common;
 using Ord.Common.Enum;
 using Ord.Common.Packet;
 using Ord.Common.PlayerData;
+using Ord.Common.Rule;
 
 namespace Ord.Server
 {
@@ -124,6 +125,8 @@ namespace Ord.Server
 
 				// Units.
 				case PacketCode.PC_DS_CRAFT_UNIT:
+					// The rule checks the craft against the servers' own tree.
+					RuleManager.Instance.RdCraft.m_craftTree = m_cServer.CraftTree;
 					return COperationResponseFactory.CreateOperationResponse(cData.CraftUnit(new ReqDsCraftUnit(dicParam).skin, 0));
 				case PacketCode.PC_DS_DESTROY_UNIT:
 					return COperationResponseFactory.CreateOperationResponse(cData.DestroyUnit(new ReqDsDestroyUnit(dicParam).list_serial));

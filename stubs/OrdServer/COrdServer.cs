@@ -2,8 +2,11 @@
 // holding the control center, the player-data, friend and ranking servers and the game server by name.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
 using ExitGames.Client.Photon;
 using Ord.Client.Network;
+using Ord.Common.CraftTree;
 
 namespace Ord.Server
 {
@@ -25,6 +28,9 @@ namespace Ord.Server
 		public const string RANKING_SERVER = "Ord.RankingServer";
 		public const string GAME_SERVER = "Ord.Server";
 
+		/// <summary>The craft tree file, shipped inside the client's assembly.</summary>
+		public const string CRAFT_TREE_FILE = "CraftTreeInfo.txt";
+
 		private static COrdServer s_cInstance;
 
 		private readonly Dictionary<string, COrdServerApplication> m_dicApplication = new Dictionary<string, COrdServerApplication>();
@@ -40,6 +46,9 @@ namespace Ord.Server
 			get { return m_cGameServer ?? (m_cGameServer = new COfflineSV()); }
 		}
 
+		/// <summary>The craft tree the servers check a craft against (the file the asset host serves the client).</summary>
+		public CCraftTree CraftTree { get; private set; }
+
 		public static COrdServer Instance
 		{
 			get { return s_cInstance ?? (s_cInstance = new COrdServer()); }
@@ -48,6 +57,12 @@ namespace Ord.Server
 		private COrdServer()
 		{
 			Accounts = new COrdAccountStore();
+			using (Stream cStream = typeof(COrdServer).Assembly.GetManifestResourceStream(CRAFT_TREE_FILE))
+			{
+#pragma warning disable SYSLIB0011
+				CraftTree = (CCraftTree)new BinaryFormatter().Deserialize(cStream);
+#pragma warning restore SYSLIB0011
+			}
 			m_dicApplication[CONTROL_CENTER] = new COrdControlCenter(this);
 			m_dicApplication[PLAYER_DATA_SERVER] = new COrdPlayerDataServer(this);
 			m_dicApplication[FRIEND_SERVER] = new COrdFriendServer(this);

@@ -82,10 +82,11 @@ namespace Ord.Tests
 
 		/// <summary>
 		/// The tank gives the materials its god level fills it with; in the temple a unit grows a level for its
-		/// growth material, and the unit off the deck is disassembled for its extra potential points.
+		/// growth material, the unit off the deck is disassembled for its extra potential points, and the
+		/// craft tree makes a unit for its craft materials.
 		/// </summary>
 		[Fact]
-		public void TankGrowthAndDisassemblyChangeTheAccount()
+		public void TankAndTempleChangeTheAccount()
 		{
 			PlayerDataSet cAccount;
 			try
@@ -104,7 +105,11 @@ namespace Ord.Tests
 					+ ";drag UI Root/MenuPanel/Craft/UI_UnitDisassembly/NoSelectArea | UI Root/MenuPanel/Craft/UI_UnitDisassembly/GridArea;frames 10"
 					+ ";drag UI Root/MenuPanel/Craft/UI_UnitDisassembly/NoSelectArea/NoSelectScrollView/TableSprite/UI_Craft_Unit(Clone)15 | UI Root/MenuPanel/Craft/UI_UnitDisassembly/SelectArea;frames 30"
 					+ ";click UI Root/MenuPanel/Craft/UI_UnitDisassembly/UI_Edit/Material/Dismantling;frames 10"
-					+ ";click UI Root/SharePartsPanel/MessageWindow/UI_YesNoOkWindow/SimpleYesNoOk/Buttons/Select_Yes;frames 100");
+					+ ";click UI Root/SharePartsPanel/MessageWindow/UI_YesNoOkWindow/SimpleYesNoOk/Buttons/Select_Yes;frames 600"
+					+ ";click UI Root/SharePartsPanel/Header/BackButton;frames 100;click UI Root/MenuPanel/Craft/UI_CraftMode/UnitCraft;frames 200"
+					+ ";click UI Root/MenuPanel/Craft/UI_UnitCraft/Change_Tree/Button/0;frames 60"
+					+ ";click UI Root/MenuPanel/Craft/UI_UnitCraft/TreeArea/TreeObj/UI_Craft_Unit(Clone);frames 60"
+					+ ";click UI Root/MenuPanel/Craft/UI_UnitCraft/UI_Unit_details2/Material/Dismantling;frames 100");
 				cAccount = Account();
 			}
 			finally
@@ -112,13 +117,17 @@ namespace Ord.Tests
 				RemakeAccount();
 			}
 
-			// 30 from the tank in three equal shares on 50 of each craft material; one growth material spent.
-			Assert.Equal(new[] { 60, 60, 60, 9 }, new[] { cAccount.m_item.GetValue((int)eITEM.CRAFT_MATERIAL_FIRE), cAccount.m_item.GetValue((int)eITEM.CRAFT_MATERIAL_WATER), cAccount.m_item.GetValue((int)eITEM.CRAFT_MATERIAL_WIND), cAccount.m_item.GetValue((int)eITEM.GROW_MATZ1) });
+			// 30 from the tank in three equal shares on 50 of each craft material, 10 of each spent on the craft;
+			// one growth material spent.
+			Assert.Equal(new[] { 50, 50, 50, 9 }, new[] { cAccount.m_item.GetValue((int)eITEM.CRAFT_MATERIAL_FIRE), cAccount.m_item.GetValue((int)eITEM.CRAFT_MATERIAL_WATER), cAccount.m_item.GetValue((int)eITEM.CRAFT_MATERIAL_WIND), cAccount.m_item.GetValue((int)eITEM.GROW_MATZ1) });
 			Assert.Equal(1, cAccount.m_units.aryGrowth[0]);
 			Assert.Equal(2, cAccount.m_units.aryPotential[0][0]);
 			// The unit off the deck (serial 16) is gone for its 10 extra potential points.
 			Assert.DoesNotContain(16, cAccount.m_units.aryUnitID);
 			Assert.Equal(10, cAccount.m_player.pt_ex_potential);
+			// The crafted unit (unit 2 of the tree) is the newest.
+			Assert.Equal(17, cAccount.m_units.aryUnitID[cAccount.m_units.aryUnitID.Length - 1]);
+			Assert.Equal(2, cAccount.m_units.aryCollectNo[cAccount.m_units.aryCollectNo.Length - 1]);
 		}
 	}
 }
