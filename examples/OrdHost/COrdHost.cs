@@ -1,7 +1,7 @@
 // Does Unity's part for the client, and no more: creates with their real classes the objects its scenes
 // hold, points the addresses its code names at this machine, and runs the frame loop; then it reads
 // the player's commands from standard input (COrdHostCommand).
-// dotnet run --project examples/OrdHost -- <frames> < commands.txt
+// dotnet run --project examples/OrdHost -- <frames> [first section] < commands.txt
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -22,9 +22,13 @@ namespace OrdHost
 		/// <summary>The main scene the start loads after its download.</summary>
 		public const string MAINSCENE = "Main";
 
+		/// <summary>The section the menu opens first (the debug settings' StartUpSect): empty for the title, or a test section.</summary>
+		public static string StartUpSect = string.Empty;
+
 		public static void Main( string[] args )
 		{
 			int iFrames = ( args.Length > 0 ) ? int.Parse( args[0] ) : 600;
+			StartUpSect = ( args.Length > 1 ) ? args[1] : string.Empty;
 			Start( Path.Combine( AppContext.BaseDirectory, "StreamingAssets" ), Path.Combine( Path.GetTempPath(), "OrdHost", "persistent" ) );
 			COrdHostCommand.RunFrames( iFrames );
 			COrdHostCommand.Run( Console.In, Console.Out );
@@ -65,24 +69,23 @@ namespace OrdHost
 			Make( oStartUI, "WebView/WebViewController", typeof( CWebViewController ) );
 			Activate( oStartUI );
 
-			// The debug settings: the network is polled only while they exist (CCLConnect.FixedUpdate); the
-			// client's packet log goes to the console.
-			GameObject oDebugParam = Make( null, "DebugParam", typeof( CDebugParam ) );
-			oDebugParam.GetComponent<CDebugParam>().ConsolePacketLog = true;
-			Activate( oDebugParam );
-
-			// The singletons that live through every scene (the connection on the start's object, which
-			// the start keeps).
-			GameObject oAuth = Make( null, "GarnorexIDAuthentication" );
+			// The start itself, and what the start's object keeps with it through every scene and a return to
+			// the download (which removes the main scene's roots): the connection on it, the singletons (sign-in
+			// and its plug-in bridge, Facebook, purchases, the crash report's behaviour), and the
+			// debug settings (the network is polled only while they exist, CCLConnect.FixedUpdate; the client's
+			// packet log goes to the console, which keeps its last 100 lines; the section the menu opens first).
+			GameObject oRoot = Make( null, "StartUp_Root" );
+			GameObject oAuth = Make( oRoot, "GarnorexIDAuthentication" );
 			Make( oAuth, "PluginController", typeof( PluginController ) );
 			Make( oAuth, "GarnorexAuth", typeof( com.garnorex.auth.GarnorexAuth ) );
 			oAuth.AddComponent<CGarnorexIDAuthentication>();
-			Activate( oAuth );
-			Activate( Make( null, "FacebookAccess", typeof( CFacebookAccess ) ) );
-			Activate( Make( null, "InAppPurchaseing", typeof( CInAppPurchaseing ) ) );
-
-			// The start itself.
-			GameObject oRoot = Make( null, "StartUp_Root" );
+			Make( oRoot, "FacebookAccess", typeof( CFacebookAccess ) );
+			Make( oRoot, "InAppPurchaseing", typeof( CInAppPurchaseing ) );
+			Make( oRoot, "SmartBeat", typeof( SmartBeat.SmartBeatBehaviour ) );
+			CDebugParam cDebugParam = Make( oRoot, "DebugParam", typeof( CDebugParam ) ).GetComponent<CDebugParam>();
+			cDebugParam.ConsolePacketLog = true;
+			cDebugParam.WriteConsoleSize = 100;
+			cDebugParam.StartUpSect = StartUpSect;
 			CStartUp cStartUp = oRoot.AddComponent<CStartUp>();
 			cStartUp.m_sVersionAdress = new Uri( Path.Combine( Path.GetFullPath( sData ), "version.xml" ) ).AbsoluteUri;
 			cStartUp.m_sSceneName = MAINSCENE;
@@ -153,6 +156,7 @@ namespace OrdHost
 			Make( oHeader, "Caption", typeof( UILabel ) );
 			MakeTheater( oGUI );
 			MakeHomeTownPanel( oGUI );
+			MakeDeck( oGUI );
 			// The web view, with the close button the player closes a page with.
 			CWebViewController cWebView = Make( oGUI, "SharePartsPanel/WebView/WebViewController", typeof( CWebViewController ) ).GetComponent<CWebViewController>();
 			Make( oGUI, "SharePartsPanel/WebView/WebViewController/CloseButton", typeof( UIButton ) ).GetComponent<UIButton>().onClick.Add( new EventDelegate( cWebView, "OnClickCloseButton" ) );
@@ -186,13 +190,18 @@ namespace OrdHost
 			Make( oRec, "Rec_Button/Timer", typeof( UILabel ) );
 			Make( oRec, "Rec_Button/Rec_On", typeof( UIButton ) );
 			Make( oRec, "Rec_Button/Rec_Off", typeof( UIButton ) );
+			MakeSystem( oGUI );
+			MakeSocial( oGUI );
+			// NGUI's root scales itself so that the screen's height is two units (its children keep their
+			// local sizes); its camera sees one unit each way.
+			oGUI.transform.localScale = Vector3.one * ( 2f / Screen.height );
+			oGUI.transform.Find( "Camera" ).GetComponent<Camera>().orthographicSize = 1;
 			Activate( oGUI );
 
 			// The managers, in the order their Awakes read each other.
 			Activate( Make( null, "LobiRecController", typeof( CLobiRecController ) ) );
 			// The gesture prefab (kept under an inactive holder, as an asset is out of the scene).
 			Resources.Add( "FingerGestures/Prefabs/Finger Gestures Initializer", Make( Make( null, "Prefabs" ), "Finger Gestures Initializer", typeof( FingerGestures ) ) );
-			Activate( Make( null, "DebugParam", typeof( CDebugParam ) ) );
 			Activate( Make( null, "RenderSetting", typeof( Ord.Client.Render.CRenderSetting ) ) );
 			Activate( Make( null, "InputMan", typeof( CInputMan ) ) );
 			// NGUI's event cameras, after the gestures the input manager sets up: a touch's click comes
@@ -216,10 +225,11 @@ namespace OrdHost
 			// The title's art is in this scene (blank), so no title prefab is to be downloaded.
 			cStartUpLoad.TitlePrefabName = new string[0];
 			cStartUpLoad.m_bDownLoadCompTitle = true;
-			cStartUpLoad.m_sACFFileName = string.Empty;
-			Activate( oStartUpLoad );
-			MakeDeck();
+			cStartUpLoad.m_sACFFileName = "Ord.acf";
+			MakeShop( oGUI );
+			// The loader wakes last: it records every root of the scene, which a return to the download removes.
 			Activate( Make( null, "MenuMan", typeof( CMenuMan ) ) );
+			Activate( oStartUpLoad );
 		}
 
 		/// <summary>

@@ -15,17 +15,11 @@ namespace OrdHost
 		/// The deck's panels under the menu's GUI (hidden until their sections show them) and its prefabs.
 		/// Each panel is hidden as it is made, so its scripts wake when their section shows it.
 		/// </summary>
-		private static void MakeDeck()
+		private static void MakeDeck( GameObject oGUI )
 		{
-			GameObject oGUI = GameObject.Find( "UI Root" );
-			// NGUI's root scales itself so that the screen's height is two units (its children keep their local
-			// sizes) and its camera sees one unit each way: the deck and craft code read touches in those units.
-			oGUI.transform.localScale = Vector3.one * ( 2f / Screen.height );
-			oGUI.transform.Find( "Camera" ).GetComponent<Camera>().orthographicSize = 1;
-			// The town's camera is the main camera while the town shows; the plates of the troops' facility,
-			// the temple and the tank are tapped, each at its own place beside the gate.
+			// The plates of the troops' facility, the temple and the tank are tapped, each at its own place
+			// beside the gate.
 			GameObject oTown = GameObject.Find( "Hometown Root" );
-			oTown.transform.Find( "TownCamera" ).tag = "MainCamera";
 			foreach( string sFacility in new string[]{ "Facility", "Temple", "Tank" } )
 			{
 				Transform tPlate = oTown.transform.Find( "3DUI_Hometown/UI_NamePlate_" + sFacility );
@@ -37,7 +31,7 @@ namespace OrdHost
 				Make( oGUI, sPanel ).SetActive( false );
 			}
 			MakeDeckMessageWindow( oGUI );
-			MakeDeckUnitDetails( oGUI );
+			MakeUnitDetails( oGUI );
 			MakeDeckOrganize( oGUI );
 			MakeCraft( oGUI );
 			MakeTank( oGUI );
@@ -117,6 +111,7 @@ namespace OrdHost
 				{
 					MakeAll( oGUI, sCraft + sMode + "/UI_sort_mode/" + sSort + "_button: UIButton", sCraft + sMode + "/UI_sort_mode/" + sSort + "_button/Label: UILabel" );
 				}
+				MakeAll( oGUI, sCraft + sMode + "/UI_sort_mode/BG: UIButton" );
 			}
 			// The disassembly desk: the player's units on the table below, the ones chosen in the select area
 			// above (a card dropped on its box is chosen), the material they give and the button.
@@ -208,35 +203,21 @@ namespace OrdHost
 
 		/// <summary>
 		/// The unit details window a unit opens when tapped (hidden until then): the unit's name, type,
-		/// family, status, skill, potentials, frames by type, the arrows to the next unit and its lock. Where
-		/// another part of the start made it, only what the deck's and craft's details need is added.
+		/// family, status, skill, potentials, frames by type, the arrows to the next unit and its lock.
 		/// </summary>
-		private static void MakeDeckUnitDetails( GameObject oGUI )
+		private static void MakeUnitDetails( GameObject oGUI )
 		{
-			Transform tMade = oGUI.transform.Find( "SharePartsPanel/UnitDetails" );
-			if( tMade != null && tMade.GetComponent<CUIUnitDetails>() != null )
-			{
-				GameObject oDetails = tMade.Find( "UI_Unit_details/Details" ).gameObject;
-				if( oDetails.GetComponent<CUnitDetailsFlic>() == null )
-				{
-					oDetails.AddComponent<CUnitDetailsFlic>();
-				}
-				if( tMade.Find( "UI_Unit_details/RecommendUnit" ) == null )
-				{
-					Make( tMade.gameObject, "UI_Unit_details/RecommendUnit", typeof( TweenScale ) );
-				}
-				return;
-			}
 			Make( oGUI, "SharePartsPanel/UnitDetails" ).SetActive( false );
 			string sDetails = "SharePartsPanel/UnitDetails/UI_Unit_details/Details/";
 			string sStatus = sDetails + "BaseStatus/";
 			MakeAll( oGUI,
-				"SharePartsPanel/UnitDetails/UI_Unit_details/gray: UIButton",
+				"SharePartsPanel/UnitDetails/UI_Unit_details/gray: UIButton BoxCollider",
 				"SharePartsPanel/UnitDetails/UI_Unit_details/Effect: CUIEffectAssetBundle",
 				"SharePartsPanel/UnitDetails/UI_Unit_details/RecommendUnit: TweenScale",
 				sDetails + "Family/Label: UILabel",
 				sDetails + "Potential/Potential_Details: UILabel",
-				sDetails + "Potential2",
+				sDetails + "Potential2/Potential/Potential_Details: UILabel",
+				sDetails + "Potential2/ExPotential/Potential_Details: UILabel",
 				sDetails + "IllustTexture: UITexture",
 				sDetails + "Cost/Cost1: UISprite",
 				sDetails + "Cost/Cost10: UISprite",
@@ -259,6 +240,11 @@ namespace OrdHost
 			{
 				string sTexture = sDetails + "Potential/Texture_" + i.ToString( "00" );
 				MakeAll( oGUI, sTexture + "/Initial", sTexture + "/Ex", sTexture + "/Lv/Label: UILabel", sTexture + "/Detail_" + i.ToString( "00" ) );
+			}
+			for( int i = 1; i <= 8; i++ )
+			{
+				string sGroup = sDetails + "Potential2/" + ( ( i <= 3 ) ? "Potential" : "ExPotential" );
+				MakeAll( oGUI, sGroup + "/Texture_0" + i, sGroup + "/Detail_0" + i + ": UISprite" );
 			}
 			foreach( string sFrame in new string[]{ "AttackFrame", "RangeFrame", "SupportFrame" } )
 			{

@@ -81,9 +81,10 @@ namespace Ord.Tests
 		}
 
 		/// <summary>
-		/// The tank gives the materials its god level fills it with; in the temple a unit grows a level for its
-		/// growth material, the unit off the deck is disassembled for its extra potential points, and the
-		/// craft tree makes a unit for its craft materials.
+		/// The tank gives the materials its god level fills it with; in the temple (the desks sorted by
+		/// acquisition, as the sort a save keeps is shared with the deck) a unit grows a level for its growth
+		/// material, the unit off the deck is disassembled for its extra potential points, and the craft tree
+		/// makes a unit for its craft materials.
 		/// </summary>
 		[Fact]
 		public void TankAndTempleChangeTheAccount()
@@ -96,11 +97,13 @@ namespace Ord.Tests
 					+ ";click UI Root/MenuPanel/Tank/UI_Hometown_Tank/Tank_Acquisition/MaterialDetail/CloseButton/Label;click UI Root/SharePartsPanel/Header/BackButton;frames 200"
 					+ ";tap Hometown Root/3DUI_Hometown/UI_NamePlate_Temple/Sprite;frames 200"
 					+ ";click UI Root/MenuPanel/Craft/UI_CraftMode/UnitGrowth;frames 200"
+					+ ";click UI Root/MenuPanel/Craft/UI_UnitGrowth/Craft_Header/Sort_Button;frames 30;click UI Root/MenuPanel/Craft/UI_UnitGrowth/UI_sort_mode/Acquisition_button;frames 60"
 					+ ";drag UI Root/MenuPanel/Craft/UI_UnitGrowth/NoSelectArea/NoSelectScrollView/TableSprite/UI_Craft_Unit(Clone)0 | UI Root/MenuPanel/Craft/UI_UnitGrowth/SelectArea;frames 30"
 					+ ";click UI Root/MenuPanel/Craft/UI_UnitGrowth/PotentialChoose/PotentialLineup/MenuLv1/A_Potential;frames 30"
 					+ ";click UI Root/MenuPanel/Craft/UI_UnitGrowth/PotentialChoose/PotentialDetail/Dismantling;frames 200"
 					+ ";click UI Root/SharePartsPanel/Header/BackButton;frames 60"
 					+ ";click UI Root/MenuPanel/Craft/UI_CraftMode/UnitDisassembly;frames 200"
+					+ ";click UI Root/MenuPanel/Craft/UI_UnitDisassembly/UI_Edit/Craft_Header/Sort_Button;frames 30;click UI Root/MenuPanel/Craft/UI_UnitDisassembly/UI_sort_mode/Acquisition_button;frames 60"
 					+ ";drag UI Root/MenuPanel/Craft/UI_UnitDisassembly/NoSelectArea | UI Root/MenuPanel/Craft/UI_UnitDisassembly/GridArea"
 					+ ";drag UI Root/MenuPanel/Craft/UI_UnitDisassembly/NoSelectArea | UI Root/MenuPanel/Craft/UI_UnitDisassembly/GridArea;frames 10"
 					+ ";drag UI Root/MenuPanel/Craft/UI_UnitDisassembly/NoSelectArea/NoSelectScrollView/TableSprite/UI_Craft_Unit(Clone)15 | UI Root/MenuPanel/Craft/UI_UnitDisassembly/SelectArea;frames 30"
