@@ -35,6 +35,64 @@ namespace OrdHost
 			MakeDeckOrganize( oGUI );
 			MakeCraft( oGUI );
 			MakeTank( oGUI );
+			MakeUnitTraining( oGUI );
+		}
+
+		/// <summary>
+		/// Unit training (the library's favourite members; hidden until its section shows it): the type tabs,
+		/// the lists of each type with the unit entry they copy (its unit stone, name, title, progress, reward,
+		/// stars and take button), and the window the reward taken shows in.
+		/// </summary>
+		private static void MakeUnitTraining( GameObject oGUI )
+		{
+			Make( oGUI, "MenuPanel/UnitHonour" ).SetActive( false );
+			string sRoot = "MenuPanel/UnitHonour/UI_Honour/";
+			foreach( string sType in new string[]{ "Tank", "Assist", "Strike" } )
+			{
+				MakeAll( oGUI, sRoot + "TypeButtons/" + sType + "Button: UIButton", sRoot + "TypeButtons/" + sType + "Button/BlackPlate", sRoot + "TypeButtons/" + sType + "Button/NoticeIcon" );
+				MakeAll( oGUI, sRoot + "ScrollView/Scroll/ScrollView" + sType + ": UIGrid" );
+			}
+			MakeAll( oGUI,
+				sRoot + "ScrollView/ScrollBarHeight_Base: UIScrollBar",
+				sRoot + "ScrollView/Scroll: UIPanel UIScrollView",
+				sRoot + "ScrollView/Scroll/ScrollView: UIGrid",
+				sRoot + "RemunerationWindow/Window: TweenScale",
+				sRoot + "RemunerationWindow/Window/SecondName/Name: UILabel",
+				sRoot + "RemunerationWindow/Window/UnitAura" );
+			string[] asIcons = { "TankR", "TankSR", "StrikeR", "StrikeSR", "AssistR", "AssistSR" };
+			foreach( string sIcon in asIcons )
+			{
+				MakeAll( oGUI, sRoot + "RemunerationWindow/Window/" + sIcon + "/Name", sRoot + "RemunerationWindow/Window/" + sIcon + "/Number: UILabel" );
+			}
+			oGUI.transform.Find( sRoot + "RemunerationWindow" ).gameObject.SetActive( false );
+			// The unit entry the lists copy.
+			GameObject oUnit = Make( oGUI, sRoot + "ScrollView/MissionUnit" );
+			MakeAll( oUnit,
+				"Title/Label: UILabel", "Title: CLabelSprite",
+				"Objective/Label: UILabel", "Objective/Sprite: UIButton", "Objective: CLabelSprite",
+				"ProgressBar/Progress: UISprite", "ProgressBar/Label: UILabel", "ProgressBar: CProgressBar",
+				"Reward/Label: UILabel", "Reward: CLabelSprite",
+				"Detail/BG: UIButton", "GetButton/BG: UIButton", "CompleteLabel", "Name/Label: UILabel", "NoUnit",
+				"UI_UnitStone_Template/Unit_Illust: UITexture", "UI_UnitStone_Template/Unit_Frame: UISprite",
+				"UI_UnitStone_Template/Button: UIButton BoxCollider", "UI_UnitStone_Template: CUIUnitDisp" );
+			foreach( string sIcon in new string[]{ "GP", "Mat1", "Mat2", "Mat3", "TankR", "TankSR", "StrikeR", "StrikeSR", "AssistR", "AssistSR" } )
+			{
+				Make( oUnit, "Reward/Icons/" + sIcon + "/Label", typeof( UILabel ) );
+			}
+			for( int i = 1; i <= 5; i++ )
+			{
+				for( int j = 1; j <= i; j++ )
+				{
+					Make( oUnit, "Stars/" + i + "/Icon " + j, typeof( UISprite ) );
+				}
+			}
+			MakeAll( oUnit, "Stars: CStarsControll" );
+			CUIUnitDisp cStone = oUnit.transform.Find( "UI_UnitStone_Template" ).GetComponent<CUIUnitDisp>();
+			cStone.m_spFrame = cStone.transform.Find( "Unit_Frame" ).GetComponent<UISprite>();
+			cStone.m_texUnit = cStone.transform.Find( "Unit_Illust" ).GetComponent<UITexture>();
+			cStone.m_Button = cStone.transform.Find( "Button" ).GetComponent<UIButton>();
+			oUnit.AddComponent<CMissionView>();
+			MakeAll( oGUI, "MenuPanel/UnitHonour: CUnitTraining" );
 		}
 
 		/// <summary>

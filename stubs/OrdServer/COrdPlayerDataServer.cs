@@ -96,6 +96,8 @@ namespace Ord.Server
 					cData.UpdateScore(new PlayerDataScore(cReq.player_data));
 					return Answer(cRequest, null);
 				case PacketCode.PC_PDATA_ACHIEVEMENT_UPDATE:
+					// The rule gives a mission's rewards from the reward table of the master data now loaded.
+					RuleManager.Instance.RdReward.SetMasterData();
 					cData.UpdateAchievement(new PlayerDataAchievement(cReq.player_data), true);
 					return Answer(cRequest, null);
 				case PacketCode.PC_DS_CL_SNS_POST_TWITTER:

@@ -84,10 +84,11 @@ namespace Ord.Tests
 		/// The tank gives the materials its god level fills it with; in the temple (the desks sorted by
 		/// acquisition, as the sort a save keeps is shared with the deck) a unit grows a level for its growth
 		/// material, the unit off the deck is disassembled for its extra potential points, and the craft tree
-		/// makes a unit for its craft materials.
+		/// makes a unit for its craft materials; in the library's unit training the trained unit's first
+		/// mission gives its reward.
 		/// </summary>
 		[Fact]
-		public void TankAndTempleChangeTheAccount()
+		public void TankTempleAndTrainingChangeTheAccount()
 		{
 			PlayerDataSet cAccount;
 			try
@@ -112,7 +113,10 @@ namespace Ord.Tests
 					+ ";click UI Root/SharePartsPanel/Header/BackButton;frames 100;click UI Root/MenuPanel/Craft/UI_CraftMode/UnitCraft;frames 200"
 					+ ";click UI Root/MenuPanel/Craft/UI_UnitCraft/Change_Tree/Button/0;frames 60"
 					+ ";click UI Root/MenuPanel/Craft/UI_UnitCraft/TreeArea/TreeObj/UI_Craft_Unit(Clone);frames 60"
-					+ ";click UI Root/MenuPanel/Craft/UI_UnitCraft/UI_Unit_details2/Material/Dismantling;frames 100");
+					+ ";click UI Root/MenuPanel/Craft/UI_UnitCraft/UI_Unit_details2/Material/Dismantling;frames 300;tap;frames 60"
+					+ ";click UI Root/SharePartsPanel/Header/HomeButton;frames 200;tap Hometown Root/3DUI_Hometown/UI_NamePlate_Library/Sprite;frames 120"
+					+ ";click UI Root/MenuPanel/CollectionMenu/UI_CollectionMenu/Scroll/08_UnitTraining_Sprite;frames 120"
+					+ ";click UI Root/MenuPanel/UnitHonour/UI_Honour/ScrollView/Scroll/ScrollViewTank/10000/GetButton/BG;frames 120");
 				cAccount = Account();
 			}
 			finally
@@ -131,6 +135,9 @@ namespace Ord.Tests
 			// The crafted unit (unit 2 of the tree) is the newest.
 			Assert.Equal(17, cAccount.m_units.aryUnitID[cAccount.m_units.aryUnitID.Length - 1]);
 			Assert.Equal(2, cAccount.m_units.aryCollectNo[cAccount.m_units.aryCollectNo.Length - 1]);
+			// Unit 4's first training mission (150 of its 100 points) is done for one tank growth material.
+			Assert.Contains(5001, cAccount.m_achievement.m_hash);
+			Assert.Equal(1, cAccount.m_item.GetValue((int)eITEM.GROW_MATZ_TANK_R));
 		}
 	}
 }
