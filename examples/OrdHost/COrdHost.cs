@@ -22,7 +22,7 @@ namespace OrdHost
 		/// <summary>The main scene the start loads after its download.</summary>
 		public const string MAINSCENE = "Main";
 
-		/// <summary>The section the menu opens first (the debug settings' StartUpSect): empty for the title, or a test section.</summary>
+		/// <summary>The section the menu opens first: empty for the top of the start-up list (the title), or a test section.</summary>
 		public static string StartUpSect = string.Empty;
 
 		public static void Main( string[] args )
@@ -73,7 +73,7 @@ namespace OrdHost
 			// the download (which removes the main scene's roots): the connection on it, the singletons (sign-in
 			// and its plug-in bridge, Facebook, purchases, the crash report's behaviour), and the
 			// debug settings (the network is polled only while they exist, CCLConnect.FixedUpdate; the client's
-			// packet log goes to the console, which keeps its last 100 lines; the section the menu opens first).
+			// packet log goes to the console, which keeps its last 100 lines).
 			GameObject oRoot = Make( null, "StartUp_Root" );
 			GameObject oAuth = Make( oRoot, "GarnorexIDAuthentication" );
 			Make( oAuth, "PluginController", typeof( PluginController ) );
@@ -85,7 +85,6 @@ namespace OrdHost
 			CDebugParam cDebugParam = Make( oRoot, "DebugParam", typeof( CDebugParam ) ).GetComponent<CDebugParam>();
 			cDebugParam.ConsolePacketLog = true;
 			cDebugParam.WriteConsoleSize = 100;
-			cDebugParam.StartUpSect = StartUpSect;
 			CStartUp cStartUp = oRoot.AddComponent<CStartUp>();
 			cStartUp.m_sVersionAdress = new Uri( Path.Combine( Path.GetFullPath( sData ), "version.xml" ) ).AbsoluteUri;
 			cStartUp.m_sSceneName = MAINSCENE;
@@ -229,6 +228,13 @@ namespace OrdHost
 			MakeShop( oGUI );
 			// The loader wakes last: it records every root of the scene, which a return to the download removes.
 			Activate( Make( null, "MenuMan", typeof( CMenuMan ) ) );
+			// A first section given to the start tops the start-up list the menu reads as it starts (the list
+			// outlives a start: an earlier start's entry goes).
+			OrdStartUpResist.s_Names.RemoveAll( c => c.m_iPriority == int.MaxValue );
+			if( StartUpSect.Length > 0 )
+			{
+				OrdStartUpResist.Separator( StartUpSect, int.MaxValue );
+			}
 			Activate( oStartUpLoad );
 		}
 

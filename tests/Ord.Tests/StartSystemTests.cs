@@ -148,7 +148,7 @@ namespace Ord.Tests
 
 		/// <summary>
 		/// The debug console lists the debug settings, is cleared, and changes one by its short name; a test section the
-		/// debug settings open first runs (the sound test plays the cue its row shows).
+		/// start opens first runs (the sound test plays the cue its row shows).
 		/// </summary>
 		[Fact]
 		public void ConsoleChangesADebugSettingAndATestSectionRuns()

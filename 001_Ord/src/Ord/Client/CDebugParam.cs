@@ -28,8 +28,6 @@ namespace Ord.Client
 		public string				FixedUserID				= string.Empty;
 		public bool					OfflineGamerServer		= false;
 		public bool					HomeTownText			= false;
-		/// <summary>最初に開くセクション(空なら起動リストの先頭。テストセクションを開く)</summary>
-		public string				StartUpSect				= string.Empty;
 		/// <summary>画質設定の初期値(初回起動)</summary>
 		public COption.eLEVEL		DefaultSettingLevel		= COption.eLEVEL.MIDLEVEL;
 

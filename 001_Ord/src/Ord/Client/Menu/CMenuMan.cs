@@ -151,14 +151,10 @@ namespace Ord.Client.Menu
 		{
 			CRenderManager.Initialize();
 
-			// 起動リストの優先度が一番高いセクションから始める(デバッグ設定で指定があればそのセクション)
+			// 起動リストの優先度が一番高いセクションから始める
 			List<CStartUpList> lsStartUp = new List<CStartUpList>( OrdStartUpResist.s_Names );
 			lsStartUp.Sort( ( a, b ) => b.m_iPriority.CompareTo( a.m_iPriority ) );
-			if( CDebugParam.Instance != null && CDebugParam.Instance.StartUpSect.Length > 0 )
-			{
-				ChangeSect( CDebugParam.Instance.StartUpSect );
-			}
-			else if( lsStartUp.Count > 0 )
+			if( lsStartUp.Count > 0 )
 			{
 				ChangeSect( lsStartUp[0].m_sName );
 			}
