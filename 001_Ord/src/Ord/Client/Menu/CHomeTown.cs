@@ -173,7 +173,7 @@ namespace Ord.Client.Menu
 
         private GameObject m_oReviewWindow;
 
-        private static CriAtomExPlayback s_cPlayback = new CriAtomExPlayback(0);
+        private static CriAtomExPlayback s_cPlayback;
 
         private CriAtomExPlayback m_cPlaybackFacilityOpen;
 
