@@ -1,7 +1,7 @@
 // Stand-in for NGUI's UIScrollView: a view (its UIPanel's clip region) over the widgets below
 // it. Moving the view moves the object the other way and its clip offset with it; the drag
-// amount (0 = start, 1 = end) is kept in step with its scroll bars. Touches only tap (UICamera), so
-// no drag reaches it: it moves when the code scrolls it or sets its bars. Nothing is drawn.
+// amount (0 = start, 1 = end) is kept in step with its scroll bars. It moves when the code scrolls it or
+// sets its bars, and with a drag on a UIDragScrollView (MoveRelative). Nothing is drawn.
 using UnityEngine;
 
 public class UIScrollView : MonoBehaviour

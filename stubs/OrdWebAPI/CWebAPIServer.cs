@@ -22,10 +22,10 @@ namespace Ord.WebAPI
 	public class CWebAPIServer
 	{
 		/// <summary>The stand-in of this process, once started.</summary>
-		public static CWebAPIServer Instance { get; private set; }
+		private static CWebAPIServer s_cInstance;
 
 		/// <summary>Base URL of the listener ("http://127.0.0.1:port/"), the domain CWebAPIAccess uses.</summary>
-		public string m_sDomain;
+		private readonly string m_sDomain;
 
 		private readonly HttpListener m_cListener = new HttpListener();
 		private readonly JsonObject m_jsonData;
@@ -38,11 +38,11 @@ namespace Ord.WebAPI
 		/// </summary>
 		public static string Start()
 		{
-			if (Instance == null)
+			if (s_cInstance == null)
 			{
-				Instance = new CWebAPIServer();
+				s_cInstance = new CWebAPIServer();
 			}
-			return Instance.m_sDomain;
+			return s_cInstance.m_sDomain;
 		}
 
 		private CWebAPIServer()

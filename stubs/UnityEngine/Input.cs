@@ -68,8 +68,6 @@ namespace UnityEngine
 	{
 		static TouchScreenKeyboard s_cShown;
 
-		public string text;
-
 		public bool active
 		{
 			get { return s_cShown == this; }
@@ -78,7 +76,7 @@ namespace UnityEngine
 
 		public static bool visible { get { return s_cShown != null; } }
 
-		public static TouchScreenKeyboard Open(string text) { s_cShown = new TouchScreenKeyboard { text = text }; return s_cShown; }
+		public static TouchScreenKeyboard Open(string text) { s_cShown = new TouchScreenKeyboard(); return s_cShown; }
 	}
 
 	/// <summary>Immediate-mode GUI: draws nothing.</summary>

@@ -106,7 +106,6 @@ namespace UnityEngine
 	public class Collision
 	{
 		public Transform transform;
-		public Collider collider;
 	}
 
 	public struct LayerMask

@@ -6,11 +6,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	/// <summary>A rigid body: its settings are held; the stand-in moves nothing.</summary>
+	/// <summary>A rigid body: the stand-in moves nothing.</summary>
 	public class Rigidbody : Component
 	{
-		public bool isKinematic;
-		public bool useGravity = true;
 	}
 
 	/// <summary>The contacts of the last physics step, and the new ones reported.</summary>
@@ -42,8 +40,8 @@ namespace UnityEngine
 					if (a.min.x > b.max.x || b.min.x > a.max.x || a.min.y > b.max.y || b.min.y > a.max.y || a.min.z > b.max.z || b.min.z > a.max.z) continue;
 					hsNow.Add((cBody, cOther));
 					if (s_hsTouching.Contains((cBody, cOther))) continue;
-					cBody.gameObject.SendMessage("OnCollisionEnter", new Collision { transform = cOther.transform, collider = cOther }, SendMessageOptions.DontRequireReceiver);
-					cOther.gameObject.SendMessage("OnCollisionEnter", new Collision { transform = cBody.transform, collider = cBody }, SendMessageOptions.DontRequireReceiver);
+					cBody.gameObject.SendMessage("OnCollisionEnter", new Collision { transform = cOther.transform }, SendMessageOptions.DontRequireReceiver);
+					cOther.gameObject.SendMessage("OnCollisionEnter", new Collision { transform = cBody.transform }, SendMessageOptions.DontRequireReceiver);
 				}
 			}
 			s_hsTouching = hsNow;
