@@ -509,22 +509,26 @@ namespace OrdHost
 
 		/// <summary>
 		/// Creates each object of the table under oParent: a line is its path, then ':' and the names of its
-		/// components (classes of the client, NGUI or Unity), if any.
+		/// components (classes of the client, NGUI or Unity), if any; a component the object has already (a
+		/// panel the tables of other menus make too) is not added again.
 		/// </summary>
 		private static void MakeAll( GameObject oParent, params string[] asLine )
 		{
 			foreach( string sLine in asLine )
 			{
 				string[] asPart = sLine.Split( ':' );
-				List<Type> lcComponent = new List<Type>();
+				GameObject oObj = Make( oParent, asPart[0].Trim() );
 				if( asPart.Length > 1 )
 				{
 					foreach( string sType in asPart[1].Split( ' ', StringSplitOptions.RemoveEmptyEntries ) )
 					{
-						lcComponent.Add( TypeOf( sType ) );
+						Type t = TypeOf( sType );
+						if( !Array.Exists( oObj.GetComponents<Component>(), c => c.GetType() == t ) )
+						{
+							oObj.AddComponent( t );
+						}
 					}
 				}
-				Make( oParent, asPart[0].Trim(), lcComponent.ToArray() );
 			}
 		}
 

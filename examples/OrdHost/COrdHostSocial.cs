@@ -177,7 +177,7 @@ namespace OrdHost
 			oGUI.transform.Find( "MenuPanel/UnitCollection" ).GetComponent<Ord.Client.Menu.CCollectionUnit>().BaseUnitIDList = new System.Collections.Generic.List<int>();
 			oGUI.transform.Find( sRoot + "UI_CollectionUnit_List" ).gameObject.SetActive( false );
 			oGUI.transform.Find( sRoot + "UI_CollectionUnit_Detail" ).gameObject.SetActive( false );
-			MakeAllOnce( oGUI,
+			MakeAll( oGUI,
 				"MenuPanel/MenuParts/EraButton/UI_QuestEraButton/SortieSprite: UIButton BoxCollider",
 				"MenuPanel/MenuParts/EraButton/UI_QuestEraButton/SortieSprite/SortieLabel: UILabel",
 				"MenuPanel/MenuParts/EraButton/UI_QuestEraButton/Quest_score: UILabel",
@@ -318,29 +318,6 @@ namespace OrdHost
 				sRoot + "ScrollBarHeight_Base: UIScrollBar",
 				"MenuPanel/Emotion: CCollectionEmotion" );
 			oGUI.transform.Find( sRoot + "ScrollBack/ScrollView/Scroll/Emotion" ).gameObject.SetActive( false );
-		}
-
-		/// <summary>
-		/// MakeAll for a panel other menus show too: a component the object already has is not added again.
-		/// </summary>
-		private static void MakeAllOnce( GameObject oParent, params string[] asLine )
-		{
-			foreach( string sLine in asLine )
-			{
-				string[] asPart = sLine.Split( ':' );
-				GameObject oObj = Make( oParent, asPart[0].Trim() );
-				if( asPart.Length > 1 )
-				{
-					foreach( string sType in asPart[1].Split( ' ', System.StringSplitOptions.RemoveEmptyEntries ) )
-					{
-						System.Type t = TypeOf( sType );
-						if( oObj.GetComponent( t ) == null )
-						{
-							oObj.AddComponent( t );
-						}
-					}
-				}
-			}
 		}
 	}
 }
