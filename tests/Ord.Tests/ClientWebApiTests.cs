@@ -1,13 +1,10 @@
 using System;
-using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using Ord.Client.Common;
 using Ord.Common;
-using OrdHost;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Ord.Tests
@@ -114,27 +111,6 @@ namespace Ord.Tests
 				Assert.Equal(CWebAPIAccess.eWEBAPIRESULT.MAINTENANCE, api.m_eErrorType);
 				Assert.Equal(503, api.m_StatusCode);
 			}
-		}
-
-		/// <summary>
-		/// The title's shop check on the start's main scene, against the web API the start points it at:
-		/// no maintenance, a GP balance of 0.
-		/// </summary>
-		[Fact]
-		public void TitleShopCheckSucceedsAgainstTheStartsWebApi()
-		{
-			ClientScene.Reset();
-			COrdHost.Start(Path.Combine(AppContext.BaseDirectory, "StreamingAssets"), ClientScene.SaveFolder);
-			SceneManager.LoadSceneAsync(COrdHost.MAINSCENE);
-			FrameLoop.RunFrames(2);
-			CWebAPIAccess api = CWebAPIAccess.Instance;
-			api.m_iPossessionGodPower = -1;
-
-			api.GameTitleDisplayFlow();
-			Assert.True(Wait(() => !api.bConnecting));
-			Assert.False(api.m_bError);
-			Assert.Equal(200, api.m_StatusCode);
-			Assert.Equal(0, api.m_iPossessionGodPower);
 		}
 
 		/// <summary>

@@ -1,10 +1,7 @@
-using System;
-using System.IO;
-using Ord.Client;
 using Ord.Client.Common;
 using Ord.Client.Menu;
 using Ord.Common;
-using OrdHost;
+using Ord.Common.Enum;
 using UnityEngine;
 using Xunit;
 
@@ -15,27 +12,8 @@ namespace Ord.Tests
 	/// </summary>
 	public class StartShopTests
 	{
-		/// <summary>
-		/// Starts, taps the title (closing the notices it opens) and into the home town (closing the daily
-		/// challenges it shows), then runs the commands.
-		/// </summary>
-		private static string FromTheHomeTown(string sCommands)
-		{
-			ClientScene.Reset();
-			CLocalSaveData.m_SaveData.Other.UseLanguage = eLANGUAGE.SETTING;
-			CStartUp_AssetBundle.s_bLoadVersion = false;
-			COrdHost.Start(Path.Combine(AppContext.BaseDirectory, "StreamingAssets"), ClientScene.SaveFolder);
-			FrameLoop.RunFrames(600);
-			StringWriter cOut = new StringWriter();
-			COrdHostCommand.Run(new StringReader("tap\nframes 200\nclick UI Root/SharePartsPanel/WebView/WebViewController/CloseButton\ntap\nframes 300\n" +
-				"click UI Root/SharePartsPanel/TypeAchievementWindow/UI_TypeAchievementWindow/BG\nframes 30\n" + sCommands), cOut);
-			return cOut.ToString();
-		}
-
-		private static T Find<T>(string sPath) where T : UnityEngine.Component
-		{
-			return GameObject.Find("/" + sPath).GetComponent<T>();
-		}
+		const string BACK = "UI Root/SharePartsPanel/Header/BackButton";
+		const string WINDOW = "UI Root/SharePartsPanel/MessageWindow/UI_YesNoOkWindow/";
 
 		/// <summary>
 		/// The town's banner opens its gacha, the back button the pack list (from the web API), then the item
@@ -44,18 +22,23 @@ namespace Ord.Tests
 		[Fact]
 		public void StoreListsFromTheWebAPIAndAPurchaseEndsWithNotEnoughGP()
 		{
-			string sOut = FromTheHomeTown(
-				"click UI Root/MenuPanel/MenuParts/InformationBanner/Banner/ScrollRoot/ScrollView/Items/Item00/Illust\nframes 100\n" +
-				"click UI Root/SharePartsPanel/Header/BackButton\nframes 100\nscreen\n" +
-				"click UI Root/SharePartsPanel/Header/BackButton\nframes 100\n" +
-				"click UI Root/MenuPanel/Purchase/UI_PurchaseItemStore/Buttons/Inventory\nframes 10\n" +
-				"click UI Root/SharePartsPanel/MessageWindow/UI_YesNoOkWindow/ResourceSpend/Buttons/Select_Yes\nframes 100\n");
+			using (StartPlay cPlay = new StartPlay())
+			{
+				cPlay.ToTheHomeTown();
+				cPlay.Click("UI Root/MenuPanel/MenuParts/InformationBanner/Banner/ScrollRoot/ScrollView/Items/Item00/Illust");
+				Assert.True(StartPlay.Until(() => StartPlay.In("CSect_PurchaseItemStorePackDetail")));
+				cPlay.Click(BACK);
+				Assert.True(StartPlay.Until(() => StartPlay.Label("UI Root/MenuPanel/Purchase/UI_PurchaseItemStorePackList/ScrollView/Table/Item_1/Grid/PackItem/Name") == "Pack"));
+				cPlay.Click(BACK);
+				cPlay.Click("UI Root/MenuPanel/Purchase/UI_PurchaseItemStore/Buttons/Inventory");
+				cPlay.Click(WINDOW + "ResourceSpend/Buttons/Select_Yes");
 
-			Assert.Contains("UI_PurchaseItemStorePackList/ScrollView/Table/Item_1/Grid/PackItem/Name | Pack", sOut);
-			Assert.Equal("CSect_PurchaseItemStore", CMenuMan.Instance.NowSect);
-			Assert.Equal(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, (int)Ord.Common.Enum.eCOMMON_WINDOW.SHORT_OF_GP), Find<UILabel>("UI Root/SharePartsPanel/MessageWindow/UI_YesNoOkWindow/SimpleYesNoOkBlack/Labels/Title").text);
-			Assert.Equal(0, CWebAPIAccess.Instance.m_iPossessionGodPower);
-			Assert.Equal(100, CCLConnect.Listener.ShopInfo.current_unit_cap);
+				string sShortOfGP = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, (int)eCOMMON_WINDOW.SHORT_OF_GP);
+				Assert.True(StartPlay.Until(() => StartPlay.Label(WINDOW + "SimpleYesNoOkBlack/Labels/Title") == sShortOfGP));
+				Assert.Equal("CSect_PurchaseItemStore", CMenuMan.Instance.NowSect);
+				Assert.Equal(0, CWebAPIAccess.Instance.m_iPossessionGodPower);
+				Assert.Equal(100, CCLConnect.Listener.ShopInfo.current_unit_cap);
+			}
 		}
 
 		/// <summary>
@@ -65,18 +48,24 @@ namespace Ord.Tests
 		[Fact]
 		public void ConfigOpensNoticesTermsAndSupportWhoseContactIsSent()
 		{
-			FromTheHomeTown(
-				"click UI Root/MenuPanel/HomeTown/UI_ConfigIcon/Sprite\nframes 60\n" +
-				"click UI Root/MenuPanel/Config/UI_Config/Scroll/03_CopyLight_Sprite\n" +
-				"click UI Root/SharePartsPanel/WebView/WebViewController/CloseButton\n" +
-				"click UI Root/MenuPanel/Config/UI_Config/Scroll/05_Support_Sprite\nframes 30\n" +
-				"click UI Root/MenuPanel/Config/UI_SupportContact/Menu/Scroll/01_ShopGP\nframes 10\n" +
-				"type UI Root/MenuPanel/Config/UI_SupportContact/UI_RegistContactRoot/Purchase/MailAddress | player@example.com\n" +
-				"click UI Root/MenuPanel/Config/UI_SupportContact/UI_RegistContactRoot/Purchase/SendButton\nframes 100\n");
+			const string CONTACT = "UI Root/MenuPanel/Config/UI_SupportContact/";
+			using (StartPlay cPlay = new StartPlay())
+			{
+				cPlay.ToTheHomeTown();
+				cPlay.Click("UI Root/MenuPanel/HomeTown/UI_ConfigIcon/Sprite");
+				cPlay.Click("UI Root/MenuPanel/Config/UI_Config/Scroll/03_CopyLight_Sprite");
+				cPlay.Click("UI Root/SharePartsPanel/WebView/WebViewController/CloseButton");
+				cPlay.Click("UI Root/MenuPanel/Config/UI_Config/Scroll/05_Support_Sprite");
+				cPlay.Click(CONTACT + "Menu/Scroll/01_ShopGP");
+				cPlay.Type(CONTACT + "UI_RegistContactRoot/Purchase/MailAddress", "player@example.com");
+				cPlay.Click(CONTACT + "UI_RegistContactRoot/Purchase/SendButton");
 
-			Assert.Equal("CSect_Support", CMenuMan.Instance.NowSect);
-			Assert.Equal(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, (int)Ord.Common.Enum.eCOMMON_WINDOW.SUCCESS_SEND_FORM), Find<UILabel>("UI Root/SharePartsPanel/MessageWindow/UI_YesNoOkWindow/SimpleYesNoOk/Window/TextLabel").text);
-			Assert.Equal(string.Empty, Find<UIInput>("UI Root/MenuPanel/Config/UI_SupportContact/UI_RegistContactRoot/Purchase/MailAddress").value);
+				string sSent = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, (int)eCOMMON_WINDOW.SUCCESS_SEND_FORM);
+				Assert.True(StartPlay.Until(() => StartPlay.Label(WINDOW + "SimpleYesNoOk/Window/TextLabel") == sSent));
+				Assert.Contains("WebView: http://127.0.0.1/policy/", cPlay.Out.ToString());
+				Assert.Equal("CSect_Support", CMenuMan.Instance.NowSect);
+				Assert.Equal(string.Empty, GameObject.Find("/" + CONTACT + "UI_RegistContactRoot/Purchase/MailAddress").GetComponent<UIInput>().value);
+			}
 		}
 	}
 }

@@ -1,10 +1,5 @@
-using System;
-using System.IO;
-using Ord.Client;
 using Ord.Client.Menu;
 using Ord.Server;
-using OrdHost;
-using UnityEngine;
 using Xunit;
 
 namespace Ord.Tests
@@ -22,44 +17,40 @@ namespace Ord.Tests
 		[Fact]
 		public void MyPageChangesAreStoredAndAFoundPlayerIsFollowed()
 		{
-			ClientScene.Reset();
-			CLocalSaveData.m_SaveData.Other.UseLanguage = eLANGUAGE.SETTING;
-			CStartUp_AssetBundle.s_bLoadVersion = false;
-			COrdHost.Start(Path.Combine(AppContext.BaseDirectory, "StreamingAssets"), ClientScene.SaveFolder);
-			Assert.True(ClientScene.RunUntil(() => CMenuMan.Instance != null && CMenuMan.Instance.GetGUIParts("MenuPanel/Title").activeSelf, 2000));
-			FrameLoop.RunFrames(60);
-			string sSessionKey;
-			string sRival = COrdFriendServer.PlayerID(COrdServer.Instance.Accounts.Login("another player", out sSessionKey));
 			const string PAGE = "UI Root/MenuPanel/PlayerPage/UI_Hometown_PlayerPage/";
 			const string SEARCH = "UI Root/MenuPanel/Rival_PlayerSearch/UI_RivalPlayerSearch/";
-			StringWriter cOut = new StringWriter();
-			COrdHostCommand.Run(new StringReader(string.Join("\n",
-				"tap", "frames 120", "click UI Root/SharePartsPanel/WebView/WebViewController/CloseButton", "tap", "frames 300",
-				"click UI Root/SharePartsPanel/TypeAchievementWindow/UI_TypeAchievementWindow/BG", "frames 30",
-				"click UI Root/MenuPanel/HomeTown/UI_Hometown_head/FaceIcon", "frames 40",
-				"click " + PAGE + "MainPage/Word/Change_Button", "frames 5",
-				"type " + PAGE + "WordChange/Word/Sentence | Hello rivals", "frames 5",
-				"click " + PAGE + "WordChange/DecisionButton", "frames 40",
-				"click " + PAGE + "MainPage/Profile/FaceIcon/Change_Button", "frames 40",
-				"click UI Root/MenuPanel/HomeTown/UI_Hometown_IconChange/Scroll/Scroll View/FaceIconGrid/FaceIcon_003", "frames 40",
-				"click UI Root/SharePartsPanel/Header/BackButton", "frames 60",
-				"click UI Root/MenuPanel/HomeTown/UI_RivalIcon/Sprite", "frames 20",
-				"click UI Root/MenuPanel/Rival/UI_RivalMenu/PlayerSearch_Sprite", "frames 20",
-				"type " + SEARCH + "IDInput/Label | " + sRival, "click " + SEARCH + "DecisionButton", "frames 60",
-				"click " + PAGE + "MainPage/Follow/FollowButton", "frames 40",
-				"click UI Root/SharePartsPanel/Header/BackButton", "frames 20",
-				"click UI Root/SharePartsPanel/Header/BackButton", "frames 20",
-				"click UI Root/MenuPanel/Rival/UI_RivalMenu/FollowList_Sprite", "frames 40",
-				"screen")), cOut);
-
-			// The message and the fourth icon of the list (the account's fifth unit) are the player's now.
-			Ord.Common.PlayerData.PlayerDataPlayer cPlayer = COrdServer.Instance.Accounts.PlayerData.GetPlayerData(CCLConnect.Listener.PlayerData.user_id ?? 0).m_player;
-			Assert.Equal("Hello rivals", cPlayer.message);
-			Assert.Equal(5, cPlayer.uid_face);
-			// The player found and followed is listed.
-			Assert.Equal("CSect_RivalFollow", CMenuMan.Instance.NowSect);
-			Assert.Contains("Following_Followers_List/Login/Num | 1/10", cOut.ToString());
-			Assert.Contains("/Event_ID | " + sRival, cOut.ToString());
+			const string BACK = "UI Root/SharePartsPanel/Header/BackButton";
+			using (StartPlay cPlay = new StartPlay())
+			{
+				string sSessionKey;
+				string sRival = COrdFriendServer.PlayerID(COrdServer.Instance.Accounts.Login("another player", out sSessionKey));
+				System.Func<Ord.Common.PlayerData.PlayerDataPlayer> cPlayer = () => COrdServer.Instance.Accounts.PlayerData.GetPlayerData(CCLConnect.Listener.PlayerData.user_id ?? 0).m_player;
+				cPlay.ToTheHomeTown();
+				cPlay.Click("UI Root/MenuPanel/HomeTown/UI_Hometown_head/FaceIcon");
+				cPlay.Click(PAGE + "MainPage/Word/Change_Button");
+				cPlay.Type(PAGE + "WordChange/Word/Sentence", "Hello rivals");
+				cPlay.Click(PAGE + "WordChange/DecisionButton");
+				// The message and the fourth icon of the list (the account's fifth unit) are the player's now.
+				Assert.True(StartPlay.Until(() => cPlayer().message == "Hello rivals"));
+				cPlay.Click(PAGE + "MainPage/Profile/FaceIcon/Change_Button");
+				cPlay.Click("UI Root/MenuPanel/HomeTown/UI_Hometown_IconChange/Scroll/Scroll View/FaceIconGrid/FaceIcon_003");
+				Assert.True(StartPlay.Until(() => cPlayer().uid_face == 5 && StartPlay.In("CSect_MyPage")));
+				cPlay.Click(BACK);
+				Assert.True(StartPlay.Until(() => StartPlay.In("CSect_HomeTown")));
+				cPlay.Click("UI Root/MenuPanel/HomeTown/UI_RivalIcon/Sprite");
+				cPlay.Click("UI Root/MenuPanel/Rival/UI_RivalMenu/PlayerSearch_Sprite");
+				cPlay.Type(SEARCH + "IDInput/Label", sRival);
+				cPlay.Click(SEARCH + "DecisionButton");
+				cPlay.Click(PAGE + "MainPage/Follow/FollowButton");
+				cPlay.Click(BACK);
+				cPlay.Click(BACK);
+				cPlay.Click("UI Root/MenuPanel/Rival/UI_RivalMenu/FollowList_Sprite");
+				// The player found and followed is listed.
+				Assert.True(StartPlay.Until(() => StartPlay.Label("UI Root/MenuPanel/Rival_FollowList/Following_Followers_List/Login/Num") == "1/10"));
+				cPlay.Do("screen");
+				Assert.Equal("CSect_RivalFollow", CMenuMan.Instance.NowSect);
+				Assert.Contains("/Event_ID | " + sRival, cPlay.Out.ToString());
+			}
 		}
 	}
 }

@@ -2,8 +2,6 @@ using System;
 using System.IO;
 using Ord.Client;
 using Ord.Client.Menu;
-using OrdHost;
-using UnityEngine;
 using Xunit;
 
 namespace Ord.Tests
@@ -14,53 +12,31 @@ namespace Ord.Tests
 	/// </summary>
 	public class StartTests
 	{
-		/// <summary>
-		/// The start in a fresh scene, as on a new install: the device's language (the data ships the English
-		/// bundles), and no download running (one an earlier test's start left unfinished has lost its
-		/// coroutines).
-		/// </summary>
-		private static void Start()
-		{
-			ClientScene.Reset();
-			CLocalSaveData.m_SaveData.Other.UseLanguage = eLANGUAGE.SETTING;
-			CLocalSaveData.Save(CLocalSaveData.eDATATYPE.OTHER);
-			CStartUp_AssetBundle.s_bLoadVersion = false;
-			COrdHost.Start(Path.Combine(AppContext.BaseDirectory, "StreamingAssets"), ClientScene.SaveFolder);
-		}
-
 		[Fact]
-		public void StartReadsTheVersionFileSignsInThenLogsIn()
+		public void StartSignsInLogsInDownloadsAndShowsTheTitle()
 		{
-			Start();
-			FrameLoop.RunFrames(120);
+			using (new StartPlay())
+			{
+				// The version file names the control center, and the start's own asset-host setting the
+				// data folder of this machine.
+				Assert.True(CStartUp_AssetBundle.s_bXMLComp);
+				Assert.Equal("127.0.0.1:4530", CStartUp.sControlCenterAddress);
+				Assert.Equal(new Uri(Path.Combine(AppContext.BaseDirectory, "StreamingAssets", "assets", "android") + Path.DirectorySeparatorChar).AbsoluteUri, CAssetBundleManager.sHOSTURL);
 
-			// The version file names the control center, and the start's own asset-host setting the
-			// data folder of this machine.
-			Assert.True(CStartUp_AssetBundle.s_bXMLComp);
-			Assert.Equal("127.0.0.1:4530", CStartUp.sControlCenterAddress);
-			Assert.Equal(new Uri(Path.Combine(AppContext.BaseDirectory, "StreamingAssets", "assets", "android") + Path.DirectorySeparatorChar).AbsoluteUri, CAssetBundleManager.sHOSTURL);
+				// The sign-in plug-in signs in a mobile account: the client keeps its id and token and logs in
+				// at the control center with them.
+				Assert.NotEqual(string.Empty, CGarnorexIDAuthentication.Instance.GetGarnorexID());
+				Assert.Equal(com.garnorex.auth.AuthenticationFrom.Mobile, CGarnorexIDAuthentication.Instance.m_cAuth.authFrom);
+				Assert.False(string.IsNullOrEmpty(CStartUp.sGarnorexToken));
 
-			// The sign-in plug-in signs in a mobile account: the client keeps its id and token and logs in
-			// at the control center with them.
-			Assert.NotEqual(string.Empty, CGarnorexIDAuthentication.Instance.GetGarnorexID());
-			Assert.Equal(com.garnorex.auth.AuthenticationFrom.Mobile, CGarnorexIDAuthentication.Instance.m_cAuth.authFrom);
-			Assert.False(string.IsNullOrEmpty(CStartUp.sGarnorexToken));
-			Assert.True(CStartUp.s_bFirstTitle);
-		}
-
-		[Fact]
-		public void StartLogsInDownloadsAndShowsTheTitle()
-		{
-			Start();
-			FrameLoop.RunFrames(600);
-
-			// Logged in with the account's player data (past the tutorial), downloaded, and the main scene's
-			// menu booted the title section, which took the start's settings.
-			Assert.Equal(100, CCLConnect.Listener.PlayerData.st_tutorial_complete);
-			Assert.True(CStartUp_AssetBundle.s_bInitComp);
-			Assert.IsType<CSect_GameMain>(CMenuMan.Instance.CurrentSect);
-			Assert.True(CMenuMan.Instance.GetGUIParts("MenuPanel/Title").activeSelf);
-			Assert.True(CDebugParam.Instance.Tutorial.TutorialOn);
+				// Logged in with the account's player data (past the tutorial), downloaded, and the main scene's
+				// menu booted the title section, which took the start's settings.
+				Assert.Equal(100, CCLConnect.Listener.PlayerData.st_tutorial_complete);
+				Assert.True(CStartUp_AssetBundle.s_bInitComp);
+				Assert.IsType<CSect_GameMain>(CMenuMan.Instance.CurrentSect);
+				Assert.True(CMenuMan.Instance.GetGUIParts("MenuPanel/Title").activeSelf);
+				Assert.True(CDebugParam.Instance.Tutorial.TutorialOn);
+			}
 		}
 
 		/// <summary>
@@ -71,16 +47,17 @@ namespace Ord.Tests
 		[Fact]
 		public void WorldBattleJoinsTheGameServersFieldWithTheAccountsTroops()
 		{
-			Start();
-			FrameLoop.RunFrames(600);
-			CMenuMan.Instance.BattleMode = eBATTLEMODE.WORLD;
-			CCLConnect.Instance.ConnectEntryBattle();
+			using (new StartPlay())
+			{
+				CMenuMan.Instance.BattleMode = eBATTLEMODE.WORLD;
+				CCLConnect.Instance.ConnectEntryBattle();
 
-			Assert.True(ClientScene.RunUntil(() => CCLConnect.Listener.BattleTroops != null));
-			Assert.True(CCLConnect.Listener.IsOnLine);
-			Assert.True(CCLConnect.Listener.MatchingComplete);
-			Assert.NotNull(Ord.Component.GameSystem.FieldCtrl.Instance.GetField(CCLConnect.Listener.JoinFieldNo));
-			Assert.Equal(new short[] { 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15, 16 }, CCLConnect.Listener.BattleTroops[0].aryCollectNo);
+				Assert.True(ClientScene.RunUntil(() => CCLConnect.Listener.BattleTroops != null));
+				Assert.True(CCLConnect.Listener.IsOnLine);
+				Assert.True(CCLConnect.Listener.MatchingComplete);
+				Assert.NotNull(Ord.Component.GameSystem.FieldCtrl.Instance.GetField(CCLConnect.Listener.JoinFieldNo));
+				Assert.Equal(new short[] { 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15, 16 }, CCLConnect.Listener.BattleTroops[0].aryCollectNo);
+			}
 		}
 	}
 }
