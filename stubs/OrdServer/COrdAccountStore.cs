@@ -75,7 +75,7 @@ namespace Ord.Server
 			COrdAccountData cFile;
 			using (Stream cStream = typeof(COrdAccountStore).Assembly.GetManifestResourceStream(DATA_FILE))
 			{
-				cFile = JsonSerializer.Deserialize<COrdAccountData>(cStream);
+				cFile = JsonSerializer.Deserialize<COrdAccountData>(cStream, new JsonSerializerOptions { ReadCommentHandling = JsonCommentHandling.Skip });
 			}
 
 			PlayerDataSet cData = new COrdPlayerDataSet();
