@@ -147,6 +147,14 @@ namespace OrdHost
 			cReward.m_spFrame = Find( oQuest, "UI_QuestDetail02/Reward/Unit/Frame" ).GetComponent<UISprite>();
 			cReward.m_texUnit = Find( oQuest, "UI_QuestDetail02/Reward/Unit/Texture" ).GetComponent<UITexture>();
 			oQuest.AddComponent<CQuest>();
+			// The quest battle's pause menu in the theater: its button, the window (back to the battle, quit) and the
+			// quit's yes-no window.
+			string sPause = "SharePartsPanel/Theater/UI_QuestTheater/PauseMenu/";
+			MakeAll( oGUI, sPause + "MenuButton: UIButton BoxCollider", sPause + "MenuWindow/Select0: UIButton BoxCollider", sPause + "MenuWindow/Select1: UIButton BoxCollider",
+				sPause + "MenuWindow/GameQuitSelectWindow/WindowFrame/Yes: UIButton BoxCollider", sPause + "MenuWindow/GameQuitSelectWindow/WindowFrame/No: UIButton BoxCollider" );
+			Find( oGUI, sPause + "MenuWindow/GameQuitSelectWindow" ).SetActive( false );
+			Find( oGUI, sPause + "MenuWindow" ).SetActive( false );
+			oQuest.AddComponent<CQuestPauseMenu>();
 			MakeQuestResult( oGUI );
 			MakeBattleResult( oGUI );
 		}

@@ -15,7 +15,7 @@ public struct CriAtomExPlayback
 		Removed,
 	}
 
-	/// <summary>The ids of the playbacks stopped.</summary>
+	/// <summary>The ids of the playbacks stopped (a player's finalizer stops its playbacks on the finalizer's thread).</summary>
 	private static readonly HashSet<uint> s_hsStopped = new HashSet<uint>();
 
 	public uint id { get; }
@@ -32,11 +32,17 @@ public struct CriAtomExPlayback
 
 	public Status GetStatus()
 	{
-		return (id == 0 || s_hsStopped.Contains(id)) ? Status.Removed : Status.Playing;
+		lock (s_hsStopped)
+		{
+			return (id == 0 || s_hsStopped.Contains(id)) ? Status.Removed : Status.Playing;
+		}
 	}
 
 	public void Stop(bool ignoresReleaseTime = false)
 	{
-		s_hsStopped.Add(id);
+		lock (s_hsStopped)
+		{
+			s_hsStopped.Add(id);
+		}
 	}
 }

@@ -1,11 +1,13 @@
 using System;
-using System.IO;
+using System.Reflection;
+using System.Text.RegularExpressions;
 using Ord.Client;
 using Ord.Client.Menu;
 using Ord.Common.Enum;
+using Ord.Common.PlayerData;
 using Ord.Component;
 using Ord.Component.GameSystem;
-using OrdHost;
+using Ord.Server;
 using UnityEngine;
 using Xunit;
 
@@ -17,33 +19,71 @@ namespace Ord.Tests
 	/// </summary>
 	public class StartBattleTests
 	{
-		/// <summary>The home town, as the README's run reaches it (the day's challenges closed).</summary>
-		private static void ToTheHomeTown()
+		private const string MODE = "UI Root/MenuPanel/BattleMode/";
+		private const string RESULT = "UI Root/MenuPanel/BattleResult/";
+		private const string SKIP = "click " + RESULT + "Header/SkipButton";
+
+		/// <summary>
+		/// The home town; a battle an earlier test in this process left open in the game server's data (005's,
+		/// which outlives a start) is left as the field's leave does.
+		/// </summary>
+		private static void ToTheHomeTown(StartPlay cPlay)
 		{
-			ClientScene.Reset();
-			CLocalSaveData.m_SaveData.Other.UseLanguage = eLANGUAGE.SETTING;
-			CLocalSaveData.Save(CLocalSaveData.eDATATYPE.OTHER);
-			CStartUp_AssetBundle.s_bLoadVersion = false;
-			COrdHost.Start(Path.Combine(AppContext.BaseDirectory, "StreamingAssets"), ClientScene.SaveFolder);
-			FrameLoop.RunFrames(600);
-			// A new process holds no game-server data: a battle an earlier test left open (the start's world
-			// battle stops in its field) is left as the field's leave does.
+			cPlay.ToTheHomeTown();
 			int iUserID = CCLConnect.Listener.PlayerData.user_id ?? 0;
 			if (ServerData.Instance.m_GameParamMgr.TryGetFieldNo(iUserID, out int iFieldNo))
 			{
 				ServerData.Instance.RemoveUserData(iUserID);
 				FieldCtrl.Instance.RemoveOfflienField(iFieldNo);
-				typeof(CCLConnect).Assembly.GetType("Ord.Client.Network.COfflineField").GetMethod("DestroyObject").Invoke(null, null);
 			}
-			Play("tap\nframes 200\nclick UI Root/SharePartsPanel/WebView/WebViewController/CloseButton\ntap\nframes 300\n" +
-				"click UI Root/SharePartsPanel/TypeAchievementWindow/UI_TypeAchievementWindow/BG\nframes 60\n");
 		}
 
-		private static string Play(string sCommands)
+		/// <summary>The battle mode's button; on the mode's first choice its commentary shows first, closed.</summary>
+		private static void ChooseMode(StartPlay cPlay, string sButton)
 		{
-			StringWriter cOut = new StringWriter();
-			COrdHostCommand.Run(new StringReader(sCommands), cOut);
-			return cOut.ToString();
+			cPlay.Do("tap Hometown Root/3DUI_Hometown/UI_NamePlate_Gate/Sprite");
+			Assert.True(StartPlay.Until(() => StartPlay.In("CSect_BattleMode")));
+			cPlay.Click(MODE + "UI_Home_BattlemodeSelect/" + sButton);
+			if (StartPlay.Shows(MODE + "UI_Home_BattlemodeCommentary"))
+			{
+				cPlay.Click(MODE + "UI_Home_BattlemodeCommentary/CloseButton");
+				cPlay.Click(MODE + "UI_Home_BattlemodeSelect/" + sButton);
+			}
+		}
+
+		/// <summary>The battle's frames (its clock) until it ends, then the result's section.</summary>
+		private static void FightTo(string sBattle, string sResult)
+		{
+			Assert.True(StartPlay.Until(() => StartPlay.In(sBattle)));
+			Assert.True(ClientScene.RunUntil(() => !StartPlay.In(sBattle), 40000));
+			Assert.True(StartPlay.Until(() => StartPlay.In(sResult)), "not " + sResult + ": " + CMenuMan.Instance.NowSect);
+		}
+
+		/// <summary>
+		/// A click on a battle's button once it shows: the connection to the field stays open through the battle,
+		/// so no wait for it.
+		/// </summary>
+		private static void Press(StartPlay cPlay, string sPath)
+		{
+			Assert.True(StartPlay.Until(() => StartPlay.Shows(sPath)), "never shown: " + sPath);
+			cPlay.Do("click " + sPath);
+		}
+
+		/// <summary>
+		/// The player's push (a click or a tap) again, two seconds apart, until it is done: a result's first pushes
+		/// end its counts, the next one leaves it.
+		/// </summary>
+		private static void PushUntil(StartPlay cPlay, string sCommand, Func<bool> fDone)
+		{
+			Assert.True(StartPlay.Until(() =>
+			{
+				if (!fDone())
+				{
+					cPlay.Do(sCommand);
+					ClientScene.RunUntil(fDone, 120);
+				}
+				return fDone();
+			}), sCommand + ": not done in " + CMenuMan.Instance.NowSect);
 		}
 
 		/// <summary>The player's fire craft materials, as the player-data server last sent them.</summary>
@@ -56,29 +96,52 @@ namespace Ord.Tests
 
 		/// <summary>
 		/// The gate's quest map lists the quests; the first one's sortie starts its battle on the offline field,
-		/// which runs to its end; the result shows the score and the quest's rewards (craft materials, stored by
-		/// the player-data server), then the quest map, and home.
+		/// which the pause menu stops and its back-to-battle runs on, to its end; the result shows the score and
+		/// the quest's rewards (craft materials, stored by the player-data server), then the quest map, and home.
 		/// </summary>
 		[Fact]
 		public void QuestFromTheHomeTownToItsResultAndBack()
 		{
-			ToTheHomeTown();
-			int iFire = FireMaterials();
-			Play("tap Hometown Root/3DUI_Hometown/UI_NamePlate_Gate/Sprite\nframes 200\n" +
-				"click UI Root/MenuPanel/BattleMode/UI_Home_BattlemodeSelect/Quest_Sprite\nframes 30\n" +
-				"click UI Root/MenuPanel/BattleMode/UI_Home_BattlemodeCommentary/CloseButton\nframes 30\n" +
-				"click UI Root/MenuPanel/BattleMode/UI_Home_BattlemodeSelect/Quest_Sprite\nframes 200\n" +
-				"click UI Root/MenuPanel/Quest/UI_QuestChoice/Change_Tree/ScrollView/ChapterChoice/1\nframes 100\n" +
-				"tap WorldMap Root/ChapterTemp/Story/0\nframes 100\n" +
-				"click UI Root/MenuPanel/Quest/UI_QuestDetail/SortieSprite\nframes 300\n");
-			Assert.Equal("CSect_BattleQuest4", CMenuMan.Instance.NowSect);
-			Assert.True(ClientScene.RunUntil(() => CMenuMan.Instance.NowSect == "CSect_QuestResult2", 40000));
-			string sResult = Play("frames 400\nscreen\ntap\nframes 60\nscreen\ntap\nframes 60\ntap\nframes 500\nclick UI Root/SharePartsPanel/Header/HomeButton\nframes 200\n");
+			const string PAUSE = "UI Root/SharePartsPanel/Theater/UI_QuestTheater/PauseMenu/";
+			const string MATERIALS = "UI Root/MenuPanel/MenuParts/MaterialGetWindow/";
+			using (StartPlay cPlay = new StartPlay())
+			{
+				ToTheHomeTown(cPlay);
+				try
+				{
+					int iFire = FireMaterials();
+					ChooseMode(cPlay, "Quest_Sprite");
+					cPlay.Click("UI Root/MenuPanel/Quest/UI_QuestChoice/Change_Tree/ScrollView/ChapterChoice/1");
+					Assert.True(StartPlay.Until(() => StartPlay.Shows("WorldMap Root/ChapterTemp/Story/0") && StartPlay.Idle()));
+					FrameLoop.RunFrames(60);
+					cPlay.Do("tap WorldMap Root/ChapterTemp/Story/0");
+					cPlay.Click("UI Root/MenuPanel/Quest/UI_QuestDetail/SortieSprite");
+					Assert.True(StartPlay.Until(() => StartPlay.In("CSect_BattleQuest4") && StartPlay.Shows("OfflineField")));
+					Press(cPlay, PAUSE + "MenuButton");
+					FrameLoop.RunFrames(30);
+					Assert.False(StartPlay.Shows("OfflineField"));
+					Press(cPlay, PAUSE + "MenuWindow/Select0");
+					Assert.True(StartPlay.Shows("OfflineField") && StartPlay.In("CSect_BattleQuest4"));
 
-			Assert.Contains("UI_quest_result02/Result/WL/Value | Victory", sResult);
-			Assert.Contains("MaterialGetWindow/Window/Material1/Number | 10", sResult);
-			Assert.Equal(iFire + 10, FireMaterials());
-			Assert.Equal("CSect_HomeTown", CMenuMan.Instance.NowSect);
+					FightTo("CSect_BattleQuest4", "CSect_QuestResult2");
+					Assert.True(StartPlay.Until(() => StartPlay.Label("UI Root/MenuPanel/QuestResult/UI_quest_result02/Result/WL/Value") == "Victory"));
+					PushUntil(cPlay, "tap", () => StartPlay.Shows(MATERIALS));
+					Assert.Equal("10", StartPlay.Label(MATERIALS + "Window/Material1/Number"));
+					Assert.Equal(iFire + 10, FireMaterials());
+					PushUntil(cPlay, "tap", () => StartPlay.In("CSect_BattleQuest2"));
+					PushUntil(cPlay, "click UI Root/SharePartsPanel/Header/HomeButton", () => StartPlay.In("CSect_HomeTown"));
+				}
+				finally
+				{
+					// The servers' account of the player made anew from their data file: the quest's next clear is a
+					// first one again, with its rewards.
+					int iUserID = CCLConnect.Listener.PlayerData.user_id ?? 0;
+					PlayerDataSet cAccount = COrdServer.Instance.Accounts.PlayerData.GetPlayerData(iUserID);
+					MethodInfo miCreate = typeof(COrdAccountStore).GetMethod("CreatePlayerData", BindingFlags.NonPublic | BindingFlags.Static);
+					COrdServer.Instance.Accounts.PlayerData.RemovePlayerData(iUserID);
+					COrdServer.Instance.Accounts.PlayerData.AddPlayerData(iUserID, (PlayerDataSet)miCreate.Invoke(null, new object[] { iUserID, cAccount.m_GarnorexId }));
+				}
+			}
 		}
 
 		/// <summary>
@@ -88,21 +151,20 @@ namespace Ord.Tests
 		[Fact]
 		public void TrainingBattleFromTheDeckToItsResultAndBack()
 		{
-			ToTheHomeTown();
-			// TEMP until h-deck's plates are in main
-			Transform tPlate = GameObject.Find("Hometown Root").transform.Find("3DUI_Hometown/UI_NamePlate_Facility");
-			if (tPlate.Find("Sprite").GetComponent<BoxCollider>() == null) { tPlate.localPosition = new Vector3(200, 0, 0); tPlate.Find("Sprite").gameObject.AddComponent<BoxCollider>().size = new Vector3(40, 20, 40); }
-			Play("tap Hometown Root/3DUI_Hometown/UI_NamePlate_Facility/Sprite\nframes 200\n" +
-				"click UI Root/MenuPanel/DeckEdit/UI_DeckEdit/UI_Edit/UI_Graph/Training_Sprite/Label\nframes 30\n" +
-				"click UI Root/MenuPanel/DeckEdit/UI_DeckEdit/UI_Training/GoBattle\nframes 300\n");
-			Assert.Equal("CSect_BattleWorld", CMenuMan.Instance.NowSect);
-			Assert.True(ClientScene.RunUntil(() => CMenuMan.Instance.NowSect == "CSect_BattleResult1", 40000));
-			string sSkip = "click UI Root/MenuPanel/BattleResult/Header/SkipButton\nframes 100\n";
-			string sResult = Play("frames 400\nscreen\n" + sSkip + "frames 300\nscreen\n" + sSkip + sSkip + "frames 300\nscreen\n");
-			Assert.Contains("BattleResult/Ranking/Item00/RankBoard/Frame/Default/Name/UserName | Player", sResult);
-			Assert.Contains("BattleResult/Ranking/Item01/RankBoard/Frame/Default/Name/UserName | NPC 1", sResult);
-			Assert.Contains("BattleResult/Performance/PlayerName/UserName | Player", sResult);
-			Assert.Equal("CSect_DeckOrganize", CMenuMan.Instance.NowSect);
+			using (StartPlay cPlay = new StartPlay())
+			{
+				ToTheHomeTown(cPlay);
+				cPlay.Do("tap Hometown Root/3DUI_Hometown/UI_NamePlate_Facility/Sprite");
+				Assert.True(StartPlay.Until(() => StartPlay.In("CSect_DeckOrganize")));
+				cPlay.Click("UI Root/MenuPanel/DeckEdit/UI_DeckEdit/UI_Edit/UI_Graph/Training_Sprite/Label");
+				cPlay.Click("UI Root/MenuPanel/DeckEdit/UI_DeckEdit/UI_Training/GoBattle");
+				FightTo("CSect_BattleWorld", "CSect_BattleResult1");
+				const string ROWS = RESULT + "Ranking/Item0{0}/RankBoard/Frame/Default/Name/UserName";
+				Assert.True(StartPlay.Until(() => StartPlay.Label(string.Format(ROWS, 0)) == "Player" && StartPlay.Label(string.Format(ROWS, 1)) == "NPC 1"));
+				PushUntil(cPlay, SKIP, () => StartPlay.In("CSect_BattleResult_MyPerformance"));
+				Assert.True(StartPlay.Until(() => StartPlay.Label(RESULT + "Performance/PlayerName/UserName") == "Player"));
+				PushUntil(cPlay, SKIP, () => StartPlay.In("CSect_DeckOrganize"));
+			}
 		}
 
 		/// <summary>
@@ -112,23 +174,23 @@ namespace Ord.Tests
 		[Fact]
 		public void WorldBattleFromTheHomeTownToItsResultAndBack()
 		{
-			ToTheHomeTown();
-			Play("tap Hometown Root/3DUI_Hometown/UI_NamePlate_Gate/Sprite\nframes 200\n" +
-				"click UI Root/MenuPanel/BattleMode/UI_Home_BattlemodeSelect/WorldBattle_Sprite\nframes 30\n" +
-				"click UI Root/MenuPanel/BattleMode/UI_Home_BattlemodeCommentary/CloseButton\nframes 30\n" +
-				"click UI Root/MenuPanel/BattleMode/UI_Home_BattlemodeSelect/WorldBattle_Sprite\nframes 60\n" +
-				"click UI Root/SharePartsPanel/GuideWorldBattleWindow/UI_GuideWorldBattleWindow/List/Buttons/Select_Yes\nframes 300\n");
-			Assert.Equal("CSect_BattleWorld", CMenuMan.Instance.NowSect);
-			Assert.True(ClientScene.RunUntil(() => CMenuMan.Instance.NowSect == "CSect_BattleResult1", 40000));
-			string sSkip = "click UI Root/MenuPanel/BattleResult/Header/SkipButton\nframes 100\n";
-			string sResult = Play("frames 400\nscreen\n" + sSkip + "frames 300\nscreen\n" + sSkip + sSkip + "frames 300\n" + sSkip + "frames 100\nscreen\n" +
-				"click UI Root/MenuPanel/BattleResult/Personal/Rematch/ReturnButton\nframes 300\n");
-			Assert.Contains("BattleResult/Ranking/Item00/RankBoard/Frame/Default/Name/UserName | Player", sResult);
-			Assert.Matches("GodLevelResult_New/Evaluate base/WL/Value \\| (Victory|Perfect|Defeat)", sResult);
-			Assert.Equal("CSect_HomeTown", CMenuMan.Instance.NowSect);
-			// The god level's experience the game server's result gives (for the win or loss and the place), stored
-			// on the account.
-			Assert.True(CCLConnect.Listener.PlayerData.pt_godlevel_exp > 0);
+			using (StartPlay cPlay = new StartPlay())
+			{
+				ToTheHomeTown(cPlay);
+				ChooseMode(cPlay, "WorldBattle_Sprite");
+				cPlay.Click("UI Root/SharePartsPanel/GuideWorldBattleWindow/UI_GuideWorldBattleWindow/List/Buttons/Select_Yes");
+				FightTo("CSect_BattleWorld", "CSect_BattleResult1");
+				Assert.True(StartPlay.Until(() => StartPlay.Label(RESULT + "Ranking/Item00/RankBoard/Frame/Default/Name/UserName") == "Player"));
+				PushUntil(cPlay, SKIP, () => StartPlay.In("CSect_BattleResult_MyPerformance"));
+				PushUntil(cPlay, SKIP, () => StartPlay.In("CSect_BattleResult_WorldPersonal_GodLevel"));
+				Regex cWinOrLoss = new Regex("^(Victory|Perfect|Defeat)$");
+				Assert.True(StartPlay.Until(() => cWinOrLoss.IsMatch(StartPlay.Label(RESULT + "Personal/GodLevelResult_New/Evaluate base/WL/Value") ?? "")));
+				PushUntil(cPlay, SKIP, () => StartPlay.Shows(RESULT + "Personal/Rematch/ReturnButton"));
+				PushUntil(cPlay, "click " + RESULT + "Personal/Rematch/ReturnButton", () => StartPlay.In("CSect_HomeTown"));
+				// The god level's experience the game server's result gives (for the win or loss and the place), stored
+				// on the account, as the home town's player data brings it.
+				Assert.True(StartPlay.Until(() => CCLConnect.Listener.PlayerData.pt_godlevel_exp > 0));
+			}
 		}
 	}
 }
