@@ -24,18 +24,18 @@ namespace Ord.Tests
 		private const string SKIP = "click " + RESULT + "Header/SkipButton";
 
 		/// <summary>
-		/// The home town; a battle an earlier test in this process left open in the game server's data (005's,
-		/// which outlives a start) is left as the field's leave does.
+		/// The home town; first a battle an earlier test in this process left open in the game server's data
+		/// (005's, which outlives a start) is left as the field's leave does.
 		/// </summary>
 		private static void ToTheHomeTown(StartPlay cPlay)
 		{
-			cPlay.ToTheHomeTown();
 			int iUserID = CCLConnect.Listener.PlayerData.user_id ?? 0;
 			if (ServerData.Instance.m_GameParamMgr.TryGetFieldNo(iUserID, out int iFieldNo))
 			{
 				ServerData.Instance.RemoveUserData(iUserID);
 				FieldCtrl.Instance.RemoveOfflienField(iFieldNo);
 			}
+			cPlay.ToTheHomeTown();
 		}
 
 		/// <summary>The battle mode's button; on the mode's first choice its commentary shows first, closed.</summary>
