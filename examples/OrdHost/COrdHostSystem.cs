@@ -1,9 +1,11 @@
 // The main scene's objects of the system menus: the options the config menu opens (graphics, sounds,
 // camera, Lobi recording), the language page, the debug console and debug text, the debug menus' button and
 // the test sections' panels.
+using System.Collections.Generic;
 using UnityEngine;
 using Ord.Client;
 using Ord.Client.Menu;
+using Ord.Common;
 
 namespace OrdHost
 {
@@ -63,7 +65,10 @@ namespace OrdHost
 			{
 				MakeAll( oGUI, "WorkPanel/SoundTest/UI_SoundTest/" + sRow + "/Button/Label: UILabel", "WorkPanel/SoundTest/UI_SoundTest/" + sRow + "/Button: UIButton", "WorkPanel/SoundTest/UI_SoundTest/" + sRow + "/Bar: UIScrollBar" );
 			}
-			foreach( string sPanel in new string[]{ "MenuPanel/Option", "MenuPanel/Option/UI_OptionMenu", "MenuPanel/Option/UI_OptionSetting", "MenuPanel/Config/UI_LanguageChange", "WorkPanel/SoundTest/UI_SoundTest" } )
+			// The deck edit test's panels, by the names it shows them with (its header, the edit's buttons, the deck
+			// area): blank, as the deck edit itself is the deck organize's (MenuPanel/DeckEdit).
+			MakeAll( oGUI, "Prefabs/UI_test_Header", "Prefabs/UI_DeckEdit/UI_Edit", "MenuSections/DeckArea" );
+			foreach( string sPanel in new string[]{ "MenuPanel/Option", "MenuPanel/Option/UI_OptionMenu", "MenuPanel/Option/UI_OptionSetting", "MenuPanel/Config/UI_LanguageChange", "WorkPanel/SoundTest/UI_SoundTest", "Prefabs/UI_test_Header", "Prefabs/UI_DeckEdit/UI_Edit", "MenuSections/DeckArea" } )
 			{
 				oGUI.transform.Find( sPanel ).gameObject.SetActive( false );
 			}
@@ -75,10 +80,25 @@ namespace OrdHost
 			GameObject.Find( "PoolObjects/CommonPool" ).GetComponent<PathologicalGames.SpawnPool>().CreatePrefabPool( new PathologicalGames.PrefabPool( oButton.transform ) );
 			Make( oGUI, "SharePartsPanel/Theater/Scenarios" );
 			// The development map chooser is in the scene of a development start only (a test section first): its
-			// presence turns the battles' map loads to the development scenes.
+			// presence turns the battles' map loads to the development scenes. It chooses from the map master's
+			// maps that have scenes, the first chosen, whose scenes the development scene holds merged in.
 			if( StartUpSect.Length > 0 )
 			{
-				Activate( Make( null, "SceneMerger", typeof( CSceneMerger ) ) );
+				CSceneMerger cMerger = Make( null, "SceneMerger", typeof( CSceneMerger ) ).GetComponent<CSceneMerger>();
+				List<CSceneMerger.CMapData> lcMap = new List<CSceneMerger.CMapData>();
+				foreach( MMapMasterData cMap in MMapMaster.Instance )
+				{
+					if( cMap.Id_map.Length > 0 )
+					{
+						lcMap.Add( new CSceneMerger.CMapData{ m_iMapID = cMap.ID, m_iQuestId = cMap.Quest_id, m_iGimmickSetId = cMap.Gimmickinfo_set_id,
+							m_BGMCueName = cMap.Map_bgm_id, m_AmbCueName = cMap.Map_amb_id, m_sFacilityScene = LastPathName( cMap.Id_facility ), m_sMapScene = LastPathName( cMap.Id_map ) } );
+					}
+				}
+				cMerger.MapDatas = lcMap.ToArray();
+				cMerger.CurrentMapID = cMerger.MapDatas[0].m_iMapID;
+				OnBattleSceneLoaded( cMerger.MapDatas[0].m_sFacilityScene );
+				OnBattleSceneLoaded( cMerger.MapDatas[0].m_sMapScene );
+				Activate( cMerger.gameObject );
 			}
 
 			// The debug console (its window lists the lines; its input line submits to it) and the debug text.

@@ -140,5 +140,23 @@ namespace Ord.Tests
 				Assert.Contains("UI_SoundTest/00BGM/Button/Label | BGM (1/2)[BGM_title_01] Playing", sOut);
 			}
 		}
+
+		/// <summary>
+		/// The network test a development start opens first (the scene merger's first map merged into its scene):
+		/// its five-second connect joins a world battle on the game servers' stand-in, on that map loaded through the
+		/// merger, ends it by itself and waits for the next game.
+		/// </summary>
+		[Fact]
+		public void NetworkTestConnectsAndEndsItsBattle()
+		{
+			using (StartPlay cPlay = new StartPlay("CSect_NetTest"))
+			{
+				cPlay.Type("UI Root/ConsoleWindow/ConsoleInput", "dispdebugtext 1");
+				cPlay.Click("UI Root/" + CMenuMan.Instance.CurrentSect.PartsArray()[1].m_oObject.name);
+				Assert.True(StartPlay.Until(() => CCLConnect.Listener.Connected && CCLConnect.Listener.FieldState == Ord.Common.FieldState.GAME));
+				Assert.True(StartPlay.Until(() => StartPlay.Label("UI Root/DebugText").EndsWith("select next game.")));
+				Assert.Equal(2, CMenuMan.Instance.LoadedMapID());
+			}
+		}
 	}
 }

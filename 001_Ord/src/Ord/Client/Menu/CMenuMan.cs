@@ -138,6 +138,11 @@ namespace Ord.Client.Menu
 
 			// 非アクティブになる前にシーンのルートを控えておく
 			FindSceneRoots();
+			// 開発用のシーン(CSceneMerger)には選んだマップのシーンがマージされている
+			if( CSceneMerger.Instance != null && CSceneMerger.Instance.CurrentMapData != null )
+			{
+				BindBattleScene( CSceneMerger.Instance.CurrentMapData.m_sFacilityScene, CSceneMerger.Instance.CurrentMapData.m_sMapScene );
+			}
 			GameObject oHeader = GetGUIParts( PATH_HEADER );
 			m_cHeader = ( oHeader != null ) ? new CMenuHeader( oHeader ) : null;
 			// カメラを切り替えるまではホームタウンのカメラ
