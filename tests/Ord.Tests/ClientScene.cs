@@ -7,6 +7,9 @@ using Ord.Client;
 using Ord.Client.Common;
 using Ord.Client.Menu;
 using Ord.Client.Sound;
+using Ord.Component;
+using Ord.Component.GameSystem;
+using Ord.Server;
 using UnityEngine;
 
 namespace Ord.Tests
@@ -39,6 +42,19 @@ namespace Ord.Tests
 		/// </summary>
 		public static void Reset()
 		{
+			// A battle an earlier start left open (it stopped in its field) is left as the game server's field
+			// leave does: the player's data and game parameters, the field, the offline field's driver.
+			int iUserID = CCLConnect.Listener?.PlayerData?.user_id ?? 0;
+			if (ServerData.Instance.m_GameParamMgr.TryGetFieldNo(iUserID, out int iFieldNo))
+			{
+				ServerData.Instance.RemoveUserData(iUserID);
+				FieldCtrl.Instance.RemoveOfflienField(iFieldNo);
+			}
+			Type tOfflineField = typeof(CCLConnect).Assembly.GetType("Ord.Client.Network.COfflineField");
+			if ((UnityEngine.Object)tOfflineField.GetProperty("Instance").GetValue(null) != null)
+				tOfflineField.GetMethod("DestroyObject").Invoke(null, null);
+			// The servers make each account anew from their data file: what a test changed stays out of the next.
+			typeof(COrdServer).GetField("s_cInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 			FrameLoop.Reset();
 			CCLConnect.m_bSemaphore = false;
 			CInAppPurchaseing.m_bSemaphore = false;
