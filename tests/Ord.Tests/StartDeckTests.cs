@@ -1,54 +1,42 @@
 using System;
-using System.IO;
-using Ord.Client;
 using Ord.Client.Menu;
 using Ord.Common;
 using Ord.Common.Enum;
 using Ord.Common.PlayerData;
 using Ord.Server;
-using OrdHost;
-using UnityEngine;
 using Xunit;
 
 namespace Ord.Tests
 {
 	/// <summary>
-	/// The deck and craft menus played through the start from the home town; the servers then make the
-	/// account anew from their data file, so what a test changes stays out of the other tests.
+	/// The deck and craft menus played through the start from the home town, each job checked on the account the
+	/// player-data server keeps (made anew from its data file for each start).
 	/// </summary>
 	public class StartDeckTests
 	{
-		/// <summary>The commands from the title to the home town, the day's challenges closed.</summary>
-		private const string TO_HOME_TOWN = "tap;frames 200;click UI Root/SharePartsPanel/WebView/WebViewController/CloseButton;tap;frames 300;click UI Root/SharePartsPanel/TypeAchievementWindow/UI_TypeAchievementWindow/BG;frames 60";
-
-		/// <summary>Starts, plays the commands from the home town, and gives the account back as it was made.</summary>
-		private static string Play(string sCommands)
-		{
-			ClientScene.Reset();
-			CLocalSaveData.m_SaveData.Other.UseLanguage = eLANGUAGE.SETTING;
-			CStartUp_AssetBundle.s_bLoadVersion = false;
-			COrdHost.Start(Path.Combine(AppContext.BaseDirectory, "StreamingAssets"), ClientScene.SaveFolder);
-			Assert.True(ClientScene.RunUntil(() => CMenuMan.Instance != null && CMenuMan.Instance.GetGUIParts("MenuPanel/Title").activeSelf, 2000));
-			FrameLoop.RunFrames(60);
-			StringWriter cOut = new StringWriter();
-			COrdHostCommand.Run(new StringReader((TO_HOME_TOWN + ";" + sCommands).Replace(";", "\n")), cOut);
-			return cOut.ToString();
-		}
-
-		/// <summary>The servers' account of the signed-in player made anew from their data file.</summary>
-		private static void RemakeAccount()
-		{
-			PlayerDataSet cAccount = Account();
-			int iUserID = cAccount.m_player.user_id ?? 0;
-			PlayerDataSet cNew = (PlayerDataSet)typeof(COrdAccountStore).GetMethod("CreatePlayerData", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, new object[] { iUserID, cAccount.m_GarnorexId });
-			COrdServer.Instance.Accounts.PlayerData.RemovePlayerData(iUserID);
-			COrdServer.Instance.Accounts.PlayerData.AddPlayerData(iUserID, cNew);
-		}
+		const string TOWN = "Hometown Root/3DUI_Hometown/";
+		const string CRAFT = "UI Root/MenuPanel/Craft/";
 
 		/// <summary>The player data the servers keep for the signed-in player.</summary>
 		private static PlayerDataSet Account()
 		{
 			return COrdServer.Instance.Accounts.PlayerData.GetPlayerData(CCLConnect.Listener.PlayerData.user_id ?? 0);
+		}
+
+		/// <summary>The account's counts of the items.</summary>
+		private static int[] Items(params eITEM[] aeItem)
+		{
+			return Array.ConvertAll(aeItem, e => Account().m_item.GetValue((int)e));
+		}
+
+		/// <summary>From the home town's temple to the craft mode's menu, its desks sorted by acquisition.</summary>
+		private static void ToTheCraft(StartPlay cPlay, string sMode, string sHeader)
+		{
+			cPlay.ToTheHomeTown();
+			cPlay.Tap(TOWN + "UI_NamePlate_Temple/Sprite");
+			cPlay.Click(CRAFT + "UI_CraftMode/" + sMode);
+			cPlay.Click(sHeader + "Craft_Header/Sort_Button");
+			cPlay.Click(CRAFT + "UI_" + sMode + "/UI_sort_mode/Acquisition_button");
 		}
 
 		/// <summary>
@@ -59,85 +47,117 @@ namespace Ord.Tests
 		[Fact]
 		public void DeckOrganizeSavesTheChangedDeck()
 		{
-			string sOut;
-			try
+			const string DECK = "UI Root/MenuPanel/DeckEdit/";
+			using (StartPlay cPlay = new StartPlay())
 			{
-				sOut = Play("tap Hometown Root/3DUI_Hometown/UI_NamePlate_Facility/Sprite;frames 200"
-					+ ";drag UI Root/MenuPanel/DeckEdit/DeckArea/Obj_TableRoot/UI_DeckEdit_Support_Unit006 | UI Root/MenuPanel/DeckEdit/DeckArea/Obj_DeckContainer/Obj_ScrollView/Obj_UnitGrid;frames 30"
-					+ ";click UI Root/MenuPanel/DeckEdit/UI_DeckEdit/UI_Edit/UI_Graph/Save_Change/Label;frames 200"
-					+ ";tap Hometown Root/3DUI_Hometown/UI_NamePlate_Facility/Sprite;frames 200;screen");
+				cPlay.ToTheHomeTown();
+				cPlay.Tap(TOWN + "UI_NamePlate_Facility/Sprite");
+				cPlay.Drag(DECK + "DeckArea/Obj_TableRoot/UI_DeckEdit_Support_Unit006", DECK + "DeckArea/Obj_DeckContainer/Obj_ScrollView/Obj_UnitGrid");
+				cPlay.Click(DECK + "UI_DeckEdit/UI_Edit/UI_Graph/Save_Change/Label");
+				Assert.True(StartPlay.Until(() => StartPlay.In("CSect_HomeTown") && StartPlay.Idle()));
 				Assert.Contains(16, Account().m_troops.aryTroopsUnitID[0]);
-			}
-			finally
-			{
-				RemakeAccount();
-			}
 
-			// Opened again, the deck shows the unit that was on the table.
-			Assert.Contains("section CSect_DeckOrganize", sOut);
-			int[] aiDeck = CCLConnect.Listener.TroopsData.aryTroopsUnitID[0];
-			Assert.Equal(15, aiDeck.Length);
-			Assert.Contains(16, aiDeck);
+				// Opened again, the deck the server sends back holds the unit that was on the table.
+				cPlay.Tap(TOWN + "UI_NamePlate_Facility/Sprite");
+				Assert.True(StartPlay.Until(() => StartPlay.In("CSect_DeckOrganize") && StartPlay.Idle()));
+				int[] aiDeck = CCLConnect.Listener.TroopsData.aryTroopsUnitID[0];
+				Assert.Equal(15, aiDeck.Length);
+				Assert.Contains(16, aiDeck);
+			}
+		}
+
+		/// <summary>The tank gives the materials its god level fills it with: 30 in three equal shares.</summary>
+		[Fact]
+		public void TankGivesItsMaterials()
+		{
+			using (StartPlay cPlay = new StartPlay())
+			{
+				cPlay.ToTheHomeTown();
+				cPlay.Tap(TOWN + "UI_NamePlate_Tank/Sprite");
+				cPlay.Click("UI Root/MenuPanel/Tank/UI_Hometown_Tank/GetButton/Label");
+				Assert.True(StartPlay.Until(() => CCLConnect.Listener.ResultOfTakeMaterial != null && StartPlay.Idle()));
+				Assert.Equal(new[] { 60, 60, 60 }, Items(eITEM.CRAFT_MATERIAL_FIRE, eITEM.CRAFT_MATERIAL_WATER, eITEM.CRAFT_MATERIAL_WIND));
+			}
 		}
 
 		/// <summary>
-		/// The tank gives the materials its god level fills it with; in the temple (the desks sorted by
-		/// acquisition, as the sort a save keeps is shared with the deck) a unit grows a level for its growth
-		/// material, the unit off the deck is disassembled for its extra potential points, and the craft tree
-		/// makes a unit for its craft materials; in the library's unit training the trained unit's first
-		/// mission gives its reward.
+		/// In the temple's unit growth the first unit grows a level for one growth material, its first potential
+		/// chosen.
 		/// </summary>
 		[Fact]
-		public void TankTempleAndTrainingChangeTheAccount()
+		public void GrowthSpendsAGrowthMaterial()
 		{
-			PlayerDataSet cAccount;
-			try
+			const string GROWTH = CRAFT + "UI_UnitGrowth/";
+			using (StartPlay cPlay = new StartPlay())
 			{
-				Play("tap Hometown Root/3DUI_Hometown/UI_NamePlate_Tank/Sprite;frames 200"
-					+ ";click UI Root/MenuPanel/Tank/UI_Hometown_Tank/GetButton/Label;frames 200"
-					+ ";click UI Root/MenuPanel/Tank/UI_Hometown_Tank/Tank_Acquisition/MaterialDetail/CloseButton/Label;click UI Root/SharePartsPanel/Header/BackButton;frames 200"
-					+ ";tap Hometown Root/3DUI_Hometown/UI_NamePlate_Temple/Sprite;frames 200"
-					+ ";click UI Root/MenuPanel/Craft/UI_CraftMode/UnitGrowth;frames 200"
-					+ ";click UI Root/MenuPanel/Craft/UI_UnitGrowth/Craft_Header/Sort_Button;frames 30;click UI Root/MenuPanel/Craft/UI_UnitGrowth/UI_sort_mode/Acquisition_button;frames 60"
-					+ ";drag UI Root/MenuPanel/Craft/UI_UnitGrowth/NoSelectArea/NoSelectScrollView/TableSprite/UI_Craft_Unit(Clone)0 | UI Root/MenuPanel/Craft/UI_UnitGrowth/SelectArea;frames 30"
-					+ ";click UI Root/MenuPanel/Craft/UI_UnitGrowth/PotentialChoose/PotentialLineup/MenuLv1/A_Potential;frames 30"
-					+ ";click UI Root/MenuPanel/Craft/UI_UnitGrowth/PotentialChoose/PotentialDetail/Dismantling;frames 200"
-					+ ";click UI Root/SharePartsPanel/Header/BackButton;frames 60"
-					+ ";click UI Root/MenuPanel/Craft/UI_CraftMode/UnitDisassembly;frames 200"
-					+ ";click UI Root/MenuPanel/Craft/UI_UnitDisassembly/UI_Edit/Craft_Header/Sort_Button;frames 30;click UI Root/MenuPanel/Craft/UI_UnitDisassembly/UI_sort_mode/Acquisition_button;frames 60"
-					+ ";drag UI Root/MenuPanel/Craft/UI_UnitDisassembly/NoSelectArea | UI Root/MenuPanel/Craft/UI_UnitDisassembly/GridArea"
-					+ ";drag UI Root/MenuPanel/Craft/UI_UnitDisassembly/NoSelectArea | UI Root/MenuPanel/Craft/UI_UnitDisassembly/GridArea;frames 10"
-					+ ";drag UI Root/MenuPanel/Craft/UI_UnitDisassembly/NoSelectArea/NoSelectScrollView/TableSprite/UI_Craft_Unit(Clone)15 | UI Root/MenuPanel/Craft/UI_UnitDisassembly/SelectArea;frames 30"
-					+ ";click UI Root/MenuPanel/Craft/UI_UnitDisassembly/UI_Edit/Material/Dismantling;frames 10"
-					+ ";click UI Root/SharePartsPanel/MessageWindow/UI_YesNoOkWindow/SimpleYesNoOk/Buttons/Select_Yes;frames 600"
-					+ ";click UI Root/SharePartsPanel/Header/BackButton;frames 100;click UI Root/MenuPanel/Craft/UI_CraftMode/UnitCraft;frames 200"
-					+ ";click UI Root/MenuPanel/Craft/UI_UnitCraft/Change_Tree/Button/0;frames 60"
-					+ ";click UI Root/MenuPanel/Craft/UI_UnitCraft/TreeArea/TreeObj/UI_Craft_Unit(Clone);frames 60"
-					+ ";click UI Root/MenuPanel/Craft/UI_UnitCraft/UI_Unit_details2/Material/Dismantling;frames 300;tap;frames 60"
-					+ ";click UI Root/SharePartsPanel/Header/HomeButton;frames 200;tap Hometown Root/3DUI_Hometown/UI_NamePlate_Library/Sprite;frames 120"
-					+ ";click UI Root/MenuPanel/CollectionMenu/UI_CollectionMenu/Scroll/08_UnitTraining_Sprite;frames 120"
-					+ ";click UI Root/MenuPanel/UnitHonour/UI_Honour/ScrollView/Scroll/ScrollViewTank/10000/GetButton/BG;frames 120");
-				cAccount = Account();
+				ToTheCraft(cPlay, "UnitGrowth", GROWTH);
+				cPlay.Drag(GROWTH + "NoSelectArea/NoSelectScrollView/TableSprite/UI_Craft_Unit(Clone)0", GROWTH + "SelectArea");
+				cPlay.Click(GROWTH + "PotentialChoose/PotentialLineup/MenuLv1/A_Potential");
+				cPlay.Click(GROWTH + "PotentialChoose/PotentialDetail/Dismantling");
+				Assert.True(StartPlay.Until(() => CCLConnect.Listener.ResultOfGrowUnit != null && StartPlay.Idle()));
+				PlayerDataSet cAccount = Account();
+				Assert.Equal(9, cAccount.m_item.GetValue((int)eITEM.GROW_MATZ1));
+				Assert.Equal(1, cAccount.m_units.aryGrowth[0]);
+				Assert.Equal(2, cAccount.m_units.aryPotential[0][0]);
 			}
-			finally
-			{
-				RemakeAccount();
-			}
+		}
 
-			// 30 from the tank in three equal shares on 50 of each craft material, 10 of each spent on the craft;
-			// one growth material spent.
-			Assert.Equal(new[] { 50, 50, 50, 9 }, new[] { cAccount.m_item.GetValue((int)eITEM.CRAFT_MATERIAL_FIRE), cAccount.m_item.GetValue((int)eITEM.CRAFT_MATERIAL_WATER), cAccount.m_item.GetValue((int)eITEM.CRAFT_MATERIAL_WIND), cAccount.m_item.GetValue((int)eITEM.GROW_MATZ1) });
-			Assert.Equal(1, cAccount.m_units.aryGrowth[0]);
-			Assert.Equal(2, cAccount.m_units.aryPotential[0][0]);
-			// The unit off the deck (serial 16) is gone for its 10 extra potential points.
-			Assert.DoesNotContain(16, cAccount.m_units.aryUnitID);
-			Assert.Equal(10, cAccount.m_player.pt_ex_potential);
-			// The crafted unit (unit 2 of the tree) is the newest.
-			Assert.Equal(17, cAccount.m_units.aryUnitID[cAccount.m_units.aryUnitID.Length - 1]);
-			Assert.Equal(2, cAccount.m_units.aryCollectNo[cAccount.m_units.aryCollectNo.Length - 1]);
-			// Unit 4's first training mission (150 of its 100 points) is done for one tank growth material.
-			Assert.Contains(5001, cAccount.m_achievement.m_hash);
-			Assert.Equal(1, cAccount.m_item.GetValue((int)eITEM.GROW_MATZ_TANK_R));
+		/// <summary>The unit off the deck (serial 16), disassembled, is gone for its 10 extra potential points.</summary>
+		[Fact]
+		public void DisassemblyGivesExtraPotentialPoints()
+		{
+			const string DISASSEMBLY = CRAFT + "UI_UnitDisassembly/";
+			using (StartPlay cPlay = new StartPlay())
+			{
+				ToTheCraft(cPlay, "UnitDisassembly", DISASSEMBLY + "UI_Edit/");
+				// Two swipes turn the desk to its last unit.
+				cPlay.Drag(DISASSEMBLY + "NoSelectArea", DISASSEMBLY + "GridArea");
+				cPlay.Drag(DISASSEMBLY + "NoSelectArea", DISASSEMBLY + "GridArea");
+				cPlay.Drag(DISASSEMBLY + "NoSelectArea/NoSelectScrollView/TableSprite/UI_Craft_Unit(Clone)15", DISASSEMBLY + "SelectArea");
+				cPlay.Click(DISASSEMBLY + "UI_Edit/Material/Dismantling");
+				cPlay.Click("UI Root/SharePartsPanel/MessageWindow/UI_YesNoOkWindow/SimpleYesNoOk/Buttons/Select_Yes");
+				Assert.True(StartPlay.Until(() => CCLConnect.Listener.ResultOfDestroyUnit != null && StartPlay.Idle()));
+				Assert.DoesNotContain(16, Account().m_units.aryUnitID);
+				Assert.Equal(10, Account().m_player.pt_ex_potential);
+			}
+		}
+
+		/// <summary>The craft tree makes its unit 2 (the newest serial, 17) for 10 of each craft material.</summary>
+		[Fact]
+		public void CraftMakesTheTreesUnit()
+		{
+			using (StartPlay cPlay = new StartPlay())
+			{
+				cPlay.ToTheHomeTown();
+				cPlay.Tap(TOWN + "UI_NamePlate_Temple/Sprite");
+				cPlay.Click(CRAFT + "UI_CraftMode/UnitCraft");
+				cPlay.Click(CRAFT + "UI_UnitCraft/Change_Tree/Button/0");
+				cPlay.Click(CRAFT + "UI_UnitCraft/TreeArea/TreeObj/UI_Craft_Unit(Clone)");
+				cPlay.Click(CRAFT + "UI_UnitCraft/UI_Unit_details2/Material/Dismantling");
+				Assert.True(StartPlay.Until(() => CCLConnect.Listener.ResultOfCraftUnit != null && StartPlay.Idle()));
+				PlayerDataTroopsOrganized cUnits = Account().m_units;
+				Assert.Equal(new[] { 40, 40, 40 }, Items(eITEM.CRAFT_MATERIAL_FIRE, eITEM.CRAFT_MATERIAL_WATER, eITEM.CRAFT_MATERIAL_WIND));
+				Assert.Equal(17, cUnits.aryUnitID[cUnits.aryUnitID.Length - 1]);
+				Assert.Equal(2, cUnits.aryCollectNo[cUnits.aryCollectNo.Length - 1]);
+			}
+		}
+
+		/// <summary>
+		/// In the library's unit training the first mission of unit 4 (150 of its 100 points) gives its reward,
+		/// one tank growth material.
+		/// </summary>
+		[Fact]
+		public void TrainingMissionGivesItsReward()
+		{
+			using (StartPlay cPlay = new StartPlay())
+			{
+				cPlay.ToTheHomeTown();
+				cPlay.Tap(TOWN + "UI_NamePlate_Library/Sprite");
+				cPlay.Click("UI Root/MenuPanel/CollectionMenu/UI_CollectionMenu/Scroll/08_UnitTraining_Sprite");
+				cPlay.Click("UI Root/MenuPanel/UnitHonour/UI_Honour/ScrollView/Scroll/ScrollViewTank/10000/GetButton/BG");
+				Assert.True(StartPlay.Until(() => Account().m_achievement.m_hash.Contains(5001) && StartPlay.Idle()));
+				Assert.Equal(1, Account().m_item.GetValue((int)eITEM.GROW_MATZ_TANK_R));
+			}
 		}
 	}
 }

@@ -57,6 +57,25 @@ namespace Ord.Tests
 			Do("click " + sPath);
 		}
 
+		/// <summary>
+		/// The player's tap on the object at the full path (a name plate of the town), once it shows, no request is
+		/// out, and what moves on the screen has had half a second.
+		/// </summary>
+		public void Tap(string sPath)
+		{
+			Assert.True(Until(() => Shows(sPath) && Idle()), "never shown: " + sPath);
+			FrameLoop.RunFrames(30);
+			Do("tap " + sPath);
+		}
+
+		/// <summary>The player's drag of the object at the full path onto the one at the second, once both show and no request is out.</summary>
+		public void Drag(string sPath, string sOnto)
+		{
+			Assert.True(Until(() => Shows(sPath) && Shows(sOnto) && Idle()), "never shown: " + sPath);
+			FrameLoop.RunFrames(30);
+			Do("drag " + sPath + " | " + sOnto);
+		}
+
 		/// <summary>The text typed into the field at the full path, once it shows and no request is out, and a few frames.</summary>
 		public void Type(string sPath, string sText)
 		{
