@@ -137,7 +137,8 @@ namespace Ord.Tests
 			int iPrinted = Out.ToString().Length;
 			Do("tap");
 			Assert.True(Until(() => Out.ToString().IndexOf("WebView: ", iPrinted) >= 0));
-			Do("click UI Root/SharePartsPanel/WebView/WebViewController/CloseButton", "tap");
+			Click("UI Root/SharePartsPanel/WebView/WebViewController/CloseButton");
+			Do("tap");
 			Assert.True(Until(() => Shows(CHALLENGES)));
 			Assert.True(In("CSect_HomeTown"));
 			FrameLoop.RunFrames(100);
