@@ -227,6 +227,7 @@ namespace OrdHost
 			cStartUpLoad.m_sACFFileName = "Ord.acf";
 			MakeShop( oGUI );
 			MakeBattle( cStartUpLoad );
+			MakeEvent( oGUI );
 			// The loader wakes last: it records every root of the scene, which a return to the download removes.
 			Activate( Make( null, "MenuMan", typeof( CMenuMan ) ) );
 			// A first section given to the start tops the start-up list the menu reads as it starts (the list

@@ -131,8 +131,9 @@ namespace Ord.Server
 		}
 
 		/// <summary>
-		/// Joins the group room of the pass, or makes a new room when the pass is empty; every member is told
-		/// the members.
+		/// Joins the group room of the pass, or makes a new room when the pass is empty (its pass a group id
+		/// from 10001, as the client takes no id under 10000); every member is told the members. An unknown
+		/// pass is refused (the client shows the error).
 		/// </summary>
 		private OperationResponse GroupEntry(COrdServerPeer cPeer, int iUserID, string sPass)
 		{
@@ -140,29 +141,24 @@ namespace Ord.Server
 			ResC2ClGroupEntry cRes = new ResC2ClGroupEntry { group_pass = sPass, group_notify = GROUP_NOTIFY.GN_ENTRY_SUCCESS };
 			if (string.IsNullOrEmpty(sPass))
 			{
-				cRes.group_pass = (++m_iGroupCount).ToString("D4");
+				cRes.group_pass = (10000 + ++m_iGroupCount).ToString();
 				m_dicGroup[cRes.group_pass] = new List<COrdServerPeer>();
 			}
 			else if (!m_dicGroup.ContainsKey(sPass))
 			{
-				cRes.group_notify = GROUP_NOTIFY.GN_ERROR_NOTFOUND;
-				return Answer(cRes);
+				return Error((byte)PacketCode.PC_C2_CL_GROUP_ENTRY, eRETURN_CODE.ERROR);
 			}
 			m_dicGroup[cRes.group_pass].Add(cPeer);
 			NotifyMembers(cRes.group_pass);
 			return Answer(cRes);
 		}
 
+		/// <summary>The member leaves the room, which stays open (its id can be searched) for the others.</summary>
 		private void GroupLeave(COrdServerPeer cPeer, string sPass)
 		{
 			List<COrdServerPeer> lMember;
 			if (sPass != null && m_dicGroup.TryGetValue(sPass, out lMember) && lMember.Remove(cPeer))
 			{
-				if (lMember.Count == 0)
-				{
-					m_dicGroup.Remove(sPass);
-					return;
-				}
 				NotifyMembers(sPass);
 			}
 		}

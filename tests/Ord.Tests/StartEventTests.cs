@@ -1,0 +1,73 @@
+using Ord.Client.Menu;
+using Xunit;
+
+namespace Ord.Tests
+{
+	/// <summary>
+	/// The event and group battles' menus played through the start from the battle gate's mode select.
+	/// </summary>
+	public class StartEventTests
+	{
+		private const string GATE = "Hometown Root/3DUI_Hometown/UI_NamePlate_Gate/Sprite";
+		private const string SELECT = "UI Root/MenuPanel/BattleMode/UI_Home_BattlemodeSelect/";
+		private const string BACK = "UI Root/SharePartsPanel/Header/BackButton";
+
+		/// <summary>
+		/// The event mode asks the servers for the open events (none: the event list stays covered) and shows
+		/// the player's tokens; the token shop lists the master's goods, too dear for the player, and a long
+		/// press on one opens its details.
+		/// </summary>
+		[Fact]
+		public void EventMenuShowsNoEventAndTheTokenShopsGoods()
+		{
+			const string MENU = "UI Root/MenuPanel/BattleMode/UI_Home_BattleEventMenu/";
+			const string ROW = MENU + "TokenExchangeItem/Gasha_Lineup/ScrollView/Items/Item00(Clone)/";
+			using (StartPlay cPlay = new StartPlay())
+			{
+				cPlay.ToTheHomeTown();
+				cPlay.Do("tap " + GATE);
+				cPlay.Click(SELECT + "Challenge_Sprite");
+				// No event is open: the event list's button stays covered.
+				Assert.True(StartPlay.Until(() => StartPlay.In("CSect_BattleMode_EventSelect") && StartPlay.Shows(MENU + "Event/Preparation")));
+				Assert.Equal("0", StartPlay.Label(MENU + "Token/Number1"));
+				cPlay.Click(MENU + "TokenShop/ShopButton");
+				Assert.True(StartPlay.Until(() => StartPlay.Shows(ROW + "Token/ShortageLabel")));
+				Assert.Equal("100", StartPlay.Label(ROW + "Token/Number1"));
+				cPlay.Do("tap");
+				Assert.True(StartPlay.Until(() => StartPlay.In("CSect_BattleMode_TokenShopDetails")));
+				Assert.False(StartPlay.Shows(MENU + "TokenExchangeItem/ItemDetail/ScrollView/Buttons"));
+			}
+		}
+
+		/// <summary>
+		/// The group battle's menu makes a room on the control center (the player its only member, its id
+		/// shown); after leaving it the search finds the room by the id typed and joins it.
+		/// </summary>
+		[Fact]
+		public void GroupRoomIsMadeLeftAndFoundBySearch()
+		{
+			const string GROUP = "UI Root/MenuPanel/GroupPlayMode/UI_GroupPlayMode/";
+			using (StartPlay cPlay = new StartPlay())
+			{
+				cPlay.ToTheHomeTown();
+				cPlay.Do("tap " + GATE);
+				cPlay.Click(SELECT + "GroupBattle_Sprite");
+				cPlay.Click(GROUP + "RoomSelection/Creating");
+				// In a room the client waits on the control center for the sortie.
+				Assert.True(StartPlay.Until(() => StartPlay.In("CSect_GroupWaitingRoom") && StartPlay.Label(GROUP + "RoomCreating/Player01/Name") == "Player"));
+				string sGroupID = StartPlay.Label(GROUP + "RoomCreating/GroupID/ID");
+				Assert.True(int.Parse(sGroupID) > 10000);
+				Assert.Equal("1", StartPlay.Label(GROUP + "RoomCreating/Capacity/Current"));
+				cPlay.Do("click " + BACK);
+				cPlay.Click(GROUP + "RoomSelection/Participation");
+				cPlay.Type(GROUP + "RoomParticipation/GroupID_Input/Label", sGroupID);
+				cPlay.Click(GROUP + "RoomParticipation/Decision");
+				// Joined, not made: the player waits for the room's leader.
+				Assert.True(StartPlay.Until(() => StartPlay.In("CSect_GroupWaitingRoom") && StartPlay.Shows(GROUP + "RoomCreating/SortieArea/WaitingMessage")));
+				Assert.Equal(sGroupID, StartPlay.Label(GROUP + "RoomCreating/GroupID/ID"));
+				cPlay.Do("click " + BACK);
+				Assert.True(StartPlay.Until(() => StartPlay.In("CSect_GroupMenu") && StartPlay.Idle()));
+			}
+		}
+	}
+}
