@@ -1,4 +1,10 @@
+using ExitGames.Client.Photon;
 using Ord.Client.Menu;
+using Ord.Client.Network;
+using Ord.Common.Packet;
+using Ord.Component;
+using Ord.Component.GameSystem;
+using Ord.Server;
 using Xunit;
 
 namespace Ord.Tests
@@ -34,17 +40,19 @@ namespace Ord.Tests
 				Assert.True(StartPlay.Until(() => StartPlay.Shows(ROW + "Token/ShortageLabel")));
 				Assert.Equal("100", StartPlay.Label(ROW + "Token/Number1"));
 				cPlay.Do("tap");
-				Assert.True(StartPlay.Until(() => StartPlay.In("CSect_BattleMode_TokenShopDetails")));
+				// Held: the details open while the touch is down, and the touch ends.
+				Assert.True(StartPlay.Until(() => StartPlay.In("CSect_BattleMode_TokenShopDetails") && UnityEngine.Input.touchCount == 0));
 				Assert.False(StartPlay.Shows(MENU + "TokenExchangeItem/ItemDetail/ScrollView/Buttons"));
 			}
 		}
 
 		/// <summary>
 		/// The group battle's menu makes a room on the control center (the player its only member, its id
-		/// shown); after leaving it the search finds the room by the id typed and joins it.
+		/// shown); after leaving it the search finds the room by the id typed and joins it. In a new room that
+		/// another player joins, the player leads the sortie into a battle of the game server.
 		/// </summary>
 		[Fact]
-		public void GroupRoomIsMadeLeftAndFoundBySearch()
+		public void GroupRoomIsFoundBySearchAndItsLeaderSortiesWithAnotherPlayer()
 		{
 			const string GROUP = "UI Root/MenuPanel/GroupPlayMode/UI_GroupPlayMode/";
 			using (StartPlay cPlay = new StartPlay())
@@ -66,8 +74,35 @@ namespace Ord.Tests
 				Assert.True(StartPlay.Until(() => StartPlay.In("CSect_GroupWaitingRoom") && StartPlay.Shows(GROUP + "RoomCreating/SortieArea/WaitingMessage")));
 				Assert.Equal(sGroupID, StartPlay.Label(GROUP + "RoomCreating/GroupID/ID"));
 				cPlay.Do("click " + BACK);
-				Assert.True(StartPlay.Until(() => StartPlay.In("CSect_GroupMenu") && StartPlay.Idle()));
+				cPlay.Click(GROUP + "RoomSelection/Creating");
+				Assert.True(StartPlay.Until(() => StartPlay.Shows(GROUP + "RoomCreating/GroupID/ID") && StartPlay.Label(GROUP + "RoomCreating/GroupID/ID") != sGroupID));
+				// Another player's client enters the room by its id.
+				string sKey;
+				int iOther = COrdServer.Instance.Accounts.Login("another player", out sKey);
+				ICLPeer cOther = COrdServer.Connect(COrdServer.HOST + ":" + COrdServer.PORT, COrdServer.CONTROL_CENTER, new CNoListener());
+				cOther.OpCustom(16, new ReqC2ClGroupEntry { user_id = iOther, session_key = sKey, group_pass = StartPlay.Label(GROUP + "RoomCreating/GroupID/ID"), event_id = 1 }.GetPacket(), true);
+				cOther.Service();
+				// Two in the room: its leader may sortie.
+				Assert.True(StartPlay.Until(() => StartPlay.Shows(GROUP + "RoomCreating/SortieArea/Sortie")));
+				Assert.Equal("2", StartPlay.Label(GROUP + "RoomCreating/Capacity/Current"));
+				cPlay.Do("click " + GROUP + "RoomCreating/SortieArea/Sortie");
+				// The control center matches the room's leader into a field of the game server (005's), where the battle starts.
+				Assert.True(StartPlay.Until(() => StartPlay.In("CSect_BattleWorld") && CCLConnect.Listener.MatchingComplete));
+				Assert.NotNull(FieldCtrl.Instance.GetField(CCLConnect.Listener.JoinFieldNo));
+				// The battle is left as the field's leave does, for the tests after this one.
+				ServerData.Instance.RemoveUserData(CCLConnect.Listener.PlayerData.user_id ?? 0);
+				FieldCtrl.Instance.RemoveOfflienField(CCLConnect.Listener.JoinFieldNo);
+				typeof(CCLConnect).Assembly.GetType("Ord.Client.Network.COfflineField").GetMethod("DestroyObject").Invoke(null, null);
 			}
+		}
+
+		/// <summary>A client that reads none of its answers.</summary>
+		private sealed class CNoListener : IPhotonPeerListener
+		{
+			public void DebugReturn(DebugLevel level, string message) { }
+			public void OnStatusChanged(StatusCode statusCode) { }
+			public void OnEvent(EventData eventData) { }
+			public void OnOperationResponse(OperationResponse operationResponse) { }
 		}
 	}
 }
