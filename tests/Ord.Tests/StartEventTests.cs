@@ -2,7 +2,6 @@ using ExitGames.Client.Photon;
 using Ord.Client.Menu;
 using Ord.Client.Network;
 using Ord.Common.Packet;
-using Ord.Component;
 using Ord.Component.GameSystem;
 using Ord.Server;
 using Xunit;
@@ -31,7 +30,7 @@ namespace Ord.Tests
 			using (StartPlay cPlay = new StartPlay())
 			{
 				cPlay.ToTheHomeTown();
-				cPlay.Do("tap " + GATE);
+				cPlay.Tap(GATE);
 				cPlay.Click(SELECT + "Challenge_Sprite");
 				// No event is open: the event list's button stays covered.
 				Assert.True(StartPlay.Until(() => StartPlay.In("CSect_BattleMode_EventSelect") && StartPlay.Shows(MENU + "Event/Preparation")));
@@ -58,7 +57,7 @@ namespace Ord.Tests
 			using (StartPlay cPlay = new StartPlay())
 			{
 				cPlay.ToTheHomeTown();
-				cPlay.Do("tap " + GATE);
+				cPlay.Tap(GATE);
 				cPlay.Click(SELECT + "GroupBattle_Sprite");
 				cPlay.Click(GROUP + "RoomSelection/Creating");
 				// In a room the client waits on the control center for the sortie.
@@ -89,10 +88,6 @@ namespace Ord.Tests
 				// The control center matches the room's leader into a field of the game server (005's), where the battle starts.
 				Assert.True(StartPlay.Until(() => StartPlay.In("CSect_BattleWorld") && CCLConnect.Listener.MatchingComplete));
 				Assert.NotNull(FieldCtrl.Instance.GetField(CCLConnect.Listener.JoinFieldNo));
-				// The battle is left as the field's leave does, for the tests after this one.
-				ServerData.Instance.RemoveUserData(CCLConnect.Listener.PlayerData.user_id ?? 0);
-				FieldCtrl.Instance.RemoveOfflienField(CCLConnect.Listener.JoinFieldNo);
-				typeof(CCLConnect).Assembly.GetType("Ord.Client.Network.COfflineField").GetMethod("DestroyObject").Invoke(null, null);
 			}
 		}
 
