@@ -1,13 +1,8 @@
 using System;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using Ord.Client;
 using Ord.Client.Menu;
 using Ord.Common.Enum;
-using Ord.Common.PlayerData;
-using Ord.Component;
-using Ord.Component.GameSystem;
-using Ord.Server;
 using UnityEngine;
 using Xunit;
 
@@ -23,25 +18,10 @@ namespace Ord.Tests
 		private const string RESULT = "UI Root/MenuPanel/BattleResult/";
 		private const string SKIP = "click " + RESULT + "Header/SkipButton";
 
-		/// <summary>
-		/// The home town; first a battle an earlier test in this process left open in the game server's data
-		/// (005's, which outlives a start) is left as the field's leave does.
-		/// </summary>
-		private static void ToTheHomeTown(StartPlay cPlay)
-		{
-			int iUserID = CCLConnect.Listener.PlayerData.user_id ?? 0;
-			if (ServerData.Instance.m_GameParamMgr.TryGetFieldNo(iUserID, out int iFieldNo))
-			{
-				ServerData.Instance.RemoveUserData(iUserID);
-				FieldCtrl.Instance.RemoveOfflienField(iFieldNo);
-			}
-			cPlay.ToTheHomeTown();
-		}
-
 		/// <summary>The battle mode's button; on the mode's first choice its commentary shows first, closed.</summary>
 		private static void ChooseMode(StartPlay cPlay, string sButton)
 		{
-			cPlay.Do("tap Hometown Root/3DUI_Hometown/UI_NamePlate_Gate/Sprite");
+			cPlay.Tap("Hometown Root/3DUI_Hometown/UI_NamePlate_Gate/Sprite");
 			Assert.True(StartPlay.Until(() => StartPlay.In("CSect_BattleMode")));
 			cPlay.Click(MODE + "UI_Home_BattlemodeSelect/" + sButton);
 			if (StartPlay.Shows(MODE + "UI_Home_BattlemodeCommentary"))
@@ -106,41 +86,28 @@ namespace Ord.Tests
 			const string MATERIALS = "UI Root/MenuPanel/MenuParts/MaterialGetWindow/";
 			using (StartPlay cPlay = new StartPlay())
 			{
-				ToTheHomeTown(cPlay);
-				try
-				{
-					int iFire = FireMaterials();
-					ChooseMode(cPlay, "Quest_Sprite");
-					cPlay.Click("UI Root/MenuPanel/Quest/UI_QuestChoice/Change_Tree/ScrollView/ChapterChoice/1");
-					Assert.True(StartPlay.Until(() => StartPlay.Shows("WorldMap Root/ChapterTemp/Story/0") && StartPlay.Idle()));
-					FrameLoop.RunFrames(60);
-					cPlay.Do("tap WorldMap Root/ChapterTemp/Story/0");
-					cPlay.Click("UI Root/MenuPanel/Quest/UI_QuestDetail/SortieSprite");
-					Assert.True(StartPlay.Until(() => StartPlay.In("CSect_BattleQuest4") && StartPlay.Shows("OfflineField")));
-					Press(cPlay, PAUSE + "MenuButton");
-					FrameLoop.RunFrames(30);
-					Assert.False(StartPlay.Shows("OfflineField"));
-					Press(cPlay, PAUSE + "MenuWindow/Select0");
-					Assert.True(StartPlay.Shows("OfflineField") && StartPlay.In("CSect_BattleQuest4"));
+				cPlay.ToTheHomeTown();
+				int iFire = FireMaterials();
+				ChooseMode(cPlay, "Quest_Sprite");
+				cPlay.Click("UI Root/MenuPanel/Quest/UI_QuestChoice/Change_Tree/ScrollView/ChapterChoice/1");
+				Assert.True(StartPlay.Until(() => StartPlay.Shows("WorldMap Root/ChapterTemp/Story/0") && StartPlay.Idle()));
+				FrameLoop.RunFrames(60);
+				cPlay.Do("tap WorldMap Root/ChapterTemp/Story/0");
+				cPlay.Click("UI Root/MenuPanel/Quest/UI_QuestDetail/SortieSprite");
+				Assert.True(StartPlay.Until(() => StartPlay.In("CSect_BattleQuest4") && StartPlay.Shows("OfflineField")));
+				Press(cPlay, PAUSE + "MenuButton");
+				FrameLoop.RunFrames(30);
+				Assert.False(StartPlay.Shows("OfflineField"));
+				Press(cPlay, PAUSE + "MenuWindow/Select0");
+				Assert.True(StartPlay.Shows("OfflineField") && StartPlay.In("CSect_BattleQuest4"));
 
-					FightTo("CSect_BattleQuest4", "CSect_QuestResult2");
-					Assert.True(StartPlay.Until(() => StartPlay.Label("UI Root/MenuPanel/QuestResult/UI_quest_result02/Result/WL/Value") == "Victory"));
-					PushUntil(cPlay, "tap", () => StartPlay.Shows(MATERIALS));
-					Assert.Equal("10", StartPlay.Label(MATERIALS + "Window/Material1/Number"));
-					Assert.Equal(iFire + 10, FireMaterials());
-					PushUntil(cPlay, "tap", () => StartPlay.In("CSect_BattleQuest2"));
-					PushUntil(cPlay, "click UI Root/SharePartsPanel/Header/HomeButton", () => StartPlay.In("CSect_HomeTown"));
-				}
-				finally
-				{
-					// The servers' account of the player made anew from their data file: the quest's next clear is a
-					// first one again, with its rewards.
-					int iUserID = CCLConnect.Listener.PlayerData.user_id ?? 0;
-					PlayerDataSet cAccount = COrdServer.Instance.Accounts.PlayerData.GetPlayerData(iUserID);
-					MethodInfo miCreate = typeof(COrdAccountStore).GetMethod("CreatePlayerData", BindingFlags.NonPublic | BindingFlags.Static);
-					COrdServer.Instance.Accounts.PlayerData.RemovePlayerData(iUserID);
-					COrdServer.Instance.Accounts.PlayerData.AddPlayerData(iUserID, (PlayerDataSet)miCreate.Invoke(null, new object[] { iUserID, cAccount.m_GarnorexId }));
-				}
+				FightTo("CSect_BattleQuest4", "CSect_QuestResult2");
+				Assert.True(StartPlay.Until(() => StartPlay.Label("UI Root/MenuPanel/QuestResult/UI_quest_result02/Result/WL/Value") == "Victory"));
+				PushUntil(cPlay, "tap", () => StartPlay.Shows(MATERIALS));
+				Assert.Equal("10", StartPlay.Label(MATERIALS + "Window/Material1/Number"));
+				Assert.Equal(iFire + 10, FireMaterials());
+				PushUntil(cPlay, "tap", () => StartPlay.In("CSect_BattleQuest2"));
+				PushUntil(cPlay, "click UI Root/SharePartsPanel/Header/HomeButton", () => StartPlay.In("CSect_HomeTown"));
 			}
 		}
 
@@ -153,8 +120,8 @@ namespace Ord.Tests
 		{
 			using (StartPlay cPlay = new StartPlay())
 			{
-				ToTheHomeTown(cPlay);
-				cPlay.Do("tap Hometown Root/3DUI_Hometown/UI_NamePlate_Facility/Sprite");
+				cPlay.ToTheHomeTown();
+				cPlay.Tap("Hometown Root/3DUI_Hometown/UI_NamePlate_Facility/Sprite");
 				Assert.True(StartPlay.Until(() => StartPlay.In("CSect_DeckOrganize")));
 				cPlay.Click("UI Root/MenuPanel/DeckEdit/UI_DeckEdit/UI_Edit/UI_Graph/Training_Sprite/Label");
 				cPlay.Click("UI Root/MenuPanel/DeckEdit/UI_DeckEdit/UI_Training/GoBattle");
@@ -176,7 +143,7 @@ namespace Ord.Tests
 		{
 			using (StartPlay cPlay = new StartPlay())
 			{
-				ToTheHomeTown(cPlay);
+				cPlay.ToTheHomeTown();
 				ChooseMode(cPlay, "WorldBattle_Sprite");
 				cPlay.Click("UI Root/SharePartsPanel/GuideWorldBattleWindow/UI_GuideWorldBattleWindow/List/Buttons/Select_Yes");
 				FightTo("CSect_BattleWorld", "CSect_BattleResult1");
