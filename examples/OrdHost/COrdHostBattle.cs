@@ -70,7 +70,6 @@ namespace OrdHost
 			Activate( oGameParam );
 			Activate( Make( null, "MapMan", typeof( CMapMan ) ) );
 			MakeFieldRender();
-			MakeMessageWindow();
 			MakeBattlePanel();
 			MakePools();
 			MakeBattleModePanel();
@@ -526,33 +525,6 @@ namespace OrdHost
 			oPanel.AddComponent<UIPanel>();
 			oPanel.AddComponent<CUIBattlePanelManager>();
 			oPanel.SetActive( true );
-		}
-
-		/// <summary>
-		/// The menu's message window (hidden until opened): the ok / yes-no windows, the value-up and the
-		/// resource-spend windows. Made once.
-		/// </summary>
-		private static void MakeMessageWindow()
-		{
-			// Made once: the shop's part of the scene makes the same window.
-			if( Has<CUIYesNoOkWindow>( GameObject.Find( "UI Root" ), "SharePartsPanel/MessageWindow" ) )
-			{
-				return;
-			}
-			GameObject oWindow = Make( GameObject.Find( "UI Root" ), "SharePartsPanel/MessageWindow" );
-			oWindow.SetActive( false );
-			foreach( string sKind in new string[]{ "SimpleYesNoOk", "SimpleYesNoOkBlack", "ValueUp", "ResourceSpend", "GachaTicketSpend" } )
-			{
-				string sPath = "UI_YesNoOkWindow/" + sKind;
-				MakeAll( oWindow, sPath + "/Window/TextLabel: UILabel", sPath + "/Window/BG: UIButton",
-					sPath + "/Buttons/OK/Label: UILabel", sPath + "/Buttons/OK: UIButton", sPath + "/Buttons/Select_Yes/Label: UILabel", sPath + "/Buttons/Select_Yes: UIButton",
-					sPath + "/Buttons/Select_No/Label: UILabel", sPath + "/Buttons/Select_No: UIButton",
-					sPath + "/Labels/Title: UILabel", sPath + "/Labels/Before: UILabel", sPath + "/Labels/After: UILabel", sPath + "/Labels/Cost: UILabel" );
-			}
-			MakeAll( oWindow, "UI_YesNoOkWindow/SimpleYesNoOk: CUIYesNoSelect", "UI_YesNoOkWindow/SimpleYesNoOkBlack: CUIYesNoSelect",
-				"UI_YesNoOkWindow/ValueUp: CUIValueUpYesNoSelect", "UI_YesNoOkWindow/ResourceSpend: CUIResourceSpendWindow",
-				"UI_YesNoOkWindow/GachaTicketSpend: CUIResourceSpendWindow" );
-			oWindow.AddComponent<CUIYesNoOkWindow>();
 		}
 
 		/// <summary>A unit stone's one-shot actions (sortie, skill and death effects).</summary>

@@ -216,20 +216,11 @@ namespace OrdHost
 
 		/// <summary>
 		/// The shared message window (hidden until a dialog opens): its plain, black, value-up and
-		/// spend-resource dialogs, each with its text, OK, Yes and No buttons. Where another part of the start
-		/// made it, only the panel the craft menu sorts it with is added.
+		/// spend-resource dialogs, each with its text, OK, Yes and No buttons, and the panel the craft menu sorts it
+		/// with. The shop, the battle and the other menus open it too.
 		/// </summary>
 		private static void MakeDeckMessageWindow( GameObject oGUI )
 		{
-			Transform tMade = oGUI.transform.Find( "SharePartsPanel/MessageWindow" );
-			if( tMade != null && tMade.GetComponent<CUIYesNoOkWindow>() != null )
-			{
-				if( tMade.GetComponent<UIPanel>() == null )
-				{
-					tMade.gameObject.AddComponent<UIPanel>();
-				}
-				return;
-			}
 			Make( oGUI, "SharePartsPanel/MessageWindow" ).SetActive( false );
 			string sWindow = "SharePartsPanel/MessageWindow/UI_YesNoOkWindow/";
 			foreach( string sDialog in new string[]{ "SimpleYesNoOk", "SimpleYesNoOkBlack", "ValueUp", "ResourceSpend", "GachaTicketSpend" } )

@@ -27,7 +27,6 @@ namespace OrdHost
 		{
 			CWebViewController.s_sPolicyURL = POLICYURL;
 			s_oShopPrefabs = Make( null, "ShopPrefabs" );
-			MakeShopMessageWindow( oGUI );
 			MakeGodPowerWindow( oGUI );
 			if( !Has<Ord.Client.Render.UI.SharePanel.CUIExplanationWindow>( oGUI, "SharePartsPanel/ExplanationWindow" ) )
 			{
@@ -54,31 +53,6 @@ namespace OrdHost
 			MakeSupport( oGUI );
 			MakePrize( oGUI );
 			Hidden( oGUI, "MenuPanel/StaffRoll" );
-		}
-
-		/// <summary>
-		/// The menu's message window (hidden until opened): the ok / yes-no windows, the value-up and the
-		/// resource-spend windows. Made once: the battle's part of the scene makes the same window.
-		/// </summary>
-		private static void MakeShopMessageWindow( GameObject oGUI )
-		{
-			if( Has<CUIYesNoOkWindow>( oGUI, "SharePartsPanel/MessageWindow" ) )
-			{
-				return;
-			}
-			GameObject oWindow = Hidden( oGUI, "SharePartsPanel/MessageWindow" );
-			foreach( string sKind in new string[]{ "SimpleYesNoOk", "SimpleYesNoOkBlack", "ValueUp", "ResourceSpend", "GachaTicketSpend" } )
-			{
-				string sPath = "UI_YesNoOkWindow/" + sKind;
-				MakeAll( oWindow, sPath + "/Window/TextLabel: UILabel", sPath + "/Window/BG: UIButton",
-					sPath + "/Buttons/OK/Label: UILabel", sPath + "/Buttons/OK: UIButton", sPath + "/Buttons/Select_Yes/Label: UILabel", sPath + "/Buttons/Select_Yes: UIButton",
-					sPath + "/Buttons/Select_No/Label: UILabel", sPath + "/Buttons/Select_No: UIButton",
-					sPath + "/Labels/Title: UILabel", sPath + "/Labels/Before: UILabel", sPath + "/Labels/After: UILabel", sPath + "/Labels/Cost: UILabel" );
-			}
-			MakeAll( oWindow, "UI_YesNoOkWindow/SimpleYesNoOk: CUIYesNoSelect", "UI_YesNoOkWindow/SimpleYesNoOkBlack: CUIYesNoSelect",
-				"UI_YesNoOkWindow/ValueUp: CUIValueUpYesNoSelect", "UI_YesNoOkWindow/ResourceSpend: CUIResourceSpendWindow",
-				"UI_YesNoOkWindow/GachaTicketSpend: CUIResourceSpendWindow" );
-			oWindow.AddComponent<CUIYesNoOkWindow>();
 		}
 
 		/// <summary>
