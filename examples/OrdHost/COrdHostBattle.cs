@@ -113,13 +113,6 @@ namespace OrdHost
 			cMap.m_ChapterInfo = lcChapter.ToArray();
 
 			GameObject oGUI = GameObject.Find( "UI Root" );
-			// The era button, made once (the unit collection shows it too).
-			if( !Has<Ord.Client.Render.UI.MenuParts.CUIEraButton>( oGUI, "MenuPanel/MenuParts/EraButton" ) )
-			{
-				GameObject oEra = Make( oGUI, "MenuPanel/MenuParts/EraButton" );
-				MakeAll( oEra, "UI_QuestEraButton/SortieSprite/SortieLabel: UILabel", "UI_QuestEraButton/Quest_score: UILabel" );
-				oEra.AddComponent<Ord.Client.Render.UI.MenuParts.CUIEraButton>();
-			}
 			GameObject oQuest = Make( oGUI, "MenuPanel/Quest" );
 			oQuest.SetActive( false );
 			string sChapter = "UI_QuestChoice/Change_Tree/ScrollView/ChapterChoice/Chapter/";

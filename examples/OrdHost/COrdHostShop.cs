@@ -28,22 +28,13 @@ namespace OrdHost
 			CWebViewController.s_sPolicyURL = POLICYURL;
 			s_oShopPrefabs = Make( null, "ShopPrefabs" );
 			MakeGodPowerWindow( oGUI );
-			if( !Has<Ord.Client.Render.UI.SharePanel.CUIExplanationWindow>( oGUI, "SharePartsPanel/ExplanationWindow" ) )
-			{
-				GameObject oExplanation = Hidden( oGUI, "SharePartsPanel/ExplanationWindow" );
-				MakeAll( oExplanation, "UI_ExplanationWindow/Frame/Explanation: UILabel", "UI_ExplanationWindow/Frame/Title: UILabel" );
-				oExplanation.AddComponent<Ord.Client.Render.UI.SharePanel.CUIExplanationWindow>();
-			}
 			MakeItemStore( oGUI );
 			// The buy option window (quantity and price), which the prize house closes as it leaves.
-			if( !Has<Ord.Client.Render.UI.MenuParts.CUIBuyOption>( oGUI, "MenuPanel/MenuParts/BuyOption" ) )
-			{
-				GameObject oOption = Hidden( oGUI, "MenuPanel/MenuParts/BuyOption" );
-				MakeAll( oOption, "UI_BuyOption/Title: UILabel", "UI_BuyOption/Price/Label: UILabel", "UI_BuyOption/Num/Label: UILabel", "UI_BuyOption/Illust: UISprite",
-					"UI_BuyOption/GPIcon/Cost: UILabel", "UI_BuyOption/EnergyIcon/Cost: UILabel", "UI_BuyOption/Confirm_GreatEnergy/Label: UILabel",
-					"UI_BuyOption/Buttons/CancelButton: UIButton", "UI_BuyOption/Buttons/BuyButton: UIButton", "UI_BuyOption/Buttons/MinusButton: UIButton", "UI_BuyOption/Buttons/PlusButton: UIButton" );
-				oOption.AddComponent<Ord.Client.Render.UI.MenuParts.CUIBuyOption>();
-			}
+			GameObject oOption = Hidden( oGUI, "MenuPanel/MenuParts/BuyOption" );
+			MakeAll( oOption, "UI_BuyOption/Title: UILabel", "UI_BuyOption/Price/Label: UILabel", "UI_BuyOption/Num/Label: UILabel", "UI_BuyOption/Illust: UISprite",
+				"UI_BuyOption/GPIcon/Cost: UILabel", "UI_BuyOption/EnergyIcon/Cost: UILabel", "UI_BuyOption/Confirm_GreatEnergy/Label: UILabel",
+				"UI_BuyOption/Buttons/CancelButton: UIButton", "UI_BuyOption/Buttons/BuyButton: UIButton", "UI_BuyOption/Buttons/MinusButton: UIButton", "UI_BuyOption/Buttons/PlusButton: UIButton" );
+			oOption.AddComponent<Ord.Client.Render.UI.MenuParts.CUIBuyOption>();
 			// The castle's and the prize house's name plates, which the player taps to enter them (each clear
 			// of the others).
 			Plate( "Castle", new Vector3( -60, 0, 0 ) );
@@ -334,13 +325,6 @@ namespace OrdHost
 			GameObject oObj = Make( oParent, sPath );
 			oObj.SetActive( false );
 			return oObj;
-		}
-
-		/// <summary>Whether another part of the scene has already made the object at sPath with its script.</summary>
-		private static bool Has<T>( GameObject oParent, string sPath ) where T : Component
-		{
-			Transform tObj = oParent.transform.Find( sPath );
-			return tObj != null && tObj.GetComponent<T>() != null;
 		}
 
 		private static GameObject Find( GameObject oParent, string sPath )
