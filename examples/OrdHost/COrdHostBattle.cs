@@ -325,17 +325,6 @@ namespace OrdHost
 			MakeBonusReward( oGuide, sList + "BonusReward" );
 			MakeRankingItem( oGuide, sList + "Item" );
 			oGuide.AddComponent<Ord.Client.Render.UI.SharePanel.CUIGuideWorldBattleWindow>();
-			// The tank's reward list, which the menu closes as it leaves (made once for the town's tank too).
-			if( oGUI.transform.Find( "SharePartsPanel/TankRewardListWindow" ) == null )
-			{
-				GameObject oTank = Make( oGUI, "SharePartsPanel/TankRewardListWindow" );
-				oTank.SetActive( false );
-				MakeAll( oTank, "UI_TankRewardListWindow/List/UI_ScrollView_Template/ScrollView/Items/Item00/Level: UILabel",
-					"UI_TankRewardListWindow/List/UI_ScrollView_Template/ScrollView/Items: UIGrid", "UI_TankRewardListWindow/List/UI_ScrollView_Template/ScrollView: UIPanel UIScrollView",
-					"UI_TankRewardListWindow/List/UI_ScrollView_Template/ScrollBar/Bar_Foreground: UISprite", "UI_TankRewardListWindow/List/UI_ScrollView_Template/ScrollBar: UIScrollBar",
-					"UI_TankRewardListWindow/List: TweenScale", "UI_TankRewardListWindow/BlackPlate: UIButton", "UI_TankRewardListWindow/List/Buttons/OK: UIButton" );
-				oTank.AddComponent<Ord.Client.Render.UI.SharePanel.CTankRewardListWindow>();
-			}
 			// The header's buttons are switched with their colliders.
 			foreach( string sButton in new string[]{ "BackButton", "HelpButton", "HomeButton" } )
 			{

@@ -102,10 +102,7 @@ namespace OrdHost
 			// The world map's camera is the main camera while the map shows, and moves as the town's does.
 			GameObject oWorldMapCamera = GameObject.Find( "WorldMapCamera" );
 			oWorldMapCamera.tag = "MainCamera";
-			if( oWorldMapCamera.GetComponent<CViewerCameraCore>() == null )
-			{
-				oWorldMapCamera.AddComponent<CViewerCameraCore>();
-			}
+			oWorldMapCamera.AddComponent<CViewerCameraCore>();
 			GameObject oWorldMap = GameObject.Find( "WorldMap Root" );
 			for( int i = 2; i < 14; i++ )
 			{
