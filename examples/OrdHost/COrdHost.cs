@@ -174,6 +174,8 @@ namespace OrdHost
 			oLoading.AddComponent<CLoadingScreen>();
 			Make( oGUI, "SystemPanel/FadeManager/UI_FadeManager/FadeSprite", typeof( UISprite ), typeof( TweenAlpha ) );
 			oGUI.transform.Find( "SystemPanel/FadeManager" ).gameObject.AddComponent<CUIFadeManager>();
+			Make( oGUI, "SystemPanel/ScreenCoverCollider/UI_ScreenCoverCollider" );
+			oGUI.transform.Find( "SystemPanel/ScreenCoverCollider" ).gameObject.AddComponent<CUIScreenCoverCollider>();
 			// The connection error dialog.
 			MakeAll( oGUI,
 				"SystemPanel/ConnectionError/UI_Connection_error/error_window_Sprite/CommunicationError: UILabel",

@@ -1,5 +1,6 @@
 // Stand-in for the maker's Android sign-in plug-in binding (GarnorexAuthBinding_Android).
 using System;
+using System.Collections;
 using System.IO;
 using UnityEngine;
 
@@ -9,6 +10,8 @@ using UnityEngine;
 /// the app's persistent folder), so the same account comes back on the next run. The plug-in answers through
 /// the callback object named at Initialize, as the plug-in does: OnAuthFinish("SUCCESS") for a mobile
 /// sign-in, OnLoginFinish for a Facebook link, OnCheckToken/OnRefreshToken("true") for the kept token.
+/// The account menu (the maker's native one) is not rebuilt: ShowMenu shows none and, like ForceCloseMenu,
+/// answers OnCloseMenu at the next frame, as a player closing the menu at once would.
 /// </summary>
 public static class GarnorexAuthBinding_Android
 {
@@ -64,12 +67,19 @@ public static class GarnorexAuthBinding_Android
 		Answer("OnLoginFinish", null);
 	}
 
+	/// <summary>Shows no menu; its close comes at the next frame, after the caller has marked the menu open.</summary>
 	public static void ShowMenu()
 	{
+		ForceCloseMenu();
 	}
 
 	public static void ForceCloseMenu()
 	{
+		GameObject oCallback = s_sCallbackObject == null ? null : GameObject.Find(s_sCallbackObject);
+		if (oCallback != null)
+		{
+			oCallback.GetComponent<MonoBehaviour>().StartCoroutine(CoCloseMenu());
+		}
 	}
 
 	/// <summary>The kept token is valid while an account is signed in.</summary>
@@ -119,6 +129,12 @@ public static class GarnorexAuthBinding_Android
 		s_sGarnorexToken = Guid.NewGuid().ToString("N");
 		Directory.CreateDirectory(s_sSavePath);
 		File.WriteAllLines(sFile, new string[] { s_sGarnorexId, s_sGarnorexToken });
+	}
+
+	private static IEnumerator CoCloseMenu()
+	{
+		yield return null;
+		Answer("OnCloseMenu", null);
 	}
 
 	private static void Answer(string sMethod, string sValue)

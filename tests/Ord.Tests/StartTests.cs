@@ -15,7 +15,7 @@ namespace Ord.Tests
 		[Fact]
 		public void StartSignsInLogsInDownloadsAndShowsTheTitle()
 		{
-			using (new StartPlay())
+			using (StartPlay cPlay = new StartPlay())
 			{
 				// The version file names the control center, and the start's own asset-host setting the
 				// data folder of this machine.
@@ -36,6 +36,11 @@ namespace Ord.Tests
 				Assert.IsType<CSect_GameMain>(CMenuMan.Instance.CurrentSect);
 				Assert.True(CMenuMan.Instance.GetGUIParts("MenuPanel/Title").activeSelf);
 				Assert.True(CDebugParam.Instance.Tutorial.TutorialOn);
+
+				// The account icon opens the plug-in's account menu, which the player closes: the title takes taps again.
+				cPlay.Click("Title Root/UI Root_Title/Camera/UI_Title/GarnorexAccountIcon");
+				Assert.True(CGarnorexIDAuthentication.Instance.m_cAuth.m_bAccountWindowOpen);
+				Assert.True(StartPlay.Until(() => !CGarnorexIDAuthentication.Instance.m_cAuth.m_bAccountWindowOpen));
 			}
 		}
 
