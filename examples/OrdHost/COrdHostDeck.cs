@@ -5,6 +5,7 @@ using UnityEngine;
 using Ord.Client;
 using Ord.Client.Menu;
 using Ord.Client.Render.UI.SharePanel;
+using Ord.Common.CraftTree;
 using PathologicalGames;
 
 namespace OrdHost
@@ -209,6 +210,8 @@ namespace OrdHost
 			oCraftUnit.AddComponent<CCraftUnit>();
 			CCraft cCraft = oGUI.transform.Find( "MenuPanel/Craft" ).GetComponent<CCraft>();
 			cCraft.m_oCraftUnitPrefabs = oCraftUnit;
+			// Unity's loading gives a serialized field of a [Serializable] class a new instance, never null.
+			cCraft.m_cCraftTree = new CCraftTree();
 			// The tree's markers (a warp the player taps) and the lines between its nodes.
 			cCraft.m_oCraftObjPrefabs = Make( Make( null, "CraftPrefabs" ), "UI_Craft_TreeObj", typeof( CCraftWarp ) );
 			cCraft.m_oCraftLinePrefabs = Make( Make( null, "CraftPrefabs" ), "UI_Craft_Line", typeof( UISprite ), typeof( TweenColor ), typeof( CCraftLineAction ) );

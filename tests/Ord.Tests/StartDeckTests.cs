@@ -131,6 +131,7 @@ namespace Ord.Tests
 				cPlay.ToTheHomeTown();
 				cPlay.Tap(TOWN + "UI_NamePlate_Temple/Sprite");
 				cPlay.Click(CRAFT + "UI_CraftMode/UnitCraft");
+				Assert.True(StartPlay.Until(() => StartPlay.Shows(CRAFT + "UI_UnitCraft/Change_Tree/Button/0") && !StartPlay.Shows(CRAFT + "UI_UnitCraft/Craft_Header")));
 				cPlay.Click(CRAFT + "UI_UnitCraft/Change_Tree/Button/0");
 				cPlay.Click(CRAFT + "UI_UnitCraft/TreeArea/TreeObj/UI_Craft_Unit(Clone)");
 				cPlay.Click(CRAFT + "UI_UnitCraft/UI_Unit_details2/Material/Dismantling");
