@@ -133,7 +133,7 @@ namespace Ord.Server
 		/// <summary>
 		/// Joins the group room of the pass, or makes a new room when the pass is empty (its pass a group id
 		/// from 10001, as the client takes no id under 10000); every member is told the members. An unknown
-		/// pass is refused (the client shows the error).
+		/// pass is answered that its group id is wrong (FAILURE_GROUPID_NG), the client's own refusal.
 		/// </summary>
 		private OperationResponse GroupEntry(COrdServerPeer cPeer, int iUserID, string sPass)
 		{
@@ -146,7 +146,8 @@ namespace Ord.Server
 			}
 			else if (!m_dicGroup.ContainsKey(sPass))
 			{
-				return Error((byte)PacketCode.PC_C2_CL_GROUP_ENTRY, eRETURN_CODE.ERROR);
+				cRes.group_notify = GROUP_NOTIFY.FAILURE_GROUPID_NG;
+				return Answer(cRes);
 			}
 			m_dicGroup[cRes.group_pass].Add(cPeer);
 			NotifyMembers(cRes.group_pass);

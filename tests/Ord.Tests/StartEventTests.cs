@@ -46,19 +46,30 @@ namespace Ord.Tests
 		}
 
 		/// <summary>
-		/// The group battle's menu makes a room on the control center (the player its only member, its id
-		/// shown); after leaving it the search finds the room by the id typed and joins it. In a new room that
-		/// another player joins, the player leads the sortie into a battle of the game server.
+		/// The group battle's search refuses an id of no room with the menu's own window; the menu makes a room
+		/// on the control center (the player its only member, its id shown); after leaving it the search finds
+		/// the room by the id typed and joins it. In a new room that another player joins, the player leads the
+		/// sortie into a battle of the game server.
 		/// </summary>
 		[Fact]
 		public void GroupRoomIsFoundBySearchAndItsLeaderSortiesWithAnotherPlayer()
 		{
 			const string GROUP = "UI Root/MenuPanel/GroupPlayMode/UI_GroupPlayMode/";
+			const string OK = "UI Root/SharePartsPanel/MessageWindow/UI_YesNoOkWindow/SimpleYesNoOk/Buttons/OK";
 			using (StartPlay cPlay = new StartPlay())
 			{
 				cPlay.ToTheHomeTown();
 				cPlay.Tap(GATE);
 				cPlay.Click(SELECT + "GroupBattle_Sprite");
+				cPlay.Click(GROUP + "RoomSelection/Participation");
+				cPlay.Type(GROUP + "RoomParticipation/GroupID_Input/Label", "55555");
+				cPlay.Click(GROUP + "RoomParticipation/Decision");
+				// No such room: the client's refusal in the search, not the connection error screen.
+				Assert.True(StartPlay.Until(() => StartPlay.Shows(OK) && StartPlay.Idle()));
+				Assert.True(StartPlay.In("CSect_GruopSearch"));
+				cPlay.Click(OK);
+				Assert.True(StartPlay.Until(() => !StartPlay.Shows(OK)) && StartPlay.In("CSect_GruopSearch"));
+				cPlay.Do("click " + BACK);
 				cPlay.Click(GROUP + "RoomSelection/Creating");
 				// In a room the client waits on the control center for the sortie.
 				Assert.True(StartPlay.Until(() => StartPlay.In("CSect_GroupWaitingRoom") && StartPlay.Label(GROUP + "RoomCreating/Player01/Name") == "Player"));

@@ -79,6 +79,7 @@ namespace Ord.Client.Menu
 			case GROUP_NOTIFY.TO_STARTED:		//	グループルーム開始済み
 			case GROUP_NOTIFY.GN_ERROR_OVER:			//	グループルーム満員
 			case GROUP_NOTIFY.GN_ERROR_NOTFOUND:			//	見つからない
+			case GROUP_NOTIFY.FAILURE_GROUPID_NG:			//	no group of the id
 			case GROUP_NOTIFY.EXPIRED:			//	パスワード期限切れ/グループID期限切れ
 			case GROUP_NOTIFY.FROZEN:				//	フリーズ
 			case GROUP_NOTIFY.NOT_READY:			//	ループルーム準備未完了

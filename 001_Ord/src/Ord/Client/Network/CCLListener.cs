@@ -1638,6 +1638,7 @@ namespace Ord.Client.Network
 				case GROUP_NOTIFY.OVERLAP_MAP:
 				case GROUP_NOTIFY.OVERLAP_NPC_LV:
 				case GROUP_NOTIFY.OVERLAP_MAX_USER:
+				case GROUP_NOTIFY.FAILURE_GROUPID_NG:
 					//通信成功だけど加入失敗
 					m_cMemory.m_resultOfGroupEntry = packet.group_notify;
 					break;
