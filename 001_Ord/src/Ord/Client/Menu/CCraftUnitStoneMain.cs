@@ -270,6 +270,8 @@ namespace Ord.Client.Menu
 			{
 				cStone.InitDisp(md);
 			}
+			// Shown before the art is asked for: the stones' downloads run on their own (active) objects.
+			StoneDisp(true);
 			m_arycUnitStone[0].SetIllust(m_arycUnitInfo[0].sUnitIllustName);
 			if(m_iMaxUnitStone > 1)
 			{
@@ -345,7 +347,6 @@ namespace Ord.Client.Menu
 			}
 
 			SetMaterial();
-			StoneDisp(true);
 		}
 
 		public void SetInfo(CUIEffectAssetBundle cEffectAssetBundle)
