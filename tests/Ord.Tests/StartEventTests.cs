@@ -15,7 +15,6 @@ namespace Ord.Tests
 	{
 		private const string GATE = "Hometown Root/3DUI_Hometown/UI_NamePlate_Gate/Sprite";
 		private const string SELECT = "UI Root/MenuPanel/BattleMode/UI_Home_BattlemodeSelect/";
-		private const string BACK = "UI Root/SharePartsPanel/Header/BackButton";
 
 		/// <summary>
 		/// The event mode asks the servers for the open events (none: the event list stays covered) and shows
@@ -69,21 +68,21 @@ namespace Ord.Tests
 				Assert.True(StartPlay.In("CSect_GruopSearch"));
 				cPlay.Click(OK);
 				Assert.True(StartPlay.Until(() => !StartPlay.Shows(OK)) && StartPlay.In("CSect_GruopSearch"));
-				cPlay.Do("click " + BACK);
+				cPlay.Do("click " + StartPlay.BACK);
 				cPlay.Click(GROUP + "RoomSelection/Creating");
 				// In a room the client waits on the control center for the sortie.
 				Assert.True(StartPlay.Until(() => StartPlay.In("CSect_GroupWaitingRoom") && StartPlay.Label(GROUP + "RoomCreating/Player01/Name") == "Player"));
 				string sGroupID = StartPlay.Label(GROUP + "RoomCreating/GroupID/ID");
 				Assert.True(int.Parse(sGroupID) > 10000);
 				Assert.Equal("1", StartPlay.Label(GROUP + "RoomCreating/Capacity/Current"));
-				cPlay.Do("click " + BACK);
+				cPlay.Do("click " + StartPlay.BACK);
 				cPlay.Click(GROUP + "RoomSelection/Participation");
 				cPlay.Type(GROUP + "RoomParticipation/GroupID_Input/Label", sGroupID);
 				cPlay.Click(GROUP + "RoomParticipation/Decision");
 				// Joined, not made: the player waits for the room's leader.
 				Assert.True(StartPlay.Until(() => StartPlay.In("CSect_GroupWaitingRoom") && StartPlay.Shows(GROUP + "RoomCreating/SortieArea/WaitingMessage")));
 				Assert.Equal(sGroupID, StartPlay.Label(GROUP + "RoomCreating/GroupID/ID"));
-				cPlay.Do("click " + BACK);
+				cPlay.Do("click " + StartPlay.BACK);
 				cPlay.Click(GROUP + "RoomSelection/Creating");
 				Assert.True(StartPlay.Until(() => StartPlay.Shows(GROUP + "RoomCreating/GroupID/ID") && StartPlay.Label(GROUP + "RoomCreating/GroupID/ID") != sGroupID));
 				// Another player's client enters the room by its id.

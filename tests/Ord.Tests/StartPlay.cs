@@ -18,6 +18,9 @@ namespace Ord.Tests
 	/// </summary>
 	public sealed class StartPlay : IDisposable
 	{
+		/// <summary>The header's back button, which every menu shows.</summary>
+		public const string BACK = "UI Root/SharePartsPanel/Header/BackButton";
+
 		/// <summary>What the start printed, and each command with its output.</summary>
 		public readonly StringWriter Out = new StringWriter();
 

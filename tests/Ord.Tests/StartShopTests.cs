@@ -12,7 +12,6 @@ namespace Ord.Tests
 	/// </summary>
 	public class StartShopTests
 	{
-		const string BACK = "UI Root/SharePartsPanel/Header/BackButton";
 		const string WINDOW = "UI Root/SharePartsPanel/MessageWindow/UI_YesNoOkWindow/";
 
 		/// <summary>
@@ -27,9 +26,9 @@ namespace Ord.Tests
 				cPlay.ToTheHomeTown();
 				cPlay.Click("UI Root/MenuPanel/MenuParts/InformationBanner/Banner/ScrollRoot/ScrollView/Items/Item00/Illust");
 				Assert.True(StartPlay.Until(() => StartPlay.In("CSect_PurchaseItemStorePackDetail")));
-				cPlay.Click(BACK);
+				cPlay.Click(StartPlay.BACK);
 				Assert.True(StartPlay.Until(() => StartPlay.Label("UI Root/MenuPanel/Purchase/UI_PurchaseItemStorePackList/ScrollView/Table/Item_1/Grid/PackItem/Name") == "Pack"));
-				cPlay.Click(BACK);
+				cPlay.Click(StartPlay.BACK);
 				cPlay.Click("UI Root/MenuPanel/Purchase/UI_PurchaseItemStore/Buttons/Inventory");
 				cPlay.Click(WINDOW + "ResourceSpend/Buttons/Select_Yes");
 

@@ -19,7 +19,6 @@ namespace Ord.Tests
 		{
 			const string PAGE = "UI Root/MenuPanel/PlayerPage/UI_Hometown_PlayerPage/";
 			const string SEARCH = "UI Root/MenuPanel/Rival_PlayerSearch/UI_RivalPlayerSearch/";
-			const string BACK = "UI Root/SharePartsPanel/Header/BackButton";
 			using (StartPlay cPlay = new StartPlay())
 			{
 				string sSessionKey;
@@ -35,15 +34,15 @@ namespace Ord.Tests
 				cPlay.Click(PAGE + "MainPage/Profile/FaceIcon/Change_Button");
 				cPlay.Click("UI Root/MenuPanel/HomeTown/UI_Hometown_IconChange/Scroll/Scroll View/FaceIconGrid/FaceIcon_003");
 				Assert.True(StartPlay.Until(() => cPlayer().uid_face == 5 && StartPlay.In("CSect_MyPage")));
-				cPlay.Click(BACK);
+				cPlay.Click(StartPlay.BACK);
 				Assert.True(StartPlay.Until(() => StartPlay.In("CSect_HomeTown")));
 				cPlay.Click("UI Root/MenuPanel/HomeTown/UI_RivalIcon/Sprite");
 				cPlay.Click("UI Root/MenuPanel/Rival/UI_RivalMenu/PlayerSearch_Sprite");
 				cPlay.Type(SEARCH + "IDInput/Label", sRival);
 				cPlay.Click(SEARCH + "DecisionButton");
 				cPlay.Click(PAGE + "MainPage/Follow/FollowButton");
-				cPlay.Click(BACK);
-				cPlay.Click(BACK);
+				cPlay.Click(StartPlay.BACK);
+				cPlay.Click(StartPlay.BACK);
 				cPlay.Click("UI Root/MenuPanel/Rival/UI_RivalMenu/FollowList_Sprite");
 				// The player found and followed is listed.
 				Assert.True(StartPlay.Until(() => StartPlay.Label("UI Root/MenuPanel/Rival_FollowList/Following_Followers_List/Login/Num") == "1/10"));

@@ -14,7 +14,6 @@ namespace Ord.Tests
 	/// </summary>
 	public class StartSystemTests
 	{
-		const string BACK = "UI Root/SharePartsPanel/Header/BackButton";
 		const string FILTER = "UI Root/MenuPanel/Option/UI_OptionSetting/UI_GraphicsSetting/Filter/";
 
 		/// <summary>From the home town's config icon to the graphics options.</summary>
@@ -38,9 +37,9 @@ namespace Ord.Tests
 				cPlay.ToTheHomeTown();
 				ToTheGraphics(cPlay);
 				cPlay.Click(FILTER + "Name_Low");
-				cPlay.Click(BACK);
-				cPlay.Click(BACK);
-				cPlay.Click(BACK);
+				cPlay.Click(StartPlay.BACK);
+				cPlay.Click(StartPlay.BACK);
+				cPlay.Click(StartPlay.BACK);
 				Assert.True(StartPlay.Until(() => StartPlay.In("CSect_HomeTown")));
 			}
 			CLocalSaveData.m_SaveData.Option.Filter = COption.eLEVEL.MIDLEVEL;
