@@ -166,8 +166,13 @@ public class CFacebookAccess : UnityEngine.MonoBehaviour
 		{
 			yield return 0;
 		}
-		// The me request must return name, token_for_business and locale; a missing key or an
-		// error reply leaves these lookups throwing.
+		if(m_bError == true)
+		{
+			m_bOperation = false;
+			yield break;
+		}
+		// The me request must return name, token_for_business and locale; a missing key leaves
+		// these lookups throwing.
 		m_sUserName = m_dicJson["name"].ToString();
 		m_sBusinessToken = m_dicJson["token_for_business"].ToString();
 		// The locale picks both the regional API server and the KPI region; any locale not listed
@@ -356,8 +361,8 @@ public class CFacebookAccess : UnityEngine.MonoBehaviour
 				yield return 0;
 			}
 
-			// Reading list[0] assumes a non-empty data list; an empty list throws here.
-			if(m_JsonObject.GetField("data").list != null && m_JsonObject.GetField("data").list[0].GetField("application") != null)
+			// list[0] is read only when the data list is non-empty.
+			if(m_JsonObject.GetField("data").list != null && m_JsonObject.GetField("data").list.Count > 0 && m_JsonObject.GetField("data").list[0].GetField("application") != null)
 			{
 				do
 				{
@@ -439,7 +444,7 @@ public class CFacebookAccess : UnityEngine.MonoBehaviour
 					{
 						// Request ids take the form requestid_userid; stripping the underscore and
 						// this user's id leaves only the request part.
-						m_dicArrivalUser.Add(s,dicRequestUser[s].Replace("_",string.Empty).Replace(AccessToken.CurrentAccessToken.UserId,string.Empty));
+						m_dicArrivalUser[s] = dicRequestUser[s].Replace("_",string.Empty).Replace(AccessToken.CurrentAccessToken.UserId,string.Empty);
 					}
 				}
 			}
