@@ -469,7 +469,7 @@ public class CHomeTown_PrizeUI : MonoBehaviour {
 		public void SetItemData( Ord.Client.Menu.CGrowthItemDataCollection ItemDataCollection )
 		{
 			// Icons are built once, on the first call. Item00 is reused as slot 0 and cloned for
-			// the rest. Later calls reuse the same icons even if the viewable count has changed.
+			// the rest. Later calls reuse the same icons and add clones if the viewable count grew.
 			if( !m_bCreatedIcons )
 			{
 				// 表示できるアイテムの数まで増やしていく
@@ -488,6 +488,12 @@ public class CHomeTown_PrizeUI : MonoBehaviour {
 				
 				m_bCreatedIcons = true;
 			}
+			for( int i = m_gItemIconList.Count ; i < ItemDataCollection.m_iViewableItemNum ; i++ )
+			{
+				GameObject gameObj = (GameObject)Object.Instantiate( m_gOriginalItemIcon );
+				gameObj.transform.SetParent( m_tItems, false );
+				m_gItemIconList.Add( gameObj );
+			}
 		
 			int iItemNum = 0;
 			int RENZOKU_MAX_SIZE = 6;
@@ -505,8 +511,8 @@ public class CHomeTown_PrizeUI : MonoBehaviour {
 					continue;
 				}
 				
-					// iItemNum grows only for shown items. It must stay below the icon count fixed
-					// on the first call (m_iViewableItemNum), or the list index throws.
+					// iItemNum grows only for shown items. It must stay below the icon count
+					// (m_iViewableItemNum), or the list index throws.
 					Transform trans = m_gItemIconList[ iItemNum ].transform;
 					
 					if( trans.GetComponent<BoxCollider>() == null )
