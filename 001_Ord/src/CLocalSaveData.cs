@@ -909,8 +909,11 @@ public static class CLocalSaveData
         InitSaveData();
         //全部削除するにあたり保存部分は記述忘れないように
         Save(eDATATYPE.OPTION);
-        // MYPAGE, RIVAL and FRIENDSUPPORT are reset in memory but not written here, so their old
-        // files stay on disk and are loaded again on the next start.
+        // MYPAGE, RIVAL and FRIENDSUPPORT are reset in memory and written here too, so their old
+        // files are replaced and not loaded again on the next start.
+        Save(eDATATYPE.MYPAGE);
+        Save(eDATATYPE.RIVAL);
+        Save(eDATATYPE.FRIENDSUPPORT);
         Save(eDATATYPE.OTHER);
         Save(eDATATYPE.TROOPS);
         Save(eDATATYPE.COLLECTION_UNIT);

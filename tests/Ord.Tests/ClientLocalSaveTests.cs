@@ -24,5 +24,20 @@ namespace Ord.Tests
 			Assert.Equal(1.0f, CLocalSaveData.m_SaveData.Option.BGMVolume);
 			Assert.True(CLocalSaveData.m_SaveData.Option.FirstStart);
 		}
+
+		/// <summary>
+		/// The full reset (a beginner's tutorial is played again) writes every section anew: the
+		/// my-page counts read back after it are the defaults, not the ones saved before.
+		/// </summary>
+		[Fact]
+		public void ResetSaveDataReadsBackTheDefaults()
+		{
+			CLocalSaveData.m_SaveData.MyPage.ViewdFaceIconNum = 3;
+			CLocalSaveData.Save(CLocalSaveData.eDATATYPE.MYPAGE);
+
+			CLocalSaveData.SaveDataReset();
+			CLocalSaveData.Load(CLocalSaveData.eDATATYPE.MYPAGE);
+			Assert.Equal(-1, CLocalSaveData.m_SaveData.MyPage.ViewdFaceIconNum);
+		}
 	}
 }
