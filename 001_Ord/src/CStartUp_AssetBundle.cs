@@ -885,6 +885,8 @@ public class CStartUp_AssetBundle : MonoBehaviour
 			if( www.error != null)
 			{
 				Debug.Log(www.error);
+				s_bVersionFailure = true;	//バージョンエラー
+				s_bLoadVersion = false;		//ロード完了
 				yield break;
 			}
 
@@ -924,6 +926,8 @@ public class CStartUp_AssetBundle : MonoBehaviour
 			if( www.error != null)
 			{
 				Debug.Log(www.error);
+				s_bVersionFailure = true;	//バージョンエラー
+				s_bLoadVersion = false;		//ロード完了
 				yield break;
 			}
 
@@ -1122,7 +1126,7 @@ public class CStartUp_AssetBundle : MonoBehaviour
 				}
 				else
 				{
-					StartCoroutine(this.coLoadAssetBundle(strAssetName));
+					yield return StartCoroutine(this.coLoadAssetBundle(strAssetName));
 					//エラーだったら処理を抜ける
 					if (s_bVersionFailure == true) yield break;
 				}
@@ -1337,7 +1341,11 @@ public class CStartUp_AssetBundle : MonoBehaviour
 
 			yield return StartCoroutine(coSoundDownload(downloadPath, localPath));
 			//エラーだったら処理を抜ける
-			if (s_bVersionFailure == true) yield break;
+			if (s_bVersionFailure == true)
+			{
+				s_bLoadVersion = false;		//ロード完了
+				yield break;
+			}
 		}
 
 		//ダウンロードが終わったら最新バージョンに更新

@@ -45,6 +45,28 @@ namespace Ord.Tests
 		}
 
 		/// <summary>
+		/// The asset host lacks the sound use list: the start reports the failed download rather than waiting for it.
+		/// </summary>
+		[Fact]
+		public void MissingSoundListFailsTheDownload()
+		{
+			string sFrom = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
+			string sData = Path.Combine(ClientScene.SaveFolder, "StreamingAssetsNoSoundList");
+			foreach (string sFile in Directory.GetFiles(sFrom, "*", SearchOption.AllDirectories))
+			{
+				string sCopy = Path.Combine(sData, Path.GetRelativePath(sFrom, sFile));
+				Directory.CreateDirectory(Path.GetDirectoryName(sCopy));
+				File.Copy(sFile, sCopy, true);
+			}
+			File.Delete(Path.Combine(sData, "assets", "sound", "usesoundlist.txt"));
+			ClientScene.Reset();
+			OrdHost.COrdHost.Start(sData, ClientScene.SaveFolder);
+
+			Assert.True(StartPlay.Until(() => CStartUp_AssetBundle.s_bVersionFailure));
+			Assert.False(CStartUp_AssetBundle.s_bLoadVersion);
+		}
+
+		/// <summary>
 		/// A world battle from the title: the control center matches the player into a field of the game
 		/// server (005's), whose anteroom hands back the account's own troops. (The battle map the client
 		/// loads next is scene content, not part of this.)
