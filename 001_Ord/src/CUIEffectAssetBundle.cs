@@ -133,9 +133,13 @@ public class CUIEffectAssetBundle : MonoBehaviour
 		// left as they are.
 		for( int i=0; i<m_oEffect.transform.childCount; i++ )
 		{
+			RendererTmp = m_oEffect.transform.GetChild(i).gameObject.GetComponent<Renderer>();
+			if( RendererTmp == null )
+			{
+				continue;
+			}
 			UIUnityRendererTmp = m_oEffect.transform.GetChild(i).gameObject.AddComponent<UIUnityRenderer>();
 			UIUnityRendererTmp.depth = m_iUIDepth;
-			RendererTmp = m_oEffect.transform.GetChild(i).gameObject.GetComponent<Renderer>();
 			if( m_bOrderInLayerOne )
 			{
 				RendererTmp.sortingOrder = 1;
