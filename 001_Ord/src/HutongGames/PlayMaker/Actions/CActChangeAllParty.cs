@@ -49,7 +49,9 @@ namespace HutongGames.PlayMaker.Actions
 					if (m_bKillUnits) {
 						cAgent.m_cQuestSet.m_bZeroDamage = false;
 						for (int i = 0; i < cAgent.m_pUnits.Length; i++) {
-							cAgent.m_pUnits[i].AddSkillStick (null, -999.0f, 0, Ord.Common.Enum.eUNIT_STATUS_B.HP, "efc_set_empty");
+							if (cAgent.m_pUnits[i] != null) {
+								cAgent.m_pUnits[i].AddSkillStick (null, -999.0f, 0, Ord.Common.Enum.eUNIT_STATUS_B.HP, "efc_set_empty");
+							}
 						}
 					}
 
