@@ -31,11 +31,12 @@ namespace HutongGames.PlayMaker.Actions
 
         public override void OnEnter()
         {
-            // Delete-all returns without Finish, so the state stays on this action.
+            // Delete-all finishes and returns early.
             if (m_bAllDelete)
             {
                 // 全削除.
                 CRenderManager.FieldObject.AllDeleteMoveTargetObject();
+                Finish();
                 return;
             }
 
