@@ -36,12 +36,12 @@ namespace HutongGames.PlayMaker.Actions
         protected TextAsset ReadCSV(string path)
         {
             TextAsset csv;
-            // Asset-bundle data is used whenever it has entries; the indexer throws if the path is
+            // Asset-bundle data is used whenever it has entries; null is returned if the path is
             // missing from it.
             if (CStartUp_AssetBundle.s_dicQuestData != null &&
                 CStartUp_AssetBundle.s_dicQuestData.Count != 0)
             {
-                csv = CStartUp_AssetBundle.s_dicQuestData[path];
+                CStartUp_AssetBundle.s_dicQuestData.TryGetValue(path, out csv);
             }
             else
             {

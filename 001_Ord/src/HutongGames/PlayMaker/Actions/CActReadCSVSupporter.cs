@@ -30,8 +30,7 @@ namespace HutongGames.PlayMaker.Actions
 
             InitDic();
             TextAsset csv = ReadCSV(data_name);
-            // A null result only comes from the Resources path; the bundle path throws on a
-            // missing key.
+            // A variant missing from the bundle data or the Resources gives null.
             if (csv == null)
             {
                 CLogMan.Log("CSV null:" + data_name);
