@@ -29,6 +29,8 @@ namespace HutongGames.PlayMaker.Actions
 				// The flag is stored as is; this action does not end the battle by itself.
 				cMenu.QuestSetting.SetConclusion (m_eConclusion);
 			}
+
+			Finish ();
 		}
 	}
 }
