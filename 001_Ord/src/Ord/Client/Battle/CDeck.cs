@@ -102,7 +102,7 @@ namespace Ord.Client.Battle
             }
 
             // The stack is filled and shuffled even with no parent party. In that case the unit
-            // data and potencials stay null, so shuffle would fail there unless NoRandom is set.
+            // data and potencials stay null, and shuffle gives those slots no cut-in value.
             initOrder();
         }
 
@@ -252,7 +252,7 @@ namespace Ord.Client.Battle
             for (int i = 0; i < m_piStack.Length; i++)
             {
                 // The cut-in value is read by slot i, not by the card stored in that slot.
-                int ip = (int)m_pcPotencial[i].GetCategoryValue(ePOTENCIAL_CATEGORY.CUTIN_LINE);
+                int ip = m_pcPotencial[i] != null ? (int)m_pcPotencial[i].GetCategoryValue(ePOTENCIAL_CATEGORY.CUTIN_LINE) : 0;
                 int j = m_piStack[i];
                 if(i < iStart)
                 {
