@@ -1075,8 +1075,8 @@ namespace Ord.Client.Battle
       if (CMenuMan.Instance.IsQuest())
         return;
       // Ties count as a local win. Slot 3 is compared against slot 2, in the same order that
-      // UpdateTeamBattlePointData receives them.
-      if (num1 >= num2)
+      // UpdateTeamBattlePointData receives them, the other way round when the local team is the east.
+      if (CPartyAgent.GetLocalBelong(eTEAMID.WEST_TEAM) == eBELONGPARTY.ENEMY ? num2 >= num1 : num1 >= num2)
         this.m_bWinLocalTeam = true;
       else
         this.m_bWinLocalTeam = false;
