@@ -167,7 +167,7 @@ namespace Ord.Client.Battle
             {//魂化中の中断は所持状態に入る。
                 // If carrying ends before the carry limit is reached, the gauge and team reset,
                 // but the carry state and timer are kept.
-                if (m_fContinueBallTime <= this.m_fOccupationReviveTime)
+                if (this.m_fOccupationReviveTime <= 0 || m_fContinueBallTime <= this.m_fOccupationReviveTime)
                 {
                     Reflesh(false);
                 }
