@@ -625,6 +625,11 @@ public class CObjTower : CBaseCaster, System.IComparable
 
 		//各陣営の初期設定数増加
 		s_piTeamDefaultNum[(int)m_eTeam]++;
+		if(m_eTeam != eTEAMID.NULL_TEAM)
+		{
+			s_piNowOccupiedNum[(int)m_eTeam]++;
+			s_ppiGimmickOccupiedNum[(int)m_eTeam,(int)m_eGimmick]++;
+		}
 
 		if(m_bOverrideSetting==true)
 		{
@@ -916,11 +921,13 @@ public class CObjTower : CBaseCaster, System.IComparable
 		if(m_eTeam == eTEAMID.NULL_TEAM && fLastOccupationGauge < 1.0 && m_fOccupationGauge >= 1.0)
 		{
 			OccupationDamage(eTEAMID.EAST_TEAM);
+			m_eTeam = eTEAMID.EAST_TEAM;
 			return;
 		}
 		if(m_eTeam == eTEAMID.NULL_TEAM && fLastOccupationGauge >-1.0 && m_fOccupationGauge <=-1.0 )
 		{
 			OccupationDamage(eTEAMID.WEST_TEAM);
+			m_eTeam = eTEAMID.WEST_TEAM;
 			return;
 		}
 		if(m_eTeam == eTEAMID.EAST_TEAM && fLastOccupationGauge >-1.0 && m_fOccupationGauge <=-1.0 )
@@ -935,6 +942,7 @@ public class CObjTower : CBaseCaster, System.IComparable
 				s_piTeamOccupiedNum[(int)m_eTeam]++;
 			}
 			OccupationDamage(eTEAMID.WEST_TEAM);
+			m_eTeam = eTEAMID.WEST_TEAM;
 			return;
 		}
 		if(m_eTeam == eTEAMID.WEST_TEAM&& fLastOccupationGauge <1.0  && m_fOccupationGauge >= 1.0 )
@@ -947,6 +955,7 @@ public class CObjTower : CBaseCaster, System.IComparable
 				s_piTeamOccupiedNum[(int)m_eTeam]++;
 			}
 			OccupationDamage(eTEAMID.EAST_TEAM);
+			m_eTeam = eTEAMID.EAST_TEAM;
 			return;
 		}
 		if(bCanNeutral == true && CMath.IsInfiniteZero(fLastOccupationGauge))				//飛行機能になるタイプの拠点ではここでチームを変える
@@ -954,6 +963,7 @@ public class CObjTower : CBaseCaster, System.IComparable
 			s_piNowOccupiedNum[(int)m_eTeam]--;
 			s_ppiGimmickOccupiedNum[(int)m_eTeam,(int)m_eGimmick]--;
 			OccupationDamage(eTEAMID.NULL_TEAM);
+			m_eTeam = eTEAMID.NULL_TEAM;
 			return;
 		}
 	}
@@ -987,7 +997,7 @@ public class CObjTower : CBaseCaster, System.IComparable
 		//clock record
 		CMapMan.AddLog(string.Format("TOWER{0} OCC {1}",
 			m_iIndex,
-			Ord.Client.CDef.TEAMSTRINGS[(int)m_eTeam]
+			Ord.Client.CDef.TEAMSTRINGS[iNewTeamIdx]
 			)
 		);
 
