@@ -1154,7 +1154,7 @@ namespace Ord.Client.Battle
 					// by the per-point gauge to give the points it missed, which are scaled by
 					// Middle and capped at MaxMiddle. For example, 60 s, a 3 s gauge and Middle
 					// 0.5 give 10.
-					double dMiddle = CFixTime.ItoF(CFixTime.AbsTime) * CFixTime.SPAN / ManaPerSecond() * CGameParam.Instance.Mana.Middle;
+					double dMiddle = CFixTime.ItoF(CFixTime.AbsTime) / ManaPerSecond() * CGameParam.Instance.Mana.Middle;
 					dMiddle = Mathd.Clamp(dMiddle, 0, CGameParam.Instance.Mana.MaxMiddle);
 					m_fNowCost = CGameParam.Instance.Mana.Initial + dMiddle;
 				} else {
@@ -3985,8 +3985,8 @@ namespace Ord.Client.Battle
 					if (crea == null)					// 破棄済みのクリーチャーが残っている場合がある
 						continue;
 
-					// This checks creatures of the same team, just as the FRIEND branch does.
-					if (m_eTeam != crea.m_eTeam) {
+					// This skips creatures of the same team, the reverse of the FRIEND branch.
+					if (m_eTeam == crea.m_eTeam) {
 						continue;
 					}
 					bitArray[30+crea.Index] = true;
