@@ -894,8 +894,11 @@ public class CSkillStick {
     // Effect number 0 is treated as none, the same as -1.
     if (m_iEffectiveEffectNo > 0)
     {
-      EffectTargetActor().
-          EndEffectSetOne (m_iEffectiveEffectNo);
+      CBaseActor cActor = EffectTargetActor();
+      if (cActor != null)
+      {
+        cActor.EndEffectSetOne (m_iEffectiveEffectNo);
+      }
       m_iEffectiveEffectNo = -1;
     }
   }
