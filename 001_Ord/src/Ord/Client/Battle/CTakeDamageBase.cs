@@ -159,7 +159,7 @@ namespace Ord.Client.Battle {
                     }
                 }
                 // ギミックに対する攻撃
-                if ( cTarget != null && cTarget.IsGimmick( eMAP_GIMMICK.PROXY_ULTIMATE ) ) {
+                if ( cTarget != null && cTarget.IsGimmick( eMAP_GIMMICK.PROXY_ULTIMATE ) && cAttackerUnit.ParentParty() != null ) {
                     cAttackerUnit.ParentParty().AddBP( eBATTLEPOINT_NAME.ORB_BUSTER, cAttackerUnit.ParentParty(), fDamage );
                 }
             }
