@@ -53,8 +53,9 @@ namespace Ord.Client.Battle
 					break;
 
 				case Render.eEFFECT_TARGET.TARGET:
-                    bEnable = true;
-                    hObj = hTargetActor.gameObject;
+                    bEnable = hTargetActor != null;
+                    if (bEnable)
+                        hObj = hTargetActor.gameObject;
                     break;
 
                 case Render.eEFFECT_TARGET.POINT:
