@@ -263,12 +263,12 @@ namespace Ord.Client.Battle
         public virtual Vector3d SkillWorldPos() { return this.CurSkillMarker.Circle.GetWorldPos(); }
         public virtual double SkillRadius() { return this.CurSkillMarker.Circle.GetRadius(); }
 
-        public virtual void OnSpawned()
+        public override void OnSpawned()
         {
             base.OnSpawned();
         }
 
-        public virtual void OnDespawned()
+        public override void OnDespawned()
         {
             base.OnDespawned();
         }
