@@ -38,9 +38,9 @@ namespace Ord.Client
             get
             {
                 // 1ószàÍà’
-                if (m_BonusLeftTime.Hours > 0)
+                if ((int)m_BonusLeftTime.TotalHours > 0)
                 {
-                    return m_BonusLeftTime.Hours;
+                    return (int)m_BonusLeftTime.TotalHours;
                 }
 
                 return m_BonusLeftTime.Minutes;
@@ -51,7 +51,7 @@ namespace Ord.Client
             get
             {
                 // 1ószàÍà’
-                if (m_BonusLeftTime.Hours > 0)
+                if ((int)m_BonusLeftTime.TotalHours > 0)
                 {
                     return true;
                 }
