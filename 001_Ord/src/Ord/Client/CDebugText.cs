@@ -47,8 +47,10 @@ public class CDebugText : CWrapBehaviour {
 		
 		// Shows the text gathered since the last Update, then clears the buffer. AddText output
 		// appears one frame later and lasts one frame.
-		m_cDebugLabel.text = m_cDebugBuff.ToString();
-		m_cDebugLabel.overflowMethod = UILabel.Overflow.ResizeFreely;
+		if( m_cDebugLabel != null ) {
+			m_cDebugLabel.text = m_cDebugBuff.ToString();
+			m_cDebugLabel.overflowMethod = UILabel.Overflow.ResizeFreely;
+		}
 		m_cDebugBuff.Length = 0;
 		
 		if( CDebugParam.Instance.DispFPS || CDebugParam.Instance.DispPerfMeter ) {
