@@ -236,7 +236,7 @@ namespace Ord.Client
 					m_iFakeTapPressingTime = Int32.MaxValue;
 
 					int ii = 0;
-					if( m_iFakeTapLerpStart == m_iFakeTapLerpEnd )
+					if( m_vFakeTapStart == m_vFakeTapEnd )
 					{
 						FingerGestures_OnFingerDown( 0, m_vFakeTapNow );
 
