@@ -39,9 +39,9 @@ namespace Ord.Client
 				get
 				{
 					//時間単位があればそれを返す
-					if(this.m_LeftTimeSpan.Hours > 0)
+					if((int)this.m_LeftTimeSpan.TotalHours > 0)
 					{
-						return this.m_LeftTimeSpan.Hours;
+						return (int)this.m_LeftTimeSpan.TotalHours;
 					}
 					//なければ分
 					else
@@ -56,7 +56,7 @@ namespace Ord.Client
 				get
 				{
 					//時間単位があればそれを返す
-					if(this.m_LeftTimeSpan.Hours > 0)
+					if((int)this.m_LeftTimeSpan.TotalHours > 0)
 					{
 						return true;
 					}
@@ -142,7 +142,7 @@ namespace Ord.Client
 				get
 				{
 					//分が0になっているか
-					if(this.m_LeftTimeSpan.Minutes <= 0)
+					if((int)this.m_LeftTimeSpan.TotalMinutes <= 0)
 					{
 						return true;
 					}
