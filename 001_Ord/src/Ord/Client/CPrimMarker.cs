@@ -188,12 +188,13 @@ namespace Ord.Client
           return false;
         }
 
-        // This vector is not normalised, so the dot product below grows with distance and is
-        // compared to a cosine only as it stands.
+        // The dot product below is divided by the XZ length of this vector, so it can be compared
+        // to a cosine.
         Vector3d vA = vTgtPos - m_vPos;
 
         //自分の前ベクトルとの内積
-        double fDot = Vector3d.forward.DotXZ(vA);
+        double fLenXZ = Math.Sqrt(vA.x * vA.x + vA.z * vA.z);
+        double fDot = fLenXZ > 0 ? Vector3d.forward.DotXZ(vA) / fLenXZ : 0;
         // The cosine of half the fan angle, in degrees times pi/180; for example, a 90° fan gives
         // cos 45° ≈ 0.707.
         double fRange = Mathd.Cos((m_fAngle * 0.5) * 0.01745329);
@@ -308,13 +309,13 @@ namespace Ord.Client
         if (dEllipseWith > dElliseHeight)
         {
           //Width の方が長いので、Height を 1.0 にスケール
-          vLocalPos.z *= dEllipseWith / dElliseHeight;
+          vLocalPos.z = m_vPos.z + (vLocalPos.z - m_vPos.z) * (dEllipseWith / dElliseHeight);
           fCrossWidth = dEllipseWith;
         }
         else
         {
           //Height の方が長いので、Width を 1.0 にスケール
-          vLocalPos.x *= dElliseHeight / dEllipseWith;
+          vLocalPos.x = m_vPos.x + (vLocalPos.x - m_vPos.x) * (dElliseHeight / dEllipseWith);
           fCrossWidth = dElliseHeight;
         }
 
