@@ -395,8 +395,8 @@ namespace Ord.Client
 		public void SetUnitBookPrefabs()
 		{
 			// The fade-out covers the screen while the prefabs arrive; the fade-in runs only when
-			// the count reaches UnitBookPrefabName.Length, so if any prefab fails to arrive the
-			// screen stays dark.
+			// the count reaches UnitBookPrefabName.Length or a download fails, so if any prefab
+			// never arrives the screen stays dark.
 			if (!m_bDownloadCompUnitBook)
 			{
 				//フェードアウトする。
@@ -418,7 +418,12 @@ namespace Ord.Client
 		public void GetUnitBookPrefabs(UnityEngine.Object obj)
 		{
 
-			// Unlike the home town and world map handlers, this one does not check obj for null.
+			// A failed download fades the screen back in and places nothing.
+			if (obj == null)
+			{
+				CFadeManager.FadeIn(0.2f, null, null);
+				return;
+			}
 			GameObject oInstance = (GameObject)Instantiate(obj);
 			oInstance.name = oInstance.name.Replace("(Clone)", string.Empty);
 			oInstance.transform.parent = WorldMapRoot;
@@ -474,6 +479,10 @@ namespace Ord.Client
 		/// <summary>称号プレハブをゲットする前のチェック</summary>
 		public void GetTitlePrefabs(UnityEngine.Object obj)
 		{
+			if (obj == null)
+			{
+				return;
+			}
 
 			GameObject oInstance = (GameObject)Instantiate(obj);
 			oInstance.name = oInstance.name.Replace("(Clone)", string.Empty);
@@ -494,7 +503,12 @@ namespace Ord.Client
 			m_iDownloadTitleCnt = 0;
 			for (int i = 0; i < TitlePrefabName.Length; i++)
 			{
-				Destroy(TitleRoot.FindChild(TitlePrefabName[i]).gameObject);
+				// A prefab whose download failed was never placed, so it is skipped.
+				Transform t1 = TitleRoot.FindChild(TitlePrefabName[i]);
+				if (t1 != null)
+				{
+					Destroy(t1.gameObject);
+				}
 				CAssetBundleManager.Instance.Unload(TitlePrefabName[i], true);
 			}
 		}
