@@ -45,8 +45,9 @@ namespace Ord.Client.Menu
     {
         foreach (GameObject item in m_AchievementItemList)
         {
-            // Destroy takes effect at the end of the frame, so the old items are still children
-            // during that frame.
+            // Destroy takes effect at the end of the frame, so the old items are detached first
+            // to keep them out of the layout during that frame.
+            item.transform.parent = null;
             Destroy(item);
         }
         m_AchievementItemList.Clear();
