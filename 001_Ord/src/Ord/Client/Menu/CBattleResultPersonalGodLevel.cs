@@ -45,6 +45,7 @@ namespace Ord.Client.Menu
         private Color m_LevelUpPopupDefaultLabelColor;
         private Color m_LevelUpPopupChangedLabelColor;
         private bool m_isOpeningLvUpPopWindow;
+        private CriAtomExPlayback m_GuageUpDownSound = new CriAtomExPlayback(0u);
 
         public CBattleResultPersonalGodLevel()
         {
@@ -180,6 +181,7 @@ namespace Ord.Client.Menu
                 StopCoroutine("StartAnimation");
                 StopCoroutine("PlayRankPtAnimation");
                 StopCoroutine("ActionExpGuage");
+                CSoundMan.Stop(m_GuageUpDownSound, false);
 
                 SetMissionData();
 
@@ -324,6 +326,7 @@ namespace Ord.Client.Menu
                 // handle even when no sound was started.
                 guageUpDownSound = new CriAtomExPlayback(0u);
             }
+            m_GuageUpDownSound = guageUpDownSound;
 
             //レベルアップしたら流す演出フラグ
             bool flgLvUp = false;
@@ -491,9 +494,9 @@ namespace Ord.Client.Menu
         private void SetGetExpSprite(int exp)
         {
             // Values below 10, including 0, use only the ones sprite and hide the other digits.
-            if (exp < 10)
+            if (Mathf.Abs(exp) < 10)
             {
-                m_spGetExpPtOne.spriteName = string.Format("RANK_POINT_{0:D2}", exp);
+                m_spGetExpPtOne.spriteName = string.Format("RANK_POINT_{0:D2}", Mathf.Abs(exp));
                 m_spGetExpPtTen.enabled = false;
                 m_spGetExpPtHundred.enabled = false;
                 m_spGetExpPtThousand.enabled = false;
