@@ -46,6 +46,7 @@ public class CBattleResultPersonalGodRank : CBattleResultPersonalBase
 	[SerializeField]private Color 								m_LevelUpPopupDefaultLabelColor;
 	[SerializeField]private Color 								m_LevelUpPopupChangedLabelColor;
 	private bool					m_isOpeningRankUpPopWindow = false;
+	private CriAtomExPlayback		m_GuageUpDownSound = new CriAtomExPlayback( 0 );
 
 	private CUIGodRankIcon			m_cGuageGodRankIcon;
 	private CUIGodRankIcon			m_cBeforeGodRankIcon;
@@ -246,6 +247,7 @@ public class CBattleResultPersonalGodRank : CBattleResultPersonalBase
 			StopCoroutine("PlayRankPtAnimation");
 
 			StopCoroutine("ActionExpGuage");
+			CSoundMan.Stop(	m_GuageUpDownSound, false );
 
 
 			SetMissionData();
@@ -310,8 +312,6 @@ public class CBattleResultPersonalGodRank : CBattleResultPersonalBase
 			//レベルアップポップアップ表示中だったら（回線が重いと発生するらしい）閉じる
 
 			CloseRankUpPopup();
-
-			ActionResultActivity();
 		}
 		else if(m_bEpicReleaseCheck==true)
 		{
@@ -394,7 +394,6 @@ public class CBattleResultPersonalGodRank : CBattleResultPersonalBase
 
 		yield return StartCoroutine("ActionExpGuage", m_GetExpPoint );
 
-		m_EndAnimation = true;
 		m_bEndValueSet = true;
 
 		// If a rank-up popup is open, its close button resumes the sequence instead.
@@ -424,6 +423,7 @@ public class CBattleResultPersonalGodRank : CBattleResultPersonalBase
 		{
 			guageUpDownSound											=	new CriAtomExPlayback( 0 );
 		}
+		m_GuageUpDownSound = guageUpDownSound;
 
 		Vector3 vecParticlePos = new Vector3(0f,0f,0f);
 		bool flgLvUp = false;
@@ -585,11 +585,10 @@ public class CBattleResultPersonalGodRank : CBattleResultPersonalBase
 	///////////////////////////////////////////////////////////////////////////////
 	void SetGetExpSprite ( int exp )
 	{
-		// A negative value also takes this branch and goes straight into the format string without
-		// Abs.
-		if( exp < 10 )
+		// A negative value is shown as its magnitude.
+		if( Mathf.Abs(exp) < 10 )
 		{
-			m_spGetExpPtOne.spriteName = string.Format("RANK_POINT_{0:D2}", exp);
+			m_spGetExpPtOne.spriteName = string.Format("RANK_POINT_{0:D2}", Mathf.Abs(exp));
 			
 			m_spGetExpPtTen.enabled = false;
 			m_spGetExpPtHundred.enabled = false;
