@@ -35,6 +35,9 @@ public class CBattleResultPersonalGodSkill : CBattleResultPersonalBase
 	int m_GodPoint = 0;			//神ポイント
 	eGOD_RANK_NAME m_GodRank = 0;	//神ランク
 	int m_GodGuageMaxValue = 200;	//ゲージのMAX値
+	float m_StartGuage = 0f;		//アニメーション開始時のゲージ量
+	eGOD_RANK_NAME m_StartGodRank = 0;	//アニメーション開始時の神ランク
+	CriAtomExPlayback m_GuageUpDownSound = new CriAtomExPlayback(0);	//ゲージ増減SE
 
 	void Awake()
 	{
@@ -115,6 +118,8 @@ public class CBattleResultPersonalGodSkill : CBattleResultPersonalBase
 		m_lTotalGodPt.text = totalGodPt.ToString();
 		m_GodPoint = totalGodPt;
 		SetGodGuagePoint(upValue);
+		m_StartGuage = m_spGodGuage.fillAmount;
+		m_StartGodRank = m_GodRank;
 
 		//コルーチンスタート
 		StartCoroutine("StartAnimation");
@@ -134,6 +139,7 @@ public class CBattleResultPersonalGodSkill : CBattleResultPersonalBase
 			// All three coroutines are started by name, so they must be stopped by the same names.
 			StopCoroutine("PlayRankPtAnimation");
 			StopCoroutine("ActionGodGuage");
+			CSoundMan.Stop(m_GuageUpDownSound, false);
 
 			//表示
 			m_lWinLose.gameObject.SetActive(true);		//Win or Perfect or Lose
@@ -195,8 +201,9 @@ public class CBattleResultPersonalGodSkill : CBattleResultPersonalBase
 			// Skip path: applies the whole rank-point change to the gauge in one step instead of
 			// per frame, so it never matches the animated result; a change larger than one gauge
 			// width wraps only once.
-			float finalpercent = m_spGodGuage.fillAmount;
+			float finalpercent = m_StartGuage;
 			finalpercent += percent;
+			SetGodRankIconAndNum(m_StartGodRank);
 			if(finalpercent >= 1.0f)
 			{
 				// On rank up the gauge restarts at 0.25 plus the overflow, e.g. fill 0.9 with +40
@@ -320,6 +327,7 @@ public class CBattleResultPersonalGodSkill : CBattleResultPersonalBase
 		if(updownPt > 0)	guageUpDownSound = CSoundMan.Play("SE_b_0074");
 		else if(updownPt < 0)	guageUpDownSound = CSoundMan.Play("SE_b_0075");
 		else	guageUpDownSound = new CriAtomExPlayback(0);
+		m_GuageUpDownSound = guageUpDownSound;
 
 		// The loop runs until the remaining amount drops below zero, so it runs one more step than
 		// an exact 30; with zero points it runs once and adds nothing.
@@ -365,6 +373,7 @@ public class CBattleResultPersonalGodSkill : CBattleResultPersonalBase
 
 			// Counts down by absolute value, so gains and losses use the same stopping rule.
 			nowGuage -= Mathf.Abs(guage);
+			if(guage == 0f) break;
 		}
 
 		//最終神ランクの表示と神ランクポイントの反映
