@@ -207,7 +207,7 @@ namespace Ord.Client.Menu
                     {
                         case ePlayerPageMode.FOLLOWS:
                             CMenuMan.Instance.GetGUIParts("MenuPanel/Rival_FollowList").GetComponent<CRivalFollowList>().nowListNum = Listener.FollowCount;
-                            CMenuMan.Instance.GetGUIParts("MenuPanel/HomeTown/UI_RivalIcon").GetComponent<CRivalIcon>().SetFollowerNum(Listener.FollowCount);
+                            CMenuMan.Instance.GetGUIParts("MenuPanel/HomeTown/UI_RivalIcon").GetComponent<CRivalIcon>().SetFollowNum(Listener.FollowCount);
                             break;
                         case ePlayerPageMode.FOLLOWER:
                             CMenuMan.Instance.GetGUIParts("MenuPanel/Rival_FollowList").GetComponent<CRivalFollowList>().nowListNum = Listener.FollowerCount;
