@@ -809,8 +809,8 @@ namespace Ord.Client.Menu
 
 	public void ConnectStart( string garnorex_id, int region = 1, string fb_id = "", string invite_id = "", string invite_fbid = "" )
 	{
-		// The invite Facebook id is passed for both invite arguments, so invite_id is never used.
-		StartCoroutine( CoConnectStartProcess( garnorex_id, region, fb_id, invite_fbid, invite_fbid ) );
+		// The invite id and the invite Facebook id are passed through as given.
+		StartCoroutine( CoConnectStartProcess( garnorex_id, region, fb_id, invite_id, invite_fbid ) );
 	}
 
 	public void ConnectTutorialProgressUpdate( int no )
