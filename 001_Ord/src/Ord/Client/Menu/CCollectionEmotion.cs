@@ -46,6 +46,7 @@ namespace Ord.Client.Menu
                 if (m_bWaitGetEmotion)
                 {
                     CreateEmotionUI();
+                    m_bWaitGetEmotion = false;
                     m_bServerConnect = false;
                 }
                 if (m_bWaitSubmitEmotion)
