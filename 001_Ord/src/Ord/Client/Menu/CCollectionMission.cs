@@ -70,7 +70,10 @@ namespace Ord.Client.Menu
             ResetScroll();
             m_g_MissionBlackPlate.SetActive(true);
             m_g_AchievementBlackPlate.SetActive(true);
-            m_g_TypeChallengeBlackPlate.SetActive(false);
+            if (m_g_TypeChallengeBlackPlate != null)
+            {
+                m_g_TypeChallengeBlackPlate.SetActive(false);
+            }
             //ボタンのラベルを操作
             {
                 m_g_AchievementLabel.SetActive(true);
