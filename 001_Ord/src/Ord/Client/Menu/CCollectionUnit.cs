@@ -410,7 +410,10 @@ namespace Ord.Client.Menu
 				}
 				else
 				{
-					n++;
+					if (data != null && data.Collect_no != 0)
+					{
+						n++;
+					}
 					BaseUnitIDList_Get.Add(ID);
 				}
 			}
@@ -421,8 +424,8 @@ namespace Ord.Client.Menu
 				childtr.GetComponent<CCollectionUnitLocation>().ViewIcon();
 			}
 
-			// n counts owned base units, including those not in the book, while BaseUnitNum counts
-			// only base units in the book.
+			// n counts owned base units in the book, the same set that BaseUnitNum counts in
+			// total.
 			WorldAchieveText = n + "/" + BaseUnitNum;
 			m_cAchievementLS.SetText(WorldAchieveText);
 
