@@ -530,7 +530,7 @@ namespace Ord.Client.Menu
 			int num = int.Parse(UIButton.current.name.Replace("Tree_", string.Empty));
 			if (num <= m_iCraftTreeMaxNo)
 			{
-				s_sCraftHederName = GetTreeTitleText(UIButton.current.name);
+				s_sCraftHederName = GetTreeTitleText(num);
 				CMenuMan.Header.Caption = s_sCraftHederName;
 				InitUnitTreeSelect(num);
 				CUICraftMaterial.Instance.Open(m_cItemData.GetItemNumber(eITEM.CRAFT_MATERIAL_FIRE), m_cItemData.GetItemNumber(eITEM.CRAFT_MATERIAL_WATER), m_cItemData.GetItemNumber(eITEM.CRAFT_MATERIAL_WIND));
