@@ -333,9 +333,8 @@ namespace Ord.Client.Menu
                 yield return null;
             }
 
-            // Only active particle systems are collected here (no includeInactive flag), while the
-            // tweens include inactive ones.
-            ParticleSystem[] particleAry = m_oCraftPotencial.GetComponentsInChildren<ParticleSystem>();
+            // Particle systems and tweens are both collected including inactive ones.
+            ParticleSystem[] particleAry = m_oCraftPotencial.GetComponentsInChildren<ParticleSystem>(true);
             UITweener[] tweenAry = m_oCraftPotencial.GetComponentsInChildren<UITweener>(true);
 
             // The handle is passed by ref so that the field holds the EX sound and can be stopped
@@ -513,7 +512,7 @@ namespace Ord.Client.Menu
         {
             // Returns the longest remaining time over all tweens, counting delay and duration,
             // with the given skip time taken off. Example: delay 1.0, duration 2.0, skip 0 gives
-            // 3.0; skip 1.5 gives adjustDelay -0.5, factor 1-0.5/2=0.75, so 2*0.75-0.5=1.0.
+            // 3.0; skip 1.5 gives adjustDelay -0.5, factor 1-0.5/2=0.75, so 2*0.75=1.5.
             float maxWaitTime = 0;
             for (int i = 0; i < tweenAry.Length; i++)
             {
@@ -531,9 +530,9 @@ namespace Ord.Client.Menu
                     tweendurationFactor = 1 - -adjustDelay / tweenAry[i].duration;
                 }
                 // When adjustDelay is negative, duration*factor already equals
-                // duration+adjustDelay, so adding adjustDelay again takes the elapsed part off
-                // twice. Example: duration 2, adjustDelay -0.5 gives 1.0, not 1.5.
-                float tweenWaitTime = tweenAry[i].duration * tweendurationFactor + adjustDelay;
+                // duration+adjustDelay, so only a positive adjustDelay is added.
+                // Example: duration 2, adjustDelay -0.5 gives 1.5.
+                float tweenWaitTime = tweenAry[i].duration * tweendurationFactor + Mathf.Max(0, adjustDelay);
                 if (maxWaitTime < tweenWaitTime)
                 {
                     maxWaitTime = tweenWaitTime;
