@@ -666,7 +666,7 @@ namespace Ord.Client.Menu
 			// If the unit is already past this index, the server call was a change, so the stored
 			// potential is swapped and the level stays. Otherwise it is a new growth, which raises
 			// the level and plays the level-up tween.
-			if (unit.Level > selectPotentialLv + 1)
+			if (unit.Level > selectPotentialLv)
 			{
 				selectPotentialLv = this.m_cGrowthPotentialDetail.SelectPotentialLv;
 				unit.ChangeGrowthUnitPotential(selectPotentialLv, selectPotentialID);
