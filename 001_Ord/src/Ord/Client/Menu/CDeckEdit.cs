@@ -552,6 +552,10 @@ namespace Ord.Client.Menu
 
             //全員表示中はデッキ用の所持数に0が保存されないように（999のまま）
             m_oAllMemberUnit.SetActive(false);
+            if (m_listAllMemberTrans != null)
+            {
+                m_listAllMemberTrans.Clear();
+            }
             Ord.Client.Render.UI.SharePanel.CUIUnitDetails.Instance.Close();
             
         }
@@ -1432,7 +1436,7 @@ namespace Ord.Client.Menu
         {
             m_bSaveOK = flg;
             m_buttonSave.GetComponent<Collider>().enabled = flg;
-            m_buttonSave.enabled = !flg;
+            m_buttonSave.enabled = flg;
             if (flg)
             {
                 m_spSave.color = Color.white;
@@ -3682,10 +3686,13 @@ namespace Ord.Client.Menu
                 return;
             }
 
+            bool bActionLock = CDeckEdit.m_bActionFlg;
+            CDeckEdit.m_bActionFlg = false;
             while( m_eGraphType != CDeckEdit.eDECKGRAPH.BAR )
             {
                 this.ChangeGraph( false );
             }
+            CDeckEdit.m_bActionFlg = bActionLock;
             this.m_oGraphRipple1.SetActive(false);
             this.m_oGraphRipple2.SetActive(false);
 
