@@ -19,6 +19,8 @@ namespace Ord.Client.Menu
         private int m_IconNum = 1;
         /// <summary>スクロールバーを表示するアイコンの個数</summary>
         private int m_ScrollBanNum = 28;
+        /// <summary>表示するアイコンの個数</summary>
+        private int m_ShowNum = int.MaxValue;
         // スプライト全表示用コンポーネント
         public GameObject goFaceIconItem;
         public UIGrid m_UIGrid;
@@ -73,7 +75,7 @@ namespace Ord.Client.Menu
                     }
                     else
                     {
-                        cFaceIconItem.gameObject.SetActive(true);
+                        cFaceIconItem.gameObject.SetActive(i < m_ShowNum);
                     }
                 }
             }
@@ -132,6 +134,7 @@ namespace Ord.Client.Menu
         {
             // m_IconNum starts at 1 because the prefab slot already counts as one icon. For
             // example, num 30 with 1 slot adds 29 clones.
+            m_ShowNum = num;
             if (num > m_IconNum)
             {
                 int iCount = num - m_IconNum;
