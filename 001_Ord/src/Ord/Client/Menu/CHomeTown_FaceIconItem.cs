@@ -75,9 +75,8 @@ namespace Ord.Client.Menu
         /// </summary>
         public void ResetIcon()
         {
-            // The placeholder is loaded only for a slot that has no texture yet. An icon that is
-            // already loaded stays in place.
-            if (m_IconTexture != null && m_IconTexture.mainTexture == null)
+            // The placeholder is loaded unless it is already the displayed texture.
+            if (m_IconTexture != null && (m_IconTexture.mainTexture == null || m_IconTexture.mainTexture.name != "crd_base"))
             {
                 m_IconTexture.mainTexture = CRenderDef.GetABTexture("crd_base", GetABUnitIllust);
             }
