@@ -169,7 +169,7 @@ namespace Ord.Client.Menu
             if (m_bConnect && !CCLConnect.Instance.IsOnline )
             {
                 // Runs once the sign-up request is no longer online. On error the windows close,
-                // but the fade and step 16 still follow on this same frame.
+                // and the fade and step 16 are skipped.
                 if ( CCLConnect.Instance.m_bConnectError )
                 {
                     ConsoleInput.AddText( "Connected Error" );
@@ -178,7 +178,7 @@ namespace Ord.Client.Menu
                 }
 
                 // Ensures the completion report and fade happen only once per sign-up.
-                if (!m_bFade)
+                else if (!m_bFade)
                 {
                     m_bFade = true;
                     CCLConnect.Instance.ConnectTutorialProgressUpdate( 16 ); // 名前登録完了
