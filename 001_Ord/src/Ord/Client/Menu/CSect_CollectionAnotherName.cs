@@ -130,6 +130,15 @@ namespace Ord.Client.Menu
                 cHometownPlayerPage.ViewAnotherName(TextManager.Instance.GetText(eTEXT.PLAYER_NAME_TITLE, cCollectionAnotherName.nowNameID));
                 
                 FinalizeCollectionAnotherName();
+
+                if (m_sJumpSectName == "CSect_HomeTown")
+                {
+                    CMenuMan.Instance.ViewController.SetCameraCanMoveFlag(true);
+                    CMenuMan.Header.RootObj.SetActive(false);
+                    CMenuMan.Instance.GetGUIParts("MenuPanel/HomeTown/UI_Hometown_head").SetActive(true);
+                    CMenuMan.Instance.GetGUIParts("MenuPanel/HomeTown/UI_RivalIcon").SetActive(true);
+                    CMenuMan.Instance.GetGUIParts("MenuPanel/HomeTown").GetComponent<CHomeTown>().DispHomeTownUI(true);
+                }
             }
         }
 
