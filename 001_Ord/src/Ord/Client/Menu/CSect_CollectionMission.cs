@@ -56,8 +56,9 @@ namespace Ord.Client.Menu
         public override void OnSeparate()
         {
             // Finalize runs before base.OnSeparate, while m_cCollectionMission is still in place.
-            // It throws if InitStartUpdate never ran.
-            FinalizeCollectionMission();
+            // It is skipped if InitStartUpdate never ran.
+            if (m_cCollectionMission != null)
+                FinalizeCollectionMission();
 
             base.OnSeparate();
         }
