@@ -133,6 +133,7 @@ namespace Ord.Client.Menu
             }
             else
             {
+                m_bChild = false;
                 m_cDeckEdit.EndTroopsOrganization();
             }
         }
