@@ -215,11 +215,11 @@ namespace Ord.Client.Menu
 
                 break;
 
-            // FOLLOWER only records the target name and never jumps, unlike FOLLOWS, so a back
-            // press in this mode has no visible effect.
+            // FOLLOWER records the target name and jumps to it, like FOLLOWS.
             case ePlayerPageMode.FOLLOWER:
 
                 m_sJumpSectName = "CSect_RivalFollower";
+                OnClickJumpSect(m_sJumpSectName);
                 break;
 
             case ePlayerPageMode.FOLLOWS:
@@ -274,6 +274,7 @@ namespace Ord.Client.Menu
             case ePlayerPageMode.FOLLOWER:
 
                 m_sJumpSectName = "CSect_RivalFollower";
+                OnClickJumpSect(m_sJumpSectName);
                 break;
 
             case ePlayerPageMode.FOLLOWS:
