@@ -79,7 +79,6 @@ namespace Ord.Client.Menu
                     break;
 
                 case Common.FieldState.RESULT:
-                    m_bStartedGame = false;
                     CDebugText.AddText("result.");
                     break;
 
