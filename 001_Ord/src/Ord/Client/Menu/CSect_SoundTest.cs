@@ -91,8 +91,7 @@ namespace Ord.Client.Menu
                 // 再生終了検知
                 if (
                     m_cPlayback.GetStatus() == CriAtomExPlayback.Status.Removed ||
-                    m_cPlayback.GetStatus() == CriAtomExPlayback.Status.PlayEnd ||
-                    m_cPlayback.GetStatus() == CriAtomExPlayback.Status.Prep
+                    m_cPlayback.GetStatus() == CriAtomExPlayback.Status.PlayEnd
                     )
                 {
                     if(m_iPlaying >= 0)
@@ -264,10 +263,11 @@ namespace Ord.Client.Menu
                 }
             }
 
-            // This loop runs even before the lists exist, so it relies on m_bIsReadyUpdate being
-            // set on the same frame as the first pass.
+            // This loop runs even before the lists exist, so entries not yet built are skipped.
             for( int i=0; i<m_pData.Length; i++ ){
-                m_pcKind[i].Update();
+                if( m_pcKind[i] != null ){
+                    m_pcKind[i].Update();
+                }
             }
         }
 
