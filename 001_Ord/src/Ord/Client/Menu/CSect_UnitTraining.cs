@@ -84,11 +84,13 @@ public class CSect_UnitTraining : CSect_Base
 	}
     
 	/// <summary>
-	/// This assumes InitStartUpdate has already run; m_cUnitTraining is null before it.
+	/// Does nothing until InitStartUpdate has run; m_cUnitTraining is null before it.
 	/// </summary>
 	private void FinalizeUnitTraining()
 	{
-		m_cUnitTraining.FinalizeTraining();
+		if (m_cUnitTraining != null) {
+			m_cUnitTraining.FinalizeTraining();
+		}
 	}
 	
 	public override void OnSeparate()
