@@ -844,7 +844,7 @@ namespace Ord.Client.Menu
                         bool bExpectI = false;
 
                         // {i}文字が接近してきていたら、文字送りを飛ばす・文字数を追加.
-                        if ((m_iNowTextLength + 3 < m_iFullTextLength) &&
+                        if ((m_iNowTextLength + 3 <= m_iFullTextLength) &&
                             (m_sFullText.Substring(m_iNowTextLength, 3) == "{i}"))
                             bExpectI = true;
                         #endregion
