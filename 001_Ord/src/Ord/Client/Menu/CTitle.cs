@@ -315,6 +315,7 @@ namespace Ord.Client.Menu
 				if( !CWebAPIAccess.Instance.bConnecting ){
 					if( CWebAPIAccess.Instance.m_bError ){
 						m_bError		= true;
+						m_eTitleState = eTITLESTATE.ERRORTAP;
 						if(CWebAPIAccess.Instance.m_eErrorType == CWebAPIAccess.eWEBAPIRESULT.MAINTENANCE){
 							CCLConnect.Instance.ErrorDisplay(eERROR_CATEGORY.ERROR_CONNECTION, eERROR_ISSUE_B.MAINTENACE_ERROR, eERROR_PROCESS_B.RESTART );
 						}else{
