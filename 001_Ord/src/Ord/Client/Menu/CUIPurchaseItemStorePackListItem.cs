@@ -110,7 +110,7 @@ namespace Ord.Client.Menu
 		public void OnClick()
 		{
 			// Tapping hides the "new" badge locally before reporting the tap.
-			if(Attach.NewObj.activeSelf)
+			if(Attach.NewObj != null && Attach.NewObj.activeSelf)
 			{
 				Attach.NewObj.SetActive(false);
 			}
