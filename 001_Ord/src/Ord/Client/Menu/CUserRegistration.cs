@@ -165,6 +165,11 @@ namespace Ord.Client.Menu
         /// </summary>
         public void AskName()
         {
+            CheckName();
+            if (m_bActiveWindow == true)
+            {
+                return;
+            }
             m_bActiveWindow = true;
             m_oAskWindow.SetActive(true);
             m_oAskWindow.transform.FindChild("ask_window_Sprite").FindChild("Player_Name").GetComponent<UILabel>().text = m_lInput.text;
