@@ -21,7 +21,7 @@ namespace Ord.Client {
         private void GetMaterial() {
             if(MaterialName != null) {
                 for(int i=0; i<this.GetComponent<Renderer>().materials.Length; ++i) {
-                    if(this.GetComponent<Renderer>().materials[i].name.CompareTo(MaterialName)>=0) {
+                    if(this.GetComponent<Renderer>().materials[i].name.StartsWith(MaterialName, StringComparison.Ordinal)) {
                         m_mtl = this.GetComponent<Renderer>().materials[i];
                         break;
                     }
