@@ -2676,7 +2676,7 @@ namespace Ord.Client.Network
 				m_cMemory.m_absMaxTime = m_cMemory.m_haveFC * 10;
 
 				// 念のためiFCも調整
-				m_cMemory.m_iFC = m_cMemory.m_dtFC.Count;
+				m_cMemory.m_iFC = m_cMemory.m_dtFC.Count - 1;
 				
 				// AT情報を保存
 				m_cMemory.LerpATBuff();
