@@ -15,7 +15,7 @@ public class PacketLog
     static StringBuilder s_cLogOne		= null;
     /// <summary>
     /// Clears and hands back the shared scratch builder, so anything built in it earlier is lost on
-    /// the next access; it is null until Enable(true) has run without the console option.
+    /// the next access; it is null until Enable(true) has run.
     /// </summary>
     public static StringBuilder LogBuf{ get{ s_cLogOne.Length=0; return s_cLogOne; } }
 
@@ -81,13 +81,11 @@ public class PacketLog
 	}
  
     /// <summary>
-    /// The buffers are only allocated when turning on without the console option; turning on with
-    /// bUseConsole true leaves them null, and Write, Error and Dump would then fail once s_bOn is
-    /// true.
+    /// The buffers are allocated whenever logging is turned on, whether or not bUseConsole is set.
     /// </summary>
     public static void Enable(bool bEnable, bool bUseConsole = false) {
  		s_bOn = bEnable;
-        if (s_bOn && !bUseConsole) {
+        if (s_bOn) {
             s_cLogWrite = new System.Text.StringBuilder(1000000);
             s_cLogError = new System.Text.StringBuilder(100000);
             s_cLogOne = new System.Text.StringBuilder(1024);
