@@ -34,8 +34,7 @@ namespace Ord.Client.Render {
                 m_MarchLine.SetSubMarchLineMode(false);
             }
 
-            // The sub march line is optional. Every method that uses it checks for null, except
-            // SetSubMarchLineDoneRate.
+            // The sub march line is optional. Every method that uses it checks for null.
             if (m_SubMarchLine == null)
             {
                 if (transform.FindChild("SubMarchLine") != null)
@@ -132,7 +131,10 @@ namespace Ord.Client.Render {
 
         public void SetSubMarchLineDoneRate(float rate)
         {
-            m_SubMarchLine.SetDoneRate(rate);
+            if (m_SubMarchLine != null)
+            {
+                m_SubMarchLine.SetDoneRate(rate);
+            }
         }
 
         public void HideSubMarchLine()
