@@ -57,9 +57,9 @@ namespace Ord.Client.Render
         // 行き先ライン更新
         public void SetDestinationPoint(Vector3[] fromPos, Vector3 toPos)
         {
-            // iTween.Stop() with no arguments stops every running iTween in the scene, not only
-            // this object's.
-            iTween.Stop();
+            // Only the iTweens running on this object are stopped; other tweens in the scene
+            // keep running.
+            iTween.Stop(this.gameObject);
             m_TrailIndex = 0;
             m_TrailMovePoss = fromPos;
             // The trail jumps to the first point and is cleared, so no segment is drawn from the
