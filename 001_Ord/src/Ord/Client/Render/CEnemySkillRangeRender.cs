@@ -20,6 +20,7 @@ namespace Ord.Client.Render
         public void CreateSkillRangeMesh(eSHAPE shape, float param1, float param2, Vector3 offVector)
         {
             m_Sprite.transform.localPosition = offVector;
+            m_Sprite.transform.localRotation = Quaternion.Euler(new Vector3(m_Sprite.transform.localRotation.eulerAngles.x, 0, 0));
 
             switch (shape)
             {
@@ -38,8 +39,8 @@ namespace Ord.Client.Render
                     DrawFanMesh(param1, param2);
                     break;
 
-                // Turns the fan sprite 180 degrees on Y, keeping its X tilt; no other case resets
-                // this rotation, so a later shape on the same object stays turned.
+                // Turns the fan sprite 180 degrees on Y, keeping its X tilt; the Y turn is cleared
+                // at the start of each call, so a later shape on the same object is not turned.
                 case eSHAPE.BACK_OUGI:
                     DrawFanMesh(param1, param2);
                     m_Sprite.transform.localRotation = Quaternion.Euler(new Vector3(m_Sprite.transform.localRotation.eulerAngles.x, 180, 0));
