@@ -334,11 +334,11 @@ namespace Ord.Client.Render
 
                 float sqRadius = radius * radius;
                 int aX, aY;
-                // Clamps the box to the grid. The loops use an exclusive upper bound, so vertices
-                // at x + radius and y + radius are never lit.
+                // Clamps the box to the grid. The loops use an exclusive upper bound, so one is
+                // added to reach the vertices at x + radius and y + radius.
                 int tx = Mathf.Clamp(x - (int)radius, 0, int.MaxValue);
-                int bx = Mathf.Clamp(x + (int)radius, 0, m_VertCountX);
-                int ty = Mathf.Clamp(y + (int)radius, 0, m_VertCountY);
+                int bx = Mathf.Clamp(x + (int)radius + 1, 0, m_VertCountX);
+                int ty = Mathf.Clamp(y + (int)radius + 1, 0, m_VertCountY);
 
                 Vector3 v3A = new Vector3(x, y);
                 Vector3 v3B = Vector3.zero;
