@@ -332,7 +332,9 @@ namespace Ord.Client.Render
             VectorLine.SetCamera3D( this.mCamera );
             // Must run before the arrays are rebuilt. DeleteAllLine sets maxLineNum to 0, so the
             // loop below builds no slots unless maxLineNum is set again in between.
+            int lineNum = maxLineNum;
             DeleteAllLine();
+            maxLineNum = lineNum;
             // 同時描画数.
             m_cTargetLines = new CTargetLine[ maxLineNum ];
             used = new int[ maxLineNum ];
