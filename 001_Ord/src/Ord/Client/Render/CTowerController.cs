@@ -107,7 +107,7 @@ namespace Ord.Client.Render
 			m_eGettingParty = eBELONGPARTY.UNKNOWN;
 			m_eHoldingParty = eBELONGPARTY.UNKNOWN;
 			m_isHolding= false;
-			m_isRender = true;
+			m_isRender = gameObject.activeSelf;
 
 			// Reset to off screen, so no sound plays until the visibility checker reports the
 			// tower again.
