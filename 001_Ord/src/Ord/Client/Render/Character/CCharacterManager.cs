@@ -168,6 +168,12 @@ namespace Ord.Client.Render.Character
                             CRenderDef.AddChild(m_NonePartySpriteGameObject.transform, cCharacterController.Trans);
                             cCharacterController.BelongPartyNo = cCharacterData.m_BelongPartyNo;
                         }
+                        eBelongParty = eBELONGPARTY.NONE;
+                        eTeam = eTEAMID.NULL_TEAM;
+                        PartyAlpha = 1.0f;
+                        PartyFloorColor = CRenderDef.UnitSpriteDefaultColor;
+                        isLockOn = false;
+                        isSelect = false;
                     } else {
                         cPartyData = m_cPartyDataDic[cCharacterData.m_BelongPartyNo];
                         if (cCharacterController.BelongPartyNo != cCharacterData.m_BelongPartyNo) {
