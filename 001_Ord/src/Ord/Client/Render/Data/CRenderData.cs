@@ -209,11 +209,10 @@ namespace Ord.Client.Render.Data
             m_cCameraData.Init();
             m_cCostData.Init();
             m_cVictoryGuageData.Init();
-            // Only towers keyed 0 to 6 are reset here; towers 7 to 10 keep whatever values they
-            // hold.
-            for (int cnt = 0; cnt < 7; ++cnt)
+            // Every tower keyed 0 to 10 is reset here.
+            foreach (CTowerData tower in m_dicTowerData.Values)
             {
-                m_dicTowerData[cnt].Init();
+                tower.Init();
             }
             foreach(CMapGimmickData data in m_dicMapGimmickData.Values)
             {
