@@ -1042,11 +1042,12 @@ namespace Ord.Client.Render.Effect
         //弱いエフェクトを消す
         public void DeleteUnimportantEffect()
         {
-            // There is no existence check here, and effects already deleted are never taken off
-            // this list except by DeleteEffect.
+            // IDs no longer in the table are skipped, and effects already deleted are never taken
+            // off this list except by DeleteEffect.
             foreach (int key in UnImportantNoList)
             {
-                //(削除）存在の確認はしない。
+                //存在しない番号は飛ばす。
+                if (m_dicEffectObject.ContainsKey(key) == false) { continue; }
 				m_dicEffectObject[key].GetComponent<CFieldEffectObject>().ForceDelete();
             }
         }
