@@ -59,8 +59,8 @@ namespace Ord.Client.Render.UI {
         /// that checks m_isRender then returns early. ResetData also hides the pooled objects and
         /// clears the gimmick gauge flags.
         /// </summary>
-        public bool NoRender { set { if( m_isRender != value ) { m_isRender = !value;
-                        this.gameObject.SetActive( !m_isRender );
+        public bool NoRender { set { if( m_isRender == value ) { m_isRender = !value;
+                        this.gameObject.SetActive( m_isRender );
                         ResetData();
                     }
                 }
