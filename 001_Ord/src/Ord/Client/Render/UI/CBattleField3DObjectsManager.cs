@@ -33,10 +33,10 @@ namespace Ord.Client.Render.UI
         private bool m_isRender;
 
         /// <summary>
-        /// The setter changes nothing when the stored flag already equals the value. Otherwise it
+        /// The setter changes nothing when rendering already matches the requested state. Otherwise it
         /// stores the inverse and clears every marker through ResetData.
         /// </summary>
-        public bool NoRender { set { if (m_isRender != value) { m_isRender = !value; ResetData(); } } }
+        public bool NoRender { set { if (m_isRender == value) { m_isRender = !value; ResetData(); } } }
         /// <summary>
         /// This toggles the whole destination object, so the flag and both march lines hide
         /// together.
