@@ -252,7 +252,10 @@ namespace Ord.Client.Render.UI
             //表示する文字色を設定
             logInfo.color = GetMsgColor(logInfo.eLogColor);
             //キューにログ情報を登録
-            m_LogInfoList.Enqueue(logInfo);
+            lock (m_LogInfoList)
+            {
+                m_LogInfoList.Enqueue(logInfo);
+            }
         }//AddBattleLog()
 
         /// <summary>
@@ -263,12 +266,16 @@ namespace Ord.Client.Render.UI
             // Only one log pops per wait period: while the wait enumerator is non-null, queued
             // entries stay queued, so a burst of N logs takes about N × popWaitTime seconds to
             // appear.
-            if(m_LogInfoList.Count == 0 || m_PopWaitEnumerator != null){
-                return;
-            }
+            LogInfo logInfo;
+            lock (m_LogInfoList)
+            {
+                if(m_LogInfoList.Count == 0 || m_PopWaitEnumerator != null){
+                    return;
+                }
 
-            //キューからログ情報を取得
-            LogInfo logInfo = m_LogInfoList.Dequeue();
+                //キューからログ情報を取得
+                logInfo = m_LogInfoList.Dequeue();
+            }
 
             //表示する非アクティブなのあるなら、そのログにセットアップ
             CUIBattleLogItem item = CreateOrGetNonActiveItem();
@@ -370,7 +377,10 @@ namespace Ord.Client.Render.UI
             // Dropping the enumerator without finishing it ends any pending wait, so the next
             // queued log can pop immediately.
             m_PopWaitEnumerator = null;
-            m_LogInfoList.Clear();
+            lock (m_LogInfoList)
+            {
+                m_LogInfoList.Clear();
+            }
             for (int i = 0; i < m_LogItemList.Count; i++ )
             {
                 // Items are only deactivated, not destroyed, so they remain in the pool for reuse.
