@@ -1,6 +1,12 @@
 // Stand-in for CRI ADX2 (CriWare): the CriAtomEx library functions and its cue information.
 public static class CriAtomEx
 {
+	public enum ResumeMode
+	{
+		AllPlayback,
+		PausedPlayback,
+	}
+
 	public struct CueInfo
 	{
 		public string name;

@@ -38,6 +38,15 @@ public struct CriAtomExPlayback
 		}
 	}
 
+	/// <summary>Plays nothing, so there is nothing to hold.</summary>
+	public void Pause()
+	{
+	}
+
+	public void Resume(CriAtomEx.ResumeMode mode)
+	{
+	}
+
 	public void Stop(bool ignoresReleaseTime = false)
 	{
 		lock (s_hsStopped)

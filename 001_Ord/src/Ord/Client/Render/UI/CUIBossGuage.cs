@@ -31,6 +31,9 @@ namespace Ord.Client.Render.UI {
 
 		private float m_GuageValue;					// ゲージの情報をもたせておく
 
+		// Sounds started paused by DelaySoundPlay that are still waiting for their delay.
+		private System.Collections.Generic.List<CriAtomExPlayback> m_DelayedSounds = new System.Collections.Generic.List<CriAtomExPlayback>();
+
 		// ゲージ
 		private UISprite m_spHPGuage;
 
@@ -134,11 +137,29 @@ namespace Ord.Client.Render.UI {
 		/// <returns>コールバック戻り値型</returns>
 		public CriAtomExPlayback DelaySoundPlay(string sCueName, float delayTime) {
 
-			// This loop runs inside a single frame, so Time.deltaTime does not change from one
-			// pass to the next. The sound then plays with no real delay.
-			for(float time=0.0f; delayTime >= time; time += Time.deltaTime) {}
+			// The sound starts paused and a coroutine resumes it once the delay has passed.
+			CriAtomExPlayback playback = CSoundMan.Play(sCueName);
+			if (delayTime > 0.0f && isActiveAndEnabled) {
+				playback.Pause();
+				m_DelayedSounds.Add(playback);
+				StartCoroutine(ResumeDelayedSound(playback, delayTime));
+			}
+			return playback;
+		}
 
-			return CSoundMan.Play(sCueName);
+		private System.Collections.IEnumerator ResumeDelayedSound(CriAtomExPlayback playback, float delayTime) {
+			yield return new WaitForSeconds(delayTime);
+			if (m_DelayedSounds.Remove(playback)) {
+				playback.Resume(CriAtomEx.ResumeMode.PausedPlayback);
+			}
+		}
+
+		private void OnDisable() {
+			// Waiting coroutines stop here, so any sound still paused is played now.
+			foreach (CriAtomExPlayback playback in m_DelayedSounds) {
+				playback.Resume(CriAtomEx.ResumeMode.PausedPlayback);
+			}
+			m_DelayedSounds.Clear();
 		}
 	}
 }
