@@ -1,5 +1,6 @@
 namespace Ord.Client.Render.UI
 {
+	using System.Collections;
 	using Common;
 	using Component;
 	using Data;
@@ -180,7 +181,14 @@ namespace Ord.Client.Render.UI
 					}
 					break;
 			}
-			DelaySoundPlay("SE_b_0048", 2f);
+			if (gameObject.activeInHierarchy)
+			{
+				StartCoroutine(DelaySoundPlayRoutine("SE_b_0048", 2f));
+			}
+			else
+			{
+				CSoundMan.Play("SE_b_0048");
+			}
 		}
 
 		/// <summary>
@@ -198,6 +206,12 @@ namespace Ord.Client.Render.UI
 				;
 			}
 			return CSoundMan.Play(sCueName);
+		}
+
+		private IEnumerator DelaySoundPlayRoutine(string sCueName, float delayTime)
+		{
+			yield return new WaitForSeconds(delayTime);
+			CSoundMan.Play(sCueName);
 		}
 	}
 }
