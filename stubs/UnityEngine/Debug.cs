@@ -6,6 +6,8 @@ namespace UnityEngine
 	/// <summary>Writes the game's log to the console.</summary>
 	public static class Debug
 	{
+		/// <summary>The start runs as a release player, not a development build.</summary>
+		public static bool isDebugBuild { get { return false; } }
 		public static void Log(object message) { Console.WriteLine(message); }
 		public static void Log(object message, Object context) { Console.WriteLine(message); }
 		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }

@@ -256,7 +256,7 @@ namespace Ord.Client.Render.UI
 		{
 			// Right Shift + O fires the weapon sequence with gimmick 0, a zero offset and range
 			// 100.
-			if (Input.GetKeyDown(KeyCode.O) && Input.GetKey(KeyCode.RightShift) )
+			if (Debug.isDebugBuild && Input.GetKeyDown(KeyCode.O) && Input.GetKey(KeyCode.RightShift) )
 			{
 				MinimapWeaponAction(0, Vector3.zero, 100.0f);
 			}
@@ -363,6 +363,8 @@ namespace Ord.Client.Render.UI
 				m_cMinimapSmall.MinimapDispEnd();
 				
 				// ビッグマップアクティブ設定・スモールマップ非アクティブ
+				m_MinimapBigObj.transform.localScale    = Vector3.one;
+				m_MinimapBigObj.transform.localPosition = m_vBigFinishPosition;
 				m_MinimapBigObj.SetActive( true );
 				// The big map is activated before the small map is deactivated, so one of the two
 				// is active at every step.
