@@ -239,7 +239,7 @@ namespace Ord.Client.Render.UI
 			float Angle = ((TimeGauge * 360) - 360);
 			
 			m_TimeGaugeSprite.fillAmount = TimeGauge;
-			m_LimitArrowTrans.rotation = Quaternion.Euler(0,0,Angle);
+			m_LimitArrowTrans.localRotation = Quaternion.Euler(0,0,Angle);
 		}
 		
 		#region 味方味方
