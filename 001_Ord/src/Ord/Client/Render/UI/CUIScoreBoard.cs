@@ -387,6 +387,7 @@ namespace Ord.Client.Render.UI
 											CPartyStatusData temp = sortData[i];
 											sortData[i] = sortData[j];
 											sortData[j] = temp;
+											break;
 										}
 										// jの方が先に入った場合
 										else if( sortData[j].m_UserId == CCLConnect.Listener.JoinOrder[orderNo] )
