@@ -55,8 +55,9 @@ namespace Ord.Client.Render.UI
 			
 			m_NameLabel.text	= string.Empty;
 			m_TotalPtLabel.text	= string.Empty;
-			// m_UserName is not cleared, so the next Update puts the old name back unless
-			// SetBoardData or SetNoneData runs first.
+			// m_UserName is cleared too, so the next Update does not put the old name back
+			// before SetBoardData or SetNoneData runs.
+			m_UserName			= string.Empty;
 			m_TotalPt			= string.Empty;
 		}
 		
