@@ -150,8 +150,8 @@ public class CUITowerStatus : MonoBehaviour
 	#region　スプライトの管理
 	public void Init()
 	{
-		// The backing field is set directly, so the icon object stays as it was when Init runs.
-		m_isUse=true;
+		// The icon starts hidden and unused until tower data marks it in use.
+		isUse=false;
 		m_BGSprite.spriteName = m_WhiteColorName;
 		m_BelongParty = eBELONGPARTY.UNKNOWN;
 		m_BelongPartyNext = eBELONGPARTY.UNKNOWN;
