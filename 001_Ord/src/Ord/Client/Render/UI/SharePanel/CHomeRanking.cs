@@ -456,7 +456,7 @@ namespace Ord.Client.Render.UI.SharePanel
 
 				top_name = rankingPacket.top_name;
 				top_score = rankingPacket.top_score;
-				top_user = rankingPacket.top_score;
+				top_user = rankingPacket.top_user;
 
 				last_top_name = rankingPacket.last_top_name;
 				last_top_score = rankingPacket.last_top_score;
