@@ -131,7 +131,7 @@ namespace Ord.Client.Render.UI.SharePanel
 			int rewardNum2 = 0 ;
 			int rewardNum3 = 0 ;
 
-			var list = MRewardTableMaster.Instance.FindData( (param) => { return ( param.Reward_id == godLevel.Season_reward ) ; } ) ;
+			var list = MRewardTableMaster.Instance.FindData( (param) => { return ( godLevel != null && param.Reward_id == godLevel.Season_reward ) ; } ) ;
 
 			foreach ( var data in list )
 			{
