@@ -101,6 +101,7 @@ namespace Ord.Client.Render.UI.SharePanel
             {
                 // -1 means every milestone is reached. In that case the info window shows entry 0
                 // with the Complete marker, so it never stays blank.
+                if (m_cRewardDataList.Count <= 0) { return; }
                 int nextRewardID = FindNextRewardID(value);
                 if (nextRewardID == -1)
                 {
@@ -304,7 +305,9 @@ namespace Ord.Client.Render.UI.SharePanel
                 {
                     // nextGetBP is only moved up after the reward is looked up. That way the ID
                     // belongs to the milestone just crossed and not the one after it.
-                    OpenRewardGetView(FindNextRewardID(nextGetBP));
+                    int rewardID = FindNextRewardID(nextGetBP);
+                    if (rewardID == -1) { break; }
+                    OpenRewardGetView(rewardID);
                     nextGetBP = workBP;
                     while (m_goRewardGetWin.activeInHierarchy)
                     {
@@ -468,13 +471,13 @@ namespace Ord.Client.Render.UI.SharePanel
         {
             // Uses the same backward scan as FindNextRewardID, so both always point at the same
             // entry: for {300, 200, 100} and nowBP 150 this gives 200. When nothing is left it
-            // falls back to entry 0 instead of -1, which throws on an empty list.
+            // falls back to entry 0 instead of -1, or to 0 on an empty list.
             for (int i = m_cRewardDataList.Count - 1; i >= 0; --i)
             {
                 CRewardData cNowData = m_cRewardDataList[i];
                 if (nowBP < cNowData.GetBP) { return cNowData.GetBP; }
             }
-            return m_cRewardDataList[0].GetBP;
+            return (m_cRewardDataList.Count > 0) ? m_cRewardDataList[0].GetBP : 0;
         }
 
         private void SetRewardListComplete(int nowBP)
