@@ -62,33 +62,36 @@ namespace Ord.Client.Render.UI.SharePanel
 
 		private void OnClickCloseButton()
 		{
-			// The window closes before the callback runs. The callback is cleared afterwards, so
-			// it fires at most once per open.
+			// The window closes before the callback runs. The callback is cleared before it is
+			// invoked, so it fires at most once per open.
 			this.Close();
-			if (this.m_CallBackFunction != null)
+			Action<bool> callBack = this.m_CallBackFunction;
+			this.m_CallBackFunction = null;
+			if (callBack != null)
 			{
-				this.m_CallBackFunction(false);
-				this.m_CallBackFunction = null;
+				callBack(false);
 			}
 		}
 
 		private void OnClickYesButton()
 		{
 			this.Close();
-			if (this.m_CallBackFunction != null)
+			Action<bool> callBack = this.m_CallBackFunction;
+			this.m_CallBackFunction = null;
+			if (callBack != null)
 			{
-				this.m_CallBackFunction(true);
-				this.m_CallBackFunction = null;
+				callBack(true);
 			}
 		}
 
 		private void OnClickNoButton()
 		{
 			this.Close();
-			if (this.m_CallBackFunction != null)
+			Action<bool> callBack = this.m_CallBackFunction;
+			this.m_CallBackFunction = null;
+			if (callBack != null)
 			{
-				this.m_CallBackFunction(false);
-				this.m_CallBackFunction = null;
+				callBack(false);
 			}
 		}
 
