@@ -167,9 +167,11 @@ namespace Ord.Client.Render.UI.SharePanel
                 }
             }
 
-            // Runs even when CQuestMan.Instance is null, so it relies on a quest manager being
-            // present here.
-            CQuestMan.Instance.FireCallbackEvent("evWAITNEXT");	// 再び待つ
+            // Fired only when a quest manager is present; the panel is hidden either way.
+            if (CQuestMan.Instance != null)
+            {
+                CQuestMan.Instance.FireCallbackEvent("evWAITNEXT");	// 再び待つ
+            }
             m_Obj.SetActive(false);	// 兵科選択画像を削除
         }
 
