@@ -311,6 +311,7 @@ namespace Ord.Client.Render.UI.SharePanel
 			}
 			
 			//比較対象を求める
+			test2 = null;
 			if (bHold)
 			{
 				//Unitを移動した情報に合わせた比較対象を求める
