@@ -200,8 +200,11 @@ namespace Ord.Client.Render.UI.SystemPanel
 		public void GetTexture(object obj)
 		{
 			if (obj == null) {
-				// A null result means the download failed, so another random unit is tried.
-				GetUnitTexture ();
+				// A null result means the download failed, so another random unit is tried while
+				// the screen is shown and the illustration wait has not ended.
+				if (m_bDisp && !m_bUnitDisp) {
+					GetUnitTexture ();
+				}
 			} else {
 				//ダウンロードしてきたobjから、取りたいテクスチャの文字列が含まれていれば（目的のテクスチャであれば）テクスチャの描画を行う
 				if (obj.ToString ().Contains (m_sLoadTex)) {
