@@ -34,6 +34,7 @@ public static class CSoundMan {
 	//＜＜ データ解放 >>
 	public static void Finalize() {
 		if( CDebugParam.Instance.NoSound ) return;
+		if( s_dtACB == null ) return;
 		foreach( COneAtomPlayer each in s_dtACB.Values ) {
 			each.Dispose();
 		}
@@ -90,7 +91,7 @@ public static class CSoundMan {
 
 		// The table is built on first use.
 		if( s_dtACB==null ) Read();
-		if( s_dtACB.ContainsKey( sPrefix ) ) {	//既に登録済みならアレを使う
+		if( s_dtACB!=null && s_dtACB.ContainsKey( sPrefix ) ) {	//既に登録済みならアレを使う
 			CriAtomExPlayback cPlayback = s_dtACB[sPrefix].Play( sCueName );
 			return cPlayback;
 		}
@@ -114,7 +115,8 @@ public static class CSoundMan {
 		if( sPrefix == "BGM_" ) {	//BGM_だけ特別処理
 			sPrefix = sCueName;
 		}
-		if( s_dtACB.ContainsKey( sPrefix ) ) {
+		if( sPrefix == "Voi_" ) sPrefix = VoicePrefix( sCueName );
+		if( s_dtACB!=null && s_dtACB.ContainsKey( sPrefix ) ) {
 			s_dtACB[sPrefix].Stop(ignoresReleaseTime, fFadeTime);
 		}
 	}
@@ -126,7 +128,8 @@ public static class CSoundMan {
 		if( sPrefix == "BGM_" ) {	//BGM_だけ特別処理
 			sPrefix = sCueName;
 		}
-		if( !s_dtACB.ContainsKey( sPrefix ) ) return false;
+		if( sPrefix == "Voi_" ) sPrefix = VoicePrefix( sCueName );
+		if( s_dtACB==null || !s_dtACB.ContainsKey( sPrefix ) ) return false;
 		return s_dtACB[sPrefix].IsExist( sCueName );
 	}
 	/// <summary>
@@ -136,6 +139,7 @@ public static class CSoundMan {
 	public static void SetVolume( float fBGMVolume, float fSEVolume, float fVoiceVolume ) {
 		if( CDebugParam.Instance.NoSound ) return;
 		if( s_dtACB == null ) Read();
+		if( s_dtACB == null ) return;
 		foreach( KeyValuePair<string,COneAtomPlayer>each in s_dtACB ) {
 			string sPrefix = each.Key.Substring(0, 4);
 			if( sPrefix=="BGM_" || sPrefix=="Jin_" ) {
@@ -150,6 +154,22 @@ public static class CSoundMan {
 		}
 	}
 
+
+	private static string VoicePrefix( string sCueName ) {
+		if( sCueName.Length < 5 ) return "Voi_";
+		switch( sCueName.Substring(4,1) ) {
+		case "A": case "B": case "C": case "D": case "E": case "F": case "G": case "H":
+			return "Voi_A";
+		case "I": case "J": case "K": case "L": case "M": case "N":
+			return "Voi_I";
+		case "O":
+			return "Voi_O";
+		case "P": case "Q": case "R": case "S": case "T": case "U": case "V": case "W": case "X": case "Y": case "Z":
+			return "Voi_P";
+		default:
+			return "Voi_";
+		}
+	}
 
 	public static void AllStop() {
 		if( CDebugParam.Instance.NoSound ) return;
@@ -168,6 +188,7 @@ public static class CSoundMan {
 	public static List<string> GetCueList( string sPrefix ) {
 		List<string> lsCueName = new List<string>();
 		if( s_dtACB == null ) Read();
+		if( s_dtACB == null ) return lsCueName;
 		//ACBを特定
 		foreach( COneAtomPlayer each in s_dtACB.Values ) {
 			// Keeps sheet names that start with sPrefix; an empty prefix matches every sheet.
@@ -208,8 +229,9 @@ public static class CSoundMan {
 		if( sPrefix == "BGM_" ) {	//BGM_だけ特別処理
 			sPrefix = sCueName;
 		}
+		if( sPrefix == "Voi_" ) sPrefix = VoicePrefix( sCueName );
 		if( s_dtACB == null ) Read();
-		if( s_dtACB.ContainsKey( sPrefix ) ) {	//既に登録済みならアレを使う
+		if( s_dtACB!=null && s_dtACB.ContainsKey( sPrefix ) ) {	//既に登録済みならアレを使う
 			s_dtACB[sPrefix].SetStartTime( startTimeMs );
 			return;
 		}
