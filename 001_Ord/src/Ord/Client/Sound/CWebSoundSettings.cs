@@ -44,7 +44,16 @@ public class CWebSoundSettings : MonoBehaviour {
 		
 		m_dtSet = new Dictionary<string,CSetting>();
 		foreach( CSetting each in m_pcSettings ) {
-			m_dtSet.Add( each.m_sName,  each );
+			m_dtSet.Add( each.m_sName.ToLower(),  each );
+		}
+	}
+
+	public void OnEnable() {
+		if( m_dtSet == null ) {
+			m_dtSet = new Dictionary<string,CSetting>();
+			foreach( CSetting each in m_pcSettings ) {
+				m_dtSet.Add( each.m_sName.ToLower(),  each );
+			}
 		}
 	}
 	
@@ -72,7 +81,7 @@ public class CWebSoundSettings : MonoBehaviour {
 	}
 
 	public void OnDisable() {
-		// The table is built only in Awake, so it stays null after a disable and re-enable.
+		// The table is built again in OnEnable after a disable and re-enable.
 		m_dtSet.Clear();
 		m_dtSet = null;
 	}
