@@ -329,13 +329,13 @@ using Ord.Component;
 		{
 			m_calctype = 1;
 			// When a motion was already set up, the new start is the point reached so far, so
-			// retargeting mid-way does not jump. This point is linear in progress, not the sine
+			// retargeting mid-way does not jump. This point uses the same sine ease as the
 			// value GetKey returns.
 			if (m_maxtime >= 0.0001f){
-				Single wp = m_time/m_maxtime;
+				Single wp = Mathf.Sin((m_time/m_maxtime)*3.14159265f/2.0f);
 				m_time = 0;
 				m_maxtime = ftime;
-				// Example: base 0, target 10, time 0.5 of 1 gives a new base of 5.
+				// Example: base 0, target 10, time 0.5 of 1 gives a new base of about 7.07.
 				m_basekey = (m_objkey - m_basekey) * wp + m_basekey;
 				m_objkey = fset;
 			}else{
