@@ -44,11 +44,12 @@ public class WebViewObject : IDisposable
 		this.id  = id;
         this.url = url;
 		
-        // These no-op defaults let OnPageStarted, OnPageFinished and OnReceivedError invoke the
-        // handlers without a null check.
+        // These no-op defaults let OnPageStarted, OnPageFinished, OnReceivedError and
+        // OnShouldOverrideUrlLoading invoke the handlers without a null check.
         PageStarted         = ()=>{};
         PageFinished        = ()=>{};
         ReceivedError       = ()=>{};
+        ShouldOverrideUrlLoading = (string msg)=>{};
     }
     #endregion
 
