@@ -892,6 +892,10 @@ namespace Ord.Common
             int preCount = 0;
             // The width of the current code point, 1 or 2.
             int sur = 0;
+            // The number of chars in the code point just before the current one, 1 or 2.
+            int preLen = 0;
+            // The number of chars in the code point two steps back.
+            int surrogatePreLen = 0;
 
 
             for (int i = 0; i < CheckStr.Length; i++)
@@ -930,14 +934,14 @@ namespace Ord.Common
                     // removes "あ" and gives "ab" at width 2.
                     if (sur == 1)
                     {
-                        snedText = snedText.Remove(snedText.Length - 1);
+                        snedText = snedText.Remove(snedText.Length - preLen);
                         length -= preCount;
                     }
                     else if (preCount == 2)
                     {
                         // A wide newcomer after a wide character frees two units by removing that
                         // one character. For example, limit 4 with "aあい" gives "aい" at width 3.
-                        snedText = snedText.Remove(snedText.Length - 1);
+                        snedText = snedText.Remove(snedText.Length - preLen);
                         length -= preCount;
                     }
                     else
@@ -945,7 +949,7 @@ namespace Ord.Common
                         // A wide newcomer after a narrow character removes the last two characters
                         // and subtracts both of their widths. For example, limit 3 with "aaあ"
                         // gives "あ" at width 2.
-                        snedText = snedText.Remove(snedText.Length - 2);
+                        snedText = snedText.Remove(snedText.Length - (preLen + surrogatePreLen));
                         length -= (preCount + surrogatePre);
                     }
 
@@ -959,6 +963,8 @@ namespace Ord.Common
                 // Shifts the width history forward so the next step can see the last two widths.
                 surrogatePre = preCount;
                 preCount = sur;
+                surrogatePreLen = preLen;
+                preLen = em.Length;
             }
 
             return snedText;
@@ -1089,7 +1095,7 @@ namespace Ord.Common
             UnicodeEncoding encodeUTF16 = new UnicodeEncoding(true, false);
             string utf16 = "";
 
-            byte[] byteUTF16 = encodeUTF16.GetBytes(new char[1] { c });
+            byte[] byteUTF16 = new byte[2] { (byte)(c >> 8), (byte)(c & 0xFF) };
 
             for (int i = 0; i < byteUTF16.Length; i++)
             {

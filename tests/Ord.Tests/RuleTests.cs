@@ -54,6 +54,13 @@ namespace Ord.Tests
 		}
 
 		[Fact]
+		public void NameEntryDropsAnEmojiOutsideTheBasicPlane()
+		{
+			// As the name entry trims the typed name: the emoji is one code point in two chars.
+			Assert.Equal("ab", CUserCharacterLimit.EmojiTrim("a\U0001F004b"));
+		}
+
+		[Fact]
 		public void GodLevelExperienceAndLevels()
 		{
 			Masters.Load(MGodLevelMaster.Instance,
