@@ -200,8 +200,8 @@ namespace Ord.Common.Packet
 				id_rule_eva = id_rule_eva,
 				id_reward_block = id_reward_block,
 				id_rule_game = id_rule_game,
-				start_date = DateTime.Parse(event_start_date),
-				end_date = DateTime.Parse(event_end_date)
+				start_date = event_start_date != null ? DateTime.Parse(event_start_date) : default(DateTime),
+				end_date = event_end_date != null ? DateTime.Parse(event_end_date) : default(DateTime)
 			};
 			return clsEvent;
 		}
