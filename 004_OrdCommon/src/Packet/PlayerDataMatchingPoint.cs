@@ -61,9 +61,10 @@ namespace Ord.Common.Packet
 		public PlayerDataMatchingPoint(Dictionary<byte, object> parameters)
 			: base(parameters)
 		{
-			// This runs after the base constructor, so any mkey_point it set from parameters is
-			// put back to the default here.
-			this.ResetPointString();
+			// This runs after the base constructor, so mkey_point is only set to the default here
+			// when the parameters did not provide it.
+			if (this.mkey_point == null)
+				this.ResetPointString();
 		}
 
 		/// <summary>
