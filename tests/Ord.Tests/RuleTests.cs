@@ -51,6 +51,12 @@ namespace Ord.Tests
 			rule.Convert(ref deck);
 			Assert.Equal(new short[] { 20, 10, 7 }, deck.aryCollectNo);
 			Assert.Equal(new byte[] { 0, 2, 0 }, deck.aryGrowth);
+
+			// Two rule units of unit 20 while the deck holds it only in its last slot: the second takes the first free slot.
+			deck = Deck(5, 6, 20);
+			new DeckRule("102,103").Convert(ref deck);
+			Assert.Equal(new short[] { 20, 6, 20 }, deck.aryCollectNo);
+			Assert.Equal(new byte[] { 1, 0, 0 }, deck.arySkin);
 		}
 
 		[Fact]

@@ -162,7 +162,7 @@ namespace Ord.Component.GameSystem
 
                             int num = 0;
 
-                            while (num < battleMember.aryCollectNo.Length)
+                            while (num <= battleMember.aryCollectNo.Length)
                             {
                                 num = Array.FindIndex(battleMember.aryCollectNo, num, (x) =>
                                 {
@@ -248,7 +248,7 @@ namespace Ord.Component.GameSystem
 
                             int num = 0;
 
-                            while (num < battleMember.aryCollectNo.Length)
+                            while (num <= battleMember.aryCollectNo.Length)
                             {
                                 num = Array.FindIndex(battleMember.aryCollectNo, num, (x) =>
                                 {
