@@ -96,9 +96,10 @@ namespace Ord.Component.GameSystem
 		}
 
 		/// <summary>
-		/// A block whose window has closed advances to the next block and retries recursively;
-		/// blocks are not rechecked for matching range after the first, and once past the end the
-		/// default map is returned for good.
+		/// A block whose window has closed, or which belongs to another matching range, advances to
+		/// the next block and retries recursively; a block of this range that has not opened yet
+		/// returns the default map until it opens, and once past the end the default map is
+		/// returned for good.
 		/// </summary>
 		private int Check()
 		{
@@ -115,7 +116,8 @@ namespace Ord.Component.GameSystem
 			if ( m_cntBlock < m_cnt_schedule )	// 설정된 스케줄 내에서
 			{
 				// 시간에 부합하면
-				if ( DateCheck( m_dicMapSchedule[m_cntBlock].time_open, m_dicMapSchedule[m_cntBlock].time_close ) == true  )
+				if ( m_dicMapSchedule[m_cntBlock].id_evd_matching_range == m_nTargetTange
+					&& DateCheck( m_dicMapSchedule[m_cntBlock].time_open, m_dicMapSchedule[m_cntBlock].time_close ) == true  )
 				{					
 					// 해당 맵 사이클의 맵 갯수 이내면
 					if ( m_cntCycle < m_dicMapSchedule[m_cntBlock].ary_map_cycle.Length - 1 )
@@ -130,6 +132,12 @@ namespace Ord.Component.GameSystem
 					// 맵 번호 리턴
 					retMap = m_dicMapSchedule[m_cntBlock].ary_map_cycle[m_cntCycle];
 					Log.Info(string.Format("Check map={0} blk={1} cyc={2}", retMap, m_cntBlock, m_cntCycle));
+				}
+				else if ( m_dicMapSchedule[m_cntBlock].id_evd_matching_range == m_nTargetTange
+					&& DateTime.Now <= m_dicMapSchedule[m_cntBlock].time_open )
+				{
+					Log.Info("Check not open yet ret defmap=" + m_default_map);
+					retMap = m_default_map;
 				}
 				else
 				{
