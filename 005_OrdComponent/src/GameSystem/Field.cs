@@ -1067,7 +1067,10 @@ namespace Ord.Component.GameSystem
                 {
                     data.m_event_gs.pt_0 = point;
                     data.m_event_gs.pt_1 = rank;
-                    data.m_event_gs.cnt_play_time += (int)((m_endTime - dat.JoinTime) * field_iv);
+                    if (dat != null)
+                    {
+                        data.m_event_gs.cnt_play_time += (int)((m_endTime - dat.JoinTime) * field_iv);
+                    }
                     data.m_event_gs.cnt_total_battle_pt += result.BattlePoint;
 
                     data.m_player.pt_white += 1;
@@ -1153,7 +1156,10 @@ namespace Ord.Component.GameSystem
                 if (pds != null && pds.m_event_gs != null)
                 {
                     pds.m_event_gs.UpdateScore(point);
-                    pds.m_event_gs.cnt_play_time += (int)((m_endTime - dat.JoinTime) * field_iv);
+                    if (dat != null)
+                    {
+                        pds.m_event_gs.cnt_play_time += (int)((m_endTime - dat.JoinTime) * field_iv);
+                    }
                     pds.m_event_gs.cnt_total_battle_pt += result.BattlePoint;
 
                     pds.m_player.pt_white += 1;
@@ -1229,7 +1235,7 @@ namespace Ord.Component.GameSystem
                     pds.m_player.num_godlevel = result.Level;
                     pds.m_player.pt_godlevel_exp = result.Exp;
                     pds.m_battlemember.num_godlevel = result.Level;
-                    if (m_result.VictoryTeam == dat.TeamID)
+                    if (dat != null && m_result.VictoryTeam == dat.TeamID)
                     {
                         pds.m_player.cnt_wb_victory += 1;
                     }
@@ -1245,7 +1251,7 @@ namespace Ord.Component.GameSystem
                     
                             if (pds.m_player.event_boost_update_date != null)
                             {
-                                if (pds.m_player.event_boost_update_date < dat.JoinDateTime)
+                                if (dat == null || pds.m_player.event_boost_update_date < dat.JoinDateTime)
                                 {
                                     result.event_boost = 0;
                                 }
@@ -1271,7 +1277,10 @@ namespace Ord.Component.GameSystem
                             
                             int eventPoint = result.BattlePoint * boost;
                             pds.m_event_gs.pt_0 += eventPoint;
-                            pds.m_event_gs.cnt_play_time += (int)((m_endTime - dat.JoinTime) * field_iv);
+                            if (dat != null)
+                            {
+                                pds.m_event_gs.cnt_play_time += (int)((m_endTime - dat.JoinTime) * field_iv);
+                            }
                             pds.m_event_gs.cnt_total_battle_pt += result.BattlePoint;
                             this.FieldInfoLog(string.Format("event_point={0}", eventPoint), uid);
 
