@@ -54,6 +54,12 @@ namespace Ord.Tests
 			Assert.Equal(0, user.ClientPeer.UserID);
 			Assert.Null(FieldCtrl.Instance.GetField(OfflineServer.FieldNo));
 			Assert.Equal((short)eRETURN_CODE.ERROR, user.FieldState().Result);
+
+			// A user still in the game's data whose field is closed is answered ERROR.
+			user = new OfflineServer().Enter();
+			user.Join();
+			FieldCtrl.Instance.RemoveOfflienField(OfflineServer.FieldNo);
+			Assert.Equal((short)eRETURN_CODE.ERROR, user.FieldState().Result);
 		}
 
 		[Fact]

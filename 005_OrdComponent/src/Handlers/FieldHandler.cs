@@ -37,6 +37,11 @@ namespace Ord.Component.Handlers
             // The field number is used as stored, with no range check here, so GetField must cope
             // with whatever value the parameters hold.
             Field field = FieldCtrl.Instance.GetField(fieldNo);
+            if (field == null)
+            {
+                res.Result = (short)eRETURN_CODE.ERROR;
+                return res;
+            }
             ResNewestUpdate res_2 = field.GetNewestUpdate(req);
             // A null result from the field means the request could not be served, and it is
             // reported as ERROR rather than passed on.
@@ -69,6 +74,11 @@ namespace Ord.Component.Handlers
             }
 
             Field field = FieldCtrl.Instance.GetField(fieldNo);
+            if (field == null)
+            {
+                res.Result = (short)eRETURN_CODE.ERROR;
+                return res;
+            }
             // Only a false return from the field turns into ERROR; on success the empty default
             // response is sent back.
             if (!field.UnitUpdate(userID, req))
@@ -97,6 +107,11 @@ namespace Ord.Component.Handlers
             }
             
             Field field = FieldCtrl.Instance.GetField(fieldNo);
+            if (field == null)
+            {
+                res.Result = (short)eRETURN_CODE.ERROR;
+                return res;
+            }
             // The join request body is not passed on; only the user ID reaches the field.
             ResAnteroomJoin res_2 = field.AnteroomJoinUser(userID);
             if (res_2 == null)
@@ -126,6 +141,11 @@ namespace Ord.Component.Handlers
             }
             
             Field field = FieldCtrl.Instance.GetField(fieldNo);
+            if (field == null)
+            {
+                res.Result = (short)eRETURN_CODE.ERROR;
+                return res;
+            }
             // Unlike the waiting room join, the request is handed to the field along with the user
             // ID.
             ResFieldJoin res_2 = field.FieldJoinUser(userID, req);
@@ -156,6 +176,11 @@ namespace Ord.Component.Handlers
             }
 
             Field field = FieldCtrl.Instance.GetField(fieldNo);
+            if (field == null)
+            {
+                res.Result = (short)eRETURN_CODE.ERROR;
+                return res;
+            }
             // The user leaves the field before the peer's user ID is cleared, so later packets on
             // this peer no longer resolve to the user.
             field.LeaveUser(userID);
@@ -183,6 +208,11 @@ namespace Ord.Component.Handlers
             }
             
             Field field = FieldCtrl.Instance.GetField(fieldNo);
+            if (field == null)
+            {
+                res.Result = (short)eRETURN_CODE.ERROR;
+                return res;
+            }
             ResFieldState res_2 = field.GetResFieldState();
             if (res_2 == null)
             {
@@ -211,6 +241,11 @@ namespace Ord.Component.Handlers
             }
 
             Field field = FieldCtrl.Instance.GetField(fieldNo);
+            if (field == null)
+            {
+                res.Result = (short)eRETURN_CODE.ERROR;
+                return res;
+            }
             // The submit result is not checked; the reply always succeeds once the field lookup
             // passes.
             field.SubmitResult(userID, req);
@@ -235,6 +270,11 @@ namespace Ord.Component.Handlers
             }
 
             Field field = FieldCtrl.Instance.GetField(fieldNo);
+            if (field == null)
+            {
+                res.Result = (short)eRETURN_CODE.ERROR;
+                return res;
+            }
             ResBattleMember res_2 = field.GetBattleMember();
             if (res_2 == null)
             {
@@ -263,6 +303,11 @@ namespace Ord.Component.Handlers
             }
 
             Field field = FieldCtrl.Instance.GetField(fieldNo);
+            if (field == null)
+            {
+                res.Result = (short)eRETURN_CODE.ERROR;
+                return res;
+            }
             // As with stamps, emotions, troop and weapon choices, the field call has no return
             // value, so the reply only reflects packet validity and field lookup.
             field.UpdateFightGauge(userID, req);
@@ -287,6 +332,11 @@ namespace Ord.Component.Handlers
             }
 
             Field field = FieldCtrl.Instance.GetField(fieldNo);
+            if (field == null)
+            {
+                res.Result = (short)eRETURN_CODE.ERROR;
+                return res;
+            }
             field.Stamp(userID, req);
             return res;
         }
@@ -309,6 +359,11 @@ namespace Ord.Component.Handlers
             }
 
             Field field = FieldCtrl.Instance.GetField(fieldNo);
+            if (field == null)
+            {
+                res.Result = (short)eRETURN_CODE.ERROR;
+                return res;
+            }
             field.Emotion(userID, req);
             return res;
         }
@@ -331,6 +386,11 @@ namespace Ord.Component.Handlers
             }
 
             Field field = FieldCtrl.Instance.GetField(fieldNo);
+            if (field == null)
+            {
+                res.Result = (short)eRETURN_CODE.ERROR;
+                return res;
+            }
             field.SelectTroop(userID, req);
             return res;
         }
@@ -353,6 +413,11 @@ namespace Ord.Component.Handlers
             }
 
             Field field = FieldCtrl.Instance.GetField(fieldNo);
+            if (field == null)
+            {
+                res.Result = (short)eRETURN_CODE.ERROR;
+                return res;
+            }
             field.Weapon(userID, req);
             return res;
         }
