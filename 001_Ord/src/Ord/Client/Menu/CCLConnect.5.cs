@@ -440,15 +440,15 @@ namespace Ord.Client.Menu
                 Listener.FriendServerAddress, Listener.FriendServerName,
                     () =>
                     {
-                        // The follow count on the rival icon is always updated. The follower
-                        // number on the icon is given the follow count in FOLLOWS mode and the
-                        // follower count in FOLLOWER mode; BLACK mode leaves it alone.
+                        // The follow count on the rival icon is always updated, and again in
+                        // FOLLOWS mode; the follower number is given the follower count in
+                        // FOLLOWER mode; BLACK mode leaves it alone.
                         CMenuMan.Instance.GetGUIParts("MenuPanel/HomeTown/UI_RivalIcon").GetComponent<CRivalIcon>().SetFollowNum(Listener.FollowCount);
                         switch (mode)
                         {
                             case ePlayerPageMode.FOLLOWS:
                                 CMenuMan.Instance.GetGUIParts("MenuPanel/Rival_FollowList").GetComponent<CRivalFollowList>().nowListNum = Listener.FollowCount;
-                                CMenuMan.Instance.GetGUIParts("MenuPanel/HomeTown/UI_RivalIcon").GetComponent<CRivalIcon>().SetFollowerNum(Listener.FollowCount);
+                                CMenuMan.Instance.GetGUIParts("MenuPanel/HomeTown/UI_RivalIcon").GetComponent<CRivalIcon>().SetFollowNum(Listener.FollowCount);
                                 break;
                             case ePlayerPageMode.FOLLOWER:
                                 CMenuMan.Instance.GetGUIParts("MenuPanel/Rival_FollowList").GetComponent<CRivalFollowList>().nowListNum = Listener.FollowerCount;
