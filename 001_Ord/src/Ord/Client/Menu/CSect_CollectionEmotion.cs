@@ -73,7 +73,8 @@ namespace Ord.Client.Menu
 		
 		void FinalizeCollectionEmotion()
 		{
-			cCollectionEmotion.FinalizeEmotion();
+			if (cCollectionEmotion != null)
+				cCollectionEmotion.FinalizeEmotion();
 		}
 		
 		public override void OnSeparate() {
