@@ -96,7 +96,8 @@ namespace Ord.Common.Packet
 		public ReqC2ClMatchingEntry(Dictionary<byte, object> parameters)
 			: base(parameters)
 		{
-			ResetPointString();
+			if (mkey_point == null)
+				ResetPointString();
 		}
 
 		/// <summary>
