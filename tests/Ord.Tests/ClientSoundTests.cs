@@ -54,6 +54,20 @@ namespace Ord.Tests
 		}
 
 		/// <summary>
+		/// A voice stopped by its cue name stops on the sheet of its letter group, where it plays.
+		/// </summary>
+		[Fact]
+		public void VoiceStopsByItsName()
+		{
+			Sheets("Voi_I");
+
+			CriAtomExPlayback voice = CSoundMan.Play("Voi_K0001");
+			Assert.NotEqual(0u, voice.id);
+			CSoundMan.Stop("Voi_K0001");
+			Assert.Equal(CriAtomExPlayback.Status.Removed, voice.GetStatus());
+		}
+
+		/// <summary>
 		/// Nothing plays for a group the debug settings turn off, for a cue on the suppression list, or
 		/// for a voice when the language is not Japanese.
 		/// </summary>
