@@ -2,7 +2,7 @@ namespace Ord.Common.Enum
 {
 	/// <summary>
 	/// Tutorial progress values (eFIRST_LANCH_FLAG numbers) sent by the craft: crafting IAN is the
-	/// CRAFT_UNIT step between the unit tree (61, CCraft.3) and the tree's next step (63, CCraft.2).
+	/// CRAFT_UNIT step between the unit tree (61, CCraft.TreeSelectAndEnergyBottle) and the tree's next step (63, CCraft.TitlesAndTreeSetup).
 	/// </summary>
 	public enum eTUTORIAL_PROGRESS
 	{
