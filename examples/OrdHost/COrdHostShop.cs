@@ -243,9 +243,9 @@ namespace OrdHost
 				"GrowthUnitList/ScrollView/Items/Item00", "GrowthUnitList: BoxCollider CNGUIScrollViewController" );
 			Find( oUI, "GachaSelect" ).SetActive( false );
 			Find( oUI, "GrowthUnitList" ).SetActive( false );
-			foreach( string sLabel in new string[]{ "OneVersionProduction", "TenVersionProduction", "GachaSelectDisplay/base" } )
+			foreach( string sTexture in new string[]{ "OneVersionProduction", "TenVersionProduction", "GachaSelectDisplay/base" } )
 			{
-				Find<CLoadTexture>( oUI, sLabel ).targetTexture = Find<UITexture>( oUI, sLabel );
+				Find<CLoadTexture>( oUI, sTexture ).targetTexture = Find<UITexture>( oUI, sTexture );
 			}
 			// The premium gachas' prices, in their texts.
 			foreach( string sButton in new string[]{ "OnePremiumGachaButton", "TenPremiumGachaButton" } )
