@@ -104,7 +104,7 @@ namespace OrdHost
 			oWorldMapCamera.tag = "MainCamera";
 			oWorldMapCamera.AddComponent<CViewerCameraCore>();
 			GameObject oWorldMap = GameObject.Find( "WorldMap Root" );
-			for( int i = 2; i < 14; i++ )
+			for( int i = (int)Ord.Common.Enum.eCOUNTRY.THE_ETAL; i < (int)Ord.Common.Enum.eCOUNTRY.MAX; i++ )
 			{
 				string sLocation = "3DUI_Collection_Unit/Locations/" + (Ord.Common.Enum.eCOUNTRY)i;
 				MakeAll( oWorldMap, sLocation + "/namelabel: UILabel", sLocation + "/achievelabel: UILabel", sLocation + "/decorate", sLocation + "/namebase", sLocation + "/new", sLocation + ": CCollectionUnitLocation CBillboard" );
