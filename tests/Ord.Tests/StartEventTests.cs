@@ -89,7 +89,7 @@ namespace Ord.Tests
 				string sKey;
 				int iOther = COrdServer.Instance.Accounts.Login("another player", out sKey);
 				ICLPeer cOther = COrdServer.Connect(COrdServer.HOST + ":" + COrdServer.PORT, COrdServer.CONTROL_CENTER, new CNoListener());
-				cOther.OpCustom(16, new ReqC2ClGroupEntry { user_id = iOther, session_key = sKey, group_pass = StartPlay.Label(GROUP + "RoomCreating/GroupID/ID"), event_id = 1 }.GetPacket(), true);
+				cOther.OpCustom((byte)PacketCode.PC_C2_CL_GROUP_ENTRY, new ReqC2ClGroupEntry { user_id = iOther, session_key = sKey, group_pass = StartPlay.Label(GROUP + "RoomCreating/GroupID/ID"), event_id = 1 }.GetPacket(), true);
 				cOther.Service();
 				// Two in the room: its leader may sortie.
 				Assert.True(StartPlay.Until(() => StartPlay.Shows(GROUP + "RoomCreating/SortieArea/Sortie")));
