@@ -53,7 +53,7 @@ namespace Ord.Tests
 		public User Enter()
 		{
 			int userID = ++s_iLastUserID;
-			ServerData.Instance.m_SessionMgr.InsertSession(userID, DateTime.Now, 0, string.Empty, (ePLATFORM)0);
+			ServerData.Instance.m_SessionMgr.InsertSession(userID, DateTime.Now, 0, string.Empty, ePLATFORM.UNKNOWN);
 			ServerData.Instance.m_GameParamMgr.Add(userID, new GameParam { m_fieldNo = FieldNo, m_entryPass = "offline" });
 			var playerData = new PlayerDataSet();
 			playerData.m_player = new PlayerDataPlayer { user_id = userID, name = "tester", num_godlevel = 1, set_corps_no = 0 };
