@@ -41,8 +41,7 @@ namespace Ord.Tests
 
 		public OfflineServer()
 		{
-			var fieldCtrl = new FieldCtrl();
-			fieldCtrl.OfflineInitialize();
+			new FieldCtrl().OfflineInitialize();
 			FieldCtrl.Instance.AddOfflineField(FieldNo, eTeamAllocType.Normal);
 		}
 
