@@ -23,17 +23,17 @@ namespace Ord.Tests
 			{
 				string sSessionKey;
 				string sRival = COrdFriendServer.PlayerID(COrdServer.Instance.Accounts.Login("another player", out sSessionKey));
-				System.Func<Ord.Common.PlayerData.PlayerDataPlayer> cPlayer = () => COrdServer.Instance.Accounts.PlayerData.GetPlayerData(CCLConnect.Listener.PlayerData.user_id ?? 0).m_player;
+				System.Func<Ord.Common.PlayerData.PlayerDataPlayer> fPlayer = () => COrdServer.Instance.Accounts.PlayerData.GetPlayerData(CCLConnect.Listener.PlayerData.user_id ?? 0).m_player;
 				cPlay.ToTheHomeTown();
 				cPlay.Click("UI Root/MenuPanel/HomeTown/UI_Hometown_head/FaceIcon");
 				cPlay.Click(PAGE + "MainPage/Word/Change_Button");
 				cPlay.Type(PAGE + "WordChange/Word/Sentence", "Hello rivals");
 				cPlay.Click(PAGE + "WordChange/DecisionButton");
 				// The message and the fourth icon of the list (the account's fifth unit) are the player's now.
-				Assert.True(StartPlay.Until(() => cPlayer().message == "Hello rivals"));
+				Assert.True(StartPlay.Until(() => fPlayer().message == "Hello rivals"));
 				cPlay.Click(PAGE + "MainPage/Profile/FaceIcon/Change_Button");
 				cPlay.Click("UI Root/MenuPanel/HomeTown/UI_Hometown_IconChange/Scroll/Scroll View/FaceIconGrid/FaceIcon_003");
-				Assert.True(StartPlay.Until(() => cPlayer().uid_face == 5 && StartPlay.In("CSect_MyPage")));
+				Assert.True(StartPlay.Until(() => fPlayer().uid_face == 5 && StartPlay.In("CSect_MyPage")));
 				cPlay.Click(StartPlay.BACK);
 				Assert.True(StartPlay.Until(() => StartPlay.In("CSect_HomeTown")));
 				cPlay.Click("UI Root/MenuPanel/HomeTown/UI_RivalIcon/Sprite");
