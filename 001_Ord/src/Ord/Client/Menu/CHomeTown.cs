@@ -278,32 +278,32 @@ namespace Ord.Client.Menu
             m_iGodRank = 0;
             m_cGodRankRanking = new CGodRankRanking();
 
-            Transform transform = base.transform;
-            m_oFacilityOpen = transform.FindChild("UI_Hometown_FacilityOpen").gameObject;
-            m_oHomeTownHead = transform.FindChild("UI_Hometown_head").gameObject;
-            m_oHomeTownConfig = transform.FindChild("UI_ConfigIcon").gameObject;
-            m_oHomeTownItemBox = transform.FindChild("UI_ItemBoxIcon").gameObject;
-            m_oRivalIcon = ((Component)transform.FindChild("UI_RivalIcon")).gameObject;
-            m_oFacebookSupportIcon = ((Component)transform.FindChild("UI_SupportIcon")).gameObject;
-            m_oLoginBonusIcon = ((Component)transform.FindChild("UI_LoginIcon")).gameObject;
-            m_oReviewWindow = ((Component)transform.FindChild("UI_Review")).gameObject;
-            m_oSupporterIcon = ((Component)transform.FindChild("UI_SupporterIcon")).gameObject;
+            Transform tRoot = base.transform;
+            m_oFacilityOpen = tRoot.FindChild("UI_Hometown_FacilityOpen").gameObject;
+            m_oHomeTownHead = tRoot.FindChild("UI_Hometown_head").gameObject;
+            m_oHomeTownConfig = tRoot.FindChild("UI_ConfigIcon").gameObject;
+            m_oHomeTownItemBox = tRoot.FindChild("UI_ItemBoxIcon").gameObject;
+            m_oRivalIcon = ((Component)tRoot.FindChild("UI_RivalIcon")).gameObject;
+            m_oFacebookSupportIcon = ((Component)tRoot.FindChild("UI_SupportIcon")).gameObject;
+            m_oLoginBonusIcon = ((Component)tRoot.FindChild("UI_LoginIcon")).gameObject;
+            m_oReviewWindow = ((Component)tRoot.FindChild("UI_Review")).gameObject;
+            m_oSupporterIcon = ((Component)tRoot.FindChild("UI_SupporterIcon")).gameObject;
 
-            Transform transform2 = m_oHomeTownHead.transform;
-            m_oPlayerInfoNew = transform2.FindChild("New").gameObject;
-            m_lPlayerName = ((Component)transform2.FindChild("Name").FindChild("PCName")).GetComponent<UILabel>();
-            m_lMiddleName = ((Component)transform2.FindChild("Name").FindChild("MiddleName")).GetComponent<UILabel>();
-            m_texPlayerIcon = ((Component)transform2.FindChild("FaceIcon").FindChild("Texture")).GetComponent<UITexture>();
+            Transform tHead = m_oHomeTownHead.transform;
+            m_oPlayerInfoNew = tHead.FindChild("New").gameObject;
+            m_lPlayerName = ((Component)tHead.FindChild("Name").FindChild("PCName")).GetComponent<UILabel>();
+            m_lMiddleName = ((Component)tHead.FindChild("Name").FindChild("MiddleName")).GetComponent<UILabel>();
+            m_texPlayerIcon = ((Component)tHead.FindChild("FaceIcon").FindChild("Texture")).GetComponent<UITexture>();
             m_lUserName = ((Component)CMenuMan.Instance.RootGUI.transform.FindChild("SharePartsPanel/Theater/UI_QuestTheater/ReferenceTalk/User_Name")).GetComponent<UILabel>();
             m_oPlayerInfoNew.SetActive(false);
 
-            m_lRankingNow = ((Component)transform2.FindChild("Ranking/Rank")).GetComponent<UILabel>();
-            m_lRankingDifference = ((Component)transform2.FindChild("Ranking/Order_Change")).GetComponent<UILabel>();
-            m_spRankingArrowIcon = ((Component)transform2.FindChild("Ranking/Order_Change/RankIcon")).GetComponent<UISprite>();
-            m_cGodRankRanking.cGodRankIcon = ((Component)transform2.FindChild("GodRanking/UI_GodRankIcon")).GetComponent<CUIGodRankIcon>();
-            m_cGodRankRanking.cRankingButton.lRankingNow = ((Component)transform2.FindChild("GodRanking/Rank")).GetComponent<UILabel>();
-            m_cGodRankRanking.cRankingButton.lRankingDifference = ((Component)transform2.FindChild("GodRanking/Order_Change")).GetComponent<UILabel>();
-            m_cGodRankRanking.cRankingButton.spRankingArrowIcon = ((Component)transform2.FindChild("GodRanking/Order_Change/RankIcon")).GetComponent<UISprite>();
+            m_lRankingNow = ((Component)tHead.FindChild("Ranking/Rank")).GetComponent<UILabel>();
+            m_lRankingDifference = ((Component)tHead.FindChild("Ranking/Order_Change")).GetComponent<UILabel>();
+            m_spRankingArrowIcon = ((Component)tHead.FindChild("Ranking/Order_Change/RankIcon")).GetComponent<UISprite>();
+            m_cGodRankRanking.cGodRankIcon = ((Component)tHead.FindChild("GodRanking/UI_GodRankIcon")).GetComponent<CUIGodRankIcon>();
+            m_cGodRankRanking.cRankingButton.lRankingNow = ((Component)tHead.FindChild("GodRanking/Rank")).GetComponent<UILabel>();
+            m_cGodRankRanking.cRankingButton.lRankingDifference = ((Component)tHead.FindChild("GodRanking/Order_Change")).GetComponent<UILabel>();
+            m_cGodRankRanking.cRankingButton.spRankingArrowIcon = ((Component)tHead.FindChild("GodRanking/Order_Change/RankIcon")).GetComponent<UISprite>();
 
             m_cCameraCore = GameObject.Find("TownCamera").GetComponent<CViewerCameraCore>();
             m_cMotionBlur = ((Component)m_cCameraCore).GetComponent<MotionBlur>();
@@ -316,34 +316,34 @@ namespace Ord.Client.Menu
             // The camera's start position for the town view. Every reset moves the camera back
             // here.
             m_vInitPos = new Vector3(-1.6f, -13.3f, -50f);
-            m_oFaceIconMode = transform.FindChild("UI_Hometown_IconChange").gameObject;
+            m_oFaceIconMode = tRoot.FindChild("UI_Hometown_IconChange").gameObject;
             m_cHTFaceIcon = base.gameObject.AddComponent<CHomeTown_FaceIcon>();
             m_cHTFaceIcon.m_ScrollView = ((Component)m_oFaceIconMode.transform.FindChild("Scroll/Scroll View")).GetComponent<UIScrollView>();
             m_cHTFaceIcon.m_UIGrid = ((Component)m_oFaceIconMode.transform.FindChild("Scroll/Scroll View/FaceIconGrid")).GetComponent<UIGrid>();
             m_cHTFaceIcon.goFaceIconItem = ((Component)m_oFaceIconMode.transform.FindChild("Scroll/Scroll View/FaceIconGrid/FaceIcon_000")).gameObject;
-            m_lPlayerID = ((Component)transform2.FindChild("Event_ID")).GetComponent<UILabel>();
+            m_lPlayerID = ((Component)tHead.FindChild("Event_ID")).GetComponent<UILabel>();
             m_ColliderIcon = ((Component)m_oHomeTownHead.transform.FindChild("FaceIcon")).GetComponent<SphereCollider>();
 
-            m_oAchievementIcon = ((Component)transform.FindChild("UI_MissionIcon")).gameObject;
+            m_oAchievementIcon = ((Component)tRoot.FindChild("UI_MissionIcon")).gameObject;
             m_oAchievementIcon.SetActive(true);
             m_oAchievementNotice = ((Component)m_oAchievementIcon.transform.FindChild("NoticeIcon")).gameObject;
             m_oAchievementNotice.SetActive(false);
 
             // RankingInit and GodRankingInit are added only when absent. The other buttons are
             // added without checking, so running Awake twice would double them.
-            EventDelegate value = new EventDelegate(this, "RankingInit");
-            UIButton component = ((Component)transform2.FindChild("Ranking")).GetComponent<UIButton>();
-            if (!component.onClick.Contains(value))
+            EventDelegate delRankingInit = new EventDelegate(this, "RankingInit");
+            UIButton btRanking = ((Component)tHead.FindChild("Ranking")).GetComponent<UIButton>();
+            if (!btRanking.onClick.Contains(delRankingInit))
             {
-                component.onClick.Add(value);
+                btRanking.onClick.Add(delRankingInit);
             }
             m_delRetrunRanking = new EventDelegate(this, "RetrunFromRanking");
             m_delHelpRanking = new EventDelegate(this, "HelpFromRanking");
-            value = new EventDelegate(this, "GodRankingInit");
-            component = ((Component)transform2.FindChild("GodRanking")).GetComponent<UIButton>();
-            if (!component.onClick.Contains(value))
+            delRankingInit = new EventDelegate(this, "GodRankingInit");
+            btRanking = ((Component)tHead.FindChild("GodRanking")).GetComponent<UIButton>();
+            if (!btRanking.onClick.Contains(delRankingInit))
             {
-                component.onClick.Add(value);
+                btRanking.onClick.Add(delRankingInit);
             }
             m_cGodRankRanking.delRetrunGodRanking = new EventDelegate(this, "ReturnFromGodRanking");
             m_cGodRankRanking.delHelpGodRanking = new EventDelegate(this, "HelpFromGodRanking");
@@ -351,25 +351,25 @@ namespace Ord.Client.Menu
             m_btItembox = ((Component)m_oHomeTownItemBox.transform.FindChild("Sprite")).GetComponent<UIButton>();
             m_oItemboxNotice = ((Component)m_oHomeTownItemBox.transform.FindChild("NoticeIcon")).gameObject;
 
-            EventDelegate item;
+            EventDelegate delOnClick;
 
-            item = new EventDelegate(this, "OnClickJumpConfig");
-            ((Component)m_oHomeTownConfig.transform.FindChild("Sprite")).GetComponent<UIButton>().onClick.Add(item);
-            item = new EventDelegate(this, "OnClickFaceIcon");
-            ((Component)m_oHomeTownHead.transform.FindChild("FaceIcon")).GetComponent<UIButton>().onClick.Add(item);
-            item = new EventDelegate(this, "OnClickItemBox");
-            ((Component)m_oHomeTownItemBox.transform.FindChild("Sprite")).GetComponent<UIButton>().onClick.Add(item);
-            item = new EventDelegate(this, "OnClickFacebookSupport");
-            ((Component)m_oFacebookSupportIcon.transform.FindChild("Sprite")).GetComponent<UIButton>().onClick.Add(item);
-            item = new EventDelegate(this, "OnClickAchievementIcon");
-            ((Component)m_oAchievementIcon.transform.FindChild("Sprite")).GetComponent<UIButton>().onClick.Add(item);
-            item = new EventDelegate(this, "OnClickLoginBonusButton");
-            ((Component)m_oLoginBonusIcon.transform.FindChild("Sprite")).GetComponent<UIButton>().onClick.Add(item);
+            delOnClick = new EventDelegate(this, "OnClickJumpConfig");
+            ((Component)m_oHomeTownConfig.transform.FindChild("Sprite")).GetComponent<UIButton>().onClick.Add(delOnClick);
+            delOnClick = new EventDelegate(this, "OnClickFaceIcon");
+            ((Component)m_oHomeTownHead.transform.FindChild("FaceIcon")).GetComponent<UIButton>().onClick.Add(delOnClick);
+            delOnClick = new EventDelegate(this, "OnClickItemBox");
+            ((Component)m_oHomeTownItemBox.transform.FindChild("Sprite")).GetComponent<UIButton>().onClick.Add(delOnClick);
+            delOnClick = new EventDelegate(this, "OnClickFacebookSupport");
+            ((Component)m_oFacebookSupportIcon.transform.FindChild("Sprite")).GetComponent<UIButton>().onClick.Add(delOnClick);
+            delOnClick = new EventDelegate(this, "OnClickAchievementIcon");
+            ((Component)m_oAchievementIcon.transform.FindChild("Sprite")).GetComponent<UIButton>().onClick.Add(delOnClick);
+            delOnClick = new EventDelegate(this, "OnClickLoginBonusButton");
+            ((Component)m_oLoginBonusIcon.transform.FindChild("Sprite")).GetComponent<UIButton>().onClick.Add(delOnClick);
 
-            item = new EventDelegate(this, "OnClickReviewYES");
-            ((Component)m_oReviewWindow.transform.FindChild("Buttons/Select_Yes")).GetComponent<UIButton>().onClick.Add(item);
-            item = new EventDelegate(this, "OnClickReviewNO");
-            ((Component)m_oReviewWindow.transform.FindChild("Buttons/Select_No")).GetComponent<UIButton>().onClick.Add(item);
+            delOnClick = new EventDelegate(this, "OnClickReviewYES");
+            ((Component)m_oReviewWindow.transform.FindChild("Buttons/Select_Yes")).GetComponent<UIButton>().onClick.Add(delOnClick);
+            delOnClick = new EventDelegate(this, "OnClickReviewNO");
+            ((Component)m_oReviewWindow.transform.FindChild("Buttons/Select_No")).GetComponent<UIButton>().onClick.Add(delOnClick);
 
             m_RankingDifferenceValue = 0;
             m_RankingDifferenceValueOld = 0;
@@ -1602,7 +1602,7 @@ namespace Ord.Client.Menu
         /// </summary>
         public void SetCompHometown()
         {
-            Transform transform = CMenuMan.Instance.HomeTown.transform;
+            Transform tHomeTown = CMenuMan.Instance.HomeTown.transform;
             if( !m_bClickSup && CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 96) == 0 )
             {
                 CMenuMan.Instance.GetGUIParts("MenuPanel/HomeTown/UI_SupportIcon/New").gameObject.SetActive(true);
@@ -1612,135 +1612,135 @@ namespace Ord.Client.Menu
                 CMenuMan.Instance.GetGUIParts("MenuPanel/HomeTown/UI_SupportIcon/New").gameObject.SetActive(false);
             }
             m_oUI_HomeTown = ((Component)GameObject.Find("Hometown Root").transform.FindChild("3DUI_Hometown")).gameObject;
-            Transform transform2 = m_oUI_HomeTown.transform;
-            ((Component)transform2.FindChild("UI_NamePlate_Castle/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 9 );
-            ((Component)transform2.FindChild("UI_NamePlate_Facility/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 6 );
-            ((Component)transform2.FindChild("UI_NamePlate_Library/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 12 );
-            ((Component)transform2.FindChild("UI_NamePlate_Tank/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 8 );
-            ((Component)transform2.FindChild("UI_NamePlate_Spring/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 11 );
-            ((Component)transform2.FindChild("UI_NamePlate_Temple/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 10 );
-            ((Component)transform2.FindChild("UI_NamePlate_Gate/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 2 );
-            ((Component)transform2.FindChild("UI_NamePlate_Prize/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 41 );
+            Transform tUIHomeTown = m_oUI_HomeTown.transform;
+            ((Component)tUIHomeTown.FindChild("UI_NamePlate_Castle/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 9 );
+            ((Component)tUIHomeTown.FindChild("UI_NamePlate_Facility/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 6 );
+            ((Component)tUIHomeTown.FindChild("UI_NamePlate_Library/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 12 );
+            ((Component)tUIHomeTown.FindChild("UI_NamePlate_Tank/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 8 );
+            ((Component)tUIHomeTown.FindChild("UI_NamePlate_Spring/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 11 );
+            ((Component)tUIHomeTown.FindChild("UI_NamePlate_Temple/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 10 );
+            ((Component)tUIHomeTown.FindChild("UI_NamePlate_Gate/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 2 );
+            ((Component)tUIHomeTown.FindChild("UI_NamePlate_Prize/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 41 );
             if (CDebugParam.Instance.Tutorial.TutorialOn)
             {
-                GameObject oSetMesh = ((Component)transform.FindChild("Hometown_Temple")).gameObject;
+                GameObject oSetMesh = ((Component)tHomeTown.FindChild("Hometown_Temple")).gameObject;
                 eFACILITYPLATETYPE eplateType;
-                bool flag;
-                bool flag2 = false;
-                int num = CCLConnect.Instance.m_iTutorialState;
+                bool bSelect;
+                bool bNewIcon = false;
+                int iTutorialState = CCLConnect.Instance.m_iTutorialState;
                 // With the tutorial on, the Temple plate is hidden while the state is below 56, in
                 // 65–70, or in 79–88.
-                if (num < 56 || (num >= 65 && num < 71) || (num >= 79 && num < 89))
+                if (iTutorialState < 56 || (iTutorialState >= 65 && iTutorialState < 71) || (iTutorialState >= 79 && iTutorialState < 89))
                 {
                     eplateType = eFACILITYPLATETYPE.NONE;
-                    flag = false;
+                    bSelect = false;
                 }
                 else if ((CCLConnect.Listener.ChallengeInfo.function_disable_status & 8192) != 0)
                 {
                     eplateType = eFACILITYPLATETYPE.WAIT;
-                    flag = false;
-                    flag2 = false;
+                    bSelect = false;
+                    bNewIcon = false;
                 }
                 else
                 {
                     eplateType = eFACILITYPLATETYPE.NAME;
-                    flag = true;
-                    flag2 = CCraft.CheckNewEpic();
+                    bSelect = true;
+                    bNewIcon = CCraft.CheckNewEpic();
                 }
-                SelectPreparation(oSetMesh, flag, flag2, eplateType);
-                oSetMesh = ((Component)transform.FindChild("Hometown_Facility")).gameObject;
+                SelectPreparation(oSetMesh, bSelect, bNewIcon, eplateType);
+                oSetMesh = ((Component)tHomeTown.FindChild("Hometown_Facility")).gameObject;
                 // The Facility plate is hidden below 65 and in 79–95.
-                if (num < 65 || (num >= 79 && num < 96))
+                if (iTutorialState < 65 || (iTutorialState >= 79 && iTutorialState < 96))
                 {
                     eplateType = eFACILITYPLATETYPE.NONE;
-                    flag = false;
+                    bSelect = false;
                 }
                 else if (CCLConnect.Instance.m_iTutorialState >= 39)
                 {
                     if ((CCLConnect.Listener.ChallengeInfo.function_disable_status & 4096) != 0)
                     {
                         eplateType = eFACILITYPLATETYPE.WAIT;
-                        flag = false;
-                        flag2 = false;
+                        bSelect = false;
+                        bNewIcon = false;
                     }
                     else
                     {
                         eplateType = eFACILITYPLATETYPE.NAME;
-                        flag = true;
+                        bSelect = true;
                         if (!m_bClickTroops && CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 95) == 0)
                         {
-                            flag2 = true;
+                            bNewIcon = true;
                         }
                         else
                         {
-                            flag2 = false;
+                            bNewIcon = false;
                         }
                     }
                 }
                 else
                 {
                     eplateType = eFACILITYPLATETYPE.NONE;
-                    flag = false;
+                    bSelect = false;
                 }
-                SelectPreparation(oSetMesh, flag, flag2, eplateType);
+                SelectPreparation(oSetMesh, bSelect, bNewIcon, eplateType);
 
-                oSetMesh = ((Component)transform.FindChild("Hometown_Gate")).gameObject;
+                oSetMesh = ((Component)tHomeTown.FindChild("Hometown_Gate")).gameObject;
                 // The Gate plate is hidden at 36 or below, in 49–69, and in 79–95. Its "New" mark
                 // shows only while the state is below 40 and the Gate has not been tapped since
                 // this component was created.
-                if (num <= 36 || (num > 48 && num < 70) || (num >= 79 && num < 96))
+                if (iTutorialState <= 36 || (iTutorialState > 48 && iTutorialState < 70) || (iTutorialState >= 79 && iTutorialState < 96))
                 {
                     eplateType = eFACILITYPLATETYPE.NONE;
-                    flag = false;
+                    bSelect = false;
                 }
                 else if ((CCLConnect.Listener.ChallengeInfo.function_disable_status & 128) != 0)
                 {
                     eplateType = eFACILITYPLATETYPE.WAIT;
-                    flag = false;
-                    flag2 = false;
+                    bSelect = false;
+                    bNewIcon = false;
                 }
                 else
                 {
                     eplateType = eFACILITYPLATETYPE.NAME;
-                    flag = true;
+                    bSelect = true;
                     if (!m_bClickBattle && CCLConnect.Instance.m_iTutorialState < 40)
                     {
-                        flag2 = true;
+                        bNewIcon = true;
                     }
                     else
                     {
-                        flag2 = false;
+                        bNewIcon = false;
                     }
                 }
-                SelectPreparation(oSetMesh, flag, flag2, eplateType);
+                SelectPreparation(oSetMesh, bSelect, bNewIcon, eplateType);
                 // The Tank plate has its own rules, kept in TankPreparation.
                 TankPreparation();
-                oSetMesh = ((Component)transform.FindChild("Hometown_Library")).gameObject;
+                oSetMesh = ((Component)tHomeTown.FindChild("Hometown_Library")).gameObject;
                 // The Library, Castle and Spring plates stay hidden until the state reaches 96.
-                if (num < 96)
+                if (iTutorialState < 96)
                 {
                     eplateType = eFACILITYPLATETYPE.NONE;
-                    flag = false;
+                    bSelect = false;
                 }
                 else if (CCLConnect.Instance.m_iTutorialState >= 53)
                 {
                     if ((CCLConnect.Listener.ChallengeInfo.function_disable_status & 64) != 0)
                     {
                         eplateType = eFACILITYPLATETYPE.WAIT;
-                        flag = false;
-                        flag2 = false;
+                        bSelect = false;
+                        bNewIcon = false;
                     }
                     else
                     {
                         eplateType = eFACILITYPLATETYPE.NAME;
-                        flag = true;
+                        bSelect = true;
                         if (!m_bClickCollection && CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 100) == 0)
                         {
-                            flag2 = true;
+                            bNewIcon = true;
                         }
                         else
                         {
-                            flag2 = false;
+                            bNewIcon = false;
                         }
                         // Refreshes the training data from the server before the Library notice
                         // reads CanGetReward.
@@ -1751,117 +1751,117 @@ namespace Ord.Client.Menu
                 else
                 {
                     eplateType = eFACILITYPLATETYPE.WAIT;
-                    flag = false;
+                    bSelect = false;
                 }
-                SelectPreparation(oSetMesh, flag, flag2, eplateType);
-                oSetMesh = ((Component)transform.FindChild("Hometown_Castle")).gameObject;
-                if (num < 96)
+                SelectPreparation(oSetMesh, bSelect, bNewIcon, eplateType);
+                oSetMesh = ((Component)tHomeTown.FindChild("Hometown_Castle")).gameObject;
+                if (iTutorialState < 96)
                 {
                     eplateType = eFACILITYPLATETYPE.NONE;
-                    flag = false;
+                    bSelect = false;
                 }
                 else if (CCLConnect.Instance.m_iTutorialState >= 53)
                 {
                     if ((CCLConnect.Listener.ChallengeInfo.function_disable_status & 8) != 0)
                     {
                         eplateType = eFACILITYPLATETYPE.WAIT;
-                        flag = false;
-                        flag2 = false;
+                        bSelect = false;
+                        bNewIcon = false;
                     }
                     else
                     {
                         eplateType = eFACILITYPLATETYPE.NAME;
-                        flag = true;
-                        flag2 = false;
+                        bSelect = true;
+                        bNewIcon = false;
                     }
                 }
                 else
                 {
                     eplateType = eFACILITYPLATETYPE.WAIT;
-                    flag = false;
+                    bSelect = false;
                 }
-                SelectPreparation(oSetMesh, flag, flag2, eplateType);
+                SelectPreparation(oSetMesh, bSelect, bNewIcon, eplateType);
 
-                oSetMesh = ((Component)transform.FindChild("Hometown_Spring")).gameObject;
-                if (num < 96)
+                oSetMesh = ((Component)tHomeTown.FindChild("Hometown_Spring")).gameObject;
+                if (iTutorialState < 96)
                 {
                     eplateType = eFACILITYPLATETYPE.NONE;
-                    flag = false;
+                    bSelect = false;
                 }
                 else if (CCLConnect.Instance.m_iTutorialState < 45)
                 {
                     eplateType = eFACILITYPLATETYPE.WAIT;
-                    flag = false;
+                    bSelect = false;
                 }
                 else if ((CCLConnect.Listener.ChallengeInfo.function_disable_status & 16) != 0)
                 {
                     eplateType = eFACILITYPLATETYPE.WAIT;
-                    flag = false;
-                    flag2 = false;
+                    bSelect = false;
+                    bNewIcon = false;
                 }
                 else
                 {
                     eplateType = eFACILITYPLATETYPE.NAME;
                     if (!m_bClickCommunity && CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 102) == 0)
                     {
-                        flag2 = true;
+                        bNewIcon = true;
                     }
                     else
                     {
-                        flag2 = false;
+                        bNewIcon = false;
                     }
-                    flag = true;
+                    bSelect = true;
                 }
-                SelectPreparation(oSetMesh, flag, flag2, eplateType);
-                oSetMesh = ((Component)transform.FindChild("Hometown_Prize")).gameObject;
+                SelectPreparation(oSetMesh, bSelect, bNewIcon, eplateType);
+                oSetMesh = ((Component)tHomeTown.FindChild("Hometown_Prize")).gameObject;
                 // The Prize plate is hidden below 80 and in 88–95.
-                if (CCLConnect.Instance.m_iTutorialState < 80 || (num >= 88 && num < 96))
+                if (CCLConnect.Instance.m_iTutorialState < 80 || (iTutorialState >= 88 && iTutorialState < 96))
                 {
                     eplateType = eFACILITYPLATETYPE.NONE;
-                    flag = false;
+                    bSelect = false;
                 }
                 else if (CCLConnect.Instance.m_iTutorialState >= 45)
                 {
                     if ((CCLConnect.Listener.ChallengeInfo.function_disable_status & 4) != 0)
                     {
                         eplateType = eFACILITYPLATETYPE.WAIT;
-                        flag = false;
-                        flag2 = false;
+                        bSelect = false;
+                        bNewIcon = false;
                     }
                     else
                     {
                         eplateType = eFACILITYPLATETYPE.NAME;
                         if (!m_bClickPrize && CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 97) == 0)
                         {
-                            flag2 = true;
+                            bNewIcon = true;
                         }
                         else
                         {
-                            flag2 = false;
+                            bNewIcon = false;
                         }
-                        flag = true;
+                        bSelect = true;
                     }
                 }
                 else
                 {
                     eplateType = eFACILITYPLATETYPE.OPENCONDITION;
-                    flag = false;
+                    bSelect = false;
                 }
-                SelectPreparation(oSetMesh, flag, flag2, eplateType);
+                SelectPreparation(oSetMesh, bSelect, bNewIcon, eplateType);
             }
             else
             {
                 // With the tutorial off, every plate uses ANOTHER, and whether a plate can be
                 // selected comes from the current m_NoSelect flags. These are the values left by
                 // the last tutorial pass or by the inspector.
-                SelectPreparation(((Component)transform.FindChild("Hometown_Castle")).gameObject, !m_NoSelectCastle, false, eFACILITYPLATETYPE.ANOTHER);
-                SelectPreparation(((Component)transform.FindChild("Hometown_Facility")).gameObject, !m_NoSelectTroops, false, eFACILITYPLATETYPE.ANOTHER);
-                SelectPreparation(((Component)transform.FindChild("Hometown_Library")).gameObject, !m_NoSelectCollection, false, eFACILITYPLATETYPE.ANOTHER);
-                SelectPreparation(((Component)transform.FindChild("Hometown_Tank")).gameObject, !m_NoSelectTank, false, eFACILITYPLATETYPE.ANOTHER);
-                SelectPreparation(((Component)transform.FindChild("Hometown_Spring")).gameObject, !m_NoSelectCommunity, false, eFACILITYPLATETYPE.ANOTHER);
-                SelectPreparation(((Component)transform.FindChild("Hometown_Temple")).gameObject, !m_NoSelectCraft, false, eFACILITYPLATETYPE.ANOTHER);
-                SelectPreparation(((Component)transform.FindChild("Hometown_Gate")).gameObject, !m_NoSelectBattle, false, eFACILITYPLATETYPE.ANOTHER);
-                SelectPreparation(((Component)transform.FindChild("Hometown_Prize")).gameObject, !m_NoSelectPrize, false, eFACILITYPLATETYPE.ANOTHER);
+                SelectPreparation(((Component)tHomeTown.FindChild("Hometown_Castle")).gameObject, !m_NoSelectCastle, false, eFACILITYPLATETYPE.ANOTHER);
+                SelectPreparation(((Component)tHomeTown.FindChild("Hometown_Facility")).gameObject, !m_NoSelectTroops, false, eFACILITYPLATETYPE.ANOTHER);
+                SelectPreparation(((Component)tHomeTown.FindChild("Hometown_Library")).gameObject, !m_NoSelectCollection, false, eFACILITYPLATETYPE.ANOTHER);
+                SelectPreparation(((Component)tHomeTown.FindChild("Hometown_Tank")).gameObject, !m_NoSelectTank, false, eFACILITYPLATETYPE.ANOTHER);
+                SelectPreparation(((Component)tHomeTown.FindChild("Hometown_Spring")).gameObject, !m_NoSelectCommunity, false, eFACILITYPLATETYPE.ANOTHER);
+                SelectPreparation(((Component)tHomeTown.FindChild("Hometown_Temple")).gameObject, !m_NoSelectCraft, false, eFACILITYPLATETYPE.ANOTHER);
+                SelectPreparation(((Component)tHomeTown.FindChild("Hometown_Gate")).gameObject, !m_NoSelectBattle, false, eFACILITYPLATETYPE.ANOTHER);
+                SelectPreparation(((Component)tHomeTown.FindChild("Hometown_Prize")).gameObject, !m_NoSelectPrize, false, eFACILITYPLATETYPE.ANOTHER);
                 CUnitTrainingData.Instance.ReflectServerData();
                 ((Component)m_oUI_HomeTown.transform.FindChild("UI_NamePlate_Library/NoticeIcon")).gameObject.SetActive(CUnitTrainingData.Instance.CanGetReward());
             }
@@ -1875,37 +1875,37 @@ namespace Ord.Client.Menu
                 {
                     return;
                 }
-                bool flag;
-                bool flag2 = false;
+                bool bSelect;
+                bool bNewIcon = false;
                 eFACILITYPLATETYPE eplateType;
                 GameObject oSetMesh = CMenuMan.Instance.HomeTown.transform.FindChild("Hometown_Tank").gameObject;
-                int num = CCLConnect.Instance.m_iTutorialState;
+                int iTutorialState = CCLConnect.Instance.m_iTutorialState;
                 // The Tank is hidden at 48 or below and in 56–95.
-                if (num <= 48 || (num < 96 && num >= 56))
+                if (iTutorialState <= 48 || (iTutorialState < 96 && iTutorialState >= 56))
                 {
                     eplateType = eFACILITYPLATETYPE.NONE;
-                    flag = false;
+                    bSelect = false;
                 }
                 else if ((CCLConnect.Listener.ChallengeInfo.function_disable_status & 32) != 0)
                 {
                     eplateType = eFACILITYPLATETYPE.WAIT;
-                    flag = false;
-                    flag2 = false;
+                    bSelect = false;
+                    bNewIcon = false;
                 }
                 else
                 {
                     eplateType = eFACILITYPLATETYPE.NAME;
-                    flag = true;
+                    bSelect = true;
                     if (!m_bClickTank && CCLConnect.Instance.ScoreData.GetScore(eREFER_CATEGORY.COUNT_ALL_SUM, 98) == 0)
                     {
-                        flag2 = true;
+                        bNewIcon = true;
                     }
                     else
                     {
-                        flag2 = false;
+                        bNewIcon = false;
                     }
                 }
-                SelectPreparation(oSetMesh, flag, flag2, eplateType);
+                SelectPreparation(oSetMesh, bSelect, bNewIcon, eplateType);
             }
         }
 
@@ -1941,10 +1941,10 @@ namespace Ord.Client.Menu
             if (iconName != string.Empty)
             {
                 m_bPlayerDataLoading = true;
-                UnityEngine.Object obj = CAssetBundleManager.Instance.DownloadAndGetAsset(iconName, iconName, GetPlayerIconTex, 100f);
-                if (obj != null)
+                UnityEngine.Object oIcon = CAssetBundleManager.Instance.DownloadAndGetAsset(iconName, iconName, GetPlayerIconTex, 100f);
+                if (oIcon != null)
                 {
-                    GetPlayerIconTex(obj);
+                    GetPlayerIconTex(oIcon);
                     CMenuMan.Instance.GetGUIParts("MenuPanel/PlayerPage").GetComponent<CHomeTown_PlayerPage>().UpdateFaceIcon();
                 }
             }
@@ -2183,23 +2183,23 @@ namespace Ord.Client.Menu
                 m_RankingDifferenceValue = nowRank;
                 ((Component)((Component)m_lRankingNow).transform.parent).gameObject.SetActive(true);
                 m_lRankingNow.text = string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 231), m_RankingDifferenceValue);
-                int num = m_RankingDifferenceValue - m_RankingDifferenceValueOld;
-                m_lRankingDifference.text = Mathf.Abs(num).ToString();
-                CLogMan.Log("--RankingDiff:" + num.ToString() + ":--RankingDiffOld:" + m_RankingDifferenceValueOld.ToString(), eLOGCOLOR.g);
+                int iRankDiff = m_RankingDifferenceValue - m_RankingDifferenceValueOld;
+                m_lRankingDifference.text = Mathf.Abs(iRankDiff).ToString();
+                CLogMan.Log("--RankingDiff:" + iRankDiff.ToString() + ":--RankingDiffOld:" + m_RankingDifferenceValueOld.ToString(), eLOGCOLOR.g);
                 // OldRank is 0 on the first update after Awake, so the first value never shows a
                 // change.
-                if (num == 0 || m_RankingDifferenceValueOld <= 0)
+                if (iRankDiff == 0 || m_RankingDifferenceValueOld <= 0)
                 {
                     ((Component)m_lRankingDifference).gameObject.SetActive(false);
                 }
-                else if (num < 0)
+                else if (iRankDiff < 0)
                 {
                     ((Component)m_lRankingDifference).gameObject.SetActive(true);
                     m_spRankingArrowIcon.flip = UIBasicSprite.Flip.Vertically;
                     m_lRankingDifference.color = m_RankingUpColor;
                     m_spRankingArrowIcon.color = m_RankingUpColor;
                 }
-                else if (num > 0)
+                else if (iRankDiff > 0)
                 {
                     ((Component)m_lRankingDifference).gameObject.SetActive(true);
                     m_spRankingArrowIcon.flip = UIBasicSprite.Flip.Nothing;
@@ -2299,21 +2299,21 @@ namespace Ord.Client.Menu
                 m_cGodRankRanking.cRankingButton.NowRank = nowRank;
                 ((Component)((Component)m_cGodRankRanking.cRankingButton.lRankingNow).transform.parent).gameObject.SetActive(true);
                 m_cGodRankRanking.cRankingButton.lRankingNow.text = string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 231), m_cGodRankRanking.cRankingButton.NowRank);
-                int num = m_cGodRankRanking.cRankingButton.NowRank - m_cGodRankRanking.cRankingButton.OldRank;
-                m_cGodRankRanking.cRankingButton.lRankingDifference.text = Mathf.Abs(num).ToString();
-                CLogMan.Log("--GodRankingDiff:" + num.ToString() + ":--GodRankingDiffOld:" + m_cGodRankRanking.cRankingButton.OldRank.ToString(), eLOGCOLOR.g);
-                if (num == 0 || m_cGodRankRanking.cRankingButton.OldRank <= 0)
+                int iRankDiff = m_cGodRankRanking.cRankingButton.NowRank - m_cGodRankRanking.cRankingButton.OldRank;
+                m_cGodRankRanking.cRankingButton.lRankingDifference.text = Mathf.Abs(iRankDiff).ToString();
+                CLogMan.Log("--GodRankingDiff:" + iRankDiff.ToString() + ":--GodRankingDiffOld:" + m_cGodRankRanking.cRankingButton.OldRank.ToString(), eLOGCOLOR.g);
+                if (iRankDiff == 0 || m_cGodRankRanking.cRankingButton.OldRank <= 0)
                 {
                     ((Component)m_cGodRankRanking.cRankingButton.lRankingDifference).gameObject.SetActive(false);
                 }
-                else if (num < 0)
+                else if (iRankDiff < 0)
                 {
                     ((Component)m_cGodRankRanking.cRankingButton.lRankingDifference).gameObject.SetActive(true);
                     m_cGodRankRanking.cRankingButton.spRankingArrowIcon.flip = UIBasicSprite.Flip.Vertically;
                     m_cGodRankRanking.cRankingButton.lRankingDifference.color = m_RankingUpColor;
                     m_cGodRankRanking.cRankingButton.spRankingArrowIcon.color = m_RankingUpColor;
                 }
-                else if (num > 0)
+                else if (iRankDiff > 0)
                 {
                     ((Component)m_cGodRankRanking.cRankingButton.lRankingDifference).gameObject.SetActive(true);
                     m_cGodRankRanking.cRankingButton.spRankingArrowIcon.flip = UIBasicSprite.Flip.Nothing;
@@ -2518,78 +2518,78 @@ namespace Ord.Client.Menu
         /// OpenCondition and Sprite children for the plate type, and finally tints the 3D model. An
         /// object with any other name is logged and skipped.
         /// </summary>
-        private void SelectPreparation(GameObject obj, bool bSelect, bool bNewIcon = false, eFACILITYPLATETYPE ePlate = eFACILITYPLATETYPE.ANOTHER)
+        private void SelectPreparation(GameObject oFacility, bool bSelect, bool bNewIcon = false, eFACILITYPLATETYPE ePlate = eFACILITYPLATETYPE.ANOTHER)
         {
-            Transform transform;
-            switch (((Object)obj).name)
+            Transform tPlate;
+            switch (((Object)oFacility).name)
             {
                 case "Hometown_Castle":
-                    transform = m_oUI_HomeTown.transform.FindChild("UI_NamePlate_Castle");
+                    tPlate = m_oUI_HomeTown.transform.FindChild("UI_NamePlate_Castle");
                     m_NoSelectCastle = !bSelect;
                     if (!bSelect)
                     {
-                        ((Component)transform.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 23 );
+                        ((Component)tPlate.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 23 );
                     }
                     break;
                 case "Hometown_Facility":
-                    transform = m_oUI_HomeTown.transform.FindChild("UI_NamePlate_Facility");
+                    tPlate = m_oUI_HomeTown.transform.FindChild("UI_NamePlate_Facility");
                     m_NoSelectTroops = !bSelect;
                     if (!bSelect)
                     {
-                        ((Component)transform.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 23 ); ;
+                        ((Component)tPlate.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 23 ); ;
                     }
                     break;
                 case "Hometown_Library":
-                    transform = m_oUI_HomeTown.transform.FindChild("UI_NamePlate_Library");
+                    tPlate = m_oUI_HomeTown.transform.FindChild("UI_NamePlate_Library");
                     m_NoSelectCollection = !bSelect;
                     if (!bSelect)
                     {
-                        ((Component)transform.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 23 ); ;
+                        ((Component)tPlate.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 23 ); ;
                     }
                     break;
                 case "Hometown_Tank":
-                    transform = m_oUI_HomeTown.transform.FindChild("UI_NamePlate_Tank");
+                    tPlate = m_oUI_HomeTown.transform.FindChild("UI_NamePlate_Tank");
                     m_NoSelectTank = !bSelect;
                     if (!bSelect)
                     {
-                        ((Component)transform.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 289).Replace("\n", string.Empty);
+                        ((Component)tPlate.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 289).Replace("\n", string.Empty);
                     }
                     break;
                 case "Hometown_Spring":
-                    transform = m_oUI_HomeTown.transform.FindChild("UI_NamePlate_Spring");
+                    tPlate = m_oUI_HomeTown.transform.FindChild("UI_NamePlate_Spring");
                     m_NoSelectCommunity = !bSelect;
                     if (!bSelect)
                     {
-                        ((Component)transform.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 23 ); ;
+                        ((Component)tPlate.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 23 ); ;
                     }
                     break;
                 case "Hometown_Temple":
-                    transform = m_oUI_HomeTown.transform.FindChild("UI_NamePlate_Temple");
+                    tPlate = m_oUI_HomeTown.transform.FindChild("UI_NamePlate_Temple");
                     m_NoSelectCraft = !bSelect;
                     if (!bSelect)
                     {
-                        ((Component)transform.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 23 ); ;
+                        ((Component)tPlate.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 23 ); ;
                     }
                     break;
                 case "Hometown_Gate":
-                    transform = m_oUI_HomeTown.transform.FindChild("UI_NamePlate_Gate");
+                    tPlate = m_oUI_HomeTown.transform.FindChild("UI_NamePlate_Gate");
                     m_NoSelectBattle = !bSelect;
                     if (!bSelect)
                     {
-                        ((Component)transform.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 23 ); ;
+                        ((Component)tPlate.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 23 ); ;
                     }
                     break;
                 case "Hometown_Prize":
-                    transform = m_oUI_HomeTown.transform.FindChild("UI_NamePlate_Prize");
+                    tPlate = m_oUI_HomeTown.transform.FindChild("UI_NamePlate_Prize");
                     m_NoSelectPrize = !bSelect;
                     if (!bSelect)
                     {
-                        ((Component)transform.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 336);
+                        ((Component)tPlate.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 336);
                     }
                     break;
                 default:
-                    transform = null;
-                    Debug.Log("DefaultValue = " + ((Object)obj).name);
+                    tPlate = null;
+                    Debug.Log("DefaultValue = " + ((Object)oFacility).name);
                     return;
             }
 
@@ -2599,30 +2599,30 @@ namespace Ord.Client.Menu
             {
                 case eFACILITYPLATETYPE.NAME:
                 case eFACILITYPLATETYPE.ANOTHER:
-                    ((Component)transform.FindChild("New")).gameObject.SetActive(bNewIcon);
-                    ((Component)transform).gameObject.SetActive(true);
-                    ((Component)transform.FindChild("OpenConditionSprite")).gameObject.SetActive(false);
-                    ((Component)transform.FindChild("Sprite")).gameObject.SetActive(bSelect);
+                    ((Component)tPlate.FindChild("New")).gameObject.SetActive(bNewIcon);
+                    ((Component)tPlate).gameObject.SetActive(true);
+                    ((Component)tPlate.FindChild("OpenConditionSprite")).gameObject.SetActive(false);
+                    ((Component)tPlate.FindChild("Sprite")).gameObject.SetActive(bSelect);
                     break;
                 case eFACILITYPLATETYPE.NONE:
-                    ((Component)transform).gameObject.SetActive(false);
+                    ((Component)tPlate).gameObject.SetActive(false);
                     break;
                 case eFACILITYPLATETYPE.OPENCONDITION:
-                    ((Component)transform.FindChild("New")).gameObject.SetActive(false);
-                    ((Component)transform).gameObject.SetActive(true);
-                    ((Component)transform.FindChild("OpenConditionSprite")).gameObject.SetActive(true);
-                    ((Component)transform.FindChild("Sprite")).gameObject.SetActive(false);
+                    ((Component)tPlate.FindChild("New")).gameObject.SetActive(false);
+                    ((Component)tPlate).gameObject.SetActive(true);
+                    ((Component)tPlate.FindChild("OpenConditionSprite")).gameObject.SetActive(true);
+                    ((Component)tPlate.FindChild("Sprite")).gameObject.SetActive(false);
                     break;
                 case eFACILITYPLATETYPE.WAIT:
-                    ((Component)transform.FindChild("New")).gameObject.SetActive(false);
-                    ((Component)transform).gameObject.SetActive(true);
-                    ((Component)transform.FindChild("OpenConditionSprite")).gameObject.SetActive(false);
-                    ((Component)transform.FindChild("Sprite")).gameObject.SetActive(false);
-                    ((Component)transform.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 23 );
+                    ((Component)tPlate.FindChild("New")).gameObject.SetActive(false);
+                    ((Component)tPlate).gameObject.SetActive(true);
+                    ((Component)tPlate.FindChild("OpenConditionSprite")).gameObject.SetActive(false);
+                    ((Component)tPlate.FindChild("Sprite")).gameObject.SetActive(false);
+                    ((Component)tPlate.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 23 );
                     break;
             }
-            ((Component)transform.FindChild("Info")).gameObject.SetActive(bSelect);
-            SettingSelect(obj, !bSelect, transform);
+            ((Component)tPlate.FindChild("Info")).gameObject.SetActive(bSelect);
+            SettingSelect(oFacility, !bSelect, tPlate);
         }
 
         /// <summary>
@@ -2630,7 +2630,7 @@ namespace Ord.Client.Menu
         /// always turns off the collider on the facility itself, so taps are picked up by the
         /// plate's colliders.
         /// </summary>
-        private void SettingSelect(GameObject obj, bool bNoSelect, Transform tUI)
+        private void SettingSelect(GameObject oFacility, bool bNoSelect, Transform tUI)
         {
             Color color;
             if (bNoSelect)
@@ -2641,7 +2641,7 @@ namespace Ord.Client.Menu
             {
                 color = Color.white;
             }
-            switch (((Object)obj).name)
+            switch (((Object)oFacility).name)
             {
                 case "Hometown_Tank":
                     // At tutorial state 49 the Tank stays white, and its C_100p parts are switched
@@ -2650,33 +2650,33 @@ namespace Ord.Client.Menu
                     {
                         color = Color.white;
                     }
-                    int num = 0;
-                    while (num < obj.transform.childCount)
+                    int iChild = 0;
+                    while (iChild < oFacility.transform.childCount)
                     {
-                        Transform child = obj.transform.GetChild(num);
+                        Transform child = oFacility.transform.GetChild(iChild);
                         if (child.childCount != 0)
                         {
                             for( int i=0; i<child.GetChild(0).childCount; i++ )
                             {
-                                Transform child2 = child.GetChild(0).GetChild(i);
+                                Transform grandChild = child.GetChild(0).GetChild(i);
                                 // A Tank that cannot be selected hides every grandchild whose name
                                 // contains "C_". Turning selection back on does not show them
                                 // again.
-                                if ( bNoSelect && ((Object)child2).name.Contains("C_"))
+                                if ( bNoSelect && ((Object)grandChild).name.Contains("C_"))
                                 {
-                                    ((Component)child2).gameObject.SetActive(false);
+                                    ((Component)grandChild).gameObject.SetActive(false);
                                 }
-                                if( ((Object)child2).name.Contains("C_100p") && CCLConnect.Instance.m_iTutorialState == 49 )
+                                if( ((Object)grandChild).name.Contains("C_100p") && CCLConnect.Instance.m_iTutorialState == 49 )
                                 {
-                                    ((Component)child2).gameObject.SetActive( true );
+                                    ((Component)grandChild).gameObject.SetActive( true );
                                 }
 
-                                MeshRenderer component = ((Component)child2).GetComponent<MeshRenderer>();
-                                if (component != null)
+                                MeshRenderer cGrandChildRenderer = ((Component)grandChild).GetComponent<MeshRenderer>();
+                                if (cGrandChildRenderer != null)
                                 {
                                     // Reading .materials creates instanced copies, so the tint
                                     // changes only this renderer and not the shared material.
-                                    Material[] materials = component.materials;
+                                    Material[] materials = cGrandChildRenderer.materials;
                                     foreach (Material material in materials)
                                     {
                                         material.color = color;
@@ -2684,35 +2684,35 @@ namespace Ord.Client.Menu
                                 }
                             }
                         }
-                        num++;
+                        iChild++;
                     }
                     break;
                 case "Hometown_Gate":
                     // The Gate model is never tinted.
                     break;
                 default:
-                    MeshRenderer component3 = obj.GetComponent<MeshRenderer>();
-                    if (component3 != null)
+                    MeshRenderer cRenderer = oFacility.GetComponent<MeshRenderer>();
+                    if (cRenderer != null)
                     {
-                        Material[] materials = component3.materials;
-                        foreach (Material material3 in materials)
+                        Material[] materials = cRenderer.materials;
+                        foreach (Material material in materials)
                         {
-                            material3.color = color;
+                            material.color = color;
                         }
                     }
-                    for (int k = 0; k < obj.transform.childCount; k++)
+                    for (int k = 0; k < oFacility.transform.childCount; k++)
                     {
-                        Transform child = obj.transform.GetChild(k);
-                        MeshRenderer component4 = ((Component)child).GetComponent<MeshRenderer>();
+                        Transform child = oFacility.transform.GetChild(k);
+                        MeshRenderer cChildRenderer = ((Component)child).GetComponent<MeshRenderer>();
                         // Children with "Mesh" in the name get the tint. Other children, except
                         // PrizeExchangeEffect, are shown or hidden according to whether the
                         // facility can be selected.
-                        if (((Object)child).name.IndexOf("Mesh") != -1 && component4 != null)
+                        if (((Object)child).name.IndexOf("Mesh") != -1 && cChildRenderer != null)
                         {
-                            Material[] materials2 = component4.materials;
-                            foreach (Material material4 in materials2)
+                            Material[] materials = cChildRenderer.materials;
+                            foreach (Material material in materials)
                             {
-                                material4.color = color;
+                                material.color = color;
                             }
                         }
                         else if (((Object)child).name != "PrizeExchangeEffect")
@@ -2722,7 +2722,7 @@ namespace Ord.Client.Menu
                     }
                     break;
             }
-            obj.GetComponent<Collider>().enabled = false;
+            oFacility.GetComponent<Collider>().enabled = false;
         }
 
         /// <summary>
