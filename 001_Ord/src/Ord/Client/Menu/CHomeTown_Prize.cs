@@ -1211,30 +1211,30 @@ public class CHomeTown_Prize : MonoBehaviour {
 		CUIBuyOption.Instance.OpenArcBerryOption(m_iBerryPrice,BuyOptionCallBack);
 	}
 
-	private void BuyOptionCallBack (bool buy, int num) {
+	private void BuyOptionCallBack (bool buy, int berryNum) {
 		if (buy) {
-			OpenBuyArcBerryYesNoWindow(num);
+			OpenBuyArcBerryYesNoWindow(berryNum);
 		}
 		else {
 			m_bShopping=false;
 		}
 	}
 
-	private void OpenBuyArcBerryYesNoWindow (int num) {
-		m_iRequestBerryNum=num;
-		string text0="";
-		text0=TextManager.Instance.GetText(eTEXT.COMMON_WINDOW,478);
+	private void OpenBuyArcBerryYesNoWindow (int berryNum) {
+		m_iRequestBerryNum=berryNum;
+		string title="";
+		title=TextManager.Instance.GetText(eTEXT.COMMON_WINDOW,478);
 		string arkBerry=TextManager.Instance.GetText(eTEXT.COMMON_WINDOW,325);
-		string text1="アークベリーを"+num.ToString()+"個購入しますか仮";
-		text1 = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 474);
+		string message="アークベリーを"+berryNum.ToString()+"個購入しますか仮";
+		message = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 474);
 
-		text1=string.Format(text1, arkBerry, num);
+		message=string.Format(message, arkBerry, berryNum);
 		// Total cost shown is unit price × amount. Example: price 120 and 5 berries shows 600.
-		CUIYesNoOkWindow.Instance.OpenSpendResourceYesNo(text0,text1,m_iBerryPrice*num,OnSelectedBuyArcberryQuestion);
+		CUIYesNoOkWindow.Instance.OpenSpendResourceYesNo(title,message,m_iBerryPrice*berryNum,OnSelectedBuyArcberryQuestion);
 	}
 
-	private void OnSelectedBuyArcberryQuestion (bool b) {
-		if (b) {
+	private void OnSelectedBuyArcberryQuestion (bool bYes) {
+		if (bYes) {
 			OnAgreeBuyArcberry();
 		}
 		else {
@@ -1263,8 +1263,8 @@ public class CHomeTown_Prize : MonoBehaviour {
 		}
 	}
 
-	private void RequestArcberry (int num) {
-		CWebAPIAccess.Instance.PurchaseItem(m_iBerryProductID,RequestBerryCallBack,num);
+	private void RequestArcberry (int berryNum) {
+		CWebAPIAccess.Instance.PurchaseItem(m_iBerryProductID,RequestBerryCallBack,berryNum);
 	}
 
 	private void RequestBerryCallBack (CWebAPIAccess.ePURCHASERESULT result) {
@@ -1280,21 +1280,21 @@ public class CHomeTown_Prize : MonoBehaviour {
 		// Adds the purchased berries locally for display. OnClickOKBuyBerrySucceeded then
 		// refreshes the real count from player data.
 		m_iLocalArcBerryNum+=m_iRequestBerryNum;
-		string text0="";
-		string text1="";
-		text0=TextManager.Instance.GetText(eTEXT.COMMON_WINDOW,478);
+		string title="";
+		string message="";
+		title=TextManager.Instance.GetText(eTEXT.COMMON_WINDOW,478);
 		string ArcBerry = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 325);
-		text1=TextManager.Instance.GetText(eTEXT.COMMON_WINDOW,420);
-		text1=string.Format(text1,ArcBerry);
-		CUIYesNoOkWindow.Instance.OpenOk(text0,text1,OnClickOKBuyBerrySucceeded);
+		message=TextManager.Instance.GetText(eTEXT.COMMON_WINDOW,420);
+		message=string.Format(message,ArcBerry);
+		CUIYesNoOkWindow.Instance.OpenOk(title,message,OnClickOKBuyBerrySucceeded);
 	}
 
 	private void OnBuyArcBerryFailed () {
-		string text0="";
-		string text1="";
-		text0=TextManager.Instance.GetText(eTEXT.COMMON_WINDOW,478);
-		text1=TextManager.Instance.GetText(eTEXT.COMMON_WINDOW,428);
-		CUIYesNoOkWindow.Instance.OpenOk(text0,text1,OnClickOKBuyBerryFailed);
+		string title="";
+		string message="";
+		title=TextManager.Instance.GetText(eTEXT.COMMON_WINDOW,478);
+		message=TextManager.Instance.GetText(eTEXT.COMMON_WINDOW,428);
+		CUIYesNoOkWindow.Instance.OpenOk(title,message,OnClickOKBuyBerryFailed);
 	}
 
 	private void OnClickOKBuyBerryFailed (bool b) {
@@ -1307,11 +1307,11 @@ public class CHomeTown_Prize : MonoBehaviour {
 		// If the store reports an item box update, a second notice is shown, and shopping stays
 		// locked until it is dismissed.
 		if (CCLConnect.Listener.UpdateStorebox.b_itembox) {
-			string text0="";
-			string text1="";
-			text0=TextManager.Instance.GetText(eTEXT.COMMON_WINDOW,478);
-			text1=TextManager.Instance.GetText(eTEXT.COMMON_WINDOW,421);
-			CUIYesNoOkWindow.Instance.OpenOk(text0,text1,OnClickOKItemBox);
+			string title="";
+			string message="";
+			title=TextManager.Instance.GetText(eTEXT.COMMON_WINDOW,478);
+			message=TextManager.Instance.GetText(eTEXT.COMMON_WINDOW,421);
+			CUIYesNoOkWindow.Instance.OpenOk(title,message,OnClickOKItemBox);
 		}
 		else {
 			m_bShopping=false;
@@ -1413,8 +1413,8 @@ public class CHomeTown_Prize : MonoBehaviour {
 		CUIYesNoOkWindow.Instance.OpenSpendResourceYesNo(title,message,price,OnSelectedBuyGachaQuestion);
 	}
 
-	private void OnSelectedBuyGachaQuestion (bool b) {
-		if (b) {
+	private void OnSelectedBuyGachaQuestion (bool bYes) {
+		if (bYes) {
 			OnAgreeBuyGacha();
 		}
 		else {
@@ -1651,13 +1651,13 @@ public class CHomeTown_Prize : MonoBehaviour {
 		}
 
 		m_cGrowthItemCollection.ResetGachaLineup();
-		List<int> list=new List<int>();
+		List<int> lineupItemIDs=new List<int>();
 		foreach (ItemInfoData itemInfoData in ItemInfoDataListDic[m_cUIRoot.GachaSelect.SelectedGachaID]) {
 			if (itemInfoData.eCategory==Enum.eREWARD_CATEGORY.EN_GACHA_MATZ) {
-				list.Add(itemInfoData.itemID);
+				lineupItemIDs.Add(itemInfoData.itemID);
 			}
 		}
-		m_cGrowthItemCollection.SetGachaLineup_UseableItem (list);
+		m_cGrowthItemCollection.SetGachaLineup_UseableItem (lineupItemIDs);
 
 		m_cItemData=new CItemData();
 		m_cItemData.SetPacket(CCLConnect.Listener.ItemData);
@@ -2094,9 +2094,9 @@ public class CHomeTown_Prize : MonoBehaviour {
 	/// Ownership comes from bArrayHavingUnits, so OnGetUnitList must have run first.
 	/// </summary>
 	void OpenUnitList () {
-		List<int> list=new List<int>();
+		List<int> lineupItemIDs=new List<int>();
 		foreach (ItemInfoData itemInfoData in ItemInfoDataListDic[m_cUIRoot.GachaSelect.SelectedGachaID]) {
-			list.Add(itemInfoData.itemID);
+			lineupItemIDs.Add(itemInfoData.itemID);
 		}
 		m_cGrowthUnitDataManager=new UnitGrowthDataManager();
 		foreach (int id in MUnitListMaster.Instance.GetIDs()) {
@@ -2127,7 +2127,7 @@ public class CHomeTown_Prize : MonoBehaviour {
 			if (unitGrowthData.useMaterialList!=null) {
 				foreach (int mat in unitGrowthData.useMaterialList) {
 					if (mat==1) continue;
-					if (!list.Contains(mat)) {
+					if (!lineupItemIDs.Contains(mat)) {
 						unitGrowthData.bNoMaterial=true;
 						break;
 					}
