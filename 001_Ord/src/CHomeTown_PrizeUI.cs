@@ -302,9 +302,9 @@ public class CHomeTown_PrizeUI : MonoBehaviour {
 		Transform trans_gachaSelectIcon = transform.FindChild( "GachaSelectDisplay/base" );
 		trans_gachaSelectIcon.GetComponent<CLoadTexture>().LoadAssetBundle( gacha_id );
 
-		string str = Ord.Common.TextManager.Instance.GetText( Ord.Common.eTEXT.GACHA_NAME, GachaSelect.SelectedGachaID );
+		string gachaName = Ord.Common.TextManager.Instance.GetText( Ord.Common.eTEXT.GACHA_NAME, GachaSelect.SelectedGachaID );
 		Transform trans_gachaSelectIconLabel = transform.FindChild( "GachaSelectDisplay/Label" );
-		trans_gachaSelectIconLabel.GetComponent<UILabel>().text = str;
+		trans_gachaSelectIconLabel.GetComponent<UILabel>().text = gachaName;
 
 		transform.FindChild( "GachaSelectDisplay" ).gameObject.SetActive( true );
 	}
@@ -444,10 +444,10 @@ public class CHomeTown_PrizeUI : MonoBehaviour {
 			
 			// Only icons made by SetItemData exist here. If the tween finishes before the first
 			// SetItemData call, this list is null and the loop throws.
-			foreach( GameObject obj in m_gItemIconList )
+			foreach( GameObject itemIcon in m_gItemIconList )
 			{
-				obj.SetActive( false );
-				obj.SetActive( true );
+				itemIcon.SetActive( false );
+				itemIcon.SetActive( true );
 			}
 			
 			m_gScrollBar.SetActive( false );
@@ -858,11 +858,11 @@ public class CHomeTown_PrizeUI : MonoBehaviour {
 
 		protected virtual void SetItemData( int ID, Ord.Client.Menu.CHomeTown_Prize.ItemInfoData IID ) {
 			
-		    string text = Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.COMMON_WINDOW, 263);
-			string stock = text.Replace( "{0}", IID.stock.ToString() );
+		    string stockFormat = Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.COMMON_WINDOW, 263);
+			string stock = stockFormat.Replace( "{0}", IID.stock.ToString() );
 			// The stock text is built and then cleared, so the stock label always ends up empty.
 			if( IID.stock <= 0 ) {
-				stock = "[ff0000]" + text.Replace( "{0}", IID.stock.ToString() ) + "[-]";
+				stock = "[ff0000]" + stockFormat.Replace( "{0}", IID.stock.ToString() ) + "[-]";
 			}
 			
 			stock = string.Empty;
@@ -1063,10 +1063,10 @@ public class CHomeTown_PrizeUI : MonoBehaviour {
 
 			int ID = ID_Original;
 			
-		    string text = Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.COMMON_WINDOW, 263);
-			string stock = text.Replace( "{0}", IID.stock.ToString() );
+		    string stockFormat = Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.COMMON_WINDOW, 263);
+			string stock = stockFormat.Replace( "{0}", IID.stock.ToString() );
 			if( IID.stock <= 0 ) {
-				stock = "[ff0000]" + text.Replace( "{0}", IID.stock.ToString() ) + "[-]";
+				stock = "[ff0000]" + stockFormat.Replace( "{0}", IID.stock.ToString() ) + "[-]";
 			}
 			
 			stock = string.Empty;
@@ -1208,9 +1208,9 @@ public class CHomeTown_PrizeUI : MonoBehaviour {
 					m_gOriginalStone.SetActive(true);
 					trans = m_gOriginalStone.transform;
 				} else {
-					GameObject obj = (GameObject)Object.Instantiate( m_gOriginalStone );
-					obj.transform.parent = m_tScrollObjects;
-					trans = obj.transform;
+					GameObject clone = (GameObject)Object.Instantiate( m_gOriginalStone );
+					clone.transform.parent = m_tScrollObjects;
+					trans = clone.transform;
 					trans.localScale = new Vector3( 1, 1, 1 );
 				}
 				
@@ -1401,26 +1401,26 @@ public class CHomeTown_PrizeUI : MonoBehaviour {
 					if( n == 0 ){
 						trans = m_gOriginalObject.transform;
 					}else{
-						GameObject obj = (GameObject)Object.Instantiate( m_gOriginalObject );
-						obj.transform.parent = m_tScrollRoot;
-						obj.transform.localScale = new Vector3( 1, 1, 1 );
-						trans = obj.transform;
+						GameObject clone = (GameObject)Object.Instantiate( m_gOriginalObject );
+						clone.transform.parent = m_tScrollRoot;
+						clone.transform.localScale = new Vector3( 1, 1, 1 );
+						trans = clone.transform;
 					}
 					
 					trans.FindChild( "LvLabel" ).GetComponent<UILabel>().text = "Lv" + (n+1).ToString();
 					
 					for( int i = 0; i < 3; i++ ){
 						Transform icons = trans.FindChild("Material/Icon" + (i+1).ToString());
-						Transform num   = trans.FindChild("Material/Number" + (i+1).ToString());
+						Transform numLabel   = trans.FindChild("Material/Number" + (i+1).ToString());
 						
 						// Item id 1 marks an empty material slot, so its icon and count stay
 						// hidden. Each level has exactly three slots, read as items[0..2].
 						if( unitData.cUseItemsData[n].items[i].itemId == 1 ){
 							icons.gameObject.SetActive( false );
-							num.gameObject.SetActive( false );
+							numLabel.gameObject.SetActive( false );
 						} else {
 							icons.gameObject.SetActive( true );
-							num.gameObject.SetActive( true );
+							numLabel.gameObject.SetActive( true );
 							
 							// スプライトNameをHaveから取る
 							string spriteName = Ord.Client.Render.CRenderDef.GetItemNo2Name( unitData.cUseItemsData[n].items[i].itemId );
@@ -1429,17 +1429,17 @@ public class CHomeTown_PrizeUI : MonoBehaviour {
 							// Haveに持っている数
 							int have = m_cItemDataCollection.Data[ unitData.cUseItemsData[ n ].items[ i ].itemId ].m_iNum_Old;
 							
-							string str = have + "/" + unitData.cUseItemsData[ n ].items[ i ].num;
+							string countText = have + "/" + unitData.cUseItemsData[ n ].items[ i ].num;
 							
-							num.GetComponent<UILabel>().text = str;
+							numLabel.GetComponent<UILabel>().text = countText;
 							
 							// Counts below the required number turn red (255, 36, 36 out of 256).
 							// For example, 3 owned against 5 needed shows "3/5" in red.
 							if( m_cItemDataCollection.Data[ unitData.cUseItemsData[ n ].items[ i ].itemId ].m_iNum_Old < unitData.cUseItemsData[ n ].items[ i ].num ) {
-								num.GetComponent<UILabel>().color = new Color( 1.0f, 36.0f/256.0f, 36.0f/256.0f );
+								numLabel.GetComponent<UILabel>().color = new Color( 1.0f, 36.0f/256.0f, 36.0f/256.0f );
 							}
 							else {
-								num.GetComponent<UILabel>().color = new Color( 1.0f, 1.0f, 1.0f );
+								numLabel.GetComponent<UILabel>().color = new Color( 1.0f, 1.0f, 1.0f );
 							}
 						}
 					}
