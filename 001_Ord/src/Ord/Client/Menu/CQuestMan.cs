@@ -115,13 +115,13 @@ namespace Ord.Client.Menu
 			// Quest 7 gives "ID007" and quest 1234 gives "ID1234". IndexOf matches the tag
 			// anywhere in a child's name, so "ID007" also matches "ID0071", and the first matching
 			// child wins. If nothing matches, the current scenario is left as it was.
-			string b = string.Format("ID{0:000}", iQuestID);
-			foreach (object obj in base.transform.FindChild("Scenarios"))
+			string sIDTag = string.Format("ID{0:000}", iQuestID);
+			foreach (object oChild in base.transform.FindChild("Scenarios"))
 			{
-				Transform transform = (Transform)obj;
-				if (transform.name.IndexOf(b) >= 0)
+				Transform tChild = (Transform)oChild;
+				if (tChild.name.IndexOf(sIDTag) >= 0)
 				{
-					this.m_oPlayingScenario = transform.gameObject;
+					this.m_oPlayingScenario = tChild.gameObject;
 					this.m_oPlayingScenario.SetActive(true);
 					this.m_pfsmPlayingScenario = this.m_oPlayingScenario.GetComponentsInChildren<PlayMakerFSM>(true);
 					if (this.m_pfsmPlayingScenario != null)
@@ -424,47 +424,47 @@ namespace Ord.Client.Menu
 		private MissionWindowControll.MissionData GetMissionData(int questID, int missionNumber)
 		{
 			MissionWindowControll.MissionData result = new MissionWindowControll.MissionData();
-			MQuestMasterData mqestMasterData;
-			MQuestMaster.Instance.TryGetMasterData(questID, out mqestMasterData);
-			string empty = string.Empty;
-			int result2 = 0;
-			if (mqestMasterData != null)
+			MQuestMasterData questMasterData;
+			MQuestMaster.Instance.TryGetMasterData(questID, out questMasterData);
+			string missionName = string.Empty;
+			int battlePoint = 0;
+			if (questMasterData != null)
 			{
 				int textID = 0;
 				switch (missionNumber)
 				{
 				case 1:
-					textID = mqestMasterData.Main_mission_1_name;
-					result2 = mqestMasterData.Main_mission_1_bp;
+					textID = questMasterData.Main_mission_1_name;
+					battlePoint = questMasterData.Main_mission_1_bp;
 					break;
 				case 2:
-					textID = mqestMasterData.Main_mission_2_name;
-					result2 = mqestMasterData.Main_mission_2_bp;
+					textID = questMasterData.Main_mission_2_name;
+					battlePoint = questMasterData.Main_mission_2_bp;
 					break;
 				case 3:
-					textID = mqestMasterData.Main_mission_3_name;
-					result2 = mqestMasterData.Main_mission_3_bp;
+					textID = questMasterData.Main_mission_3_name;
+					battlePoint = questMasterData.Main_mission_3_bp;
 					break;
 				case 4:
-					textID = mqestMasterData.Bonus_mission_1_name;
-					result2 = 0;
+					textID = questMasterData.Bonus_mission_1_name;
+					battlePoint = 0;
 					break;
 				case 5:
-					textID = mqestMasterData.Bonus_mission_2_name;
-					result2 = 0;
+					textID = questMasterData.Bonus_mission_2_name;
+					battlePoint = 0;
 					break;
 				case 6:
-					textID = mqestMasterData.Bonus_mission_3_name;
-					result2 = 0;
+					textID = questMasterData.Bonus_mission_3_name;
+					battlePoint = 0;
 					break;
 				default:
 					CLogMan.Log("Error! Invalid Mission Number");
 					break;
 				}
-				empty = TextManager.Instance.GetText(eTEXT.QUEST_SUBTILTE, textID);
-				result.name = empty;
+				missionName = TextManager.Instance.GetText(eTEXT.QUEST_SUBTILTE, textID);
+				result.name = missionName;
 				// The points are inserted into text 368 of MENU_ORGANIZE.
-				result.battlePointText = string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 368), result2);
+				result.battlePointText = string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 368), battlePoint);
 			}
 			else
 			{
@@ -476,16 +476,16 @@ namespace Ord.Client.Menu
 
 		public void RequestViewMissionStart(int missionNumber)
 		{
-			string str = string.Empty;
-			str = this.GetMissionData(CQuest.s_ChallengeQuestID, missionNumber).name;
+			string missionName = string.Empty;
+			missionName = this.GetMissionData(CQuest.s_ChallengeQuestID, missionNumber).name;
 			// An empty name, for example from missing master data, shows no notice.
-			if (str == string.Empty)
+			if (missionName == string.Empty)
 			{
 				return;
 			}
-			CUITheater.Instance.MissionWindow.SetMainMissionStartText(str);
+			CUITheater.Instance.MissionWindow.SetMainMissionStartText(missionName);
 			CUITheater.Instance.MissionWindow.ViewMainMissionStart(true);
-			CLogMan.Log("RequestViewMainMissionStart:" + str);
+			CLogMan.Log("RequestViewMainMissionStart:" + missionName);
 		}
 
 		public void RequestViewMissionClear(int missionNumber)
