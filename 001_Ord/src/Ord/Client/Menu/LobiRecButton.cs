@@ -116,8 +116,8 @@ namespace Ord.Client.Menu
         {
             CLobiRecController.MetaData data = new CLobiRecController.MetaData();
             data.AddFlag("Aランク");
-            string str = data.BuildMetaString();
-            CLobiRecController.Instance.OpenMovieList_MetaSearch(str);
+            string metaString = data.BuildMetaString();
+            CLobiRecController.Instance.OpenMovieList_MetaSearch(metaString);
         }
 
         private void OnTestButton2()
@@ -125,8 +125,8 @@ namespace Ord.Client.Menu
             CLobiRecController.MetaData data = new CLobiRecController.MetaData();
             data.SetPlayerID("TESTPL01");
             data.SetSearchMode(true);
-            string str = data.BuildMetaString();
-            CLobiRecController.Instance.OpenMovieList_MetaSearch(str);
+            string metaString = data.BuildMetaString();
+            CLobiRecController.Instance.OpenMovieList_MetaSearch(metaString);
         }
 
         public void OpenOptionView()
@@ -165,12 +165,12 @@ namespace Ord.Client.Menu
         {
             // Fractions are cut off. Example: 3725.9 s gives 1 h, (3725-3600)/60 = 2 min and 5 s,
             // shown as "01:02:05". Hours past 99 widen the field.
-            int num = (int) time;
-            int num2 = num / 3600;
+            int totalSeconds = (int) time;
+            int hours = totalSeconds / 3600;
             // 0xe10 is 3600, the seconds in one hour.
-            int num3 = (num - (num2 * 0xe10)) / 60;
-            int num4 = num % 60;
-            this.TimerText.text = num2.ToString("D2") + ":" + num3.ToString("D2") + ":" + num4.ToString("D2");
+            int minutes = (totalSeconds - (hours * 0xe10)) / 60;
+            int seconds = totalSeconds % 60;
+            this.TimerText.text = hours.ToString("D2") + ":" + minutes.ToString("D2") + ":" + seconds.ToString("D2");
         }
 
         private void Start()
