@@ -87,13 +87,10 @@ namespace Ord.Client.Menu
 			{
 				name = CCLConnect.Listener.PlayerData.name;
 			}
-			string str = this.CreateContentText(this.otherInputList);
-			CUIRegistContact.ContactType contactType = this.contactType;
-			string category = CUIRegistContact.ContanctCatDic[contactType];
+			string content = this.CreateContentText(this.otherInputList);
+			string category = CUIRegistContact.ContanctCatDic[this.contactType];
 			string mailAddress = this.mailAddressInput.value;
-			CUIRegistContact.ContactType key = this.contactType;
-			string title = CUIRegistContact.ContactTitleDic[key];
-			string content = str;
+			string title = CUIRegistContact.ContactTitleDic[this.contactType];
 			CLogMan.Log<string>(string.Concat(new string[]
 			{
 				"お問い合わせ送信\n catgory:",
@@ -129,10 +126,10 @@ namespace Ord.Client.Menu
 				this.ClearInput();
 			}
 			eCOMMON_WINDOW messageId = (!isSuccess) ? eCOMMON_WINDOW.FAIL_SEND_FORM : eCOMMON_WINDOW.SUCCESS_SEND_FORM;
-			string text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, (int)messageId);
+			string message = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, (int)messageId);
 			eCOMMON_WINDOW buttonTextId = (!isSuccess) ? eCOMMON_WINDOW.OK : eCOMMON_WINDOW.OK;
 			string okButtonString = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, (int)buttonTextId);
-			CUIYesNoOkWindow.Instance.OpenOk(text, delegate(bool isYes)
+			CUIYesNoOkWindow.Instance.OpenOk(message, delegate(bool isYes)
 			{
 				this.isConnect = false;
 				if (isSuccess)
@@ -150,39 +147,39 @@ namespace Ord.Client.Menu
 
 		private string CreateContentText(List<CUIRegistContact.InputNameSet> inputList)
 		{
-			string text = string.Empty;
+			string contentText = string.Empty;
 			if (CCLConnect.Listener != null)
 			{
-				text = string.Format(CUIRegistContact.PlayerIDFormat, CCLConnect.Listener.LoginPlayerID);
+				contentText = string.Format(CUIRegistContact.PlayerIDFormat, CCLConnect.Listener.LoginPlayerID);
 			}
-			string str = string.Empty;
-			string str2 = string.Empty;
-			str = SystemInfo.deviceModel;
-			str2 = SystemInfo.operatingSystem;
-			text += string.Format(CUIRegistContact.DeviceInfoFormat, str);
-			text += string.Format(CUIRegistContact.OSInfoFormat, str2);
-			text += string.Format(CUIRegistContact.LanguageInfoFormat, CLocalSaveData.m_SaveData.Other.UseLanguage.ToString());
-			foreach (CUIRegistContact.InputNameSet current in inputList)
+			string deviceModel = string.Empty;
+			string operatingSystem = string.Empty;
+			deviceModel = SystemInfo.deviceModel;
+			operatingSystem = SystemInfo.operatingSystem;
+			contentText += string.Format(CUIRegistContact.DeviceInfoFormat, deviceModel);
+			contentText += string.Format(CUIRegistContact.OSInfoFormat, operatingSystem);
+			contentText += string.Format(CUIRegistContact.LanguageInfoFormat, CLocalSaveData.m_SaveData.Other.UseLanguage.ToString());
+			foreach (CUIRegistContact.InputNameSet inputSet in inputList)
 			{
 				// Entries without an input field are skipped, so unassigned list items neither add
 				// lines nor throw.
-				if (!(current.uiInput == null))
+				if (!(inputSet.uiInput == null))
 				{
-					string str3 = string.Format(CUIRegistContact.OtherInfoFormat, current.inputName, current.uiInput.value);
-					text += str3;
+					string otherInfo = string.Format(CUIRegistContact.OtherInfoFormat, inputSet.inputName, inputSet.uiInput.value);
+					contentText += otherInfo;
 				}
 			}
-			return text;
+			return contentText;
 		}
 
 		private void ClearInput()
 		{
 			this.mailAddressInput.value = string.Empty;
-			foreach (CUIRegistContact.InputNameSet current in this.otherInputList)
+			foreach (CUIRegistContact.InputNameSet inputSet in this.otherInputList)
 			{
-				if (!(current.uiInput == null))
+				if (!(inputSet.uiInput == null))
 				{
-					current.uiInput.value = string.Empty;
+					inputSet.uiInput.value = string.Empty;
 				}
 			}
 		}
