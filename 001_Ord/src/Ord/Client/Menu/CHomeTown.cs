@@ -283,31 +283,31 @@ namespace Ord.Client.Menu
             m_oHomeTownHead = tRoot.FindChild("UI_Hometown_head").gameObject;
             m_oHomeTownConfig = tRoot.FindChild("UI_ConfigIcon").gameObject;
             m_oHomeTownItemBox = tRoot.FindChild("UI_ItemBoxIcon").gameObject;
-            m_oRivalIcon = ((Component)tRoot.FindChild("UI_RivalIcon")).gameObject;
-            m_oFacebookSupportIcon = ((Component)tRoot.FindChild("UI_SupportIcon")).gameObject;
-            m_oLoginBonusIcon = ((Component)tRoot.FindChild("UI_LoginIcon")).gameObject;
-            m_oReviewWindow = ((Component)tRoot.FindChild("UI_Review")).gameObject;
-            m_oSupporterIcon = ((Component)tRoot.FindChild("UI_SupporterIcon")).gameObject;
+            m_oRivalIcon = tRoot.FindChild("UI_RivalIcon").gameObject;
+            m_oFacebookSupportIcon = tRoot.FindChild("UI_SupportIcon").gameObject;
+            m_oLoginBonusIcon = tRoot.FindChild("UI_LoginIcon").gameObject;
+            m_oReviewWindow = tRoot.FindChild("UI_Review").gameObject;
+            m_oSupporterIcon = tRoot.FindChild("UI_SupporterIcon").gameObject;
 
             Transform tHead = m_oHomeTownHead.transform;
             m_oPlayerInfoNew = tHead.FindChild("New").gameObject;
-            m_lPlayerName = ((Component)tHead.FindChild("Name").FindChild("PCName")).GetComponent<UILabel>();
-            m_lMiddleName = ((Component)tHead.FindChild("Name").FindChild("MiddleName")).GetComponent<UILabel>();
-            m_texPlayerIcon = ((Component)tHead.FindChild("FaceIcon").FindChild("Texture")).GetComponent<UITexture>();
-            m_lUserName = ((Component)CMenuMan.Instance.RootGUI.transform.FindChild("SharePartsPanel/Theater/UI_QuestTheater/ReferenceTalk/User_Name")).GetComponent<UILabel>();
+            m_lPlayerName = tHead.FindChild("Name").FindChild("PCName").GetComponent<UILabel>();
+            m_lMiddleName = tHead.FindChild("Name").FindChild("MiddleName").GetComponent<UILabel>();
+            m_texPlayerIcon = tHead.FindChild("FaceIcon").FindChild("Texture").GetComponent<UITexture>();
+            m_lUserName = CMenuMan.Instance.RootGUI.transform.FindChild("SharePartsPanel/Theater/UI_QuestTheater/ReferenceTalk/User_Name").GetComponent<UILabel>();
             m_oPlayerInfoNew.SetActive(false);
 
-            m_lRankingNow = ((Component)tHead.FindChild("Ranking/Rank")).GetComponent<UILabel>();
-            m_lRankingDifference = ((Component)tHead.FindChild("Ranking/Order_Change")).GetComponent<UILabel>();
-            m_spRankingArrowIcon = ((Component)tHead.FindChild("Ranking/Order_Change/RankIcon")).GetComponent<UISprite>();
-            m_cGodRankRanking.cGodRankIcon = ((Component)tHead.FindChild("GodRanking/UI_GodRankIcon")).GetComponent<CUIGodRankIcon>();
-            m_cGodRankRanking.cRankingButton.lRankingNow = ((Component)tHead.FindChild("GodRanking/Rank")).GetComponent<UILabel>();
-            m_cGodRankRanking.cRankingButton.lRankingDifference = ((Component)tHead.FindChild("GodRanking/Order_Change")).GetComponent<UILabel>();
-            m_cGodRankRanking.cRankingButton.spRankingArrowIcon = ((Component)tHead.FindChild("GodRanking/Order_Change/RankIcon")).GetComponent<UISprite>();
+            m_lRankingNow = tHead.FindChild("Ranking/Rank").GetComponent<UILabel>();
+            m_lRankingDifference = tHead.FindChild("Ranking/Order_Change").GetComponent<UILabel>();
+            m_spRankingArrowIcon = tHead.FindChild("Ranking/Order_Change/RankIcon").GetComponent<UISprite>();
+            m_cGodRankRanking.cGodRankIcon = tHead.FindChild("GodRanking/UI_GodRankIcon").GetComponent<CUIGodRankIcon>();
+            m_cGodRankRanking.cRankingButton.lRankingNow = tHead.FindChild("GodRanking/Rank").GetComponent<UILabel>();
+            m_cGodRankRanking.cRankingButton.lRankingDifference = tHead.FindChild("GodRanking/Order_Change").GetComponent<UILabel>();
+            m_cGodRankRanking.cRankingButton.spRankingArrowIcon = tHead.FindChild("GodRanking/Order_Change/RankIcon").GetComponent<UISprite>();
 
             m_cCameraCore = GameObject.Find("TownCamera").GetComponent<CViewerCameraCore>();
-            m_cMotionBlur = ((Component)m_cCameraCore).GetComponent<MotionBlur>();
-            ((Behaviour)m_cMotionBlur).enabled = false;
+            m_cMotionBlur = m_cCameraCore.GetComponent<MotionBlur>();
+            m_cMotionBlur.enabled = false;
 
             // Keeps the camera's original minimum so FadeComp can restore it after a facility
             // zoom.
@@ -318,21 +318,21 @@ namespace Ord.Client.Menu
             m_vInitPos = new Vector3(-1.6f, -13.3f, -50f);
             m_oFaceIconMode = tRoot.FindChild("UI_Hometown_IconChange").gameObject;
             m_cHTFaceIcon = base.gameObject.AddComponent<CHomeTown_FaceIcon>();
-            m_cHTFaceIcon.m_ScrollView = ((Component)m_oFaceIconMode.transform.FindChild("Scroll/Scroll View")).GetComponent<UIScrollView>();
-            m_cHTFaceIcon.m_UIGrid = ((Component)m_oFaceIconMode.transform.FindChild("Scroll/Scroll View/FaceIconGrid")).GetComponent<UIGrid>();
-            m_cHTFaceIcon.goFaceIconItem = ((Component)m_oFaceIconMode.transform.FindChild("Scroll/Scroll View/FaceIconGrid/FaceIcon_000")).gameObject;
-            m_lPlayerID = ((Component)tHead.FindChild("Event_ID")).GetComponent<UILabel>();
-            m_ColliderIcon = ((Component)m_oHomeTownHead.transform.FindChild("FaceIcon")).GetComponent<SphereCollider>();
+            m_cHTFaceIcon.m_ScrollView = m_oFaceIconMode.transform.FindChild("Scroll/Scroll View").GetComponent<UIScrollView>();
+            m_cHTFaceIcon.m_UIGrid = m_oFaceIconMode.transform.FindChild("Scroll/Scroll View/FaceIconGrid").GetComponent<UIGrid>();
+            m_cHTFaceIcon.goFaceIconItem = m_oFaceIconMode.transform.FindChild("Scroll/Scroll View/FaceIconGrid/FaceIcon_000").gameObject;
+            m_lPlayerID = tHead.FindChild("Event_ID").GetComponent<UILabel>();
+            m_ColliderIcon = m_oHomeTownHead.transform.FindChild("FaceIcon").GetComponent<SphereCollider>();
 
-            m_oAchievementIcon = ((Component)tRoot.FindChild("UI_MissionIcon")).gameObject;
+            m_oAchievementIcon = tRoot.FindChild("UI_MissionIcon").gameObject;
             m_oAchievementIcon.SetActive(true);
-            m_oAchievementNotice = ((Component)m_oAchievementIcon.transform.FindChild("NoticeIcon")).gameObject;
+            m_oAchievementNotice = m_oAchievementIcon.transform.FindChild("NoticeIcon").gameObject;
             m_oAchievementNotice.SetActive(false);
 
             // RankingInit and GodRankingInit are added only when absent. The other buttons are
             // added without checking, so running Awake twice would double them.
             EventDelegate delRankingInit = new EventDelegate(this, "RankingInit");
-            UIButton btRanking = ((Component)tHead.FindChild("Ranking")).GetComponent<UIButton>();
+            UIButton btRanking = tHead.FindChild("Ranking").GetComponent<UIButton>();
             if (!btRanking.onClick.Contains(delRankingInit))
             {
                 btRanking.onClick.Add(delRankingInit);
@@ -340,7 +340,7 @@ namespace Ord.Client.Menu
             m_delRetrunRanking = new EventDelegate(this, "RetrunFromRanking");
             m_delHelpRanking = new EventDelegate(this, "HelpFromRanking");
             delRankingInit = new EventDelegate(this, "GodRankingInit");
-            btRanking = ((Component)tHead.FindChild("GodRanking")).GetComponent<UIButton>();
+            btRanking = tHead.FindChild("GodRanking").GetComponent<UIButton>();
             if (!btRanking.onClick.Contains(delRankingInit))
             {
                 btRanking.onClick.Add(delRankingInit);
@@ -348,28 +348,28 @@ namespace Ord.Client.Menu
             m_cGodRankRanking.delRetrunGodRanking = new EventDelegate(this, "ReturnFromGodRanking");
             m_cGodRankRanking.delHelpGodRanking = new EventDelegate(this, "HelpFromGodRanking");
 
-            m_btItembox = ((Component)m_oHomeTownItemBox.transform.FindChild("Sprite")).GetComponent<UIButton>();
-            m_oItemboxNotice = ((Component)m_oHomeTownItemBox.transform.FindChild("NoticeIcon")).gameObject;
+            m_btItembox = m_oHomeTownItemBox.transform.FindChild("Sprite").GetComponent<UIButton>();
+            m_oItemboxNotice = m_oHomeTownItemBox.transform.FindChild("NoticeIcon").gameObject;
 
             EventDelegate delOnClick;
 
             delOnClick = new EventDelegate(this, "OnClickJumpConfig");
-            ((Component)m_oHomeTownConfig.transform.FindChild("Sprite")).GetComponent<UIButton>().onClick.Add(delOnClick);
+            m_oHomeTownConfig.transform.FindChild("Sprite").GetComponent<UIButton>().onClick.Add(delOnClick);
             delOnClick = new EventDelegate(this, "OnClickFaceIcon");
-            ((Component)m_oHomeTownHead.transform.FindChild("FaceIcon")).GetComponent<UIButton>().onClick.Add(delOnClick);
+            m_oHomeTownHead.transform.FindChild("FaceIcon").GetComponent<UIButton>().onClick.Add(delOnClick);
             delOnClick = new EventDelegate(this, "OnClickItemBox");
-            ((Component)m_oHomeTownItemBox.transform.FindChild("Sprite")).GetComponent<UIButton>().onClick.Add(delOnClick);
+            m_oHomeTownItemBox.transform.FindChild("Sprite").GetComponent<UIButton>().onClick.Add(delOnClick);
             delOnClick = new EventDelegate(this, "OnClickFacebookSupport");
-            ((Component)m_oFacebookSupportIcon.transform.FindChild("Sprite")).GetComponent<UIButton>().onClick.Add(delOnClick);
+            m_oFacebookSupportIcon.transform.FindChild("Sprite").GetComponent<UIButton>().onClick.Add(delOnClick);
             delOnClick = new EventDelegate(this, "OnClickAchievementIcon");
-            ((Component)m_oAchievementIcon.transform.FindChild("Sprite")).GetComponent<UIButton>().onClick.Add(delOnClick);
+            m_oAchievementIcon.transform.FindChild("Sprite").GetComponent<UIButton>().onClick.Add(delOnClick);
             delOnClick = new EventDelegate(this, "OnClickLoginBonusButton");
-            ((Component)m_oLoginBonusIcon.transform.FindChild("Sprite")).GetComponent<UIButton>().onClick.Add(delOnClick);
+            m_oLoginBonusIcon.transform.FindChild("Sprite").GetComponent<UIButton>().onClick.Add(delOnClick);
 
             delOnClick = new EventDelegate(this, "OnClickReviewYES");
-            ((Component)m_oReviewWindow.transform.FindChild("Buttons/Select_Yes")).GetComponent<UIButton>().onClick.Add(delOnClick);
+            m_oReviewWindow.transform.FindChild("Buttons/Select_Yes").GetComponent<UIButton>().onClick.Add(delOnClick);
             delOnClick = new EventDelegate(this, "OnClickReviewNO");
-            ((Component)m_oReviewWindow.transform.FindChild("Buttons/Select_No")).GetComponent<UIButton>().onClick.Add(delOnClick);
+            m_oReviewWindow.transform.FindChild("Buttons/Select_No").GetComponent<UIButton>().onClick.Add(delOnClick);
 
             m_RankingDifferenceValue = 0;
             m_RankingDifferenceValueOld = 0;
@@ -492,7 +492,7 @@ namespace Ord.Client.Menu
                 CConnectionErrorScreen.s_bError = false;
             }
 
-            ((Component)CMenuMan.Header.HomeButton.transform.FindChild("UI_FingerTap")).gameObject.SetActive(false);
+            CMenuMan.Header.HomeButton.transform.FindChild("UI_FingerTap").gameObject.SetActive(false);
             m_oFacilityOpen.SetActive(false);
 
             if (s_bBeforeTitle)
@@ -1078,31 +1078,31 @@ namespace Ord.Client.Menu
                     for (int i = 0; i < m_oUI_HomeTown.transform.childCount; i++)
                     {
                         Transform child = m_oUI_HomeTown.transform.GetChild(i);
-                        switch (((Object)child).name)
+                        switch (child.name)
                         {
                             case "UI_NamePlate_Castle":
-                                ((Component)child.FindChild("Info")).gameObject.SetActive(!m_NoSelectCastle);
+                                child.FindChild("Info").gameObject.SetActive(!m_NoSelectCastle);
                                 break;
                             case "UI_NamePlate_Facility":
-                                ((Component)child.FindChild("Info")).gameObject.SetActive(!m_NoSelectTroops);
+                                child.FindChild("Info").gameObject.SetActive(!m_NoSelectTroops);
                                 break;
                             case "UI_NamePlate_Gate":
-                                ((Component)child.FindChild("Info")).gameObject.SetActive(!m_NoSelectBattle);
+                                child.FindChild("Info").gameObject.SetActive(!m_NoSelectBattle);
                                 break;
                             case "UI_NamePlate_Library":
-                                ((Component)child.FindChild("Info")).gameObject.SetActive(!m_NoSelectCollection);
+                                child.FindChild("Info").gameObject.SetActive(!m_NoSelectCollection);
                                 break;
                             case "UI_NamePlate_Spring":
-                                ((Component)child.FindChild("Info")).gameObject.SetActive(!m_NoSelectCommunity);
+                                child.FindChild("Info").gameObject.SetActive(!m_NoSelectCommunity);
                                 break;
                             case "UI_NamePlate_Tank":
-                                ((Component)child.FindChild("Info")).gameObject.SetActive(!m_NoSelectTank);
+                                child.FindChild("Info").gameObject.SetActive(!m_NoSelectTank);
                                 break;
                             case "UI_NamePlate_Temple":
-                                ((Component)child.FindChild("Info")).gameObject.SetActive(!m_NoSelectCraft);
+                                child.FindChild("Info").gameObject.SetActive(!m_NoSelectCraft);
                                 break;
                             case "UI_NamePlate_Prize":
-                                ((Component)child.FindChild("Info")).gameObject.SetActive(!m_NoSelectPrize);
+                                child.FindChild("Info").gameObject.SetActive(!m_NoSelectPrize);
                                 break;
                         }
                     }
@@ -1112,7 +1112,7 @@ namespace Ord.Client.Menu
                     for (int j = 0; j < m_oUI_HomeTown.transform.childCount; j++)
                     {
                         Transform child = m_oUI_HomeTown.transform.GetChild(j);
-                        ((Component)child.FindChild("Info")).gameObject.SetActive(false);
+                        child.FindChild("Info").gameObject.SetActive(false);
                     }
                 }
             }
@@ -1176,7 +1176,7 @@ namespace Ord.Client.Menu
             // change that state.
             SetCompHometown();
 
-            ((Behaviour)m_oUI_HomeTown.GetComponent<CChildObjActiveOff>()).enabled = false;
+            m_oUI_HomeTown.GetComponent<CChildObjActiveOff>().enabled = false;
             m_oUI_HomeTown.SetActive(true);
             CFadeManager.FadeIn( FADETIME );
 
@@ -1484,17 +1484,17 @@ namespace Ord.Client.Menu
             {
                 m_cPlaybackFacilityOpen = CSoundMan.Play("SE_m_0017");
                 m_bFacilityOpenAct = true;
-                ((Component)m_oFacilityOpen.transform.FindChild("FacilityOpen/Label")).GetComponent<UILabel>().text = string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW , 262 ) , facilityName);
+                m_oFacilityOpen.transform.FindChild("FacilityOpen/Label").GetComponent<UILabel>().text = string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW , 262 ) , facilityName);
                 UITweener[] tween = m_oFacilityOpen.GetComponentsInChildren<UITweener>(true);
                 // Turning the banner off, waiting 0.1 s and turning it on again restarts its
                 // animations. The off/on pairs below do the same for the hikari and kiraB effects.
                 m_oFacilityOpen.SetActive(false);
                 yield return new WaitForSeconds(0.1f);
                 m_oFacilityOpen.SetActive(true);
-                ((Component)m_oFacilityOpen.transform.FindChild("FacilityOpen/hikari")).gameObject.SetActive(false);
-                ((Component)m_oFacilityOpen.transform.FindChild("FacilityOpen/hikari")).gameObject.SetActive(true);
-                ((Component)m_oFacilityOpen.transform.FindChild("FacilityOpen/kiraB")).gameObject.SetActive(false);
-                ((Component)m_oFacilityOpen.transform.FindChild("FacilityOpen/kiraB")).gameObject.SetActive(true);
+                m_oFacilityOpen.transform.FindChild("FacilityOpen/hikari").gameObject.SetActive(false);
+                m_oFacilityOpen.transform.FindChild("FacilityOpen/hikari").gameObject.SetActive(true);
+                m_oFacilityOpen.transform.FindChild("FacilityOpen/kiraB").gameObject.SetActive(false);
+                m_oFacilityOpen.transform.FindChild("FacilityOpen/kiraB").gameObject.SetActive(true);
                 // Tweens are reset and replayed by hand, because reactivating the banner alone
                 // does not rewind them.
                 for (int i = 0; i < tween.Length; i++)
@@ -1611,19 +1611,19 @@ namespace Ord.Client.Menu
             {
                 CMenuMan.Instance.GetGUIParts("MenuPanel/HomeTown/UI_SupportIcon/New").gameObject.SetActive(false);
             }
-            m_oUI_HomeTown = ((Component)GameObject.Find("Hometown Root").transform.FindChild("3DUI_Hometown")).gameObject;
+            m_oUI_HomeTown = GameObject.Find("Hometown Root").transform.FindChild("3DUI_Hometown").gameObject;
             Transform tUIHomeTown = m_oUI_HomeTown.transform;
-            ((Component)tUIHomeTown.FindChild("UI_NamePlate_Castle/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 9 );
-            ((Component)tUIHomeTown.FindChild("UI_NamePlate_Facility/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 6 );
-            ((Component)tUIHomeTown.FindChild("UI_NamePlate_Library/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 12 );
-            ((Component)tUIHomeTown.FindChild("UI_NamePlate_Tank/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 8 );
-            ((Component)tUIHomeTown.FindChild("UI_NamePlate_Spring/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 11 );
-            ((Component)tUIHomeTown.FindChild("UI_NamePlate_Temple/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 10 );
-            ((Component)tUIHomeTown.FindChild("UI_NamePlate_Gate/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 2 );
-            ((Component)tUIHomeTown.FindChild("UI_NamePlate_Prize/Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 41 );
+            tUIHomeTown.FindChild("UI_NamePlate_Castle/Name").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 9 );
+            tUIHomeTown.FindChild("UI_NamePlate_Facility/Name").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 6 );
+            tUIHomeTown.FindChild("UI_NamePlate_Library/Name").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 12 );
+            tUIHomeTown.FindChild("UI_NamePlate_Tank/Name").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 8 );
+            tUIHomeTown.FindChild("UI_NamePlate_Spring/Name").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 11 );
+            tUIHomeTown.FindChild("UI_NamePlate_Temple/Name").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 10 );
+            tUIHomeTown.FindChild("UI_NamePlate_Gate/Name").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 2 );
+            tUIHomeTown.FindChild("UI_NamePlate_Prize/Name").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 41 );
             if (CDebugParam.Instance.Tutorial.TutorialOn)
             {
-                GameObject oSetMesh = ((Component)tHomeTown.FindChild("Hometown_Temple")).gameObject;
+                GameObject oSetMesh = tHomeTown.FindChild("Hometown_Temple").gameObject;
                 eFACILITYPLATETYPE eplateType;
                 bool bSelect;
                 bool bNewIcon = false;
@@ -1648,7 +1648,7 @@ namespace Ord.Client.Menu
                     bNewIcon = CCraft.CheckNewEpic();
                 }
                 SelectPreparation(oSetMesh, bSelect, bNewIcon, eplateType);
-                oSetMesh = ((Component)tHomeTown.FindChild("Hometown_Facility")).gameObject;
+                oSetMesh = tHomeTown.FindChild("Hometown_Facility").gameObject;
                 // The Facility plate is hidden below 65 and in 79–95.
                 if (iTutorialState < 65 || (iTutorialState >= 79 && iTutorialState < 96))
                 {
@@ -1684,7 +1684,7 @@ namespace Ord.Client.Menu
                 }
                 SelectPreparation(oSetMesh, bSelect, bNewIcon, eplateType);
 
-                oSetMesh = ((Component)tHomeTown.FindChild("Hometown_Gate")).gameObject;
+                oSetMesh = tHomeTown.FindChild("Hometown_Gate").gameObject;
                 // The Gate plate is hidden at 36 or below, in 49–69, and in 79–95. Its "New" mark
                 // shows only while the state is below 40 and the Gate has not been tapped since
                 // this component was created.
@@ -1715,7 +1715,7 @@ namespace Ord.Client.Menu
                 SelectPreparation(oSetMesh, bSelect, bNewIcon, eplateType);
                 // The Tank plate has its own rules, kept in TankPreparation.
                 TankPreparation();
-                oSetMesh = ((Component)tHomeTown.FindChild("Hometown_Library")).gameObject;
+                oSetMesh = tHomeTown.FindChild("Hometown_Library").gameObject;
                 // The Library, Castle and Spring plates stay hidden until the state reaches 96.
                 if (iTutorialState < 96)
                 {
@@ -1745,7 +1745,7 @@ namespace Ord.Client.Menu
                         // Refreshes the training data from the server before the Library notice
                         // reads CanGetReward.
                         CUnitTrainingData.Instance.ReflectServerData();
-                        ((Component)m_oUI_HomeTown.transform.FindChild("UI_NamePlate_Library/NoticeIcon")).gameObject.SetActive(CUnitTrainingData.Instance.CanGetReward());
+                        m_oUI_HomeTown.transform.FindChild("UI_NamePlate_Library/NoticeIcon").gameObject.SetActive(CUnitTrainingData.Instance.CanGetReward());
                     }
                 }
                 else
@@ -1754,7 +1754,7 @@ namespace Ord.Client.Menu
                     bSelect = false;
                 }
                 SelectPreparation(oSetMesh, bSelect, bNewIcon, eplateType);
-                oSetMesh = ((Component)tHomeTown.FindChild("Hometown_Castle")).gameObject;
+                oSetMesh = tHomeTown.FindChild("Hometown_Castle").gameObject;
                 if (iTutorialState < 96)
                 {
                     eplateType = eFACILITYPLATETYPE.NONE;
@@ -1782,7 +1782,7 @@ namespace Ord.Client.Menu
                 }
                 SelectPreparation(oSetMesh, bSelect, bNewIcon, eplateType);
 
-                oSetMesh = ((Component)tHomeTown.FindChild("Hometown_Spring")).gameObject;
+                oSetMesh = tHomeTown.FindChild("Hometown_Spring").gameObject;
                 if (iTutorialState < 96)
                 {
                     eplateType = eFACILITYPLATETYPE.NONE;
@@ -1813,7 +1813,7 @@ namespace Ord.Client.Menu
                     bSelect = true;
                 }
                 SelectPreparation(oSetMesh, bSelect, bNewIcon, eplateType);
-                oSetMesh = ((Component)tHomeTown.FindChild("Hometown_Prize")).gameObject;
+                oSetMesh = tHomeTown.FindChild("Hometown_Prize").gameObject;
                 // The Prize plate is hidden below 80 and in 88–95.
                 if (CCLConnect.Instance.m_iTutorialState < 80 || (iTutorialState >= 88 && iTutorialState < 96))
                 {
@@ -1854,16 +1854,16 @@ namespace Ord.Client.Menu
                 // With the tutorial off, every plate uses ANOTHER, and whether a plate can be
                 // selected comes from the current m_NoSelect flags. These are the values left by
                 // the last tutorial pass or by the inspector.
-                SelectPreparation(((Component)tHomeTown.FindChild("Hometown_Castle")).gameObject, !m_NoSelectCastle, false, eFACILITYPLATETYPE.ANOTHER);
-                SelectPreparation(((Component)tHomeTown.FindChild("Hometown_Facility")).gameObject, !m_NoSelectTroops, false, eFACILITYPLATETYPE.ANOTHER);
-                SelectPreparation(((Component)tHomeTown.FindChild("Hometown_Library")).gameObject, !m_NoSelectCollection, false, eFACILITYPLATETYPE.ANOTHER);
-                SelectPreparation(((Component)tHomeTown.FindChild("Hometown_Tank")).gameObject, !m_NoSelectTank, false, eFACILITYPLATETYPE.ANOTHER);
-                SelectPreparation(((Component)tHomeTown.FindChild("Hometown_Spring")).gameObject, !m_NoSelectCommunity, false, eFACILITYPLATETYPE.ANOTHER);
-                SelectPreparation(((Component)tHomeTown.FindChild("Hometown_Temple")).gameObject, !m_NoSelectCraft, false, eFACILITYPLATETYPE.ANOTHER);
-                SelectPreparation(((Component)tHomeTown.FindChild("Hometown_Gate")).gameObject, !m_NoSelectBattle, false, eFACILITYPLATETYPE.ANOTHER);
-                SelectPreparation(((Component)tHomeTown.FindChild("Hometown_Prize")).gameObject, !m_NoSelectPrize, false, eFACILITYPLATETYPE.ANOTHER);
+                SelectPreparation(tHomeTown.FindChild("Hometown_Castle").gameObject, !m_NoSelectCastle, false, eFACILITYPLATETYPE.ANOTHER);
+                SelectPreparation(tHomeTown.FindChild("Hometown_Facility").gameObject, !m_NoSelectTroops, false, eFACILITYPLATETYPE.ANOTHER);
+                SelectPreparation(tHomeTown.FindChild("Hometown_Library").gameObject, !m_NoSelectCollection, false, eFACILITYPLATETYPE.ANOTHER);
+                SelectPreparation(tHomeTown.FindChild("Hometown_Tank").gameObject, !m_NoSelectTank, false, eFACILITYPLATETYPE.ANOTHER);
+                SelectPreparation(tHomeTown.FindChild("Hometown_Spring").gameObject, !m_NoSelectCommunity, false, eFACILITYPLATETYPE.ANOTHER);
+                SelectPreparation(tHomeTown.FindChild("Hometown_Temple").gameObject, !m_NoSelectCraft, false, eFACILITYPLATETYPE.ANOTHER);
+                SelectPreparation(tHomeTown.FindChild("Hometown_Gate").gameObject, !m_NoSelectBattle, false, eFACILITYPLATETYPE.ANOTHER);
+                SelectPreparation(tHomeTown.FindChild("Hometown_Prize").gameObject, !m_NoSelectPrize, false, eFACILITYPLATETYPE.ANOTHER);
                 CUnitTrainingData.Instance.ReflectServerData();
-                ((Component)m_oUI_HomeTown.transform.FindChild("UI_NamePlate_Library/NoticeIcon")).gameObject.SetActive(CUnitTrainingData.Instance.CanGetReward());
+                m_oUI_HomeTown.transform.FindChild("UI_NamePlate_Library/NoticeIcon").gameObject.SetActive(CUnitTrainingData.Instance.CanGetReward());
             }
         }
 
@@ -1953,7 +1953,7 @@ namespace Ord.Client.Menu
         public void SetFaceIconListData(int num, string[] texs)
         {
             m_cHTFaceIcon.SetItemNum(num);
-            m_cHTFaceIcon.SetFaceIconTexture(texs, ((Object)m_texPlayerIcon.mainTexture).name);
+            m_cHTFaceIcon.SetFaceIconTexture(texs, m_texPlayerIcon.mainTexture.name);
         }
 
         public void ResetFaceIconListData()
@@ -1986,12 +1986,12 @@ namespace Ord.Client.Menu
             if (On)
             {
                 m_btItembox.defaultColor = Color.white;
-                ((Behaviour)m_btItembox).enabled = true;
+                m_btItembox.enabled = true;
             }
             else
             {
                 m_btItembox.defaultColor = Color.gray;
-                ((Behaviour)m_btItembox).enabled = false;
+                m_btItembox.enabled = false;
             }
         }
 
@@ -2013,7 +2013,7 @@ namespace Ord.Client.Menu
 
         public void SetFacebookSupportAlert(bool On)
         {
-            ((Component)m_oFacebookSupportIcon.transform.FindChild("Flash")).gameObject.SetActive(On);
+            m_oFacebookSupportIcon.transform.FindChild("Flash").gameObject.SetActive(On);
         }
 
         /// <summary>
@@ -2050,12 +2050,12 @@ namespace Ord.Client.Menu
 
             if (CCLConnect.Listener.ChallengeInfo.timely_open)
             {
-                ((Component)m_oUI_HomeTown.transform.FindChild("UI_NamePlate_Gate/BonusTime")).gameObject.SetActive(true);
+                m_oUI_HomeTown.transform.FindChild("UI_NamePlate_Gate/BonusTime").gameObject.SetActive(true);
                 SetBonusTimeLabel();
             }
             else
             {
-                ((Component)m_oUI_HomeTown.transform.FindChild("UI_NamePlate_Gate/BonusTime")).gameObject.SetActive(false);
+                m_oUI_HomeTown.transform.FindChild("UI_NamePlate_Gate/BonusTime").gameObject.SetActive(false);
             }
         }
 
@@ -2066,10 +2066,10 @@ namespace Ord.Client.Menu
                 return;
             }
             string leftTimeStringTimely = CRenderDef.GetLeftTimeStringTimely(CLeftTimeMan.Instance.LeftTimes[CLeftTimeMan.TIME_CATEGORY.BONUS_TIME].isEnded);
-            ((Component)m_oUI_HomeTown.transform.FindChild("UI_NamePlate_Gate/BonusTime").FindChild("Bonus_Clock")).GetComponent<UILabel>().text = leftTimeStringTimely;
+            m_oUI_HomeTown.transform.FindChild("UI_NamePlate_Gate/BonusTime").FindChild("Bonus_Clock").GetComponent<UILabel>().text = leftTimeStringTimely;
             if (CLeftTimeMan.Instance.LeftTimes[CLeftTimeMan.TIME_CATEGORY.BONUS_TIME].isEnded)
             {
-                ((Component)m_oUI_HomeTown.transform.FindChild("UI_NamePlate_Gate/BonusTime")).gameObject.SetActive(false);
+                m_oUI_HomeTown.transform.FindChild("UI_NamePlate_Gate/BonusTime").gameObject.SetActive(false);
             }
         }
 
@@ -2175,13 +2175,13 @@ namespace Ord.Client.Menu
             CLogMan.Log("RankingNo:" + nowRank, eLOGCOLOR.r);
             if (nowRank == -1)
             {
-                ((Component)((Component)m_lRankingNow).transform.parent).gameObject.SetActive(false);
+                m_lRankingNow.transform.parent.gameObject.SetActive(false);
             }
             else
             {
                 m_RankingDifferenceValueOld = m_RankingDifferenceValue;
                 m_RankingDifferenceValue = nowRank;
-                ((Component)((Component)m_lRankingNow).transform.parent).gameObject.SetActive(true);
+                m_lRankingNow.transform.parent.gameObject.SetActive(true);
                 m_lRankingNow.text = string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 231), m_RankingDifferenceValue);
                 int iRankDiff = m_RankingDifferenceValue - m_RankingDifferenceValueOld;
                 m_lRankingDifference.text = Mathf.Abs(iRankDiff).ToString();
@@ -2190,18 +2190,18 @@ namespace Ord.Client.Menu
                 // change.
                 if (iRankDiff == 0 || m_RankingDifferenceValueOld <= 0)
                 {
-                    ((Component)m_lRankingDifference).gameObject.SetActive(false);
+                    m_lRankingDifference.gameObject.SetActive(false);
                 }
                 else if (iRankDiff < 0)
                 {
-                    ((Component)m_lRankingDifference).gameObject.SetActive(true);
+                    m_lRankingDifference.gameObject.SetActive(true);
                     m_spRankingArrowIcon.flip = UIBasicSprite.Flip.Vertically;
                     m_lRankingDifference.color = m_RankingUpColor;
                     m_spRankingArrowIcon.color = m_RankingUpColor;
                 }
                 else if (iRankDiff > 0)
                 {
-                    ((Component)m_lRankingDifference).gameObject.SetActive(true);
+                    m_lRankingDifference.gameObject.SetActive(true);
                     m_spRankingArrowIcon.flip = UIBasicSprite.Flip.Nothing;
                     m_lRankingDifference.color = m_RankingDownColor;
                     m_spRankingArrowIcon.color = m_RankingDownColor;
@@ -2291,31 +2291,31 @@ namespace Ord.Client.Menu
             CLogMan.Log("GodRankingNo:" + nowRank, eLOGCOLOR.r);
             if (nowRank == -1)
             {
-                ((Component)((Component)m_cGodRankRanking.cRankingButton.lRankingNow).transform.parent).gameObject.SetActive(false);
+                m_cGodRankRanking.cRankingButton.lRankingNow.transform.parent.gameObject.SetActive(false);
             }
             else
             {
                 m_cGodRankRanking.cRankingButton.OldRank = m_cGodRankRanking.cRankingButton.NowRank;
                 m_cGodRankRanking.cRankingButton.NowRank = nowRank;
-                ((Component)((Component)m_cGodRankRanking.cRankingButton.lRankingNow).transform.parent).gameObject.SetActive(true);
+                m_cGodRankRanking.cRankingButton.lRankingNow.transform.parent.gameObject.SetActive(true);
                 m_cGodRankRanking.cRankingButton.lRankingNow.text = string.Format(TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 231), m_cGodRankRanking.cRankingButton.NowRank);
                 int iRankDiff = m_cGodRankRanking.cRankingButton.NowRank - m_cGodRankRanking.cRankingButton.OldRank;
                 m_cGodRankRanking.cRankingButton.lRankingDifference.text = Mathf.Abs(iRankDiff).ToString();
                 CLogMan.Log("--GodRankingDiff:" + iRankDiff.ToString() + ":--GodRankingDiffOld:" + m_cGodRankRanking.cRankingButton.OldRank.ToString(), eLOGCOLOR.g);
                 if (iRankDiff == 0 || m_cGodRankRanking.cRankingButton.OldRank <= 0)
                 {
-                    ((Component)m_cGodRankRanking.cRankingButton.lRankingDifference).gameObject.SetActive(false);
+                    m_cGodRankRanking.cRankingButton.lRankingDifference.gameObject.SetActive(false);
                 }
                 else if (iRankDiff < 0)
                 {
-                    ((Component)m_cGodRankRanking.cRankingButton.lRankingDifference).gameObject.SetActive(true);
+                    m_cGodRankRanking.cRankingButton.lRankingDifference.gameObject.SetActive(true);
                     m_cGodRankRanking.cRankingButton.spRankingArrowIcon.flip = UIBasicSprite.Flip.Vertically;
                     m_cGodRankRanking.cRankingButton.lRankingDifference.color = m_RankingUpColor;
                     m_cGodRankRanking.cRankingButton.spRankingArrowIcon.color = m_RankingUpColor;
                 }
                 else if (iRankDiff > 0)
                 {
-                    ((Component)m_cGodRankRanking.cRankingButton.lRankingDifference).gameObject.SetActive(true);
+                    m_cGodRankRanking.cRankingButton.lRankingDifference.gameObject.SetActive(true);
                     m_cGodRankRanking.cRankingButton.spRankingArrowIcon.flip = UIBasicSprite.Flip.Nothing;
                     m_cGodRankRanking.cRankingButton.lRankingDifference.color = m_RankingDownColor;
                     m_cGodRankRanking.cRankingButton.spRankingArrowIcon.color = m_RankingDownColor;
@@ -2521,14 +2521,14 @@ namespace Ord.Client.Menu
         private void SelectPreparation(GameObject oFacility, bool bSelect, bool bNewIcon = false, eFACILITYPLATETYPE ePlate = eFACILITYPLATETYPE.ANOTHER)
         {
             Transform tPlate;
-            switch (((Object)oFacility).name)
+            switch (oFacility.name)
             {
                 case "Hometown_Castle":
                     tPlate = m_oUI_HomeTown.transform.FindChild("UI_NamePlate_Castle");
                     m_NoSelectCastle = !bSelect;
                     if (!bSelect)
                     {
-                        ((Component)tPlate.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 23 );
+                        tPlate.FindChild("Name").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 23 );
                     }
                     break;
                 case "Hometown_Facility":
@@ -2536,7 +2536,7 @@ namespace Ord.Client.Menu
                     m_NoSelectTroops = !bSelect;
                     if (!bSelect)
                     {
-                        ((Component)tPlate.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 23 ); ;
+                        tPlate.FindChild("Name").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 23 ); ;
                     }
                     break;
                 case "Hometown_Library":
@@ -2544,7 +2544,7 @@ namespace Ord.Client.Menu
                     m_NoSelectCollection = !bSelect;
                     if (!bSelect)
                     {
-                        ((Component)tPlate.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 23 ); ;
+                        tPlate.FindChild("Name").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 23 ); ;
                     }
                     break;
                 case "Hometown_Tank":
@@ -2552,7 +2552,7 @@ namespace Ord.Client.Menu
                     m_NoSelectTank = !bSelect;
                     if (!bSelect)
                     {
-                        ((Component)tPlate.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 289).Replace("\n", string.Empty);
+                        tPlate.FindChild("Name").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 289).Replace("\n", string.Empty);
                     }
                     break;
                 case "Hometown_Spring":
@@ -2560,7 +2560,7 @@ namespace Ord.Client.Menu
                     m_NoSelectCommunity = !bSelect;
                     if (!bSelect)
                     {
-                        ((Component)tPlate.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 23 ); ;
+                        tPlate.FindChild("Name").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 23 ); ;
                     }
                     break;
                 case "Hometown_Temple":
@@ -2568,7 +2568,7 @@ namespace Ord.Client.Menu
                     m_NoSelectCraft = !bSelect;
                     if (!bSelect)
                     {
-                        ((Component)tPlate.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 23 ); ;
+                        tPlate.FindChild("Name").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 23 ); ;
                     }
                     break;
                 case "Hometown_Gate":
@@ -2576,7 +2576,7 @@ namespace Ord.Client.Menu
                     m_NoSelectBattle = !bSelect;
                     if (!bSelect)
                     {
-                        ((Component)tPlate.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 23 ); ;
+                        tPlate.FindChild("Name").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 23 ); ;
                     }
                     break;
                 case "Hometown_Prize":
@@ -2584,12 +2584,12 @@ namespace Ord.Client.Menu
                     m_NoSelectPrize = !bSelect;
                     if (!bSelect)
                     {
-                        ((Component)tPlate.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 336);
+                        tPlate.FindChild("Name").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 336);
                     }
                     break;
                 default:
                     tPlate = null;
-                    Debug.Log("DefaultValue = " + ((Object)oFacility).name);
+                    Debug.Log("DefaultValue = " + oFacility.name);
                     return;
             }
 
@@ -2599,29 +2599,29 @@ namespace Ord.Client.Menu
             {
                 case eFACILITYPLATETYPE.NAME:
                 case eFACILITYPLATETYPE.ANOTHER:
-                    ((Component)tPlate.FindChild("New")).gameObject.SetActive(bNewIcon);
-                    ((Component)tPlate).gameObject.SetActive(true);
-                    ((Component)tPlate.FindChild("OpenConditionSprite")).gameObject.SetActive(false);
-                    ((Component)tPlate.FindChild("Sprite")).gameObject.SetActive(bSelect);
+                    tPlate.FindChild("New").gameObject.SetActive(bNewIcon);
+                    tPlate.gameObject.SetActive(true);
+                    tPlate.FindChild("OpenConditionSprite").gameObject.SetActive(false);
+                    tPlate.FindChild("Sprite").gameObject.SetActive(bSelect);
                     break;
                 case eFACILITYPLATETYPE.NONE:
-                    ((Component)tPlate).gameObject.SetActive(false);
+                    tPlate.gameObject.SetActive(false);
                     break;
                 case eFACILITYPLATETYPE.OPENCONDITION:
-                    ((Component)tPlate.FindChild("New")).gameObject.SetActive(false);
-                    ((Component)tPlate).gameObject.SetActive(true);
-                    ((Component)tPlate.FindChild("OpenConditionSprite")).gameObject.SetActive(true);
-                    ((Component)tPlate.FindChild("Sprite")).gameObject.SetActive(false);
+                    tPlate.FindChild("New").gameObject.SetActive(false);
+                    tPlate.gameObject.SetActive(true);
+                    tPlate.FindChild("OpenConditionSprite").gameObject.SetActive(true);
+                    tPlate.FindChild("Sprite").gameObject.SetActive(false);
                     break;
                 case eFACILITYPLATETYPE.WAIT:
-                    ((Component)tPlate.FindChild("New")).gameObject.SetActive(false);
-                    ((Component)tPlate).gameObject.SetActive(true);
-                    ((Component)tPlate.FindChild("OpenConditionSprite")).gameObject.SetActive(false);
-                    ((Component)tPlate.FindChild("Sprite")).gameObject.SetActive(false);
-                    ((Component)tPlate.FindChild("Name")).GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 23 );
+                    tPlate.FindChild("New").gameObject.SetActive(false);
+                    tPlate.gameObject.SetActive(true);
+                    tPlate.FindChild("OpenConditionSprite").gameObject.SetActive(false);
+                    tPlate.FindChild("Sprite").gameObject.SetActive(false);
+                    tPlate.FindChild("Name").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.MODE_NAME, 23 );
                     break;
             }
-            ((Component)tPlate.FindChild("Info")).gameObject.SetActive(bSelect);
+            tPlate.FindChild("Info").gameObject.SetActive(bSelect);
             SettingSelect(oFacility, !bSelect, tPlate);
         }
 
@@ -2641,7 +2641,7 @@ namespace Ord.Client.Menu
             {
                 color = Color.white;
             }
-            switch (((Object)oFacility).name)
+            switch (oFacility.name)
             {
                 case "Hometown_Tank":
                     // At tutorial state 49 the Tank stays white, and its C_100p parts are switched
@@ -2662,16 +2662,16 @@ namespace Ord.Client.Menu
                                 // A Tank that cannot be selected hides every grandchild whose name
                                 // contains "C_". Turning selection back on does not show them
                                 // again.
-                                if ( bNoSelect && ((Object)grandChild).name.Contains("C_"))
+                                if ( bNoSelect && grandChild.name.Contains("C_"))
                                 {
-                                    ((Component)grandChild).gameObject.SetActive(false);
+                                    grandChild.gameObject.SetActive(false);
                                 }
-                                if( ((Object)grandChild).name.Contains("C_100p") && CCLConnect.Instance.m_iTutorialState == 49 )
+                                if( grandChild.name.Contains("C_100p") && CCLConnect.Instance.m_iTutorialState == 49 )
                                 {
-                                    ((Component)grandChild).gameObject.SetActive( true );
+                                    grandChild.gameObject.SetActive( true );
                                 }
 
-                                MeshRenderer cGrandChildRenderer = ((Component)grandChild).GetComponent<MeshRenderer>();
+                                MeshRenderer cGrandChildRenderer = grandChild.GetComponent<MeshRenderer>();
                                 if (cGrandChildRenderer != null)
                                 {
                                     // Reading .materials creates instanced copies, so the tint
@@ -2703,11 +2703,11 @@ namespace Ord.Client.Menu
                     for (int k = 0; k < oFacility.transform.childCount; k++)
                     {
                         Transform child = oFacility.transform.GetChild(k);
-                        MeshRenderer cChildRenderer = ((Component)child).GetComponent<MeshRenderer>();
+                        MeshRenderer cChildRenderer = child.GetComponent<MeshRenderer>();
                         // Children with "Mesh" in the name get the tint. Other children, except
                         // PrizeExchangeEffect, are shown or hidden according to whether the
                         // facility can be selected.
-                        if (((Object)child).name.IndexOf("Mesh") != -1 && cChildRenderer != null)
+                        if (child.name.IndexOf("Mesh") != -1 && cChildRenderer != null)
                         {
                             Material[] materials = cChildRenderer.materials;
                             foreach (Material material in materials)
@@ -2715,9 +2715,9 @@ namespace Ord.Client.Menu
                                 material.color = color;
                             }
                         }
-                        else if (((Object)child).name != "PrizeExchangeEffect")
+                        else if (child.name != "PrizeExchangeEffect")
                         {
-                            ((Component)child).gameObject.SetActive(!bNoSelect);
+                            child.gameObject.SetActive(!bNoSelect);
                         }
                     }
                     break;
@@ -2752,7 +2752,7 @@ namespace Ord.Client.Menu
 
             if (m_sHitName != "UI_NamePlate_Gate" || m_sHitName != "UI_NamePlate_Temple" || m_sHitName != "UI_NamePlate_Tank" || m_sHitName != "UI_NamePlate_Prize" || m_sHitName != "UI_NamePlate_Library")
             {
-                ((Behaviour)m_cMotionBlur).enabled = true;
+                m_cMotionBlur.enabled = true;
             }
             DispHomeTownNameUI(false);
             m_MoveTarget = endVec;
@@ -2788,16 +2788,16 @@ namespace Ord.Client.Menu
             }
             else if (m_sHitName == "UI_NamePlate_Tank")
             {
-                m_cCameraCore.SetCameraDistanceMin(((Component)((Component)CMenuMan.Instance.HomeTown.transform.Find("Hometown_Tank")).transform.FindChild("ZoomPoint")).GetComponent<CCameraParam>().fCameraDistance);
+                m_cCameraCore.SetCameraDistanceMin(CMenuMan.Instance.HomeTown.transform.Find("Hometown_Tank").transform.FindChild("ZoomPoint").GetComponent<CCameraParam>().fCameraDistance);
                 m_cCameraCore.SetDisableCameraAutoMove(true);
             }
             else if (m_sHitName == "UI_NamePlate_Prize")
             {
-                m_cCameraCore.SetCameraDistanceMin(((Component)((Component)CMenuMan.Instance.HomeTown.transform.Find("Hometown_Prize")).transform.FindChild("ZoomPoint")).GetComponent<CCameraParam>().fCameraDistance);
+                m_cCameraCore.SetCameraDistanceMin(CMenuMan.Instance.HomeTown.transform.Find("Hometown_Prize").transform.FindChild("ZoomPoint").GetComponent<CCameraParam>().fCameraDistance);
                 CSect_Prize.ChangeTextureMipMap(-3f);
 
-                ((Component)((Component)CMenuMan.Instance.HomeTown.transform.Find("Hometown_Prize")).transform.FindChild("ZoomPoint")).GetComponent<CCameraParam>().fOldXRotate = m_cCameraCore.GetRotateVector().x;
-                ((Component)((Component)CMenuMan.Instance.HomeTown.transform.Find("Hometown_Prize")).transform.FindChild("ZoomPoint")).GetComponent<CCameraParam>().fOldYRotate = m_cCameraCore.GetRotateVector().y;
+                CMenuMan.Instance.HomeTown.transform.Find("Hometown_Prize").transform.FindChild("ZoomPoint").GetComponent<CCameraParam>().fOldXRotate = m_cCameraCore.GetRotateVector().x;
+                CMenuMan.Instance.HomeTown.transform.Find("Hometown_Prize").transform.FindChild("ZoomPoint").GetComponent<CCameraParam>().fOldYRotate = m_cCameraCore.GetRotateVector().y;
             }
             else
             {
@@ -2831,7 +2831,7 @@ namespace Ord.Client.Menu
 
                 if (m_sHitName == "UI_NamePlate_Prize")
                 {
-                    var param = ((Component)CMenuMan.Instance.HomeTown.transform.Find("Hometown_Prize")).transform.FindChild("ZoomPoint").GetComponent<CCameraParam>();
+                    var param = CMenuMan.Instance.HomeTown.transform.Find("Hometown_Prize").transform.FindChild("ZoomPoint").GetComponent<CCameraParam>();
                     // Interpolates the rotation linearly from the saved angle to the target angle.
                     // With cnt = 10 and moveCnt = 5, the rotation is exactly halfway. With moveCnt
                     // = cnt, it reaches the target.
@@ -2848,7 +2848,7 @@ namespace Ord.Client.Menu
             // turned off and m_bJump raised here, because FadeComp will never run for them.
             if (m_sHitName == "UI_NamePlate_Gate" || m_sHitName == "UI_NamePlate_Temple" || m_sHitName == "UI_NamePlate_Tank" || m_sHitName == "UI_NamePlate_Prize" || m_sHitName == "UI_NamePlate_Library" || m_sHitName == "UI_NamePlate_Castle" || m_sHitName == "UI_NamePlate_Spring")
             {
-                ((Behaviour)m_cMotionBlur).enabled = false;
+                m_cMotionBlur.enabled = false;
                 m_bJump = true;
             }
             m_bCoroutine = false;
@@ -2862,7 +2862,7 @@ namespace Ord.Client.Menu
         /// </summary>
         private void FadeComp()
         {
-            ((Behaviour)m_cMotionBlur).enabled = false;
+            m_cMotionBlur.enabled = false;
             m_bJump = true;
             // None of the listed plates start a fade in CoMoveScaling, so this branch runs only if
             // FadeComp is called in some other way.
