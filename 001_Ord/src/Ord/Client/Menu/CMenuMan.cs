@@ -639,11 +639,11 @@ namespace Ord.Client.Menu
 				CSceneMerger.CMapData cData = CSceneMerger.Instance.CurrentMapData;
 				if( cData != null )
 				{
-					AsyncOperation cOp = SceneManager.LoadSceneAsync( cData.m_sFacilityScene, LoadSceneMode.Additive );
-					while( cOp != null && !cOp.isDone ) yield return null;
-					AsyncOperation cOp2 = SceneManager.LoadSceneAsync( cData.m_sMapScene, LoadSceneMode.Additive );
-					while( cOp2 != null && !cOp2.isDone ) yield return null;
-					bResult = ( cOp != null && cOp2 != null );
+					AsyncOperation cFacilityOp = SceneManager.LoadSceneAsync( cData.m_sFacilityScene, LoadSceneMode.Additive );
+					while( cFacilityOp != null && !cFacilityOp.isDone ) yield return null;
+					AsyncOperation cMapOp = SceneManager.LoadSceneAsync( cData.m_sMapScene, LoadSceneMode.Additive );
+					while( cMapOp != null && !cMapOp.isDone ) yield return null;
+					bResult = ( cFacilityOp != null && cMapOp != null );
 					if( bResult )
 					{
 						BindBattleScene( cData.m_sFacilityScene, cData.m_sMapScene );
