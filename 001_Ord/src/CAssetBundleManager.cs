@@ -164,19 +164,19 @@ public class CAssetBundleManager : MonoBehaviour
 		}
 
 		string sName = sAssetBundleName.ToLower();
-		AssetBundle ab;
-		if( !s_hsLoading.Contains( sName ) && s_dicAssetBundle.TryGetValue( sName, out ab ) && ab != null )
+		AssetBundle cBundle;
+		if( !s_hsLoading.Contains( sName ) && s_dicAssetBundle.TryGetValue( sName, out cBundle ) && cBundle != null )
 		{
-			UnityEngine.Object obj = ab.LoadAsset( sAssetName );
+			UnityEngine.Object oAsset = cBundle.LoadAsset( sAssetName );
 			if( bUnload )
 			{
 				Unload( sName, false );
 			}
-			if( obj == null && cbGetAsset != null )
+			if( oAsset == null && cbGetAsset != null )
 			{
 				cbGetAsset( null );
 			}
-			return obj;
+			return oAsset;
 		}
 
 		StartCoroutine( CoDownloadAndGetAsset( sName, sAssetName, cbGetAsset, fTimeOut, bUnload ) );
@@ -196,10 +196,10 @@ public class CAssetBundleManager : MonoBehaviour
 			yield return null;
 		}
 
-		AssetBundle ab;
-		if( !s_dicAssetBundle.TryGetValue( sName, out ab ) || ab == null )
+		AssetBundle cBundle;
+		if( !s_dicAssetBundle.TryGetValue( sName, out cBundle ) || cBundle == null )
 		{
-			ab = null;
+			cBundle = null;
 			int iVersion = GetAssetBundleVersion( sName );
 			if( iVersion != -1 && !s_hsLoading.Contains( sName ) )
 			{
@@ -214,7 +214,7 @@ public class CAssetBundleManager : MonoBehaviour
 					}
 					if( www.isDone && www.error == null )
 					{
-						ab = www.assetBundle;
+						cBundle = www.assetBundle;
 					}
 					else
 					{
@@ -222,17 +222,17 @@ public class CAssetBundleManager : MonoBehaviour
 					}
 				}
 				s_hsLoading.Remove( sName );
-				if( ab != null )
+				if( cBundle != null )
 				{
-					s_dicAssetBundle[sName] = ab;
+					s_dicAssetBundle[sName] = cBundle;
 				}
 			}
 		}
 
-		UnityEngine.Object obj = null;
-		if( ab != null )
+		UnityEngine.Object oAsset = null;
+		if( cBundle != null )
 		{
-			obj = ab.LoadAsset( sAssetName );
+			oAsset = cBundle.LoadAsset( sAssetName );
 			if( bUnload )
 			{
 				Unload( sName, false );
@@ -240,7 +240,7 @@ public class CAssetBundleManager : MonoBehaviour
 		}
 		if( cbGetAsset != null )
 		{
-			cbGetAsset( obj );
+			cbGetAsset( oAsset );
 		}
 	}
 
@@ -257,12 +257,12 @@ public class CAssetBundleManager : MonoBehaviour
 
 	private static void UnloadBundle( string sName, bool bAll )
 	{
-		AssetBundle ab;
-		if( s_dicAssetBundle.TryGetValue( sName, out ab ) )
+		AssetBundle cBundle;
+		if( s_dicAssetBundle.TryGetValue( sName, out cBundle ) )
 		{
-			if( ab != null )
+			if( cBundle != null )
 			{
-				ab.Unload( bAll );
+				cBundle.Unload( bAll );
 			}
 			s_dicAssetBundle.Remove( sName );
 		}
@@ -331,7 +331,7 @@ public class CAssetBundleManager : MonoBehaviour
 	private IEnumerator CoSceneLoad( string sSceneName, bool[] pbResult )
 	{
 		pbResult[0] = false;
-		AssetBundle ab = null;
+		AssetBundle cBundle = null;
 
 		if( !s_bNoUseAssetBundle )
 		{
@@ -356,7 +356,7 @@ public class CAssetBundleManager : MonoBehaviour
 					Debug.Log( www.error + " " + GetURL( sName ) );
 					yield break;
 				}
-				ab = www.assetBundle;
+				cBundle = www.assetBundle;
 			}
 		}
 
@@ -367,9 +367,9 @@ public class CAssetBundleManager : MonoBehaviour
 		}
 
 		// シーンを読み込んだらバンドル自体は要らない
-		if( ab != null )
+		if( cBundle != null )
 		{
-			ab.Unload( false );
+			cBundle.Unload( false );
 		}
 		pbResult[0] = ( cOp != null );
 	}
