@@ -171,41 +171,41 @@ namespace Ord.Client.Battle
 		#region 状態の照合
 		public eUNIT_STATUS_B GetStatusBuffAll()
 		{
-			eUNIT_STATUS_B bf = 0;
+			eUNIT_STATUS_B bfAll = 0;
 			foreach (CSkillStick cStick in m_lsStick)
 			{
 				if (cStick.IsBuffing())
 				{
-					bf |= cStick.m_bfChangeStatus;
+					bfAll |= cStick.m_bfChangeStatus;
 				}
 			}
-			return bf;
+			return bfAll;
 		}
 
 		public eUNIT_STATUS_B GetStatusDebuffAll()
 		{
-			eUNIT_STATUS_B bf = 0;
+			eUNIT_STATUS_B bfAll = 0;
 			foreach (CSkillStick cStick in m_lsStick)
 			{
 				if (cStick.IsDebuffing())
 				{
-					bf |= cStick.m_bfChangeStatus;
+					bfAll |= cStick.m_bfChangeStatus;
 				}
 			}
-			return bf;
+			return bfAll;
 		}
 
 		public eUNIT_STATUS_B GetStatusSealedAll()
 		{
-			eUNIT_STATUS_B bf = 0;
+			eUNIT_STATUS_B bfAll = 0;
 			foreach (CSkillStick cStick in m_lsStick)
 			{
 				if (IsSealed(cStick))
 				{
-					bf |= cStick.m_bfChangeStatus;
+					bfAll |= cStick.m_bfChangeStatus;
 				}
 			}
-			return bf;
+			return bfAll;
 		}
 
 		/// <summary>
