@@ -38,10 +38,10 @@ public static class DebugPrims
 
 	public static void DrawPoint(Transform tParent, Vector3 vPos, Color color, float fScale)
 	{
-		float f = fScale * 0.5f;
-		DrawLine(tParent, vPos - Vector3.right * f, vPos + Vector3.right * f, color);
-		DrawLine(tParent, vPos - Vector3.up * f, vPos + Vector3.up * f, color);
-		DrawLine(tParent, vPos - Vector3.forward * f, vPos + Vector3.forward * f, color);
+		float fHalf = fScale * 0.5f;
+		DrawLine(tParent, vPos - Vector3.right * fHalf, vPos + Vector3.right * fHalf, color);
+		DrawLine(tParent, vPos - Vector3.up * fHalf, vPos + Vector3.up * fHalf, color);
+		DrawLine(tParent, vPos - Vector3.forward * fHalf, vPos + Vector3.forward * fHalf, color);
 	}
 
 	public static void DrawLine(Transform tParent, Vector3 vFrom, Vector3 vTo, Color color)
