@@ -156,9 +156,9 @@ namespace Ord.Common
 			{
 				if (quest.Unlock_condition == 0 || (quest.Condition_a != quest_id && quest.Condition_b != quest_id))
 					continue;
-				bool a = quest.Condition_a == 0 || quest.Condition_a == quest_id || cleared.Contains(quest.Condition_a);
-				bool b = quest.Condition_b == 0 || quest.Condition_b == quest_id || cleared.Contains(quest.Condition_b);
-				if (a && b)
+				bool met_a = quest.Condition_a == 0 || quest.Condition_a == quest_id || cleared.Contains(quest.Condition_a);
+				bool met_b = quest.Condition_b == 0 || quest.Condition_b == quest_id || cleared.Contains(quest.Condition_b);
+				if (met_a && met_b)
 					open.Add(quest.ID);
 			}
 			return open;
