@@ -84,7 +84,7 @@ namespace Ord.Client.Render.UI.SharePanel
 			MGodLevelMasterData cLevel;
 			for (int iLevel = 1; MGodLevelMaster.Instance.TryGetMasterData(iLevel, out cLevel); iLevel++)
 			{
-				GameObject oItem = (GameObject)Instantiate(m_gOriginalItem);
+				GameObject oItem = Instantiate(m_gOriginalItem);
 				oItem.name = string.Format("Item{0:D2}", iLevel);
 				oItem.transform.parent = m_tScrollRoot;
 				oItem.transform.localScale = Vector3.one;
