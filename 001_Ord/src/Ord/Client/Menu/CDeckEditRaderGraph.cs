@@ -39,8 +39,8 @@ namespace Ord.Client.Menu
 		void OnEnable()
 		{
 			m_fAlpha = 0.0f;
-			foreach (var item in m_Label) {
-				item.alpha = m_fAlpha;
+			foreach (var cLabel in m_Label) {
+				cLabel.alpha = m_fAlpha;
 			}
 			UpdateGraph();
 		}
@@ -57,8 +57,8 @@ namespace Ord.Client.Menu
 			}
 			if (m_fAlpha < 1.0f) {
 				m_fAlpha += 0.1f;
-				foreach (var item in m_Label) {
-					item.alpha = m_fAlpha;
+				foreach (var cLabel in m_Label) {
+					cLabel.alpha = m_fAlpha;
 				}
 			}
 			if (m_iDeckNumOld != CDeckEditDragDropItem.s_dtInDeck.Count) {
