@@ -8,12 +8,12 @@ namespace Ord.Client.Network
         /// </summary>
         public static T[] ArrayMerge<T>(T[] array1, T[] array2)
         {
-            T[] array3 = new T[array1.Length + array2.Length];
+            T[] merged = new T[array1.Length + array2.Length];
 
-            System.Array.Copy(array1, array3, array1.Length);
-            System.Array.Copy(array2, 0, array3, array1.Length, array2.Length);
+            System.Array.Copy(array1, merged, array1.Length);
+            System.Array.Copy(array2, 0, merged, array1.Length, array2.Length);
 
-            return array3;
+            return merged;
         }
     }
 
