@@ -61,10 +61,10 @@ namespace Ord.Client.Render
             this.m_dicMainSupplyObject = new SortedDictionary<int, GameObject>();
             for (int i = 0; i < base.transform.childCount; i++)
             {
-                GameObject item = (base.transform.FindChild(string.Format(base.gameObject.name + "_{0:D2}", i + 1)) != null) ? base.transform.FindChild(string.Format(base.gameObject.name + "_{0:D2}", i + 1)).gameObject : null;
-                if (item != null)
+                GameObject childObject = (base.transform.FindChild(string.Format(base.gameObject.name + "_{0:D2}", i + 1)) != null) ? base.transform.FindChild(string.Format(base.gameObject.name + "_{0:D2}", i + 1)).gameObject : null;
+                if (childObject != null)
                 {
-                    this.m_dicMainSupplyObject.Add(i, item);
+                    this.m_dicMainSupplyObject.Add(i, childObject);
                 }
             }
             this.m_NowUseObjectNo = 0;
@@ -103,9 +103,9 @@ namespace Ord.Client.Render
         public override void PlayCompleteOccupationAction()
         {
             base.PlayCompleteOccupationAction();
-            foreach (GameObject obj2 in this.m_dicMainSupplyObject.Values)
+            foreach (GameObject supplyObject in this.m_dicMainSupplyObject.Values)
             {
-                obj2.SetActive(false);
+                supplyObject.SetActive(false);
             }
         }
 
@@ -147,9 +147,9 @@ namespace Ord.Client.Render
         /// </summary>
         public override void ResetData()
         {
-            foreach (GameObject obj2 in this.m_dicMainSupplyObject.Values)
+            foreach (GameObject supplyObject in this.m_dicMainSupplyObject.Values)
             {
-                obj2.SetActive(false);
+                supplyObject.SetActive(false);
             }
             this.m_dicMainSupplyObject[this.m_NowUseObjectNo].SetActive(!this.m_isOccupation);
             this.m_NowUseObjectNo = 0;
@@ -161,8 +161,8 @@ namespace Ord.Client.Render
             base.SetGimmickObjectMaterial(team);
             // Objects at keys 0 and 1 use the first colour set, later ones the second; both share
             // the same shine material in slot 1.
-            Material[] material = new Material[2];
-            Material[] materialArray2 = new Material[2];
+            Material[] firstColorMates = new Material[2];
+            Material[] secondColorMates = new Material[2];
             Material shine1Mate = null;
             Material shine2Mate = null;
             Material padestalMate = null;
@@ -170,30 +170,30 @@ namespace Ord.Client.Render
             {
                 case eTEAMID.NEUTRAL:
                 default:
-                    material[0] = this.m_NeutralColorMaterial;
-                    material[1] = this.m_NeutralShineColorMaterial;
-                    materialArray2[0] = this.m_NeutralColor2Material;
-                    materialArray2[1] = this.m_NeutralShineColorMaterial;
+                    firstColorMates[0] = this.m_NeutralColorMaterial;
+                    firstColorMates[1] = this.m_NeutralShineColorMaterial;
+                    secondColorMates[0] = this.m_NeutralColor2Material;
+                    secondColorMates[1] = this.m_NeutralShineColorMaterial;
                     shine1Mate = this.m_NeutralShineColorMaterial;
                     shine2Mate = this.m_NeutralShine2ColorMaterial;
                     padestalMate = this.m_NeutralColorMaterial;
                     break;
 
                 case eTEAMID.EAST_TEAM:
-                    material[0] = this.m_EastColorMaterial;
-                    material[1] = this.m_EastShineColorMaterial;
-                    materialArray2[0] = this.m_EastColor2Material;
-                    materialArray2[1] = this.m_EastShineColorMaterial;
+                    firstColorMates[0] = this.m_EastColorMaterial;
+                    firstColorMates[1] = this.m_EastShineColorMaterial;
+                    secondColorMates[0] = this.m_EastColor2Material;
+                    secondColorMates[1] = this.m_EastShineColorMaterial;
                     shine1Mate = this.m_EastShineColorMaterial;
                     shine2Mate = this.m_EastShine2ColorMaterial;
                     padestalMate = this.m_EastColorMaterial;
                     break;
 
                 case eTEAMID.WEST_TEAM:
-                    material[0] = this.m_WestColorMaterial;
-                    material[1] = this.m_WestShineColorMaterial;
-                    materialArray2[0] = this.m_WestColor2Material;
-                    materialArray2[1] = this.m_WestShineColorMaterial;
+                    firstColorMates[0] = this.m_WestColorMaterial;
+                    firstColorMates[1] = this.m_WestShineColorMaterial;
+                    secondColorMates[0] = this.m_WestColor2Material;
+                    secondColorMates[1] = this.m_WestShineColorMaterial;
                     shine1Mate = this.m_WestShineColorMaterial;
                     shine2Mate = this.m_WestShine2ColorMaterial;
                     padestalMate = this.m_WestColorMaterial;
@@ -203,11 +203,11 @@ namespace Ord.Client.Render
             {
                 if (i < 2)
                 {
-                    this.ChangeMaterial(this.m_dicMainSupplyObject[i], material, shine1Mate, shine2Mate, padestalMate);
+                    this.ChangeMaterial(this.m_dicMainSupplyObject[i], firstColorMates, shine1Mate, shine2Mate, padestalMate);
                 }
                 else
                 {
-                    this.ChangeMaterial(this.m_dicMainSupplyObject[i], materialArray2, shine1Mate, shine2Mate, padestalMate);
+                    this.ChangeMaterial(this.m_dicMainSupplyObject[i], secondColorMates, shine1Mate, shine2Mate, padestalMate);
                 }
             }
         }
