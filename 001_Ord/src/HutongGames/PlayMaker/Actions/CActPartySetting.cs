@@ -137,8 +137,8 @@ namespace HutongGames.PlayMaker.Actions
 				{
 					// Bit i selects deck slot i. For example, mask 0b101 enables slots 0 and 2
 					// with the gauge add, and every other slot gets disabled with 0.
-					bool flag = (1 << i & (int)this.m_eDeckUseSkillSelect) != 0;
-					cSet.SetDeckUseSkill(i, flag, (!flag) ? 0f : this.m_fDeckUseSkillGaugeAdd);
+					bool bDeckSkillOn = (1 << i & (int)this.m_eDeckUseSkillSelect) != 0;
+					cSet.SetDeckUseSkill(i, bDeckSkillOn, (!bDeckSkillOn) ? 0f : this.m_fDeckUseSkillGaugeAdd);
 				}
 			}
 			if (this.m_bUnitUseSkill)
@@ -147,8 +147,8 @@ namespace HutongGames.PlayMaker.Actions
 				// set, the unit mask replaces what the deck loop wrote there.
 				for (int j = 0; j < 4; j++)
 				{
-					bool flag2 = (1 << j & (int)this.m_eUnitUseSkillSelect) != 0;
-					cSet.SetDeckUseSkill(j, flag2, (!flag2) ? 0f : this.m_fUnitUseSkillGaugeAdd);
+					bool bUnitSkillOn = (1 << j & (int)this.m_eUnitUseSkillSelect) != 0;
+					cSet.SetDeckUseSkill(j, bUnitSkillOn, (!bUnitSkillOn) ? 0f : this.m_fUnitUseSkillGaugeAdd);
 				}
 			}
 		}
