@@ -153,66 +153,66 @@ namespace Ord.Common.Packet
 
 		public override Dictionary<byte, object> GetPacket()
 		{
-			Dictionary<byte, object> dictionary = new Dictionary<byte, object>();
+			Dictionary<byte, object> dicPacket = new Dictionary<byte, object>();
 			try
 			{
 				// Add throws on a null value only for a duplicate key, not for null arrays, so
 				// required arrays left null are still sent as null entries.
-				dictionary.Add(0, this.cnt_event);
-				dictionary.Add(1, this.list_event_id);
-				dictionary.Add(2, this.list_end_date);
-				dictionary.Add(3, this.list_field_mode);
-				dictionary.Add(4, this.list_is_group);
-				dictionary.Add(5, this.list_is_maprandom);
-				dictionary.Add(6, this.list_btn_id);
-				dictionary.Add(7, this.list_is_open);
-				dictionary.Add(8, this.list_room_min_user);
-				dictionary.Add(9, this.list_room_max_user);
-				dictionary.Add(10, this.list_information_number);
-				dictionary.Add(11, this.list_deck);
+				dicPacket.Add(0, this.cnt_event);
+				dicPacket.Add(1, this.list_event_id);
+				dicPacket.Add(2, this.list_end_date);
+				dicPacket.Add(3, this.list_field_mode);
+				dicPacket.Add(4, this.list_is_group);
+				dicPacket.Add(5, this.list_is_maprandom);
+				dicPacket.Add(6, this.list_btn_id);
+				dicPacket.Add(7, this.list_is_open);
+				dicPacket.Add(8, this.list_room_min_user);
+				dicPacket.Add(9, this.list_room_max_user);
+				dicPacket.Add(10, this.list_information_number);
+				dicPacket.Add(11, this.list_deck);
 				// Optional arrays are left out of the dictionary when null, so the receiver keeps
 				// its own value for that key instead of getting a null.
-				bool flag = this.list_id_add_target_event != null;
-				if (flag)
+				bool bHasAddTargetEvent = this.list_id_add_target_event != null;
+				if (bHasAddTargetEvent)
 				{
-					dictionary.Add(12, this.list_id_add_target_event);
+					dicPacket.Add(12, this.list_id_add_target_event);
 				}
-				bool flag2 = this.list_time_next_start != null;
-				if (flag2)
+				bool bHasTimeNextStart = this.list_time_next_start != null;
+				if (bHasTimeNextStart)
 				{
-					dictionary.Add(13, this.list_time_next_start);
+					dicPacket.Add(13, this.list_time_next_start);
 				}
-				bool flag3 = this.list_time_next_end != null;
-				if (flag3)
+				bool bHasTimeNextEnd = this.list_time_next_end != null;
+				if (bHasTimeNextEnd)
 				{
-					dictionary.Add(14, this.list_time_next_end);
+					dicPacket.Add(14, this.list_time_next_end);
 				}
-				bool flag4 = this.list_reward_order != null;
-				if (flag4)
+				bool bHasRewardOrder = this.list_reward_order != null;
+				if (bHasRewardOrder)
 				{
-					dictionary.Add(15, this.list_reward_order);
+					dicPacket.Add(15, this.list_reward_order);
 				}
-				bool flag5 = this.list_reward_setid != null;
-				if (flag5)
+				bool bHasRewardSetid = this.list_reward_setid != null;
+				if (bHasRewardSetid)
 				{
-					dictionary.Add(16, this.list_reward_setid);
+					dicPacket.Add(16, this.list_reward_setid);
 				}
-				bool flag6 = this.list_bp != null;
-				if (flag6)
+				bool bHasBp = this.list_bp != null;
+				if (bHasBp)
 				{
-					dictionary.Add(17, this.list_bp);
+					dicPacket.Add(17, this.list_bp);
 				}
-				bool flag7 = this.list_start_date != null;
-				if (flag7)
+				bool bHasStartDate = this.list_start_date != null;
+				if (bHasStartDate)
 				{
-					dictionary.Add(18, this.list_start_date);
+					dicPacket.Add(18, this.list_start_date);
 				}
 			}
 			catch (Exception ex)
 			{
 				base.SetErrorMessage(false, ex.ToString());
 			}
-			return dictionary;
+			return dicPacket;
 		}
 
 		public override bool SetValue(Dictionary<byte, object> parameters)
@@ -220,8 +220,8 @@ namespace Ord.Common.Packet
 			bool result = true;
 			try
 			{
-				bool flag = parameters == null;
-				if (flag)
+				bool bNoParameters = parameters == null;
+				if (bNoParameters)
 				{
 					result = false;
 				}
@@ -244,40 +244,40 @@ namespace Ord.Common.Packet
 					this.list_deck = (string[])parameters[11];
 					// Optional keys are checked with ContainsKey first, so an absent key leaves
 					// the property unchanged rather than failing the whole read.
-					bool flag2 = parameters.ContainsKey(12);
-					if (flag2)
+					bool bHasAddTargetEvent = parameters.ContainsKey(12);
+					if (bHasAddTargetEvent)
 					{
 						this.list_id_add_target_event = (int[])parameters[12];
 					}
-					bool flag3 = parameters.ContainsKey(13);
-					if (flag3)
+					bool bHasTimeNextStart = parameters.ContainsKey(13);
+					if (bHasTimeNextStart)
 					{
 						this.list_time_next_start = (long[])parameters[13];
 					}
-					bool flag4 = parameters.ContainsKey(14);
-					if (flag4)
+					bool bHasTimeNextEnd = parameters.ContainsKey(14);
+					if (bHasTimeNextEnd)
 					{
 						this.list_time_next_end = (long[])parameters[14];
 					}
-					bool flag5 = parameters.ContainsKey(15);
-					if (flag5)
+					bool bHasRewardOrder = parameters.ContainsKey(15);
+					if (bHasRewardOrder)
 					{
 						// Jagged arrays must arrive as int[][] exactly; a different runtime array
 						// shape fails the cast and returns false.
 						this.list_reward_order = (int[][])parameters[15];
 					}
-					bool flag6 = parameters.ContainsKey(16);
-					if (flag6)
+					bool bHasRewardSetid = parameters.ContainsKey(16);
+					if (bHasRewardSetid)
 					{
 						this.list_reward_setid = (int[][])parameters[16];
 					}
-					bool flag7 = parameters.ContainsKey(17);
-					if (flag7)
+					bool bHasBp = parameters.ContainsKey(17);
+					if (bHasBp)
 					{
 						this.list_bp = (int[])parameters[17];
 					}
-					bool flag8 = parameters.ContainsKey(18);
-					if (flag8)
+					bool bHasStartDate = parameters.ContainsKey(18);
+					if (bHasStartDate)
 					{
 						this.list_start_date = (long[])parameters[18];
 					}
