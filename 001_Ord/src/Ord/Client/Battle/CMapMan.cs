@@ -190,33 +190,33 @@ namespace Ord.Client.Battle
     {
       if (CPartyAgent.GetPartyNumber(eTEAMID.NULL_TEAM) <= 0)
         return;
-      int index1 = 0;
-      foreach (KeyValuePair<string, CPartyAgent> s_dtAgents in CPartyAgent.s_dtAgentsAll)
+      int iSlot = 0;
+      foreach (KeyValuePair<string, CPartyAgent> kvAgent in CPartyAgent.s_dtAgentsAll)
       {
-        string key = s_dtAgents.Key;
-        CPartyAgent agent = s_dtAgents.Value;
+        string key = kvAgent.Key;
+        CPartyAgent agent = kvAgent.Value;
         if (agent.GetFightingUnits(false) > 0)
         {
           // Values below 30 are party IDs, and creatures are stored as Index + 30, so lookups
           // treat 30 and above as creatures. A party with no fighting units keeps its slot, with
           // index 0 and a point at (250, 0, 250).
-          CMapMan.s_piTreeIndexs[index1] = CPartyAgent.s_dtAgentsAll[key].m_iPartyID;
-          CMapMan.s_pvTreePoints[index1] = new Vector3d(CPartyAgent.s_dtAgentsAll[key].m_vPositiond.x, 0.0, CPartyAgent.s_dtAgentsAll[key].m_vPositiond.z);
+          CMapMan.s_piTreeIndexs[iSlot] = CPartyAgent.s_dtAgentsAll[key].m_iPartyID;
+          CMapMan.s_pvTreePoints[iSlot] = new Vector3d(CPartyAgent.s_dtAgentsAll[key].m_vPositiond.x, 0.0, CPartyAgent.s_dtAgentsAll[key].m_vPositiond.z);
         }
         else
         {
-          CMapMan.s_piTreeIndexs[index1] = 0;
-          CMapMan.s_pvTreePoints[index1] = new Vector3d(250.0, 0.0, 250.0);
+          CMapMan.s_piTreeIndexs[iSlot] = 0;
+          CMapMan.s_pvTreePoints[iSlot] = new Vector3d(250.0, 0.0, 250.0);
         }
-        ++index1;
+        ++iSlot;
       }
       // Agents and creatures together must fit in the 33 slots. Slots not written here keep what
       // InitKDTree or an earlier call left.
-      for (int index2 = 0; index2 < CCreature.s_iCreatureNum; ++index2)
+      for (int iCreature = 0; iCreature < CCreature.s_iCreatureNum; ++iCreature)
       {
-        CMapMan.s_piTreeIndexs[index1] = CCreature.s_pcCreatureAll[index2].Index + 30;
-        CMapMan.s_pvTreePoints[index1] = new Vector3d(CCreature.s_pcCreatureAll[index2].m_vPositiond.x, 0.0, CCreature.s_pcCreatureAll[index2].m_vPositiond.z);
-        ++index1;
+        CMapMan.s_piTreeIndexs[iSlot] = CCreature.s_pcCreatureAll[iCreature].Index + 30;
+        CMapMan.s_pvTreePoints[iSlot] = new Vector3d(CCreature.s_pcCreatureAll[iCreature].m_vPositiond.x, 0.0, CCreature.s_pcCreatureAll[iCreature].m_vPositiond.z);
+        ++iSlot;
       }
       // HeapSort reorders the points and the party or creature indices together, and the tree is
       // built from the sorted points. A pivot index from the tree is a position in the sorted
@@ -236,14 +236,14 @@ namespace Ord.Client.Battle
 
     public static int FindInnerCircle(Vector3d vPos, double fDist, BitArray bitMaskParty, ref CBaseActor[] pcAgents, ref double[] pfSqDists)
     {
-      int num = 0;
+      int iHitCount = 0;
       // The party mask is turned into a mask over sorted tree slots before the search. Hits are
       // ordered nearest first, and no bound is checked, so pcAgents and pfSqDists must be large
       // enough for every hit.
       List<CNeighbor> innerCircle = CMapMan.KDTreeRoot().FindInners(vPos, fDist, CMapMan.BitMask_Party2Index(bitMaskParty));
       innerCircle.Sort((Comparison<CNeighbor>)((a, b) =>
       {
-        if ((double) a.m_fSqDistance < (double) b.m_fSqDistance)
+        if (a.m_fSqDistance < b.m_fSqDistance)
           return -1;
         return 1;
       }));
@@ -251,13 +251,13 @@ namespace Ord.Client.Battle
       foreach (CNeighbor cNeighbor in innerCircle)
       {
         if (CMapMan.s_piTreeIndexs[cNeighbor.m_iPivotIndex] < 30)
-          pcAgents[num] = (CBaseActor) CPartyAgent.s_dtAgentsAll[CDef.PartyID_ItoS(CMapMan.s_piTreeIndexs[cNeighbor.m_iPivotIndex])];
+          pcAgents[iHitCount] = (CBaseActor) CPartyAgent.s_dtAgentsAll[CDef.PartyID_ItoS(CMapMan.s_piTreeIndexs[cNeighbor.m_iPivotIndex])];
         else
-          pcAgents[num] = (CBaseActor) CCreature.s_pcCreatureAll[CMapMan.s_piTreeIndexs[cNeighbor.m_iPivotIndex] - 30];
-        pfSqDists[num] = cNeighbor.m_fSqDistance;
-        ++num;
+          pcAgents[iHitCount] = (CBaseActor) CCreature.s_pcCreatureAll[CMapMan.s_piTreeIndexs[cNeighbor.m_iPivotIndex] - 30];
+        pfSqDists[iHitCount] = cNeighbor.m_fSqDistance;
+        ++iHitCount;
       }
-      return num;
+      return iHitCount;
     }
 
     /// <summary>
@@ -267,13 +267,13 @@ namespace Ord.Client.Battle
     /// </summary>
     public static BitArray BitMask_Party2Index(BitArray bitMaskParty)
     {
-      BitArray bitArray = new BitArray(33);
+      BitArray bitMaskIndex = new BitArray(33);
       for (int index = 0; index < CMapMan.s_piTreeIndexs.Length; ++index)
       {
         if (bitMaskParty.Get(CMapMan.s_piTreeIndexs[index]))
-          bitArray.Set(index, true);
+          bitMaskIndex.Set(index, true);
       }
-      return bitArray;
+      return bitMaskIndex;
     }
 
     /// <summary>
@@ -282,10 +282,10 @@ namespace Ord.Client.Battle
     public static CBaseActor FindNearestInTree(Vector3d vPos, BitArray bitMaskParty, out double fSqDist)
     {
       fSqDist = double.PositiveInfinity;
-      int num = CMapMan.KDTreeRoot().FindNearest(vPos, CMapMan.BitMask_Party2Index(bitMaskParty), ref fSqDist);
-      if (num >= 0)
+      int iPivotIndex = CMapMan.KDTreeRoot().FindNearest(vPos, CMapMan.BitMask_Party2Index(bitMaskParty), ref fSqDist);
+      if (iPivotIndex >= 0)
       {
-        CNeighbor cNeighbor = new CNeighbor(num, fSqDist);
+        CNeighbor cNeighbor = new CNeighbor(iPivotIndex, fSqDist);
         fSqDist = cNeighbor.m_fSqDistance;
         if (CMapMan.s_piTreeIndexs[cNeighbor.m_iPivotIndex] < 30)
           return (CBaseActor) CPartyAgent.s_dtAgentsAll[CDef.PartyID_ItoS(CMapMan.s_piTreeIndexs[cNeighbor.m_iPivotIndex])];
@@ -769,8 +769,8 @@ namespace Ord.Client.Battle
 
     public void AllPartiesSpawn()
     {
-      int partyNumMax1 = this.GetPartyNumMax(eTEAMID.EAST_TEAM);
-      int partyNumMax2 = this.GetPartyNumMax(eTEAMID.WEST_TEAM);
+      int iPartyMaxEast = this.GetPartyNumMax(eTEAMID.EAST_TEAM);
+      int iPartyMaxWest = this.GetPartyNumMax(eTEAMID.WEST_TEAM);
       if (CMenuMan.Instance.IsQuest())
       {
         this.m_fOverScorePoint = (double) CGameParam.Instance.Gauge.OverScorePoint[0];
@@ -781,7 +781,7 @@ namespace Ord.Client.Battle
         // Score thresholds come from one of four tiers, picked only by the TEAM_WEST party cap. A
         // cap of 0 or 1 uses tier 0, 2 to 5 tier 1, 6 to 10 tier 2, and anything larger tier 3.
         // Quests always use tier 0.
-        switch (partyNumMax2)
+        switch (iPartyMaxWest)
         {
           case 0:
           case 1:
@@ -818,9 +818,9 @@ namespace Ord.Client.Battle
         // IDs 0 to 14 are TEAM_WEST and 15 to 29 TEAM_EAST. Each team is filled in ID order until
         // its GetPartyNumMax cap is reached.
         eTEAMID eTeam = index >= 15 ? eTEAMID.EAST_TEAM : eTEAMID.WEST_TEAM;
-        if (eTeam != eTEAMID.EAST_TEAM || CPartyAgent.GetPartyNumber(eTEAMID.EAST_TEAM) < partyNumMax1)
+        if (eTeam != eTEAMID.EAST_TEAM || CPartyAgent.GetPartyNumber(eTEAMID.EAST_TEAM) < iPartyMaxEast)
         {
-          if (eTeam != eTEAMID.WEST_TEAM || CPartyAgent.GetPartyNumber(eTEAMID.WEST_TEAM) < partyNumMax2)
+          if (eTeam != eTEAMID.WEST_TEAM || CPartyAgent.GetPartyNumber(eTEAMID.WEST_TEAM) < iPartyMaxWest)
           {
             // The ray starts one unit above the highest collision point and goes straight down, so
             // the party lands on the first surface under its received X and Z. A miss raises an
@@ -934,17 +934,17 @@ namespace Ord.Client.Battle
         return;
       MReferStatusMasterData referStatusMasterData;
       MReferStatusMaster.Instance.TryGetMasterData(referStatusId, out referStatusMasterData);
-      bool flag = false;
+      bool bCount = false;
       // A statistic counts only when its master category matches the mode: 2 for WORLD, 3 for
       // SINGLE, 4 for EVENT. Any other pairing records nothing, as does an ID with no refer status
       // (0 or less).
       if (referStatusMasterData.Refer_count_category == 2 && CMenuMan.Instance.BattleMode == eBATTLEMODE.WORLD)
-        flag = true;
+        bCount = true;
       if (referStatusMasterData.Refer_count_category == 3 && CMenuMan.Instance.BattleMode == eBATTLEMODE.SINGLE)
-        flag = true;
+        bCount = true;
       if (referStatusMasterData.Refer_count_category == 4 && CMenuMan.Instance.BattleMode == eBATTLEMODE.EVENT)
-        flag = true;
-      if (!flag)
+        bCount = true;
+      if (!bCount)
         return;
       CCLConnect.Instance.ScoreData.AddScore(eCategory, iID, iValue);
     }
@@ -974,9 +974,9 @@ namespace Ord.Client.Battle
     {
       if (!CDebugParam.Instance.WriteGameLog || CMapMan.s_cLogAll.Length == 0)
         return string.Empty;
-      string str = CMapMan.s_cLogAll.ToString();
+      string sLog = CMapMan.s_cLogAll.ToString();
       CMapMan.s_cLogAll.Length = 0;
-      return str;
+      return sLog;
     }
 
     /// <summary>
@@ -1049,17 +1049,17 @@ namespace Ord.Client.Battle
         return;
       if ((UnityEngine.Object) CMenuMan.Instance.MapSetting == (UnityEngine.Object) null)
         return;
-      double num1 = 0.0;
-      double num2 = 0.0;
+      double fWestGauge = 0.0;
+      double fEastGauge = 0.0;
       for (int index = 2; index < 4; ++index)
       {
         eTEAMID team = (eTEAMID) index;
-        // num1 and num2 stay 0 when the local player belongs to neither team, so the UI shows 0 to
-        // 0 and the local team counts as winning.
+        // fWestGauge and fEastGauge stay 0 when the local player belongs to neither team, so the UI
+        // shows 0 to 0 and the local team counts as winning.
         if (CPartyAgent.GetLocalBelong(team) != eBELONGPARTY.UNKNOWN)
         {
-          num1 = this.m_pfFightGauge[3];
-          num2 = this.m_pfFightGauge[2];
+          fWestGauge = this.m_pfFightGauge[3];
+          fEastGauge = this.m_pfFightGauge[2];
           // At most one telop per team per frame, since the threshold moves up by one ReachBP step
           // each time. With ReachBP 100 and a gauge jumping from 90 to 250, the 100 telop plays
           // this frame and the 200 telop on the next.
@@ -1071,12 +1071,12 @@ namespace Ord.Client.Battle
           this.m_pfLastFightGauge[index] = this.m_pfFightGauge[index];
         }
       }
-      CRenderManager.UpdateTeamBattlePointData((int) num1, (int) num2);
+      CRenderManager.UpdateTeamBattlePointData((int) fWestGauge, (int) fEastGauge);
       if (CMenuMan.Instance.IsQuest())
         return;
       // Ties count as a local win. Slot 3 is compared against slot 2, in the same order that
       // UpdateTeamBattlePointData receives them, the other way round when the local team is the east.
-      if (CPartyAgent.GetLocalBelong(eTEAMID.WEST_TEAM) == eBELONGPARTY.ENEMY ? num2 >= num1 : num1 >= num2)
+      if (CPartyAgent.GetLocalBelong(eTEAMID.WEST_TEAM) == eBELONGPARTY.ENEMY ? fEastGauge >= fWestGauge : fWestGauge >= fEastGauge)
         this.m_bWinLocalTeam = true;
       else
         this.m_bWinLocalTeam = false;
@@ -1095,8 +1095,7 @@ namespace Ord.Client.Battle
     /// </summary>
     public double RemainingGameTime()
     {
-      double num = (double) this.OneGameTime();
-      return num - (double) CFixTime.AbsTime * 0.033332999795675278;
+      return (double) this.OneGameTime() - (double) CFixTime.AbsTime * 0.033332999795675278;
     }
 
     public bool IsGameOver()
@@ -1458,17 +1457,17 @@ namespace Ord.Client.Battle
       this.SetCameraMoveFlagStamp(true);
       // The choice is 1-based, and 0 or less means nothing was picked. A valid choice must be 1 to
       // 3 to index m_eStampName.
-      int num = CRenderManager.Stamp.OffRenderStampSelect() - 1;
-      if (num < 0)
+      int iStampIndex = CRenderManager.Stamp.OffRenderStampSelect() - 1;
+      if (iStampIndex < 0)
         return;
       Ray ray = Camera.main.ScreenPointToRay(Vector3d.ToF(this.m_vStampPos));
       RaycastHit hitInfo = new RaycastHit();
       // A miss cancels the stamp without starting the cooldown. Only a placed stamp resets it.
       if (!Physics.Raycast(ray, out hitInfo))
         return;
-      CRenderManager.Stamp.CreateStampObject(this.m_eStampName[num], hitInfo.point);
-      CCLConnect.Listener.RequestStamp((int) this.m_eStampName[num], hitInfo.point.x, hitInfo.point.y, hitInfo.point.z);
-      this.AddPlayerData(eREFER_CATEGORY.COUNT_USE_STAMP, (int) this.m_eStampName[num], 1);
+      CRenderManager.Stamp.CreateStampObject(this.m_eStampName[iStampIndex], hitInfo.point);
+      CCLConnect.Listener.RequestStamp((int) this.m_eStampName[iStampIndex], hitInfo.point.x, hitInfo.point.y, hitInfo.point.z);
+      this.AddPlayerData(eREFER_CATEGORY.COUNT_USE_STAMP, (int) this.m_eStampName[iStampIndex], 1);
       this.m_fStampTime = 0.0;
     }
 
@@ -1529,12 +1528,12 @@ namespace Ord.Client.Battle
     public void ResetTopographic()
     {
       this.m_dtTopograph = new Dictionary<Collider, CTopographicEffect[]>();
-      Collider[] componentsInChildren = CMenuMan.Instance.Collision.GetComponentsInChildren<Collider>();
-      for (int index = 0; index < componentsInChildren.Length; ++index)
+      Collider[] pcColliders = CMenuMan.Instance.Collision.GetComponentsInChildren<Collider>();
+      for (int index = 0; index < pcColliders.Length; ++index)
       {
-        CTopographicEffect[] componentsInChildren1 = componentsInChildren[index].gameObject.GetComponentsInChildren<CTopographicEffect>();
-        if (componentsInChildren1.Length > 0)
-          this.m_dtTopograph[componentsInChildren[index]] = componentsInChildren1;
+        CTopographicEffect[] pcEffects = pcColliders[index].gameObject.GetComponentsInChildren<CTopographicEffect>();
+        if (pcEffects.Length > 0)
+          this.m_dtTopograph[pcColliders[index]] = pcEffects;
       }
     }
 
