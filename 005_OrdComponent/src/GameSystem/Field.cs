@@ -924,13 +924,13 @@ namespace Ord.Component.GameSystem
         {
             GAME_RESULT rst = new GAME_RESULT{VictoryTeam = eTEAMID.NULL_TEAM, VictoryType = eVICTORY_TYPE.VICTORY};
 
-            int team1 = 0;
-            int team2 = 0;
-            int bp1 = 0;
-            int bp2 = 0;
+            int westWins = 0;
+            int eastWins = 0;
+            int westPoint = 0;
+            int eastPoint = 0;
 
-            int normal = 0;
-            int abnormal = 0;
+            int victoryCount = 0;
+            int perfectCount = 0;
 
             foreach (GAME_RESULT result in this.m_dictResult.Values)
             {
@@ -941,29 +941,29 @@ namespace Ord.Component.GameSystem
                         break;
 
                     case eTEAMID.WEST_TEAM:
-                        team1++;
-                        bp1 += result.BattlePoint;
+                        westWins++;
+                        westPoint += result.BattlePoint;
                         break;
 
                     case eTEAMID.EAST_TEAM:
-                        team2++;
-                        bp2 += result.BattlePoint;
+                        eastWins++;
+                        eastPoint += result.BattlePoint;
                         break;
                 }
                 switch (result.VictoryType)
                 {
                     case eVICTORY_TYPE.VICTORY:
-                        normal++;
+                        victoryCount++;
                         break;
                     case eVICTORY_TYPE.PERFECT:
-                        abnormal++;
+                        perfectCount++;
                         break;
                 }
             }
 
-            if (team1 == team2)
+            if (westWins == eastWins)
             {
-                if (bp1 == bp2)
+                if (westPoint == eastPoint)
                 {
                     int minUid = 0;
                     if (m_lstUser.Count > 0)
@@ -981,15 +981,15 @@ namespace Ord.Component.GameSystem
                 }
                 else
                 {
-                    rst.VictoryTeam = bp1 > bp2 ? eTEAMID.WEST_TEAM : eTEAMID.EAST_TEAM;
+                    rst.VictoryTeam = westPoint > eastPoint ? eTEAMID.WEST_TEAM : eTEAMID.EAST_TEAM;
                 }
             }
             else
             {
-                rst.VictoryTeam = team1 > team2 ? eTEAMID.WEST_TEAM : eTEAMID.EAST_TEAM;
+                rst.VictoryTeam = westWins > eastWins ? eTEAMID.WEST_TEAM : eTEAMID.EAST_TEAM;
             }
 
-            if (abnormal > normal)
+            if (perfectCount > victoryCount)
             {
                 rst.VictoryType = eVICTORY_TYPE.PERFECT;
             }
@@ -1003,14 +1003,14 @@ namespace Ord.Component.GameSystem
 
         private void CalcRank()
         {
-            foreach (GAME_RESULT result1 in m_dictResult.Values)
+            foreach (GAME_RESULT result in m_dictResult.Values)
             {
-                result1.Rank = 1;
-                foreach (GAME_RESULT result2 in m_dictResult.Values)
+                result.Rank = 1;
+                foreach (GAME_RESULT other in m_dictResult.Values)
                 {
-                    if (result2.BattlePoint > result1.BattlePoint)
+                    if (other.BattlePoint > result.BattlePoint)
                     {
-                        result1.Rank++;
+                        result.Rank++;
                     }
                 }
             }
@@ -1440,9 +1440,9 @@ namespace Ord.Component.GameSystem
                 rate += this.m_emEvent.ary_group_join_ticket_probability[groupNumber - 1];
             }
 
-            int tmp = this.m_rand.Next(0, 100);
+            int roll = this.m_rand.Next(0, 100);
             bool hit = false;
-            if (tmp < rate)
+            if (roll < rate)
             {
                 result.GetTicket = true;
                 playerdata.num_ticket += 1;
@@ -1454,7 +1454,7 @@ namespace Ord.Component.GameSystem
                     player.ticket = 1;
                 }
             }
-            FieldInfoLog(string.Format("Field::LotTicket user_id={0}, rate={1}, group_num={2}, hit={3}, tmp={4}", userID, rate, groupNumber, hit, tmp), userID);
+            FieldInfoLog(string.Format("Field::LotTicket user_id={0}, rate={1}, group_num={2}, hit={3}, tmp={4}", userID, rate, groupNumber, hit, roll), userID);
         }
 
         private void CheckChallenge(int userID, GAME_RESULT result, PlayerDataSet pds, FieldUserData fud)
@@ -1516,21 +1516,21 @@ namespace Ord.Component.GameSystem
         {
             try
             {
-                int tempNum = 2;
+                int pickCount = 2;
 
                 if (GetBonusPickNumberDelegate != null)
                 {
-                    tempNum = GetBonusPickNumberDelegate();
+                    pickCount = GetBonusPickNumberDelegate();
                 }
 
-                if (tempNum <= 0)
+                if (pickCount <= 0)
                 {
                     return;
                 }
 
-                if (m_centerUser < tempNum)
+                if (m_centerUser < pickCount)
                 {
-                    tempNum = m_centerUser;
+                    pickCount = m_centerUser;
                 }
 
                 int[] list_unit_position = new int[m_centerUser];
@@ -1539,24 +1539,24 @@ namespace Ord.Component.GameSystem
                     list_unit_position[i] = i;
                 }
 
-                result.prizewinner_pid = new int[tempNum];
-                for (int i = 0; i < tempNum; i++)
+                result.prizewinner_pid = new int[pickCount];
+                for (int i = 0; i < pickCount; i++)
                 {
                     int index = m_rand.Next(i, list_unit_position.Length);
-                    int tmp = list_unit_position[i];
+                    int swap = list_unit_position[i];
                     list_unit_position[i] = list_unit_position[index];
-                    list_unit_position[index] = tmp;
-                    int tempID;
+                    list_unit_position[index] = swap;
+                    int prizewinnerPid;
                     if (m_result.VictoryTeam == eTEAMID.WEST_TEAM)
                     {
-                        tempID = list_unit_position[i];
+                        prizewinnerPid = list_unit_position[i];
                     }
                     else
                     {
-                        tempID = list_unit_position[i] + m_centerUser;
+                        prizewinnerPid = list_unit_position[i] + m_centerUser;
                     }
 
-                    result.prizewinner_pid[i] = tempID;
+                    result.prizewinner_pid[i] = prizewinnerPid;
                 }
                 FieldInfoLog("PickPirzeWinner pid=" + Utility.ToStringArray(result.prizewinner_pid));
             }
@@ -1571,9 +1571,9 @@ namespace Ord.Component.GameSystem
             lock (this.m_sync)
             {
                 List<int> removableList = new List<int>();
-                List<int> reservelistm_lstUser = new List<int>(this.m_anteroom.GetReservedUserArray());
+                List<int> reservedUsers = new List<int>(this.m_anteroom.GetReservedUserArray());
 
-                foreach (int uid in reservelistm_lstUser)
+                foreach (int uid in reservedUsers)
                 {
                     var peer = ServerData.Instance.m_GameParamMgr.GetPeer(uid);
                     if (null != peer)
@@ -2221,8 +2221,8 @@ namespace Ord.Component.GameSystem
 
                         for (int i = 0; i < range; i++)
                         {
-                            int cnt = i + req_fromFieldCount;
-                            int length = m_history[cnt].Length;
+                            int fieldCount = i + req_fromFieldCount;
+                            int length = m_history[fieldCount].Length;
                             res.list_x[i] = new short[length];
                             res.list_y[i] = new short[length];
                             res.list_angle[i] = new short[length];
@@ -2231,28 +2231,28 @@ namespace Ord.Component.GameSystem
 
                             for (int j = 0; j < length; j++)
                             {
-                                res.list_x[i][j] = m_history[cnt][j].pos_x;
-                                res.list_y[i][j] = m_history[cnt][j].pos_y;
-                                res.list_angle[i][j] = m_history[cnt][j].angle;
-                                res.list_tap[i][j] = m_history[cnt][j].tap;
-                                res.list_lag_compensation[i][j] = m_history[cnt][j].lag_compensation;
+                                res.list_x[i][j] = m_history[fieldCount][j].pos_x;
+                                res.list_y[i][j] = m_history[fieldCount][j].pos_y;
+                                res.list_angle[i][j] = m_history[fieldCount][j].angle;
+                                res.list_tap[i][j] = m_history[fieldCount][j].tap;
+                                res.list_lag_compensation[i][j] = m_history[fieldCount][j].lag_compensation;
                             }
-                            if (this.m_changeHistory[cnt])
+                            if (this.m_changeHistory[fieldCount])
                             {
-                                user_change_list.Add(cnt);
+                                user_change_list.Add(fieldCount);
                             }
 
-                            if (m_historyWeapon.ContainsKey(cnt))
+                            if (m_historyWeapon.ContainsKey(fieldCount))
                             {
                                 if (res.weapon_fc == null)
                                 {
-                                    res.weapon_fc = new short[] { (short)cnt };
-                                    res.weapon_data = new Dictionary<byte, object>[][] { m_historyWeapon[cnt] };
+                                    res.weapon_fc = new short[] { (short)fieldCount };
+                                    res.weapon_data = new Dictionary<byte, object>[][] { m_historyWeapon[fieldCount] };
                                 }
                                 else
                                 {
-                                    res.weapon_fc = res.weapon_fc.Concat(new short[] { (short)cnt }).ToArray();
-                                    res.weapon_data = ((Dictionary<byte, object>[][])res.weapon_data).Concat(new Dictionary<byte, object>[][] { m_historyWeapon[cnt] }).ToArray();
+                                    res.weapon_fc = res.weapon_fc.Concat(new short[] { (short)fieldCount }).ToArray();
+                                    res.weapon_data = ((Dictionary<byte, object>[][])res.weapon_data).Concat(new Dictionary<byte, object>[][] { m_historyWeapon[fieldCount] }).ToArray();
                                 }
                             }
                         }
@@ -2662,7 +2662,7 @@ namespace Ord.Component.GameSystem
                 return;
             }
 
-            List<FightGauge> list = new List<FightGauge>();
+            List<FightGauge> gaugeList = new List<FightGauge>();
             List<int> countList = new List<int>();
             List<int> userList = new List<int>();
 
@@ -2672,9 +2672,9 @@ namespace Ord.Component.GameSystem
                 int uid = pare.Key;
 
                 bool isNew = true;
-                for (int i = 0; i < list.Count; i++)
+                for (int i = 0; i < gaugeList.Count; i++)
                 {
-                    if (list[i].Equal(sg))
+                    if (gaugeList[i].Equal(sg))
                     {
                         countList[i]++;
                         if (userList[i] > uid)
@@ -2687,7 +2687,7 @@ namespace Ord.Component.GameSystem
 
                 if (isNew)
                 {
-                    list.Add(sg);
+                    gaugeList.Add(sg);
                     countList.Add(1);
                     userList.Add(uid);
                 }
@@ -2718,16 +2718,16 @@ namespace Ord.Component.GameSystem
 
                 for (int i = 1; i < maxList.Count; i++)
                 {
-                    int temp = maxList[i];
-                    if (minUser > userList[temp])
+                    int candidate = maxList[i];
+                    if (minUser > userList[candidate])
                     {
-                        index = temp;
-                        minUser = userList[temp];
+                        index = candidate;
+                        minUser = userList[candidate];
                     }
                 }
             }
 
-            this.m_currentGauge = list[index];
+            this.m_currentGauge = gaugeList[index];
             this.m_dictDecidedGauge.Add(fieldCount, m_currentGauge);
 
             foreach (KeyValuePair<int, FightGauge> pare in dicFC)
@@ -2919,8 +2919,7 @@ namespace Ord.Component.GameSystem
 
         public void MakeRandomSeedValue()
         {
-            Random r = new Random((int)DateTime.Now.Ticks + m_fieldNo);
-            m_fieldSeed = r.Next();
+            m_fieldSeed = new Random((int)DateTime.Now.Ticks + m_fieldNo).Next();
         }
     }
 }
