@@ -224,8 +224,8 @@ namespace Ord.Server
 						// The three daily challenge kinds (tank, assist, strike): none set (the real server picks
 						// them), started now in the servers' time (UTC+9, as CLeftTimeMan reads it).
 						long lNow = (DateTime.UtcNow + TimeSpan.FromHours(9)).Ticks;
-						cRes.daily_challenge_id = new int[3];
-						cRes.daily_count = new int[3];
+						cRes.daily_challenge_id = new int[Constant.NUM_DAILY_CHALLENGE];
+						cRes.daily_count = new int[Constant.NUM_DAILY_CHALLENGE];
 						cRes.daily_start_time = new long[] { lNow, lNow, lNow };
 						cRes.num_login_bonus = cData.m_player.pt_loginbonus_counter ?? 0;
 						cRes.event_boost = cData.m_player.event_boost ?? 0;
