@@ -36,166 +36,166 @@ namespace Ord.Client.Menu {
             // The previous page's objects must be cleared before m_dicTreeUnit and m_dicTreeLine
             // are refilled. Otherwise the Add calls would throw on duplicate keys.
             this.CleanUpTree();
-            List<CCraftTreeOBJNode> list = new List<CCraftTreeOBJNode>();
-            List<CCraftTreeUnitNode> list2 = new List<CCraftTreeUnitNode>();
-            Dictionary<int, Vector2> dictionary = new Dictionary<int, Vector2>();
+            List<CCraftTreeOBJNode> lsObjNode = new List<CCraftTreeOBJNode>();
+            List<CCraftTreeUnitNode> lsUnitNode = new List<CCraftTreeUnitNode>();
+            Dictionary<int, Vector2> dicNodePos = new Dictionary<int, Vector2>();
             foreach (CCraftTreeOBJNode node in this.m_cCraftTree.m_listObjNode) {
                 if (node.m_PageNo == pageNo) {
                     // Marker positions are keyed by their negated ID, so they can share this
                     // dictionary with unit IDs without a collision. Adjacency lists must then
                     // refer to markers by negative ID.
-                    dictionary.Add(-node.m_ID, new Vector2((float)node.m_X, (float)node.m_Y));
+                    dicNodePos.Add(-node.m_ID, new Vector2((float)node.m_X, (float)node.m_Y));
                     pos.x = (node.m_X * X_INTERBAL) + X_START;
                     pos.y = -node.m_Y * Y_INTERBAL;
                     pos.y = pos.y + Y_START;
-                    GameObject gameObject = UnityEngine.Object.Instantiate(this.m_oCraftObjPrefabs) as GameObject;
-                    Transform transform = gameObject.transform;
-                    transform.parent = this.m_tTreeParent;
-                    transform.localPosition = pos;
-                    transform.localScale = Vector3.one;
-                    CCraftWarp component = gameObject.GetComponent<CCraftWarp>();
+                    GameObject oMarker = UnityEngine.Object.Instantiate(this.m_oCraftObjPrefabs);
+                    Transform tMarker = oMarker.transform;
+                    tMarker.parent = this.m_tTreeParent;
+                    tMarker.localPosition = pos;
+                    tMarker.localScale = Vector3.one;
+                    CCraftWarp cWarp = oMarker.GetComponent<CCraftWarp>();
                     if (node.m_Type != eCRAFTTREETYPE.ENABLE) {
-                        component.SetWarpPage(node.m_ID);
+                        cWarp.SetWarpPage(node.m_ID);
                     }
                     else {
                         // Enable-type markers get -1, so they never warp. Warp and link markers
                         // pass their own node ID as the target page.
-                        component.SetWarpPage(-1);
+                        cWarp.SetWarpPage(-1);
                     }
                     int index = 0;
                     while (index < this.m_cCraftTreeObj.m_TreeObject.Length) {
                         if (node.m_SpriteName == this.m_cCraftTreeObj.m_TreeObject[index].name) {
-                            GameObject obj3 = UnityEngine.Object.Instantiate(this.m_cCraftTreeObj.m_TreeObject[index]) as GameObject;
-                            if (null != obj3.transform.FindChild("Label")) {
-                                (obj3.transform.FindChild("Label").GetComponent<UILabel>() as UILabel).text = this.GetTreeTitleText(node.m_ID);
+                            GameObject oTreeObject = UnityEngine.Object.Instantiate(this.m_cCraftTreeObj.m_TreeObject[index]);
+                            if (null != oTreeObject.transform.FindChild("Label")) {
+                                oTreeObject.transform.FindChild("Label").GetComponent<UILabel>().text = this.GetTreeTitleText(node.m_ID);
                             }
-                            obj3.transform.parent = transform;
-                            obj3.transform.localPosition = Vector3.zero;
-                            obj3.transform.localScale = Vector3.one;
+                            oTreeObject.transform.parent = tMarker;
+                            oTreeObject.transform.localPosition = Vector3.zero;
+                            oTreeObject.transform.localScale = Vector3.one;
                             break;
                         }
                         index++;
                     }
-                    this.m_listObjTree.Add(gameObject);
-                    list.Add(node);
+                    this.m_listObjTree.Add(oMarker);
+                    lsObjNode.Add(node);
                 }
             }
-            List<CCraftTreeUnitNode> list3 = new List<CCraftTreeUnitNode>();
-            foreach (CCraftTreeUnitNode node2 in this.m_cCraftTree.m_dicUnitNode.Values) {
-                if (node2.m_PageNo == pageNo) {
-                    list3.Add(node2);
+            List<CCraftTreeUnitNode> lsPageUnitNode = new List<CCraftTreeUnitNode>();
+            foreach (CCraftTreeUnitNode unitNode in this.m_cCraftTree.m_dicUnitNode.Values) {
+                if (unitNode.m_PageNo == pageNo) {
+                    lsPageUnitNode.Add(unitNode);
                 }
             }
             // The unit nodes are spawned in reverse of the dictionary's enumeration order. Later
             // siblings under the tree parent may draw over earlier ones.
-            list3.Reverse();
-            foreach (CCraftTreeUnitNode node3 in list3) {
-                dictionary.Add(node3.m_ID, new Vector2((float)node3.m_X, (float)node3.m_Y));
-                pos.x = (node3.m_X * X_INTERBAL) + X_START;
-                pos.y = -node3.m_Y * Y_INTERBAL;
+            lsPageUnitNode.Reverse();
+            foreach (CCraftTreeUnitNode unitNode in lsPageUnitNode) {
+                dicNodePos.Add(unitNode.m_ID, new Vector2((float)unitNode.m_X, (float)unitNode.m_Y));
+                pos.x = (unitNode.m_X * X_INTERBAL) + X_START;
+                pos.y = -unitNode.m_Y * Y_INTERBAL;
                 pos.y = pos.y + Y_START;
-                GameObject go = UnityEngine.Object.Instantiate(this.m_oCraftUnitPrefabs) as GameObject;
-                Transform transform3 = go.transform;
-                transform3.parent = this.m_tTreeParent;
-                transform3.localPosition = pos;
-                transform3.localScale = Vector3.one;
-                CCraftUnit component = go.GetComponent<CCraftUnit>();
-                component.UnitSet(node3.m_ID, 0, false);
+                GameObject go = UnityEngine.Object.Instantiate(this.m_oCraftUnitPrefabs);
+                Transform tUnit = go.transform;
+                tUnit.parent = this.m_tTreeParent;
+                tUnit.localPosition = pos;
+                tUnit.localScale = Vector3.one;
+                CCraftUnit cUnit = go.GetComponent<CCraftUnit>();
+                cUnit.UnitSet(unitNode.m_ID, 0, false);
                 // If the special-art list holds only one entry, the unit has no variant beyond its
                 // base, so no special-art icon is shown.
-                if (this.m_cUnitStoneMain.BaseArttoSPArt(node3.m_ID).Count == 1) {
-                    component.SetSpecialArtIcon(false);
+                if (this.m_cUnitStoneMain.BaseArttoSPArt(unitNode.m_ID).Count == 1) {
+                    cUnit.SetSpecialArtIcon(false);
                 }
                 else {
-                    component.SetSpecialArtIcon(true);
+                    cUnit.SetSpecialArtIcon(true);
                 }
-                this.m_dicTreeUnit.Add(node3.m_ID, component);
+                this.m_dicTreeUnit.Add(unitNode.m_ID, cUnit);
                 this.m_listObjTree.Add(go);
-                list2.Add(node3);
+                lsUnitNode.Add(unitNode);
                 // Only the last matching unit spawned on the page is kept in m_tIan. m_tIan is
                 // reset to null at the top, so on a page without either unit it stays null.
-                if (node3.m_ID == IAN_NO || node3.m_ID == IAN_NO2) {
-                    this.m_tIan = transform3;
-                    CTutorial.Instance.CheckIconCraftTree(transform3);
+                if (unitNode.m_ID == IAN_NO || unitNode.m_ID == IAN_NO2) {
+                    this.m_tIan = tUnit;
+                    CTutorial.Instance.CheckIconCraftTree(tUnit);
                 }
             }
             Vector3 euler = new Vector3(0f, 0f, 90f);
-            // The line key is num4 + num5. num5 shifts the cell index into a separate slot for
+            // The line key is iCellIndex + iEdgeSlot. iEdgeSlot shifts the cell index into a separate slot for
             // each vertical or horizontal edge, so a line between the same two cells gets the same
-            // key from either end and is created only once. With X_MAX = 5, num = 4 and num2 = 9.
-            int num = X_MAX - 1;
-            int num2 = (2 * X_MAX) - 1;
+            // key from either end and is created only once. With X_MAX = 5, iRowStep = 4 and iRowBack = 9.
+            int iRowStep = X_MAX - 1;
+            int iRowBack = (2 * X_MAX) - 1;
             int key = 0;
-            int num4 = -1;
-            int num5 = -1;
-            int num6 = 0;
-            bool side = false;
-            bool flag2 = false;
-            foreach (CCraftTreeOBJNode node4 in list) {
-                foreach (int adjacentUnitID in node4.m_AdjacentUnitID) {
-                    if (dictionary.ContainsKey(adjacentUnitID)) {
+            int iCellIndex = -1;
+            int iEdgeSlot = -1;
+            int iLineLength = 0;
+            bool bWarpPlus = false;
+            bool bSide = false;
+            foreach (CCraftTreeOBJNode objNode in lsObjNode) {
+                foreach (int adjacentUnitID in objNode.m_AdjacentUnitID) {
+                    if (dicNodePos.ContainsKey(adjacentUnitID)) {
                         CCraftTreeLineInfo info;
-                        // num4 is the cell index of the marker in a row-major grid that is X_MAX
+                        // iCellIndex is the cell index of the marker in a row-major grid that is X_MAX
                         // wide. For example, with X_MAX = 5, the cell at x=2, y=1 gives 7.
-                        num4 = node4.m_X + (node4.m_Y * X_MAX);
-                        if (node4.m_X == dictionary[adjacentUnitID].x) {
-                            flag2 = false;
+                        iCellIndex = objNode.m_X + (objNode.m_Y * X_MAX);
+                        if (objNode.m_X == dicNodePos[adjacentUnitID].x) {
+                            bSide = false;
                             key = -1;
-                            if (node4.m_Y < dictionary[adjacentUnitID].y) {
-                                side = false;
-                                num5 = (((node4.m_X + (node4.m_Y * X_MAX)) / X_MAX) * num) + num;
-                                num6 = ((int)(dictionary[adjacentUnitID].y - node4.m_Y)) * Y_INTERBAL;
+                            if (objNode.m_Y < dicNodePos[adjacentUnitID].y) {
+                                bWarpPlus = false;
+                                iEdgeSlot = (((objNode.m_X + (objNode.m_Y * X_MAX)) / X_MAX) * iRowStep) + iRowStep;
+                                iLineLength = ((int)(dicNodePos[adjacentUnitID].y - objNode.m_Y)) * Y_INTERBAL;
                             }
                             else {
-                                side = true;
+                                bWarpPlus = true;
                                 // An upward line is keyed from the upper endpoint's slot.
-                                // Subtracting num2 moves back one row, so it matches the key the
+                                // Subtracting iRowBack moves back one row, so it matches the key the
                                 // lower-row node would produce for the same edge.
-                                num5 = (((node4.m_X + (node4.m_Y * X_MAX)) / X_MAX) * num) + num - num2;
-                                num6 = ((int)(node4.m_Y - dictionary[adjacentUnitID].y)) * Y_INTERBAL;
+                                iEdgeSlot = (((objNode.m_X + (objNode.m_Y * X_MAX)) / X_MAX) * iRowStep) + iRowStep - iRowBack;
+                                iLineLength = ((int)(objNode.m_Y - dicNodePos[adjacentUnitID].y)) * Y_INTERBAL;
                             }
                         }
-                        if (node4.m_Y == dictionary[adjacentUnitID].y) {
-                            flag2 = true;
-                            if (node4.m_X < dictionary[adjacentUnitID].x) {
-                                side = true;
-                                num5 = num * node4.m_Y;
-                                num6 = ((int)(dictionary[adjacentUnitID].x - node4.m_X)) * X_INTERBAL;
+                        if (objNode.m_Y == dicNodePos[adjacentUnitID].y) {
+                            bSide = true;
+                            if (objNode.m_X < dicNodePos[adjacentUnitID].x) {
+                                bWarpPlus = true;
+                                iEdgeSlot = iRowStep * objNode.m_Y;
+                                iLineLength = ((int)(dicNodePos[adjacentUnitID].x - objNode.m_X)) * X_INTERBAL;
                             }
                             else {
-                                side = false;
+                                bWarpPlus = false;
                                 // A leftward line takes the slot one below the rightward slot.
                                 // That lets it match the key the left neighbour computes for its
                                 // rightward edge.
-                                num5 = (num * node4.m_Y) - 1;
-                                num6 = ((int)(node4.m_X - dictionary[adjacentUnitID].x)) * X_INTERBAL;
+                                iEdgeSlot = (iRowStep * objNode.m_Y) - 1;
+                                iLineLength = ((int)(objNode.m_X - dicNodePos[adjacentUnitID].x)) * X_INTERBAL;
                             }
                         }
-                        // If the marker and the neighbour share neither x nor y, num5, num6 and
-                        // flag2 still hold values from an earlier pass. The key is then built from
+                        // If the marker and the neighbour share neither x nor y, iEdgeSlot, iLineLength and
+                        // bSide still hold values from an earlier pass. The key is then built from
                         // stale data.
-                        key = num4 + num5;
+                        key = iCellIndex + iEdgeSlot;
                         if (!this.m_dicTreeLine.ContainsKey(key)) {
                             info = new CCraftTreeLineInfo();
                             // The line sprite sits at the midpoint of the two nodes and is
                             // stretched to their distance in pixels. Lines that are not horizontal
                             // are turned 90 degrees.
-                            pos.x = ((node4.m_X + dictionary[adjacentUnitID].x) * 0.5f * X_INTERBAL) + X_START;
-                            pos.y = ((node4.m_Y + dictionary[adjacentUnitID].y) * 0.5f * -Y_INTERBAL) + Y_START;
-                            GameObject obj4 = UnityEngine.Object.Instantiate(this.m_oCraftLinePrefabs) as GameObject;
-                            Transform transform4 = obj4.transform;
-                            transform4.parent = this.m_tTreeParent;
-                            transform4.localPosition = pos;
-                            if (!flag2) {
-                                transform4.eulerAngles = euler;
+                            pos.x = ((objNode.m_X + dicNodePos[adjacentUnitID].x) * 0.5f * X_INTERBAL) + X_START;
+                            pos.y = ((objNode.m_Y + dicNodePos[adjacentUnitID].y) * 0.5f * -Y_INTERBAL) + Y_START;
+                            GameObject oLine = UnityEngine.Object.Instantiate(this.m_oCraftLinePrefabs);
+                            Transform tLine = oLine.transform;
+                            tLine.parent = this.m_tTreeParent;
+                            tLine.localPosition = pos;
+                            if (!bSide) {
+                                tLine.eulerAngles = euler;
                             }
-                            transform4.localScale = Vector3.one;
-                            obj4.GetComponent<UISprite>().width = num6;
-                            info.SetObj(obj4);
+                            tLine.localScale = Vector3.one;
+                            oLine.GetComponent<UISprite>().width = iLineLength;
+                            info.SetObj(oLine);
                             // The sentinel values here (-999 for enable, -1 for warp, -2 for link)
                             // are the ones CraftTreeUnitOpen switches on to decide whether a line
                             // lights.
-                            switch (node4.m_Type) {
+                            switch (objNode.m_Type) {
                                 case eCRAFTTREETYPE.ENABLE:
                                     info.SetConnectNo(-999, adjacentUnitID);
                                     break;
@@ -208,8 +208,8 @@ namespace Ord.Client.Menu {
                                     info.SetConnectNo(-2, adjacentUnitID);
                                     break;
                             }
-                            info.m_bWarpPlus = side;
-                            info.m_bSide = flag2;
+                            info.m_bWarpPlus = bWarpPlus;
+                            info.m_bSide = bSide;
                             this.m_dicTreeLine.Add(key, info);
                         }
                     }
@@ -217,45 +217,45 @@ namespace Ord.Client.Menu {
             }
             // Unit-to-unit lines are created only from the node above or to the left. The opposite
             // direction reuses the same key, and the ContainsKey test skips it.
-            foreach (CCraftTreeUnitNode node5 in list2) {
-                foreach (int num9 in node5.m_AdjacentUnitID) {
-                    if (dictionary.ContainsKey(num9)) {
-                        if (node5.m_X == dictionary[num9].x) {
-                            if (node5.m_Y < dictionary[num9].y) {
-                                num4 = node5.m_X + (node5.m_Y * X_MAX);
-                                num5 = (((node5.m_X + (node5.m_Y * X_MAX)) / X_MAX) * num) + num;
-                                key = num4 + num5;
-                                num6 = ((int)(dictionary[num9].y - node5.m_Y)) * Y_INTERBAL;
-                                flag2 = false;
+            foreach (CCraftTreeUnitNode unitNode in lsUnitNode) {
+                foreach (int adjacentUnitID in unitNode.m_AdjacentUnitID) {
+                    if (dicNodePos.ContainsKey(adjacentUnitID)) {
+                        if (unitNode.m_X == dicNodePos[adjacentUnitID].x) {
+                            if (unitNode.m_Y < dicNodePos[adjacentUnitID].y) {
+                                iCellIndex = unitNode.m_X + (unitNode.m_Y * X_MAX);
+                                iEdgeSlot = (((unitNode.m_X + (unitNode.m_Y * X_MAX)) / X_MAX) * iRowStep) + iRowStep;
+                                key = iCellIndex + iEdgeSlot;
+                                iLineLength = ((int)(dicNodePos[adjacentUnitID].y - unitNode.m_Y)) * Y_INTERBAL;
+                                bSide = false;
                             }
                         }
-                        if (node5.m_Y == dictionary[num9].y && node5.m_X < dictionary[num9].x) {
-                            num4 = node5.m_X + (node5.m_Y * X_MAX);
-                            num5 = num * node5.m_Y;
-                            num6 = ((int)(dictionary[num9].x - node5.m_X)) * X_INTERBAL;
-                            key = num4 + num5;
-                            flag2 = true;
+                        if (unitNode.m_Y == dicNodePos[adjacentUnitID].y && unitNode.m_X < dicNodePos[adjacentUnitID].x) {
+                            iCellIndex = unitNode.m_X + (unitNode.m_Y * X_MAX);
+                            iEdgeSlot = iRowStep * unitNode.m_Y;
+                            iLineLength = ((int)(dicNodePos[adjacentUnitID].x - unitNode.m_X)) * X_INTERBAL;
+                            key = iCellIndex + iEdgeSlot;
+                            bSide = true;
                         }
                         // For a neighbour that is below-left or above on the same column, no
                         // branch sets key. The previous key is reused, which often makes the
                         // ContainsKey test skip this pair.
                         if (!this.m_dicTreeLine.ContainsKey(key)) {
-                            CCraftTreeLineInfo info2 = new CCraftTreeLineInfo();
-                            pos.x = ((node5.m_X + dictionary[num9].x) * 0.5f * X_INTERBAL) + X_START;
-                            pos.y = ((node5.m_Y + dictionary[num9].y) * 0.5f * -Y_INTERBAL) + Y_START;
-                            GameObject obj5 = UnityEngine.Object.Instantiate(this.m_oCraftLinePrefabs) as GameObject;
-                            Transform transform5 = obj5.transform;
-                            transform5.parent = this.m_tTreeParent;
-                            transform5.localPosition = pos;
-                            transform5.localScale = Vector3.one;
-                            if (!flag2) {
-                                transform5.eulerAngles = euler;
+                            CCraftTreeLineInfo info = new CCraftTreeLineInfo();
+                            pos.x = ((unitNode.m_X + dicNodePos[adjacentUnitID].x) * 0.5f * X_INTERBAL) + X_START;
+                            pos.y = ((unitNode.m_Y + dicNodePos[adjacentUnitID].y) * 0.5f * -Y_INTERBAL) + Y_START;
+                            GameObject oLine = UnityEngine.Object.Instantiate(this.m_oCraftLinePrefabs);
+                            Transform tLine = oLine.transform;
+                            tLine.parent = this.m_tTreeParent;
+                            tLine.localPosition = pos;
+                            tLine.localScale = Vector3.one;
+                            if (!bSide) {
+                                tLine.eulerAngles = euler;
                             }
-                            obj5.GetComponent<UISprite>().width = num6;
-                            info2.SetObj(obj5);
-                            info2.SetConnectNo(node5.m_ID, num9);
-                            info2.m_bSide = flag2;
-                            this.m_dicTreeLine.Add(key, info2);
+                            oLine.GetComponent<UISprite>().width = iLineLength;
+                            info.SetObj(oLine);
+                            info.SetConnectNo(unitNode.m_ID, adjacentUnitID);
+                            info.m_bSide = bSide;
+                            this.m_dicTreeLine.Add(key, info);
                         }
                     }
                 }
@@ -319,8 +319,8 @@ namespace Ord.Client.Menu {
         }
 
         public bool CraftTreeUnitOpen(bool bLinePerformance = false) {
-            bool flag;
-            bool flag2 = false;
+            bool bOpen;
+            bool bAnyCraftable = false;
             foreach (CCraftTreeUnitNode node in this.m_cCraftTree.m_dicUnitNode.Values) {
                 if (node.m_PageNo == this.m_CraftTreePage) {
                     // During the tutorial, before state 0x3e, every page but page 0 is shown
@@ -332,21 +332,21 @@ namespace Ord.Client.Menu {
                     else if (this.CheckMakedUnit(node.m_ID, 0)) {
                         this.m_dicTreeUnit[node.m_ID].UnitGrayOut(false, null);
                         this.m_dicTreeUnit[node.m_ID].UnitCraftOK(true, false, true);
-                        flag2 = true;
+                        bAnyCraftable = true;
                     }
                     else {
-                        flag = false;
-                        foreach (int num in node.m_AdjacentUnitID) {
+                        bOpen = false;
+                        foreach (int adjacentID in node.m_AdjacentUnitID) {
                             // An adjacent ID of -999 marks a unit connected directly to an enable
                             // marker, so it is always reachable.
-                            if ((num == -999) || this.CheckMakedUnit(num, 0)) {
-                                flag = true;
+                            if ((adjacentID == -999) || this.CheckMakedUnit(adjacentID, 0)) {
+                                bOpen = true;
                                 break;
                             }
                         }
-                        if (flag) {
+                        if (bOpen) {
                             this.m_dicTreeUnit[node.m_ID].UnitCraftOK(true, true, true);
-                            flag2 = true;
+                            bAnyCraftable = true;
                         }
                         else {
                             this.m_dicTreeUnit[node.m_ID].UnitCraftOK(false, false, true);
@@ -365,18 +365,18 @@ namespace Ord.Client.Menu {
             this.m_listCoLinePerformance.Clear();
             this.m_iLinePerformanceNum = 0;
             CCraftUnit unit = null;
-            GameObject obj;
-            Vector3 localPosition;
+            GameObject oCraftLine;
+            Vector3 vGoal;
             foreach (CCraftTreeLineInfo current in this.m_dicTreeLine.Values) {
                 if (!this.m_bCraftOK) {
-                    flag = false;
+                    bOpen = false;
                 }
                 else {
-                    flag = false;
+                    bOpen = false;
                     switch (current.m_ConnectNo1) {
                         case -1:
                             if (this.CheckMakedUnit(current.m_ConnectNo2, 0)) {
-                                flag = true;
+                                bOpen = true;
                             }
                             break;
 
@@ -384,30 +384,30 @@ namespace Ord.Client.Menu {
                             // Link lines light once their unit end is craftable. Warp lines light
                             // only once their unit end has actually been created.
                             if (this.m_dicTreeUnit[current.m_ConnectNo2].m_bCraft) {
-                                flag = true;
+                                bOpen = true;
                             }
                             break;
 
                         case -999:
-                            flag = true;
+                            bOpen = true;
                             break;
 
                         default:
                             if (this.m_dicTreeUnit[current.m_ConnectNo1].m_bCraft && this.m_dicTreeUnit[current.m_ConnectNo2].m_bCraft) {
-                                flag = true;
+                                bOpen = true;
                             }
                             break;
                     }
                 }
-                if (flag) {
+                if (bOpen) {
                     if (bLinePerformance) {
                         // Only lines touching the just-selected base unit get the travelling
                         // animation. Lines whose tween is already running skip it.
                         if (!current.m_cLineAction.m_Tweener.enabled && ((current.m_ConnectNo1 == this.m_cUnitStoneMain.m_iSelectBaseSkinUnitID) || (current.m_ConnectNo2 == this.m_cUnitStoneMain.m_iSelectBaseSkinUnitID))) {
-                            obj = UnityEngine.Object.Instantiate(this.m_cCraftTreeObj.m_UnitCraftLine) as GameObject;
-                            obj.transform.parent = this.m_tTreeParent;
+                            oCraftLine = UnityEngine.Object.Instantiate(this.m_cCraftTreeObj.m_UnitCraftLine);
+                            oCraftLine.transform.parent = this.m_tTreeParent;
                             if (this.m_cUnitStoneMain.m_iSelectBaseSkinUnitID == current.m_ConnectNo2) {
-                                obj.transform.localPosition = this.m_dicTreeUnit[current.m_ConnectNo2].m_Trans.localPosition;
+                                oCraftLine.transform.localPosition = this.m_dicTreeUnit[current.m_ConnectNo2].m_Trans.localPosition;
                                 // For a marker line (negative ConnectNo1), the animation runs from
                                 // the unit to the line's far end. That end is half the sprite
                                 // length from the line centre, on the side given by m_bSide and
@@ -415,32 +415,32 @@ namespace Ord.Client.Menu {
                                 if (current.m_ConnectNo1 >= 0) {
                                     unit = this.m_dicTreeUnit[current.m_ConnectNo1];
                                     unit.UnitCraftOK(true, true, false);
-                                    localPosition = this.m_dicTreeUnit[current.m_ConnectNo1].m_Trans.localPosition;
+                                    vGoal = this.m_dicTreeUnit[current.m_ConnectNo1].m_Trans.localPosition;
                                 }
                                 else {
-                                    localPosition = current.m_Obj.transform.localPosition;
+                                    vGoal = current.m_Obj.transform.localPosition;
                                     if (current.m_bSide && current.m_bWarpPlus) {
-                                        localPosition.x -= current.m_Sprite.width * 0.5f;
+                                        vGoal.x -= current.m_Sprite.width * 0.5f;
                                     }
                                     else if (current.m_bSide && !current.m_bWarpPlus) {
-                                        localPosition.x += current.m_Sprite.width * 0.5f;
+                                        vGoal.x += current.m_Sprite.width * 0.5f;
                                     }
                                     else if (!current.m_bSide && current.m_bWarpPlus) {
-                                        localPosition.y -= current.m_Sprite.width * 0.5f;
+                                        vGoal.y -= current.m_Sprite.width * 0.5f;
                                     }
                                     else {
-                                        localPosition.y += current.m_Sprite.width * 0.5f;
+                                        vGoal.y += current.m_Sprite.width * 0.5f;
                                     }
                                 }
                             }
                             else {
-                                obj.transform.localPosition = this.m_dicTreeUnit[current.m_ConnectNo1].m_Trans.localPosition;
+                                oCraftLine.transform.localPosition = this.m_dicTreeUnit[current.m_ConnectNo1].m_Trans.localPosition;
                                 unit = this.m_dicTreeUnit[current.m_ConnectNo2];
                                 unit.UnitCraftOK(true, true, false);
-                                localPosition = this.m_dicTreeUnit[current.m_ConnectNo2].m_Trans.localPosition;
+                                vGoal = this.m_dicTreeUnit[current.m_ConnectNo2].m_Trans.localPosition;
                             }
-                            obj.transform.localScale = Vector3.one;
-                            IEnumerator routine = this.coLinePerformance(obj.transform, localPosition, current, unit);
+                            oCraftLine.transform.localScale = Vector3.one;
+                            IEnumerator routine = this.coLinePerformance(oCraftLine.transform, vGoal, current, unit);
                             base.StartCoroutine(routine);
                             this.m_listCoLinePerformance.Add(routine);
                         }
@@ -461,9 +461,9 @@ namespace Ord.Client.Menu {
             // again.
             this.m_cUnitStoneMain.m_iSelectBaseSkinUnitID = 0;
             if (!this.m_bCraftOK) {
-                flag2 = false;
+                bAnyCraftable = false;
             }
-            return flag2;
+            return bAnyCraftable;
         }
 
         /// <summary>
@@ -471,16 +471,14 @@ namespace Ord.Client.Menu {
         /// PlusID is one of them. PlusID 0 matches only when 0 is in that list.
         /// </summary>
         private bool CheckMakedUnit(int baseID, int PlusID = 0) {
-            List<int> list = this.m_cUnitStoneMain.BaseArttoSPArt(baseID);
+            List<int> lsSPArt = this.m_cUnitStoneMain.BaseArttoSPArt(baseID);
             int[] createdUnitList = this.m_cCollectionData.GetCreatedUnitList();
-            foreach (int num in createdUnitList) {
-                int num2 = list.Contains(num) ? 1 : 0;
-                if (num2 != 0) {
+            foreach (int createdID in createdUnitList) {
+                if (lsSPArt.Contains(createdID)) {
                     return true;
                 }
             }
-            int num3 = list.Contains(PlusID) ? 1 : 0;
-            if (num3 != 0) {
+            if (lsSPArt.Contains(PlusID)) {
                 return true;
             }
             return false;
@@ -503,33 +501,33 @@ namespace Ord.Client.Menu {
                 Vector3 vAdd = vGoal - vPos;
                 float x = vAdd.x;
                 float y = vAdd.y;
-                bool flag = true;
+                bool bForward = true;
                 if (x <= 0f) {
                     x = -x;
                 }
                 if (y <= 0f) {
                     y = -y;
                 }
-                bool flag2 = false;
+                bool bAlongX = false;
                 // The dominant axis and its sign choose which coordinate the loop compares, so the
                 // mover stops on the axis it is travelling along.
                 if (y < x) {
-                    flag2 = true;
+                    bAlongX = true;
                     if (vAdd.x < 0f) {
-                        flag = false;
+                        bForward = false;
                     }
                 }
                 else {
-                    flag2 = false;
+                    bAlongX = false;
                     if (vAdd.y < 0f) {
-                        flag = false;
+                        bForward = false;
                     }
                 }
                 // Each frame moves by 5% of the total distance, so the trip takes about 20 frames
                 // whatever the length.
                 vAdd = (vGoal - vPos) * 0.05f;
-                if (flag2) {
-                    if (flag) {
+                if (bAlongX) {
+                    if (bForward) {
                         while (vPos.x < vGoal.x) {
                             vPos += vAdd;
                             trans.localPosition = vPos;
@@ -544,7 +542,7 @@ namespace Ord.Client.Menu {
                         }
                     }
                 }
-                else if (flag) {
+                else if (bForward) {
                     while (vPos.y < vGoal.y) {
                         vPos += vAdd;
                         trans.localPosition = vPos;
@@ -623,9 +621,9 @@ namespace Ord.Client.Menu {
             CMenuMan.Header.RootObj.SetActive(true);
         }
 
-        private void EnergyBottleBuyOptionCallBack(bool buy, int num) {
+        private void EnergyBottleBuyOptionCallBack(bool buy, int amount) {
             if (buy) {
-                base.StartCoroutine(this.CoPurchaseEnergyBottle(num));
+                base.StartCoroutine(this.CoPurchaseEnergyBottle(amount));
             }
             CUIBuyOption.Instance.transform.localPosition = Vector3.zero;
         }
