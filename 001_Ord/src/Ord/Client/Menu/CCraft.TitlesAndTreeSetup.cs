@@ -14,46 +14,46 @@ namespace Ord.Client.Menu
 	{
 		public void CheckMakeUnitTitle()
 		{
-			Transform transform = base.transform.FindChild("UI_CraftMode/UnitCraft");
+			Transform tUnitCraft = base.transform.FindChild("UI_CraftMode/UnitCraft");
 			if (CheckNewEpic())
 			{
-				transform.FindChild("New").gameObject.SetActive(true);
+				tUnitCraft.FindChild("New").gameObject.SetActive(true);
 			}
 			else
 			{
-				transform.FindChild("New").gameObject.SetActive(false);
+				tUnitCraft.FindChild("New").gameObject.SetActive(false);
 			}
 			// Tutorial states 89 to 96 inclusive, or bit 0x4000 of function_disable_status,
 			// disable the button and hide the New badge even when CheckNewEpic is true.
 			if ((CCLConnect.Instance.m_iTutorialState >= 89 && CCLConnect.Instance.m_iTutorialState < 97) || ((uint)CCLConnect.Listener.ChallengeInfo.function_disable_status & 0x4000u) != 0)
 			{
-				transform.FindChild("New").gameObject.SetActive(false);
-				transform.GetComponent<UIButton>().enabled = false;
-				transform.GetComponent<UISprite>().color = Color.gray;
-				UILabel[] componentsInChildren = transform.GetComponentsInChildren<UILabel>(true);
-				foreach (UILabel uILabel in componentsInChildren)
+				tUnitCraft.FindChild("New").gameObject.SetActive(false);
+				tUnitCraft.GetComponent<UIButton>().enabled = false;
+				tUnitCraft.GetComponent<UISprite>().color = Color.gray;
+				UILabel[] aryLabel = tUnitCraft.GetComponentsInChildren<UILabel>(true);
+				foreach (UILabel cLabel in aryLabel)
 				{
-					uILabel.color = Color.gray;
+					cLabel.color = Color.gray;
 				}
-				UISprite[] componentsInChildren2 = transform.GetComponentsInChildren<UISprite>(true);
-				foreach (UISprite uISprite in componentsInChildren2)
+				UISprite[] arySprite = tUnitCraft.GetComponentsInChildren<UISprite>(true);
+				foreach (UISprite cSprite in arySprite)
 				{
-					uISprite.color = Color.gray;
+					cSprite.color = Color.gray;
 				}
 			}
 			else
 			{
-				transform.GetComponent<UIButton>().enabled = true;
-				transform.GetComponent<UISprite>().color = Color.white;
-				UILabel[] componentsInChildren3 = transform.GetComponentsInChildren<UILabel>(true);
-				foreach (UILabel uILabel2 in componentsInChildren3)
+				tUnitCraft.GetComponent<UIButton>().enabled = true;
+				tUnitCraft.GetComponent<UISprite>().color = Color.white;
+				UILabel[] aryLabel = tUnitCraft.GetComponentsInChildren<UILabel>(true);
+				foreach (UILabel cLabel in aryLabel)
 				{
-					uILabel2.color = Color.white;
+					cLabel.color = Color.white;
 				}
-				UISprite[] componentsInChildren4 = transform.GetComponentsInChildren<UISprite>(true);
-				foreach (UISprite uISprite2 in componentsInChildren4)
+				UISprite[] arySprite = tUnitCraft.GetComponentsInChildren<UISprite>(true);
+				foreach (UISprite cSprite in arySprite)
 				{
-					uISprite2.color = Color.white;
+					cSprite.color = Color.white;
 				}
 			}
 		}
@@ -132,15 +132,15 @@ namespace Ord.Client.Menu
 			{
 				m_tGrowth.GetComponent<UIButton>().enabled = true;
 				m_tGrowth.GetComponent<UISprite>().color = Color.white;
-				UILabel[] componentsInChildren = m_tGrowth.GetComponentsInChildren<UILabel>(true);
-				foreach (UILabel uILabel in componentsInChildren)
+				UILabel[] aryLabel = m_tGrowth.GetComponentsInChildren<UILabel>(true);
+				foreach (UILabel cLabel in aryLabel)
 				{
-					uILabel.color = Color.white;
+					cLabel.color = Color.white;
 				}
-				UISprite[] componentsInChildren2 = m_tGrowth.GetComponentsInChildren<UISprite>(true);
-				foreach (UISprite uISprite in componentsInChildren2)
+				UISprite[] arySprite = m_tGrowth.GetComponentsInChildren<UISprite>(true);
+				foreach (UISprite cSprite in arySprite)
 				{
-					uISprite.color = Color.white;
+					cSprite.color = Color.white;
 				}
 				m_tGrowth.FindChild("NotOpenLabel").gameObject.SetActive(false);
 				// The New badge shows while score entry 90 in the NEW category is still 0.
@@ -157,15 +157,15 @@ namespace Ord.Client.Menu
 			{
 				m_tGrowth.GetComponent<UIButton>().enabled = false;
 				m_tGrowth.GetComponent<UISprite>().color = Color.gray;
-				UILabel[] componentsInChildren3 = m_tGrowth.GetComponentsInChildren<UILabel>(true);
-				foreach (UILabel uILabel2 in componentsInChildren3)
+				UILabel[] aryLabel = m_tGrowth.GetComponentsInChildren<UILabel>(true);
+				foreach (UILabel cLabel in aryLabel)
 				{
-					uILabel2.color = Color.gray;
+					cLabel.color = Color.gray;
 				}
-				UISprite[] componentsInChildren4 = m_tGrowth.GetComponentsInChildren<UISprite>(true);
-				foreach (UISprite uISprite2 in componentsInChildren4)
+				UISprite[] arySprite = m_tGrowth.GetComponentsInChildren<UISprite>(true);
+				foreach (UISprite cSprite in arySprite)
 				{
-					uISprite2.color = Color.gray;
+					cSprite.color = Color.gray;
 				}
 				m_tGrowth.FindChild("New").gameObject.SetActive(false);
 				if (CCLConnect.Instance.m_iTutorialState >= 48 && ((uint)CCLConnect.Listener.ChallengeInfo.function_disable_status & 0x8000u) == 0)
@@ -236,12 +236,12 @@ namespace Ord.Client.Menu
 			for (int i = 0; i < m_cTroopsData.TroopNumber; i++)
 			{
 				ListTroops = m_cTroopsData.GetTroop(i);
-				int[] array = ListTroops.GetIDs();
-				foreach (int item in array)
+				int[] aryTroopUnitID = ListTroops.GetIDs();
+				foreach (int unitID in aryTroopUnitID)
 				{
-					if (!listTroopsNo.Contains(item))
+					if (!listTroopsNo.Contains(unitID))
 					{
-						listTroopsNo.Add(item);
+						listTroopsNo.Add(unitID);
 					}
 				}
 			}
@@ -268,11 +268,11 @@ namespace Ord.Client.Menu
 			}
 			listSortData = SortDesignation(m_eSortType, true);
 			listDeskSetUnitID.Clear();
-			foreach (cDeskSortData item2 in listSortData)
+			foreach (cDeskSortData sortData in listSortData)
 			{
 				// Each sort entry's unit name must parse as an int, otherwise int.Parse throws and
 				// the coroutine stops partway through the desk.
-				listDeskSetUnitID.Add(int.Parse(item2.m_sUnitName));
+				listDeskSetUnitID.Add(int.Parse(sortData.m_sUnitName));
 			}
 			int IAN_ID = 0;
 			// The tutorial reordering and greying apply only in GROWTH mode and only at the
@@ -416,15 +416,15 @@ namespace Ord.Client.Menu
 			// Object.Destroy only takes effect at the end of the frame, so childCount does not
 			// shrink during this loop. The children are still copied into an array first, so the
 			// destroy pass does not walk the live hierarchy.
-			GameObject[] array = new GameObject[m_tTreeParent.childCount];
+			GameObject[] aryChild = new GameObject[m_tTreeParent.childCount];
 			for (int i = 0; i < m_tTreeParent.childCount; i++)
 			{
-				array[i] = m_tTreeParent.GetChild(i).gameObject;
+				aryChild[i] = m_tTreeParent.GetChild(i).gameObject;
 			}
-			for (int j = 0; j < array.Length; j++)
+			for (int j = 0; j < aryChild.Length; j++)
 			{
-				Object.Destroy(array[j]);
-				array[j] = null;
+				Object.Destroy(aryChild[j]);
+				aryChild[j] = null;
 			}
 			m_dicTreeLine.Clear();
 			m_dicTreeUnit.Clear();
@@ -451,11 +451,11 @@ namespace Ord.Client.Menu
 				m_cTroopsData = new CTroopsOrganizedDataManager();
 				m_cTroopsData.SetPacket(CCLConnect.Listener.TroopsData, CCLConnect.Listener.TroopsOrganizedData, null);
 				m_bFirstRoop = true;
-				Transform transform = base.transform.FindChild("UI_UnitCraft");
-				m_oChangeTree = transform.FindChild("Change_Tree").gameObject;
+				Transform tUnitCraft = base.transform.FindChild("UI_UnitCraft");
+				m_oChangeTree = tUnitCraft.FindChild("Change_Tree").gameObject;
 				m_cCraftTreeSelect = m_oChangeTree.GetComponent<CCraftTreeSelect>();
-				m_oCraft_Header = transform.FindChild("Craft_Header").gameObject;
-				m_oTreeObj = transform.FindChild("TreeArea").gameObject;
+				m_oCraft_Header = tUnitCraft.FindChild("Craft_Header").gameObject;
+				m_oTreeObj = tUnitCraft.FindChild("TreeArea").gameObject;
 				m_tTreeParent = m_oTreeObj.transform.FindChild("TreeObj");
 				m_TreeScrollView = m_tTreeParent.GetComponent<UIScrollView>();
 				m_TreeScrollBar = m_oTreeObj.transform.FindChild("ScrollBarHeight_Base").GetComponent<UIScrollBar>();
@@ -473,15 +473,15 @@ namespace Ord.Client.Menu
 					m_lPossessionUnit.color = Color.white;
 				}
 				m_cCraftTreeObj = m_oTreeObj.GetComponent<CCraftTreeObj>();
-				Transform transform2 = transform.FindChild("UI_Unit_details2");
-				Transform transform3 = transform2.FindChild("Details");
-				m_cUnitStoneMain = transform3.GetComponent<CCraftUnitStoneMain>();
-				Transform transform4 = transform2.FindChild("Material");
-				m_colCraftDismantling = transform4.FindChild("Dismantling").GetComponent<Collider>();
-				m_lCraftDismantling = transform4.FindChild("Dismantling/Label").GetComponent<UILabel>();
-				m_oCraftDismantling = transform4.FindChild("Dismantling").gameObject;
-				m_oCraftEnergyBottle = transform4.FindChild("Energy_Bottle").gameObject;
-				m_cUnitStoneMain.SetInfo(transform2.gameObject.GetComponent<CUIEffectAssetBundle>());
+				Transform tUnitDetails = tUnitCraft.FindChild("UI_Unit_details2");
+				Transform tDetails = tUnitDetails.FindChild("Details");
+				m_cUnitStoneMain = tDetails.GetComponent<CCraftUnitStoneMain>();
+				Transform tMaterial = tUnitDetails.FindChild("Material");
+				m_colCraftDismantling = tMaterial.FindChild("Dismantling").GetComponent<Collider>();
+				m_lCraftDismantling = tMaterial.FindChild("Dismantling/Label").GetComponent<UILabel>();
+				m_oCraftDismantling = tMaterial.FindChild("Dismantling").gameObject;
+				m_oCraftEnergyBottle = tMaterial.FindChild("Energy_Bottle").gameObject;
+				m_cUnitStoneMain.SetInfo(tUnitDetails.gameObject.GetComponent<CUIEffectAssetBundle>());
 				m_tTreeSelectView = m_oChangeTree.transform.FindChild("ScrollView");
 				m_tTreeSelectButton = m_oChangeTree.transform.FindChild("Button");
 			}
@@ -495,10 +495,10 @@ namespace Ord.Client.Menu
 		{
 			// The list is copied before destroying, then cleared so it holds no references to
 			// destroyed objects.
-			GameObject[] array = m_listoCraftTreeSelect.ToArray();
-			for (int i = 0; i < array.Length; i++)
+			GameObject[] aryTreeSelect = m_listoCraftTreeSelect.ToArray();
+			for (int i = 0; i < aryTreeSelect.Length; i++)
 			{
-				Object.Destroy(array[i]);
+				Object.Destroy(aryTreeSelect[i]);
 			}
 			m_listoCraftTreeSelect.Clear();
 		}
@@ -527,12 +527,12 @@ namespace Ord.Client.Menu
 			CSoundMan.Play("SE_c_0002");
 			// Button names follow "Tree_<n>". A page above m_iCraftTreeMaxNo is ignored, though
 			// the click sound still plays.
-			int num = int.Parse(UIButton.current.name.Replace("Tree_", string.Empty));
-			if (num <= m_iCraftTreeMaxNo)
+			int iPageNo = int.Parse(UIButton.current.name.Replace("Tree_", string.Empty));
+			if (iPageNo <= m_iCraftTreeMaxNo)
 			{
-				s_sCraftHederName = GetTreeTitleText(num);
+				s_sCraftHederName = GetTreeTitleText(iPageNo);
 				CMenuMan.Header.Caption = s_sCraftHederName;
-				InitUnitTreeSelect(num);
+				InitUnitTreeSelect(iPageNo);
 				CUICraftMaterial.Instance.Open(m_cItemData.GetItemNumber(eITEM.CRAFT_MATERIAL_FIRE), m_cItemData.GetItemNumber(eITEM.CRAFT_MATERIAL_WATER), m_cItemData.GetItemNumber(eITEM.CRAFT_MATERIAL_WIND));
 			}
 		}
