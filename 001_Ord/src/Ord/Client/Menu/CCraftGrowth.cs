@@ -125,24 +125,24 @@ namespace Ord.Client.Menu
 
 		public static void SetLabelText(UnityEngine.Transform root)
 		{
-			UnityEngine.Transform transform = root.FindChild("UI_UnitGrowth");
-			UnityEngine.Transform transform2 = transform.FindChild("UI_sort_mode");
-			transform2.FindChild("Acquisition_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 18);
-			transform2.FindChild("Type_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 19);
-			transform2.FindChild("Upbringing_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 20);
-			transform2.FindChild("Rare_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 21);
-			transform2.FindChild("High_cost_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 22);
-			transform2.FindChild("Low_cost_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 23);
-			transform2.FindChild("Attack_point_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 24);
-			transform2.FindChild("HP_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 25);
-			transform2.FindChild("Return_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 29);
-			transform.FindChild("PotentialChoose/Title/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 94);
-			UnityEngine.Transform transform3 = transform.FindChild("PotentialChoose/PotentialChange");
-			transform3.FindChild("Cancel/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 66);
-			transform3.FindChild("Dismantling/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 600);
-			transform3 = transform.FindChild("PotentialChoose/PotentialDetail");
-			transform3.FindChild("Cancel/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 66);
-			transform3.FindChild("Dismantling/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 95);
+			UnityEngine.Transform tGrowth = root.FindChild("UI_UnitGrowth");
+			UnityEngine.Transform tSortMode = tGrowth.FindChild("UI_sort_mode");
+			tSortMode.FindChild("Acquisition_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 18);
+			tSortMode.FindChild("Type_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 19);
+			tSortMode.FindChild("Upbringing_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 20);
+			tSortMode.FindChild("Rare_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 21);
+			tSortMode.FindChild("High_cost_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 22);
+			tSortMode.FindChild("Low_cost_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 23);
+			tSortMode.FindChild("Attack_point_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 24);
+			tSortMode.FindChild("HP_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 25);
+			tSortMode.FindChild("Return_button/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 29);
+			tGrowth.FindChild("PotentialChoose/Title/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 94);
+			UnityEngine.Transform tPotentialWindow = tGrowth.FindChild("PotentialChoose/PotentialChange");
+			tPotentialWindow.FindChild("Cancel/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 66);
+			tPotentialWindow.FindChild("Dismantling/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 600);
+			tPotentialWindow = tGrowth.FindChild("PotentialChoose/PotentialDetail");
+			tPotentialWindow.FindChild("Cancel/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 66);
+			tPotentialWindow.FindChild("Dismantling/Label").GetComponent<UILabel>().text = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 95);
 		}
 
 		public CCraftGrowth()
@@ -173,23 +173,23 @@ namespace Ord.Client.Menu
 
 		private void GetCraftGrowthObjects(UnityEngine.Transform tParent)
 		{
-			UnityEngine.Transform transform = tParent.FindChild("Craft_Header/UnitSetBG");
-			this.m_oSetUnitPerformance = transform.FindChild("Light").gameObject;
-			this.m_oGrowthPerformance = transform.FindChild("Growth_Performance").gameObject;
-			this.m_oExPerformance = transform.FindChild("Ex_Performance").gameObject;
-			this.m_oFlashAttack = transform.FindChild("InstallationFlashAttack").gameObject;
-			this.m_oFlashRange = transform.FindChild("InstallationFlashRange").gameObject;
-			this.m_oFlashSupport = transform.FindChild("InstallationFlashSupport").gameObject;
-			UnityEngine.Transform transform2 = tParent.FindChild("PotentialChoose");
-			this.m_cGrowthPoteLineup.Setup(transform2, this.m_iReleaseLevel);
-			UnityEngine.Transform tRoot = transform2.FindChild("PotentialDetail");
-			UnityEngine.Transform tRoot2 = transform2.FindChild("PotentialChange");
-			this.m_cGrowthPotentialDetail.Setup(tRoot, tRoot2);
+			UnityEngine.Transform tUnitSetBG = tParent.FindChild("Craft_Header/UnitSetBG");
+			this.m_oSetUnitPerformance = tUnitSetBG.FindChild("Light").gameObject;
+			this.m_oGrowthPerformance = tUnitSetBG.FindChild("Growth_Performance").gameObject;
+			this.m_oExPerformance = tUnitSetBG.FindChild("Ex_Performance").gameObject;
+			this.m_oFlashAttack = tUnitSetBG.FindChild("InstallationFlashAttack").gameObject;
+			this.m_oFlashRange = tUnitSetBG.FindChild("InstallationFlashRange").gameObject;
+			this.m_oFlashSupport = tUnitSetBG.FindChild("InstallationFlashSupport").gameObject;
+			UnityEngine.Transform tPotentialChoose = tParent.FindChild("PotentialChoose");
+			this.m_cGrowthPoteLineup.Setup(tPotentialChoose, this.m_iReleaseLevel);
+			UnityEngine.Transform tPotentialDetail = tPotentialChoose.FindChild("PotentialDetail");
+			UnityEngine.Transform tPotentialChange = tPotentialChoose.FindChild("PotentialChange");
+			this.m_cGrowthPotentialDetail.Setup(tPotentialDetail, tPotentialChange);
 			this.m_lGrowthPotential = this.m_oGrowthPerformance.transform.FindChild("Label").GetComponent<UILabel>();
 			this.m_lExPotential = this.m_oExPerformance.transform.FindChild("Label").GetComponent<UILabel>();
 			this.m_tSelectArea = tParent.FindChild("SelectArea");
-			this.m_cGrowthModeSelect = transform2.FindChild("CraftGrowthModeSelect").GetComponent<CCraftGrowthPotentialModeSelect>();
-			this.m_cCraftGrowthExMenu = transform2.FindChild("CraftGrowthExMenu").GetComponent<CCraftGrowthExMenu>();
+			this.m_cGrowthModeSelect = tPotentialChoose.FindChild("CraftGrowthModeSelect").GetComponent<CCraftGrowthPotentialModeSelect>();
+			this.m_cCraftGrowthExMenu = tPotentialChoose.FindChild("CraftGrowthExMenu").GetComponent<CCraftGrowthExMenu>();
 		}
 
 		private void InitGrowthObjActive()
@@ -273,48 +273,48 @@ namespace Ord.Client.Menu
 		}
 
 		/// <summary>
-		/// num is a one-based growth level; any value outside 1 to 5 falls back to level 1 data.
+		/// growthLv is a one-based growth level; any value outside 1 to 5 falls back to level 1 data.
 		/// The result goes to the callback, and the material data may be null if the lookup fails.
 		/// </summary>
-		public static void GetGrowthSelectData(int num, MGrowthPotentialMasterData poteMasterData, Action<int, int, MGrowthMaterialMasterData> ret)
+		public static void GetGrowthSelectData(int growthLv, MGrowthPotentialMasterData poteMasterData, Action<int, int, MGrowthMaterialMasterData> ret)
 		{
-			int arg;
-			int arg2;
-			MGrowthMaterialMasterData arg3;
-			switch (num)
+			int poteNoA;
+			int poteNoB;
+			MGrowthMaterialMasterData growMaterialData;
+			switch (growthLv)
 			{
 			case 1:
-				arg = poteMasterData.Growth_1_a;
-				arg2 = poteMasterData.Growth_1_b;
-				MGrowthMaterialMaster.Instance.TryGetMasterData(poteMasterData.Growth_1_material_num, out arg3);
+				poteNoA = poteMasterData.Growth_1_a;
+				poteNoB = poteMasterData.Growth_1_b;
+				MGrowthMaterialMaster.Instance.TryGetMasterData(poteMasterData.Growth_1_material_num, out growMaterialData);
 				break;
 			case 2:
-				arg = poteMasterData.Growth_2_a;
-				arg2 = poteMasterData.Growth_2_b;
-				MGrowthMaterialMaster.Instance.TryGetMasterData(poteMasterData.Growth_2_material_num, out arg3);
+				poteNoA = poteMasterData.Growth_2_a;
+				poteNoB = poteMasterData.Growth_2_b;
+				MGrowthMaterialMaster.Instance.TryGetMasterData(poteMasterData.Growth_2_material_num, out growMaterialData);
 				break;
 			case 3:
-				arg = poteMasterData.Growth_3_a;
-				arg2 = poteMasterData.Growth_3_b;
-				MGrowthMaterialMaster.Instance.TryGetMasterData(poteMasterData.Growth_3_material_num, out arg3);
+				poteNoA = poteMasterData.Growth_3_a;
+				poteNoB = poteMasterData.Growth_3_b;
+				MGrowthMaterialMaster.Instance.TryGetMasterData(poteMasterData.Growth_3_material_num, out growMaterialData);
 				break;
 			case 4:
-				arg = poteMasterData.Growth_4_a;
-				arg2 = poteMasterData.Growth_4_b;
-				MGrowthMaterialMaster.Instance.TryGetMasterData(poteMasterData.Growth_4_material_num, out arg3);
+				poteNoA = poteMasterData.Growth_4_a;
+				poteNoB = poteMasterData.Growth_4_b;
+				MGrowthMaterialMaster.Instance.TryGetMasterData(poteMasterData.Growth_4_material_num, out growMaterialData);
 				break;
 			case 5:
-				arg = poteMasterData.Growth_5_a;
-				arg2 = poteMasterData.Growth_5_b;
-				MGrowthMaterialMaster.Instance.TryGetMasterData(poteMasterData.Growth_5_material_num, out arg3);
+				poteNoA = poteMasterData.Growth_5_a;
+				poteNoB = poteMasterData.Growth_5_b;
+				MGrowthMaterialMaster.Instance.TryGetMasterData(poteMasterData.Growth_5_material_num, out growMaterialData);
 				break;
 			default:
-				arg = poteMasterData.Growth_1_a;
-				arg2 = poteMasterData.Growth_1_b;
-				MGrowthMaterialMaster.Instance.TryGetMasterData(poteMasterData.Growth_1_material_num, out arg3);
+				poteNoA = poteMasterData.Growth_1_a;
+				poteNoB = poteMasterData.Growth_1_b;
+				MGrowthMaterialMaster.Instance.TryGetMasterData(poteMasterData.Growth_1_material_num, out growMaterialData);
 				break;
 			}
-			ret(arg, arg2, arg3);
+			ret(poteNoA, poteNoB, growMaterialData);
 		}
 
 		public void SelectGrowthPotential(int selNo, string buttonName)
@@ -390,8 +390,8 @@ namespace Ord.Client.Menu
 			{
 				byte growthMat = CCraftGrowth.GetGrowthMat(i + 1, mGrowthMat);
 				int growthMatNum = CCraftGrowth.GetGrowthMatNum(i + 1, mGrowthMat);
-				int num = getItemNumber((eITEM)growthMat);
-				if (num - growthMatNum < 0)
+				int iPossession = getItemNumber((eITEM)growthMat);
+				if (iPossession - growthMatNum < 0)
 				{
 					return false;
 				}
@@ -510,8 +510,7 @@ namespace Ord.Client.Menu
 			}
 			else
 			{
-				eRESULT_GROW_UNIT eRESULT_GROW_UNIT = result;
-				if (eRESULT_GROW_UNIT == eRESULT_GROW_UNIT.FAILED_LACK_OF_MATERIAL)
+				if (result == eRESULT_GROW_UNIT.FAILED_LACK_OF_MATERIAL)
 				{
 					CUIYesNoOkWindow.Instance.OpenOk("素材が足りませんDDD", null, string.Empty);
 					CSoundMan.Play(CCraftGrowth.ConnectErrorSEName);
@@ -528,9 +527,9 @@ namespace Ord.Client.Menu
 		{
 			// Turns off touch on the selected units so they can't be tapped while the effect
 			// plays; they are turned back on at the end.
-			foreach (CCraftUnit d in selectDic.Values)
+			foreach (CCraftUnit craftUnit in selectDic.Values)
 			{
-				d.m_Collider.enabled = false;
+				craftUnit.m_Collider.enabled = false;
 			}
 			this.m_cGrowthPotentialDetail.Show(false, false, false);
 			MPotentialMasterData potentialData;
@@ -567,11 +566,11 @@ namespace Ord.Client.Menu
 					poteSel.AllGrayOut(false);
 				}
 			}
-			foreach (CCraftUnit d2 in selectDic.Values)
+			foreach (CCraftUnit craftUnit in selectDic.Values)
 			{
-				d2.m_Collider.enabled = true;
+				craftUnit.m_Collider.enabled = true;
 				yield return 0;
-				d2.m_Trans.eulerAngles = Vector3.zero;
+				craftUnit.m_Trans.eulerAngles = Vector3.zero;
 			}
 			this.m_cGrowthModeSelect.ButtonEnabled(true);
 			onFinishAct();
@@ -640,10 +639,10 @@ namespace Ord.Client.Menu
 			{
 				int growthMat = CCraftGrowth.GetGrowthMat(i + 1, growMaterialData);
 				int growthMatNum = CCraftGrowth.GetGrowthMatNum(i + 1, growMaterialData);
-				int num = this.GetItemCountFunc((eITEM)growthMat);
-				int num2 = num - growthMatNum;
-				this.SetItemCountAct((int)((eITEM)growthMat), num2);
-				CCraftUnit.SetItemData(growthMat, num2);
+				int iPossession = this.GetItemCountFunc((eITEM)growthMat);
+				int iRemain = iPossession - growthMatNum;
+				this.SetItemCountAct(growthMat, iRemain);
+				CCraftUnit.SetItemData(growthMat, iRemain);
 			}
 			// The stock has just dropped, so each unit not in the selection checks again whether
 			// it can still grow.
@@ -652,15 +651,15 @@ namespace Ord.Client.Menu
 				current.GrowthCheck();
 			}
 			// Adds up all three material counts for the mission score. Example: 3 + 2 + 0 adds 5.
-			int num3 = 0;
+			int iSpendTotal = 0;
 			for (int j = 0; j < CCraftGrowth.GROWTH_MAT_MAX; j++)
 			{
 				int growthMat2 = CCraftGrowth.GetGrowthMat(j + 1, growMaterialData);
 				int growthMatNum2 = CCraftGrowth.GetGrowthMatNum(j + 1, growMaterialData);
-				CCLConnect.Instance.ScoreData.AddScore(eREFER_CATEGORY.COUNT_SPEND_ITEMS, (int)((eITEM)growthMat2), growthMatNum2);
-				num3 += growthMatNum2;
+				CCLConnect.Instance.ScoreData.AddScore(eREFER_CATEGORY.COUNT_SPEND_ITEMS, growthMat2, growthMatNum2);
+				iSpendTotal += growthMatNum2;
 			}
-			CCLConnect.Instance.ScoreData.AddScore(eREFER_CATEGORY.COUNT_ALL_SUM, 88, num3);
+			CCLConnect.Instance.ScoreData.AddScore(eREFER_CATEGORY.COUNT_ALL_SUM, 88, iSpendTotal);
 			PlayerData.COneUnitDataEx unit = troopData.GetUnit(this.m_iSelectUnitUID);
 			CCraftUnit craftUnitData = CCraftUnit.FindUnit(this.m_iSelectUnitUID, selectDic);
 			// If the unit is already past this index, the server call was a change, so the stored
@@ -752,11 +751,11 @@ namespace Ord.Client.Menu
 				current.UnitGrayOut(true, new bool?(false));
 				current.ChangeActiveGrowthOKObj(false, true);
 			}
-			CCraftUnit cCraftUnit = CCraftGrowth.FindOldestIAN(craftUnitList);
-			if (cCraftUnit != null)
+			CCraftUnit oldestIAN = CCraftGrowth.FindOldestIAN(craftUnitList);
+			if (oldestIAN != null)
 			{
-				cCraftUnit.UnitGrayOut(false, new bool?(true));
-				cCraftUnit.GrowthCheck();
+				oldestIAN.UnitGrayOut(false, new bool?(true));
+				oldestIAN.GrowthCheck();
 			}
 		}
 
@@ -767,13 +766,13 @@ namespace Ord.Client.Menu
 		public static CCraftUnit FindOldestIAN(List<CCraftUnit> unitList)
 		{
 			CCraftUnit result = null;
-			DateTime t = DateTime.MaxValue;
+			DateTime oldestDate = DateTime.MaxValue;
 			foreach (CCraftUnit current in unitList)
 			{
-				if (current.m_cUnitData.masterdata.ID == 14 && current.m_cUnitData.CreateDate < t)
+				if (current.m_cUnitData.masterdata.ID == 14 && current.m_cUnitData.CreateDate < oldestDate)
 				{
 					result = current;
-					t = current.m_cUnitData.CreateDate;
+					oldestDate = current.m_cUnitData.CreateDate;
 				}
 			}
 			return result;
@@ -782,15 +781,15 @@ namespace Ord.Client.Menu
 		public static PlayerData.COneUnitDataEx FindOldestIAN(List<int> unitIDList, PlayerData.CTroopsOrganizedDataManager cTroopData)
 		{
 			PlayerData.COneUnitDataEx result = null;
-			DateTime t = DateTime.MaxValue;
+			DateTime oldestDate = DateTime.MaxValue;
 			for (int i = 0; i < unitIDList.Count; i++)
 			{
 				int key = unitIDList[i];
 				PlayerData.COneUnitDataEx unit = cTroopData.GetUnit(key);
-				if (unit.masterdata.ID == 14 && unit.CreateDate < t)
+				if (unit.masterdata.ID == 14 && unit.CreateDate < oldestDate)
 				{
 					result = unit;
-					t = unit.CreateDate;
+					oldestDate = unit.CreateDate;
 				}
 			}
 			return result;
@@ -818,23 +817,23 @@ namespace Ord.Client.Menu
 
 		public static List<int> SortDeskGrowthTutorial(List<int> orgUnitIDList, PlayerData.CTroopsOrganizedDataManager troopData)
 		{
-			List<int> list = new List<int>(orgUnitIDList);
+			List<int> lsUnitID = new List<int>(orgUnitIDList);
 			// Moves that unit to the front of a copy for the tutorial. If none is found, the
 			// original list is returned as it is, not a copy.
-			PlayerData.COneUnitDataEx cOneUnitDataEx = CCraftGrowth.FindOldestIAN(list, troopData);
-			if (cOneUnitDataEx == null)
+			PlayerData.COneUnitDataEx oldestIAN = CCraftGrowth.FindOldestIAN(lsUnitID, troopData);
+			if (oldestIAN == null)
 			{
 				return orgUnitIDList;
 			}
-			list.Remove(cOneUnitDataEx.ID);
-			list.Insert(0, cOneUnitDataEx.ID);
-			return list;
+			lsUnitID.Remove(oldestIAN.ID);
+			lsUnitID.Insert(0, oldestIAN.ID);
+			return lsUnitID;
 		}
 
-		public static byte GetGrowthMat(int num, MGrowthMaterialMasterData growthMatMasterDat)
+		public static byte GetGrowthMat(int slotNo, MGrowthMaterialMasterData growthMatMasterDat)
 		{
 			byte result = 0;
-			switch (num)
+			switch (slotNo)
 			{
 			case 1:
 				result = growthMatMasterDat.Growth_material_1;
@@ -849,10 +848,10 @@ namespace Ord.Client.Menu
 			return result;
 		}
 
-		public static int GetGrowthMatNum(int num, MGrowthMaterialMasterData growthMatMasterDat)
+		public static int GetGrowthMatNum(int slotNo, MGrowthMaterialMasterData growthMatMasterDat)
 		{
 			int result = 0;
-			switch (num)
+			switch (slotNo)
 			{
 			case 1:
 				result = growthMatMasterDat.Grouth_material_num_1;
@@ -961,12 +960,12 @@ namespace Ord.Client.Menu
 			public void Init(UnityEngine.GameObject oBase)
 			{
 				this.m_oMenuBar = oBase;
-				UnityEngine.GameObject gameObject = oBase.transform.FindChild("A_Potential").gameObject;
+				UnityEngine.GameObject oPotentialSet = oBase.transform.FindChild("A_Potential").gameObject;
 				this.m_aryGrowthSet[0] = new CCraftGrowth.cGrowthPotentialSet();
-				this.m_aryGrowthSet[0].Init(gameObject);
-				gameObject = oBase.transform.FindChild("B_Potential").gameObject;
+				this.m_aryGrowthSet[0].Init(oPotentialSet);
+				oPotentialSet = oBase.transform.FindChild("B_Potential").gameObject;
 				this.m_aryGrowthSet[1] = new CCraftGrowth.cGrowthPotentialSet();
-				this.m_aryGrowthSet[1].Init(gameObject);
+				this.m_aryGrowthSet[1].Init(oPotentialSet);
 			}
 
 			public void SetInfo(int iPoteNoA, int ipoteNoB, MGrowthMaterialMasterData mGrowMaterialData)
@@ -1075,28 +1074,27 @@ namespace Ord.Client.Menu
 			public void Setup(UnityEngine.Transform tRoot, int releaseLv)
 			{
 				this.m_tRoot = tRoot;
-				UnityEngine.Transform transform = this.m_tRoot.FindChild("PotentialLineup");
+				UnityEngine.Transform tLineup = this.m_tRoot.FindChild("PotentialLineup");
 				this.m_aryGrowthSelect = new CCraftGrowth.cGrowthPotentialSelect[5];
 				for (int i = 0; i < 5; i++)
 				{
-					string text = "MenuLv" + (i + 1);
-					UnityEngine.GameObject gameObject = transform.FindChild(text).gameObject;
+					string sMenuName = "MenuLv" + (i + 1);
+					UnityEngine.GameObject oMenuBar = tLineup.FindChild(sMenuName).gameObject;
 					this.m_aryGrowthSelect[i] = new CCraftGrowth.cGrowthPotentialSelect();
-					this.m_aryGrowthSelect[i].Init(gameObject);
+					this.m_aryGrowthSelect[i].Init(oMenuBar);
 					// Only rows 3 to 5 have a lock label, and it is shown when the rank hasn't
 					// unlocked that row.
-					if (this.IsExistNotOpenLabel(text))
+					if (this.IsExistNotOpenLabel(sMenuName))
 					{
-						bool flag = !this.IsUnlockLv(text, releaseLv);
-						gameObject.transform.FindChild("NotOpenLabel").gameObject.SetActive(flag);
+						bool bLocked = !this.IsUnlockLv(sMenuName, releaseLv);
+						oMenuBar.transform.FindChild("NotOpenLabel").gameObject.SetActive(bLocked);
 					}
 				}
 			}
 
 			private bool IsExistNotOpenLabel(string _searchName)
 			{
-				string text = _searchName;
-				switch (text)
+				switch (_searchName)
 				{
 				case "MenuLv1":
 				case "MenuLv2":
@@ -1112,15 +1110,14 @@ namespace Ord.Client.Menu
 
 			private bool IsUnlockLv(string _targetLvName, int _releaseLv)
 			{
-				int num = this.MenuItemName2GrowthLvVal(_targetLvName);
-				CLogMan.Log<string>(string.Format("targetLv:{0} releaseLv:{1}", num, _releaseLv));
-				return num <= _releaseLv;
+				int targetLv = this.MenuItemName2GrowthLvVal(_targetLvName);
+				CLogMan.Log<string>(string.Format("targetLv:{0} releaseLv:{1}", targetLv, _releaseLv));
+				return targetLv <= _releaseLv;
 			}
 
 			private int MenuItemName2GrowthLvVal(string _itemName)
 			{
-				string text = _itemName;
-				switch (text)
+				switch (_itemName)
 				{
 				case "MenuLv1":
 					return 0;
@@ -1238,10 +1235,10 @@ namespace Ord.Client.Menu
 				this.m_aryParticle = oBase.GetComponentsInChildren<UnityEngine.ParticleSystem>(true);
 				this.m_spLight = oBase.transform.FindChild("Frame/Light").GetComponent<UISprite>();
 				this.m_texFrame = oBase.transform.FindChild("Frame").GetComponent<UITexture>();
-				UnityEngine.Transform transform = oBase.transform.FindChild("UI_FingerTap");
-				if (transform != null)
+				UnityEngine.Transform tTapFinger = oBase.transform.FindChild("UI_FingerTap");
+				if (tTapFinger != null)
 				{
-					this.m_oTapFinger = transform.gameObject;
+					this.m_oTapFinger = tTapFinger.gameObject;
 				}
 			}
 
@@ -1503,11 +1500,11 @@ namespace Ord.Client.Menu
 				MGrowthMaterialMasterData mGrowthMaterial = poteSel.mGrowMaterialData;
 				CCraftGrowth.SetGrowthMatObjectInfo(mGrowthMaterial, this.m_aryGrowthGrowthMatObject, GetItemCntFunc);
 				CCraftGrowth.SetGrowthMatObjectInfo(mGrowthMaterial, this.m_aryChangeGrowthMatObject, GetItemCntFunc);
-				bool flag = CCraftGrowth.IsFillMat(mGrowthMaterial, GetItemCntFunc);
+				bool bFillMat = CCraftGrowth.IsFillMat(mGrowthMaterial, GetItemCntFunc);
 				// The decision buttons need all four: the row is open, every material is covered,
 				// the rank unlocks this index, and the potential is not the one already chosen.
 				// The last rule stops paying again for the same choice.
-				bool enabled = poteSel.bGrowth && flag && iReleaseLv >= selNo && poteSel.selPoteNo != mPoteData.ID;
+				bool enabled = poteSel.bGrowth && bFillMat && iReleaseLv >= selNo && poteSel.selPoteNo != mPoteData.ID;
 				CCraftGrowth.EnableDecisionButton(this.m_colliderGrowthDecision, this.m_colGrowthDecisionLabel, this.m_lGrowthDecision, this.m_spGrowthDecision, enabled);
 				CCraftGrowth.EnableDecisionButton(this.m_colliderChangeDecision, this.m_colChangeDecisionLabel, this.m_lChangeDecision, this.m_spChangeDecision, enabled);
 			}
