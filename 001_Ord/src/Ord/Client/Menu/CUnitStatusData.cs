@@ -302,15 +302,15 @@ public class CUnitStatusData : MonoBehaviour
         int iPotentialAP = 0,iPotentialHP = 0;
         // Potentials with name 4 add to attack and name 6 add to HP; for example attack 120 plus
         // potentials of 5 and 10 gives 135.
-        for (int num = 0; num < m_UnitData.Potential.Length; num++)
+        for (int i = 0; i < m_UnitData.Potential.Length; i++)
         {
-            if (m_UnitData.Potential[ num].masterdata.Potential_name == 4)
+            if (m_UnitData.Potential[ i].masterdata.Potential_name == 4)
             {
-                iPotentialAP += ( int )m_UnitData.Potential[num].masterdata.Potential_number_ability;
+                iPotentialAP += ( int )m_UnitData.Potential[i].masterdata.Potential_number_ability;
             }
-            if (m_UnitData.Potential[ num].masterdata.Potential_name == 6)
+            if (m_UnitData.Potential[ i].masterdata.Potential_name == 6)
             {
-                iPotentialHP += (int)m_UnitData.Potential[ num].masterdata.Potential_number_ability;
+                iPotentialHP += (int)m_UnitData.Potential[ i].masterdata.Potential_number_ability;
             }
         }
         m_Cost          = m_UnitData.masterdata.Cost;
