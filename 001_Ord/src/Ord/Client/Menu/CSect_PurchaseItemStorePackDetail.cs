@@ -117,10 +117,10 @@ namespace Ord.Client.Menu
                     {
                         this.ChangeCollider(false);
                         int gachaTicketPrice = _selectGachaData.GachaTicketPrice;
-                        string str3 = _packData.name;
-                        string str4 = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 0x1a3);
-                        string str5 = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 0x225);
-                        CUIYesNoOkWindow.Instance.OpenSpendGachaTicketYesNo(str3, str4, gachaTicketPrice, new Action<bool>(_yes => this.ConfirmBuyGachaCallBack(_yes, _packData, _selectGachaData, _buttonType)), str5, string.Empty);
+                        string title = _packData.name;
+                        string msg = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 0x1a3);
+                        string okText = TextManager.Instance.GetText(eTEXT.COMMON_WINDOW, 0x225);
+                        CUIYesNoOkWindow.Instance.OpenSpendGachaTicketYesNo(title, msg, gachaTicketPrice, new Action<bool>(_yes => this.ConfirmBuyGachaCallBack(_yes, _packData, _selectGachaData, _buttonType)), okText, string.Empty);
                         break;
                     }
                 default:
