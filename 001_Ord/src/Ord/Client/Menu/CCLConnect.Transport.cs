@@ -279,9 +279,9 @@ namespace Ord.Client.Menu
             {
                 // Copied per iteration so each callback writes its own slot rather than the final
                 // value of i.
-                int x = i;
+                int iSlot = i;
                 base.StartCoroutine(this.CoSendRequest(aryRequest[i], delegate (eERROR_ISSUE_B ei) {
-                    aryIssue[x] = ei;
+                    aryIssue[iSlot] = ei;
                     cnt++;
                 }, listener));
                 i++;
@@ -589,9 +589,9 @@ namespace Ord.Client.Menu
                 {
                     // Each gauge becomes a 0–100 percentage of the map's gauge HP before the byte
                     // cast. For example, 750 of 1000 gives 75.
-                    double num = Mathd.Clamp01((double) (CMapMan.Instance.GetFightGauge(eTEAMID.WEST_TEAM) / CMenuMan.Instance.MapSetting.GetFightGaugeHP())) * 100.0;
-                    double num2 = Mathd.Clamp01((double) (CMapMan.Instance.GetFightGauge(eTEAMID.EAST_TEAM) / CMenuMan.Instance.MapSetting.GetFightGaugeHP())) * 100.0;
-                    Listener.RequestFightGauge((short) CFixTime.CLFC, (byte) num, (byte) num2);
+                    double dWestGaugePercent = Mathd.Clamp01(CMapMan.Instance.GetFightGauge(eTEAMID.WEST_TEAM) / CMenuMan.Instance.MapSetting.GetFightGaugeHP()) * 100.0;
+                    double dEastGaugePercent = Mathd.Clamp01(CMapMan.Instance.GetFightGauge(eTEAMID.EAST_TEAM) / CMenuMan.Instance.MapSetting.GetFightGaugeHP()) * 100.0;
+                    Listener.RequestFightGauge((short) CFixTime.CLFC, (byte) dWestGaugePercent, (byte) dEastGaugePercent);
                 }
             }
         }
