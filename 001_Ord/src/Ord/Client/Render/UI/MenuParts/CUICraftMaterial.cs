@@ -72,14 +72,14 @@ namespace Ord.Client.Render.UI.MenuParts
         }
 
         // 素材を表示して開く
-        public void Open( int num1, int num2, int num3 )
+        public void Open( int iMaterial1, int iMaterial2, int iMaterial3 )
         {
             gameObject.SetActive( true);
             m_oExMedal.SetActive(false);
             m_oMaterial.SetActive(true);
             m_oGodPowerCount.SetActive(true);
 
-            Set( num1, num2, num3 );
+            Set( iMaterial1, iMaterial2, iMaterial3 );
         }
 
         public void SetExMedal(int exMedal)
@@ -89,12 +89,12 @@ namespace Ord.Client.Render.UI.MenuParts
             m_lExMedal.text = System.String.Format( "{0:#,0}", exMedal );
         }
 
-        public void Set( int num1, int num2, int num3 )
+        public void Set( int iMaterial1, int iMaterial2, int iMaterial3 )
         {
             // カウント表示
-            m_lMaterial1.text = System.String.Format( "{0:#,0}", num1 );
-            m_lMaterial2.text = System.String.Format( "{0:#,0}", num2 );
-            m_lMaterial3.text = System.String.Format( "{0:#,0}", num3 );
+            m_lMaterial1.text = System.String.Format( "{0:#,0}", iMaterial1 );
+            m_lMaterial2.text = System.String.Format( "{0:#,0}", iMaterial2 );
+            m_lMaterial3.text = System.String.Format( "{0:#,0}", iMaterial3 );
         }
         
         /// <summary>
