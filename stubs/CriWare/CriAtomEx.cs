@@ -3,7 +3,6 @@ public static class CriAtomEx
 {
 	public enum ResumeMode
 	{
-		AllPlayback,
 		PausedPlayback,
 	}
 

@@ -196,18 +196,6 @@ namespace Ord.Client.Render.UI
 		/// </summary>
 		/// <param name="sCueName"></param>
 		/// <param name="delayTime"></param>
-		/// <returns></returns>
-		public CriAtomExPlayback DelaySoundPlay(string sCueName, float delayTime)
-		{
-			// This loop runs inside a single frame, so Time.deltaTime does not change while it
-			// spins; the sound does not wait for delayTime.
-			for (float time = 0; delayTime >= time; time += Time.deltaTime)
-			{
-				;
-			}
-			return CSoundMan.Play(sCueName);
-		}
-
 		private IEnumerator DelaySoundPlayRoutine(string sCueName, float delayTime)
 		{
 			yield return new WaitForSeconds(delayTime);
