@@ -70,24 +70,7 @@ public static class CSoundMan {
 		if( sPrefix == "BGM_" ) {	//BGM_だけ特別処理
 			sPrefix = sCueName;
 		}
-		// Voice cues are split across sheets by their fifth character: "Voi_Kx" uses "Voi_I" and
-		// "Voi_Ox" uses "Voi_O". Any other character leaves the key as "Voi_". The name needs at
-		// least five characters.
-		if( sPrefix == "Voi_" ) {							//声だけ特別で、声の内容によってキューを固定にする
-			string sAlphabet = sCueName.Substring(4,1);		//次の文字列を抜き出してアルファベットとして解釈する
-			switch( sAlphabet ) {							//一文字を判定
-			case "A": case "B": case "C": case "D": case "E": case "F": case "G": case "H":
-				sPrefix = sPrefix + "A"; break;
-			case "I": case "J": case "K": case "L": case "M": case "N":
-				sPrefix = sPrefix + "I"; break;
-			case "O":
-				sPrefix = sPrefix + "O"; break;
-			case "P": case "Q": case "R": case "S": case "T": case "U": case "V": case "W": case "X": case "Y": case "Z":
-				sPrefix = sPrefix + "P"; break;
-			default:
-				break;
-			}
-		}
+		if( sPrefix == "Voi_" ) sPrefix = VoicePrefix( sCueName );	//声だけ特別で、声の内容によってキューを固定にする
 
 		// The table is built on first use.
 		if( s_dtACB==null ) Read();
@@ -155,6 +138,10 @@ public static class CSoundMan {
 	}
 
 
+	/// <summary>
+	/// Voice cues are split across sheets by their fifth character: "Voi_Kx" uses "Voi_I" and
+	/// "Voi_Ox" uses "Voi_O". Any other character, or none, leaves the key as "Voi_".
+	/// </summary>
 	private static string VoicePrefix( string sCueName ) {
 		if( sCueName.Length < 5 ) return "Voi_";
 		switch( sCueName.Substring(4,1) ) {
