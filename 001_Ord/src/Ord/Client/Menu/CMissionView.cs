@@ -371,23 +371,21 @@ namespace Ord.Client.Menu
                                             transform.FindChild("Reward/Icons/AssistSR").gameObject.SetActive(true);
                                             transform.FindChild("Reward/Icons/AssistSR/Label").GetComponent<UILabel>().text = "×" + rewardData.Num_rewards;
                                             break;
-                                        // Strike items turn on the Tank* icons and tank items turn
-                                        // on the Strike* icons.
                                         case (int)eITEM.GROW_MATZ_STRIKE_R:
-                                            transform.FindChild("Reward/Icons/TankR").gameObject.SetActive(true);
-                                            transform.FindChild("Reward/Icons/TankR/Label").GetComponent<UILabel>().text = "×" + rewardData.Num_rewards;
-                                            break;
-                                        case (int)eITEM.GROW_MATZ_STRIKE_SR:
-                                            transform.FindChild("Reward/Icons/TankSR").gameObject.SetActive(true);
-                                            transform.FindChild("Reward/Icons/TankSR/Label").GetComponent<UILabel>().text = "×" + rewardData.Num_rewards;
-                                            break;
-                                        case (int)eITEM.GROW_MATZ_TANK_R:
                                             transform.FindChild("Reward/Icons/StrikeR").gameObject.SetActive(true);
                                             transform.FindChild("Reward/Icons/StrikeR/Label").GetComponent<UILabel>().text = "×" + rewardData.Num_rewards;
                                             break;
-                                        case (int)eITEM.GROW_MATZ_TANK_SR:
+                                        case (int)eITEM.GROW_MATZ_STRIKE_SR:
                                             transform.FindChild("Reward/Icons/StrikeSR").gameObject.SetActive(true);
                                             transform.FindChild("Reward/Icons/StrikeSR/Label").GetComponent<UILabel>().text = "×" + rewardData.Num_rewards;
+                                            break;
+                                        case (int)eITEM.GROW_MATZ_TANK_R:
+                                            transform.FindChild("Reward/Icons/TankR").gameObject.SetActive(true);
+                                            transform.FindChild("Reward/Icons/TankR/Label").GetComponent<UILabel>().text = "×" + rewardData.Num_rewards;
+                                            break;
+                                        case (int)eITEM.GROW_MATZ_TANK_SR:
+                                            transform.FindChild("Reward/Icons/TankSR").gameObject.SetActive(true);
+                                            transform.FindChild("Reward/Icons/TankSR/Label").GetComponent<UILabel>().text = "×" + rewardData.Num_rewards;
                                             break;
 
                                         // Unmapped items get their enum name added to the text
