@@ -131,9 +131,8 @@ namespace Ord.Client.Render.UI
         {
             set
             {
-                // The value is passed straight to SetActive, so true shows the object despite the
-                // property name.
-                this.gameObject.SetActive( value );
+                // true hides the whole cost display, and false shows it.
+                this.gameObject.SetActive( !value );
             }
         }
 
