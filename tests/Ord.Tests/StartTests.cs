@@ -41,6 +41,13 @@ namespace Ord.Tests
 				cPlay.Click("Title Root/UI Root_Title/Camera/UI_Title/GarnorexAccountIcon");
 				Assert.True(CGarnorexIDAuthentication.Instance.m_cAuth.m_bAccountWindowOpen);
 				Assert.True(StartPlay.Until(() => !CGarnorexIDAuthentication.Instance.m_cAuth.m_bAccountWindowOpen));
+
+				// The theater's system window entered twice with a common window text: each time it shows the text.
+				var cSystem = new HutongGames.PlayMaker.Actions.CActSetSystem { m_sText = "YES", m_bEnum = true, m_bCSV = false, m_bViewWindow = true };
+				cSystem.OnEnter();
+				cSystem.OnEnter();
+				Assert.Equal(Ord.Common.TextManager.Instance.GetText(Ord.Common.eTEXT.COMMON_WINDOW, (int)Ord.Common.Enum.eCOMMON_WINDOW.YES),
+					CMenuMan.Instance.GetGUIParts("SharePartsPanel/Theater/UI_QuestTheater/SystemWindow/Text").GetComponent<UILabel>().text);
 			}
 		}
 

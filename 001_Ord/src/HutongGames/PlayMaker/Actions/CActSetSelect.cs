@@ -307,19 +307,20 @@ namespace HutongGames.PlayMaker.Actions
             if (m_bViewWindow)
             {
                 // When both m_bEnum and m_bCSV are set, the CSV lookup runs second and overwrites
-                // the enum text. The field itself is changed, so re-entering the state converts
-                // the already-converted text again.
+                // the enum text. The field itself keeps the enum name, so re-entering the state
+                // converts it again.
+                string sText = m_sText;
                 if( m_bEnum )
-                    m_sText = CUtil_SetTalk.ConvertEnum( m_sText );
+                    sText = CUtil_SetTalk.ConvertEnum( m_sText );
                 
                 // With the default m_iCSVID of 0, the text is whatever the table holds under key
                 // 0.
-                if (m_bCSV) m_sText = CUtil_SetTalk.ReadCSV(m_iCSVID);
+                if (m_bCSV) sText = CUtil_SetTalk.ReadCSV(m_iCSVID);
                 if (m_bCSV_ActorName) m_sSpeakerName = CUtil_SetTalk.ReadCSV(m_iCSVID_ActorName);
 
                 // Set吹き出し
                 Ord.Client.Menu.CQuestMan.Instance.m_cTheater.SetTalkWindowB(
-                    m_sText, m_sSpeakerName, m_eUnitID, m_IsOpeko, m_eIconPos, m_eWindowPos,
+                    sText, m_sSpeakerName, m_eUnitID, m_IsOpeko, m_eIconPos, m_eWindowPos,
                     m_bCustomWindowPos, m_fCustomWindowPos, m_bHideIcon, m_eBelongPT,
                     m_eFace, m_bFullBody, m_iBlinkWait, m_fBlinkCycle, m_bNoBlink,
                     m_eOpekoWindowPos, m_fScrollLetterTime, m_bNoColliderBlock, m_bPopUpTalkWindow, pos, m_bOpekoReverse, m_IsThird, m_sImageName,
@@ -376,14 +377,15 @@ namespace HutongGames.PlayMaker.Actions
             // The window is shown or hidden first. Text is set only when it is shown.
             if( m_bViewWindow )
             {
+                string sText = m_sText;
                 if( m_bEnum )
-                    m_sText = CUtil_SetTalk.ConvertEnum( m_sText );
+                    sText = CUtil_SetTalk.ConvertEnum( m_sText );
 
                 // The CSV text replaces any enum conversion done just above.
-                if (m_bCSV) m_sText = CUtil_SetTalk.ReadCSV(m_iCSVID);
+                if (m_bCSV) sText = CUtil_SetTalk.ReadCSV(m_iCSVID);
 
                 // Set吹き出し
-                Ord.Client.Render.UI.SharePanel.CUITheater.Instance.SystemWindow.Set( m_sText );
+                Ord.Client.Render.UI.SharePanel.CUITheater.Instance.SystemWindow.Set( sText );
             }
             Finish();
         }
@@ -492,12 +494,13 @@ namespace HutongGames.PlayMaker.Actions
             // reads the text.
             if( m_bViewWindow )
             {
+                string sText = m_sText;
                 if( m_bEnum )
-                    m_sText = CUtil_SetTalk.ConvertEnum( m_sText );
+                    sText = CUtil_SetTalk.ConvertEnum( m_sText );
 
-                if (m_bCSV) m_sText = CUtil_SetTalk.ReadCSV(m_iCSVID);
+                if (m_bCSV) sText = CUtil_SetTalk.ReadCSV(m_iCSVID);
 
-                Ord.Client.Render.UI.SharePanel.CUITheater.Instance.InformationWindow.Add( m_sText, m_iID );
+                Ord.Client.Render.UI.SharePanel.CUITheater.Instance.InformationWindow.Add( sText, m_iID );
             }
             else
             {
