@@ -229,11 +229,13 @@ public class CGarnorexIDAuthentication : MonoBehaviour
             case AuthInfo.AuthState.STATE_COMPLETE:
                 break;
             case AuthInfo.AuthState.STATE_ACSID_NETWORK_ERROR:
+                m_bError = true;
                 break;
             case AuthInfo.AuthState.STATE_ERROR_MIN:
+                m_bError = true;
                 break;
             default:
-                m_bError = false;
+                m_bError = authInfo.state >= AuthInfo.AuthState.STATE_ERROR_MIN;
                 break;
         }
     }

@@ -42,6 +42,12 @@ namespace Ord.Tests
 				Assert.True(CGarnorexIDAuthentication.Instance.m_cAuth.m_bAccountWindowOpen);
 				Assert.True(StartPlay.Until(() => !CGarnorexIDAuthentication.Instance.m_cAuth.m_bAccountWindowOpen));
 
+				// A Google sign-in that the plug-in reports failed (its id not found) sets the error the title waits on.
+				CGarnorexIDAuthentication.Instance.AuthenticateGoogleID();
+				CGarnorexIDAuthentication.Instance.GetComponentInChildren<PluginController>().gameObject.SendMessage("AuthInfoReceiver",
+					"{\"state\":110,\"authID\":\"\",\"garnorexToken\":\"\",\"garnorexID\":\"\"}");
+				Assert.True(CGarnorexIDAuthentication.Instance.m_bError);
+
 				// The theater's system window entered twice with a common window text: each time it shows the text.
 				var cSystem = new HutongGames.PlayMaker.Actions.CActSetSystem { m_sText = "YES", m_bEnum = true, m_bCSV = false, m_bViewWindow = true };
 				cSystem.OnEnter();
