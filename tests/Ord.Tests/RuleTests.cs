@@ -182,5 +182,18 @@ namespace Ord.Tests
 			Assert.Equal(10, pds.m_player.pt_ex_potential);
 			Assert.Equal(eRESULT_DESTROY_UNIT.FAILED, pds.DestroyUnit(new[] { 2 }).destroy_result);
 		}
+
+		[Fact]
+		public void SupporterRelationSendsOneEntryPerSupporterInEachList()
+		{
+			// Read with two supporters, then one left in the dictionary: each list sent holds one entry.
+			var relation = new PlayerDataFbSupportRelation { list_mid_nickname = new[] { 3, 4 }, list_uid_face = new[] { 5, 6 } };
+			relation.dicSupportUser.Add("fb1", new clsSupportUser { user_id = 1001, name = "a", acttime = System.DateTime.Now });
+			relation.SetData();
+			var sent = new PlayerDataFbSupportRelation(relation.GetPacket());
+			Assert.Equal(new[] { 1001 }, sent.list_user_id);
+			Assert.Single(sent.list_mid_nickname);
+			Assert.Single(sent.list_uid_face);
+		}
 	}
 }

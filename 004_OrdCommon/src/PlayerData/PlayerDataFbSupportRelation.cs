@@ -140,14 +140,16 @@ namespace Ord.Common.PlayerData
         // Dictionaryの内容を送信用の配列に設定
         public void SetData()
         {
-            // SetData fills only four arrays, so list_mid_nickname and list_uid_face keep their
-            // earlier values and may differ in length from the others.
+            // The dictionary holds no nickname or face, so list_mid_nickname and list_uid_face are
+            // made anew at the same length as the others, with zeros.
             int index = 0;
             int cnt = this.dicSupportUser.Count;
             this.list_user_id = new int[cnt];
             this.list_fb_id = new string[cnt];
             this.list_name = new string[cnt];
             this.list_send_wait = new long[cnt];
+            this.list_mid_nickname = new int[cnt];
+            this.list_uid_face = new int[cnt];
 
             foreach (KeyValuePair<string, clsSupportUser> kvp in this.dicSupportUser)
             {
