@@ -122,13 +122,13 @@ namespace Ord.Common.PlayerData
         /// </summary>
         public ePLAYER_DATA_STATUS GetPlayerDataStatus(int userID)
         {
-            // Read outside the lock and never used afterwards.
-            bool check = m_dictPlayerData.ContainsKey(userID);
             var retval = ePLAYER_DATA_STATUS.ERROR;
             try
             {
                 lock (m_sync)
                 {
+                    // Read under the lock and never used afterwards.
+                    bool check = m_dictPlayerData.ContainsKey(userID);
                     if (m_dictLoadingStatus.ContainsKey(userID))
                     {
                         return m_dictLoadingStatus[userID];
