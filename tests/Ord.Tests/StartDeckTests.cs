@@ -158,6 +158,10 @@ namespace Ord.Tests
 				cPlay.Click("UI Root/MenuPanel/UnitHonour/UI_Honour/ScrollView/Scroll/ScrollViewTank/10000/GetButton/BG");
 				Assert.True(StartPlay.Until(() => Account().m_achievement.m_hash.Contains(5001) && StartPlay.Idle()));
 				Assert.Equal(1, Account().m_item.GetValue((int)eITEM.GROW_MATZ_TANK_R));
+				// The next level's reward, two more, shows with the tank material's icon.
+				const string REWARD = "UI Root/MenuPanel/UnitHonour/UI_Honour/ScrollView/Scroll/ScrollViewTank/10000/Reward/Icons/";
+				Assert.Equal("×2", StartPlay.Label(REWARD + "TankR/Label"));
+				Assert.False(StartPlay.Shows(REWARD + "StrikeR"));
 			}
 		}
 	}
