@@ -464,11 +464,13 @@ namespace Ord.Client.Menu
 				// 最初は既に作られているものを使用する
 				if (i == 0)
 				{
-					// Slot 0 reuses the chapter's own oStory object and renames it "0".
-					tStory = m_HitChapterInfo.oStory.transform;
+					// Slot 0 reuses the quest object "0" under the chapter's oStory base, which the
+					// clones below hang under; a base without it gets one from the template.
+					tStory = m_HitChapterInfo.oStory.transform.FindChild("0");
 					if(tStory == null)
 					{
-						tStory = (m_HitChapterInfo.oStory.transform.FindChild("0"));
+						tStory = (Instantiate(m_oStoryUI) as GameObject).transform;
+						tStory.SetParent(tStoryBase);
 					}
 					
 					oStory = tStory.gameObject;
@@ -495,11 +497,26 @@ namespace Ord.Client.Menu
 				// 自ラのオブジェクトを保持
 				StoryInfo[i].oStory = oStory;
 
+				// クリアしたらひっくり返すアイコン参照
+				StoryInfo[i].oClearIcon_S = oStory.transform.FindChild("Clear_Icon_S").gameObject;
+				StoryInfo[i].oClearIcon_A = oStory.transform.FindChild("Clear_Icon_A").gameObject;
+				StoryInfo[i].oClearIcon_B = oStory.transform.FindChild("Clear_Icon_B").gameObject;
+				StoryInfo[i].oClearIcon_C = oStory.transform.FindChild("Clear_Icon_C").gameObject;
+				StoryInfo[i].oClearIcon_D = oStory.transform.FindChild("Clear_Icon_D").gameObject;
+				StoryInfo[i].spBaseIcon = oStory.transform.FindChild("Story_Icon").GetComponent<UISprite>();
+
 				// 「ここまでにNEW」の参照
 				StoryInfo[i].oNew = oStory.transform.FindChild("New").gameObject;
 
 				StoryInfo[i].oStory.transform.FindChild("Story_Label").GetComponent<UILabel>().text =
 					TextManager.Instance.GetText(eTEXT.QUEST_TITLE, StoryInfo[i].ID);
+
+				// クリアアイコン消しとく
+				StoryInfo[i].oClearIcon_S.SetActive(false);
+				StoryInfo[i].oClearIcon_A.SetActive(false);
+				StoryInfo[i].oClearIcon_B.SetActive(false);
+				StoryInfo[i].oClearIcon_C.SetActive(false);
+				StoryInfo[i].oClearIcon_D.SetActive(false);
 
 				// フルスロットルすべて開放する場合はすべて開放状態にする
 				if (m_HitChapterInfo.AllOpen == true)
