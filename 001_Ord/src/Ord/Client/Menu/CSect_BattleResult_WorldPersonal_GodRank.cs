@@ -53,10 +53,11 @@ namespace Ord.Client.Menu
 				if( MGodRankMaster.Instance != null )
 				{
 					MGodRankMasterData mGodData;
-					MGodRankMaster.Instance.TryGetMasterData( CCLConnect.Listener.GameResult.LastGodRank, out mGodData );
+					bool bGodData = MGodRankMaster.Instance.TryGetMasterData( CCLConnect.Listener.GameResult.LastGodRank, out mGodData );
 
 					// Point gain is the new rank points minus the previous ones, e.g. 120 - 100
-					// gives 20; the rank-up threshold comes from the previous rank's master row.
+					// gives 20; the rank-up threshold comes from the previous rank's master row
+					// (without that row, 0: the panel's default).
 					CBattleResultManager.Instance.SetPersonalGodRankResultData(
 						CCLConnect.Listener.JoinTeamID == CCLConnect.Listener.GameResult.VictoryTeam,
 						CCLConnect.Listener.GameResult.VictoryType == eVICTORY_TYPE.PERFECT,
@@ -64,7 +65,7 @@ namespace Ord.Client.Menu
 						CCLConnect.Listener.GameResult.RankPoint - CCLConnect.Listener.GameResult.LastRankPoint,
 						( eGOD_RANK_NAME )CCLConnect.Listener.GameResult.LastGodRank,
 						CCLConnect.Listener.GameResult.LastRankPoint,
-						mGodData.Rankup_point
+						bGodData ? mGodData.Rankup_point : 0
 					);
 				}
 				else
