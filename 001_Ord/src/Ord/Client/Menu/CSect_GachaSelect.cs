@@ -26,6 +26,9 @@ namespace Ord.Client.Menu
 			base.OnBind();
 
 
+			// The old bounce value is kept so OnSeparate can put it back.
+			bounceBackup = CMenuMan.Instance.ViewController.m_areaLimitBounce;
+
 			//ガチャ選択画面
 			if ( CMenuMan.Instance.LastSect == "CSect_HomeTown" )
 			{
@@ -37,8 +40,6 @@ namespace Ord.Client.Menu
 
 				float distance = GameObject.Find( "Hometown_Prize" ).transform.FindChild( "ZoomPoint" ).GetComponent<CCameraParam>().fCameraDistance;
 
-				// The old bounce value is kept so OnSeparate can put it back.
-				bounceBackup = CMenuMan.Instance.ViewController.m_areaLimitBounce;
 				CMenuMan.Instance.ViewController.m_areaLimitBounce = 1.0f;
 
 				m_fDistanceMin = distance;
@@ -73,8 +74,8 @@ namespace Ord.Client.Menu
 			EventDelegate.Remove( CMenuMan.Header.HelpButton.GetComponent<UIButton>().onClick, this.OnClickHelp );
 			EventDelegate.Remove( CMenuMan.Header.BackButton.GetComponent<UIButton>().onClick, this.OnClickJumpSectBack );
 
-			// bounceBackup is only set when arriving from the hometown; otherwise it is still
-			// zero, or the value from an earlier visit.
+			// bounceBackup holds the value from this visit's OnBind; only an arrival from the
+			// hometown changed it.
 			CMenuMan.Instance.ViewController.m_areaLimitBounce = bounceBackup;
 
 			//ぬるぬる再開
