@@ -145,7 +145,7 @@ namespace Ord.Tests
 
 		/// <summary>
 		/// In the library's unit training the first mission of unit 4 (150 of its 100 points) gives its reward,
-		/// one tank growth material.
+		/// one tank growth material; a unit without training missions has no title.
 		/// </summary>
 		[Fact]
 		public void TrainingMissionGivesItsReward()
@@ -162,6 +162,8 @@ namespace Ord.Tests
 				const string REWARD = "UI Root/MenuPanel/UnitHonour/UI_Honour/ScrollView/Scroll/ScrollViewTank/10000/Reward/Icons/";
 				Assert.Equal("×2", StartPlay.Label(REWARD + "TankR/Label"));
 				Assert.False(StartPlay.Shows(REWARD + "StrikeR"));
+				// A unit with no training missions has no title.
+				Assert.Equal(string.Empty, new CUnitTrainingData.UnitData().GetTitle());
 			}
 		}
 	}

@@ -380,9 +380,10 @@ namespace Ord.Client.Menu
       public string GetTitle()
       {
         string title = string.Empty;
-        // GetMissionGroup can return null, and this method does not check for it. Once the group
-        // is completed the displayed level is fixed at 4; otherwise the zero-based level plus 1 is
-        // shown, for example nowMissionLevel 2 shows 3.
+        // A unit without a mission group has no title. Once the group is completed the displayed
+        // level is fixed at 4; otherwise the zero-based level plus 1 is shown, for example
+        // nowMissionLevel 2 shows 3.
+        if(GetMissionGroup() == null) return title;
         if(GetMissionGroup().bCompleted)
         {
           // 完了してたら4を固定で
