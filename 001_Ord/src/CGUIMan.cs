@@ -899,7 +899,7 @@ public class CGUIMan : CFixBehaviour
 							if (IsSelectedEmptyUnit()) {
 								m_eSlotStat = eSlotStat.SELECT_EMPTY;
 							} else if (bUnitChanged) {
-								if (pUnit.IsSummoned()) {
+								if (pUnit != null && pUnit.IsSummoned()) {
 									m_eSlotStat = eSlotStat.SELECT_UNIT;
 								}
 								// Leaving the inner loop lets the outer switch run the new state;
@@ -1318,7 +1318,7 @@ public class CGUIMan : CFixBehaviour
 
 			// 死んだ処理
 			pSlot.AddWiggle(20, 40, 150, 200);
-			pUnit.SayVoice(eVOICE_CONDITION.CHA_VOICE_KILLED);
+			pSlot.m_pUnit.SayVoice(eVOICE_CONDITION.CHA_VOICE_KILLED);
 
 			eELEMENT eBlow = eELEMENT.BLOW;
 			// The death animation uses the element of the last hit; with no damage record it falls
