@@ -582,7 +582,7 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
         }
 
         public override bool IsSkillReady() {
-            return (IsFighting() && IsSkillGaugeFull() && m_cSkillTargetActorProvisional == null) ? true : false;
+            return (IsFighting() && IsSkillGaugeFull() && m_cSkillTargetActorProvisional != null) ? true : false;
         }
 
         public override BitArray GetSkillTargetMask(eTARGET_B bfTarget) {
@@ -1201,9 +1201,9 @@ CMapMan.AddLog(string.Format("PTCSU {0} {1}-{2}={3}", m_cParentParty.m_sPartyID,
             if(cTarget != null && cTarget.IsUnit()) {
                 CUnitBase cTargetUnit = cTarget as CUnitBase;
                 for(int iClear = 0; iClear < 2; iClear++) {
-                    if(m_peRace[iClear] == eRACE.NONE) { continue; }
-                    // Each of this unit's non-empty race slots looks up the target's race at the
-                    // same slot.
+                    if(cTargetUnit.m_peRace[iClear] == eRACE.NONE) { continue; }
+                    // Each of the target's non-empty race slots adds this unit's killer bonus for
+                    // that race.
                     dVal += m_cPotencial.GetRaceKillerAttack(cTargetUnit.m_peRace[iClear]);
                 }
                 dVal += m_cPotencial.GetTypeKillerAttack((eUNIT_TYPE)cTargetUnit.m_cUnitMasterData.Type);
