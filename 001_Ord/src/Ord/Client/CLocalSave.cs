@@ -4,6 +4,10 @@ namespace Ord.Client
 	using System.IO;
 	using System.Runtime.Serialization.Formatters.Binary;
 	using UnityEngine;
+	using Ord.Client.Network;
+	using Ord.Common;
+	using Ord.Common.Packet;
+	using Ord.Common.PlayerData;
 
 	public static class CLocalSave
 	{
@@ -28,6 +32,8 @@ namespace Ord.Client
 		private static object Deserialize(string path)
 		{
 			var binary = new BinaryFormatter();
+			// Only the replay's types (what Save is given) may be built from the file.
+			binary.Binder = new CSerializeBinder(typeof(CReplayData), typeof(COneFC), typeof(COneNotify), typeof(ReqWeapon), typeof(PlayerDataBattleMember));
 			object ret;
 			using(var stream = File.OpenRead(path))
 			{
