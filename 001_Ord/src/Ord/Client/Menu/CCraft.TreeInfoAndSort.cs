@@ -45,6 +45,7 @@ namespace Ord.Client.Menu
 			{
 				fs = new System.IO.FileStream(TreePath, System.IO.FileMode.Open, System.IO.FileAccess.Read);
 				System.Runtime.Serialization.Formatters.Binary.BinaryFormatter formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+				formatter.Binder = new CSerializeBinder(typeof(CCraftTree), typeof(CCraftTreeUnitNode), typeof(CCraftTreeOBJNode));
 				m_cCraftTree = (CCraftTree)formatter.Deserialize(fs);
 				fs.Close();
 			}
