@@ -44,11 +44,13 @@ namespace Ord.Common.Rule
         }
 
         /// <summary>
-        /// Replaces the tree; a file holding another type leaves m_craftTree null.
+        /// Replaces the tree; a file holding another of the tree's types leaves m_craftTree null,
+        /// and one holding any other type throws.
         /// </summary>
         public void LoadCraftTree(string path)
         {
             BinaryFormatter f = new BinaryFormatter();
+            f.Binder = new CSerializeBinder(typeof(CCraftTree), typeof(CCraftTreeUnitNode), typeof(CCraftTreeOBJNode));
             using (FileStream fs = File.OpenRead(path))
             {
                 m_craftTree = f.Deserialize(fs) as CCraftTree;
