@@ -75,6 +75,7 @@ namespace Ord.Common.Packet
 			using (MemoryStream inputStream = new MemoryStream(event_data))
 			{
 				BinaryFormatter bf = new BinaryFormatter();
+				bf.Binder = new CSerializeBinder(typeof(clsEmEventDictionary));
 				result = (clsEmEventDictionary)bf.Deserialize(inputStream); 	
 			}
 
