@@ -1,3 +1,6 @@
+using System;
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Collections.Generic;
 using System.Linq;
 using Garnorex.Photon.Packet;
@@ -102,6 +105,26 @@ namespace Ord.Tests
 			Assert.True(received.SetValue(sent.GetPacket()));
 			Assert.Equal(3, received.event_id);
 			Assert.Equal(1, received.player_data[0]);
+		}
+
+		/// <summary>The event's settings block reads back; a block holding another class is refused before that class is built.</summary>
+		[Fact]
+		public void SysParamEventReadsItsSettingsAndRefusesAnotherClass()
+		{
+			var sent = new EvC2GsUpdateSysParam();
+			sent.SetClsEventDictionary(new clsEmEventDictionary());
+			var received = new EvC2GsUpdateSysParam();
+			Assert.True(received.SetValue(sent.GetPacket()));
+			Assert.NotNull(received.GetClsEventDictionary());
+			using (var ms = new MemoryStream())
+			{
+#pragma warning disable SYSLIB0011
+				new BinaryFormatter().Serialize(ms, new ClientLocalSaveTests.BuiltMark());
+#pragma warning restore SYSLIB0011
+				received.event_data = ms.ToArray();
+			}
+			Assert.ThrowsAny<Exception>(() => received.GetClsEventDictionary());
+			Assert.Equal(0, ClientLocalSaveTests.BuiltMark.s_iBuilt);
 		}
 
 		[Fact]
