@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using Ord.Client;
+using Ord.Client.Common;
 using Ord.Client.Menu;
 using OrdHost;
 using UnityEngine;
@@ -88,6 +89,35 @@ namespace Ord.Tests
 			COrdHostCommand.Run(new StringReader("tap\n"), cOut);
 			Assert.True(StartPlay.Until(() => CMenuMan.Instance != null && CMenuMan.Instance != cFailed && CMenuMan.Instance.CurrentSect is CSect_GameMain));
 			Assert.Equal("127.0.0.1:4530", CStartUp.sControlCenterAddress);
+		}
+
+		/// <summary>
+		/// The web API stops answering (a port of this machine where nothing listens) as the player zooms into the
+		/// home town: its login shows the error screen, closes the player-data server's connection and has no
+		/// request out; the screen's tap (the web API back) restarts to the title.
+		/// </summary>
+		[Fact]
+		public void WebApiFailureOnTheHomeTownsLoginShowsTheErrorScreenAndGoesOffline()
+		{
+			using (StartPlay cPlay = new StartPlay())
+			{
+				int iPrinted = cPlay.Out.ToString().Length;
+				cPlay.Do("tap");
+				Assert.True(StartPlay.Until(() => cPlay.Out.ToString().IndexOf("WebView: ", iPrinted) >= 0));
+				cPlay.Click("UI Root/SharePartsPanel/WebView/WebViewController/CloseButton");
+				string[] psDomain = (string[])CWebAPIAccess.s_psReleaseDomain.Clone();
+				Array.Fill(CWebAPIAccess.s_psReleaseDomain, "http://127.0.0.1:4599/");
+				cPlay.Do("tap");
+				Assert.True(StartPlay.Until(() => CErrorDisplay.IsDisplay()));
+				Assert.True(StartPlay.Until(() => !CCLConnect.Instance.IsOnline));
+				Assert.False(CCLConnect.Listener.Connected);
+
+				psDomain.CopyTo(CWebAPIAccess.s_psReleaseDomain, 0);
+				CMenuMan cFailed = CMenuMan.Instance;
+				FrameLoop.RunFrames(150);
+				cPlay.Do("tap");
+				Assert.True(StartPlay.Until(() => CMenuMan.Instance != null && CMenuMan.Instance != cFailed && CMenuMan.Instance.CurrentSect is CSect_GameMain));
+			}
 		}
 
 		static void CopyFolder(string sFrom, string sTo)

@@ -266,12 +266,16 @@ namespace Ord.Client.Menu
 
             // 非同期コンテンツを取得
             while (CWebAPIAccess.Instance.bConnecting) yield return null;
-            // A web API error shows WEBAPI_NONEDATA and ends the coroutine at once, without
-            // passing through Through.
+            // A web API error closes the player data server connection, shows PLAYER_DATA_ERROR
+            // and ends through Through.
             if (CWebAPIAccess.Instance.m_bError)
             {
+                uiCoWait = StartFixedCoroutine(CoDisconnectServer());
+                while (IsWaitCoroutine(uiCoWait)) yield return new WaitForFixedUpdate();
+                m_bConnectError = true;
+
                 ErrorDisplay(eERROR_CATEGORY.ERROR_HOME_TOWN, eERROR_ISSUE_B.PLAYER_DATA_ERROR, eERROR_PROCESS_B.RESTART);
-                yield break;
+                goto Through;
             }
 
             #endregion
