@@ -594,10 +594,8 @@ public class CTutorial : MonoBehaviour {
                 // saves it while m_bTutorial is false. The flag is then forced true, so the later
                 // save cannot overwrite the value restored at the end.
                 m_bCameraMove = CMenuMan.Instance.ViewController.GetCameraCanMoveFlag();
+                CMenuMan.Instance.ViewController.SetCameraCanMoveFlag(true);
             }
-            // This call is outside the null check above, so it assumes ViewController exists
-            // whenever the tutorial starts.
-            CMenuMan.Instance.ViewController.SetCameraCanMoveFlag(true);
             DeleteIcon();
             m_bTutorial = true;
             StartPlaymakerFSM(path, EndCallBack, false);
