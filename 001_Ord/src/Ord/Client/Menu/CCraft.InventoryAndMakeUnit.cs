@@ -455,21 +455,22 @@ namespace Ord.Client.Menu
 			// ユニット新規作成
 			if (m_bNewUnit)
 			{
-				// The loop reuses mSkinData, so after it ends that variable holds the last
-				// collected unit, not the one just made; the branch below then tests that unit.
+				// The loop counts the collected units with a skin; mSkinData keeps the unit just
+				// made, which the branch below tests.
 				int[] aryCreatedUnit = m_cCollectionData.UnitCollection;
 				int SPArtNum = 0;
 				for(int i=0; i<aryCreatedUnit.Length; i++)
 				{
-					MUnitListMaster.Instance.TryGetMasterData(aryCreatedUnit[i], out mSkinData);
-					if(mSkinData.Id_skin != 0)SPArtNum++;
+					MUnitListMasterData mCreatedData;
+					MUnitListMaster.Instance.TryGetMasterData(aryCreatedUnit[i], out mCreatedData);
+					if(mCreatedData.Id_skin != 0)SPArtNum++;
 				}
 
 				int SetCnt = 0;
 				if(mSkinData.Id_skin != 0)
 				{
 					// Units with a skin ID are left out of the completed count; the +1 adds the
-					// new unit when the tested entry has no skin.
+					// new unit when it has no skin.
 					SetCnt = aryCreatedUnit.Length - SPArtNum;
 				}
 				else
