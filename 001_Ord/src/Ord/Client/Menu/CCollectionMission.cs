@@ -953,9 +953,10 @@ namespace Ord.Client.Menu
 
                 int hyoji = objectivePoint;
 
-                // Category ids 25 and 27 keep their target in seconds; the text shows hours, so
-                // 7200 is shown as 2. Integer division drops part hours, so 5400 is also shown as
-                // 1.
+                // Ids 25 and 27 of category 4 keep their target in seconds; the text shows hours,
+                // so 7200 is shown as 2. Integer division drops part hours, so 5400 is also shown
+                // as 1.
+                if (Refer_Category == 4)
                 switch (Refer_Category_id)
                 {
                     case 25: //ログインタイム秒刻み　日時

@@ -244,8 +244,8 @@ namespace Ord.Client.Menu
             MMissionMaster.Instance.TryGetMasterData(key, out missionMData);
             int need = missionMData.Achievement_number;
             int needReplace = need;
-            // Unlike the progress code, this scaling does not check Refer_Category, so ids 25 and
-            // 27 are divided by 3600 in any category.
+            // As in the progress code, ids 25 and 27 of category 4 are divided by 3600.
+            if (missiongroupData.Refer_Category == 4)
             switch (missiongroupData.Refer_Category_id)
             {
                 case 25:
